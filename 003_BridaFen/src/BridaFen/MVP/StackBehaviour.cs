@@ -1,0 +1,40 @@
+using System;
+
+namespace BridaFen.MVP
+{
+	/// <summary>
+	/// How to pop off the stack or if it should be put on the stack.
+	/// </summary>
+	[Flags]
+	public enum StackBehaviour
+	{
+		/// <summary>
+		/// Pop and push pure.
+		/// Pop and push always and immediately.
+		/// </summary>
+		None = 0,
+		
+		/// <summary>
+		/// Replace/Pop current scene.
+		/// </summary>
+		Replace = 1 << 0,
+		
+		/// <summary>
+		/// Replace/pop all scenes.
+		/// </summary>
+		ReplaceAll = 1 << 1,
+		
+		/// <summary>
+		/// Flags combine, for example Replace | History is 1 + 8 = 9, so test single bits with
+		/// &amp;, not ==.
+		/// </summary>
+		RunImmediate = 1 << 2,
+		
+		/// <summary>
+		/// Push the scene to history/stack - avoid don't pop
+		/// </summary>
+		History = 1 << 3,
+		
+		DontPop = 1 << 4,
+	}
+}

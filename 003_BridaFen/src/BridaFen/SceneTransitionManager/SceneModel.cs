@@ -1,0 +1,16 @@
+using UnityEngine;
+using BridaFen.UIStack;
+
+namespace BridaFen.SceneTransitionManager{
+	/// <summary>
+	/// SceneModel
+	/// sceneの情報を管理する
+	/// </summary>
+	public class SceneModel{
+		public Scene _scene;
+		
+		public SceneModel _previous;
+		
+		public object historyRef;
+	}
+}

@@ -1,0 +1,10 @@
+namespace BridaFen.TimeModule
+{
+	public interface ITimerFactory
+	{
+		/// <summary>
+		/// The timer returned is also an ITickable.
+		/// </summary>
+		ITimer Create();
+	}
+}

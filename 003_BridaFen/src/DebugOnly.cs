@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DebugOnly : MonoBehaviour
+{
+	void Start()
+	{
+		gameObject.SetActive(AppConfig.EnableDebug);
+	}
+}

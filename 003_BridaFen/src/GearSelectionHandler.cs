@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using BridaFen.SceneTransitionManager;
+
+/// <summary>
+/// Gear actions made on behalf of the model's selected commander.
+/// </summary>
+public class GearSelectionHandler : EquipmentSelectionHandler
+{
+	protected GearSelectionModel model;
+	
+	public GearSelectionHandler(GearSelectionModel model)
+	{
+		this.model = model;
+	}
+	
+	/// <summary>
+	/// Unequips every piece worn by the selected commander, and each unequip pops the scene when it
+	/// completes.
+	/// </summary>
+	public override void Remove()
+	{
+		Dictionary<string, Gamer.Equipment> gear = ModelManager.Instance.Get<Gamer>().Gear;
+		foreach (Gamer.Equipment equip in gear.Values)
+		{
+			if (equip.EquippedBy == this.model.SelectedCharacter.Id)
+			{
+				GearStats stats = new GearStats(equip);
+				EquipmentManager.Unequip(stats, () => SceneTransitionManager.PopScene());
+			}
+		}
+	}
+	
+	public override void OnClick(EquipmentStats stats)
+	{
+		// A missing commander is passed as id 0.
+		int charId = this.model.SelectedCharacter == null ? 0 : this.model.SelectedCharacter.Id;
+		EquipmentManager.SelectEquipment(charId, stats, this.model.SceneController);
+	}
+}

@@ -1,0 +1,12 @@
+using BridaFen.SceneTransitionManager;
+using BridaFen.Supernova.Client;
+using BridaFen.UIStack;
+
+using ThriftMasterData;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class LoginBonusChecker
+{
+}

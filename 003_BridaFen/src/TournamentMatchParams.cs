@@ -1,0 +1,38 @@
+using System;
+using BridaFen.Supernova.Client;
+
+public class TournamentMatchParams
+{
+	public int DataModelTournamentId { get; private set; }
+
+	public string MatchId { get; private set; }
+
+	public string ZoneId { get; private set; }
+
+	public long OpponentId { get; private set; }
+
+	public DateTime StartDateTime { get; private set; }
+
+	public DateTime EndDateTime { get; private set; }
+
+	public string OpponentName { get; private set; }
+
+	public string OpponentGuildName { get; private set; }
+
+	public int OpponentGuildIconId { get; private set; }
+
+	/// <summary>
+	/// Despite the name, this is start minus now, so it is positive before the match starts.
+	/// </summary>
+	public TimeSpan TimeSinceStart => StartDateTime - ServerTime.CurrentServerTime.ToUniversalTime();
+
+	/// <summary>
+	/// Now minus end: negative until EndDateTime passes.
+	/// </summary>
+	public TimeSpan TimeTillEnd => ServerTime.CurrentServerTime.ToUniversalTime() - EndDateTime;
+
+	public override string ToString()
+	{
+		return $"[TournamentMatchParams: DataModelTournamentId={DataModelTournamentId}, MatchId={MatchId}, ZoneId={ZoneId}, OpponentId={OpponentId}, StartDateTime={StartDateTime}, EndDateTime={EndDateTime}, OpponentName={OpponentName}, OpponentGuildName={OpponentGuildName}, OpponentGuildIconId={OpponentGuildIconId}, TimeSinceStart={TimeSinceStart}, TimeTillEnd={TimeTillEnd}]";
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Portrait is 0 and LandScape 1 by declaration order.
+/// </summary>
+public enum UniWebViewOrientation 
+{
+    Portrait,
+    LandScape
+}
