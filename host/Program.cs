@@ -1,0 +1,42 @@
+// The start: a short host that plays Unity's part for the game's code. It runs the engine
+// stand-in's frame loop, loads the first scene (SplashScene, or the scene named on the command
+// line, as the editor plays an open scene) and runs frames until the game quits or the frame
+// limit passes.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = "SplashScene";
+		int frames = 3000;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--frames" && i + 1 < args.Length)
+			{
+				frames = int.Parse(args[++i]);
+			}
+			else if (args[i] == "--data" && i + 1 < args.Length)
+			{
+				Application.DataRoot = args[++i];
+			}
+			else
+			{
+				scene = args[i];
+			}
+		}
+		Start(scene);
+		Engine.Run(frames, null, 5);
+		Console.WriteLine("Host stopped after " + Time.frameCount + " frames; scenes: " + string.Join(" -> ", Engine.LoadedScenes));
+		return 0;
+	}
+
+	/// <summary>Registers the scene table and loads the first scene, as Unity does at launch.</summary>
+	public static void Start(string scene)
+	{
+		Engine.Reset();
+		SceneTable.Register();
+		Application.LoadLevel(scene);
+	}
+}

@@ -1,0 +1,17 @@
+// The scenes' content stands in for scene files, which are not written: scene name → the
+// controller component that the scene holds. Only scenes whose controller is in the build.
+using System;
+using UnityEngine;
+
+public static class SceneTable
+{
+	public static void Register()
+	{
+		Engine.Scenes.Clear();
+	}
+
+	static void Add(string scene, params Type[] controllers)
+	{
+		Engine.Scenes[scene] = controllers;
+	}
+}
