@@ -1,5 +1,4 @@
 using BridaFen.MVP;
-using BridaFen.Vellenex.Utilities;
 
 using BridaFen.Supernova.Client;
 using ThriftMasterData;

@@ -2,7 +2,6 @@ using BridaFen.EZBundles;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;
-using BridaFen.ITools;
 using Collections = C5;
 
 /// <summary>

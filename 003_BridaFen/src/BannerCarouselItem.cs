@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using BridaFen.Anjin;
 using BridaFen.Common;
 
 public class BannerCarouselItem : CarouselItem<ThriftMasterData.Banner> {

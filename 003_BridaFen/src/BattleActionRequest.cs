@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using SELLEVAN.Bank.Datastore;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -5,7 +5,6 @@ using ThriftMasterData;
 using BridaFen.MVP;
 using BridaFen.Supernova;
 using BridaFen.Supernova.Client;
-using BridaFen.Widget;
 using UnityEngine;
 using AssetBundleHelper = BattleScene.AssetBundleHelper;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using ThriftMasterData;
 using ThriftMessage;
 using UnityEngine;
 using UnityEngine.UI;
-using BridaFen.BattleScene;
 using BridaFen.MVP;
 using System.Collections.Generic;
 

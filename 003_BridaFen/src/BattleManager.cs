@@ -1,5 +1,4 @@
 using Core;
-using BridaFen.DataStore;
 using BridaFen.Supernova.Client;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using BridaFen;
-using BridaFen.BattleScene;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.PerfLib;

@@ -1,4 +1,3 @@
-using BridaFen.CommunityCore;
 using System.Collections.Generic;
 
 using UnityEngine;

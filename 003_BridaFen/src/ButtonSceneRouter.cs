@@ -2,7 +2,6 @@ using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;
-using BBQ;
 
 /// <summary>
 /// The button is the only trigger, so the component requires a BBButton.

@@ -1,9 +1,7 @@
 using System.Collections;
-using BridaFen.Anothertale.Log;
 using System.Collections.Generic;
 
 using UnityEngine;
-using BridaFen.CommunityCore;
 using BridaFen.MVP;
 
 using Holoville.HOTween;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BridaFen.SceneTransitionManager;
-using BridaFen.SceneTransitionManager.Utilities;
 
 public class CommanderSceneController : BBSceneController<CommanderSceneModel> {
 	

@@ -1,4 +1,3 @@
-using BridaFen.MVP.Screen;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

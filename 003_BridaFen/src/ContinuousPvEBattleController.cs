@@ -1,12 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using BridaFen.Anothertale.Enums;
-using BridaFen.Anothertale.Interfaces;
-using BridaFen.Anothertale.Log;
-using BridaFen.Anothertale.UI.Scenes;
 using BattleEvent;
-using Client.Log;
-using BridaFen.CommunityCore;
 
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using BridaFen;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using BridaFen.TournamentModule.Model;
-using BridaFen.WebviewUtil;
 using System;
 using System.Collections.Generic;
 using ThriftMasterData;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ThriftMasterData;
 using BridaFen.MVP;
 using BridaFen.Common;
-using BridaFen.SN.Client;
 using System.Runtime.CompilerServices;
 using BridaFen.Supernova.Client;
 

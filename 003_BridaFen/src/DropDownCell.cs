@@ -1,5 +1,4 @@
 using BridaFen.MVP;
-using SELLEVAN.Core;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

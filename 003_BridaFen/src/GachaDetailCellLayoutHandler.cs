@@ -1,6 +1,5 @@
 using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
-using BridaFen.DataStore;
 using dataStore = BridaFen.DataStore.DataStore;
 using BridaFen.UIStack;
 using LCDSDK;

@@ -1,4 +1,3 @@
-using BridaFen.DataStore;
 
 /// <summary>
 /// Scene model that carries the selected gacha into the detail scene.

@@ -10,7 +10,6 @@ using System.Linq;
 using ThriftMasterData;
 using UnityEngine;
 using UnityEngine.UI;
-using BridaFen.Utils;
 
 /// <summary>
 /// Store screen for a single gacha: loads its layout bundle, shows featured characters, and routes

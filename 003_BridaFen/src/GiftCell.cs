@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BridaFen.Extensions;
-using BridaFen.Unity;
 
 /// <summary>
 /// One row of the gift inbox: shows the reward, its remaining time and a claim button.

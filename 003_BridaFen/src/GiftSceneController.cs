@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BridaFen.MVP;
-using BridaFen.IAP;
 using BridaFen.Supernova.Client;
 
 using UnityEngine;

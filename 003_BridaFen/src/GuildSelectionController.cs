@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using BridaFen.Anjin;
 
 public class GuildSelectionController : MonoBehaviour, IUITableViewDataSource
 {

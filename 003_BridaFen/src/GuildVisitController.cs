@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using BridaFen.MVP;
-using BridaFen.Anjin;
 using BridaFen.Common;
 
 public class GuildVisitController : GuildBaseDetailController {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BridaFen.Anjin;
 using BridaFen.MVP;
 using BridaFen.Common;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using bb_dev;
 using ThriftMasterData;
 
 public class PopupCommanderInitializer : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ThriftMasterData;
 using Boomlagoon.JSON;
-using TypeExtensions;
 
 public class RaidBossBattleCommanderComponent : BattleCommanderComponent {
 

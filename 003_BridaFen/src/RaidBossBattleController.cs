@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TypeExtensions;
 using BridaFen;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.MVP.View;
-using BridaFen.MVP.Widget;
-using BridaFen.MVP.Layout;
 using BridaFen.Supernova.Client;
 using RaidBossServerModels;
 using ThriftMasterData;

@@ -1,7 +1,6 @@
 using System;
 using BridaFen;
 using BridaFen.Common;
-using BridaFen.DataStore;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;

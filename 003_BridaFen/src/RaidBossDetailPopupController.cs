@@ -1,6 +1,5 @@
 using BridaFen;
 using BridaFen.Common;
-using BridaFen.DataStore;
 using BridaFen.MVP;
 using UnityEngine;
 

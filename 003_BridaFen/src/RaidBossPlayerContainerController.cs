@@ -1,6 +1,5 @@
 using BridaFen;
 using BridaFen.Common;
-using BridaFen.DataStore;
 using UnityEngine;
 using UnityEngine.UI;
 

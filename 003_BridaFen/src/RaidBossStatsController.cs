@@ -5,7 +5,6 @@ using BridaFen.Supernova.Client;
 using ThriftMasterData;
 using UnityEngine;
 using UnityEngine.UI;
-using Food.SharedLibrary;
 
 public class RaidBossStatsController : MonoBehaviour {
   [SerializeField] private SliderWrapper hpSlider;

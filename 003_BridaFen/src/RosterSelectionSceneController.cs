@@ -2,12 +2,8 @@ using BridaFen.MVP;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Combat;
 using BridaFen;
 using BridaFen.Supernova.Client;
-using GameModes.Missions;
-using Packages.CommonUtil;
-using UI.Notices;
 using UnityEngine;
 using UnityEngine.UI;
 

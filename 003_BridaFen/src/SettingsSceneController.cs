@@ -1,6 +1,5 @@
 using BridaFen.Common;
 using BridaFen.MVP;
-using BridaFen.NativeLinking.Unity;
 using BridaFen.Supernova.Client;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using BridaFen.SceneTransitionManager;
 using Const = AppConstant;
 
 using BridaFen.Supernova.Client;
-using BridaFen.Supernova.Client.Protocol;
 
 using ThriftAPI;
 using ThriftMasterData;

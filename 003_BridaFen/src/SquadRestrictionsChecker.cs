@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BridaFen.Common;
-using BridaFen.Supernova.Common;
 using ThriftMasterData;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 
 using Const;
-using API;
 
 using BridaFen.MVP;
 using BridaFen.MVP.View;

@@ -5,7 +5,6 @@ using ThriftMasterData;
 using System;
 using System.Collections.Generic;
 
-using Status;
 using TournamentWrapper;
 
 using EventStatus;

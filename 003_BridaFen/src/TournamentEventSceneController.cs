@@ -5,7 +5,6 @@ using BridaFen.MVP;
 using BridaFen.TournamentModule.Model;
 using BridaFen.TournamentModule.UI;
 
-using Defines;
 using ThriftMasterData.Extensions;
 
 using BridaFen.Common;

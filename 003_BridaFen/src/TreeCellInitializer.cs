@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SELLEVAN.Bank;
 using BridaFen.Supernova.Client;
-using BridaFen.Vellenex.Utilities;
 using BridaFen.MVP;
 
 /// <summary>

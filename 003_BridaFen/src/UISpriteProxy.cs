@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using BridaFen.SceneTransitionManager;
-using AppBundle;
 using Holoville.HOTween;
 
 [RequireComponent(typeof(UISprite))]

@@ -1,8 +1,6 @@
 using UnityEngine;
 using ThriftMasterData;
-using BridaFen.Supernova.Common;
 using System;
-using BridaFen.Supernova.Extentions;
 
 /// <summary>
 /// Deck variant that reads its cooldown cost from the "cooldown_ugs_cost" key value, falling back

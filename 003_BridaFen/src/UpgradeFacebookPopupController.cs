@@ -1,13 +1,8 @@
 using UnityEngine;
 using BridaFen.SceneTransitionManager;
-using Supernova.Lemur.InputManager;
-using Supernova.Lemur.Graphics.Painter;
 using System;
-using Supernova.Lemur.InputManager.Gestures;
-using Supernova.Lemur.Data.DataModels;
 using BridaFen.Supernova.Client;
 using BridaFen.Supernova;
-using BridaFen.Checker;
 using System.Diagnostics;
 
 public class UpgradeFacebookDataModel : PopupController.Model

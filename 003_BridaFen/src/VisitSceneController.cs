@@ -1,4 +1,3 @@
-using Gameplay.Scenes.Squad;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using System;

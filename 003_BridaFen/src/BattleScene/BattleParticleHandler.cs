@@ -1,4 +1,3 @@
-using BridaFen.BattleScene;
 using UnityEngine;
 
 namespace BattleScene {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using BridaFen.Util;
 using BridaFen.Supernova.Client;
 using BridaFen.SceneTransitionManager;
 using Pubnub = PubNubMessaging.Core.Pubnub;

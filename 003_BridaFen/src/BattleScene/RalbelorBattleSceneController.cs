@@ -1,8 +1,5 @@
 using System;
 using BridaFen.Supernova.Client;
-using BridaFen.Supernova.Client.DataAccess;
-using BridaFen.Supernova.Client.Gateway;
-using BridaFen.Supernova.Client.MasterDataAccess;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using BridaFen.MiniJSON;
 using UnityEngine;
 
 namespace Core

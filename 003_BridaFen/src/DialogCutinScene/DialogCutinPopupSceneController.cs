@@ -4,7 +4,6 @@ using BridaFen.SceneTransitionManager;
 using ThriftMasterData;
 using System.Collections;
 using System.Collections.Generic;
-using BridaFen.Analytics;
 using System;
 
 namespace DialogCutinScene {

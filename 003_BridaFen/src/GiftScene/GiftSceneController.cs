@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using BridaFen.SceneTransitionManager;
-using BridaFen.SharedFoundation.SeasidePen;
 using BridaFen.Supernova.Client;
 using BridaFen.UIStack;
 

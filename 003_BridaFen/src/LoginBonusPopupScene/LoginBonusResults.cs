@@ -1,5 +1,4 @@
 using System;
-using BridaFen.Anc;
 using BridaFen.Supernova;
 using BridaFen.Supernova.Client;
 using ThriftMasterData;

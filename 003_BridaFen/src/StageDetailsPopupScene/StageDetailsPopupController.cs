@@ -1,8 +1,6 @@
-using BridaFen.ITools;
 using BridaFen.MVP;
 using BridaFen.EZBundles;
 using BridaFen.Supernova.Client;
-using CommonResource;
 using Master = ThriftMasterData;
 
 namespace StageDetailsPopupScene

@@ -1,9 +1,7 @@
-using BridaFen.Anjin.UI.Utility;
 using BridaFen.UIStack;
 using System.Diagnostics;
 using UniLinq;
 using UnityEngine;
-using BridaFen.Anjin.Reporting;
 
 namespace BridaFen.SceneTransitionManager
 {
