@@ -657,4 +657,11 @@ public static class Const
 		Purify = 1,
 		Ugs = 2
 	}
+
+	public static class HttpStatusCode
+	{
+		public const System.Net.HttpStatusCode ACCEPTED = System.Net.HttpStatusCode.Accepted;
+		public const System.Net.HttpStatusCode CONFLICT = System.Net.HttpStatusCode.Conflict;
+		public const System.Net.HttpStatusCode PRECONDITION_FAILED = System.Net.HttpStatusCode.PreconditionFailed;
+	}
 }
