@@ -1,5 +1,4 @@
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
 using BridaFen.Common;
 using SELLEVAN;
 using SELLEVAN.Bank;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class AbsolveResponse : SyncResponse
 {

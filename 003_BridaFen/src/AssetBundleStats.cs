@@ -2,7 +2,6 @@ using BridaFen.EZBundles;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;
-using Collections = C5;
 
 /// <summary>
 /// Keeps stats about asset bundles.

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Both commands are sent under the snake_case names given here.

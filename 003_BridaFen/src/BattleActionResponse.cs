@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json;
 
 /// <summary>

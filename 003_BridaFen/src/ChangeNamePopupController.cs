@@ -1,5 +1,4 @@
 using BridaFen.MVP;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using BridaFen.MVP;
 
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins.Options;
 
 public class CoinHandler : MonoBehaviour
 {

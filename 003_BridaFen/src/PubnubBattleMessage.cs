@@ -1,7 +1,6 @@
 using System.Linq;
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using Newtonsoft.Json;
 using BridaFen.Common;
 using ThriftMasterData;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ThriftMasterData;
-using Boomlagoon.JSON;
 
 public class RaidBossBattleCommanderComponent : BattleCommanderComponent {
 

@@ -8,7 +8,6 @@ using BridaFen.MVP.View;
 using BridaFen.Supernova.Client;
 using RaidBossServerModels;
 using ThriftMasterData;
-using Boomlagoon.JSON;
 using System;
 
 [RequireComponent(typeof(BoostEffectController))]

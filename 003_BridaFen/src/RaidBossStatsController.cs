@@ -1,4 +1,3 @@
-using BestHTTP;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;

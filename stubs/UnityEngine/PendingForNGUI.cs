@@ -1,5 +1,5 @@
 // Stand-in for Unity engine types the NGUI, HOTween and Spine stand-ins need and the engine
-// stand-in does not have yet (Texture, Material, Shader, Font, Camera, Bounds). Minimal; to be
+// stand-in does not have yet (Texture, Material, Shader, Font, Camera, Bounds, ScriptableObject). Minimal; to be
 // merged with the engine stand-in's own definitions.
 namespace UnityEngine
 {
@@ -28,6 +28,14 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject, new()
+		{
+			return new T();
+		}
 	}
 
 	public class Camera : Behaviour

@@ -1,4 +1,3 @@
-using KGFUtils;
 using UnityEngine;
 
 namespace BridaFen.KGFDebugging

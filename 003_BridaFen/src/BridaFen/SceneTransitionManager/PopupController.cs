@@ -1,6 +1,5 @@
 using BridaFen.UIStack;
 using System.Diagnostics;
-using UniLinq;
 using UnityEngine;
 
 namespace BridaFen.SceneTransitionManager
