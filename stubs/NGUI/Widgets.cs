@@ -227,5 +227,24 @@ public class UIPanel : UIRect
 		return w != null && w.isVisible;
 	}
 
+	/// <summary>Whether the quad of four world points overlaps the panel's clip region.</summary>
+	public bool IsVisible(Vector3 a, Vector3 b, Vector3 c, Vector3 d)
+	{
+		var t = transform;
+		float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
+		foreach (var w in new[] { a, b, c, d })
+		{
+			var p = t.InverseTransformPoint(w);
+			minX = Mathf.Min(minX, p.x);
+			minY = Mathf.Min(minY, p.y);
+			maxX = Mathf.Max(maxX, p.x);
+			maxY = Mathf.Max(maxY, p.y);
+		}
+		var clip = baseClipRegion;
+		float cx = clip.x + clipOffset.x, cy = clip.y + clipOffset.y;
+		float hw = clip.z * 0.5f, hh = clip.w * 0.5f;
+		return maxX >= cx - hw && minX <= cx + hw && maxY >= cy - hh && minY <= cy + hh;
+	}
+
 	public void Refresh() { }
 }
