@@ -36,6 +36,11 @@ public abstract class UITweener : MonoBehaviour
 		get { return mAmountPerDelta; }
 	}
 
+	protected virtual void Awake()
+	{
+		mDelayLeft = delay;
+	}
+
 	protected virtual void Start()
 	{
 		Update();
