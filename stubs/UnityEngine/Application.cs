@@ -143,6 +143,11 @@ namespace UnityEngine
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			logMessageReceived += handler;
+		}
+
 		internal static void RaiseLog(string message, LogType type)
 		{
 			logMessageReceived?.Invoke(message, "", type);
@@ -214,6 +219,8 @@ namespace UnityEngine
 		{
 			get { return true; }
 		}
+
+		public static ILogger unityLogger { get; } = new Logger();
 
 		static void Write(string prefix, object message, LogType type)
 		{
@@ -365,6 +372,11 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			return new T[0];
+		}
+
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			return Object.FindObjectsOfType(type);
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

@@ -38,6 +38,16 @@ namespace UnityEngine
 			set { if (owner != null) owner.name = value; else base.name = value; }
 		}
 
+		public Renderer renderer
+		{
+			get { return owner.renderer; }
+		}
+
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
 		public string tag
 		{
 			get { return owner.tag; }

@@ -53,6 +53,11 @@ namespace UnityEngine
 
 		public bool isStatic { get; set; }
 
+		public Renderer renderer
+		{
+			get { return GetComponent<Renderer>(); }
+		}
+
 		public bool activeSelf
 		{
 			get { return activeSelfFlag; }

@@ -192,11 +192,20 @@ namespace UnityEngine
 			Rotate(new Vector3(x, y, z));
 		}
 
+		public void Rotate(float x, float y, float z, Space relativeTo)
+		{
+			Rotate(new Vector3(x, y, z));
+		}
+
 		public void LookAt(Transform target)
 		{
 		}
 
 		public void LookAt(Vector3 worldPosition)
+		{
+		}
+
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 		}
 

@@ -1,0 +1,208 @@
+// Stand-in for Unity's UnityEngine.UI layout and scrolling: LayoutGroup (+Horizontal/Vertical/Grid),
+// LayoutElement, ScrollRect, and the canvas helpers CanvasScaler and GraphicRaycaster. Layout is not
+// computed (nothing is drawn); preferred sizes add up the children's sizes.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		public RectOffset padding { get; set; } = new RectOffset();
+		public TextAnchor childAlignment { get; set; }
+
+		internal virtual float Along(bool horizontal, float sum, float max, int count)
+		{
+			return horizontal ? padding.horizontal + max : padding.vertical + max;
+		}
+
+		float Preferred(bool horizontal)
+		{
+			float sum = 0f, max = 0f;
+			int count = 0;
+			foreach (Transform child in transform)
+			{
+				if (!child.gameObject.activeSelf)
+				{
+					continue;
+				}
+				var le = child.GetComponent<LayoutElement>();
+				var rt = child as RectTransform;
+				float size = le != null ? (horizontal ? le.preferredWidth : le.preferredHeight) : rt != null ? (horizontal ? rt.sizeDelta.x : rt.sizeDelta.y) : 0f;
+				sum += size;
+				max = Mathf.Max(max, size);
+				count++;
+			}
+			return Along(horizontal, sum, max, count);
+		}
+
+		public virtual float preferredWidth
+		{
+			get { return Preferred(true); }
+		}
+
+		public virtual float preferredHeight
+		{
+			get { return Preferred(false); }
+		}
+	}
+
+	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing { get; set; }
+		public bool childForceExpandWidth { get; set; } = true;
+		public bool childForceExpandHeight { get; set; } = true;
+
+		internal abstract bool IsHorizontal { get; }
+
+		internal override float Along(bool horizontal, float sum, float max, int count)
+		{
+			if (horizontal != IsHorizontal)
+			{
+				return base.Along(horizontal, sum, max, count);
+			}
+			float pad = horizontal ? padding.horizontal : padding.vertical;
+			return pad + sum + spacing * Mathf.Max(0, count - 1);
+		}
+	}
+
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	{
+		internal override bool IsHorizontal
+		{
+			get { return true; }
+		}
+	}
+
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	{
+		internal override bool IsHorizontal
+		{
+			get { return false; }
+		}
+	}
+
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+		public Vector2 spacing { get; set; }
+		public int constraintCount { get; set; } = 2;
+	}
+
+	public class LayoutElement : UIBehaviour
+	{
+		public bool ignoreLayout { get; set; }
+		public float minWidth { get; set; } = -1f;
+		public float minHeight { get; set; } = -1f;
+		public float preferredWidth { get; set; } = -1f;
+		public float preferredHeight { get; set; } = -1f;
+		public float flexibleWidth { get; set; } = -1f;
+		public float flexibleHeight { get; set; } = -1f;
+	}
+
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	{
+		[Serializable]
+		public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+		ScrollRectEvent changed;
+		ScrollRect changedOwner;
+		Vector2 normalized = new Vector2(0f, 1f);
+
+		public RectTransform content { get; set; }
+		public RectTransform viewport { get; set; }
+		public bool horizontal { get; set; } = true;
+		public bool vertical { get; set; } = true;
+		public bool inertia { get; set; } = true;
+		public Vector2 velocity { get; set; }
+
+		public ScrollRectEvent onValueChanged
+		{
+			get
+			{
+				if (changedOwner != (object)this)
+				{
+					changed = new ScrollRectEvent();
+					changedOwner = this;
+				}
+				return changed;
+			}
+			set
+			{
+				changed = value;
+				changedOwner = this;
+			}
+		}
+
+		public Vector2 normalizedPosition
+		{
+			get { return normalized; }
+			set
+			{
+				var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
+				if (v == normalized)
+				{
+					return;
+				}
+				normalized = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+
+		public float horizontalNormalizedPosition
+		{
+			get { return normalized.x; }
+			set { normalizedPosition = new Vector2(value, normalized.y); }
+		}
+
+		public float verticalNormalizedPosition
+		{
+			get { return normalized.y; }
+			set { normalizedPosition = new Vector2(normalized.x, value); }
+		}
+
+		public void StopMovement()
+		{
+			velocity = Vector2.zero;
+		}
+
+		public virtual void OnBeginDrag(PointerEventData eventData)
+		{
+			StopMovement();
+		}
+
+		/// <summary>Moves the content by the drag's delta along the allowed axes.</summary>
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (content == null || eventData == null)
+			{
+				return;
+			}
+			var d = eventData.delta;
+			content.anchoredPosition += new Vector2(horizontal ? d.x : 0f, vertical ? d.y : 0f);
+			onValueChanged.Invoke(normalized);
+		}
+
+		public virtual void OnEndDrag(PointerEventData eventData)
+		{
+		}
+	}
+
+	public class CanvasScaler : UIBehaviour
+	{
+		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+		public float matchWidthOrHeight { get; set; }
+	}
+
+	public class GraphicRaycaster : BaseRaycaster
+	{
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class BaseRaycaster : UIBehaviour
+	{
+	}
+}

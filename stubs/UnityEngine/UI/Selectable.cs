@@ -1,0 +1,457 @@
+// Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button, Toggle, ToggleGroup,
+// Slider, Scrollbar, InputField. They keep their state and call their listeners; a pointer event
+// comes only from game code or tests (there is no screen input here).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	{
+		public bool interactable { get; set; } = true;
+		public Graphic targetGraphic { get; set; }
+
+		public Image image
+		{
+			get { return targetGraphic as Image; }
+			set { targetGraphic = value; }
+		}
+
+		public Animator animator
+		{
+			get { return GetComponent<Animator>(); }
+		}
+
+		public virtual bool IsInteractable()
+		{
+			return interactable;
+		}
+
+		protected bool IsPressed()
+		{
+			return pressed;
+		}
+
+		bool pressed;
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			pressed = true;
+		}
+
+		public virtual void OnPointerUp(PointerEventData eventData)
+		{
+			pressed = false;
+		}
+
+		public virtual void OnPointerEnter(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnPointerExit(PointerEventData eventData)
+		{
+		}
+
+		public virtual void Select()
+		{
+			if (EventSystem.current != null)
+			{
+				EventSystem.current.SetSelectedGameObject(gameObject);
+			}
+		}
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		[Serializable]
+		public class ButtonClickedEvent : UnityEvent { }
+
+		ButtonClickedEvent click;
+		Button clickOwner;
+
+		/// <summary>Each button has its own event, a copy made by Instantiate too (listeners are not shared).</summary>
+		public ButtonClickedEvent onClick
+		{
+			get
+			{
+				if (clickOwner != (object)this)
+				{
+					click = new ButtonClickedEvent();
+					clickOwner = this;
+				}
+				return click;
+			}
+			set
+			{
+				click = value;
+				clickOwner = this;
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable())
+			{
+				onClick.Invoke();
+			}
+		}
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler
+	{
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool> { }
+
+		bool on;
+		ToggleGroup toggleGroup;
+
+		ToggleEvent onValueChangedEvent;
+		Toggle onValueChangedOwner;
+
+		public ToggleEvent onValueChanged
+		{
+			get
+			{
+				if (onValueChangedOwner != (object)this)
+				{
+					onValueChangedEvent = new ToggleEvent();
+					onValueChangedOwner = this;
+				}
+				return onValueChangedEvent;
+			}
+			set
+			{
+				onValueChangedEvent = value;
+				onValueChangedOwner = this;
+			}
+		}
+		public Graphic graphic;
+
+		public ToggleGroup group
+		{
+			get { return toggleGroup; }
+			set
+			{
+				if (toggleGroup != null)
+				{
+					toggleGroup.UnregisterToggle(this);
+				}
+				toggleGroup = value;
+				if (toggleGroup != null)
+				{
+					toggleGroup.RegisterToggle(this);
+					if (on)
+					{
+						toggleGroup.NotifyToggleOn(this);
+					}
+				}
+			}
+		}
+
+		public bool isOn
+		{
+			get { return on; }
+			set
+			{
+				if (on == value)
+				{
+					return;
+				}
+				if (!value && toggleGroup != null && !toggleGroup.allowSwitchOff && !toggleGroup.ActiveToggles().Any(t => t != this))
+				{
+					return;
+				}
+				on = value;
+				if (on && toggleGroup != null)
+				{
+					toggleGroup.NotifyToggleOn(this);
+				}
+				onValueChanged.Invoke(on);
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable())
+			{
+				isOn = !isOn;
+			}
+		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		List<Toggle> toggleList;
+		ToggleGroup listOwner;
+
+		List<Toggle> toggles
+		{
+			get
+			{
+				if (listOwner != (object)this)
+				{
+					toggleList = new List<Toggle>();
+					listOwner = this;
+				}
+				return toggleList;
+			}
+		}
+
+		public bool allowSwitchOff { get; set; }
+
+		internal void RegisterToggle(Toggle toggle)
+		{
+			if (!toggles.Contains(toggle))
+			{
+				toggles.Add(toggle);
+			}
+		}
+
+		internal void UnregisterToggle(Toggle toggle)
+		{
+			toggles.Remove(toggle);
+		}
+
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			bool keep = allowSwitchOff;
+			allowSwitchOff = true;
+			foreach (var t in toggles.ToArray())
+			{
+				if (t != toggle)
+				{
+					t.isOn = false;
+				}
+			}
+			allowSwitchOff = keep;
+		}
+
+		public IEnumerable<Toggle> ActiveToggles()
+		{
+			return toggles.Where(t => t.isOn);
+		}
+
+		public bool AnyTogglesOn()
+		{
+			return toggles.Any(t => t.isOn);
+		}
+
+		public void SetAllTogglesOff()
+		{
+			NotifyToggleOn(null);
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float> { }
+
+		float current;
+
+		SliderEvent onValueChangedEvent;
+		Slider onValueChangedOwner;
+
+		public SliderEvent onValueChanged
+		{
+			get
+			{
+				if (onValueChangedOwner != (object)this)
+				{
+					onValueChangedEvent = new SliderEvent();
+					onValueChangedOwner = this;
+				}
+				return onValueChangedEvent;
+			}
+			set
+			{
+				onValueChangedEvent = value;
+				onValueChangedOwner = this;
+			}
+		}
+		public RectTransform fillRect { get; set; }
+		public RectTransform handleRect { get; set; }
+		public float minValue { get; set; }
+		public float maxValue { get; set; } = 1f;
+		public bool wholeNumbers { get; set; }
+
+		public float value
+		{
+			get { return current; }
+			set
+			{
+				var v = Mathf.Clamp(value, minValue, maxValue);
+				if (wholeNumbers)
+				{
+					v = Mathf.Round(v);
+				}
+				if (v == current)
+				{
+					return;
+				}
+				current = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+
+		public float normalizedValue
+		{
+			get { return Mathf.InverseLerp(minValue, maxValue, current); }
+			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+		}
+	}
+
+	public class Scrollbar : Selectable
+	{
+		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+
+		[Serializable]
+		public class ScrollEvent : UnityEvent<float> { }
+
+		float current;
+
+		ScrollEvent onValueChangedEvent;
+		Scrollbar onValueChangedOwner;
+
+		public ScrollEvent onValueChanged
+		{
+			get
+			{
+				if (onValueChangedOwner != (object)this)
+				{
+					onValueChangedEvent = new ScrollEvent();
+					onValueChangedOwner = this;
+				}
+				return onValueChangedEvent;
+			}
+			set
+			{
+				onValueChangedEvent = value;
+				onValueChangedOwner = this;
+			}
+		}
+		public Direction direction { get; set; }
+		public float size { get; set; } = 0.2f;
+
+		public float value
+		{
+			get { return current; }
+			set
+			{
+				var v = Mathf.Clamp01(value);
+				if (v == current)
+				{
+					return;
+				}
+				current = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		string value = "";
+
+		SubmitEvent onEndEditEvent;
+		InputField onEndEditOwner;
+
+		public SubmitEvent onEndEdit
+		{
+			get
+			{
+				if (onEndEditOwner != (object)this)
+				{
+					onEndEditEvent = new SubmitEvent();
+					onEndEditOwner = this;
+				}
+				return onEndEditEvent;
+			}
+			set
+			{
+				onEndEditEvent = value;
+				onEndEditOwner = this;
+			}
+		}
+		OnChangeEvent onValueChangedEvent;
+		InputField onValueChangedOwner;
+
+		public OnChangeEvent onValueChanged
+		{
+			get
+			{
+				if (onValueChangedOwner != (object)this)
+				{
+					onValueChangedEvent = new OnChangeEvent();
+					onValueChangedOwner = this;
+				}
+				return onValueChangedEvent;
+			}
+			set
+			{
+				onValueChangedEvent = value;
+				onValueChangedOwner = this;
+			}
+		}
+		public int characterLimit { get; set; }
+		public ContentType contentType { get; set; }
+		public Text textComponent { get; set; }
+		public Graphic placeholder { get; set; }
+
+		public OnChangeEvent onValueChange
+		{
+			get { return onValueChanged; }
+			set { onValueChanged = value; }
+		}
+
+		public string text
+		{
+			get { return value; }
+			set
+			{
+				var v = value ?? "";
+				if (characterLimit > 0 && v.Length > characterLimit)
+				{
+					v = v.Substring(0, characterLimit);
+				}
+				if (v == this.value)
+				{
+					return;
+				}
+				this.value = v;
+				if (textComponent != null)
+				{
+					textComponent.text = v;
+				}
+				onValueChanged.Invoke(v);
+			}
+		}
+
+		public bool isFocused { get; private set; }
+
+		public void ActivateInputField()
+		{
+			isFocused = true;
+		}
+
+		public void DeactivateInputField()
+		{
+			if (isFocused)
+			{
+				isFocused = false;
+				onEndEdit.Invoke(value);
+			}
+		}
+	}
+}
