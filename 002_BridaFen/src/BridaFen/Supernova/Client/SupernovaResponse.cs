@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using Pathfinding.Serialization.JsonFx;
 
 namespace BridaFen.Supernova.Client
@@ -17,11 +18,11 @@ namespace BridaFen.Supernova.Client
         [JsonName("errorCode")]
         public int ErrorCode { get; set; }
 
-        [JsonName("masterDataVersion")]
+        [JsonName("masterDataVersion"), JsonProperty("masterDataVersion")]
         public int DataVersion { get; set; }
 
         private int timestamp;
-        [JsonName("timestamp")]
+        [JsonName("timestamp"), JsonProperty("timestamp")]
         protected int Timestamp
         {
             get
@@ -38,7 +39,7 @@ namespace BridaFen.Supernova.Client
             }
         }
 
-        [JsonName("updated")]
+        [JsonName("updated"), JsonProperty("updated"), JsonConverter(typeof(UpdateHandler))]
         protected UpdateHandler Updated { get; set; }
     }
 }

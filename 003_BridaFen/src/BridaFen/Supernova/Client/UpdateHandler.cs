@@ -99,8 +99,8 @@ namespace BridaFen.Supernova.Client
                 if (pi.Name == "Id") {
                     // An Id without a JsonProperty name is skipped, and the search moves on to any
                     // other property named Id.
-                    JsonPropertyAttribute attribute = Newtonsoft.Json.Serialization.JsonTypeReflector
-                        .GetAttribute<JsonPropertyAttribute> (pi);
+                    JsonPropertyAttribute attribute = pi
+                        .GetCustomAttribute<JsonPropertyAttribute> ();
                     if (attribute != null && attribute.PropertyName != null) {
                         string jsonName = attribute.PropertyName;
 
@@ -286,8 +286,8 @@ namespace BridaFen.Supernova.Client
             PropertyInfo[] properties = model.GetType ().GetProperties (BindingFlags.Public | BindingFlags.NonPublic
                 | BindingFlags.Instance);
             foreach (PropertyInfo pi in properties) {
-                JsonPropertyAttribute attribute = Newtonsoft.Json.Serialization.JsonTypeReflector
-                    .GetAttribute<JsonPropertyAttribute> (pi);
+                JsonPropertyAttribute attribute = pi
+                    .GetCustomAttribute<JsonPropertyAttribute> ();
                 if (attribute != null && attribute.PropertyName == jsonName) {
                     return pi;
                 }
