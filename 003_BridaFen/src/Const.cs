@@ -649,6 +649,8 @@ public static class Const
 		UNITS = 1,
 		CASTLE = 2,
 		ALL = 3,
+		OWNER = 4,
+		ALLY = 8,
 	}
 
 	public enum StageAltModeType

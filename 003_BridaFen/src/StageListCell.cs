@@ -105,7 +105,7 @@ public class StageListCell : MonoBehaviour
 
     private void SetCapturable(ThriftMasterData.Stage stage)
     {
-        List<ThriftMasterData.MasterData.CapturableEnemy> enemies = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GetCapturableEnemies(stage.Id, filterAlreadyHaveCharacter: false);
+        List<ThriftMasterData.MasterData.CapturableEnemy> enemies = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GetCapturableEnemies(stage.Id, includeRandomSpawns: false);
         // A capturable enemy that the gamer does not own yet is shown with its real face and
         // rarity.
         if (enemies.Count > 0)
@@ -119,7 +119,7 @@ public class StageListCell : MonoBehaviour
                 rarityComponent.Init(enemy.characterStats.Rarity, enemy.characterStats.EvolutionSteps);
             }
         }
-        else if (SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GetCapturableEnemies(stage.Id, filterAlreadyHaveCharacter: true).Count > 0)
+        else if (SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GetCapturableEnemies(stage.Id, includeRandomSpawns: true).Count > 0)
         {
             commander.SetActive(true);
             rarityComponent.Init(0,0);

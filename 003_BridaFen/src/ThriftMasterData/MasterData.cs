@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Thrift;
 using Thrift.Collections;
 using Thrift.Protocol;

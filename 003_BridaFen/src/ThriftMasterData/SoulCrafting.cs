@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Thrift;
+using Thrift.Collections;
+using Thrift.Protocol;
+using Thrift.Transport;
+
+namespace ThriftMasterData
+{
+  [Serializable]
+  public partial class SoulCrafting : TAbstractBase, TBase
+  {
+    private double _successRate;
+    private double _successRateGrowth;
+
+    public Isset __isset;
+
+    [Serializable]
+    public struct Isset {
+      public bool successRate;
+      public bool successRateGrowth;
+    }
+
+    public SoulCrafting() {
+    }
+
+    public double SuccessRate {
+      get {
+        return _successRate;
+      }
+      set {
+        __isset.successRate = true;
+        this._successRate = value;
+      }
+    }
+
+    public double SuccessRateGrowth {
+      get {
+        return _successRateGrowth;
+      }
+      set {
+        __isset.successRateGrowth = true;
+        this._successRateGrowth = value;
+      }
+    }
+
+    public void Read (TProtocol iprot) {
+      TField field;
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        field = iprot.ReadFieldBegin();
+        if (field.Type == TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == TType.Double) {
+              SuccessRate = iprot.ReadDouble();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.Double) {
+              SuccessRateGrowth = iprot.ReadDouble();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(TProtocol oprot) {
+      TStruct struc = new TStruct("SoulCrafting");
+      oprot.WriteStructBegin(struc);
+      TField field = new TField();
+      if (__isset.successRate) {
+        field.Name = "successRate";
+        field.Type = TType.Double;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteDouble(SuccessRate);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.successRateGrowth) {
+        field.Name = "successRateGrowth";
+        field.Type = TType.Double;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteDouble(SuccessRateGrowth);
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+  }
+}
