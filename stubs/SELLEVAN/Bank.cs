@@ -1,0 +1,104 @@
+// Stand-in for the SELLEVAN SDK's billing (SELLEVAN.Bank, SELLEVAN.Bank.Datastore): the virtual-currency
+// bundles on sale (VCBundle), the player's wallet (Wallet) and the bundle catalogue (BankDatastore).
+// There is no store on this machine, so it answers unpaid: the balance is 0, the catalogue is empty and a
+// purchase ends as cancelled. Only a test's own call to BankTestHook sets it otherwise.
+using System;
+using System.Collections.Generic;
+
+namespace SELLEVAN.Bank
+{
+	/// <summary>A bundle of virtual currency on sale in the store.</summary>
+	public class VCBundle
+	{
+		public VCBundle(string sku, int value, string detail, string displayPrice)
+		{
+			this.sku = sku;
+			this.value = value;
+			this.detail = detail;
+			this.displayPrice = displayPrice;
+		}
+
+		public string sku { get; private set; }
+
+		/// <summary>The amount of currency the bundle gives.</summary>
+		public int value { get; private set; }
+
+		public string detail { get; private set; }
+
+		public string displayPrice { get; private set; }
+
+		/// <summary>Buys the bundle; onDone gets the wallet after the purchase, or an error.</summary>
+		public void Purchase(Action<Wallet, SELLEVANError> onDone)
+		{
+			SELLEVANError error = BankTestHook.PurchaseAnswer != null
+				? BankTestHook.PurchaseAnswer(this)
+				: new SELLEVANError(SELLEVANError.ErrorType.USERCANCEL, 0, "No store on this device: the purchase did not take place.");
+			if (error == null)
+			{
+				BankTestHook.Balance += value;
+			}
+			if (onDone != null)
+			{
+				onDone(error == null ? new Wallet(BankTestHook.Balance) : null, error);
+			}
+		}
+	}
+
+	/// <summary>The player's balance of virtual currency.</summary>
+	public class Wallet
+	{
+		public Wallet(int balance)
+		{
+			this.balance = balance;
+		}
+
+		public int balance { get; private set; }
+
+		public static void GetCurrentBalance(Action<Wallet, SELLEVANError> onDone)
+		{
+			if (onDone != null)
+			{
+				onDone(new Wallet(BankTestHook.Balance), null);
+			}
+		}
+	}
+
+	/// <summary>
+	/// For tests only: what the billing stand-in answers. By default nothing is on sale, the balance is 0
+	/// and a purchase is cancelled.
+	/// </summary>
+	public static class BankTestHook
+	{
+		public static int Balance;
+
+		/// <summary>Bundles the catalogue lists.</summary>
+		public static readonly List<VCBundle> Bundles = new List<VCBundle>();
+
+		/// <summary>Answer to a purchase: null error means paid. Null hook means the default (cancelled).</summary>
+		public static Func<VCBundle, SELLEVANError> PurchaseAnswer;
+
+		/// <summary>Back to unpaid.</summary>
+		public static void Reset()
+		{
+			Balance = 0;
+			Bundles.Clear();
+			PurchaseAnswer = null;
+		}
+	}
+}
+
+namespace SELLEVAN.Bank.Datastore
+{
+	/// <summary>The store's catalogue of bundles.</summary>
+	public static class BankDatastore
+	{
+		/// <summary>Fetches the bundles on sale; onDone gets the list (a copy), or an error.</summary>
+		public static void GetBundles(Action<List<VCBundle>, SELLEVANError> onDone)
+		{
+			if (onDone != null)
+			{
+				onDone(new List<VCBundle>(BankTestHook.Bundles), null);
+			}
+		}
+	}
+}

@@ -1,0 +1,124 @@
+// Stand-in for the SELLEVAN SDK's web channel (SELLEVAN.Internal.Web): SDKWebUtil.Execute and the
+// SDKWebCallbackHandler callback interface. Requests go to the local server (http://localhost:8090);
+// replies reach the handler on the main thread, in a later frame.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace SELLEVAN.Internal.Web
+{
+	/// <summary>Receives the reply of one SDK web request.</summary>
+	public interface SDKWebCallbackHandler
+	{
+		void onSuccess(string message);
+
+		void onFailure(string message);
+	}
+
+	public static class SDKWebUtil
+	{
+		/// <summary>The SDK's server: the local server stand-in.</summary>
+		public static string BaseUrl = "http://localhost:8090";
+
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+		/// <summary>Sends method path?query with body as JSON; handler (may be null) gets the reply text.</summary>
+		public static void Execute(string method, string path, Dictionary<string, string> query, Dictionary<string, object> body, SDKWebCallbackHandler handler)
+		{
+			var url = BaseUrl.TrimEnd('/') + path;
+			if (query != null && query.Count > 0)
+			{
+				url += "?" + string.Join("&", query.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
+			}
+			var request = new HttpRequestMessage(new HttpMethod(method), url);
+			var token = LCDSDK.GetAccessToken();
+			if (!string.IsNullOrEmpty(token))
+			{
+				request.Headers.TryAddWithoutValidation("sellevan-token", token);
+			}
+			if (body != null)
+			{
+				request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+			}
+			var dispatcher = handler != null ? SDKWebDispatcher.Get() : null;
+			Task.Run(async () =>
+			{
+				bool ok;
+				string text;
+				try
+				{
+					using (var response = await client.SendAsync(request).ConfigureAwait(false))
+					{
+						text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+						ok = response.IsSuccessStatusCode;
+						if (!ok && string.IsNullOrEmpty(text))
+						{
+							text = ((int)response.StatusCode).ToString() + " " + response.ReasonPhrase;
+						}
+					}
+				}
+				catch (Exception e)
+				{
+					ok = false;
+					text = e.Message;
+				}
+				finally
+				{
+					request.Dispose();
+				}
+				if (dispatcher != null)
+				{
+					dispatcher.Post(() =>
+					{
+						if (ok)
+						{
+							handler.onSuccess(text);
+						}
+						else
+						{
+							handler.onFailure(text);
+						}
+					});
+				}
+			});
+		}
+	}
+
+	/// <summary>Runs the SDK's callbacks on the main thread, in its Update.</summary>
+	internal class SDKWebDispatcher : MonoBehaviour
+	{
+		static SDKWebDispatcher instance;
+		readonly ConcurrentQueue<Action> pending = new ConcurrentQueue<Action>();
+
+		internal static SDKWebDispatcher Get()
+		{
+			if (!instance)
+			{
+				var go = new GameObject("SELLEVANSDK");
+				DontDestroyOnLoad(go);
+				instance = go.AddComponent<SDKWebDispatcher>();
+			}
+			return instance;
+		}
+
+		internal void Post(Action action)
+		{
+			pending.Enqueue(action);
+		}
+
+		void Update()
+		{
+			Action action;
+			while (pending.TryDequeue(out action))
+			{
+				action();
+			}
+		}
+	}
+}
