@@ -266,7 +266,10 @@ namespace PubNubMessaging.Core
 
 		public object DeserializeToObject(string jsonString)
 		{
-			return Plain(JToken.Parse(jsonString));
+			using (var reader = new JsonTextReader(new System.IO.StringReader(jsonString)) { DateParseHandling = DateParseHandling.None })
+			{
+				return Plain(JToken.ReadFrom(reader));
+			}
 		}
 
 		static object Plain(JToken token)
