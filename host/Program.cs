@@ -3,6 +3,7 @@
 // line, as the editor plays an open scene) and runs frames until the game quits or the frame
 // limit passes.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -36,7 +37,30 @@ public static class Program
 	public static void Start(string scene)
 	{
 		Engine.Reset();
+		ForgetSingletons();
 		SceneTable.Register();
 		Application.LoadLevel(scene);
+	}
+
+	/// <summary>
+	/// A new start is a new process: the singletons' static instances are forgotten with the
+	/// objects that held them.
+	/// </summary>
+	static void ForgetSingletons()
+	{
+		foreach (var type in typeof(SplashSceneController).Assembly.GetTypes())
+		{
+			for (var t = type.BaseType; t != null; t = t.BaseType)
+			{
+				if (t.IsGenericType && !t.ContainsGenericParameters)
+				{
+					var field = t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
+					if (field != null && !field.IsLiteral)
+					{
+						field.SetValue(null, null);
+					}
+				}
+			}
+		}
 	}
 }

@@ -8,6 +8,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("SplashScene", typeof(SplashSceneController));
 	}
 
 	static void Add(string scene, params Type[] controllers)

@@ -31,6 +31,11 @@ public class Singleton<T>
 		Singleton<T>.instance = Singleton<T>.Instance;
 	}
 
+	public static void CreateInstance()
+	{
+		Instantiate();
+	}
+
 	public static T FindInstance()
 	{
 		return Singleton<T>.instance;

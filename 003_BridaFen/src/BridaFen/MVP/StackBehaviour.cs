@@ -36,5 +36,10 @@ namespace BridaFen.MVP
 		History = 1 << 3,
 		
 		DontPop = 1 << 4,
+
+		/// <summary>
+		/// Wait until the scene that is loading now has finished before this push runs.
+		/// </summary>
+		WaitCurrentScene = 1 << 5,
 	}
 }

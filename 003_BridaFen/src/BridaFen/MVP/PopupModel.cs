@@ -1,0 +1,10 @@
+namespace BridaFen.MVP
+{
+    /// <summary>
+    /// Base of the popups' models: the scene that shows the popup.
+    /// </summary>
+    public class PopupModel
+    {
+        public SceneName scene;
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace BridaFen.MVP
+{
+    /// <summary>
+    /// Base of the scenes' views: the stack item's model, as a T, is given to the subclass through
+    /// SceneController_OnModelChanged once the view is bound to its scene.
+    /// </summary>
+    public abstract class SceneController<T> : View where T : class
+    {
+        protected T model;
+
+        /// <summary>
+        /// Used when the scene is pushed with no model; null loads nothing.
+        /// </summary>
+        protected virtual T MakeDefaultModel()
+        {
+            return null;
+        }
+
+        public virtual void Awake()
+        {
+        }
+
+        public override void OnInitialized()
+        {
+            model = StackItem.Model as T;
+            if (model == null && StackItem.Model == null)
+            {
+                model = MakeDefaultModel();
+                StackItem.Model = model;
+            }
+            if (model != null)
+            {
+                SceneController_OnModelChanged();
+            }
+            else
+            {
+                Log.Warning("INVALID SCENE MODEL: {0}; expected type {1}", StackItem.Model, typeof(T));
+            }
+        }
+
+        protected virtual void SceneController_OnModelChanged()
+        {
+        }
+
+        /// <summary>
+        /// Goes back to the scene below, if there is one.
+        /// </summary>
+        public virtual void OnBackButton()
+        {
+            if (Singleton<MVPStack>.Instance.Depth > 1)
+            {
+                Singleton<MVPStack>.Instance.Pop();
+            }
+        }
+
+        public override bool CanCreateView(object model)
+        {
+            return model == null || model is T;
+        }
+    }
+}
