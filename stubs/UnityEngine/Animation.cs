@@ -7,11 +7,25 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+		Dictionary<int, object> values;
+		object valuesOwner;
 		int state;
 
+		/// <summary>Each animator has its own parameters, a copy made by Instantiate too.</summary>
+		Dictionary<int, object> parameters
+		{
+			get
+			{
+				if (valuesOwner != this)
+				{
+					values = values == null ? new Dictionary<int, object>() : new Dictionary<int, object>(values);
+					valuesOwner = this;
+				}
+				return values;
+			}
+		}
+
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		public static int StringToHash(string name)
 		{
@@ -41,28 +55,18 @@ namespace UnityEngine
 			state = stateNameHash;
 		}
 
-		public void Play(string stateName)
-		{
-			state = StringToHash(stateName);
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			return new AnimatorStateInfo(state);
 		}
 
 		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(StringToHash(name)); }
 		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
 		public void SetInteger(int id, int value) { parameters[id] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) && v is float f ? f : 0f; }
 	}
 
-	/// <summary>The current state: every animation has finished at once (normalizedTime 1).</summary>
+	/// <summary>The current state: every animation has finished at once (length 0).</summary>
 	public struct AnimatorStateInfo
 	{
 		readonly int hash;
@@ -72,20 +76,12 @@ namespace UnityEngine
 			this.hash = hash;
 		}
 
-		public int fullPathHash { get { return hash; } }
-		public int shortNameHash { get { return hash; } }
-		public float normalizedTime { get { return 1f; } }
 		public float length { get { return 0f; } }
-		public bool loop { get { return false; } }
 
 		public bool IsName(string name)
 		{
 			return Animator.StringToHash(name) == hash;
 		}
-	}
-
-	public class RuntimeAnimatorController : Object
-	{
 	}
 
 	public struct Keyframe
@@ -122,12 +118,6 @@ namespace UnityEngine
 			{
 				AddKey(k);
 			}
-		}
-
-		public Keyframe[] keys
-		{
-			get { return keyList.ToArray(); }
-			set { keyList.Clear(); foreach (var k in value) AddKey(k); }
 		}
 
 		public int length
@@ -184,17 +174,6 @@ namespace UnityEngine
 			}
 			return keyList[keyList.Count - 1].value;
 		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, s), new Keyframe(timeEnd, valueEnd, s, 0));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
 	}
 
 	public enum ParticleSystemSimulationSpace { Local, World }
@@ -208,11 +187,6 @@ namespace UnityEngine
 		public float duration { get; set; } = 5f;
 		public Color startColor { get; set; } = Color.white;
 		public ParticleSystemSimulationSpace simulationSpace { get; set; }
-
-		public bool isStopped
-		{
-			get { return !isPlaying; }
-		}
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { isPlaying = true; }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio: AudioSource keeps its clip and settings and whether it is playing
-// (no sound is made); AudioClip and AudioListener are plain.
+// (no sound is made); AudioClip is plain.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -13,10 +13,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 
 		float started;
 
@@ -41,19 +38,5 @@ namespace UnityEngine
 		{
 			playing = false;
 		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		public static Touch[] touches
 		{
@@ -48,11 +47,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return KeysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return KeysUp.Contains(key);
 		}
 
 		public static bool GetMouseButtonDown(int button)

@@ -8,12 +8,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed)
-		{
-			rng = new System.Random(seed);
-		}
+		static readonly System.Random rng = new System.Random();
 
 		/// <summary>min inclusive, max exclusive (max when min == max).</summary>
 		public static int Range(int min, int max)
@@ -25,11 +20,6 @@ namespace UnityEngine
 		public static float Range(float min, float max)
 		{
 			return min + (float)rng.NextDouble() * (max - min);
-		}
-
-		public static float value
-		{
-			get { return (float)rng.NextDouble(); }
 		}
 	}
 

@@ -75,11 +75,6 @@ namespace UnityEngine
 			get { return !isDone; }
 		}
 
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
 		/// <summary>Null while loading or on success; the failure text otherwise.</summary>
 		public string error
 		{
@@ -108,11 +103,6 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		public Object mainAsset
-		{
-			get { return Load(name); }
-		}
-
 		public Object Load(string name)
 		{
 			return Load(name, typeof(GameObject));
@@ -138,11 +128,6 @@ namespace UnityEngine
 			u1 = u32_1;
 			u2 = u32_2;
 			u3 = u32_3;
-		}
-
-		public bool isValid
-		{
-			get { return (u0 | u1 | u2 | u3) != 0; }
 		}
 
 		/// <summary>Reads 32 hex digits, eight per 32-bit part (a shorter text fills with zeros).</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics types: colliders and rigidbodies hold their settings; there is no
+// Stand-in for Unity's physics types: colliders hold their settings; there is no
 // physics world here, so ray casts and overlap tests find nothing. Ray, Plane and Bounds do their
 // plain geometry.
 using System;
@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	public class BoxCollider : Collider
@@ -27,26 +26,12 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
-	}
-
-	public class Rigidbody : Component
-	{
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public Vector3 velocity { get; set; }
-	}
-
-	public class Rigidbody2D : Component
-	{
-		public bool isKinematic { get; set; }
-		public Vector2 velocity { get; set; }
 	}
 
 	public struct Ray
@@ -114,21 +99,11 @@ namespace UnityEngine
 			get { return extents * 2f; }
 			set { extents = value * 0.5f; }
 		}
-
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
 	}
 
 	public static class Physics
@@ -165,11 +140,6 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName)
 		{
 			return Array.IndexOf(names, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < names.Length ? names[layer] : "";
 		}
 	}
 }

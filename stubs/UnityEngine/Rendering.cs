@@ -44,7 +44,6 @@ namespace UnityEngine
 			cameras.Remove(this);
 		}
 
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
@@ -108,8 +107,6 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public bool overrideSorting { get; set; }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-
 		public bool isRootCanvas
 		{
 			get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
@@ -126,33 +123,24 @@ namespace UnityEngine
 
 	public class CanvasRenderer : Component
 	{
-		Color color = Color.white;
+		float alpha = 1f;
 
 		public void SetAlpha(float alpha)
 		{
-			color.a = alpha;
+			this.alpha = alpha;
 		}
 
 		public float GetAlpha()
 		{
-			return color.a;
+			return alpha;
 		}
 
-		public void SetColor(Color c)
-		{
-			color = c;
-		}
-
-		public Color GetColor()
-		{
-			return color;
-		}
 	}
 
 	public class Renderer : Component
 	{
 		Material[] shared;
-		Renderer sharedOwner;
+		object sharedOwner;
 
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
@@ -169,7 +157,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (sharedOwner != (object)this)
+				if (sharedOwner != this)
 				{
 					shared = shared == null ? new[] { new Material((Shader)null) } : Array.ConvertAll(shared, m => m == null ? null : new Material(m));
 					sharedOwner = this;
@@ -188,12 +176,6 @@ namespace UnityEngine
 			get { var m = materials; return m.Length > 0 ? m[0] : null; }
 			set { materials = new[] { value }; }
 		}
-
-		public Material sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
 	}
 
 	public class SpriteRenderer : Renderer
@@ -208,11 +190,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-
 		public void SetPosition(int index, Vector3 position)
 		{
-			points[index] = position;
 		}
 
 		public void SetColors(Color start, Color end)
@@ -273,7 +252,6 @@ namespace UnityEngine
 		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-		public bool HasProperty(string name) { return properties.ContainsKey(name); }
 
 		internal override Object CloneObject(Dictionary<Object, Object> map)
 		{
@@ -285,7 +263,6 @@ namespace UnityEngine
 
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
 
 	public class Texture : Object
 	{
@@ -303,32 +280,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
-		{
-		}
-
-		/// <summary>Keeps the encoded image; only the size of a PNG is read from it.</summary>
-		public bool LoadImage(byte[] data)
-		{
-			encoded = data;
-			if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{
-				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			}
-			return data != null;
-		}
-
-		byte[] encoded;
-
-		public byte[] EncodeToPNG()
-		{
-			return encoded;
-		}
-
-		public void Apply()
-		{
-		}
 	}
 
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
@@ -354,46 +305,15 @@ namespace UnityEngine
 		public static void ReleaseTemporary(RenderTexture temp)
 		{
 		}
-
-		public void Release()
-		{
-		}
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; set; }
-		public Rect rect { get; set; }
-
-		public Bounds bounds
-		{
-			get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0f)); }
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect };
-		}
 	}
 
 	public class Font : Object
 	{
-	}
-
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public class RectOffset
-	{
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 	}
 
 	public static class Graphics
@@ -413,14 +333,6 @@ namespace UnityEngine
 		{
 			return true;
 		}
-
-		public static string deviceUniqueIdentifier { get; set; } = "stand-in-device";
-		public static string deviceModel { get; set; } = "stand-in";
-		public static string operatingSystem
-		{
-			get { return Environment.OSVersion.ToString(); }
-		}
-		public static int systemMemorySize { get; set; } = 2048;
 	}
 
 	public class LightmapData

@@ -41,26 +41,11 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public abstract class AbstractEventData
-	{
-		public bool used { get; private set; }
-
-		public void Use()
-		{
-			used = true;
-		}
-	}
-
-	public class BaseEventData : AbstractEventData
+	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem)
 		{
-			currentInputModule = eventSystem;
 		}
-
-		internal EventSystem currentInputModule;
-
-		public GameObject selectedObject { get; set; }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -72,23 +57,9 @@ namespace UnityEngine.EventSystems
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 		public GameObject pointerEnter { get; set; }
-		public GameObject pointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
 		public Camera pressEventCamera { get; set; }
-		public Camera enterEventCamera { get; set; }
-		public int clickCount { get; set; }
-		public bool dragging { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-	}
-
-	public struct RaycastResult
-	{
-		public GameObject gameObject;
-		public float distance;
-		public Vector3 worldPosition;
-		public Vector2 screenPosition;
 	}
 
 	public interface IEventSystemHandler { }

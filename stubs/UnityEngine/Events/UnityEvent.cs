@@ -31,11 +31,6 @@ namespace UnityEngine.Events
 		{
 			listeners.Clear();
 		}
-
-		public int GetPersistentEventCount()
-		{
-			return 0;
-		}
 	}
 
 	[Serializable]

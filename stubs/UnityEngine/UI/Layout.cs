@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI layout and scrolling: LayoutGroup (+Horizontal/Vertical/Grid),
-// LayoutElement, ScrollRect, and the canvas helpers CanvasScaler and GraphicRaycaster. Layout is not
+// LayoutElement, ScrollRect and GraphicRaycaster. Layout is not
 // computed (nothing is drawn); preferred sizes add up the children's sizes.
 using System;
 using UnityEngine.Events;
@@ -9,12 +9,9 @@ namespace UnityEngine.UI
 {
 	public abstract class LayoutGroup : UIBehaviour
 	{
-		public RectOffset padding { get; set; } = new RectOffset();
-		public TextAnchor childAlignment { get; set; }
-
 		internal virtual float Along(bool horizontal, float sum, float max, int count)
 		{
-			return horizontal ? padding.horizontal + max : padding.vertical + max;
+			return max;
 		}
 
 		float Preferred(bool horizontal)
@@ -51,8 +48,6 @@ namespace UnityEngine.UI
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing { get; set; }
-		public bool childForceExpandWidth { get; set; } = true;
-		public bool childForceExpandHeight { get; set; } = true;
 
 		internal abstract bool IsHorizontal { get; }
 
@@ -62,8 +57,7 @@ namespace UnityEngine.UI
 			{
 				return base.Along(horizontal, sum, max, count);
 			}
-			float pad = horizontal ? padding.horizontal : padding.vertical;
-			return pad + sum + spacing * Mathf.Max(0, count - 1);
+			return sum + spacing * Mathf.Max(0, count - 1);
 		}
 	}
 
@@ -85,20 +79,13 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-		public Vector2 spacing { get; set; }
-		public int constraintCount { get; set; } = 2;
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
-		public bool ignoreLayout { get; set; }
-		public float minWidth { get; set; } = -1f;
 		public float minHeight { get; set; } = -1f;
 		public float preferredWidth { get; set; } = -1f;
 		public float preferredHeight { get; set; } = -1f;
-		public float flexibleWidth { get; set; } = -1f;
-		public float flexibleHeight { get; set; } = -1f;
 	}
 
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -107,21 +94,18 @@ namespace UnityEngine.UI
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
 		ScrollRectEvent changed;
-		ScrollRect changedOwner;
+		object changedOwner;
 		Vector2 normalized = new Vector2(0f, 1f);
 
 		public RectTransform content { get; set; }
-		public RectTransform viewport { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
-		public bool inertia { get; set; } = true;
-		public Vector2 velocity { get; set; }
 
 		public ScrollRectEvent onValueChanged
 		{
 			get
 			{
-				if (changedOwner != (object)this)
+				if (changedOwner != this)
 				{
 					changed = new ScrollRectEvent();
 					changedOwner = this;
@@ -164,12 +148,10 @@ namespace UnityEngine.UI
 
 		public void StopMovement()
 		{
-			velocity = Vector2.zero;
 		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData)
 		{
-			StopMovement();
 		}
 
 		/// <summary>Moves the content by the drag's delta along the allowed axes.</summary>
@@ -187,12 +169,6 @@ namespace UnityEngine.UI
 		public virtual void OnEndDrag(PointerEventData eventData)
 		{
 		}
-	}
-
-	public class CanvasScaler : UIBehaviour
-	{
-		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
-		public float matchWidthOrHeight { get; set; }
 	}
 
 	public class GraphicRaycaster : BaseRaycaster

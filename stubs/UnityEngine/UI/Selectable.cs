@@ -14,12 +14,6 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 		public Graphic targetGraphic { get; set; }
 
-		public Image image
-		{
-			get { return targetGraphic as Image; }
-			set { targetGraphic = value; }
-		}
-
 		public Animator animator
 		{
 			get { return GetComponent<Animator>(); }
@@ -28,11 +22,6 @@ namespace UnityEngine.UI
 		public virtual bool IsInteractable()
 		{
 			return interactable;
-		}
-
-		protected bool IsPressed()
-		{
-			return pressed;
 		}
 
 		bool pressed;
@@ -55,13 +44,6 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public virtual void Select()
-		{
-			if (EventSystem.current != null)
-			{
-				EventSystem.current.SetSelectedGameObject(gameObject);
-			}
-		}
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -70,14 +52,14 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : UnityEvent { }
 
 		ButtonClickedEvent click;
-		Button clickOwner;
+		object clickOwner;
 
 		/// <summary>Each button has its own event, a copy made by Instantiate too (listeners are not shared).</summary>
 		public ButtonClickedEvent onClick
 		{
 			get
 			{
-				if (clickOwner != (object)this)
+				if (clickOwner != this)
 				{
 					click = new ButtonClickedEvent();
 					clickOwner = this;
@@ -109,13 +91,13 @@ namespace UnityEngine.UI
 		ToggleGroup toggleGroup;
 
 		ToggleEvent onValueChangedEvent;
-		Toggle onValueChangedOwner;
+		object onValueChangedOwner;
 
 		public ToggleEvent onValueChanged
 		{
 			get
 			{
-				if (onValueChangedOwner != (object)this)
+				if (onValueChangedOwner != this)
 				{
 					onValueChangedEvent = new ToggleEvent();
 					onValueChangedOwner = this;
@@ -128,8 +110,6 @@ namespace UnityEngine.UI
 				onValueChangedOwner = this;
 			}
 		}
-		public Graphic graphic;
-
 		public ToggleGroup group
 		{
 			get { return toggleGroup; }
@@ -185,13 +165,13 @@ namespace UnityEngine.UI
 	public class ToggleGroup : UIBehaviour
 	{
 		List<Toggle> toggleList;
-		ToggleGroup listOwner;
+		object listOwner;
 
 		List<Toggle> toggles
 		{
 			get
 			{
-				if (listOwner != (object)this)
+				if (listOwner != this)
 				{
 					toggleList = new List<Toggle>();
 					listOwner = this;
@@ -234,15 +214,6 @@ namespace UnityEngine.UI
 			return toggles.Where(t => t.isOn);
 		}
 
-		public bool AnyTogglesOn()
-		{
-			return toggles.Any(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff()
-		{
-			NotifyToggleOn(null);
-		}
 	}
 
 	public class Slider : Selectable
@@ -253,13 +224,13 @@ namespace UnityEngine.UI
 		float current;
 
 		SliderEvent onValueChangedEvent;
-		Slider onValueChangedOwner;
+		object onValueChangedOwner;
 
 		public SliderEvent onValueChanged
 		{
 			get
 			{
-				if (onValueChangedOwner != (object)this)
+				if (onValueChangedOwner != this)
 				{
 					onValueChangedEvent = new SliderEvent();
 					onValueChangedOwner = this;
@@ -296,12 +267,6 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
-
-		public float normalizedValue
-		{
-			get { return Mathf.InverseLerp(minValue, maxValue, current); }
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
 	}
 
 	public class Scrollbar : Selectable
@@ -314,13 +279,13 @@ namespace UnityEngine.UI
 		float current;
 
 		ScrollEvent onValueChangedEvent;
-		Scrollbar onValueChangedOwner;
+		object onValueChangedOwner;
 
 		public ScrollEvent onValueChanged
 		{
 			get
 			{
-				if (onValueChangedOwner != (object)this)
+				if (onValueChangedOwner != this)
 				{
 					onValueChangedEvent = new ScrollEvent();
 					onValueChangedOwner = this;
@@ -365,13 +330,13 @@ namespace UnityEngine.UI
 		string value = "";
 
 		SubmitEvent onEndEditEvent;
-		InputField onEndEditOwner;
+		object onEndEditOwner;
 
 		public SubmitEvent onEndEdit
 		{
 			get
 			{
-				if (onEndEditOwner != (object)this)
+				if (onEndEditOwner != this)
 				{
 					onEndEditEvent = new SubmitEvent();
 					onEndEditOwner = this;
@@ -385,13 +350,13 @@ namespace UnityEngine.UI
 			}
 		}
 		OnChangeEvent onValueChangedEvent;
-		InputField onValueChangedOwner;
+		object onValueChangedOwner;
 
 		public OnChangeEvent onValueChanged
 		{
 			get
 			{
-				if (onValueChangedOwner != (object)this)
+				if (onValueChangedOwner != this)
 				{
 					onValueChangedEvent = new OnChangeEvent();
 					onValueChangedOwner = this;
@@ -406,8 +371,6 @@ namespace UnityEngine.UI
 		}
 		public int characterLimit { get; set; }
 		public ContentType contentType { get; set; }
-		public Text textComponent { get; set; }
-		public Graphic placeholder { get; set; }
 
 		public OnChangeEvent onValueChange
 		{
@@ -430,27 +393,7 @@ namespace UnityEngine.UI
 					return;
 				}
 				this.value = v;
-				if (textComponent != null)
-				{
-					textComponent.text = v;
-				}
 				onValueChanged.Invoke(v);
-			}
-		}
-
-		public bool isFocused { get; private set; }
-
-		public void ActivateInputField()
-		{
-			isFocused = true;
-		}
-
-		public void DeactivateInputField()
-		{
-			if (isFocused)
-			{
-				isFocused = false;
-				onEndEdit.Invoke(value);
 			}
 		}
 	}
