@@ -191,24 +191,17 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 
 namespace UnityEngine.Assertions
 {
-	public static class Assert
+	// Imported by the game; nothing from it is used (its Assert calls are the game's own BridaFen.Assert).
+	internal static class AssertionsNamespace
 	{
-		public static void True(bool condition, string message = null)
-		{
-			if (!condition)
-			{
-				Debug.LogError("Assertion failed" + (message == null ? "" : ": " + message));
-			}
-		}
 	}
 }
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute
+	// Imported by the game; nothing from it is used.
+	internal static class SerializationNamespace
 	{
-		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }
 
