@@ -5,7 +5,6 @@ using SELLEVAN;
 using SELLEVAN.Bank;
 using SELLEVAN.Bank.Datastore;
 using Newtonsoft.Json;
-using ST;
 
 public class ASCBalance
 {

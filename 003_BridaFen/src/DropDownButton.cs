@@ -1,5 +1,4 @@
 using BridaFen.MVP;
-using SELLEVAN.Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using Facebook;
-using Facebook.MiniJSON;
 
 using Const = FacebookHelper.Const;
 

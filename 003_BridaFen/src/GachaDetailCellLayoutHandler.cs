@@ -2,7 +2,6 @@ using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
 using dataStore = BridaFen.DataStore.DataStore;
 using BridaFen.UIStack;
-using LCDSDK;
 
 public class GachaDetailCellLayoutHandler : BaseLayoutHandler
 {

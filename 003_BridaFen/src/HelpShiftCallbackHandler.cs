@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using HSMiniJSON;
-using ItemModel=Item;
 using SELLEVAN.Internal.Web;
-using ST;
 using System.Linq;
 using SELLEVAN;
-using UC;
 using UnityEngine;
 
 /// <summary>
@@ -19,7 +16,7 @@ public class HelpShiftCallbackHandler : SDKWebCallbackHandler
     /// <summary>
     /// One handler instance serves one request; Add on keys already present would throw.
     /// </summary>
-    private Dictionary<String, Object> configMap = new Dictionary<String, Object>();
+    private Dictionary<String, object> configMap = new Dictionary<String, object>();
 
     public HelpShiftCallbackHandler(Action<Dictionary<string, object>> callback)
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SELLEVAN.Internal.Web;
 using UnityEngine;
 using SELLEVAN;
-using SDKWebApi;
 using HSMiniJSON;
 
 
