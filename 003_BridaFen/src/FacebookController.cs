@@ -3,7 +3,6 @@ using System;
 
 using Facebook;
 
-using Const = FacebookHelper.Const;
 
 using BridaFen.SceneTransitionManager;
 
