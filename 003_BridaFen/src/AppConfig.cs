@@ -84,7 +84,7 @@ public class AppConfig {
 
   public static LogLevel LogLevel {
     get {
-      return IsProduction ? LogLevel.Error : LogLevel.ProductionLogLvl | LogLevel.Error;
+      return IsProduction ? LogLevel.Error : LogLevel.Production | LogLevel.Error;
     }
   }
   public static readonly bool EnableDebug = !IsProduction;

@@ -1,0 +1,212 @@
+// Stand-in for the game's server: answers the client's login-flow endpoints from the data files
+// (server.json: versions and store URL; login.json: the player's state; master.json: master data,
+// served as Thrift binary written by the game's own ThriftMasterData.MasterData.Write).
+// Every API call checks the SDK session token (401), the client version (412) and the master data
+// version (409), as the client's BBRequest expects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Thrift.Protocol;
+using Thrift.Transport;
+using ThriftMasterData;
+
+namespace GameServer
+{
+	public class LocalGameServer : IDisposable
+	{
+		const string TokenHeader = "sellevan-token";
+		const string TokenPrefix = "lcd-local.";
+
+		readonly string dataDir;
+		readonly HttpListener listener = new HttpListener();
+		readonly HashSet<string> liveTokens = new HashSet<string>();
+		readonly HashSet<string> expiredTokens = new HashSet<string>();
+		readonly HashSet<string> knownUsers = new HashSet<string>();
+		readonly object sync = new object();
+
+		public LocalGameServer(string dataDir)
+		{
+			this.dataDir = dataDir;
+			var settings = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "server.json")));
+			MasterDataVersion = (int)settings["masterDataVersion"];
+			MinClientVersion = (string)settings["minClientVersion"];
+			AppstoreUrl = (string)settings["androidAppstoreUrl"];
+		}
+
+		/// <summary>The master data version clients must send; another one is answered 409.</summary>
+		public int MasterDataVersion { get; set; }
+
+		/// <summary>Older clients are answered 412 (update required).</summary>
+		public string MinClientVersion { get; set; }
+
+		public string AppstoreUrl { get; set; }
+
+		public int Port { get; private set; }
+
+		public void Start(int port)
+		{
+			Port = port;
+			listener.Prefixes.Add("http://localhost:" + port + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Task.Run(Serve);
+		}
+
+		/// <summary>Ends every session so far: their tokens are answered 401 from now on.</summary>
+		public void ExpireSessions()
+		{
+			lock (sync)
+			{
+				expiredTokens.UnionWith(liveTokens);
+				liveTokens.Clear();
+			}
+		}
+
+		/// <summary>Master data of the data file as the client downloads it.</summary>
+		public byte[] MasterDataBytes()
+		{
+			var masterData = JsonConvert.DeserializeObject<MasterData>(File.ReadAllText(Path.Combine(dataDir, "master.json")));
+			var buffer = new TMemoryBuffer();
+			masterData.Write(new TBinaryProtocol(buffer));
+			return buffer.GetBuffer();
+		}
+
+		public void Dispose()
+		{
+			if (listener.IsListening)
+			{
+				listener.Stop();
+			}
+			listener.Close();
+		}
+
+		async Task Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = await listener.GetContextAsync().ConfigureAwait(false);
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				try
+				{
+					Answer(context);
+				}
+				catch (Exception e)
+				{
+					Reply(context, 500, new JObject { ["reason"] = e.Message });
+				}
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			var request = context.Request;
+			string path = request.Url.AbsolutePath.TrimEnd('/');
+			Console.WriteLine("GameServer: " + request.HttpMethod + " " + request.Url.PathAndQuery);
+
+			string masterPath = "/masterdata/" + MasterDataVersion + "/client_master.bin";
+			if (path.StartsWith("/masterdata/"))
+			{
+				if (path != masterPath)
+				{
+					Reply(context, 404, new JObject { ["reason"] = "no such master data" });
+					return;
+				}
+				var bytes = MasterDataBytes();
+				context.Response.ContentType = "application/octet-stream";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+				return;
+			}
+
+			string token = request.Headers[TokenHeader];
+			lock (sync)
+			{
+				if (string.IsNullOrEmpty(token) || !token.StartsWith(TokenPrefix) || expiredTokens.Contains(token))
+				{
+					Reply(context, 401, new JObject { ["reason"] = "session expired" });
+					return;
+				}
+				liveTokens.Add(token);
+			}
+			Version clientVersion;
+			if (!Version.TryParse(request.QueryString["clientVersion"], out clientVersion) || clientVersion < Version.Parse(MinClientVersion))
+			{
+				Reply(context, 412, new JObject { ["reason"] = "update required", ["androidAppstoreUrl"] = AppstoreUrl });
+				return;
+			}
+			if (request.QueryString["masterVersion"] != MasterDataVersion.ToString())
+			{
+				Reply(context, 409, new JObject { ["reason"] = "master data changed", ["masterDataVersion"] = MasterDataVersion });
+				return;
+			}
+
+			// The SDK user is the middle part of the token.
+			string user = token.Substring(TokenPrefix.Length).Split('.')[0];
+			string route = request.HttpMethod + " " + path;
+			switch (route)
+			{
+				case "GET /auth/prelogin":
+					bool active;
+					lock (sync)
+					{
+						active = knownUsers.Contains(user);
+					}
+					Reply(context, 200, Result(new JObject { ["activeUser"] = active }));
+					break;
+				case "POST /auth/login":
+					lock (sync)
+					{
+						knownUsers.Add(user);
+					}
+					Reply(context, 200, Login());
+					break;
+				case "GET /auth/token":
+					Reply(context, 200, Result(new JObject { ["oauth_token"] = Guid.NewGuid().ToString("N") }));
+					break;
+				case "GET /gamer/sync":
+					Reply(context, 200, Result(new JObject { ["gamerSync"] = Login()["gamerSync"] }));
+					break;
+				default:
+					Reply(context, 404, new JObject { ["reason"] = "unknown endpoint " + route });
+					break;
+			}
+		}
+
+		JObject Login()
+		{
+			return JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "login.json")));
+		}
+
+		static JObject Result(JToken result)
+		{
+			return new JObject { ["result"] = result };
+		}
+
+		static void Reply(HttpListenerContext context, int status, JObject body)
+		{
+			if (status == 200)
+			{
+				body["success"] = true;
+				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			}
+			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
+			context.Response.StatusCode = status;
+			context.Response.ContentType = "application/json";
+			context.Response.ContentLength64 = bytes.Length;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+	}
+}
