@@ -1,6 +1,5 @@
 using UnityEngine;
 using BridaFen.Supernova.Client;
-using Const;
 using Core;
 
 public class MainHeader : MonoBehaviour
