@@ -130,6 +130,13 @@ namespace GameServer
 				return;
 			}
 
+			if (path.StartsWith("/analytics/"))
+			{
+				// The SDK's analytics channel: events are taken and dropped.
+				Reply(context, 200, new JObject());
+				return;
+			}
+
 			string token = request.Headers[TokenHeader];
 			lock (sync)
 			{
