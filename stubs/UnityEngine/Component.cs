@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -17,9 +18,35 @@ namespace UnityEngine
 			go.components.Add(this);
 		}
 
+		/// <summary>
+		/// Instantiate's copy, as Unity makes it: the game's serialized fields are copied (lists and
+		/// arrays as new collections), its other fields start as in a new instance.
+		/// </summary>
 		internal object CloneComponent()
 		{
-			return MemberwiseClone();
+			var clone = MemberwiseClone();
+			object fresh = null;
+			for (var type = GetType(); type != null && type.Assembly != typeof(Component).Assembly; type = type.BaseType)
+			{
+				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					object value = f.GetValue(this);
+					if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+					{
+						fresh = fresh ?? Activator.CreateInstance(GetType(), true);
+						f.SetValue(clone, f.GetValue(fresh));
+					}
+					else if (value is Array array)
+					{
+						f.SetValue(clone, array.Clone());
+					}
+					else if (value is IList && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						f.SetValue(clone, Activator.CreateInstance(f.FieldType, value));
+					}
+				}
+			}
+			return clone;
 		}
 
 		public GameObject gameObject
