@@ -1,3 +1,4 @@
+using BattleScene;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 

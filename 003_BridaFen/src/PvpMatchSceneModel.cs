@@ -1,0 +1,149 @@
+using BridaFen.Common;
+using ThriftMasterData;
+
+/// <summary>
+/// Model of the PvP match (pre-battle) scene: the kind of match to look for, and the player's
+/// league, win streak and event points to show.
+/// </summary>
+public class PvpMatchSceneModel
+{
+	/// <summary>
+	/// A bar from Min to Max filled up to Current.
+	/// </summary>
+	public class RankProgress
+	{
+		public long Min { get; private set; }
+		public long Max { get; private set; }
+		public long Current { get; private set; }
+
+		public RankProgress(long min, long max, long current)
+		{
+			Min = min;
+			Max = max;
+			Current = current;
+		}
+	}
+
+	public Const.PvpMatchupType PvpMatchupType { get; private set; }
+	public Const.PvpBattleType PvpBattleType { get; private set; }
+	public Const.PvpRankType PvpRankType { get; private set; }
+	public EventStatus.Event CurrentEvent { get; private set; }
+	public int PvpTier { get; private set; }
+	public TournamentMatchParams TournamentParams { get; set; }
+
+	public EventPointTypeModel EPTModel { get; private set; }
+	public EventData GamerEvent { get; private set; }
+	public long SoloScore { get; private set; }
+	public long GuildScore { get; private set; }
+
+	public PvpMatchSceneModel(Const.PvpMatchupType matchupType, Const.PvpBattleType battleType, Const.PvpRankType rankType, EventStatus.Event currentEvent, int tier = 0)
+	{
+		PvpMatchupType = matchupType;
+		PvpBattleType = battleType;
+		PvpRankType = rankType;
+		CurrentEvent = currentEvent;
+		PvpTier = tier;
+		EPTModel = new EventPointTypeModel(Const.EventPointType.Solo);
+		if (CurrentEvent != null) {
+			GamerEvent = Gamer.GetGamerEvent(CurrentEvent.Id);
+			SoloScore = GamerEvent == null ? 0 : GamerEvent.Score;
+			Guild guild = SuperNovaModelManager.Instance.Get<Guild>();
+			if (guild != null) {
+				GuildEventData guildEvent = guild.GetGuildEventData(CurrentEvent.Id);
+				GuildScore = guildEvent == null ? 0 : guildEvent.Score;
+			}
+		}
+	}
+
+	private Gamer Gamer {
+		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
+	}
+
+	public int EventId {
+		get { return CurrentEvent != null ? CurrentEvent.Id : 0; }
+	}
+
+	public bool IsTournament {
+		get { return PvpMatchupType == Const.PvpMatchupType.Tournament; }
+	}
+
+	/// <summary>
+	/// League points are at stake only in a ranked (LP) match.
+	/// </summary>
+	public bool IsLeagueMatch {
+		get { return PvpRankType == Const.PvpRankType.LP; }
+	}
+
+	public bool ShowEp {
+		get { return CurrentEvent != null && CurrentEvent.EnableEp; }
+	}
+
+	public PvpLeague League {
+		get { return BBUtils.GetLeagueByLP(Gamer.Pvp.Lp); }
+	}
+
+	public int WinStreak {
+		get { return Gamer.Pvp.ConsecutiveBattlesWon; }
+	}
+
+	public double WinStreakMultiplier {
+		get { return BBUtils.GetWinStreakLPMultiplier(WinStreak); }
+	}
+
+	public float EpMultiplier {
+		get { return CurrentEvent != null ? CurrentEvent.SquadEpMultiplier : 1f; }
+	}
+
+	public EventPvpBoost PvpRaceBoosts {
+		get { return CurrentEvent != null ? EventPvpBoost.GetBoost(CurrentEvent.Id, PvpTier) : null; }
+	}
+
+	public string RankingTitle {
+		get { return ShowEp ? BBLocalization.Get("ui_event_points") : League.Name; }
+	}
+
+	public GamerReward NextRewards {
+		get {
+			if (ShowEp) {
+				EpRewards epReward = EpRewards.GetNextReward(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
+				return epReward != null ? new GamerReward(epReward.RewardId) : null;
+			}
+			PvpLeague next = BBUtils.GetLeagueByLP(League.EndLP + 1);
+			if (next != null && next.StartLP > League.StartLP && next.StartLP > 0) {
+				return new GamerReward(next.EntryReward);
+			}
+			return null;
+		}
+	}
+
+	public string PvpNextRewardText {
+		get { return BBLocalization.Get(ShowEp ? "ui_next_ep_reward" : "ui_next_league_reward"); }
+	}
+
+	/// <summary>
+	/// Event points toward the next event reward, or league points within the current league
+	/// (StartLP 100, EndLP 199, LP 150 gives 100..200 at 150).
+	/// </summary>
+	public RankProgress GetRankProgress()
+	{
+		if (ShowEp) {
+			EpRewards epReward = EpRewards.GetNextReward(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
+			if (epReward == null) {
+				return new RankProgress(0, 1, 1);
+			}
+			int minEp = (int)EpRewards.GetStartRewardEp(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
+			return new RankProgress(minEp, epReward.EpThreshold, SoloScore);
+		}
+		PvpLeague league = League;
+		return new RankProgress(league.StartLP, league.EndLP + 1, Gamer.Pvp.Lp);
+	}
+
+	/// <summary>
+	/// The same progress counted from 0, as the "current/max" text shows it.
+	/// </summary>
+	public RankProgress GetRankProgressForText()
+	{
+		RankProgress progress = GetRankProgress();
+		return new RankProgress(0, progress.Max - progress.Min, progress.Current - progress.Min);
+	}
+}
