@@ -46,11 +46,10 @@ public class InstanceProxy : BaseProxy<GameObject>
 	}
 	
 	//------------------------------------------------------------------------------
-	override protected IEnumerator ProcessAsset(GameObject asset, bool wasImmediate)
+	override protected void ProcessAsset(GameObject asset, bool wasImmediate)
 	{
 		// template is kept after ClearAsset, so Instantiate still works while ready is false.
 		template = asset;
 		ready = true;
-		yield break;
 	}
 }

@@ -52,11 +52,10 @@ public class LightmapProxy : BaseProxy<Texture2D>
 	}
 	
 	//------------------------------------------------------ Loadable Variables
-	override protected IEnumerator	ProcessAsset(Texture2D t, bool wasImmediate)
+	override protected void	ProcessAsset(Texture2D t, bool wasImmediate)
 	{
 		Log.Info("LightmapProxy was given texture for index " + mapIndex);
 		content = t;
-		yield break;
 	}
 	
 	//------

@@ -53,7 +53,7 @@ public class UISpriteProxy : BaseProxy<UIAtlas>
             uiSprite.spriteName = spriteName;
         }
         
-        base.ChangeAsset(assetName);
+        base.ChangeAsset(assetName.fullPath);
     }
     
     /// <summary>
@@ -78,7 +78,12 @@ public class UISpriteProxy : BaseProxy<UIAtlas>
             uiSprite.alpha = 1.0f;
     }
 
-    protected override IEnumerator ProcessAsset(UIAtlas atlas, bool wasImmediate)
+    protected override void ProcessAsset(UIAtlas atlas, bool wasImmediate)
+    {
+        StartCoroutine(ProcessAtlas(atlas, wasImmediate));
+    }
+
+    private IEnumerator ProcessAtlas(UIAtlas atlas, bool wasImmediate)
     {
         if (atlas == null )
         {

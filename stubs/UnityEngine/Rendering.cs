@@ -339,6 +339,7 @@ namespace UnityEngine
 	{
 		public Texture2D lightmapColor { get; set; }
 		public Texture2D lightmapDir { get; set; }
+		public Texture2D lightmapFar { get; set; }
 	}
 
 	public static class LightmapSettings
