@@ -112,6 +112,7 @@ public class UITableView : MonoBehaviour
 		{
 			if (pair.Value != null)
 			{
+				pair.Value.SetParent(null);
 				Destroy(pair.Value.gameObject);
 			}
 		}

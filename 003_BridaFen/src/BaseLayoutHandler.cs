@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// The root of a templated layout. Setting Template fills every templated part below it
+/// (TemplatedText, TemplatedLabel, TemplatedImage... through their Init(templateName)).
+/// </summary>
+public class BaseLayoutHandler : MonoBehaviour
+{
+	private string template;
+
+	public string Template
+	{
+		get { return template; }
+		set
+		{
+			template = value;
+			BroadcastMessage("Init", value, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
