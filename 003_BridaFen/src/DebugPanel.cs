@@ -256,7 +256,7 @@ public class DebugPanel : MonoBehaviour
         }
         // Runs on hide as well as show; skip tutorial is disabled whenever the tutorial is already
         // complete.
-        buttonDescs[0].Button.interactable &= !Singleton<TutorialController>.Instance.IsTutorialComplete;
+        buttonDescs[0].Button.interactable &= !TutorialController.IsTutorialComplete;
     }
 
     /// <summary>

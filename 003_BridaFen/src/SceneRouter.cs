@@ -325,7 +325,7 @@ public static class SceneRouter {
                 // The featured gacha is opened directly only once the gacha list tutorial step is
                 // done and the direct gacha feature is available. Otherwise the plain list is
                 // shown.
-                if (TutorialController.Instance.IsGachaListStepComplete) {
+                if (TutorialController.IsGachaListStepComplete) {
                     var isFeatureAvailable = ThriftMasterData.AvailableFeature.IsFeatureAvailable(Const.AvailableFeatures.FeatureGachaDirect);
                     if (isFeatureAvailable) {
                         var gacha = response.Result.GetAvailableGachas().Find(g => g.Featured);
