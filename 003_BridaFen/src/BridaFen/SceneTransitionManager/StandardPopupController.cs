@@ -8,7 +8,7 @@ namespace BridaFen.SceneTransitionManager {
 	/// <remarks>
 	/// 表示の具体的な内容は `StandardPopupDataModel` に記述する
 	/// </remarks>
-	public class StandardPopupController : PopupController {
+	public class StandardPopupController : BridaFen.MVP.PopupController<StandardPopupDataModel> {
 		public UILabel title;
 		public GameObject contentContainer;
 		public GameObject closeButton;		

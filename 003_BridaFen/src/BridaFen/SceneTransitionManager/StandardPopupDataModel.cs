@@ -1,17 +1,16 @@
 using System;
 using UnityEngine;
 
-namespace BridaFen.SceneTransitionManager
-{
 	/// <summary>
 	/// エンジン謹製のポップアップウィンドウ（ `StandardPopup` ）で使用するデータを管理するクラス
 	/// </summary>
 	/// <remarks>
 	/// 表示・挙動は `StandardPopupController` に実装する
 	/// </remarks>
-	public class StandardPopupDataModel : PopupController.LegacyPopupModel
+	public class StandardPopupDataModel : BridaFen.MVP.PopupModel
 	{
 		public string title;
+		public string message;
 		public bool closeButtonEnabled;
 		public string leftLabel;
 		public string rightLabel;
@@ -36,7 +35,7 @@ namespace BridaFen.SceneTransitionManager
 		public static StandardPopupDataModel Full (string title, string message, string leftLabel, Action leftAction, string rightLabel, Action rightAction, bool closeButtonEnabled = false)
 		{
 			// The message is captured and rendered only when the controller calls buildContent.
-			return Custom (title, (content, font) => 
+			var model = Custom (title, (content, font) => 
 			{                     // 表示内容のクロージャを定義
 				UIPanel panel = content.GetComponent<UIPanel> ();       // 		コンテンツ内容の定義。文字表示
 				UILabel label = content.AddComponent<UILabel> ();
@@ -47,6 +46,8 @@ namespace BridaFen.SceneTransitionManager
 				// The label is anchored to the content panel so it follows that area's size.
 				label.SetAnchor (panel.transform);
 			}, leftLabel, leftAction, rightLabel, rightAction, closeButtonEnabled);
+			model.message = message;
+			return model;
 		}
 		
 		// 
@@ -57,7 +58,7 @@ namespace BridaFen.SceneTransitionManager
 			var model = new StandardPopupDataModel ();
 			// Every model from these factories uses StandardPopupScene, which
 			// ConfirmQuitApplication passes on through popupModel.scene.
-			model.scene = UIStack.Scene.StandardPopupScene;
+			model.scene = BridaFen.MVP.SceneName.StandardPopupScene;
 			model.title = title;
 			model.leftLabel = leftLabel;
 			model.leftAction = leftAction;
@@ -145,7 +146,7 @@ namespace BridaFen.SceneTransitionManager
 
 			// On the splash scene only Retry is offered. Elsewhere Quit is on the left, so back
 			// input quits there rather than retrying.
-			if (UIStack.UIViewStack.Instance.CurrentScene == UIStack.Scene.SplashScene) {
+			if (BridaFen.MVP.Singleton<BridaFen.MVP.MVPStack>.Instance.CurrentScene == BridaFen.MVP.SceneName.SplashScene) {
 				return StandardPopupDataModel.One (Localization.instance.Get("ui_cannot_connect"), Localization.instance.Get("ui_try_again"), Localization.instance.Get("ui_retry"), retry);
 			} else {
 				return StandardPopupDataModel.Full (Localization.instance.Get("ui_cannot_connect"), Localization.instance.Get("ui_try_again"), Localization.instance.Get("ui_quit"), QuitApplication, Localization.instance.Get("ui_retry"), retry);
@@ -179,7 +180,7 @@ namespace BridaFen.SceneTransitionManager
 			// The URL is opened first, then the app quits. Back input takes the same path.
 			return StandardPopupDataModel.One (Localization.instance.Get("ui_new_version"), Localization.instance.Get("ui_improvements"), Localization.instance.Get("ui_update"), delegate {
 				Application.OpenURL(url);
-				SceneControllerBase.Quit();
+				QuitApplication();
 			});
 		}
 
@@ -189,7 +190,7 @@ namespace BridaFen.SceneTransitionManager
 		public static StandardPopupDataModel Maintenance(string message)
 		{
 			// OK and back input both quit. The message is shown as given, not localized.
-			return StandardPopupDataModel.Ok (Localization.instance.Get("ui_be_right_back"), message, SceneControllerBase.Quit);
+			return StandardPopupDataModel.Ok (Localization.instance.Get("ui_be_right_back"), message, QuitApplication);
 		}
 
 		// 
@@ -201,4 +202,3 @@ namespace BridaFen.SceneTransitionManager
 			return StandardPopupDataModel.Ok (Localization.instance.Get("ui_out_of_sync"), Localization.instance.Get("ui_sync_wait"), okAction);
 		}
 	}
-}
