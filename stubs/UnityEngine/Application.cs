@@ -364,6 +364,11 @@ namespace UnityEngine
 			return request;
 		}
 
+		public static ResourceRequest LoadAsync(string path)
+		{
+			return LoadAsync(path, typeof(GameObject));
+		}
+
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object
 		{
 			return LoadAsync(path, typeof(T));
