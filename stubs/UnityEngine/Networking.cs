@@ -1,6 +1,8 @@
 // Stand-in for Unity's WWW, AssetBundle, Hash128 and Caching. WWW fetches http(s) URLs with
 // HttpClient and file URLs from disk, in a background task, and reports isDone when finished.
 // Asset bundles here hold no art: a bundle's assets are blank placeholders named as asked.
+// LoadFromCacheOrDownload keeps each version in a folder under Application.persistentDataPath
+// (Caching) and fails with "CRC Mismatch" when a non-zero crc does not match the fetched bytes.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -21,14 +23,42 @@ namespace UnityEngine
 			task = Task.Run(() => Fetch(url));
 		}
 
+		WWW(string url, string cachedPath, uint crc)
+		{
+			this.url = url;
+			task = Task.Run(() => FetchCached(url, cachedPath, crc));
+		}
+
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0)
 		{
-			return new WWW(url);
+			return new WWW(url, Caching.PathOf(url, version.ToString()), crc);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0)
 		{
-			return new WWW(url);
+			return new WWW(url, Caching.PathOf(url, hash.ToString()), crc);
+		}
+
+		void FetchCached(string address, string cachedPath, uint crc)
+		{
+			if (File.Exists(cachedPath))
+			{
+				data = File.ReadAllBytes(cachedPath);
+				return;
+			}
+			Fetch(address);
+			if (data == null)
+			{
+				return;
+			}
+			if (crc != 0 && Caching.Crc32(data) != crc)
+			{
+				data = null;
+				failure = "CRC Mismatch";
+				return;
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(cachedPath));
+			File.WriteAllBytes(cachedPath, data);
 		}
 
 		void Fetch(string address)
@@ -156,10 +186,49 @@ namespace UnityEngine
 
 	public static class Caching
 	{
-		/// <summary>There is no bundle cache here, so there is nothing to clean.</summary>
+		static string Root
+		{
+			get { return Path.Combine(Application.persistentDataPath, "UnityCache"); }
+		}
+
+		/// <summary>Deletes every version kept by LoadFromCacheOrDownload.</summary>
 		public static bool CleanCache()
 		{
+			if (Directory.Exists(Root))
+			{
+				Directory.Delete(Root, true);
+			}
 			return true;
+		}
+
+		public static bool IsVersionCached(string url, int version)
+		{
+			return File.Exists(PathOf(url, version.ToString()));
+		}
+
+		public static bool IsVersionCached(string url, Hash128 hash)
+		{
+			return File.Exists(PathOf(url, hash.ToString()));
+		}
+
+		internal static string PathOf(string url, string version)
+		{
+			var key = Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(url)));
+			return Path.Combine(Root, key, version);
+		}
+
+		internal static uint Crc32(byte[] bytes)
+		{
+			uint crc = 0xFFFFFFFF;
+			foreach (var b in bytes)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++)
+				{
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+				}
+			}
+			return ~crc;
 		}
 	}
 }
