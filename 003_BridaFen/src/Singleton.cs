@@ -41,6 +41,10 @@ public class Singleton<T>
 		return Singleton<T>.instance;
 	}
 
+	protected virtual void OnDestroy()
+	{
+	}
+
 	public static void Destroy()
 	{
 		if(Singleton<T>.instance != null)
