@@ -252,4 +252,42 @@ public class AssetModuleTests
 		Assert.StartsWith("Unable to find asset", results["Assets/AssetBundles/Nowhere/none.prefab"].Item1.Message);
 		Assert.Null(results["Assets/AssetBundles/Nowhere/none.prefab"].Item2);
 	}
+
+	static ICache<T> CountCache<T>(int maxItems)
+	{
+		// The game's own count-limited cache is internal to its assembly.
+		var type = typeof(BridaFen.EZBundles.EZBundleManager).Assembly.GetType("BridaFen.EZBundles.MRUCacheCountExpiration`1").MakeGenericType(typeof(T));
+		return (ICache<T>)Activator.CreateInstance(type, maxItems);
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator inner, MonoBehaviour host, Action done)
+	{
+		yield return host.StartCoroutine(inner);
+		done();
+	}
+
+	[Fact]
+	public void EZBundleManagerLoadsAManifestAssetFromItsCrcCheckedBundle()
+	{
+		Program.Start("EmptyTestScene");
+		using var server = new FileServer();
+		var bundle = Encoding.UTF8.GetBytes("ui bundle");
+		server.Files["/1/Android/manifest.json"] = Encoding.UTF8.GetBytes("{\"Version\":1,\"Bundles\":[{\"Id\":1,\"Name\":\"ui\",\"Checksum\":" + Crc(bundle) + ",\"Size\":9}],\"Assets\":[{\"Id\":1,\"Name\":\"icon\",\"Path\":\"UI/Icon\",\"BundleId\":1}]}");
+		server.Files["/1/Android/ui.bytes"] = bundle;
+		var manager = BridaFen.EZBundles.EZBundleManager.Instance;
+		manager.Initialize(server.Url, new JsonFxSerializer(), CountCache<UnityEngine.Object>(10), CountCache<AssetBundle>(10));
+		bool ready = false;
+		manager.StartCoroutine(Then(manager.UpdateVersion(1), manager, () => ready = true));
+		Engine.Run(3000, () => ready, 1);
+
+		GameObject icon = null;
+		string missing = null;
+		manager.Load<GameObject>(" /UI/Icon ", o => icon = o);
+		manager.Load<GameObject>("UI/Missing", o => { }, e => missing = e);
+		Engine.Run(3000, () => icon != null, 1);
+
+		Assert.Equal("icon(Clone)", icon.name);
+		Assert.Equal(1, server.HitsOf("/1/Android/ui.bytes"));
+		Assert.Equal("Asset path ui/missing not in manifest", missing);
+	}
 }
