@@ -9,6 +9,7 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 	}
 
 	static void Add(string scene, params Type[] controllers)

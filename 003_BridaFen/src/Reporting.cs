@@ -70,9 +70,13 @@ public static class Reporting
 		return DateTime.UtcNow;
 	}
 
-	public static void ReportStart(string category, string type, object data = null)
+	/// <summary>
+	/// Reports the start event and gives the start time for ReportEnd.
+	/// </summary>
+	public static object ReportStart(string category, string type, Dictionary<string, object> data, object start)
 	{
 		ReportAnalytics(category, type, data);
+		return start ?? GetStart();
 	}
 
 	/// <summary>
@@ -163,6 +167,40 @@ public static class Reporting
 	{
 		ReportBreadcrumb(string.Format("HTTP {0} {1} {2} {3} ({4} ms, {5} bytes sent, {6} received)",
 			method, url, (int)statusCode, status, requestMSec, bytesSent, responseLength));
+	}
+
+	private static readonly TimerAnalytics assetLoadTimer = new TimerAnalytics();
+	private static long assetLoadMilliseconds;
+
+	/// <summary>
+	/// The time spent loading assets so far, summed over every load.
+	/// </summary>
+	public static long AssetLoadMilliseconds
+	{
+		get { return assetLoadMilliseconds; }
+	}
+
+	public static string StartRecordAssetLoadTime(string path)
+	{
+		return assetLoadTimer.StartTimerAnalytics(path);
+	}
+
+	public static void AccumulateAssetLoadTime(string key)
+	{
+		var timer = assetLoadTimer.StopTimerAnalytics(key);
+		if (timer != null)
+		{
+			assetLoadMilliseconds += (long)timer["time"];
+		}
+	}
+
+	public static void ReportAssetLoadError(Exception exception, int pendingRetries)
+	{
+		ReportAnalytics("PERFORMANCE", "ASSETLOADERROR", new Dictionary<string, object>
+		{
+			{ "error", exception.Message },
+			{ "pendingRetries", pendingRetries }
+		});
 	}
 
 	public static void ReportHandledException(Exception exception)

@@ -154,7 +154,7 @@ namespace BridaFen.MVP
             Trace.TraceInformation("MVPStack.Push {0}, stack size {1}", item.StackItemName, stack.Count);
 
             IEnumerator onPush = item.OnPush();
-            if (item.IsModal && (behaviour & StackBehaviour.RunImmediate) == StackBehaviour.RunImmediate)
+            if (item.IsModal && (behaviour & (StackBehaviour.RunImmediate | StackBehaviour.DontStackModel)) != StackBehaviour.None)
             {
                 // Immediate modals run beside any transition in progress instead of queueing.
                 StartCoroutine(PushModal(item));

@@ -41,5 +41,18 @@ namespace BridaFen.MVP
 		/// Wait until the scene that is loading now has finished before this push runs.
 		/// </summary>
 		WaitCurrentScene = 1 << 5,
+
+		Default = None,
+
+		/// <summary>
+		/// The item is shown at once, beside the transition in progress, instead of waiting
+		/// behind it (as RunImmediate); used while a scene is loading.
+		/// </summary>
+		DontStackModel = 1 << 6,
+
+		/// <summary>
+		/// The item's pop needs no transition (a modal item's pop never runs the transition hooks).
+		/// </summary>
+		HideImmediately = 1 << 7,
 	}
 }
