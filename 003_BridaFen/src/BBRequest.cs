@@ -5,7 +5,6 @@ using UnityEngine;
 using BridaFen.Supernova.Client;
 using BridaFen.MVP;
 using BridaFen.Common;
-using BridaFen.SceneTransitionManager;
 
 /// <summary>
 /// A custom wrapper for SupernovaRequest. 
