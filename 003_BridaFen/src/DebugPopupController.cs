@@ -3,7 +3,6 @@ using System;
 using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
 using ThriftMasterData;
-using Gamer = ThriftMasterData.Gamer;
 
 
 /// <summary>
@@ -16,7 +15,7 @@ public class DebugPopupController : BridaFen.SceneTransitionManager.PopupControl
 	
 	private void Start ()
 	{
-		var gamer = BridaFen.Supernova.Client.ModelManager.Instance.Get<BridaFen.Supernova.Client.Gamer>();
+		var gamer = BridaFen.Supernova.Client.ModelManager.Instance.Get<Gamer>();
 		MasterData data = BridaFen.Supernova.Client.ModelManager.Instance.Get<MasterData>();
 		
 		// Draw calls

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
+using GiftScene;
 
 using UnityEngine;
 using UnityEngine.UI;

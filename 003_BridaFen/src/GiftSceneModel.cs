@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
+using GiftScene;
 using LanguageExt;
 using Newtonsoft.Json;
 using UnityEngine;
