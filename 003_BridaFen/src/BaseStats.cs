@@ -22,4 +22,20 @@ public class BaseStats
 	public int Defense { get; set; }
 
 	public int Wisdom { get; set; }
+
+	/// <summary>One figure for comparing commanders: the sum of the four stats.</summary>
+	public int Power
+	{
+		get { return Hp + Attack + Defense + Wisdom; }
+	}
+
+	public static BaseStats operator +(BaseStats a, BaseStats b)
+	{
+		return new BaseStats(a.Hp + b.Hp, a.Attack + b.Attack, a.Defense + b.Defense, a.Wisdom + b.Wisdom);
+	}
+
+	public static BaseStats operator -(BaseStats a, BaseStats b)
+	{
+		return new BaseStats(a.Hp - b.Hp, a.Attack - b.Attack, a.Defense - b.Defense, a.Wisdom - b.Wisdom);
+	}
 }

@@ -281,7 +281,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         {
             if (characterAwakening != null && HpUnlockSoulData != null)
             {
-                return characterAwakening.HpIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(HpUnlockSoulData.Rarity, characterAwakening.HpRarityReq);
+                return (float)(characterAwakening.HpIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(HpUnlockSoulData.Rarity, characterAwakening.HpRarityReq));
             }
             else
             {
@@ -304,7 +304,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         {
             if (characterAwakening != null && AttackUnlockSoulData != null)
             {
-                return characterAwakening.AttackIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(AttackUnlockSoulData.Rarity, characterAwakening.AttackRarityReq);
+                return (float)(characterAwakening.AttackIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(AttackUnlockSoulData.Rarity, characterAwakening.AttackRarityReq));
             }
             else
             {
@@ -328,7 +328,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         {
             if (characterAwakening != null && DefenseUnlockSoulData != null)
             {
-                return characterAwakening.DefenseIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(DefenseUnlockSoulData.Rarity, characterAwakening.DefenseRarityReq);
+                return (float)(characterAwakening.DefenseIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(DefenseUnlockSoulData.Rarity, characterAwakening.DefenseRarityReq));
             }
             else
             {
@@ -352,7 +352,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         {
             if (characterAwakening != null && WisdomUnlockSoulData != null)
             {
-                return characterAwakening.WisdomIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(WisdomUnlockSoulData.Rarity, characterAwakening.WisdomRarityReq);
+                return (float)(characterAwakening.WisdomIncrement + ThriftMasterData.SoulSacrificePower.GetAddition(WisdomUnlockSoulData.Rarity, characterAwakening.WisdomRarityReq));
             }
             else
             {

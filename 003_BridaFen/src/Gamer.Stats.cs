@@ -9,6 +9,12 @@ public partial class Gamer
 {
   public partial class Character
   {
+    /// <summary>The stats of this commander as the player owns it.</summary>
+    public CharacterStats GetStats()
+    {
+      return new CharacterStats(this);
+    }
+
     /// <summary>The master data row of this commander.</summary>
     public ThriftMasterData.Character Master {
       get { return SuperNovaModelManager.Instance.Get<MasterData>().Character[CharacterId]; }
@@ -66,5 +72,53 @@ public partial class Gamer
       }
     }
     return false;
+  }
+
+  /// <summary>
+  /// Puts on the commander the equipment the stats show, slot by slot, and takes off what it
+  /// wore before; null stats take everything off. Worn items get EquippedBy set to the commander.
+  /// </summary>
+  public void EquipCharacter(int characterId, CharacterStats stats)
+  {
+    Character character = GamerCharacterForId(characterId);
+    if (character == null) return;
+    foreach (Equipment equipment in Souls.Values) {
+      if (equipment.EquippedBy == characterId) equipment.EquippedBy = 0;
+    }
+    foreach (Equipment equipment in Gear.Values) {
+      if (equipment.EquippedBy == characterId) equipment.EquippedBy = 0;
+    }
+    character.Equipments = new Dictionary<string, Character.CharacterEquipment>();
+    if (stats == null) return;
+    for (int i = 0; i < stats.EquipmentCount; i++) {
+      EquipmentStats worn = stats.GetEquipmentAtIndex(i);
+      if (worn == null) continue;
+      string uuid = worn.UUID.ToString();
+      Equipment equipment;
+      EquipmentMasterData.EquipmentType type = EquipmentMasterData.EquipmentType.SOUL;
+      if (!Souls.TryGetValue(uuid, out equipment)) {
+        type = EquipmentMasterData.EquipmentType.EQUIPMENT;
+        if (!Gear.TryGetValue(uuid, out equipment)) continue;
+      }
+      equipment.EquippedBy = characterId;
+      character.Equipments[i.ToString()] = new Character.CharacterEquipment { Type = (int)type, UUID = worn.UUID };
+    }
+  }
+
+  /// <summary>The uuids the stats put on the commander that it does not wear now.</summary>
+  public int[] EquipCharacterDelta(int characterId, CharacterStats stats)
+  {
+    var added = new List<int>();
+    Character character = GamerCharacterForId(characterId);
+    if (character == null || stats == null) return added.ToArray();
+    var current = new HashSet<int>();
+    if (character.Equipments != null) {
+      foreach (Character.CharacterEquipment equipment in character.Equipments.Values) current.Add(equipment.UUID);
+    }
+    for (int i = 0; i < stats.EquipmentCount; i++) {
+      EquipmentStats worn = stats.GetEquipmentAtIndex(i);
+      if (worn != null && !current.Contains(worn.UUID)) added.Add(worn.UUID);
+    }
+    return added.ToArray();
   }
 }

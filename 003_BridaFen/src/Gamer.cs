@@ -353,6 +353,10 @@ public partial class Gamer
     return Events != null && Events.TryGetValue(eventId.ToString(), out data) ? data : null;
   }
 
+  /// <summary>The player's squad data in special-deck events, keyed by event id.</summary>
+  [JsonProperty("sd")]
+  public Dictionary<string, GamerSD> Sd { get; set; } = new Dictionary<string, GamerSD>();
+
   [JsonProperty("research")]
   public GamerResearchState Research { get; set; } = new GamerResearchState();
 

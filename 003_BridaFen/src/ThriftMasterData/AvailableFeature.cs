@@ -11,7 +11,26 @@ namespace ThriftMasterData
   [Serializable]
   public partial class AvailableFeature : TAbstractBase, TBase
   {
+    private bool _enabled;
+
+    public Isset __isset;
+
+    [Serializable]
+    public struct Isset {
+      public bool enabled;
+    }
+
     public AvailableFeature() {
+    }
+
+    public bool Enabled {
+      get {
+        return _enabled;
+      }
+      set {
+        __isset.enabled = true;
+        this._enabled = value;
+      }
     }
 
     public void Read (TProtocol iprot) {
@@ -25,6 +44,13 @@ namespace ThriftMasterData
         }
         switch (field.ID)
         {
+          case 1:
+            if (field.Type == TType.Bool) {
+              Enabled = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
           default: 
             TProtocolUtil.Skip(iprot, field.Type);
             break;
@@ -38,6 +64,14 @@ namespace ThriftMasterData
       TStruct struc = new TStruct("AvailableFeature");
       oprot.WriteStructBegin(struc);
       TField field = new TField();
+      if (__isset.enabled) {
+        field.Name = "enabled";
+        field.Type = TType.Bool;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(Enabled);
+        oprot.WriteFieldEnd();
+      }
       oprot.WriteFieldStop();
       oprot.WriteStructEnd();
     }

@@ -13,6 +13,7 @@ namespace ThriftMasterData
   {
     private int _requiredStageUnlocked;
     private int _id;
+    private string _feature;
 
     public Isset __isset;
 
@@ -20,6 +21,7 @@ namespace ThriftMasterData
     public struct Isset {
       public bool requiredStageUnlocked;
       public bool id;
+      public bool feature;
     }
 
     public Badge() {
@@ -45,6 +47,16 @@ namespace ThriftMasterData
       }
     }
 
+    public string Feature {
+      get {
+        return _feature;
+      }
+      set {
+        __isset.feature = true;
+        this._feature = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -66,6 +78,13 @@ namespace ThriftMasterData
           case 2:
             if (field.Type == TType.I32) {
               Id = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.String) {
+              Feature = iprot.ReadString();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -97,6 +116,14 @@ namespace ThriftMasterData
         field.ID = 2;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(Id);
+        oprot.WriteFieldEnd();
+      }
+      if (Feature != null && __isset.feature) {
+        field.Name = "feature";
+        field.Type = TType.String;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Feature);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

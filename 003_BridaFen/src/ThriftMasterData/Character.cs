@@ -48,6 +48,7 @@ namespace ThriftMasterData
     private bool _realCommander;
     private bool _enabled;
     private bool _isCommanderEgg;
+    private int _ugsPower;
 
     public Isset __isset;
 
@@ -90,6 +91,7 @@ namespace ThriftMasterData
       public bool realCommander;
       public bool enabled;
       public bool isCommanderEgg;
+      public bool ugsPower;
     }
 
     public Character() {
@@ -465,6 +467,16 @@ namespace ThriftMasterData
       }
     }
 
+    public int UgsPower {
+      get {
+        return _ugsPower;
+      }
+      set {
+        __isset.ugsPower = true;
+        this._ugsPower = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -731,6 +743,13 @@ namespace ThriftMasterData
           case 37:
             if (field.Type == TType.Bool) {
               IsCommanderEgg = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 38:
+            if (field.Type == TType.I32) {
+              UgsPower = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -1042,6 +1061,14 @@ namespace ThriftMasterData
         field.ID = 37;
         oprot.WriteFieldBegin(field);
         oprot.WriteBool(IsCommanderEgg);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.ugsPower) {
+        field.Name = "ugsPower";
+        field.Type = TType.I32;
+        field.ID = 38;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(UgsPower);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

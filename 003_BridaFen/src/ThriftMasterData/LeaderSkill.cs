@@ -14,6 +14,7 @@ namespace ThriftMasterData
     private string _name;
     private string _description;
     private int _id;
+    private double _hpBoost;
 
     public Isset __isset;
 
@@ -22,6 +23,7 @@ namespace ThriftMasterData
       public bool name;
       public bool description;
       public bool id;
+      public bool hpBoost;
     }
 
     public LeaderSkill() {
@@ -57,6 +59,16 @@ namespace ThriftMasterData
       }
     }
 
+    public double HpBoost {
+      get {
+        return _hpBoost;
+      }
+      set {
+        __isset.hpBoost = true;
+        this._hpBoost = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -85,6 +97,13 @@ namespace ThriftMasterData
           case 3:
             if (field.Type == TType.I32) {
               Id = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.Double) {
+              HpBoost = iprot.ReadDouble();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -124,6 +143,14 @@ namespace ThriftMasterData
         field.ID = 3;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(Id);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.hpBoost) {
+        field.Name = "hpBoost";
+        field.Type = TType.Double;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteDouble(HpBoost);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

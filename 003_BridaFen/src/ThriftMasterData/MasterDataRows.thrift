@@ -2,6 +2,8 @@ struct Purchase {
   1: optional i32 AscCost
   2: optional i32 Quantity
   3: optional string Name
+  4: optional i32 Id
+  5: optional bool IsGold
 }
 
 struct News {
@@ -10,6 +12,8 @@ struct News {
   3: optional string PrefabFilepath
   4: optional bool Announcement
   5: optional bool IsLive
+  6: optional i64 StartAt
+  7: optional i64 EndAt
 }
 
 struct Item {
@@ -23,6 +27,8 @@ struct Notification {
   2: optional string Message
   3: optional string Background
   4: optional i32 Id
+  5: optional string Name
+  6: optional string Title
 }
 
 struct EnemyClass {
@@ -141,6 +147,7 @@ struct LeaderSkill {
   1: optional string Name
   2: optional string Description
   3: optional i32 Id
+  4: optional double HpBoost
 }
 
 struct StageAbility {
@@ -218,6 +225,7 @@ struct Character {
   35: optional bool RealCommander
   36: optional bool Enabled
   37: optional bool IsCommanderEgg
+  38: optional i32 UgsPower
 }
 
 struct Souls {
@@ -275,6 +283,7 @@ struct Banner {
 struct Badge {
   1: optional i32 RequiredStageUnlocked
   2: optional i32 Id
+  3: optional string Feature
 }
 
 struct LabelTemplate {
@@ -431,16 +440,21 @@ struct SoulSacrificePower {
 struct SoulCrafting {
   1: optional double SuccessRate
   2: optional double SuccessRateGrowth
+  3: optional i32 Rarity
+  4: optional i32 CraftingCost
 }
 
 struct GearCrafting {
   1: optional double SuccessRate
   2: optional double SuccessRateGrowth
+  3: optional i32 Rarity
+  4: optional i32 CraftingCost
 }
 
 struct MaxLevelBoost {
   1: optional double GainPerLevel
   2: optional i32 MaxLevel
+  3: optional i32 Rarity
 }
 
 struct InfoSource {
@@ -467,6 +481,7 @@ struct ShopItem {
 }
 
 struct AvailableFeature {
+  1: optional bool Enabled
 }
 
 struct DefeatInfo {

@@ -13,6 +13,7 @@ namespace ThriftMasterData
   {
     private double _gainPerLevel;
     private int _maxLevel;
+    private int _rarity;
 
     public Isset __isset;
 
@@ -20,6 +21,7 @@ namespace ThriftMasterData
     public struct Isset {
       public bool gainPerLevel;
       public bool maxLevel;
+      public bool rarity;
     }
 
     public MaxLevelBoost() {
@@ -45,6 +47,16 @@ namespace ThriftMasterData
       }
     }
 
+    public int Rarity {
+      get {
+        return _rarity;
+      }
+      set {
+        __isset.rarity = true;
+        this._rarity = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -66,6 +78,13 @@ namespace ThriftMasterData
           case 2:
             if (field.Type == TType.I32) {
               MaxLevel = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.I32) {
+              Rarity = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -97,6 +116,14 @@ namespace ThriftMasterData
         field.ID = 2;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(MaxLevel);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.rarity) {
+        field.Name = "rarity";
+        field.Type = TType.I32;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(Rarity);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

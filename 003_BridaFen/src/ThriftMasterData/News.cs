@@ -16,6 +16,8 @@ namespace ThriftMasterData
     private string _prefabFilepath;
     private bool _announcement;
     private bool _isLive;
+    private long _startAt;
+    private long _endAt;
 
     public Isset __isset;
 
@@ -26,6 +28,8 @@ namespace ThriftMasterData
       public bool prefabFilepath;
       public bool announcement;
       public bool isLive;
+      public bool startAt;
+      public bool endAt;
     }
 
     public News() {
@@ -81,6 +85,26 @@ namespace ThriftMasterData
       }
     }
 
+    public long StartAt {
+      get {
+        return _startAt;
+      }
+      set {
+        __isset.startAt = true;
+        this._startAt = value;
+      }
+    }
+
+    public long EndAt {
+      get {
+        return _endAt;
+      }
+      set {
+        __isset.endAt = true;
+        this._endAt = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -123,6 +147,20 @@ namespace ThriftMasterData
           case 5:
             if (field.Type == TType.Bool) {
               IsLive = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 6:
+            if (field.Type == TType.I64) {
+              StartAt = iprot.ReadI64();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 7:
+            if (field.Type == TType.I64) {
+              EndAt = iprot.ReadI64();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -178,6 +216,22 @@ namespace ThriftMasterData
         field.ID = 5;
         oprot.WriteFieldBegin(field);
         oprot.WriteBool(IsLive);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.startAt) {
+        field.Name = "startAt";
+        field.Type = TType.I64;
+        field.ID = 6;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI64(StartAt);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.endAt) {
+        field.Name = "endAt";
+        field.Type = TType.I64;
+        field.ID = 7;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI64(EndAt);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

@@ -15,6 +15,8 @@ namespace ThriftMasterData
     private string _message;
     private string _background;
     private int _id;
+    private string _name;
+    private string _title;
 
     public Isset __isset;
 
@@ -24,6 +26,8 @@ namespace ThriftMasterData
       public bool message;
       public bool background;
       public bool id;
+      public bool name;
+      public bool title;
     }
 
     public Notification() {
@@ -69,6 +73,26 @@ namespace ThriftMasterData
       }
     }
 
+    public string Name {
+      get {
+        return _name;
+      }
+      set {
+        __isset.name = true;
+        this._name = value;
+      }
+    }
+
+    public string Title {
+      get {
+        return _title;
+      }
+      set {
+        __isset.title = true;
+        this._title = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -104,6 +128,20 @@ namespace ThriftMasterData
           case 4:
             if (field.Type == TType.I32) {
               Id = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.String) {
+              Name = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 6:
+            if (field.Type == TType.String) {
+              Title = iprot.ReadString();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -151,6 +189,22 @@ namespace ThriftMasterData
         field.ID = 4;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(Id);
+        oprot.WriteFieldEnd();
+      }
+      if (Name != null && __isset.name) {
+        field.Name = "name";
+        field.Type = TType.String;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Name);
+        oprot.WriteFieldEnd();
+      }
+      if (Title != null && __isset.title) {
+        field.Name = "title";
+        field.Type = TType.String;
+        field.ID = 6;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Title);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

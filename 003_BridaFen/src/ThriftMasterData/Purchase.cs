@@ -14,6 +14,8 @@ namespace ThriftMasterData
     private int _ascCost;
     private int _quantity;
     private string _name;
+    private int _id;
+    private bool _isGold;
 
     public Isset __isset;
 
@@ -22,6 +24,8 @@ namespace ThriftMasterData
       public bool ascCost;
       public bool quantity;
       public bool name;
+      public bool id;
+      public bool isGold;
     }
 
     public Purchase() {
@@ -57,6 +61,26 @@ namespace ThriftMasterData
       }
     }
 
+    public int Id {
+      get {
+        return _id;
+      }
+      set {
+        __isset.id = true;
+        this._id = value;
+      }
+    }
+
+    public bool IsGold {
+      get {
+        return _isGold;
+      }
+      set {
+        __isset.isGold = true;
+        this._isGold = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -85,6 +109,20 @@ namespace ThriftMasterData
           case 3:
             if (field.Type == TType.String) {
               Name = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.I32) {
+              Id = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.Bool) {
+              IsGold = iprot.ReadBool();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -124,6 +162,22 @@ namespace ThriftMasterData
         field.ID = 3;
         oprot.WriteFieldBegin(field);
         oprot.WriteString(Name);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.id) {
+        field.Name = "id";
+        field.Type = TType.I32;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(Id);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.isGold) {
+        field.Name = "isGold";
+        field.Type = TType.Bool;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(IsGold);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

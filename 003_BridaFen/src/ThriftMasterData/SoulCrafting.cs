@@ -13,6 +13,8 @@ namespace ThriftMasterData
   {
     private double _successRate;
     private double _successRateGrowth;
+    private int _rarity;
+    private int _craftingCost;
 
     public Isset __isset;
 
@@ -20,6 +22,8 @@ namespace ThriftMasterData
     public struct Isset {
       public bool successRate;
       public bool successRateGrowth;
+      public bool rarity;
+      public bool craftingCost;
     }
 
     public SoulCrafting() {
@@ -45,6 +49,26 @@ namespace ThriftMasterData
       }
     }
 
+    public int Rarity {
+      get {
+        return _rarity;
+      }
+      set {
+        __isset.rarity = true;
+        this._rarity = value;
+      }
+    }
+
+    public int CraftingCost {
+      get {
+        return _craftingCost;
+      }
+      set {
+        __isset.craftingCost = true;
+        this._craftingCost = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -66,6 +90,20 @@ namespace ThriftMasterData
           case 2:
             if (field.Type == TType.Double) {
               SuccessRateGrowth = iprot.ReadDouble();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.I32) {
+              Rarity = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.I32) {
+              CraftingCost = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -97,6 +135,22 @@ namespace ThriftMasterData
         field.ID = 2;
         oprot.WriteFieldBegin(field);
         oprot.WriteDouble(SuccessRateGrowth);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.rarity) {
+        field.Name = "rarity";
+        field.Type = TType.I32;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(Rarity);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.craftingCost) {
+        field.Name = "craftingCost";
+        field.Type = TType.I32;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(CraftingCost);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();
