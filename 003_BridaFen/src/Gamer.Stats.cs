@@ -121,4 +121,20 @@ public partial class Gamer
     }
     return added.ToArray();
   }
+
+  /// <summary>Ids of the badges the player has seen and removed (BadgeRemoveRequest).</summary>
+  [Newtonsoft.Json.JsonProperty("removedBadges")]
+  public List<int> RemovedBadges { get; set; } = new List<int>();
+
+  /// <summary>The master data badges the player has not removed yet, in table order.</summary>
+  public List<Badge> GetActiveBadgeList()
+  {
+    List<Badge> badges = SuperNovaModelManager.Instance.Get<MasterData>().Badge;
+    var active = new List<Badge>();
+    if (badges == null) return active;
+    foreach (Badge badge in badges) {
+      if (RemovedBadges == null || !RemovedBadges.Contains(badge.Id)) active.Add(badge);
+    }
+    return active;
+  }
 }

@@ -14,6 +14,8 @@ namespace ThriftMasterData
     private int _category;
     private int _productType;
     private string _imageId;
+    private string _templateName;
+    private string _key;
 
     public Isset __isset;
 
@@ -22,6 +24,8 @@ namespace ThriftMasterData
       public bool category;
       public bool productType;
       public bool imageId;
+      public bool templateName;
+      public bool key;
     }
 
     public ImageTemplate() {
@@ -57,6 +61,26 @@ namespace ThriftMasterData
       }
     }
 
+    public string TemplateName {
+      get {
+        return _templateName;
+      }
+      set {
+        __isset.templateName = true;
+        this._templateName = value;
+      }
+    }
+
+    public string Key {
+      get {
+        return _key;
+      }
+      set {
+        __isset.key = true;
+        this._key = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -85,6 +109,20 @@ namespace ThriftMasterData
           case 3:
             if (field.Type == TType.String) {
               ImageId = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.String) {
+              TemplateName = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.String) {
+              Key = iprot.ReadString();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -124,6 +162,22 @@ namespace ThriftMasterData
         field.ID = 3;
         oprot.WriteFieldBegin(field);
         oprot.WriteString(ImageId);
+        oprot.WriteFieldEnd();
+      }
+      if (TemplateName != null && __isset.templateName) {
+        field.Name = "templateName";
+        field.Type = TType.String;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(TemplateName);
+        oprot.WriteFieldEnd();
+      }
+      if (Key != null && __isset.key) {
+        field.Name = "key";
+        field.Type = TType.String;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Key);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

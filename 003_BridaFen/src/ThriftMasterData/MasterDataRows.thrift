@@ -287,12 +287,17 @@ struct Badge {
 }
 
 struct LabelTemplate {
+  1: optional string TemplateName
+  2: optional string Key
+  3: optional string Text
 }
 
 struct ImageTemplate {
   1: optional i32 Category
   2: optional i32 ProductType
   3: optional string ImageId
+  4: optional string TemplateName
+  5: optional string Key
 }
 
 struct RewardCampaign {
@@ -395,6 +400,10 @@ struct SpellEffect {
 }
 
 struct GuildBankTrade {
+  1: optional i32 ProductType
+  2: optional i32 ProductId
+  3: optional i32 BuyAmount
+  4: optional i32 DonateAmount
 }
 
 struct UgsSpawn {
@@ -416,12 +425,14 @@ struct TournamentZone {
   2: optional string Name
   3: optional string SnovaZoneId
   4: optional string Description
+  5: optional i32 TournamentId
 }
 
 struct TournamentRound {
   1: optional i32 SnovaRoundIndex
   2: optional i32 Id
   3: optional string Name
+  4: optional i32 ZoneId
 }
 
 struct EmbeddedAssetOverride {

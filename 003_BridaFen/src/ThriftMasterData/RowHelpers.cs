@@ -219,4 +219,89 @@ namespace ThriftMasterData
       return null;
     }
   }
+
+  public partial class GuildBankTrade
+  {
+    static GuildBankTrade Find(int productType, int productId)
+    {
+      foreach (GuildBankTrade row in Tables.Data.GuildBankTrade.Values) {
+        if (row.ProductType == productType && row.ProductId == productId) return row;
+      }
+      return null;
+    }
+
+    /// <summary>Guild points one unit of the product costs in the guild bank; 0 when it is not traded.</summary>
+    public static int GetBuyAmount(int productType, int productId)
+    {
+      GuildBankTrade row = Find(productType, productId);
+      return row == null ? 0 : row.BuyAmount;
+    }
+
+    /// <summary>Guild points donating one unit of the product earns; 0 when it is not traded.</summary>
+    public static int GetDonateAmount(int productType, int productId)
+    {
+      GuildBankTrade row = Find(productType, productId);
+      return row == null ? 0 : row.DonateAmount;
+    }
+  }
+
+  public partial class LabelTemplate
+  {
+    /// <summary>The text of the template's key; null when the template has no such key.</summary>
+    public static string GetTemplateString(string templateName, string key)
+    {
+      foreach (LabelTemplate row in Tables.Data.LabelTemplate.Values) {
+        if (row.TemplateName == templateName && row.Key == key) return row.Text;
+      }
+      return null;
+    }
+  }
+
+  public partial class ImageTemplate
+  {
+    public static ImageTemplate GetImageTemplate(string templateName, string key)
+    {
+      foreach (ImageTemplate row in Tables.Data.ImageTemplate.Values) {
+        if (row.TemplateName == templateName && row.Key == key) return row;
+      }
+      return null;
+    }
+  }
+
+  public partial class TournamentZone
+  {
+    /// <summary>The zone the tournament service calls snovaZoneId; null when none is.</summary>
+    public static TournamentZone DataZoneIdForSnovaZoneId(string snovaZoneId)
+    {
+      foreach (TournamentZone row in Tables.Data.TournamentZone.Values) {
+        if (row.SnovaZoneId == snovaZoneId) return row;
+      }
+      return null;
+    }
+
+    /// <summary>The zones of the tournament, by ascending id.</summary>
+    public static List<TournamentZone> GetZonesForTournament(int tournamentId)
+    {
+      var list = new List<TournamentZone>();
+      foreach (TournamentZone row in Tables.Data.TournamentZone.Values) {
+        if (row.TournamentId == tournamentId) list.Add(row);
+      }
+      list.Sort((a, b) => a.Id.CompareTo(b.Id));
+      return list;
+    }
+  }
+
+  public partial class TournamentRound
+  {
+    /// <summary>The rounds of the zone in play order (SnovaRoundIndex).</summary>
+    public static List<TournamentRound> GetRoundsForZone(int zoneId)
+    {
+      var list = new List<TournamentRound>();
+      foreach (TournamentRound row in Tables.Data.TournamentRound.Values) {
+        if (row.ZoneId == zoneId) list.Add(row);
+      }
+      list.Sort((a, b) => a.SnovaRoundIndex.CompareTo(b.SnovaRoundIndex));
+      return list;
+    }
+  }
 }

@@ -14,6 +14,7 @@ namespace ThriftMasterData
     private int _snovaRoundIndex;
     private int _id;
     private string _name;
+    private int _zoneId;
 
     public Isset __isset;
 
@@ -22,6 +23,7 @@ namespace ThriftMasterData
       public bool snovaRoundIndex;
       public bool id;
       public bool name;
+      public bool zoneId;
     }
 
     public TournamentRound() {
@@ -57,6 +59,16 @@ namespace ThriftMasterData
       }
     }
 
+    public int ZoneId {
+      get {
+        return _zoneId;
+      }
+      set {
+        __isset.zoneId = true;
+        this._zoneId = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -85,6 +97,13 @@ namespace ThriftMasterData
           case 3:
             if (field.Type == TType.String) {
               Name = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.I32) {
+              ZoneId = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -124,6 +143,14 @@ namespace ThriftMasterData
         field.ID = 3;
         oprot.WriteFieldBegin(field);
         oprot.WriteString(Name);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.zoneId) {
+        field.Name = "zoneId";
+        field.Type = TType.I32;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(ZoneId);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

@@ -15,6 +15,7 @@ namespace ThriftMasterData
     private string _name;
     private string _snovaZoneId;
     private string _description;
+    private int _tournamentId;
 
     public Isset __isset;
 
@@ -24,6 +25,7 @@ namespace ThriftMasterData
       public bool name;
       public bool snovaZoneId;
       public bool description;
+      public bool tournamentId;
     }
 
     public TournamentZone() {
@@ -69,6 +71,16 @@ namespace ThriftMasterData
       }
     }
 
+    public int TournamentId {
+      get {
+        return _tournamentId;
+      }
+      set {
+        __isset.tournamentId = true;
+        this._tournamentId = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -104,6 +116,13 @@ namespace ThriftMasterData
           case 4:
             if (field.Type == TType.String) {
               Description = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.I32) {
+              TournamentId = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -151,6 +170,14 @@ namespace ThriftMasterData
         field.ID = 4;
         oprot.WriteFieldBegin(field);
         oprot.WriteString(Description);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.tournamentId) {
+        field.Name = "tournamentId";
+        field.Type = TType.I32;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(TournamentId);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();
