@@ -9,6 +9,8 @@ using UnityEngine;
 /// </summary>
 public class SELLEVANController : Singleton<SELLEVANController>
 {
+	public readonly BankCache BankCache = new BankCache();
+
 	void Awake()
 	{
 		LCDSDK.Initialize((user, error) =>
