@@ -2,6 +2,8 @@ struct Purchase {
   1: optional i32 AscCost
   2: optional i32 Quantity
   3: optional string Name
+  4: optional i32 Id
+  5: optional bool IsGold
 }
 
 struct News {
@@ -10,6 +12,8 @@ struct News {
   3: optional string PrefabFilepath
   4: optional bool Announcement
   5: optional bool IsLive
+  6: optional i64 StartAt
+  7: optional i64 EndAt
 }
 
 struct Item {
@@ -23,6 +27,8 @@ struct Notification {
   2: optional string Message
   3: optional string Background
   4: optional i32 Id
+  5: optional string Name
+  6: optional string Title
 }
 
 struct EnemyClass {
@@ -141,6 +147,7 @@ struct LeaderSkill {
   1: optional string Name
   2: optional string Description
   3: optional i32 Id
+  4: optional double HpBoost
 }
 
 struct StageAbility {
@@ -218,6 +225,7 @@ struct Character {
   35: optional bool RealCommander
   36: optional bool Enabled
   37: optional bool IsCommanderEgg
+  38: optional i32 UgsPower
 }
 
 struct Souls {
@@ -275,15 +283,21 @@ struct Banner {
 struct Badge {
   1: optional i32 RequiredStageUnlocked
   2: optional i32 Id
+  3: optional string Feature
 }
 
 struct LabelTemplate {
+  1: optional string TemplateName
+  2: optional string Key
+  3: optional string Text
 }
 
 struct ImageTemplate {
   1: optional i32 Category
   2: optional i32 ProductType
   3: optional string ImageId
+  4: optional string TemplateName
+  5: optional string Key
 }
 
 struct RewardCampaign {
@@ -386,6 +400,10 @@ struct SpellEffect {
 }
 
 struct GuildBankTrade {
+  1: optional i32 ProductType
+  2: optional i32 ProductId
+  3: optional i32 BuyAmount
+  4: optional i32 DonateAmount
 }
 
 struct UgsSpawn {
@@ -407,12 +425,14 @@ struct TournamentZone {
   2: optional string Name
   3: optional string SnovaZoneId
   4: optional string Description
+  5: optional i32 TournamentId
 }
 
 struct TournamentRound {
   1: optional i32 SnovaRoundIndex
   2: optional i32 Id
   3: optional string Name
+  4: optional i32 ZoneId
 }
 
 struct EmbeddedAssetOverride {
@@ -431,16 +451,21 @@ struct SoulSacrificePower {
 struct SoulCrafting {
   1: optional double SuccessRate
   2: optional double SuccessRateGrowth
+  3: optional i32 Rarity
+  4: optional i32 CraftingCost
 }
 
 struct GearCrafting {
   1: optional double SuccessRate
   2: optional double SuccessRateGrowth
+  3: optional i32 Rarity
+  4: optional i32 CraftingCost
 }
 
 struct MaxLevelBoost {
   1: optional double GainPerLevel
   2: optional i32 MaxLevel
+  3: optional i32 Rarity
 }
 
 struct InfoSource {
@@ -467,6 +492,7 @@ struct ShopItem {
 }
 
 struct AvailableFeature {
+  1: optional bool Enabled
 }
 
 struct DefeatInfo {
