@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public class UnityTraceLogger : TraceListener {
     public UnityTraceLogger() {

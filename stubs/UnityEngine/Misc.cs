@@ -1,4 +1,4 @@
-// Stand-in for Unity's smaller services: Random, ScriptableObject, Profiler, Gizmos and GUI
+// Stand-in for Unity's smaller services: Random, ScriptableObject, Profiler, Gizmos, GUI and GUIUtility
 // (editor/debug drawing: nothing is drawn), Social (no game service here: the local user is not
 // signed in, reports fail), and AndroidJavaClass/AndroidJavaObject (no Java VM: calls do nothing
 // and return the plain value).
@@ -75,12 +75,18 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = Color.white;
 		public static void Label(Rect position, string text) { }
+		public static void DrawTexture(Rect position, Texture image) { }
 
 		/// <summary>There is no pointer here, so a GUI button is never clicked.</summary>
 		public static bool Button(Rect position, string text)
 		{
 			return false;
 		}
+	}
+
+	public static class GUIUtility
+	{
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
 	}
 
 	public class AndroidJavaObject : IDisposable

@@ -280,6 +280,7 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
 	}
 
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
