@@ -11,7 +11,7 @@ using BridaFen.Vellenex.Remote;
 using UnityEngine;
 using Xunit;
 
-public class UtilityTests
+public partial class UtilityTests
 {
 	/// <summary>Runs body with a UnityTraceLogger installed, and returns what reached the engine log.</summary>
 	static List<KeyValuePair<LogType, string>> Traced(Action body)

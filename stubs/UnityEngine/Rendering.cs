@@ -107,6 +107,7 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public bool overrideSorting { get; set; }
 		public int sortingOrder { get; set; }
+		public float scaleFactor { get; set; } = 1f;
 		public bool isRootCanvas
 		{
 			get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }

@@ -199,6 +199,15 @@ namespace BridaFen.Vellenex.Watcher.UUI
         }
 
 
+        protected virtual void CheckEnable()
+        {
+            if (isEnabled != uibehaviour.enabled)
+            {
+                if (uibehaviour.enabled) { OnEnable(); } else { OnDisable(); }
+            }
+        }
+
+
         /// /////////////////////////////////
         /// IWatcher
         /// /////////////////////////////////
