@@ -158,6 +158,48 @@ public partial class UtilityTests
 		public float Time { get; set; }
 	}
 
+	class Waiter : MonoBehaviour
+	{
+		public string Result;
+		public System.Collections.IEnumerator Wait(Future<string> future)
+		{
+			yield return StartCoroutine(future.WaitForCompletion());
+			Result = future.value;
+		}
+	}
+
+	[Fact]
+	public void ACoroutineWaitingOnAPromiseResumesWhenItSucceeds()
+	{
+		Program.Start("EmptyTestScene");
+		var promise = new Promise<string>();
+		var waiter = new GameObject("Waiter").AddComponent<Waiter>();
+		waiter.StartCoroutine(waiter.Wait(promise));
+		Engine.Run(3);
+		Assert.Null(waiter.Result);
+
+		promise.Succeed("bundle.unity3d");
+		Engine.Run(3);
+		Assert.Equal("bundle.unity3d", waiter.Result);
+
+		Future<string> late = null;
+		promise.SetDoneProc(f => late = f);
+		Assert.Same(promise, late);
+	}
+
+	[Fact]
+	public void AFailWithoutAnExceptionStillCountsAsAnError()
+	{
+		var inner = new Promise<int>();
+		inner.Fail((Exception)null);
+		Assert.True(inner.isError);
+
+		var outer = new Promise<string>();
+		outer.Fail(inner);
+		Assert.True(outer.isDone);
+		Assert.Same(inner.error, outer.error);
+	}
+
 	/// <summary>A pool of buffers as a caller writes one: cleared when returned.</summary>
 	class BufferPool : Pool<List<int>>
 	{
