@@ -31,7 +31,7 @@ namespace BridaFen.KGFDebugging
                         {
                             Trace.TraceInformation(string.Format("Creating Singleton {0}", typeof (T).Name));
 
-                            instance = SingletonManager.GetSingletonContainer(typeof (T).Namespace).AddComponent(typeof (T)) as T;
+                            instance = EZBundles.SingletonManager.GetSingletonContainer(typeof (T).Namespace).AddComponent(typeof (T)) as T;
                         }
                     }
                 }
