@@ -14,13 +14,7 @@ namespace BridaFen.Vellenex.Remote {
 
 		private void Start() {
 
-			_channel = FindObjectOfType<TCPService>();
-
-			if (_channel == null) {
-				Debug.LogWarning("[RemoteControl][Start] No remote channel");
-				return;
-			}
-
+			_channel = SingletonComponent<TCPService>.instance;
 			_channel.SubscribeOnMessageReceived(OnMessageReceived);
 		}
 
