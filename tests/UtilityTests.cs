@@ -298,7 +298,8 @@ public class UtilityTests
 				viewer.ReceiveTimeout = 5000;
 				var reader = new StreamReader(viewer.GetStream());
 				var logged = new List<string>();
-				Application.logMessageReceived += (text, stack, type) => logged.Add(text);
+				Application.LogCallback capture = (text, stack, type) => logged.Add(text);
+				Application.logMessageReceived += capture;
 				eye.Writer.EnableWriter(WriterType.Log, true);
 
 				var button = new GameObject("PlayButton").AddComponent<Button>();
@@ -315,6 +316,7 @@ public class UtilityTests
 				Assert.Contains("\"name\": \"PlayButton\"", line);
 				Assert.Contains("\"event_type\": \"UnityUI\"", line);
 				Assert.Contains(logged, l => l.StartsWith("[LogDataWriter][WriteData]: ") && l.Contains("OnClick") && l.Contains("/PlayButton:UnityEngine.UI.Button"));
+				Application.logMessageReceived -= capture;
 
 				// The viewer's command closes the eyes: the watcher goes with its installer.
 				var writer = new StreamWriter(viewer.GetStream()) { AutoFlush = true };
