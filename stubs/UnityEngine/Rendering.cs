@@ -107,6 +107,7 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public bool overrideSorting { get; set; }
 		public int sortingOrder { get; set; }
+		public float scaleFactor { get; set; } = 1f;
 		public bool isRootCanvas
 		{
 			get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
@@ -280,6 +281,7 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
 	}
 
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
