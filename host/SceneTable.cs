@@ -10,6 +10,8 @@ public static class SceneTable
 		Engine.Scenes.Clear();
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("LoginScene", typeof(LoginSceneController));
+		Add("HomeScene");
 	}
 
 	static void Add(string scene, params Type[] controllers)

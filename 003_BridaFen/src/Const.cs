@@ -482,7 +482,10 @@ public static class Const
 	{
 		None = 0,
 		Player = 1,
-		Enemy = 2
+		Enemy = 2,
+		Null = None,
+		TEAM1 = Player,
+		TEAM2 = Enemy
 	};
 
 	public enum AscTab

@@ -191,7 +191,7 @@ public partial class Gamer
 
   /// <summary>The stage the player is playing; 0 when not in a stage.</summary>
   [JsonProperty("stageId")]
-  public long StageId { get; set; }
+  public int StageId { get; set; }
 
   public bool IsInStage {
     get { return StageId > 0; }

@@ -4,7 +4,6 @@ using ThriftMasterData;
 using BridaFen.Common;
 using System;
 using GuildConst;
-using Const = GuildConst.Const;
 using UnityEngine;
 using BridaFen.Supernova.Client;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
-using Const = GuildConst.Const;
 
 /// <summary>
 /// Thin client for the guild endpoints. Every call that succeeds overwrites GamerGuild with the
