@@ -27,7 +27,12 @@ namespace GameServer
 		readonly HashSet<string> liveTokens = new HashSet<string>();
 		readonly HashSet<string> expiredTokens = new HashSet<string>();
 		readonly HashSet<string> knownUsers = new HashSet<string>();
+		readonly Dictionary<string, JObject> players = new Dictionary<string, JObject>();
+		readonly Dictionary<string, Handler> routes = new Dictionary<string, Handler>();
 		readonly object sync = new object();
+
+		/// <summary>Answers one API call of a signed-in user: the reply's body, or a ServerError.</summary>
+		public delegate JObject Handler(string user, HttpListenerRequest request, JObject body);
 
 		public LocalGameServer(string dataDir)
 		{
@@ -36,6 +41,40 @@ namespace GameServer
 			MasterDataVersion = (int)settings["masterDataVersion"];
 			MinClientVersion = (string)settings["minClientVersion"];
 			AppstoreUrl = (string)settings["androidAppstoreUrl"];
+			foreach (var type in typeof(LocalGameServer).Assembly.GetTypes())
+			{
+				if (typeof(IRoutes).IsAssignableFrom(type) && !type.IsInterface)
+				{
+					((IRoutes)Activator.CreateInstance(type)).Register(this);
+				}
+			}
+		}
+
+		/// <summary>Adds the handler of "METHOD /path" (a file of routes calls it from IRoutes.Register).</summary>
+		public void Route(string route, Handler handler)
+		{
+			routes[route] = handler;
+		}
+
+		/// <summary>A data file of the server, as JSON.</summary>
+		public JToken Data(string file)
+		{
+			return JToken.Parse(File.ReadAllText(Path.Combine(dataDir, file)));
+		}
+
+		/// <summary>The user's player state (from login.json at first), kept and changed while the server runs.</summary>
+		public JObject Player(string user)
+		{
+			lock (sync)
+			{
+				JObject state;
+				if (!players.TryGetValue(user, out state))
+				{
+					state = (JObject)Data("login.json");
+					players[user] = state;
+				}
+				return state;
+			}
 		}
 
 		/// <summary>The master data version clients must send; another one is answered 409.</summary>
@@ -177,26 +216,46 @@ namespace GameServer
 					{
 						knownUsers.Add(user);
 					}
-					Reply(context, 200, Login());
+					Reply(context, 200, Player(user));
 					break;
 				case "GET /auth/token":
 					Reply(context, 200, Result(new JObject { ["oauth_token"] = Guid.NewGuid().ToString("N") }));
 					break;
 				case "GET /gamer/sync":
-					Reply(context, 200, Result(new JObject { ["gamerSync"] = Login()["gamerSync"] }));
+					Reply(context, 200, Result(new JObject { ["gamerSync"] = Player(user)["gamerSync"] }));
 					break;
 				default:
-					Reply(context, 404, new JObject { ["reason"] = "unknown endpoint " + route });
+					Handler handler;
+					if (!routes.TryGetValue(route, out handler))
+					{
+						Reply(context, 404, new JObject { ["reason"] = "unknown endpoint " + route });
+						break;
+					}
+					JObject body = null;
+					using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+					{
+						string text = reader.ReadToEnd();
+						body = string.IsNullOrWhiteSpace(text) ? new JObject() : JObject.Parse(text);
+					}
+					try
+					{
+						JObject reply;
+						lock (sync)
+						{
+							reply = handler(user, request, body);
+						}
+						Reply(context, 200, reply);
+					}
+					catch (ServerError e)
+					{
+						Reply(context, e.Status, new JObject { ["reason"] = e.Message, ["errorCode"] = e.ErrorCode });
+					}
 					break;
 			}
 		}
 
-		JObject Login()
-		{
-			return JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "login.json")));
-		}
-
-		static JObject Result(JToken result)
+		/// <summary>A reply body whose "result" is the given value.</summary>
+		public static JObject Result(JToken result)
 		{
 			return new JObject { ["result"] = result };
 		}
@@ -215,5 +274,25 @@ namespace GameServer
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			context.Response.Close();
 		}
+	}
+
+	/// <summary>A file of routes: the server finds every implementation and lets it add its handlers.</summary>
+	public interface IRoutes
+	{
+		void Register(LocalGameServer server);
+	}
+
+	/// <summary>Thrown by a handler to answer an error status with the game's error code.</summary>
+	public class ServerError : Exception
+	{
+		public ServerError(int status, int errorCode, string reason) : base(reason)
+		{
+			Status = status;
+			ErrorCode = errorCode;
+		}
+
+		public int Status { get; private set; }
+
+		public int ErrorCode { get; private set; }
 	}
 }
