@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Small helpers shared by the game's scenes and models.
 /// </summary>
-public static class BBUtils
+public static partial class BBUtils
 {
 	/// <summary>
 	/// The value of the public property or field with this name on obj, e.g. "HpRaceReq" on a

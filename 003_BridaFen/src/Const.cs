@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Text;
 
-public static class Const
+public static partial class Const
 {   
 	public static float ClickRestrictTime
 	{
