@@ -12,74 +12,8 @@ using ThriftMasterData;
 using UnityEngine;
 using Xunit;
 
-public class LoginTests : IDisposable
+public class LoginTests : GameServerTest
 {
-	static readonly string DataDir = FindDataDir();
-	readonly LocalGameServer server = new LocalGameServer(DataDir);
-
-	public LoginTests()
-	{
-		// A fresh device: empty prefs and store, no master data version yet; the client reaches
-		// the server stand-in on a free local port through AppConfig's custom server setting.
-		Application.DataRoot = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"));
-		PlayerPrefs.DeleteAll();
-		SuperNovaModelManager.SetModelHandler(new BB2SupernovaModelHandler());
-		SupernovaRequest.MasterDataVersion = null;
-		LoginSceneController.IsLoggedIn = false;
-		// Answers to earlier tests' requests (the boot test's login has no server) wait in the
-		// main-thread queue: they are run against the old world before this test's start.
-		Singleton<WorkQueue>.CreateInstance();
-		Engine.Run(20, null, 5);
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server.Start(port);
-		LoginSceneController.UsingCustomURL = true;
-		BBPrefs.SavedCustomServer = "localhost:" + port;
-	}
-
-	public void Dispose()
-	{
-		server.Dispose();
-		LoginSceneController.UsingCustomURL = false;
-		Directory.Delete(Application.DataRoot, true);
-	}
-
-	static string FindDataDir()
-	{
-		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			var data = Path.Combine(dir.FullName, "stubs", "GameServer", "data");
-			if (Directory.Exists(data))
-			{
-				return data;
-			}
-		}
-		throw new DirectoryNotFoundException("stubs/GameServer/data");
-	}
-
-	static JObject Data(string file)
-	{
-		return JObject.Parse(File.ReadAllText(Path.Combine(DataDir, file)));
-	}
-
-	void LogInToHome()
-	{
-		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
-		Program.Start("SplashScene");
-		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
-	}
-
-	T Request<T>(string path) where T : class
-	{
-		T result = null;
-		Singleton<BBRequest>.Instance.Get<T>(path, r => result = r);
-		Engine.Run(2000, () => result != null, 2);
-		return result;
-	}
-
 	[Fact]
 	public void LoginLoadsMasterDataAndGamerFromTheServerThenGoesHome()
 	{
