@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 
-using Const;
 
 using BridaFen.MVP;
-using BridaFen.MVP.View;
 
 public class StageCellBackgroundProxy : InstanceProxy<GameObject> {
 

@@ -38,7 +38,7 @@ namespace BB2.FogOfWar
         {
             // SolidColor wipes the fog camera's image every frame, so revealed areas fog over
             // again once units leave; Depth keeps earlier frames, so revealed areas stay lifted.
-            if (Type == FogOfWarType.Transient) _fogOfWarCamera.clearFlags = CameraClearFlags.SolidColor;
+            if (Type == FogOfWarType.ShowOnly) _fogOfWarCamera.clearFlags = CameraClearFlags.SolidColor;
             else if (Type == FogOfWarType.Persistant) _fogOfWarCamera.clearFlags = CameraClearFlags.Depth;
         }
         private void CreateZoneControl()
