@@ -1,0 +1,219 @@
+// Stand-in for the game server's campaign endpoints: stage play (/stage/init, refresh, move,
+// useAbility, retreat, kickout, complete) and the premium purchases around it
+// (/purchase/refillEnergy, /purchase/continue). Stages, prices and abilities come from
+// data/campaign.json; the stage in play is kept in the player's state ("currentStage"), energy in
+// gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class CampaignRoutes : IRoutes
+	{
+		/// <summary>The client's own code for a stage start without the energy (StageSceneController).</summary>
+		public const int NotEnoughEnergy = 1027017;
+
+		// Event types of the client's StageEvent.EventType.
+		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5,
+			MovePlayer = 7, StageEffect = 18, StageContinue = 19;
+
+		LocalGameServer server;
+
+		public void Register(LocalGameServer s)
+		{
+			server = s;
+			s.Route("POST /stage/init", Init);
+			s.Route("POST /stage/refresh", (user, request, body) => Events(Stage(user, "active"), Event(StageStart, null)));
+			s.Route("POST /stage/move", Move);
+			s.Route("POST /stage/useAbility", UseAbility);
+			s.Route("POST /stage/retreat", (user, request, body) => Lose(user, Stage(user, null), false));
+			s.Route("POST /stage/kickout", (user, request, body) => {
+				Stage(user, null);
+				return EndStage(user, Events(null));
+			});
+			s.Route("POST /stage/complete", (user, request, body) => {
+				Stage(user, "result");
+				return EndStage(user, Reply(new JObject { ["characters"] = new JArray(), ["raidBoss"] = null }));
+			});
+			s.Route("POST /purchase/refillEnergy", (user, request, body) => {
+				Pay(user, "refillEnergy");
+				var gamer = (JObject)s.Player(user)["gamer"];
+				gamer["energy"] = s.Player(user)["gamerSync"]["maxEnergy"];
+				return Updated(user, Reply(new JObject()));
+			});
+			s.Route("POST /purchase/continue", (user, request, body) => {
+				var stage = Stage(user, "lost");
+				Pay(user, "continue");
+				stage["st"] = "active";
+				stage["turn"] = 1;
+				return Events(stage, Event(StageContinue, null), Event(StartPlayerTurn, null));
+			});
+		}
+
+		JObject Init(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var player = server.Player(user);
+			var gamer = (JObject)player["gamer"];
+			var stageId = (string)body["stage_id"];
+			var data = server.Data("campaign.json")["stages"][stageId];
+			if (data == null)
+			{
+				throw new ServerError(404, 0, "no such stage " + stageId);
+			}
+			if ((int?)gamer["stageId"] > 0)
+			{
+				throw new ServerError(400, 0, "a stage is in progress");
+			}
+			int energy = (int?)gamer["energy"] ?? (int)player["gamerSync"]["maxEnergy"];
+			if (energy < (int)data["energyCost"])
+			{
+				throw new ServerError(200, NotEnoughEnergy, "not enough energy");
+			}
+			gamer["energy"] = energy - (int)data["energyCost"];
+			gamer["stageId"] = int.Parse(stageId);
+			var stage = new JObject
+			{
+				["_id"] = gamer["id"],
+				["stageId"] = int.Parse(stageId),
+				["difficulty"] = body["difficulty"] ?? 1,
+				["altModeId"] = body["stage_alt_mode"] ?? 0,
+				["st"] = "active",
+				["turn"] = 1,
+				["turnLimit"] = data["turnLimit"],
+				["skillPt"] = 0,
+				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"] } },
+			};
+			player["currentStage"] = stage;
+			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
+		}
+
+		/// <summary>
+		/// A player unit steps to a tile: the goal tile clears the stage; otherwise the turn passes,
+		/// and past the turn limit the stage is lost (a continue can buy it back).
+		/// </summary>
+		JObject Move(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var stage = Stage(user, "active");
+			var unit = stage["units"][(string)body["unit_id"]];
+			if (unit == null || (int)unit["team"] != 1)
+			{
+				throw new ServerError(400, 0, "no such player unit");
+			}
+			int prevTile = (int)unit["tileId"];
+			unit["tileId"] = body["tile_id"];
+			var data = server.Data("campaign.json")["stages"][(string)stage["stageId"]];
+			var moved = Event(MovePlayer, new JObject { ["unitId"] = unit["id"], ["prevTileId"] = prevTile, ["nextTileId"] = body["tile_id"] });
+			if ((int)body["tile_id"] == (int)data["goalTileId"])
+			{
+				stage["st"] = "result";
+				var gamer = (JObject)server.Player(user)["gamer"];
+				bool firstClear = (int)gamer["highestStage"] < (int)stage["stageId"];
+				gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage["stageId"]);
+				return Events(stage, moved, Event(StageWin, Result(stage, true, firstClear)));
+			}
+			stage["turn"] = (int)stage["turn"] + 1;
+			stage["skillPt"] = Math.Min(100, (int)stage["skillPt"] + 20);
+			if ((int)stage["turn"] > (int)stage["turnLimit"])
+			{
+				return Lose(user, stage, true, moved);
+			}
+			return Events(stage, moved, Event(StartEnemyTurn, null), Event(StartPlayerTurn, null));
+		}
+
+		JObject UseAbility(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var stage = Stage(user, "active");
+			var ability = server.Data("campaign.json")["abilities"][(string)body["stage_ability_id"]];
+			if (ability == null)
+			{
+				throw new ServerError(400, 0, "no such stage ability");
+			}
+			if ((int)stage["skillPt"] < (int)ability["skillPtCost"])
+			{
+				throw new ServerError(400, 0, "not enough tactics points");
+			}
+			stage["skillPt"] = (int)stage["skillPt"] - (int)ability["skillPtCost"];
+			return Events(stage, Event(StageEffect, new JObject { ["name"] = (string)body["stage_ability_id"], ["tileEffects"] = new JArray() }));
+		}
+
+		/// <summary>A loss by turns can be continued ("lost"); a retreat goes straight to the results.</summary>
+		JObject Lose(string user, JObject stage, bool canContinue, params JObject[] before)
+		{
+			stage["st"] = canContinue ? "lost" : "result";
+			var events = new JArray(before);
+			events.Add(Event(StageLose, Result(stage, false, false)));
+			return Events(stage, events.ToObject<JObject[]>());
+		}
+
+		/// <summary>The player's stage in the given state (null: any); another state is a client error.</summary>
+		JObject Stage(string user, string state)
+		{
+			var stage = server.Player(user)["currentStage"] as JObject;
+			if (stage == null || (state != null && (string)stage["st"] != state))
+			{
+				throw new ServerError(400, 0, "no stage " + (state ?? "in progress"));
+			}
+			return stage;
+		}
+
+		JObject EndStage(string user, JObject reply)
+		{
+			var player = server.Player(user);
+			player["currentStage"] = null;
+			player["gamer"]["stageId"] = 0;
+			return Updated(user, reply);
+		}
+
+		/// <summary>Takes the price from the premium currency; without enough, nothing is bought.</summary>
+		void Pay(string user, string item)
+		{
+			var player = server.Player(user);
+			int price = (int)server.Data("campaign.json")["prices"][item];
+			int balance = (int?)player["asc"] ?? 0;
+			if (balance < price)
+			{
+				throw new ServerError(400, 0, "not enough premium currency");
+			}
+			player["asc"] = balance - price;
+		}
+
+		JObject Result(JObject stage, bool cleared, bool firstClear)
+		{
+			var data = server.Data("campaign.json")["stages"][(string)stage["stageId"]];
+			return new JObject
+			{
+				["stageId"] = stage["stageId"], ["regionId"] = data["regionId"], ["altModeId"] = stage["altModeId"],
+				["xp"] = cleared ? data["xp"] : 0, ["stageCleared"] = cleared, ["stageFirstClear"] = firstClear,
+				["units"] = new JObject(),
+			};
+		}
+
+		static JObject Event(int type, JObject contents)
+		{
+			return new JObject { ["type"] = type, ["contents"] = contents };
+		}
+
+		static JObject Events(JObject stage, params JObject[] events)
+		{
+			return Reply(new JObject { ["events"] = new JArray(events) });
+		}
+
+		static JObject Reply(JObject result)
+		{
+			var reply = LocalGameServer.Result(result);
+			reply["success"] = true;
+			return reply;
+		}
+
+		/// <summary>Patches the client's Gamer model with the server's energy and stage.</summary>
+		JObject Updated(string user, JObject reply)
+		{
+			var gamer = server.Player(user)["gamer"];
+			reply["result"]["updated"] = new JObject
+			{
+				["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["energy"] = gamer["energy"] ?? server.Player(user)["gamerSync"]["maxEnergy"], ["stageId"] = gamer["stageId"] ?? 0 }),
+			};
+			return reply;
+		}
+	}
+}
