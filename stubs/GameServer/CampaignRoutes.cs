@@ -200,9 +200,7 @@ namespace GameServer
 
 		static JObject Reply(JObject result)
 		{
-			var reply = LocalGameServer.Result(result);
-			reply["success"] = true;
-			return reply;
+			return LocalGameServer.Result(result);
 		}
 
 		/// <summary>Patches the client's Gamer model with the server's energy and stage.</summary>

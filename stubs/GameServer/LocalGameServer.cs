@@ -264,7 +264,7 @@ namespace GameServer
 		{
 			if (status == 200)
 			{
-				body["success"] = true;
+				body["success"] = body["errorCode"] == null;
 				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			}
 			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
