@@ -10,6 +10,7 @@ public static class SceneTable
 		Engine.Scenes.Clear();
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("HomeScene");

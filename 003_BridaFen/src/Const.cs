@@ -644,6 +644,9 @@ public static partial class Const
 		NORMAL = 0,
 		BASE_DARKNESS = 1,
 		EXPLORATION = 2,
+		// Both mean a map without fog: every tile and unit is shown.
+		ALL = NORMAL,
+		NONE = NORMAL,
 	}
 
 	public enum MapVisibilityHighlightType

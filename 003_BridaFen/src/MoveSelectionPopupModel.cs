@@ -1,3 +1,5 @@
+using BridaFen.MVP;
+
 /// <summary>
 /// Holds the units offered for moving and the callbacks for a selection or a cancel. Either
 /// callback may be null.

@@ -51,18 +51,18 @@ public partial class StageEventHandler : MonoBehaviour
     {
         foreach (var stageEvent in eventQueue)
         {
-            if (stageEvent.Type == StageEvent.EventType.AddUnit)
+            if ((StageEvent.EventType)stageEvent.Type == StageEvent.EventType.AppearUnit)
             {
                 var contents = stageEvent.GetContents<StageEvent.TileEffect>();
                 field.AddUnit(contents.UnitId);
             }
-            if (stageEvent.Type == StageEvent.EventType.RemoveUnit)
+            if ((StageEvent.EventType)stageEvent.Type == StageEvent.EventType.DisappearUnit)
             {
                 var contents = stageEvent.GetContents<StageEvent.TileEffect>();
                 // The GameObject is turned off here even though the event removes the unit.
                 field.Units[contents.UnitId].GameObject.SetActive(false);
             }
-            if (stageEvent.Type == StageEvent.EventType.MoveUnit)
+            if ((StageEvent.EventType)stageEvent.Type == StageEvent.EventType.MoveEnemy)
             {
                 var contents = stageEvent.GetContents<StageEvent.MoveEnemy>();
                 field.Units[contents.SourceUnitId].GameObject.transform.position = field.Tiles[contents.PrevTileId].GetUnitPosition();

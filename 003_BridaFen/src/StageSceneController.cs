@@ -120,8 +120,8 @@ public class StageSceneController : SceneController<StageSceneModel>
         if( gamerCurrentStage.IsActive ) {
             if( gamerCurrentStage.IsInResult ) {
                 StageCompleteRedirect.CompleteStage(
-                        showResults: false,
-                        isAscending: gamerCurrentStage.AltModeId == 1,
+                        tryShowStrengthenPopup: false,
+                        goToStageDetails: gamerCurrentStage.AltModeId == 1,
                         defeatType: Const.DefeatType.None
                      );
                 return;
@@ -143,8 +143,8 @@ public class StageSceneController : SceneController<StageSceneModel>
             }
 
             stageId = gamerCurrentStage.StageId;
-        } else if( this.sceneModel != null && this.sceneModel.GetType( ) == typeof( StageSceneModel ) ) {
-            var sceneModel = ( StageSceneModel )this.sceneModel;
+        } else if( this.model != null && this.model.GetType( ) == typeof( StageSceneModel ) ) {
+            var sceneModel = ( StageSceneModel )this.model;
 
             stageId = sceneModel.StageId;
         }
@@ -370,7 +370,7 @@ public class StageSceneController : SceneController<StageSceneModel>
     bool IsLoss( StageEvent[] stageEvents )
     {
         foreach( var stageEvent in stageEvents ) {
-            if( stageEvent.Type == StageEvent.EventType.FinishBattle ) {
+            if( ( StageEvent.EventType )stageEvent.Type == StageEvent.EventType.StageLose ) {
                 return true;
             }
         }
@@ -445,8 +445,8 @@ public class StageSceneController : SceneController<StageSceneModel>
         if( shouldSkipResults ) {
             // The null check on stageAltMode also covers the case where the xp check above did not
             // run.
-            bool isAscending = model.IsAltMode && stageAltMode != null && stageAltMode.Id == ( int )Const.StageAltModeType.AscensionBattle;
-            StageCompleteRedirect.CompleteStage( showResults: false, isAscending: isAscending, defeatType: Const.DefeatType.None );
+            bool isAscending = model.IsAltMode && stageAltMode != null && stageAltMode.Id == ( int )Const.StageAltModeType.Purify;
+            StageCompleteRedirect.CompleteStage( tryShowStrengthenPopup: false, goToStageDetails: isAscending, defeatType: Const.DefeatType.None );
             return;
         }
 
@@ -504,7 +504,7 @@ public class StageSceneController : SceneController<StageSceneModel>
                     StackBehaviour.ReplaceAll
                  );
         } else {
-            StageCompleteRedirect.CompleteStage( showResults: true, isAscending: false, defeatType: defeatType );
+            StageCompleteRedirect.CompleteStage( tryShowStrengthenPopup: true, goToStageDetails: false, defeatType: defeatType );
         }
     }
 
