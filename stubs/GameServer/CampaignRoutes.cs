@@ -15,7 +15,10 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5,
-			MovePlayer = 7, StageEffect = 18, StageContinue = 19;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19;
+
+		// The client's Const.DefeatType.
+		const int DefeatNone = 0, DefeatTurns = 2;
 
 		LocalGameServer server;
 
@@ -26,7 +29,7 @@ namespace GameServer
 			s.Route("POST /stage/refresh", (user, request, body) => Events(Stage(user, "active"), Event(StageStart, null)));
 			s.Route("POST /stage/move", Move);
 			s.Route("POST /stage/useAbility", UseAbility);
-			s.Route("POST /stage/retreat", (user, request, body) => Lose(user, Stage(user, null), false));
+			s.Route("POST /stage/retreat", (user, request, body) => Retreat(Stage(user, null)));
 			s.Route("POST /stage/kickout", (user, request, body) => {
 				Stage(user, null);
 				return EndStage(user, Events(null));
@@ -46,7 +49,7 @@ namespace GameServer
 				Pay(user, "continue");
 				stage["st"] = "active";
 				stage["turn"] = 1;
-				return Events(stage, Event(StageContinue, null), Event(StartPlayerTurn, null));
+				return Events(stage, Event(StartPlayerTurn, null));
 			});
 		}
 
@@ -115,7 +118,9 @@ namespace GameServer
 			stage["skillPt"] = Math.Min(100, (int)stage["skillPt"] + 20);
 			if ((int)stage["turn"] > (int)stage["turnLimit"])
 			{
-				return Lose(user, stage, true, moved);
+				// Out of turns: the continue is offered; declining it is a retreat.
+				stage["st"] = "lost";
+				return Events(stage, moved, Event(OverLimitTurn, null), Event(StageContinue, null));
 			}
 			return Events(stage, moved, Event(StartEnemyTurn, null), Event(StartPlayerTurn, null));
 		}
@@ -136,13 +141,13 @@ namespace GameServer
 			return Events(stage, Event(StageEffect, new JObject { ["name"] = (string)body["stage_ability_id"], ["tileEffects"] = new JArray() }));
 		}
 
-		/// <summary>A loss by turns can be continued ("lost"); a retreat goes straight to the results.</summary>
-		JObject Lose(string user, JObject stage, bool canContinue, params JObject[] before)
+		/// <summary>Gives the stage up: a loss, by turns when the continue was declined.</summary>
+		JObject Retreat(JObject stage)
 		{
-			stage["st"] = canContinue ? "lost" : "result";
-			var events = new JArray(before);
-			events.Add(Event(StageLose, Result(stage, false, false)));
-			return Events(stage, events.ToObject<JObject[]>());
+			var result = Result(stage, false, false);
+			result["defeatType"] = (string)stage["st"] == "lost" ? DefeatTurns : DefeatNone;
+			stage["st"] = "result";
+			return Events(stage, Event(StageLose, result));
 		}
 
 		/// <summary>The player's stage in the given state (null: any); another state is a client error.</summary>
