@@ -5,7 +5,7 @@ using ThriftMasterData;
 /// Model of the PvP match (pre-battle) scene: the kind of match to look for, and the player's
 /// league, win streak and event points to show.
 /// </summary>
-public class PvpMatchSceneModel
+public partial class PvpMatchSceneModel
 {
 	/// <summary>
 	/// A bar from Min to Max filled up to Current.
@@ -31,7 +31,6 @@ public class PvpMatchSceneModel
 	public int PvpTier { get; private set; }
 	public TournamentMatchParams TournamentParams { get; set; }
 
-	public EventPointTypeModel EPTModel { get; private set; }
 	public EventData GamerEvent { get; private set; }
 	public long SoloScore { get; private set; }
 	public long GuildScore { get; private set; }
@@ -43,7 +42,6 @@ public class PvpMatchSceneModel
 		PvpRankType = rankType;
 		CurrentEvent = currentEvent;
 		PvpTier = tier;
-		EPTModel = new EventPointTypeModel(Const.EventPointType.Solo);
 		if (CurrentEvent != null) {
 			GamerEvent = Gamer.GetGamerEvent(CurrentEvent.Id);
 			SoloScore = GamerEvent == null ? 0 : GamerEvent.Score;
@@ -90,10 +88,6 @@ public class PvpMatchSceneModel
 		get { return BBUtils.GetWinStreakLPMultiplier(WinStreak); }
 	}
 
-	public float EpMultiplier {
-		get { return CurrentEvent != null ? CurrentEvent.SquadEpMultiplier : 1f; }
-	}
-
 	public EventPvpBoost PvpRaceBoosts {
 		get { return CurrentEvent != null ? EventPvpBoost.GetBoost(CurrentEvent.Id, PvpTier) : null; }
 	}
@@ -102,48 +96,7 @@ public class PvpMatchSceneModel
 		get { return ShowEp ? BBLocalization.Get("ui_event_points") : League.Name; }
 	}
 
-	public GamerReward NextRewards {
-		get {
-			if (ShowEp) {
-				EpRewards epReward = EpRewards.GetNextReward(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
-				return epReward != null ? new GamerReward(epReward.RewardId) : null;
-			}
-			PvpLeague next = BBUtils.GetLeagueByLP(League.EndLP + 1);
-			if (next != null && next.StartLP > League.StartLP && next.StartLP > 0) {
-				return new GamerReward(next.EntryReward);
-			}
-			return null;
-		}
-	}
-
 	public string PvpNextRewardText {
 		get { return BBLocalization.Get(ShowEp ? "ui_next_ep_reward" : "ui_next_league_reward"); }
-	}
-
-	/// <summary>
-	/// Event points toward the next event reward, or league points within the current league
-	/// (StartLP 100, EndLP 199, LP 150 gives 100..200 at 150).
-	/// </summary>
-	public RankProgress GetRankProgress()
-	{
-		if (ShowEp) {
-			EpRewards epReward = EpRewards.GetNextReward(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
-			if (epReward == null) {
-				return new RankProgress(0, 1, 1);
-			}
-			int minEp = (int)EpRewards.GetStartRewardEp(CurrentEvent.Id, SoloScore, Const.EventPointType.Solo);
-			return new RankProgress(minEp, epReward.EpThreshold, SoloScore);
-		}
-		PvpLeague league = League;
-		return new RankProgress(league.StartLP, league.EndLP + 1, Gamer.Pvp.Lp);
-	}
-
-	/// <summary>
-	/// The same progress counted from 0, as the "current/max" text shows it.
-	/// </summary>
-	public RankProgress GetRankProgressForText()
-	{
-		RankProgress progress = GetRankProgress();
-		return new RankProgress(0, progress.Max - progress.Min, progress.Current - progress.Min);
 	}
 }

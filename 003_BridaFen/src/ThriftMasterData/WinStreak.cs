@@ -14,7 +14,10 @@ namespace ThriftMasterData
     public WinStreak() {
     }
 
+    public double Multiplier { get; set; }
+
     public void Read (TProtocol iprot) {
+      bool isset_multiplier = false;
       TField field;
       iprot.ReadStructBegin();
       while (true)
@@ -25,6 +28,14 @@ namespace ThriftMasterData
         }
         switch (field.ID)
         {
+          case 1:
+            if (field.Type == TType.Double) {
+              Multiplier = iprot.ReadDouble();
+              isset_multiplier = true;
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
           default: 
             TProtocolUtil.Skip(iprot, field.Type);
             break;
@@ -32,12 +43,20 @@ namespace ThriftMasterData
         iprot.ReadFieldEnd();
       }
       iprot.ReadStructEnd();
+      if (!isset_multiplier)
+        throw new TProtocolException(TProtocolException.INVALID_DATA);
     }
 
     public void Write(TProtocol oprot) {
       TStruct struc = new TStruct("WinStreak");
       oprot.WriteStructBegin(struc);
       TField field = new TField();
+      field.Name = "multiplier";
+      field.Type = TType.Double;
+      field.ID = 1;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteDouble(Multiplier);
+      oprot.WriteFieldEnd();
       oprot.WriteFieldStop();
       oprot.WriteStructEnd();
     }
