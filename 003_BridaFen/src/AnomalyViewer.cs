@@ -17,7 +17,7 @@ public class AnomalyViewer : MonoBehaviour
 		sourceColor = (targetColor = image.color);
 		if (Reporting.IsPerfLibEnabled())
 		{
-			perfLib = Singleton<PerfLibController>.instance;
+			perfLib = Singleton<PerfLibController>.Instance;
 		}
 		SetupListeners();
 	}

@@ -36,11 +36,21 @@ public abstract class BaseCommanderLoader : MonoBehaviour
 	/// </summary>
 	public void Load()
 	{
-		commanderInfo = SuperNovaModelManager.Instance.Get<MasterData>().Character.TryGetValue(commanderId, null);
+		commanderInfo = AssignCharacterInfo();
 		if (commanderInfo != null)
 		{
 			ProcessLoad();
 		}
+	}
+
+	public void SetAndLoad(int id)
+	{
+		CommanderId = id;
+	}
+
+	protected virtual Character AssignCharacterInfo()
+	{
+		return SuperNovaModelManager.Instance.Get<MasterData>().Character.TryGetValue(commanderId, null);
 	}
 
 	protected abstract void ProcessLoad();

@@ -227,7 +227,7 @@ public class BattleBaseModel
 	{
 		int aliveCount = 0;
 		foreach (var battleCharacter in GetBattleCharacters(team)) {
-			if (battleCharacter != null && !battleCharacter.IsDead()) {
+			if (battleCharacter != null && !battleCharacter.IsDead) {
 				aliveCount++;
 			}
 		}

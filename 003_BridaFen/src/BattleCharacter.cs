@@ -91,9 +91,8 @@ public class BattleCharacter : INotifyPropertyChanged
 	public BattleUnit UnitAssignedTo { get; private set; }
 	public BattleCommanderSelector SelectorAssignedTo { get; private set; }
 
-	public bool IsDead()
-	{
-		return hpCurrent <= 0;
+	public bool IsDead {
+		get { return hpCurrent <= 0; }
 	}
 
 	public float GetHpPercentage()

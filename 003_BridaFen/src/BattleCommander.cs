@@ -91,7 +91,7 @@ public class BattleCommander : MonoBehaviour {
 	}
 
 	public IEnumerator UpdateSkillCooldown(BattleCharacter character, bool showReadyAnimation = false) {
-		if (character.IsDead()) {
+		if (character.IsDead) {
 			yield break;
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Const;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;

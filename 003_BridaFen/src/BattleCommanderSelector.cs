@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using BridaFen.MVP;
 using ThriftMasterData;
-using ThriftMessage;
 using Holoville.HOTween;
 using System.ComponentModel;
 

@@ -1,5 +1,4 @@
 using ThriftMasterData;
-using ThriftMessage;
 using UnityEngine;
 using UnityEngine.UI;
 using BridaFen.MVP;

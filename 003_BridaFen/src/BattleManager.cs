@@ -245,7 +245,7 @@ public class BattleManager {
         int aliveCount = 0;
         foreach(var battleCharacter in battleCharacters)
         {
-            if(battleCharacter != null && !battleCharacter.IsDead())
+            if(battleCharacter != null && !battleCharacter.IsDead)
             {
                 aliveCount++;
             }

@@ -6,7 +6,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using ThriftMasterData;
-using ThriftMessage;
 using BattleScene;
 
 /// <summary>

@@ -160,7 +160,7 @@ public class BattleSelectorButton : MonoBehaviour
             }
         }
 
-        if (character.IsDead())
+        if (character.IsDead)
         {
             ShowDeadCommander();
         }
@@ -277,7 +277,7 @@ public class BattleSelectorButton : MonoBehaviour
     {
         if (e.PropertyName == "HPCurrent")
         {
-            if (battleCharacter.IsDead())
+            if (battleCharacter.IsDead)
             {
                 ShowDeadCommander();
             }

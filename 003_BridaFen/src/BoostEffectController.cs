@@ -4,7 +4,7 @@ using System.Linq;
 
 using UnityEngine;
 using UnityEngine.UI;
-using BattleEvent;
+using static BattleEvent;
 
 /// <summary>
 /// Drives the stat-boost cut-ins over the commander selectors; Init must run before any Show

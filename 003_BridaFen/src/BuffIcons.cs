@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using BattleBuff = BattleScene.BattleBuff;
 
 /// <summary>
 /// Utility class to display appropriately planted buff icons

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using BattleEvent;
+using static BattleEvent;
 
 using UnityEngine;
 

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 
 using BridaFen.Common;
 using BridaFen.Supernova.Client;
+using BattleCommand = BattleScene.BattleCommand;
 
 /// <summary>
 /// PVPのシーン内におけるModelの処理を行います。<br>

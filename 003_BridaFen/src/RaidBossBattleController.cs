@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BridaFen;
 using BridaFen.Common;
 using BridaFen.MVP;
-using BridaFen.MVP.View;
 using BridaFen.Supernova.Client;
 using RaidBossServerModels;
 using ThriftMasterData;

@@ -12,5 +12,5 @@ public class RamViewer : StatViewerBase
 	/// <summary>
 	/// Reads 0 while monitoring is off, so samples stay zero instead of touching the singleton.
 	/// </summary>
-	public override float Value => Reporting.IsPerfLibEnabled() ? Singleton<PerfLibController>.instance.HeapSize : 0f;
+	public override float Value => Reporting.IsPerfLibEnabled() ? Singleton<PerfLibController>.Instance.HeapSize : 0f;
 }

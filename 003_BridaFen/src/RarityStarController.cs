@@ -1,5 +1,5 @@
 using UnityEngine;
-using Const;
+using static Const;
 using ThriftMasterData;
 using BridaFen.Common;
 

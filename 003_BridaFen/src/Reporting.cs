@@ -8,7 +8,7 @@ using SELLEVAN.Internal.Analytics;
 /// The game's reporting: analytics events go to the publisher's analytics channel
 /// (AnalyticsReporter); breadcrumbs and transactions are kept for crash reports and logged.
 /// </summary>
-public static class Reporting
+public static partial class Reporting
 {
 	public enum Category
 	{
