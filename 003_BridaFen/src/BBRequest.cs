@@ -9,7 +9,7 @@ using BridaFen.Common;
 /// <summary>
 /// A custom wrapper for SupernovaRequest. 
 /// </summary>
-public class BBRequest : Singleton<BBRequest>
+public partial class BBRequest : Singleton<BBRequest>
 {
 	#region variables
 

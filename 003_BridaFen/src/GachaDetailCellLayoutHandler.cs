@@ -1,6 +1,5 @@
 using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
-using dataStore = BridaFen.DataStore.DataStore;
 using BridaFen.UIStack;
 
 public class GachaDetailCellLayoutHandler : BaseLayoutHandler

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System;
 using BridaFen.MVP;
 using BridaFen.Common;
-using Gacha;
+using static Gacha;
 using ThriftMasterData;
 
 public class GachaPact : MonoBehaviour {
