@@ -1,5 +1,6 @@
 using System;
 using BridaFen.Supernova.Client;
+using BridaFen.MVP;
 
 public class PermanenceItemsPopupModel : PopupModel {
 	private int eventId;
