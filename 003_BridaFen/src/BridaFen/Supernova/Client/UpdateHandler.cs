@@ -234,7 +234,7 @@ namespace BridaFen.Supernova.Client
 
             foreach (KeyValuePair<string, JToken> updateEntry in updateDictionary) {
                 // a null value means delete
-                if (updateEntry.Value == null) {
+                if (updateEntry.Value == null || updateEntry.Value.Type == JTokenType.Null) {
                     dictionary.Remove (updateEntry.Key);
                     continue;
                 }

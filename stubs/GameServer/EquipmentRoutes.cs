@@ -1,0 +1,128 @@
+// Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
+// (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
+// are in data/roster.json (Souls, Gear).
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class EquipmentRoutes : IRoutes
+	{
+		public void Register(LocalGameServer s)
+		{
+			s.Route("POST /equipment/equip", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
+				int type = (int)body["type"];
+				JObject item = Item(gamer, type, (int)body["uuid"]);
+				int wearer = (int?)item["equippedBy"] ?? 0;
+				if (wearer != 0 && wearer != (int)character["characterId"])
+				{
+					throw new ServerError(400, 4002, "worn by another commander");
+				}
+				var slots = (JObject)(character["equipments"] ?? (character["equipments"] = new JObject()));
+				var changes = new JObject();
+				JObject old = slots[(string)body["slot"]] as JObject;
+				if (old != null)
+				{
+					JObject oldItem = Item(gamer, (int)old["type"], (int)old["uuid"]);
+					oldItem["equippedBy"] = 0;
+					changes.Merge(Change(old["type"], oldItem));
+				}
+				item["equippedBy"] = character["characterId"];
+				slots[(string)body["slot"]] = new JObject { ["type"] = type, ["uuid"] = item["uuid"] };
+				changes.Merge(Change(type, item));
+				changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = slots.DeepClone() } };
+				return RosterRoutes.Updated(gamer, changes);
+			});
+			s.Route("POST /equipment/unequip", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
+				return Unequip(gamer, character, uuid => uuid == (int)body["uuid"]);
+			});
+			s.Route("POST /equipment/unequipAll", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				return Unequip(gamer, RosterRoutes.Owned(gamer, (int)body["char_id"]), uuid => true);
+			});
+			s.Route("POST /soul/sell", (user, request, body) => Sell(s, user, "souls", "Souls", (int)body["soul_uuid"]));
+			s.Route("POST /gear/sell", (user, request, body) => Sell(s, user, "gear", "Gear", (int)body["gear_uuid"]));
+			s.Route("POST /soul/sacrifice", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
+				JObject soul = Item(gamer, 1, (int)body["soul_uuid"]);
+				if (((int?)soul["equippedBy"] ?? 0) != 0)
+				{
+					throw new ServerError(400, 4003, "the soul is worn");
+				}
+				var unlocks = (JObject)(character["statsUnlockSouls"] ?? (character["statsUnlockSouls"] = new JObject()));
+				bool wasAwakened = (bool?)character["awakened"] == true;
+				unlocks[(string)body["stat"]] = soul["id"];
+				((JObject)gamer["souls"]).Remove((string)soul["uuid"]);
+				character["awakened"] = unlocks.Count >= 4;
+				JObject reply = RosterRoutes.Updated(gamer, new JObject
+				{
+					["souls"] = new JObject { [(string)soul["uuid"]] = null },
+					["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["statsUnlockSouls"] = unlocks.DeepClone(), ["awakened"] = character["awakened"] } },
+				});
+				reply["result"]["newlyAwakened"] = !wasAwakened && (bool)character["awakened"];
+				return reply;
+			});
+		}
+
+		/// <summary>The soul (type 1, EquipmentMasterData.EquipmentType.SOUL) or gear of the uuid.</summary>
+		static JObject Item(JObject gamer, int type, int uuid)
+		{
+			JObject item = gamer[type == 1 ? "souls" : "gear"][uuid.ToString()] as JObject;
+			if (item == null)
+			{
+				throw new ServerError(400, 4001, "equipment not owned: " + uuid);
+			}
+			return item;
+		}
+
+		static JObject Change(JToken type, JObject item)
+		{
+			return new JObject { [(int)type == 1 ? "souls" : "gear"] = new JObject { [(string)item["uuid"]] = item.DeepClone() } };
+		}
+
+		static JObject Unequip(JObject gamer, JObject character, System.Func<int, bool> which)
+		{
+			var slots = (JObject)(character["equipments"] ?? new JObject());
+			var changes = new JObject();
+			var emptied = new JObject();
+			foreach (JProperty slot in slots.Properties().ToList())
+			{
+				if (!which((int)slot.Value["uuid"]))
+				{
+					continue;
+				}
+				JObject item = Item(gamer, (int)slot.Value["type"], (int)slot.Value["uuid"]);
+				item["equippedBy"] = 0;
+				changes.Merge(Change(slot.Value["type"], item));
+				emptied[slot.Name] = null;
+				slot.Remove();
+			}
+			character["equipments"] = slots;
+			changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = emptied } };
+			return RosterRoutes.Updated(gamer, changes);
+		}
+
+		static JObject Sell(LocalGameServer s, string user, string map, string table, int uuid)
+		{
+			JObject gamer = RosterRoutes.Gamer(s, user);
+			JObject item = Item(gamer, map == "souls" ? 1 : 2, uuid);
+			if (((int?)item["equippedBy"] ?? 0) != 0)
+			{
+				throw new ServerError(400, 4003, "worn equipment can't be sold");
+			}
+			int gold = (int)s.Data("roster.json")[table][(string)item["id"]]["SellValue"];
+			((JObject)gamer[map]).Remove(uuid.ToString());
+			gamer["gold"] = (long)gamer["gold"] + gold;
+			return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], [map] = new JObject { [uuid.ToString()] = null } });
+		}
+	}
+}

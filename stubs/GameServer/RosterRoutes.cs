@@ -1,0 +1,245 @@
+// Stand-in for the game server's commander endpoints (/character/*): training, evolve, absolve,
+// dismiss, storage and collection, on the player's state. The rules' numbers (xp per level, train
+// cost per rarity, evolutions, sell values) are in data/roster.json, shaped as the master data rows
+// CharacterLevel, TrainingCost and Character the client reads.
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class RosterRoutes : IRoutes
+	{
+		public void Register(LocalGameServer s)
+		{
+			s.Route("POST /character/train", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				JObject character = Owned(gamer, (int)body["char_id"]);
+				int count = (int)body["level_count"];
+				JToken rules = s.Data("roster.json");
+				long xp = (long?)character["xp"] ?? 0;
+				int level = LevelFromXp(rules, xp);
+				int levelMax = (int?)character["levelMax"] ?? 0;
+				if (count < 1 || level + count > levelMax)
+				{
+					throw new ServerError(400, 3001, "level over the commander's max level");
+				}
+				long needed = XpForLevel(rules, level + count) - xp;
+				int mult = (int)rules["TrainingCost"].First(t => (int)t["Rarity"] == Rule(rules, character)["Rarity"].Value<int>())["TrainMult"];
+				long cost = needed * mult;
+				if ((long)gamer["gold"] < cost)
+				{
+					throw new ServerError(400, 2001, "not enough gold");
+				}
+				gamer["gold"] = (long)gamer["gold"] - cost;
+				character["xp"] = xp + needed;
+				return Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["characters"] = new JObject { [Key(character)] = new JObject { ["xp"] = character["xp"] } } });
+			});
+			s.Route("POST /character/absolve", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				JObject character = Owned(gamer, (int)body["char_id"]);
+				JToken rule = AtMaximum(s, character);
+				if ((bool?)character["absolved"] == true)
+				{
+					throw new ServerError(400, 3003, "already absolved");
+				}
+				character["absolved"] = true;
+				int soulId = (int)rule["AbsolveSoul"];
+				JObject soul = AddEquipment(gamer, "souls", soulId);
+				JObject reply = Updated(gamer, new JObject
+				{
+					["characters"] = new JObject { [Key(character)] = new JObject { ["absolved"] = true } },
+					["souls"] = new JObject { [(string)soul["uuid"]] = soul.DeepClone() },
+				});
+				reply["result"]["soulId"] = soulId;
+				return reply;
+			});
+			s.Route("POST /character/evolve", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				JObject character = Owned(gamer, (int)body["char_id"]);
+				int into = (int)AtMaximum(s, character)["EvolvesInto"];
+				if (into == 0)
+				{
+					throw new ServerError(400, 3004, "this commander does not evolve");
+				}
+				var characters = (JObject)gamer["characters"];
+				var changes = new JObject { [Key(character)] = null };
+				characters.Remove(Key(character));
+				JObject evolved = characters[into.ToString()] as JObject;
+				if (evolved == null)
+				{
+					evolved = new JObject { ["characterId"] = into, ["xp"] = 0, ["ascension"] = 0, ["levelMax"] = character["levelMax"] };
+					characters[into.ToString()] = evolved;
+				}
+				else
+				{
+					evolved["ascension"] = (int)evolved["ascension"] + 1;
+				}
+				changes[into.ToString()] = evolved.DeepClone();
+				JObject reply = Updated(gamer, new JObject { ["characters"] = changes });
+				reply["result"]["addCharaResult"] = new JObject { ["type"] = "character", ["characterId"] = into, ["value"] = 1 };
+				return reply;
+			});
+			s.Route("POST /character/dismiss", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				JToken rules = s.Data("roster.json");
+				var changes = new JObject();
+				int gold = 0;
+				foreach (int id in body["char_ids"].Values<int>())
+				{
+					JObject character = Owned(gamer, id);
+					if (InDeck(gamer, id))
+					{
+						throw new ServerError(400, 3005, "commander is in a squad");
+					}
+					gold += (int)Rule(rules, character)["SellValue"];
+					((JObject)gamer["characters"]).Remove(Key(character));
+					changes[Key(character)] = null;
+				}
+				gamer["gold"] = (long)gamer["gold"] + gold;
+				JObject reply = Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["characters"] = changes });
+				reply["result"]["goldAwarded"] = gold;
+				return reply;
+			});
+			s.Route("POST /character/storeCharacter", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				JObject character = Owned(gamer, (int)body["charId"]);
+				if (InDeck(gamer, (int)character["characterId"]))
+				{
+					throw new ServerError(400, 3005, "commander is in a squad");
+				}
+				((JObject)gamer["characters"]).Remove(Key(character));
+				Storage(s, user)[Key(character)] = character;
+				return Updated(gamer, new JObject { ["characters"] = new JObject { [Key(character)] = null } });
+			});
+			s.Route("POST /character/retrieveCharacter", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				string key = ((int)body["charId"]).ToString();
+				JObject stored = Storage(s, user)[key] as JObject;
+				if (stored == null)
+				{
+					throw new ServerError(400, 3002, "commander is not in storage");
+				}
+				var characters = (JObject)gamer["characters"];
+				if (characters.Count >= ((int?)gamer["maxCharacters"] ?? 0) + ((int?)gamer["extraCharacterSlots"] ?? 0))
+				{
+					throw new ServerError(400, 3006, "roster is full");
+				}
+				Storage(s, user).Remove(key);
+				characters[key] = stored;
+				return Updated(gamer, new JObject { ["characters"] = new JObject { [key] = stored.DeepClone() } });
+			});
+			s.Route("GET /character/collection", (user, request, body) =>
+			{
+				JObject gamer = Gamer(s, user);
+				var ids = new SortedSet<int>(((JObject)gamer["characters"]).Properties().Select(p => int.Parse(p.Name)));
+				ids.UnionWith(Storage(s, user).Properties().Select(p => int.Parse(p.Name)));
+				ids.UnionWith((gamer["collection"] ?? new JArray()).Values<int>());
+				return LocalGameServer.Result(new JObject { ["characterIds"] = new JArray(ids) });
+			});
+		}
+
+		internal static JObject Gamer(LocalGameServer s, string user)
+		{
+			JObject gamer = (JObject)s.Player(user)["gamer"];
+			foreach (string map in new[] { "characters", "souls", "gear" })
+			{
+				if (gamer[map] == null)
+				{
+					gamer[map] = new JObject();
+				}
+			}
+			return gamer;
+		}
+
+		/// <summary>The reply of a change: {"result": {"updated": {"Gamer": [changes with the gamer's id]}}}.</summary>
+		internal static JObject Updated(JObject gamer, JObject changes)
+		{
+			changes["id"] = gamer["id"];
+			return LocalGameServer.Result(new JObject { ["updated"] = new JObject { ["Gamer"] = new JArray(changes) } });
+		}
+
+		internal static JObject Owned(JObject gamer, int characterId)
+		{
+			JObject character = gamer["characters"][characterId.ToString()] as JObject;
+			if (character == null)
+			{
+				throw new ServerError(400, 3002, "commander not owned: " + characterId);
+			}
+			return character;
+		}
+
+		internal static bool InDeck(JObject gamer, int characterId)
+		{
+			JToken decks = gamer["decks"];
+			return decks != null && decks.SelectTokens("$..characterIds[*]").Any(t => (int)t == characterId);
+		}
+
+		/// <summary>Adds a soul or gear of the master id with a new uuid, unequipped.</summary>
+		internal static JObject AddEquipment(JObject gamer, string map, int id)
+		{
+			int uuid = 1 + gamer["souls"].Children<JProperty>().Concat(gamer["gear"].Children<JProperty>()).Select(p => int.Parse(p.Name)).DefaultIfEmpty(0).Max();
+			var equipment = new JObject { ["id"] = id, ["uuid"] = uuid, ["equippedBy"] = 0 };
+			gamer[map][uuid.ToString()] = equipment;
+			return equipment;
+		}
+
+		static string Key(JObject character)
+		{
+			return ((int)character["characterId"]).ToString();
+		}
+
+		static JObject Storage(LocalGameServer s, string user)
+		{
+			JObject player = s.Player(user);
+			if (player["gamerCharacterStorage"] == null)
+			{
+				player["gamerCharacterStorage"] = new JObject { ["_id"] = player["gamer"]["id"], ["characters"] = new JObject() };
+			}
+			return (JObject)player["gamerCharacterStorage"]["characters"];
+		}
+
+		static JToken Rule(JToken rules, JObject character)
+		{
+			JToken rule = rules["Character"][((int)character["characterId"]).ToString()];
+			if (rule == null)
+			{
+				throw new ServerError(400, 3002, "no such commander in the master data");
+			}
+			return rule;
+		}
+
+		/// <summary>Evolve and absolve need full ascension and the base max level.</summary>
+		static JToken AtMaximum(LocalGameServer s, JObject character)
+		{
+			JToken rules = s.Data("roster.json");
+			JToken rule = Rule(rules, character);
+			if ((int?)character["ascension"] < (int)rule["MaxAsc"] || LevelFromXp(rules, (long?)character["xp"] ?? 0) < ((int?)character["levelMax"] ?? 0))
+			{
+				throw new ServerError(400, 3003, "commander is not at full ascension and max level");
+			}
+			return rule;
+		}
+
+		static int LevelFromXp(JToken rules, long xp)
+		{
+			return rules["CharacterLevel"].Where(l => (long)l["Xp"] <= xp).Select(l => (int)l["Level"]).DefaultIfEmpty(1).Max();
+		}
+
+		static long XpForLevel(JToken rules, int level)
+		{
+			JToken row = rules["CharacterLevel"].FirstOrDefault(l => (int)l["Level"] == level);
+			if (row == null)
+			{
+				throw new ServerError(400, 3001, "no such level");
+			}
+			return (long)row["Xp"];
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using BridaFen.Supernova.Client;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class EquipmentTests : RosterTest
+{
+	// Commander 101 with an empty slot 0; soul 7 (uuid 1) and gear 1 (uuid 2) unequipped.
+	const string Armory = "{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
+		+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }";
+
+	[Fact]
+	public void EquippingASoulPutsItInTheCommandersSlot()
+	{
+		LogInWith(Armory);
+		// As EquipmentManager's equip: char_id, uuid, type (1 = soul), slot.
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":1, \"type\":1, \"slot\":0}"));
+		Assert.Equal(101, Gamer.Souls["1"].EquippedBy);
+		Assert.Equal(1, Gamer.Characters["101"].Equipments["0"].UUID);
+
+		// Gear in the same slot takes the soul off.
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":2, \"type\":2, \"slot\":0}"));
+		Assert.Equal(0, Gamer.Souls["1"].EquippedBy);
+		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
+
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/unequipAll", "{\"char_id\":101}"));
+		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
+		Assert.Empty(Gamer.Characters["101"].Equipments);
+	}
+
+	[Fact]
+	public void SellingPaysTheSellValueButNotForWornEquipment()
+	{
+		LogInWith(Armory);
+		// As EquipmentManager's sell: soul_uuid or gear_uuid.
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/soul/sell", "{\"soul_uuid\":1}"));
+		Assert.Equal(5040, Gamer.Gold);
+		Assert.False(Gamer.Souls.ContainsKey("1"));
+		state["gear"]["2"]["equippedBy"] = 101;
+		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/gear/sell", "{\"gear_uuid\":2}"));
+		Assert.True(Gamer.Gear.ContainsKey("2"));
+		Assert.Equal(5040, (int)state["gold"]);
+	}
+
+	[Fact]
+	public void SacrificingTheFourthSoulAwakensTheCommander()
+	{
+		LogInWith(Armory);
+		state["characters"]["101"]["statsUnlockSouls"] = JObject.Parse("{ Hp: 7, Attack: 7, Defense: 7 }");
+		var response = Post<SupernovaResponseData<SacrificeSoulResponse>>("/soul/sacrifice", "{\"stat\":\"Wisdom\", \"char_id\":101, \"soul_uuid\":1}");
+		Assert.True(response.Result.NewlyAwakened);
+		Assert.True(Gamer.Characters["101"].Awakened);
+		Assert.False(Gamer.Souls.ContainsKey("1"));
+	}
+}
