@@ -1,3 +1,4 @@
+using BridaFen.MVP;
 using UnityEngine;
 using System.Collections;
 using ThriftMasterData;

@@ -4,10 +4,10 @@ using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using GiftScene;
-using LanguageExt;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
-using Const;
+using static Const;
 
 public class GiftSceneModel
 {

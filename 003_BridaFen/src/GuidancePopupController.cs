@@ -1,3 +1,4 @@
+using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;
 

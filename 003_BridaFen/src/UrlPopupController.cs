@@ -1,3 +1,4 @@
+using BridaFen.SceneTransitionManager;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

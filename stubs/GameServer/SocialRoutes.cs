@@ -1,0 +1,70 @@
+// Game-server stand-in: the gift inbox (/gift/list, /gift/claim, /gift/claimAll). A player's gifts
+// start from data/gifts.json and are kept in the player's state; a claimed item gift adds its
+// quantity to the gamer's items and the reply's "updated" block carries the changed items.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class SocialRoutes : IRoutes
+	{
+		public void Register(LocalGameServer s)
+		{
+			s.Route("GET /gift/list", (user, request, body) =>
+				LocalGameServer.Result(new JObject { ["gifts"] = Gifts(s, user) }));
+			s.Route("POST /gift/claim", (user, request, body) =>
+			{
+				int id = (int)body["claimId"];
+				var gift = Gifts(s, user).FirstOrDefault(g => (int)g["id"] == id);
+				if (gift == null)
+				{
+					throw new ServerError(400, 1012001, "no such gift");
+				}
+				return Claim(s, user, new[] { (JObject)gift });
+			});
+			s.Route("POST /gift/claimAll", (user, request, body) =>
+				Claim(s, user, Gifts(s, user).Cast<JObject>().ToArray()));
+		}
+
+		static JArray Gifts(LocalGameServer s, string user)
+		{
+			var player = s.Player(user);
+			if (player["gifts"] == null)
+			{
+				player["gifts"] = s.Data("gifts.json");
+			}
+			return (JArray)player["gifts"];
+		}
+
+		/// <summary>Claims the gifts: item gifts go to the gamer's items; other kinds are only taken out of the inbox.</summary>
+		static JObject Claim(LocalGameServer s, string user, JObject[] gifts)
+		{
+			var gamer = (JObject)s.Player(user)["gamer"];
+			var items = (JObject)(gamer["items"] ?? (gamer["items"] = new JObject()));
+			var changed = new JObject();
+			var results = new JArray();
+			foreach (var gift in gifts)
+			{
+				if ((int)gift["type"] == 0)
+				{
+					string key = ((int)gift["value"]).ToString();
+					var item = (JObject)(items[key] ?? (items[key] = new JObject { ["itemId"] = (int)gift["value"], ["quantity"] = 0 }));
+					item["quantity"] = (int)item["quantity"] + (int)gift["quantity"];
+					changed[key] = item.DeepClone();
+				}
+				var result = (JObject)gift.DeepClone();
+				result["extraResults"] = new JArray();
+				results.Add(result);
+				gift.Remove();
+			}
+			var gamerSync = (JObject)s.Player(user)["gamerSync"];
+			gamerSync["giftCount"] = ((JArray)s.Player(user)["gifts"]).Count;
+			return LocalGameServer.Result(new JObject
+			{
+				// The client reads the results by its property name (GiftClaimedResults).
+				["giftClaimedResults"] = results,
+				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["items"] = changed }) },
+			});
+		}
+	}
+}
