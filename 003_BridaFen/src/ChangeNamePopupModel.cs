@@ -18,6 +18,15 @@ public class ChangeNamePopupModel : SimpleInputPopupModel {
 		this.onSuccess = onSuccess;
 	}
 
+	// ChangeNamePopupController: its response handler and its submit.
+	public void SubscribeOnNameChange(Action<bool, string> handleResponse) {
+		SetResponseHandler(handleResponse);
+	}
+
+	public void UpdateNickname(string nickname) {
+		SubmitInput(nickname);
+	}
+
 	public override UnityEngine.UI.InputField.ContentType InputContentType() {
 		return UnityEngine.UI.InputField.ContentType.Alphanumeric;
 	}

@@ -264,7 +264,11 @@ namespace GameServer
 		{
 			if (status == 200)
 			{
-				body["success"] = true;
+				// A handler may answer a refused request as the game does: 200 with success false and an errorCode.
+				if (body["success"] == null)
+				{
+					body["success"] = true;
+				}
 				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			}
 			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
