@@ -11,6 +11,8 @@ public static class SceneTable
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("GuidanceListScene", typeof(GuidanceListSceneController));
+		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("HomeScene");
 	}

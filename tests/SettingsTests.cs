@@ -56,4 +56,36 @@ public class SettingsTests : GameServerTest
 		Assert.Equal((string)Data("login.json")["gamer"]["nickname"], SuperNovaModelManager.Instance.Get<Gamer>().Nickname);
 		Assert.NotNull(Object.FindObjectOfType<SimpleInputPopupController>());
 	}
+
+	[Fact]
+	public void GuidanceListOpensTheFirstHelpAndItsPagesCloseInTurn()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		masterData.HelpGuidance = new System.Collections.Generic.List<ThriftMasterData.HelpGuidance>
+		{
+			new ThriftMasterData.HelpGuidance { Id = 2, TemplateIds = new System.Collections.Generic.List<string> { "battle" } },
+			new ThriftMasterData.HelpGuidance { Id = 1, TemplateIds = new System.Collections.Generic.List<string> { "stage1", "stage2" } },
+		};
+		masterData.LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
+
+		// SceneRouter.ToGuidance
+		MVPStack.Instance.Push(new Scene(SceneName.GuidanceListScene, new GuidanceListModel()), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectsOfType<GuidanceListButtonController>().Length == 2, 2);
+		var buttons = Object.FindObjectsOfType<GuidanceListButtonController>();
+		Assert.Equal(2, buttons.Length);
+
+		buttons.First(b => typeof(GuidanceListButtonController).GetField("templateNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) is string[] t && t[0] == "stage1").OnButtonClick();
+		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<GuidancePopupController>();
+		var model = (GuidancePopupModel)popup.StackItem.Model;
+		Assert.Equal("stage1", model.TemplateId);
+
+		popup.Close();
+		Assert.Equal("stage2", model.TemplateId);
+		popup.Close();
+		Engine.Run(100, () => Object.FindObjectOfType<GuidancePopupController>() == null, 2);
+		Assert.Equal(SceneName.GuidanceListScene, Singleton<MVPStack>.Instance.CurrentScene);
+		Assert.Null(Object.FindObjectOfType<GuidancePopupController>());
+	}
 }
