@@ -88,4 +88,32 @@ public class SettingsTests : GameServerTest
 		Assert.Equal(SceneName.GuidanceListScene, Singleton<MVPStack>.Instance.CurrentScene);
 		Assert.Null(Object.FindObjectOfType<GuidancePopupController>());
 	}
+
+	[Fact]
+	public void TurningAllNotificationsOffTurnsEachKindOffAndHidesIt()
+	{
+		LogInToHome();
+		BBPrefs.NotificationsEnabled = true;
+		BBPrefs.EnergyNotificationsEnabled = true;
+		BBPrefs.PactNotificationEnabled = true;
+		MVPStack.Instance.Push(new Scene(SceneName.SettingsScene, null), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectOfType<SettingsSceneController>() != null, 2);
+		Engine.Run(5, null, 2);
+		var settings = Object.FindObjectOfType<SettingsSceneController>();
+		// The switches' kinds, as the scene sets them.
+		settings.NotificationItem.type = SettingItem.Type.AllNotifications;
+		settings.EnergyNotificationItem.type = SettingItem.Type.EnergyNotifications;
+		settings.PactNotificationItem.type = SettingItem.Type.PactNotifications;
+		settings.StrengthenNotificationItem.type = SettingItem.Type.StrengthenNotification;
+		settings.NotificationItem.SetValid(true);
+		BBPrefs.DefeatPopupEnabled = true;
+
+		settings.NotificationItem.ToggleButtonClicked();
+
+		Assert.False(BBPrefs.NotificationsEnabled);
+		Assert.False(BBPrefs.EnergyNotificationsEnabled);
+		Assert.False(BBPrefs.PactNotificationEnabled);
+		Assert.True(BBPrefs.DefeatPopupEnabled);
+		Assert.False(settings.EnergyNotificationItem.transform.parent.gameObject.activeSelf);
+	}
 }
