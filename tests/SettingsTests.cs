@@ -116,4 +116,46 @@ public class SettingsTests : GameServerTest
 		Assert.True(BBPrefs.DefeatPopupEnabled);
 		Assert.False(settings.EnergyNotificationItem.transform.parent.gameObject.activeSelf);
 	}
+
+	/// <summary>A cut-in stage event shown as PvEController.ExecuteEvent shows it, on cut-ins the test makes.</summary>
+	DialogCutinPopupDataModel ShowDialog(int cutinId, System.Collections.Generic.LinkedList<StageEvent> queue, System.Action onEnd)
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Cutin = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Cutin>
+		{
+			[1] = new ThriftMasterData.Cutin { Id = 1, CutinId = 10, NumChoices = 2, Text = "Well met, :nickname", TemplateType = "left" },
+			[5] = new ThriftMasterData.Cutin { Id = 5, CutinId = 20, Text = "Onward", TemplateType = "right" },
+		};
+		DialogCutinManager.HandleCutinEvent(new StageEvent { Type = 17, Contents = new { cutin_id = cutinId } }, queue, onEnd);
+		Engine.Run(20, null, 2);
+		return Singleton<MVPStack>.Instance.Peek()?.Model as DialogCutinPopupDataModel;
+	}
+
+	[Fact]
+	public void DialogChoiceIsSentAndItsCutinsFollowInTheSameDialog()
+	{
+		var queue = new System.Collections.Generic.LinkedList<StageEvent>();
+		var model = ShowDialog(10, queue, null);
+		Assert.Equal("Well met, Commander", model.CurrentCutinDialog);
+
+		// DialogCutinPopupSceneController.MakeChoice
+		bool answered = false;
+		model.MakeDialogChoice(1, () => answered = true);
+		Engine.Run(2000, () => answered, 2);
+
+		Assert.Equal(new[] { 1, 5 }, model.Cutins.Select(c => c.Id).ToArray());
+		Assert.Equal(5, model.CurrentCutin.Id);
+		Assert.Equal(2, queue.First.Value.Type);
+		Assert.Equal(1, (int)server.Player(ServerUser())["cutinChoices"]["1"]);
+	}
+
+	[Fact]
+	public void DialogWithoutCutinsEndsAtOnce()
+	{
+		bool ended = false;
+		var model = ShowDialog(99, new System.Collections.Generic.LinkedList<StageEvent>(), () => ended = true);
+
+		Assert.True(ended);
+		Assert.Null(model);
+	}
 }

@@ -1,5 +1,7 @@
 // Game-server stand-in: settings and profile (/gamer/nickname). A nickname holding a word of
 // data/ngwords.json is refused as the game's server does: success false, error code 1003002.
+// Story dialog choices (/cutin/makeChoice): the choice is kept in the player's state and answered
+// with the stage events data/cutins.json lists for "cutin id:choice" (none when not listed).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -20,6 +22,14 @@ namespace GameServer
 				var gamer = (JObject)s.Player(user)["gamer"];
 				gamer["nickname"] = nickname;
 				return LocalGameServer.Result(new JObject());
+			});
+			s.Route("POST /cutin/makeChoice", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				var choices = (JObject)(player["cutinChoices"] ?? (player["cutinChoices"] = new JObject()));
+				choices[(string)body["id"]] = body["choice"];
+				var events = s.Data("cutins.json")[(string)body["id"] + ":" + (string)body["choice"]] ?? new JArray();
+				return LocalGameServer.Result(new JObject { ["events"] = events });
 			});
 		}
 	}

@@ -10,6 +10,12 @@ namespace BridaFen.MVP
     {
         protected T sceneModel;
 
+        /// <summary>
+        /// The camera of what the popup covers; popups with cameras of their own draw above it.
+        /// </summary>
+        [SerializeField]
+        protected Camera mainCamera;
+
         protected virtual bool IsBackButtonAllowed
         {
             get { return true; }
