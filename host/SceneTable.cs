@@ -8,6 +8,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));

@@ -158,4 +158,40 @@ public class SettingsTests : GameServerTest
 		Assert.True(ended);
 		Assert.Null(model);
 	}
+
+	/// <summary>The rating prompt as GachaResultSceneController shows it, with the feature on.</summary>
+	RateAppPopupController ShowRatePrompt(System.Action onClose)
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().AvailableFeature = new System.Collections.Generic.Dictionary<string, ThriftMasterData.AvailableFeature>
+		{
+			[Const.AvailableFeatures.RatingPromnt.ToString()] = new ThriftMasterData.AvailableFeature { Enabled = true },
+		};
+		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
+		RateAppPopupTracker.ShowPopup(onClose);
+		Engine.Run(200, () => Object.FindObjectOfType<RateAppPopupController>()?.StackItem != null, 2);
+		return Object.FindObjectOfType<RateAppPopupController>();
+	}
+
+	[Fact]
+	public void NeverShowClosesTheRatePromptForGood()
+	{
+		bool closed = false;
+		ShowRatePrompt(() => closed = true).OnNeverShowClicked();
+		Engine.Run(100, () => Object.FindObjectOfType<RateAppPopupController>() == null, 2);
+
+		Assert.True(closed);
+		Assert.Null(Object.FindObjectOfType<RateAppPopupController>());
+		Assert.False(RateAppPopupTracker.WillShowRatingPopup);
+	}
+
+	[Fact]
+	public void AskLaterKeepsTheRatePromptForNextTime()
+	{
+		bool closed = false;
+		ShowRatePrompt(() => closed = true).OnAskLaterClicked();
+
+		Assert.True(closed);
+		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
+	}
 }
