@@ -15,6 +15,7 @@ public static class SceneTable
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("WebViewPopupScene", typeof(WebViewPopupController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("HomeScene");
 	}

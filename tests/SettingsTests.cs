@@ -194,4 +194,25 @@ public class SettingsTests : GameServerTest
 		Assert.True(closed);
 		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
 	}
+
+	[Fact]
+	public void WebPopupThatCannotLoadStopsLoadingAndClosesWithItsCallback()
+	{
+		LogInToHome();
+		bool closed = false;
+		// GuildHomeController.OnHumhub
+		var model = new WebViewPopupModel("http://localhost:8090/guild/board", () => closed = true);
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		Engine.Run(200, () => Object.FindObjectOfType<WebViewPopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<WebViewPopupController>();
+		Assert.Equal(model.Url, popup._webView.url);
+		Engine.Run(100, () => !global::LoadingPopupManager.IsLoading, 2);
+		Assert.False(global::LoadingPopupManager.IsLoading);
+
+		popup.OnBackButton();
+		Engine.Run(100, () => Object.FindObjectOfType<WebViewPopupController>() == null, 2);
+
+		Assert.True(closed);
+		Assert.Null(Object.FindObjectOfType<WebViewPopupController>());
+	}
 }
