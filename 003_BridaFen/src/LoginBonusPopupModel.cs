@@ -2,6 +2,7 @@ using BridaFen.Common;
 using BridaFen.MVP;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
