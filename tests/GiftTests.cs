@@ -68,4 +68,34 @@ public class GiftTests : GameServerTest
 		Assert.Equal(GiftSceneModel.ClaimOutcome.Success, model.GetClaimOutcome(new GiftSceneModel.GiftData { productType = Const.ProductType.Gear }));
 		Assert.Equal(GiftSceneModel.ClaimOutcome.Success, model.GetClaimOutcome(new GiftSceneModel.GiftData { productType = Const.ProductType.Item }));
 	}
+
+	[Fact]
+	public void LoginBonusShowsTodaysGiftsAndTheNextFeaturedDay()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.DailyBonusCampaign = new List<DailyBonusCampaign> { new DailyBonusCampaign { CampaignId = 3, Title = "Spring" } };
+		masterData.DailyBonusReward = new List<DailyBonusReward>
+		{
+			new DailyBonusReward { CampaignId = 3, Day = 5, Featured = true },
+			new DailyBonusReward { CampaignId = 3, Day = 1, Featured = true },
+			new DailyBonusReward { CampaignId = 3, Day = 2 },
+			new DailyBonusReward { CampaignId = 4, Day = 3, Featured = true },
+		};
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		gamer.DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
+		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
+		RewardParam[] shown = null;
+
+		// SceneRouter.ShowLoginBonusPopup: the day is the gamer's day in the campaign.
+		var model = new LoginBonusPopupModel(gifts, 3, gamer.DailyBonuses["3"].Day, r => shown = r);
+		model.OnPopupClose();
+
+		Assert.Equal("Spring", model.CampaignTitle);
+		Assert.Equal(new[] { 1, 2, 5 }, model.RewardTable.Select(r => r.Day).ToArray());
+		Assert.Equal(5, model.NextFeaturedReward.Day);
+		var reward = Assert.Single(shown);
+		Assert.Equal(Const.ProductType.Item, reward.ProductType);
+		Assert.Equal(4, reward.Quantity);
+	}
 }
