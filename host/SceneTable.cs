@@ -8,16 +8,16 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("GuidanceListScene", typeof(GuidanceListSceneController));
+		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("HomeScene");
+		Add("LoginScene", typeof(LoginSceneController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
-		Add("GuidanceListScene", typeof(GuidanceListSceneController));
-		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
-		Add("LoginScene", typeof(LoginSceneController));
-		Add("HomeScene");
 	}
 
 	static void Add(string scene, params Type[] controllers)
