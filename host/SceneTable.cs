@@ -9,11 +9,17 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("GuidanceListScene", typeof(GuidanceListSceneController));
+		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("HomeScene");
+		Add("LoginScene", typeof(LoginSceneController));
+		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("SettingsScene", typeof(SettingsSceneController));
+		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
-		Add("LoginScene", typeof(LoginSceneController));
-		Add("HomeScene");
+		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 
 	static void Add(string scene, params Type[] controllers)

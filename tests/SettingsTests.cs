@@ -1,0 +1,218 @@
+using System.Linq;
+using BridaFen.Common;
+using BridaFen.MVP;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SettingsTests : GameServerTest
+{
+	/// <summary>The name-change popup pushed as popups are, with the name typed into its field.</summary>
+	SimpleInputPopupController OpenChangeName(string typed, System.Action onSuccess)
+	{
+		LogInToHome();
+		var model = new ChangeNamePopupModel(onSuccess);
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		Engine.Run(200, () => Object.FindObjectOfType<SimpleInputPopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<SimpleInputPopupController>();
+		var field = (InputField)typeof(SimpleInputPopupController).GetField("inputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popup);
+		field.text = typed;
+		return popup;
+	}
+
+	[Fact]
+	public void ChangeNameSendsTheNicknameAndKeepsItInTheGamer()
+	{
+		bool succeeded = false;
+		var popup = OpenChangeName("Valkyr", () => succeeded = true);
+
+		popup.OnSubmit();
+		Engine.Run(2000, () => succeeded, 2);
+
+		Assert.Equal("Valkyr", SuperNovaModelManager.Instance.Get<Gamer>().Nickname);
+		Assert.Equal("Valkyr", (string)server.Player(ServerUser())["gamer"]["nickname"]);
+		Engine.Run(100, () => Object.FindObjectOfType<SimpleInputPopupController>() == null, 2);
+		Assert.Null(Object.FindObjectOfType<SimpleInputPopupController>());
+	}
+
+	/// <summary>The server's name for this device's user: the middle of the SDK token.</summary>
+	static string ServerUser()
+	{
+		return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
+	}
+
+	[Fact]
+	public void RefusedNicknameShowsTheProfanityMessageAndKeepsTheName()
+	{
+		bool succeeded = false;
+		var popup = OpenChangeName("heckboy", () => succeeded = true);
+		var message = (Text)typeof(SimpleInputPopupController).GetField("helpMessage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popup);
+
+		popup.OnSubmit();
+		Engine.Run(2000, () => message.text == BBLocalization.Get("ui_name_profanity", null), 2);
+
+		Assert.Equal(BBLocalization.Get("ui_name_profanity", null), message.text);
+		Assert.False(succeeded);
+		Assert.Equal((string)Data("login.json")["gamer"]["nickname"], SuperNovaModelManager.Instance.Get<Gamer>().Nickname);
+		Assert.NotNull(Object.FindObjectOfType<SimpleInputPopupController>());
+	}
+
+	[Fact]
+	public void GuidanceListOpensTheFirstHelpAndItsPagesCloseInTurn()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		masterData.HelpGuidance = new System.Collections.Generic.List<ThriftMasterData.HelpGuidance>
+		{
+			new ThriftMasterData.HelpGuidance { Id = 2, TemplateIds = new System.Collections.Generic.List<string> { "battle" } },
+			new ThriftMasterData.HelpGuidance { Id = 1, TemplateIds = new System.Collections.Generic.List<string> { "stage1", "stage2" } },
+		};
+		masterData.LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
+
+		// SceneRouter.ToGuidance
+		MVPStack.Instance.Push(new Scene(SceneName.GuidanceListScene, new GuidanceListModel()), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectsOfType<GuidanceListButtonController>().Length == 2, 2);
+		var buttons = Object.FindObjectsOfType<GuidanceListButtonController>();
+		Assert.Equal(2, buttons.Length);
+
+		buttons.First(b => typeof(GuidanceListButtonController).GetField("templateNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) is string[] t && t[0] == "stage1").OnButtonClick();
+		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<GuidancePopupController>();
+		var model = (GuidancePopupModel)popup.StackItem.Model;
+		Assert.Equal("stage1", model.TemplateId);
+
+		popup.Close();
+		Assert.Equal("stage2", model.TemplateId);
+		popup.Close();
+		Engine.Run(100, () => Object.FindObjectOfType<GuidancePopupController>() == null, 2);
+		Assert.Equal(SceneName.GuidanceListScene, Singleton<MVPStack>.Instance.CurrentScene);
+		Assert.Null(Object.FindObjectOfType<GuidancePopupController>());
+	}
+
+	[Fact]
+	public void TurningAllNotificationsOffTurnsEachKindOffAndHidesIt()
+	{
+		LogInToHome();
+		BBPrefs.NotificationsEnabled = true;
+		BBPrefs.EnergyNotificationsEnabled = true;
+		BBPrefs.PactNotificationEnabled = true;
+		MVPStack.Instance.Push(new Scene(SceneName.SettingsScene, null), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectOfType<SettingsSceneController>() != null, 2);
+		Engine.Run(5, null, 2);
+		var settings = Object.FindObjectOfType<SettingsSceneController>();
+		// The switches' kinds, as the scene sets them.
+		settings.NotificationItem.type = SettingItem.Type.AllNotifications;
+		settings.EnergyNotificationItem.type = SettingItem.Type.EnergyNotifications;
+		settings.PactNotificationItem.type = SettingItem.Type.PactNotifications;
+		settings.StrengthenNotificationItem.type = SettingItem.Type.StrengthenNotification;
+		settings.NotificationItem.SetValid(true);
+		BBPrefs.DefeatPopupEnabled = true;
+
+		settings.NotificationItem.ToggleButtonClicked();
+
+		Assert.False(BBPrefs.NotificationsEnabled);
+		Assert.False(BBPrefs.EnergyNotificationsEnabled);
+		Assert.False(BBPrefs.PactNotificationEnabled);
+		Assert.True(BBPrefs.DefeatPopupEnabled);
+		Assert.False(settings.EnergyNotificationItem.transform.parent.gameObject.activeSelf);
+	}
+
+	/// <summary>A cut-in stage event shown as PvEController.ExecuteEvent shows it, on cut-ins the test makes.</summary>
+	DialogCutinPopupDataModel ShowDialog(int cutinId, System.Collections.Generic.LinkedList<StageEvent> queue, System.Action onEnd)
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Cutin = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Cutin>
+		{
+			[1] = new ThriftMasterData.Cutin { Id = 1, CutinId = 10, NumChoices = 2, Text = "Well met, :nickname", TemplateType = "left" },
+			[5] = new ThriftMasterData.Cutin { Id = 5, CutinId = 20, Text = "Onward", TemplateType = "right" },
+		};
+		DialogCutinManager.HandleCutinEvent(new StageEvent { Type = 17, Contents = new { cutin_id = cutinId } }, queue, onEnd);
+		Engine.Run(20, null, 2);
+		return Singleton<MVPStack>.Instance.Peek()?.Model as DialogCutinPopupDataModel;
+	}
+
+	[Fact]
+	public void DialogChoiceIsSentAndItsCutinsFollowInTheSameDialog()
+	{
+		var queue = new System.Collections.Generic.LinkedList<StageEvent>();
+		var model = ShowDialog(10, queue, null);
+		Assert.Equal("Well met, Commander", model.CurrentCutinDialog);
+
+		// DialogCutinPopupSceneController.MakeChoice
+		bool answered = false;
+		model.MakeDialogChoice(1, () => answered = true);
+		Engine.Run(2000, () => answered, 2);
+
+		Assert.Equal(new[] { 1, 5 }, model.Cutins.Select(c => c.Id).ToArray());
+		Assert.Equal(5, model.CurrentCutin.Id);
+		Assert.Equal(2, queue.First.Value.Type);
+		Assert.Equal(1, (int)server.Player(ServerUser())["cutinChoices"]["1"]);
+	}
+
+	[Fact]
+	public void DialogWithoutCutinsEndsAtOnce()
+	{
+		bool ended = false;
+		var model = ShowDialog(99, new System.Collections.Generic.LinkedList<StageEvent>(), () => ended = true);
+
+		Assert.True(ended);
+		Assert.Null(model);
+	}
+
+	/// <summary>The rating prompt as GachaResultSceneController shows it, with the feature on.</summary>
+	RateAppPopupController ShowRatePrompt(System.Action onClose)
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().AvailableFeature = new System.Collections.Generic.Dictionary<string, ThriftMasterData.AvailableFeature>
+		{
+			[Const.AvailableFeatures.RatingPromnt.ToString()] = new ThriftMasterData.AvailableFeature { Enabled = true },
+		};
+		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
+		RateAppPopupTracker.ShowPopup(onClose);
+		Engine.Run(200, () => Object.FindObjectOfType<RateAppPopupController>()?.StackItem != null, 2);
+		return Object.FindObjectOfType<RateAppPopupController>();
+	}
+
+	[Fact]
+	public void NeverShowClosesTheRatePromptForGood()
+	{
+		bool closed = false;
+		ShowRatePrompt(() => closed = true).OnNeverShowClicked();
+		Engine.Run(100, () => Object.FindObjectOfType<RateAppPopupController>() == null, 2);
+
+		Assert.True(closed);
+		Assert.Null(Object.FindObjectOfType<RateAppPopupController>());
+		Assert.False(RateAppPopupTracker.WillShowRatingPopup);
+	}
+
+	[Fact]
+	public void AskLaterKeepsTheRatePromptForNextTime()
+	{
+		bool closed = false;
+		ShowRatePrompt(() => closed = true).OnAskLaterClicked();
+
+		Assert.True(closed);
+		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
+	}
+
+	[Fact]
+	public void WebPopupThatCannotLoadStopsLoadingAndClosesWithItsCallback()
+	{
+		LogInToHome();
+		bool closed = false;
+		// GuildHomeController.OnHumhub
+		var model = new WebViewPopupModel("http://localhost:8090/guild/board", () => closed = true);
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		Engine.Run(200, () => Object.FindObjectOfType<WebViewPopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<WebViewPopupController>();
+		Assert.Equal(model.Url, popup._webView.url);
+		Engine.Run(100, () => !global::LoadingPopupManager.IsLoading, 2);
+		Assert.False(global::LoadingPopupManager.IsLoading);
+
+		popup.OnBackButton();
+		Engine.Run(100, () => Object.FindObjectOfType<WebViewPopupController>() == null, 2);
+
+		Assert.True(closed);
+		Assert.Null(Object.FindObjectOfType<WebViewPopupController>());
+	}
+}
