@@ -71,6 +71,14 @@ public static class TimeHelper
 		return "just now";
 	}
 
+	/// <summary>
+	/// The Unix time stamp in seconds of a time (local or UTC).
+	/// </summary>
+	public static long DateToUnix(this DateTime time)
+	{
+		return (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+	}
+
 	private static string Plural(int count, string unit)
 	{
 		return string.Format("{0} {1}{2} ago", count, unit, count == 1 ? string.Empty : "s");
