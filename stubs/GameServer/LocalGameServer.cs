@@ -264,7 +264,8 @@ namespace GameServer
 		{
 			if (status == 200)
 			{
-				body["success"] = true;
+				// An application error is a 200 reply that says success false (SupernovaResponse).
+				body["success"] = body["success"] ?? true;
 				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			}
 			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using BridaFen.Common;
+using GuildConst;
+using UnityEngine;
+using Xunit;
+
+public class GuildTests : GameServerTest
+{
+	[Fact]
+	public void CreatedGuildIsTheGamersInTheStoreAndFoundOnTheServer()
+	{
+		LogInToHome();
+		Guild created = null;
+		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Night \"Owls\"", "We hunt", 3, true, g => created = g, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => created != null, 2);
+
+		Assert.Equal("Night \"Owls\"", created.DisplayName);
+		Assert.True(created.Locked);
+		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
+		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
+		Assert.Equal(Const.GuildRank.Owner, gamerGuild.GuildRank);
+		Assert.Equal(created.Id, SuperNovaModelManager.Instance.Get<Guild>().Id);
+
+		List<Guild> found = null;
+		new GuildHomeModel().Search("owls", r => found = r);
+		Engine.Run(2000, () => found != null, 2);
+		Assert.Equal(created.Id, Assert.Single(found).Id);
+	}
+
+	[Fact]
+	public void JoiningAFullGuildFailsWithTheGuildFullMessage()
+	{
+		LogInToHome();
+		// Other players make a guild and fill it.
+		long id = (long)AsPlayer("owner", "/guild/create", "{\"name\":\"Packed\",\"description\":\"\",\"iconId\":1,\"locked\":false}")["result"]["guild"]["id"];
+		int max = (int)Data("guild.json")["maxMembers"];
+		for (int i = 1; i < max; i++)
+		{
+			Assert.True((bool)AsPlayer("member" + i, "/guild/join", "{\"id\":\"" + id + "\"}")["success"]);
+		}
+		BBLocalization.Set("error_guild_full", "This guild is full.");
+
+		int error = 0;
+		var model = new GuildHomeModel();
+		model.Join(id, () => throw new Exception("joined"), (code, reason) => error = code);
+		Engine.Run(2000, () => error != 0, 2);
+
+		Assert.Equal((int)ApplicationError.ERROR_GUILD_FULL, error);
+		Assert.Equal("This guild is full.", Guild.ErrorCodeToString(error));
+		Assert.Null(model.GamerGuild);
+	}
+
+	[Fact]
+	public void GuildErrorCodesGiveTheirMessagesAndUnknownCodesTheNumber()
+	{
+		BBLocalization.Set("error_guild_already_exists", "Name taken.");
+		BBLocalization.Set("error_gamer_already_in_guild", "Already in a guild.");
+
+		Assert.Equal("Name taken.", Guild.ErrorCodeToString((int)ApplicationError.ERROR_GUILD_ALREADY_EXISTS));
+		Assert.Equal("Already in a guild.", Guild.ErrorCodeToString((int)ApplicationError.ERROR_GAMER_ALREADY_IN_GUILD));
+		Assert.Equal("4009999", Guild.ErrorCodeToString(4009999));
+	}
+
+	/// <summary>A request as another player of the same server (their own SDK token).</summary>
+	Newtonsoft.Json.Linq.JObject AsPlayer(string user, string path, string body)
+	{
+		using (var http = new HttpClient())
+		{
+			var request = new HttpRequestMessage(HttpMethod.Post, "http://localhost:" + server.Port + path + "?clientVersion=" + AppConfig.clientVersion + "&masterVersion=" + server.MasterDataVersion);
+			request.Headers.Add("sellevan-token", "lcd-local." + user + ".t");
+			request.Content = new StringContent(body, Encoding.UTF8, "application/json");
+			return Newtonsoft.Json.Linq.JObject.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+		}
+	}
+}
