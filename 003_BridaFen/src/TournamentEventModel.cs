@@ -1,13 +1,13 @@
 using BridaFen.Common;
 using BridaFen.Supernova.Client;
-using GamerReward;
+using static GamerReward;
 using ThriftMasterData;
 using System;
 using System.Collections.Generic;
 
 using TournamentWrapper;
 
-using EventStatus;
+using static EventStatus;
 
 public class TournamentEventModel
 {

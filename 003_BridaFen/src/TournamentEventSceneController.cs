@@ -11,7 +11,7 @@ using BridaFen.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
-using EventStatus;
+using static EventStatus;
 using TournamentWrapper;
 
 public class TournamentEventSceneController : SceneController<TournamentEventModel>

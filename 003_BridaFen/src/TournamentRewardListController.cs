@@ -1,3 +1,4 @@
+using BridaFen.MVP;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
