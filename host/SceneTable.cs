@@ -12,6 +12,7 @@ public static class SceneTable
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("HomeScene");
+		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 	}
 
 	static void Add(string scene, params Type[] controllers)
