@@ -1,14 +1,19 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System;
+using BridaFen.Common;
 using BridaFen.MVP;
-using BridaFen.TournamentModule;
+using BridaFen.Supernova.Client;
 using BridaFen.TournamentModule.Model;
 using BridaFen.TournamentModule.UI;
+using BridaFen.TournamentModule;
 using Newtonsoft.Json;
+using PubNubMessaging.Core;
 using TournamentWrapper;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
-
 public class TournamentTests : GameServerTest
 {
 	[Fact]
@@ -36,11 +41,11 @@ public class TournamentTests : GameServerTest
 
 		// As TournamentInfoController opens the bracket of the player's last zone.
 		MVPStack.Instance.Push(new Scene(SceneName.TournamentBracketScene, new TournamentBracketSceneModel(zones[0], "Round 1")));
-		Engine.Run(500, () => Object.FindObjectOfType<TournamentView>() != null, 2);
+		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<TournamentView>() != null, 2);
 		Assert.Equal(SceneName.TournamentBracketScene, MVPStack.Instance.CurrentScene);
 		// The final's top cell and its two players' cells; nothing fed it, so the tree stops there
 		// (the consolation tree, with no match, is hidden).
-		Assert.Equal(3, Object.FindObjectsOfType<TournamentCell>().Length);
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<TournamentCell>().Length);
 	}
 
 	[Fact]
@@ -56,5 +61,65 @@ public class TournamentTests : GameServerTest
 		Assert.Equal(28002, matchError.errorCode);
 		Assert.Equal(28006, bracketError.errorCode);
 		Assert.Equal(28001, zoneError.errorCode);
+	}
+}
+
+public class ChatTests : GameServerTest
+{
+	[Fact]
+	public void ChatHeaderShowsTheNewestLineOfTheGuildsChat()
+	{
+		ChatHeader header;
+		var guild = LogInWithAGuild(out header);
+		Say(guild.ChatChannel, "Kai", "Raid at 8", ServerTime.CurrentServerUnixTime);
+		Engine.Run(200, () => Singleton<ChatService>.Instance.GetLastMessage(guild.ChatChannel) != null, 2);
+		Engine.Run(2);
+
+		Assert.Equal("Kai: Raid at 8", LastChat(header));
+	}
+
+	[Fact]
+	public void AnOlderLineFromTheOtherGuildChannelDoesNotReplaceTheShownOne()
+	{
+		ChatHeader header;
+		var guild = LogInWithAGuild(out header);
+		int now = ServerTime.CurrentServerUnixTime;
+		Say(guild.ChatChannel, "Kai", "Newer", now);
+		Say(guild.UgsChannel, "Mia", "Older", now - 60);
+		Engine.Run(200, () => Singleton<ChatService>.Instance.GetLastMessage(guild.UgsChannel) != null, 2);
+		Engine.Run(2);
+
+		Assert.Equal("Kai: Newer", LastChat(header));
+	}
+
+	/// <summary>
+	/// The header is up (the player has no guild yet) while the player makes a guild.
+	/// </summary>
+	Guild LogInWithAGuild(out ChatHeader header)
+	{
+		// Program.Start drops the old objects without OnDestroy, so PubnubManager's static client
+		// would outlive its manager; it is cleared as PubnubManager.OnDestroy does.
+		typeof(PubnubManager).GetField("pubnub", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		LogInToHome();
+		List<Guild> recommended = null;
+		new GuildHomeModel().Recommend(r => recommended = r);
+		Engine.Run(2000, () => recommended != null, 2);
+		header = new GameObject("ChatHeader").AddComponent<ChatHeader>();
+		Guild created = null;
+		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Chatters " + Guid.NewGuid().ToString("N"), "", 1, false, g => created = g, null);
+		Engine.Run(2000, () => created != null, 2);
+		Engine.Run(5);
+		return created;
+	}
+
+	/// <summary>Another member's client sends a line to the channel.</summary>
+	static void Say(string channel, string sender, string text, int timestamp)
+	{
+		new Pubnub("pub", "sub", "", "", false).Publish<string>(channel, new { sender, message = text, timestamp }, null, null);
+	}
+
+	static string LastChat(ChatHeader header)
+	{
+		return ((Text)typeof(ChatHeader).GetField("_lastChat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(header)).text;
 	}
 }

@@ -36,6 +36,11 @@ public class Singleton<T>
 		Instantiate();
 	}
 
+	public static bool Exists
+	{
+		get { return Singleton<T>.instance != null; }
+	}
+
 	public static T FindInstance()
 	{
 		return Singleton<T>.instance;

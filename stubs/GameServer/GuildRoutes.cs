@@ -19,6 +19,8 @@ namespace GameServer
 		LocalGameServer server;
 		List<JObject> guilds;
 		int maxMembers;
+		// Chat channels are named apart from another server's guild of the same id.
+		readonly string channelTag = Guid.NewGuid().ToString("N").Substring(0, 8);
 		readonly Dictionary<long, string> users = new Dictionary<long, string>();
 
 		public void Register(LocalGameServer s)
@@ -77,9 +79,12 @@ namespace GameServer
 			{
 				return Fail(AlreadyExists, "guild name taken");
 			}
+			long id = Guilds().Max(g => (long)g["id"]) + 1;
 			var guild = new JObject
 			{
-				["id"] = Guilds().Max(g => (long)g["id"]) + 1,
+				["id"] = id,
+				["chatChannel"] = "guild-" + id + "-chat-" + channelTag,
+				["ugsChannel"] = "guild-" + id + "-ugs-" + channelTag,
 				["displayName"] = name,
 				["description"] = body["description"] ?? "",
 				["iconId"] = body["iconId"] ?? 0,
