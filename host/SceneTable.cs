@@ -19,6 +19,7 @@ public static class SceneTable
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 
