@@ -8,7 +8,6 @@ using BridaFen.Supernova.Client;
 using Newtonsoft.Json;
 using ThriftMasterData;
 using Thrift.Collections;
-using Const = CommonData.Client.Const;
 
 public static class SceneRouter {
     
@@ -454,7 +453,7 @@ public static class SceneRouter {
             // Only ELO-ranked PvP events go straight to matching. Others, and a null event, open
             // the PvP list.
             if (evt != null && evt.Type == "Pvp" && evt.PvpRankType == Const.PvpRankType.ELO) {
-                var pvpMatchSceneModel = new PvpMatchSceneModel(CommonData.Client.Const.PvpMatchupType.NONE, evt.PvpBattleType, evt.PvpRankType, evt, 0);
+                var pvpMatchSceneModel = new PvpMatchSceneModel(Const.PvpMatchupType.NONE, evt.PvpBattleType, evt.PvpRankType, evt, 0);
                 MVPStack.Instance.Push(new Scene(SceneName.PvpMatchScene, pvpMatchSceneModel));
             } else {                
                 MVPStack.Instance.Push(new Scene(SceneName.PvpListScene, new PvpListSceneModel(evt)));
@@ -465,7 +464,7 @@ public static class SceneRouter {
         var popupModel = StandardPopupDataModel.NoYes(BBLocalization.Get("popup_title_to_pvp_tutorial"), BBLocalization.Get("popup_content_to_pvp_tutorial"), () => {
             // The tutorial match is fixed to a squad battle with LP rank, no event, and a last
             // argument of 1, unlike the 0 used for normal matching.
-            var pvpMatchSceneModel = new PvpMatchSceneModel(CommonData.Client.Const.PvpMatchupType.NONE, CommonData.Client.Const.PvpBattleType.SQUAD, CommonData.Client.Const.PvpRankType.LP, null, 1);
+            var pvpMatchSceneModel = new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 1);
             MVPStack.Instance.Push(new Scene(SceneName.PvpMatchScene, pvpMatchSceneModel), StackBehaviour.None);
         }, null);
         MVPStack.Instance.Push(new Popup(popupModel, popupModel.scene, true));
@@ -568,7 +567,7 @@ public static class SceneRouter {
     }
 
     public static IEnumerator ToPvpBattle(PubnubTracker<PubnubBattleMessage> tracker, PubnubBattleState battleState, PubnubGameState gameState,
-                                          int energy, int tier, Const.PvpMatchupType matchupType, CommonData.Client.Const.PvpBattleType battleType, CommonData.Client.Const.PvpRankType rankType, EventStatus.Event evt, bool playOpeningCutins) {
+                                          int energy, int tier, Const.PvpMatchupType matchupType, Const.PvpBattleType battleType, Const.PvpRankType rankType, EventStatus.Event evt, bool playOpeningCutins) {
         PvPSceneModel battleModel = new PvPSceneModel(
             tracker,
             battleState,
@@ -831,7 +830,7 @@ public static class SceneRouter {
         MVPStack.Instance.Push(assetBundleScene, StackBehaviour.None);
     }
     
-    private static void ReportBattleStart(string matchId, int energy, string playerId1, string playerId2, bool isFirstAttacker, bool isLivePlayer, Const.PvpMatchupType pvpMatchupType, CommonData.Client.Const.PvpBattleType pvpBattleType) {
+    private static void ReportBattleStart(string matchId, int energy, string playerId1, string playerId2, bool isFirstAttacker, bool isLivePlayer, Const.PvpMatchupType pvpMatchupType, Const.PvpBattleType pvpBattleType) {
         var isTournament = pvpMatchupType == Const.PvpMatchupType.Tournament;
 
         var analyticsDictionary = new Dictionary<string, object> {
