@@ -114,7 +114,7 @@ public class BattleCommanderSelector : MonoBehaviour, IPointerUpHandler, IPointe
 	/// Select and deselect callbacks return whether the change was accepted; the selector only
 	/// changes state when they return true.
 	/// </summary>
-	public void Init(BattleCharacter battleCharacter, int index, Const.Team _team, Func<BattleCommanderSelector, bool, bool> onSelect, Func<BattleCommanderSelector, bool> onDeselect)
+	public void Init(BattleCharacter battleCharacter, int index, Const.Team _team, Func<BattleCommanderSelector, bool, bool> onSelect = null, Func<BattleCommanderSelector, bool> onDeselect = null)
 	{
 		team = _team;
 		selectAction = onSelect;
@@ -159,7 +159,7 @@ public class BattleCommanderSelector : MonoBehaviour, IPointerUpHandler, IPointe
 
 	public void ShowStatsMultiplier()
 	{
-		commanderComponent.SetStatsMultiplier(battleCharacter.Character);
+		commanderComponent.SetStatsMultiplier(battleCharacter.Character, true);
 	}
 
 

@@ -242,6 +242,8 @@ public static partial class Const
 		Inactive,
 		Visible,
 		Active,
+		BATTLE_LEADER = Active,
+		NO_ICON = Inactive,
 	};
 
 	public enum SacrificeSoulState

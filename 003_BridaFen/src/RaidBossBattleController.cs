@@ -105,8 +105,8 @@ public class RaidBossBattleController : ContinuousPvEBattleController {
 	}
 
 	protected override IEnumerator StartNormalBattle() {
-		yield return view.StartCoroutine(boostEffectController.ShowRaceMatchBoosts());
-		yield return view.StartCoroutine(boostEffectController.ShowLeaderSkillBoosts());
+		yield return view.StartCoroutine(boostEffectController.ShowRaceMatchBoosts(false));
+		yield return view.StartCoroutine(boostEffectController.ShowLeaderSkillBoosts(false));
 		yield return view.StartCoroutine(EventCutinManager.ShowRaidBossStartBattleCostStatBonusCutin(this.sceneModel.RaidBossInstanceInfo.EnergyUsed));
 
 		if(this.HasAnyPlayerEliteBonus())
