@@ -142,7 +142,7 @@ public class BattleActionResponse : SyncResponse
     {
         // Throws when the reply has no events.
         foreach(var e in events) {
-            if (e.Type == StageEvent.EventType.Battle) {
+            if (e.Type == (int)StageEvent.EventType.Battle) {
                 return true;
             }
         }
