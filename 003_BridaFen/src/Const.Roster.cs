@@ -10,12 +10,4 @@ public static partial class Const
 		Range = Affinity.Range,
 		Cavalry = Affinity.Cavalry
 	};
-
-	/// <summary>ActiveSkill.TriggerType: the skill kinds of SkillTriggerType, and quick strike.</summary>
-	public enum ActiveSkillTriggerType
-	{
-		Normal = SkillTriggerType.Normal,
-		RoundStart = SkillTriggerType.RoundStart,
-		QuickStrike = 2
-	};
 }
