@@ -127,7 +127,7 @@ public static class StageCompleteRedirect
             {
                 var state = RegionListSceneModel.RegionListState.Events;
                 Singleton<MVPStack>.Instance.Push(
-                    new Scene(SceneName.QuestRegionListScene, new RegionListSceneModel { State = state }),
+                    new Scene(SceneName.RegionListScene, new RegionListSceneModel { State = state }),
                     StackBehaviour.History | StackBehaviour.DontPop | StackBehaviour.ReplaceAll
                 );
 
@@ -183,7 +183,7 @@ public static class StageCompleteRedirect
                 Log.Info("StageCompleteRedirect: Going to stage list scene");
                 // push 2 screens so back button works properly
                 Singleton<MVPStack>.Instance.Push(
-                    new Scene(SceneName.QuestRegionListScene, new RegionListSceneModel { State = RegionListSceneModel.RegionListState.Normal }),
+                    new Scene(SceneName.RegionListScene, new RegionListSceneModel { State = RegionListSceneModel.RegionListState.Normal }),
                     StackBehaviour.History | StackBehaviour.DontPop | StackBehaviour.ReplaceAll
                 );
                 Singleton<MVPStack>.Instance.Push(
@@ -228,7 +228,7 @@ public static class StageCompleteRedirect
             // stage.
             var state = ev == null ? RegionListSceneModel.RegionListState.Normal : RegionListSceneModel.RegionListState.Events;
             Singleton<MVPStack>.Instance.Push(
-                new Scene(SceneName.QuestRegionListScene, new RegionListSceneModel { State = state }),
+                new Scene(SceneName.RegionListScene, new RegionListSceneModel { State = state }),
                 StackBehaviour.History | StackBehaviour.DontPop | StackBehaviour.ReplaceAll
             );
         }

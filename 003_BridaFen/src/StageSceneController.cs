@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
+using BattleScene;
 
 /// <summary>
 /// Drives the stage screen: loads the stage from the server, relays moves and ability casts, and

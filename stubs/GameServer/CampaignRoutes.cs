@@ -1,7 +1,8 @@
 // Stand-in for the game server's campaign endpoints: stage play (/stage/init, refresh, move,
 // useAbility, retreat, kickout, complete) and the premium purchases around it
 // (/purchase/refillEnergy, /purchase/continue). Stages, prices and abilities come from
-// data/campaign.json; the stage in play is kept in the player's state ("currentStage"), energy in
+// data/campaign.json; the stage in play is kept in the player's state ("gamerCurrentStage", in the client's
+// GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
 using System;
 using Newtonsoft.Json.Linq;
@@ -19,6 +20,9 @@ namespace GameServer
 
 		// The client's Const.DefeatType.
 		const int DefeatNone = 0, DefeatTurns = 2;
+
+		// The client's GamerCurrentStage.StageState.
+		const int StateOpen = 0, StateWin = 1, StateLose = 2;
 
 		LocalGameServer server;
 
@@ -81,12 +85,13 @@ namespace GameServer
 				["difficulty"] = body["difficulty"] ?? 1,
 				["altModeId"] = body["stage_alt_mode"] ?? 0,
 				["st"] = "active",
+				["state"] = StateOpen,
 				["turn"] = 1,
 				["turnLimit"] = data["turnLimit"],
 				["skillPt"] = 0,
 				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"] } },
 			};
-			player["currentStage"] = stage;
+			player["gamerCurrentStage"] = stage;
 			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
 		}
 
@@ -109,6 +114,7 @@ namespace GameServer
 			if ((int)body["tile_id"] == (int)data["goalTileId"])
 			{
 				stage["st"] = "result";
+				stage["state"] = StateWin;
 				var gamer = (JObject)server.Player(user)["gamer"];
 				bool firstClear = (int)gamer["highestStage"] < (int)stage["stageId"];
 				gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage["stageId"]);
@@ -147,14 +153,15 @@ namespace GameServer
 			var result = Result(stage, false, false);
 			result["defeatType"] = (string)stage["st"] == "lost" ? DefeatTurns : DefeatNone;
 			stage["st"] = "result";
+			stage["state"] = StateLose;
 			return Events(stage, Event(StageLose, result));
 		}
 
 		/// <summary>The player's stage in the given state (null: any); another state is a client error.</summary>
 		JObject Stage(string user, string state)
 		{
-			var stage = server.Player(user)["currentStage"] as JObject;
-			if (stage == null || (state != null && (string)stage["st"] != state))
+			var stage = server.Player(user)["gamerCurrentStage"] as JObject;
+			if (stage == null || stage["st"] == null || (state != null && (string)stage["st"] != state))
 			{
 				throw new ServerError(400, 0, "no stage " + (state ?? "in progress"));
 			}
@@ -164,7 +171,7 @@ namespace GameServer
 		JObject EndStage(string user, JObject reply)
 		{
 			var player = server.Player(user);
-			player["currentStage"] = null;
+			player["gamerCurrentStage"] = new JObject { ["_id"] = player["gamer"]["id"], ["state"] = StateOpen };
 			player["gamer"]["stageId"] = 0;
 			return Updated(user, reply);
 		}
@@ -198,9 +205,15 @@ namespace GameServer
 			return new JObject { ["type"] = type, ["contents"] = contents };
 		}
 
+		/// <summary>The events, with the stage patched into the client's GamerCurrentStage.</summary>
 		static JObject Events(JObject stage, params JObject[] events)
 		{
-			return Reply(new JObject { ["events"] = new JArray(events) });
+			var reply = Reply(new JObject { ["events"] = new JArray(events) });
+			if (stage != null)
+			{
+				reply["result"]["updated"] = new JObject { ["GamerCurrentStage"] = new JArray(stage.DeepClone()) };
+			}
+			return reply;
 		}
 
 		static JObject Reply(JObject result)
@@ -211,11 +224,15 @@ namespace GameServer
 		/// <summary>Patches the client's Gamer model with the server's energy and stage.</summary>
 		JObject Updated(string user, JObject reply)
 		{
-			var gamer = server.Player(user)["gamer"];
-			reply["result"]["updated"] = new JObject
+			var player = server.Player(user);
+			var gamer = player["gamer"];
+			var updated = reply["result"]["updated"] as JObject ?? new JObject();
+			updated["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["energy"] = gamer["energy"] ?? player["gamerSync"]["maxEnergy"], ["stageId"] = gamer["stageId"] ?? 0 });
+			if (player["gamerCurrentStage"] is JObject stage)
 			{
-				["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["energy"] = gamer["energy"] ?? server.Player(user)["gamerSync"]["maxEnergy"], ["stageId"] = gamer["stageId"] ?? 0 }),
-			};
+				updated["GamerCurrentStage"] = new JArray(stage.DeepClone());
+			}
+			reply["result"]["updated"] = updated;
 			return reply;
 		}
 	}
