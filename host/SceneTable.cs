@@ -8,6 +8,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("HomeScene");

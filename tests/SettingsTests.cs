@@ -215,4 +215,29 @@ public class SettingsTests : GameServerTest
 		Assert.True(closed);
 		Assert.Null(Object.FindObjectOfType<WebViewPopupController>());
 	}
+
+	[Fact]
+	public void MessageCutinShowsItsTextAndATapEndsIt()
+	{
+		LogInToHome();
+		bool ended = false;
+		// The cut-in prefab as Resources would hold it.
+		var prefab = new GameObject("SimpleMessageCutin");
+		prefab.AddComponent<SimpleMessageCutinHandler>();
+		// EventCutinManager.ShowMessageCutin, then ShowPopup.
+		var model = EventCutinPopupDataModel.CreateModel(prefab, new SimpleMessageParam("Stage cleared"), null, () => ended = true);
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		Engine.Run(200, () => Object.FindObjectOfType<EventCutinPopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<EventCutinPopupController>();
+		var shown = Object.FindObjectsOfType<SimpleMessageCutinHandler>().Single(h => h.gameObject != prefab);
+		var text = (Text)typeof(SimpleMessageCutinHandler).GetField("textToSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shown);
+		Assert.Equal("Stage cleared", text.text);
+
+		popup.OnNext();
+		Engine.Run(100, () => Object.FindObjectOfType<EventCutinPopupController>() == null, 2);
+
+		Assert.True(ended);
+		Assert.True(model.IsFinished);
+		Assert.True(shown.CutinCompleted);
+	}
 }

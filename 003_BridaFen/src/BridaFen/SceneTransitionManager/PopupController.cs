@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace BridaFen.SceneTransitionManager
 {
-    public class PopupController : ModelReceiver
+    public partial class PopupController : ModelReceiver
     {
         public class LegacyPopupModel
         {
