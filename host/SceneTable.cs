@@ -9,6 +9,7 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("HomeScene");

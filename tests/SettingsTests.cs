@@ -240,4 +240,25 @@ public class SettingsTests : GameServerTest
 		Assert.True(model.IsFinished);
 		Assert.True(shown.CutinCompleted);
 	}
+
+	[Fact]
+	public void FailedGoogleSignInTurnsTheSocialSwitchBackOff()
+	{
+		LogInToHome();
+		BBPrefs.SocialEnabled = false;
+		MVPStack.Instance.Push(new Scene(SceneName.GooglePlaySettingsScene, null), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectOfType<GooglePlaySettingsSceneController>() != null, 2);
+		Engine.Run(5, null, 2);
+		var settings = Object.FindObjectOfType<GooglePlaySettingsSceneController>();
+		// The switch's kind, as the scene sets it.
+		settings.SocialLoginItem.type = SettingItem.Type.Social;
+		int toggles = 0;
+		settings.SocialLoginItem.Toggled += () => toggles++;
+
+		settings.SocialLoginItem.ToggleButtonClicked();
+		Engine.Run(50, () => toggles >= 2, 2);
+
+		Assert.False(BBPrefs.SocialEnabled);
+		Assert.Equal(2, toggles);
+	}
 }
