@@ -261,4 +261,22 @@ public class SettingsTests : GameServerTest
 		Assert.False(BBPrefs.SocialEnabled);
 		Assert.Equal(2, toggles);
 	}
+
+	[Fact]
+	public void TipsButtonOpensItsGuidancePagesAndHidesWithoutThem()
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
+		var tips = new GameObject("TipsButton").AddComponent<TipsButton>();
+
+		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[\"pvp_rules\", \"pvp_rewards\"]");
+		Assert.True(tips.gameObject.activeSelf);
+		tips.OnClick();
+		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
+		var model = (GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model;
+		Assert.Equal(new[] { "pvp_rules", "pvp_rewards" }, model.TemplateIds);
+
+		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[]");
+		Assert.False(tips.gameObject.activeSelf);
+	}
 }

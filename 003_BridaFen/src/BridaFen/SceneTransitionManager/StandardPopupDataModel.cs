@@ -99,10 +99,10 @@ using UnityEngine;
 		// 
 		// Only one button is placed
 		// 
-		public static StandardPopupDataModel One (string title, string message, string buttonLabel, Action buttonAction)
+		public static StandardPopupDataModel One (string title, string message, string buttonLabel, Action buttonAction, bool closeButtonEnabled = false)
 		{
 			// A null left label hides the left button and centres the one remaining button.
-			return Full (title, message, null, null, buttonLabel, buttonAction);
+			return Full (title, message, null, null, buttonLabel, buttonAction, closeButtonEnabled);
 		}
 
 		// 
