@@ -9,6 +9,8 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("HomeScene");

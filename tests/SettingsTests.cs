@@ -215,4 +215,68 @@ public class SettingsTests : GameServerTest
 		Assert.True(closed);
 		Assert.Null(Object.FindObjectOfType<WebViewPopupController>());
 	}
+
+	[Fact]
+	public void MessageCutinShowsItsTextAndATapEndsIt()
+	{
+		LogInToHome();
+		bool ended = false;
+		// The cut-in prefab as Resources would hold it.
+		var prefab = new GameObject("SimpleMessageCutin");
+		prefab.AddComponent<SimpleMessageCutinHandler>();
+		// EventCutinManager.ShowMessageCutin, then ShowPopup.
+		var model = EventCutinPopupDataModel.CreateModel(prefab, new SimpleMessageParam("Stage cleared"), null, () => ended = true);
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		Engine.Run(200, () => Object.FindObjectOfType<EventCutinPopupController>()?.StackItem != null, 2);
+		var popup = Object.FindObjectOfType<EventCutinPopupController>();
+		var shown = Object.FindObjectsOfType<SimpleMessageCutinHandler>().Single(h => h.gameObject != prefab);
+		var text = (Text)typeof(SimpleMessageCutinHandler).GetField("textToSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shown);
+		Assert.Equal("Stage cleared", text.text);
+
+		popup.OnNext();
+		Engine.Run(100, () => Object.FindObjectOfType<EventCutinPopupController>() == null, 2);
+
+		Assert.True(ended);
+		Assert.True(model.IsFinished);
+		Assert.True(shown.CutinCompleted);
+	}
+
+	[Fact]
+	public void FailedGoogleSignInTurnsTheSocialSwitchBackOff()
+	{
+		LogInToHome();
+		BBPrefs.SocialEnabled = false;
+		MVPStack.Instance.Push(new Scene(SceneName.GooglePlaySettingsScene, null), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectOfType<GooglePlaySettingsSceneController>() != null, 2);
+		Engine.Run(5, null, 2);
+		var settings = Object.FindObjectOfType<GooglePlaySettingsSceneController>();
+		// The switch's kind, as the scene sets it.
+		settings.SocialLoginItem.type = SettingItem.Type.Social;
+		int toggles = 0;
+		settings.SocialLoginItem.Toggled += () => toggles++;
+
+		settings.SocialLoginItem.ToggleButtonClicked();
+		Engine.Run(50, () => toggles >= 2, 2);
+
+		Assert.False(BBPrefs.SocialEnabled);
+		Assert.Equal(2, toggles);
+	}
+
+	[Fact]
+	public void TipsButtonOpensItsGuidancePagesAndHidesWithoutThem()
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
+		var tips = new GameObject("TipsButton").AddComponent<TipsButton>();
+
+		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[\"pvp_rules\", \"pvp_rewards\"]");
+		Assert.True(tips.gameObject.activeSelf);
+		tips.OnClick();
+		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
+		var model = (GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model;
+		Assert.Equal(new[] { "pvp_rules", "pvp_rewards" }, model.TemplateIds);
+
+		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[]");
+		Assert.False(tips.gameObject.activeSelf);
+	}
 }
