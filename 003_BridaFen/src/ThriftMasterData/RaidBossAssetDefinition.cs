@@ -11,7 +11,38 @@ namespace ThriftMasterData
   [Serializable]
   public partial class RaidBossAssetDefinition : TAbstractBase, TBase
   {
+    private int _pathId;
+    private int _chestPathId;
+
+    public Isset __isset;
+
+    [Serializable]
+    public struct Isset {
+      public bool pathId;
+      public bool chestPathId;
+    }
+
     public RaidBossAssetDefinition() {
+    }
+
+    public int PathId {
+      get {
+        return _pathId;
+      }
+      set {
+        __isset.pathId = true;
+        this._pathId = value;
+      }
+    }
+
+    public int ChestPathId {
+      get {
+        return _chestPathId;
+      }
+      set {
+        __isset.chestPathId = true;
+        this._chestPathId = value;
+      }
     }
 
     public void Read (TProtocol iprot) {
@@ -25,6 +56,20 @@ namespace ThriftMasterData
         }
         switch (field.ID)
         {
+          case 1:
+            if (field.Type == TType.I32) {
+              PathId = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.I32) {
+              ChestPathId = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
           default: 
             TProtocolUtil.Skip(iprot, field.Type);
             break;
@@ -38,6 +83,22 @@ namespace ThriftMasterData
       TStruct struc = new TStruct("RaidBossAssetDefinition");
       oprot.WriteStructBegin(struc);
       TField field = new TField();
+      if (__isset.pathId) {
+        field.Name = "pathId";
+        field.Type = TType.I32;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(PathId);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.chestPathId) {
+        field.Name = "chestPathId";
+        field.Type = TType.I32;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(ChestPathId);
+        oprot.WriteFieldEnd();
+      }
       oprot.WriteFieldStop();
       oprot.WriteStructEnd();
     }
