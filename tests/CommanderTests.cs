@@ -125,7 +125,7 @@ public class CommanderTests : RosterTest
 		Assert.Equal(5100, Gamer.Gold);
 		Assert.Empty(Gamer.Characters);
 
-		state.Merge(JObject.Parse("{ characters: { '102': { characterId: 102 } }, decks: { '0': { characterIds: [102] } } }"));
+		state.Merge(JObject.Parse("{ characters: { '102': { characterId: 102 } }, pvpDecks: { '0': { chars: [102] } } }"));
 		Assert.Null(Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[102]}"));
 		Assert.NotNull(state["characters"]["102"]);
 	}

@@ -177,8 +177,8 @@ namespace GameServer
 
 		internal static bool InDeck(JObject gamer, int characterId)
 		{
-			JToken decks = gamer["decks"];
-			return decks != null && decks.SelectTokens("$..characterIds[*]").Any(t => (int)t == characterId);
+			return new[] { "decks", "pvpDecks", "ugsDecks", "platoonDecks", "raidDecks" }
+				.Any(map => gamer[map] != null && gamer[map].SelectTokens("$..chars[*]").Any(t => (int)t == characterId));
 		}
 
 		/// <summary>Adds a soul or gear of the master id with a new uuid, unequipped.</summary>
