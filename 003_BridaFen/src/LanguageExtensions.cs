@@ -1,17 +1,10 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// Small helpers on arrays that the screens and models call as extension methods.
 /// </summary>
 public static class LanguageExtensions
 {
-	/// <summary>The elements in a new List, in order.</summary>
-	public static List<T> ToDynList<T>(this T[] array)
-	{
-		return new List<T>(array);
-	}
-
 	/// <summary>True when an element equals the item.</summary>
 	public static bool ContainsItem<T>(this T[] array, T item)
 	{

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A highlight that turns its object about Z while active (the boosted race icon's ring).
+/// Turns its object around Z at a steady speed (degrees per second); used as the boosted-race glow on icons.
 /// </summary>
 public class Spin : MonoBehaviour
 {
-	public float degreesPerSecond = 90f;
+	public float speed = 90f;
 
 	void Update()
 	{
-		transform.Rotate(0f, 0f, -degreesPerSecond * Time.deltaTime);
+		transform.Rotate(0f, 0f, speed * Time.deltaTime);
 	}
 }

@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System;
+using BridaFen.Common;
+using BridaFen.MVP;
+using BridaFen.Supernova.Client;
+using BridaFen.TournamentModule.Model;
+using BridaFen.TournamentModule.UI;
+using BridaFen.TournamentModule;
+using Newtonsoft.Json;
+using PubNubMessaging.Core;
+using TournamentWrapper;
+using UnityEngine.UI;
+using UnityEngine;
+using Xunit;
+public class TournamentTests : GameServerTest
+{
+	[Fact]
+	public void RegisteredPlayerGetsTheNextMatchAndTheBracketSceneDrawsIt()
+	{
+		LogInToHome();
+		var userData = JsonConvert.SerializeObject(new TournamentUserData { userGuildName = "Owls", userGuildIconId = 3 });
+		TournamentError registerError = new TournamentError(-99, null);
+		RegistrationService.register(new TournamentHttpRequestProxy(), "t-spring", "z-bronze", userData, e => registerError = e);
+		Engine.Run(2000, () => registerError == null || registerError.errorCode != -99, 2);
+		Assert.Null(registerError);
+
+		TournamentUpcomingMatch match = null;
+		BracketService.GetNextMatch(new TournamentHttpRequestProxy(), "t-spring", (m, e) => match = m);
+		Engine.Run(2000, () => match != null, 2);
+		Assert.Equal("z-bronze", match.zoneId);
+		Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], match.opponentName);
+		Assert.True(TimeHelper.GetTimeSpanUntil(match.scheduledEndTime).TotalSeconds > 0);
+
+		List<TournamentBracketZone> zones = null;
+		BracketService.GetPlayerBrackets(new TournamentHttpRequestProxy(), "t-spring", (z, e) => zones = z, true);
+		Engine.Run(2000, () => zones != null, 2);
+		var final = zones[0].rounds[0].bracket.matchTree;
+		Assert.Equal("Owls", TournamentUserData.Deserialize(final.GetUser(0).userData).userGuildName);
+
+		// As TournamentInfoController opens the bracket of the player's last zone.
+		MVPStack.Instance.Push(new Scene(SceneName.TournamentBracketScene, new TournamentBracketSceneModel(zones[0], "Round 1")));
+		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<TournamentView>() != null, 2);
+		Assert.Equal(SceneName.TournamentBracketScene, MVPStack.Instance.CurrentScene);
+		// The final's top cell and its two players' cells; nothing fed it, so the tree stops there
+		// (the consolation tree, with no match, is hidden).
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<TournamentCell>().Length);
+	}
+
+	[Fact]
+	public void UnregisteredPlayerGetsTheCodesTheTournamentManagerTellsApart()
+	{
+		LogInToHome();
+		TournamentError matchError = null, bracketError = null, zoneError = null;
+		BracketService.GetNextMatch(new TournamentHttpRequestProxy(), "t-spring", (m, e) => matchError = e);
+		BracketService.GetPlayerBrackets(new TournamentHttpRequestProxy(), "t-spring", (z, e) => bracketError = e);
+		RegistrationService.register(new TournamentHttpRequestProxy(), "t-spring", "z-none", "{}", e => zoneError = e);
+		Engine.Run(2000, () => matchError != null && bracketError != null && zoneError != null, 2);
+
+		Assert.Equal(28002, matchError.errorCode);
+		Assert.Equal(28006, bracketError.errorCode);
+		Assert.Equal(28001, zoneError.errorCode);
+	}
+}
+
+public class ChatTests : GameServerTest
+{
+	[Fact]
+	public void ChatHeaderShowsTheNewestLineOfTheGuildsChat()
+	{
+		ChatHeader header;
+		var guild = LogInWithAGuild(out header);
+		Say(guild.ChatChannel, "Kai", "Raid at 8", ServerTime.CurrentServerUnixTime);
+		Engine.Run(200, () => Singleton<ChatService>.Instance.GetLastMessage(guild.ChatChannel) != null, 2);
+		Engine.Run(2);
+
+		Assert.Equal("Kai: Raid at 8", LastChat(header));
+	}
+
+	[Fact]
+	public void AnOlderLineFromTheOtherGuildChannelDoesNotReplaceTheShownOne()
+	{
+		ChatHeader header;
+		var guild = LogInWithAGuild(out header);
+		int now = ServerTime.CurrentServerUnixTime;
+		Say(guild.ChatChannel, "Kai", "Newer", now);
+		Say(guild.UgsChannel, "Mia", "Older", now - 60);
+		Engine.Run(200, () => Singleton<ChatService>.Instance.GetLastMessage(guild.UgsChannel) != null, 2);
+		Engine.Run(2);
+
+		Assert.Equal("Kai: Newer", LastChat(header));
+	}
+
+	/// <summary>
+	/// The header is up (the player has no guild yet) while the player makes a guild.
+	/// </summary>
+	Guild LogInWithAGuild(out ChatHeader header)
+	{
+		// Program.Start drops the old objects without OnDestroy, so PubnubManager's static client
+		// would outlive its manager; it is cleared as PubnubManager.OnDestroy does.
+		typeof(PubnubManager).GetField("pubnub", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		LogInToHome();
+		List<Guild> recommended = null;
+		new GuildHomeModel().Recommend(r => recommended = r);
+		Engine.Run(2000, () => recommended != null, 2);
+		header = new GameObject("ChatHeader").AddComponent<ChatHeader>();
+		Guild created = null;
+		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Chatters " + Guid.NewGuid().ToString("N"), "", 1, false, g => created = g, null);
+		Engine.Run(2000, () => created != null, 2);
+		Engine.Run(5);
+		return created;
+	}
+
+	/// <summary>Another member's client sends a line to the channel.</summary>
+	static void Say(string channel, string sender, string text, int timestamp)
+	{
+		new Pubnub("pub", "sub", "", "", false).Publish<string>(channel, new { sender, message = text, timestamp }, null, null);
+	}
+
+	static string LastChat(ChatHeader header)
+	{
+		return ((Text)typeof(ChatHeader).GetField("_lastChat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(header)).text;
+	}
+}
