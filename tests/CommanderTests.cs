@@ -52,15 +52,57 @@ public class CommanderTests : RosterTest
 	const string Roster = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }";
 	const string AtMax = "{ characters: { '101': { xp: 1000 } } }";
 
+	/// <summary>The client's master data rows for 101 and 102, the levels and train costs, as roster.json has them.</summary>
+	static void ClientMasterData()
+	{
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		var rules = Data("roster.json");
+		master.CharacterLevel = rules["CharacterLevel"].ToObject<System.Collections.Generic.List<ThriftMasterData.CharacterLevel>>();
+		master.TrainingCost = new System.Collections.Generic.Dictionary<int, ThriftMasterData.TrainingCost>();
+		foreach (var cost in rules["TrainingCost"])
+		{
+			master.TrainingCost[(int)cost["Rarity"]] = new ThriftMasterData.TrainingCost((int)cost["TrainMult"], (int)cost["Rarity"]);
+		}
+		master.MaxLevelBoost = new System.Collections.Generic.List<ThriftMasterData.MaxLevelBoost>();
+		master.CharacterAwakening = new System.Collections.Generic.Dictionary<int, ThriftMasterData.CharacterAwakening>();
+		master.Character = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Character>();
+		foreach (var row in (JObject)rules["Character"])
+		{
+			master.Character[int.Parse(row.Key)] = new ThriftMasterData.Character { Id = int.Parse(row.Key), Name = "C" + row.Key,
+				Rarity = (int)row.Value["Rarity"], MaxAsc = (int)row.Value["MaxAsc"], EvolvesInto = (int)row.Value["EvolvesInto"],
+				DismissGold = (int)row.Value["SellValue"], MaxMaxLevel = 5, MinMaxLevel = 5 };
+		}
+	}
+
 	[Fact]
-	public void TrainingTwoLevelsBuysTheXpWithGold()
+	public void TheDetailScreensModelTrainsTheCommanderItShows()
 	{
 		LogInWith(Roster);
-		// As CommanderDetailModel.TrainCurrentCharacter: 300 xp for level 3, times 2 for rarity 1.
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/character/train", "{\"char_id\":101,\"level_count\":2}"));
+		ClientMasterData();
+		// As RosterSelectionSceneController opens the details of a commander.
+		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
+		Assert.Equal(5, model.CurrentCharacterMaxTrainableLevel);
+		bool trained = false;
+		model.TrainCurrentCharacter(2, () => trained = true);
+		Engine.Run(2000, () => trained, 2);
 		Assert.Equal(4400, Gamer.Gold);
-		Assert.Equal(300, Gamer.Characters["101"].Xp);
-		Assert.Equal(4400, (int)state["gold"]);
+		Assert.Equal(3, Gamer.Characters["101"].GetStats().Level);
+	}
+
+	[Fact]
+	public void TheDetailScreensModelDismissesOnlyAFreeCommander()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		Gamer.PvpDecks = new GamerPvpDeck(new System.Collections.Generic.Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 102, 0, 0 } } } });
+		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
+		Assert.True(model.CheckCurrentCharacterCanBeSold());
+		int goldAwarded = 0;
+		model.onCurrentCharacterDismissed += (name, gold) => goldAwarded = gold;
+		model.SellCurrentCharacter();
+		Engine.Run(2000, () => goldAwarded > 0, 2);
+		Assert.Equal(100, goldAwarded);
+		Assert.False(Gamer.Characters.ContainsKey("101"));
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing
@@ -117,17 +159,13 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void DismissingPaysGoldAndRemovesTheCommanderButNotOneInASquad()
+	public void DismissingACommanderInASquadIsRefused()
 	{
 		LogInWith(Roster);
-		var response = Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[101]}");
-		Assert.Equal(100, response.Result.GoldAwarded);
-		Assert.Equal(5100, Gamer.Gold);
-		Assert.Empty(Gamer.Characters);
-
-		state.Merge(JObject.Parse("{ characters: { '102': { characterId: 102 } }, pvpDecks: { '0': { chars: [102] } } }"));
-		Assert.Null(Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[102]}"));
-		Assert.NotNull(state["characters"]["102"]);
+		state.Merge(JObject.Parse("{ pvpDecks: { '0': { chars: [101] } } }"));
+		Assert.Null(Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[101]}"));
+		Assert.NotNull(state["characters"]["101"]);
+		Assert.Equal(5000, (int)state["gold"]);
 	}
 
 	[Fact]
