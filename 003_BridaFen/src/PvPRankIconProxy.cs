@@ -3,7 +3,6 @@ using BridaFen.Supernova.Client;
 
 using ThriftMasterData;
 
-using Const = AppConstant;
 
 /// <summary>
 /// Loads a league badge prefab under this object and lights stars to show the rank inside the
