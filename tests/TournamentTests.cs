@@ -123,3 +123,31 @@ public class ChatTests : GameServerTest
 		return ((Text)typeof(ChatHeader).GetField("_lastChat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(header)).text;
 	}
 }
+
+public class NotificationTests : GameServerTest
+{
+	[Fact]
+	public void AcceptingTheDailyPactReminderTurnsRemindersOnAndIsAskedOnce()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		masterData.NotificationPopup = new Dictionary<int, ThriftMasterData.NotificationPopup>
+		{
+			{ (int)ThriftMasterData.NotificationPopup.PopUpID.DAILY_PACT, new ThriftMasterData.NotificationPopup(2, "Daily pact", "Remind you when it is free?") }
+		};
+		int continued = 0;
+		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
+		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is StandardPopupDataModel, 2);
+
+		var popup = (StandardPopupDataModel)MVPStack.Instance.Peek().Model;
+		Assert.Equal("Daily pact", popup.title);
+		popup.rightAction();
+		Assert.True(BBPrefs.NotificationsEnabled);
+		Assert.True(BBPrefs.PactNotificationEnabled);
+		Assert.Equal(1, continued);
+
+		// Asked once: the next time goes straight on.
+		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
+		Assert.Equal(2, continued);
+	}
+}

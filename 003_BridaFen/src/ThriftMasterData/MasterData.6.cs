@@ -269,7 +269,7 @@ namespace ThriftMasterData {
   /// Notification Popup
   /// </summary>
   [System.Serializable]
-  public class NotificationPopup : Thrift.Protocol.TAbstractBase, Thrift.Protocol.TBase {
+  public partial class NotificationPopup : Thrift.Protocol.TAbstractBase, Thrift.Protocol.TBase {
 
     /// <summary>
     /// Popup record in which id, title and description are all required.

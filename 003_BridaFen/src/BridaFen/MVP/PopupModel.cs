@@ -3,7 +3,7 @@ namespace BridaFen.MVP
     /// <summary>
     /// Base of the popups' models: the scene that shows the popup.
     /// </summary>
-    public class PopupModel
+    public class PopupModel : ScenePresenter
     {
         public SceneName scene;
     }
