@@ -13,7 +13,7 @@ public class ASCBalance
     /// With onReceiveBalance null a failure shows nothing; with a callback, the error popup's retry
     /// calls this method again.
     /// </summary>
-    public static void SyncBalance(bool showLoading, Action<ASCBalance> onReceiveBalance = null) {
+    public static void SyncBalance(bool showLoading = false, Action<ASCBalance> onReceiveBalance = null) {
         Log.Info("Retrieving current balance");
         object id = null;
         if (showLoading) {

@@ -198,7 +198,7 @@ public class CurrencyPopupController : PopupController<CurrencyPopupModel>
 		analyticData.Add("sku", item.sku);
 		Reporting.ReportAnalytics("STORE", "ASCPURCHASEOPPACT", analyticData);
 
-		object loadingId = LoadingPopupManager.Show(loadingType: LoadingViewModel.HintType.None);
+		object loadingId = LoadingPopupManager.Show(hintType: LoadingViewModel.HintType.None);
 		// The loading popup is hidden on every result, whether success, cancel or error.
 		item.Purchase((wallet, error) =>
 		{

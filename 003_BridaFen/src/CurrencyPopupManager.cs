@@ -12,7 +12,7 @@ public class CurrencyPopupManager : Singleton<CurrencyPopupManager>
 
 	private static IEnumerator SetupBank(Action onPurchaseComplete, Action onPurchaseCancel, CurrencyPopupModel.TabCategory tabCategory, int itemId)
 	{
-		var popupId = LoadingPopupManager.Show(showBehindLayerDuration: 1f, loadingType: LoadingViewModel.HintType.None);
+		var popupId = LoadingPopupManager.Show(1f, LoadingViewModel.HintType.None);
 
 		bool isDone = false;
 		bool sellevanError = false;

@@ -51,7 +51,7 @@ public class GoldShopButtonController : MonoBehaviour {
 		StartCoroutine(BBRequest.Post<SupernovaResponseData<SyncResponse>>("/purchase/product", json, (response)=> {
 			LoadingPopupManager.Hide(loadingPopup);
 			// The balance is synced on every response, success or not.
-			ASCBalance.SyncBalance(null);
+			ASCBalance.SyncBalance(false);
 			UICamera.StopBlockingInput();
 			if (response.Success && onSuccessfulPurchase != null) {
 				onSuccessfulPurchase ();

@@ -196,5 +196,6 @@ namespace BridaFen.MVP
 		GooglePlaySettingsScene,
 		SquadRestrictionsPopupScene,
 		SellMaterialPopupScene,
+		GoldShopPopupScene,
 	}
 }
