@@ -8,6 +8,11 @@ public class BaseLayoutHandler : MonoBehaviour
 {
 	private string template;
 
+	/// <summary>
+	/// The master-data row the layout shows (a gacha's GachaOfferDetail), for the parts below it.
+	/// </summary>
+	public object InfoObject { get; set; }
+
 	public string Template
 	{
 		get { return template; }

@@ -17,6 +17,7 @@ namespace ThriftMasterData
     private string _templateName;
     private bool _showOfferList;
     private string _footerPrefabFilePath;
+    private int _newsId;
 
     public Isset __isset;
 
@@ -28,6 +29,7 @@ namespace ThriftMasterData
       public bool templateName;
       public bool showOfferList;
       public bool footerPrefabFilePath;
+      public bool newsId;
     }
 
     public GachaDetail() {
@@ -93,6 +95,16 @@ namespace ThriftMasterData
       }
     }
 
+    public int NewsId {
+      get {
+        return _newsId;
+      }
+      set {
+        __isset.newsId = true;
+        this._newsId = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -142,6 +154,13 @@ namespace ThriftMasterData
           case 6:
             if (field.Type == TType.String) {
               FooterPrefabFilePath = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 7:
+            if (field.Type == TType.I32) {
+              NewsId = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -205,6 +224,14 @@ namespace ThriftMasterData
         field.ID = 6;
         oprot.WriteFieldBegin(field);
         oprot.WriteString(FooterPrefabFilePath);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.newsId) {
+        field.Name = "newsId";
+        field.Type = TType.I32;
+        field.ID = 7;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(NewsId);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();

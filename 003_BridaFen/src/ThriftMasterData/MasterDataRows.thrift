@@ -310,6 +310,7 @@ struct GachaDetail {
   4: optional string TemplateName
   5: optional bool ShowOfferList
   6: optional string FooterPrefabFilePath
+  7: optional i32 NewsId
 }
 
 struct EpRewards {
@@ -483,6 +484,8 @@ struct ShopGold {
 }
 
 struct AllCommandersPerGacha {
+  1: optional set<i32> Commanders
+  2: optional set<i32> Featured
 }
 
 struct ShopItem {
