@@ -8,10 +8,19 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
-		Add("SplashScene", typeof(SplashSceneController));
-		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
-		Add("LoginScene", typeof(LoginSceneController));
+		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("GuidanceListScene", typeof(GuidanceListSceneController));
+		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("HomeScene");
+		Add("LoginScene", typeof(LoginSceneController));
+		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("SettingsScene", typeof(SettingsSceneController));
+		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
+		Add("SplashScene", typeof(SplashSceneController));
+		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
+		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 
 	static void Add(string scene, params Type[] controllers)

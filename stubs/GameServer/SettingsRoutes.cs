@@ -1,0 +1,36 @@
+// Game-server stand-in: settings and profile (/gamer/nickname). A nickname holding a word of
+// data/ngwords.json is refused as the game's server does: success false, error code 1003002.
+// Story dialog choices (/cutin/makeChoice): the choice is kept in the player's state and answered
+// with the stage events data/cutins.json lists for "cutin id:choice" (none when not listed).
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class SettingsRoutes : IRoutes
+	{
+		public void Register(LocalGameServer s)
+		{
+			s.Route("POST /gamer/nickname", (user, request, body) =>
+			{
+				string nickname = Uri.UnescapeDataString((string)body["nickname"] ?? string.Empty);
+				if (s.Data("ngwords.json").Any(w => nickname.IndexOf((string)w, StringComparison.OrdinalIgnoreCase) >= 0))
+				{
+					return new JObject { ["success"] = false, ["errorCode"] = 1003002, ["reason"] = "profanity" };
+				}
+				var gamer = (JObject)s.Player(user)["gamer"];
+				gamer["nickname"] = nickname;
+				return LocalGameServer.Result(new JObject());
+			});
+			s.Route("POST /cutin/makeChoice", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				var choices = (JObject)(player["cutinChoices"] ?? (player["cutinChoices"] = new JObject()));
+				choices[(string)body["id"]] = body["choice"];
+				var events = s.Data("cutins.json")[(string)body["id"] + ":" + (string)body["choice"]] ?? new JArray();
+				return LocalGameServer.Result(new JObject { ["events"] = events });
+			});
+		}
+	}
+}
