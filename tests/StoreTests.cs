@@ -12,16 +12,34 @@ public class StoreTests : GameServerTest
 		LogInToHome();
 		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		Purchase pack = Purchase.GetGoldPurchases()[0];
+		SELLEVAN.Bank.BankTestHook.Balance = pack.AscCost;
+		ASCBalance.SyncBalance(false);
+		var model = new GoldShopPopupModel();
 
-		// As GoldShopPopupModel.MakePurchase posts it, on the work queue.
-		SupernovaResponseData<SyncResponse> answer = null;
-		string requestString = string.Format("{{\"productId\" : {0}}}", pack.Id);
-		Singleton<WorkQueue>.Instance.StartCoroutine(BBRequest.Post<SupernovaResponseData<SyncResponse>>(
-			"/purchase/product", requestString, response => answer = response));
-		Engine.Run(2000, () => answer != null, 2);
+		bool done = false;
+		model.MakePurchase(pack.Id, () => done = true);
+		Engine.Run(2000, () => done, 2);
 
-		Assert.True(answer.Success);
+		Assert.Equal(gold + pack.Quantity, model.GoldBalance);
 		Assert.Equal(gold + pack.Quantity, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		SELLEVAN.Bank.BankTestHook.Reset();
+	}
+
+	[Fact]
+	public void GoldPackWithTooLittlePremiumCurrencyOpensTheCurrencyPopupAndBuysNothing()
+	{
+		LogInToHome();
+		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		ASCBalance.SyncBalance(false);
+		var model = new GoldShopPopupModel();
+
+		bool done = false;
+		model.MakePurchase(Purchase.GetGoldPurchases()[0].Id, () => done = true);
+		Engine.Run(2000, () => Singleton<BridaFen.MVP.MVPStack>.Instance.Peek().Model is CurrencyPopupModel, 2);
+
+		Assert.IsType<CurrencyPopupModel>(Singleton<BridaFen.MVP.MVPStack>.Instance.Peek().Model);
+		Assert.False(done);
+		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 	}
 
 	[Fact]
