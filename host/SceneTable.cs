@@ -8,8 +8,11 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
