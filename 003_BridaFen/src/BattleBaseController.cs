@@ -550,7 +550,7 @@ public abstract class BattleBaseController
     /// Advantages stay Normal when either side is missing or dead, so the sound then is the "same"
     /// sound. Each side's advantage is computed from its own point of view.
     /// </summary>
-    protected void MoveInCallback(BattleUnit playerUnit, BattleUnit opponentUnit, bool showAffinityAdvantage, bool playSound, bool sendData)
+    protected void MoveInCallback(BattleUnit playerUnit, BattleUnit opponentUnit, bool showAffinityAdvantage, bool playSound = true, bool sendData = true)
     {
         Const.AffinityAdvantage playerAdvantage = Const.AffinityAdvantage.Normal;
         Const.AffinityAdvantage opponentAdvantage = Const.AffinityAdvantage.Normal;
@@ -911,7 +911,7 @@ public abstract class BattleBaseController
         );
     }
 
-    protected IEnumerator ShowBattleResultCutin(bool win, bool showResultMsg, bool showNextBattleMsg)
+    protected IEnumerator ShowBattleResultCutin(bool win, bool showResultMsg, bool showNextBattleMsg = true)
     {
         var jingle = win ? SoundManager.SoundEffect.BattleResultWin : SoundManager.SoundEffect.BattleResultLose;
         

@@ -84,6 +84,11 @@ public class BattleBaseModel
 		opponentTeamName = battleInitResponse.GetTeamName(Const.Team.Enemy);
 	}
 
+	public void SetBattleActionResponse(BattleActionResponse response)
+	{
+		battleActionResponse = response;
+	}
+
 	public bool BattleInitialized()
 	{
 		return battleInitResponse != null;

@@ -13,6 +13,9 @@ public class EquipmentRosterTableViewModel : EquipmentTableViewModel
 	public EquipmentRosterTableViewModel(IGamerCharacterStats selected, int equipmentIndex, Const.EquipmentViewProductType equipmentProductType, bool showRemove) 
 		: base(selected, equipmentIndex, equipmentProductType, showRemove) {
 	}
+	public EquipmentRosterTableViewModel(IGamerCharacterStats selected, Const.EquipmentViewProductType updateInProductType)
+		: this(selected, -1, updateInProductType, false) {
+	}
 	/// <summary>
 	/// Material lists ignore filterMode; only owned items with positive quantity and ItemType 2 are
 	/// kept, and ids missing from master data are skipped.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Small helpers on arrays that the screens and models call as extension methods.
@@ -15,5 +16,11 @@ public static class LanguageExtensions
 	public static string ToNiceString<T>(this T[] array)
 	{
 		return "[" + string.Join(",", array) + "]";
+	}
+
+	/// <summary>Puts the elements in a random order, in place.</summary>
+	public static void Shuffle<T>(this List<T> list)
+	{
+		BBUtils.ShuffleList(list);
 	}
 }

@@ -5,6 +5,7 @@ using BridaFen.MVP;
 using BridaFen.Common;
 using BridaFen.Supernova.Client;
 using System;
+using BattleCommand = BattleScene.BattleCommand;
 
 [RequireComponent(typeof(BoostEffectController))]
 public class PvPController : BattleBaseController {

@@ -11,7 +11,7 @@ using BattleCommand = BattleScene.BattleCommand;
 /// PVPのシーン内におけるModelの処理を行います。<br>
 /// 主にPUBNUBのイベント処理と、通信処理の中間を担う。
 /// </summary>
-public class PvPSceneModel : BattleBaseModel
+public partial class PvPSceneModel : BattleBaseModel
 {
     /// <summary>
     /// PVPの通信メッセージタイプ

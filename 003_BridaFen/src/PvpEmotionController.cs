@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using BridaFen.Supernova.Client;
 
 /// <summary>
 /// Handles the emoticon picker and plays the player's and the opponent's emoticons on their own

@@ -210,7 +210,7 @@ public class RaidBossInstance
     /// <summary>
     /// MVP, junior MVP and guild types come from the caller's flags; the rest are derived here.
     /// </summary>
-    public Const.RaidBossRewardType[] GetEarnedRewardTypes(bool addMvp, bool addJuniorMvp, bool addGuild)
+    public Const.RaidBossRewardType[] GetEarnedRewardTypes(bool mainMvp, bool juniorMvp, bool guildBonus)
     {
         var rewardTypes = new List<Const.RaidBossRewardType>();
         var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
@@ -229,11 +229,11 @@ public class RaidBossInstance
             rewardTypes.Add(Const.RaidBossRewardType.Social);
         }
 
-        if (addMvp) rewardTypes.Add(Const.RaidBossRewardType.Mvp);
+        if (mainMvp) rewardTypes.Add(Const.RaidBossRewardType.Mvp);
 
-        if (addJuniorMvp) rewardTypes.Add(Const.RaidBossRewardType.JuniorMvp);
+        if (juniorMvp) rewardTypes.Add(Const.RaidBossRewardType.JuniorMvp);
 
-        if (addGuild) rewardTypes.Add(Const.RaidBossRewardType.Guild);
+        if (guildBonus) rewardTypes.Add(Const.RaidBossRewardType.Guild);
 
         return rewardTypes.ToArray();
     }

@@ -11,7 +11,7 @@ public class RedirectParams
     /// </summary>
     public int GachaId, RegionId, BundleId, CharacterId, newsId;
 
-    public RedirectParams(Const.RedirectType type, string dest, int gachaId, int regionId, int bundleId = -1, int newsId = -1)
+    public RedirectParams(Const.RedirectType type, string dest, int gachaId = 0, int regionId = 0, int bundleId = -1, int newsId = -1)
     {
         this.RedirectType = type;
         this.Destination = dest;

@@ -67,7 +67,7 @@ public class TournamentEventModel
                 // Only the first reward for the round and its first item are shown, and an empty
                 // list throws.
                 TournamentReward reward = TournamentReward.GetRewardsForRound(round.Id)[0];
-                GamerReward.GamerReward gamerReward = new GamerReward.GamerReward(reward.RewardId);
+                GamerReward gamerReward = new GamerReward(reward.RewardId);
 
                 return gamerReward.GetRewardItemList()[0];
             }

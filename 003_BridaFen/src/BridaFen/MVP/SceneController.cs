@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace BridaFen.MVP
@@ -53,6 +54,14 @@ namespace BridaFen.MVP
             {
                 Singleton<MVPStack>.Instance.Pop();
             }
+        }
+
+        /// <summary>
+        /// Starts the scene's loading coroutine.
+        /// </summary>
+        public void StartLoading(IEnumerator theCoroutine)
+        {
+            StartCoroutine(theCoroutine);
         }
 
         public override bool CanCreateView(object model)

@@ -54,5 +54,10 @@ namespace BridaFen.MVP
 		/// The item's pop needs no transition (a modal item's pop never runs the transition hooks).
 		/// </summary>
 		HideImmediately = 1 << 7,
+
+		/// <summary>
+		/// The item is pushed on top of the current modal item, beside it; the push itself is a normal push.
+		/// </summary>
+		Add = 1 << 8,
 	}
 }
