@@ -8,7 +8,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
-		Add("BattleScene", typeof(BattleSceneController));
+		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
