@@ -8,23 +8,37 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
+		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
+		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
+		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
+		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
+		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
+		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
+		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
+		Add("StageListScene", typeof(StageListSceneController));
+		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 

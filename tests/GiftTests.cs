@@ -8,20 +8,21 @@ using Xunit;
 
 public class GiftTests : GameServerTest
 {
-	/// <summary>The gift inbox as SceneRouter.ToGift routes to it, with an item the gifts name.</summary>
+	/// <summary>
+	/// The gift inbox as SceneRouter.ToGift routes to it, with an item the gifts name:
+	/// GiftSceneController asks for the list when its model arrives.
+	/// </summary>
 	GiftSceneModel OpenGiftInbox()
 	{
 		LogInToHome();
 		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
 		masterData.Item = new Dictionary<int, Item> { [1] = new Item { Id = 1, Name = "Potion" } };
 		var model = new GiftSceneModel();
-		MVPStack.Instance.Push(new Scene(SceneName.GiftScene) { Model = model });
-		Engine.Run(200, () => Engine.LoadedScenes.Contains("GiftScene"), 2);
-		// GiftSceneController.SceneController_OnModelChanged asks for the list.
 		bool listed = false;
 		model.refreshView += () => listed = true;
-		model.RequestGiftList();
+		MVPStack.Instance.Push(new Scene(SceneName.GiftScene) { Model = model });
 		Engine.Run(2000, () => listed, 2);
+		Assert.Equal("GiftScene", Engine.LoadedScenes.Last());
 		return model;
 	}
 
@@ -32,12 +33,10 @@ public class GiftTests : GameServerTest
 		Assert.Equal(new[] { 1, 2 }, model.GiftDatas.Keys.OrderBy(k => k).ToArray());
 		Assert.Equal("Potion", model.GiftDatas[1].title);
 
-		// GiftSceneController.OnClaimAll
-		GiftSceneModel.ClaimOutcome? outcome = null;
-		model.ClaimAllGifts((response, o) => outcome = o);
-		Engine.Run(2000, () => outcome != null, 2);
+		// The Claim All button's handler.
+		Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
+		Engine.Run(2000, () => model.GiftDatas.Count == 0, 2);
 
-		Assert.Equal(GiftSceneModel.ClaimOutcome.Success, outcome);
 		Assert.Empty(model.GiftDatas);
 		Assert.Equal(5, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Empty(Request<BridaFen.Supernova.Client.SupernovaResponseData<GiftScene.GiftListResponse>>("/gift/list").Result.Gifts);
