@@ -38,6 +38,19 @@ public class LoginTests : GameServerTest
 		Assert.Equal(SceneName.DownloadScene, Singleton<MVPStack>.Instance.CurrentScene);
 		var model = (DownloadSceneModel)Singleton<MVPStack>.Instance.Peek().Model;
 		Assert.Equal(AppConfig.defaultScene, model.nextScene);
+
+		// DownloadSceneController shows the download, then offers its start button.
+		var controller = UnityEngine.Object.FindObjectOfType<DownloadSceneController>();
+		Assert.Same(model, controller.StackItem.Model);
+		Engine.Run(3000, () => controller.button.activeSelf, 2);
+		Assert.True(controller.button.activeSelf);
+		Assert.Equal((string)Data("master.json")["InitDownload"][0]["Title"], controller.titleLabel.text);
+		controller.OnStartClick();
+		Engine.Run(200, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
+
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "DownloadScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(SceneName.HomeScene, Singleton<MVPStack>.Instance.CurrentScene);
+		Assert.Equal(1, Singleton<MVPStack>.Instance.Depth);
 	}
 
 	[Fact]
