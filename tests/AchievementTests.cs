@@ -1,0 +1,36 @@
+using System.Linq;
+using System.Reflection;
+using BridaFen.Common;
+using BridaFen.MVP;
+using UnityEngine;
+using Xunit;
+
+public class AchievementTests : GameServerTest
+{
+	[Fact]
+	public void ClaimAllThroughTheListClaimsTheReachedTierAndPaysItsReward()
+	{
+		LogInToHome();
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		Assert.Equal(3, gamer.AchievementStats["wins"]);
+
+		// SceneRouter.ToAchievementList
+		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
+		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
+		var controller = Object.FindObjectOfType<AchievementListSceneController>();
+		// The scene file wires the list's layout group, an abstract LayoutGroup that gets no
+		// placeholder: wired here, and the scene's presenter injected again as the load does.
+		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
+		controller.Initialize(controller.StackItem);
+
+		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
+		controller.OnClaimAll();
+		Engine.Run(2000, () => gamer.ClaimedAchievements.Length > 0 && gamer.Items.ContainsKey("1"), 2);
+
+		Assert.Equal(new[] { 1 }, SuperNovaModelManager.Instance.Get<Gamer>().ClaimedAchievements);
+		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
+		Assert.Equal(new[] { 1 }, server.Player(user)["gamer"]["claimedAchievements"].Select(t => (int)t).ToArray());
+	}
+}
