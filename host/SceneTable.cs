@@ -9,6 +9,7 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
@@ -16,6 +17,7 @@ public static class SceneTable
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));

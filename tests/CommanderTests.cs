@@ -90,6 +90,35 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
+	public void TappingTrainOnTheDetailSceneTrainsOneLevel()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		// As RosterSelectionSceneController opens the details of a commander.
+		var stack = Singleton<MVPStack>.Instance;
+		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
+		// The scene nests the experience bar's slider three references deep (scene, level-up part, bar).
+		Placeholders.MaxDepth = 3;
+		try
+		{
+			stack.Push(new Scene(SceneName.CommanderDetailsScene, model));
+			Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<CommanderDetailSceneController>() != null && !stack.IsLoading, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+		var train = UnityEngine.Object.FindObjectOfType<CommanderDetailSceneController>().levelupController.GetComponentInChildren<LongPressButton>();
+		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
+		train.OnPointerDown(null);
+		train.OnPointerUp(null);
+		Engine.Run(2000, () => Gamer.Characters["101"].GetStats().Level == 2, 2);
+		Assert.Equal(2, Gamer.Characters["101"].GetStats().Level);
+		Assert.Equal(4800, Gamer.Gold);
+		Assert.Equal(4800, (int)state["gold"]);
+	}
+
+	[Fact]
 	public void TheDetailScreensModelDismissesOnlyAFreeCommander()
 	{
 		LogInWith(Roster);

@@ -64,6 +64,32 @@ public class GuildTests : GameServerTest
 		Assert.Equal("4009999", Guild.ErrorCodeToString(4009999));
 	}
 
+	[Fact]
+	public void CreatingThroughTheEditSceneMakesTheGamersGuildAndGoesToItsHome()
+	{
+		LogInToHome();
+		// As GuildHomeSceneController.HandleCreate opens the edit scene.
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		var icons = new List<ThriftMasterData.GuildIcon> { new ThriftMasterData.GuildIcon { Id = 4 }, new ThriftMasterData.GuildIcon { Id = 5 } };
+		stack.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildCreationEditScene) { Model = new GuildEditModel(true, icons, null) });
+		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<GuildEditSceneController>() != null && !stack.IsLoading, 2);
+		var controller = UnityEngine.Object.FindObjectOfType<GuildEditSceneController>();
+		foreach (var field in controller.GetComponentsInChildren<UnityEngine.UI.InputField>())
+		{
+			field.text = field.gameObject.name == "_name" ? "  Lanterns " : "Night watch";
+		}
+		controller.Create();
+		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.GuildHomeScene && !stack.IsLoading, 2);
+
+		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
+		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
+		var guild = SuperNovaModelManager.Instance.Get<Guild>();
+		Assert.Equal("Lanterns", guild.DisplayName);
+		Assert.Equal(4, guild.Icon);
+		Assert.False(guild.Locked);
+		Assert.Equal(1, stack.Depth);
+	}
+
 	/// <summary>A request as another player of the same server (their own SDK token).</summary>
 	Newtonsoft.Json.Linq.JObject AsPlayer(string user, string path, string body)
 	{

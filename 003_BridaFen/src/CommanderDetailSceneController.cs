@@ -5,14 +5,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ICSharpCode.SharpZipLib.Core;
-using Const;
+using static Const;
 using MVP = BridaFen.MVP;
 
 /// <summary>
 /// Scene controller for one commander's detail screen; actions go through popups on the MVP stack
 /// and several disable raycasters while animations run.
 /// </summary>
-public class CommanderDetailSceneController : SceneController<CommanderDetailModel>
+public class CommanderDetailSceneController : MVP.SceneController<CommanderDetailModel>
 {
     public CommanderDetailedStats characterStatsTabInfo;
     public InteractiveCharacterShowcase showcase;
@@ -257,7 +257,7 @@ public class CommanderDetailSceneController : SceneController<CommanderDetailMod
                     tabView.SetLocks(false);
                     //refresh the equipment select screen
                     if (model.PrevViewController != null) {
-                        BBSceneTransition.DisableTransitionTemp();
+                        BBSceneTransition.Instance.DisableTransitionTemp();
                         MVP.Singleton<MVP.MVPStack>.Instance.Pop(model.PrevViewController);
                         model.PrevViewController = null;
                     }

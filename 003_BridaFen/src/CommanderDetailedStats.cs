@@ -1,4 +1,4 @@
-using Const;
+using static Const;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

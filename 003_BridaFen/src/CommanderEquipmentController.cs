@@ -1,4 +1,4 @@
-using Const;
+using static Const;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -55,7 +55,7 @@ public class EquipmentStatsInitializer : MonoBehaviour
 
 	private void ShowRarity(int rarity)
 	{
-		rarityContainer.Init((uint)rarity,0);
+		rarityContainer.Init(rarity,0);
 	}
 
 } 
