@@ -10,6 +10,7 @@ public static class SceneTable
 		Engine.Scenes.Clear();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
