@@ -9,6 +9,7 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
+		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
