@@ -1,3 +1,4 @@
+// Game-server stand-in: the guild endpoints (/guild/*), from data/guild.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;

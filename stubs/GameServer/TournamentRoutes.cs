@@ -1,3 +1,4 @@
+// Game-server stand-in: the tournament endpoints (/tournament/*), from data/tournament.json.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
