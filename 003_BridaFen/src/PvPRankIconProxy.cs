@@ -52,7 +52,7 @@ public class PvPRankIconProxy : InstanceProxy<GameObject> {
 		}
 		set{
 			league = value;
-			BadgePath = AssetPath.GetLeagueIconPath(league);
+			BadgePath = AssetPath.GetLeagueIconPath(league.GetTier());
 		}
 	}
 
