@@ -37,7 +37,7 @@ public class GuildDetailsController : GuildBaseDetailController {
 	{
 		return _model != null &&
 			   _model.GamerGuild != null &&
-			   _model.GamerGuild.State == Const.GamerGuildState.None &&
+			   _model.GamerGuild.State == Const.GamerGuildState.Requested &&
 			   _model.GamerGuild.GuildId > 0;
 	}
 
