@@ -1,5 +1,3 @@
-using System.Linq;
-using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
 using Xunit;
@@ -11,7 +9,7 @@ using Xunit;
 public class BattleTests : GameServerTest
 {
 	[Fact]
-	public void APvEBattleStartsFromTheServersUnitsAndEndsWithTheReward()
+	public void APvEBattleStartsFromTheServersDecks()
 	{
 		LogInToHome();
 		var pve = new PvESceneModel();
@@ -19,5 +17,8 @@ public class BattleTests : GameServerTest
 		Engine.Run(3000, () => pve.BattleInitialized(), 2);
 		Assert.True(pve.BattleInitialized());
 		Assert.Contains("BattleScene", Engine.LoadedScenes);
+		Assert.Equal(("player", "enemy"), (pve.playerTeamName, pve.opponentTeamName));
+		Assert.Equal(3, pve.GetBattleCharacters(Const.Team.Player).Length);
+		Assert.Equal(20, pve.GetBattleCharacters(Const.Team.Enemy)[0].HPCurrent);
 	}
 }
