@@ -24,6 +24,7 @@ public static class SceneTable
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
+		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));

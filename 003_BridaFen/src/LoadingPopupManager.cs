@@ -21,6 +21,14 @@ public class LoadingPopupManager : Singleton<LoadingPopupManager>
 		return Show(delay, showHint ? LoadingViewModel.HintType.Normal : LoadingViewModel.HintType.None);
 	}
 
+	/// <summary>
+	/// The stage map's form; the musical keys are the overlay's animation, which has no state here.
+	/// </summary>
+	public static object Show(float startDelay, LoadingViewModel.HintType showHint, bool showMusicalKeys, bool showBg = true)
+	{
+		return Show(startDelay, showHint, showBg);
+	}
+
 	public static void Hide(object loadingVM)
 	{
 		if (!Instance.shown.Remove(loadingVM as LoadingViewModel))

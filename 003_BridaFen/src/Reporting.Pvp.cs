@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// PvP parts of Reporting: breadcrumbs with their data, and the research tree a league change unlocks;
-/// also the crafting of equipment that the convert screen reports.
+/// also the crafting of equipment that the convert screen reports, and a permanence event's stage end.
 /// </summary>
 public static partial class Reporting
 {
@@ -18,6 +18,12 @@ public static partial class Reporting
 	{
 		ReportAnalytics("CRAFTING", productType.ToString(), new Dictionary<string, object> {
 			{ "result", result == null ? 0 : result.ID }, { "materials", materialIds } });
+	}
+
+	public static void ReportPermanenceStageEnd(int eventId, long stageId, int[] deadCharacterIds, bool isCleared)
+	{
+		ReportAnalytics("PERMANENCE", "STAGE_END", new Dictionary<string, object> {
+			{ "eventId", eventId }, { "stageId", stageId }, { "dead", deadCharacterIds }, { "cleared", isCleared } });
 	}
 
 	public static void ReportResearchTreeUnlock(int treeId)
