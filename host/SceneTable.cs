@@ -38,6 +38,7 @@ public static class SceneTable
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
+		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
