@@ -26,7 +26,12 @@ public class AchievementTests : GameServerTest
 
 		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
 		controller.OnClaimAll();
-		Engine.Run(2000, () => gamer.ClaimedAchievements.Length > 0 && gamer.Items.ContainsKey("1"), 2);
+		// The reply patches the store on the request's thread, so the frames run until the patch is whole.
+		Engine.Run(2000, () =>
+		{
+			var now = SuperNovaModelManager.Instance.Get<Gamer>();
+			return now.ClaimedAchievements.Length > 0 && now.Items.ContainsKey("1") && now.Items["1"].Quantity > 0;
+		}, 2);
 
 		Assert.Equal(new[] { 1 }, SuperNovaModelManager.Instance.Get<Gamer>().ClaimedAchievements);
 		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
