@@ -51,29 +51,53 @@ namespace UnityEngine
 			depth++;
 			try
 			{
-				for (var type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
-				{
-					foreach (var f in type.GetFields(Fields))
-					{
-						if (f.IsInitOnly || f.IsLiteral || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(NonSerializedAttribute), true))
-						{
-							continue;
-						}
-						if (f.GetValue(c) != null)
-						{
-							continue;
-						}
-						var value = Make(f.FieldType, f.Name, c);
-						if (value != null)
-						{
-							f.SetValue(c, value);
-						}
-					}
-				}
+				FillFields(c, c.GetType(), c, 0);
 			}
 			finally
 			{
 				depth--;
+			}
+		}
+
+		/// <summary>
+		/// The serialized fields of target (the component, or a [Serializable] class or struct in
+		/// it, whose own fields Unity serializes too).
+		/// </summary>
+		static void FillFields(object target, Type targetType, Component owner, int nesting)
+		{
+			for (var type = targetType; type != null && type.Assembly != typeof(Object).Assembly && type != typeof(object) && type != typeof(ValueType); type = type.BaseType)
+			{
+				foreach (var f in type.GetFields(Fields))
+				{
+					if (f.IsInitOnly || f.IsLiteral || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(NonSerializedAttribute), true))
+					{
+						continue;
+					}
+					var current = f.GetValue(target);
+					var ft = f.FieldType;
+					if (nesting < 4 && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsEnum && !ft.IsPrimitive && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Object).Assembly)
+					{
+						if (current == null && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+						{
+							current = Activator.CreateInstance(ft);
+						}
+						if (current != null)
+						{
+							FillFields(current, ft, owner, nesting + 1);
+							f.SetValue(target, current);
+						}
+						continue;
+					}
+					if (current != null)
+					{
+						continue;
+					}
+					var value = Make(ft, f.Name, owner);
+					if (value != null)
+					{
+						f.SetValue(target, value);
+					}
+				}
 			}
 		}
 
