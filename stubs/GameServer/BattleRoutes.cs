@@ -1,6 +1,7 @@
 // Stand-in for the game server's battle endpoints (/battle/startBattle, battleCmd, battleForfeit):
 // a plain turn rule on small data: each chosen player slot hits the enemy in the same slot (or the
-// first one alive) for max(1, atk - def), then each living enemy hits back the same way.
+// first one alive) for max(1, atk - def), then each living enemy hits back the same way. The
+// winner's team name is the end result; a win adds the reward gold to the gamer (reply's "updated").
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -26,9 +27,10 @@ namespace GameServer
 				var player = s.Player(user);
 				if (player["battle"] == null)
 					throw new ServerError(400, 1003001, "no battle");
+				var winner = player["battle"]["enemy"]["teamName"];
 				player.Remove("battle");
 				return LocalGameServer.Result(new JObject {
-					["battleEnd"] = true, ["endResult"] = "lose", ["endReason"] = "forfeit", ["events"] = new JArray() });
+					["battleEnd"] = true, ["endResult"] = winner, ["endReason"] = "forfeit", ["events"] = new JArray() });
 			});
 		}
 
@@ -64,10 +66,14 @@ namespace GameServer
 				["events"] = new JArray() };
 			if (won || lost)
 			{
-				reply["endResult"] = won ? "win" : "lose";
+				reply["endResult"] = battle[won ? "player" : "enemy"]["teamName"];
 				reply["endReason"] = "complete";
 				if (won)
-					player["gold"] = (long)(player["gold"] ?? 0) + (long)(battle["rewardGold"] ?? 0);
+				{
+					var gamer = (JObject)player["gamer"];
+					gamer["gold"] = (long)gamer["gold"] + (long)(battle["rewardGold"] ?? 0);
+					reply["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["gold"] = gamer["gold"] }) };
+				}
 				player.Remove("battle");
 			}
 			return reply;
