@@ -1,4 +1,7 @@
+using System.Linq;
 using BridaFen.MVP;
+using BridaFen.Common;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +12,27 @@ using Xunit;
 public class BattleTests : GameServerTest
 {
 	[Fact]
-	public void APvEBattleStartsFromTheServersDecks()
+	public void APvEBattleOnTheServersDecksIsWonAndPaysTheRewardGold()
 	{
 		LogInToHome();
+		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
+		Placeholders.MaxDepth = 4;
+		try
+		{
+			Play();
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+	}
+
+	void Play()
+	{
+		// The player stands on campaign stage 101, as the stage map has it when it starts a battle.
+		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
+		// The scene file's three unit slots a side (placeholders leave serialized arrays empty).
+		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var pve = new PvESceneModel();
 		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
 		Engine.Run(3000, () => pve.BattleInitialized(), 2);
@@ -20,5 +41,34 @@ public class BattleTests : GameServerTest
 		Assert.Equal(("player", "enemy"), (pve.playerTeamName, pve.opponentTeamName));
 		Assert.Equal(3, pve.GetBattleCharacters(Const.Team.Player).Length);
 		Assert.Equal(20, pve.GetBattleCharacters(Const.Team.Enemy)[0].HPCurrent);
+
+		// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
+		int gold = Data("login.json")["gamer"].Value<int>("gold");
+		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		for (int turn = 0; turn < 5 && pve.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
+		{
+			foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
+			{
+				touch.SetValue(selector, true);
+				var tap = new UnityEngine.EventSystems.PointerEventData(null);
+				selector.OnPointerDown(tap);
+				selector.OnPointerUp(tap);
+				selector.OnClick();
+			}
+			Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+		}
+		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
+		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+	}
+
+	/// <summary>Stands in for the battle scene file's unit slots.</summary>
+	class UnitSlots : MonoBehaviour
+	{
+		void Awake()
+		{
+			var view = GetComponent<BattleSceneController>();
+			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
+			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
+		}
 	}
 }

@@ -86,12 +86,13 @@ namespace GameServer
 			if (target == null)
 				return;
 			int damage = Math.Max(1, (int)actor["atk"] - (int)target["def"]);
-			int hp = Math.Max(0, (int)target["curHP"] - damage);
+			int from = (int)target["curHP"];
+			int hp = Math.Max(0, from - damage);
 			target["curHP"] = hp;
 			turns.Add(new JObject {
 				["actorTeam"] = team, ["index"] = index, ["action"] = "attack",
 				["args"] = new JArray { new JArray { new JObject {
-					["target"] = targetTeam, ["index"] = targets.IndexOf(target), ["damage"] = damage, ["hp"] = hp, ["success"] = true } } } });
+					["target"] = targetTeam, ["index"] = targets.IndexOf(target), ["damage"] = damage, ["hp"] = new JObject { ["fromAbs"] = from, ["toAbs"] = hp }, ["success"] = true } } } });
 		}
 	}
 }
