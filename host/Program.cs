@@ -44,10 +44,15 @@ public static class Program
 
 	/// <summary>
 	/// A new start is a new process: the singletons' static instances are forgotten with the
-	/// objects that held them.
+	/// objects that held them, and so is the main-thread work that the old run still had queued.
 	/// </summary>
 	static void ForgetSingletons()
 	{
+		var queue = (System.Collections.Generic.Queue<Action>)typeof(WorkQueue).GetField("queue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		lock (queue)
+		{
+			queue.Clear();
+		}
 		foreach (var type in typeof(SplashSceneController).Assembly.GetTypes())
 		{
 			for (var t = type.BaseType; t != null; t = t.BaseType)
