@@ -8,38 +8,19 @@ using UnityEngine.UI;
 /// The currency popup's bundle tab: one BundleShopCell per bundle on sale, each with the master
 /// data's ShopBundle of its SKU.
 /// </summary>
-public class ShopBundleDataSource : IUITableViewDataSource
+public class ShopBundleDataSource : ShopDataSource<VCBundle>
 {
-	private List<VCBundle> items;
-	private GameObject prefab;
 	private Action<VCBundle> onPurchase;
 
-	public ShopBundleDataSource(List<VCBundle> items, GameObject prefab, Action<VCBundle> onPurchase)
+	public ShopBundleDataSource(List<VCBundle> items, GameObject prefab, Action<VCBundle> onPurchase) : base(items, prefab)
 	{
-		this.items = items;
-		this.prefab = prefab;
 		this.onPurchase = onPurchase;
 	}
 
-	public float GetCellWidth() { return prefab.GetComponent<LayoutElement>().preferredWidth; }
-
-	public float GetCellHeightForRow(int row) { return prefab.GetComponent<LayoutElement>().preferredHeight; }
-
-	public string GetReusableIdForRow(int row) { return prefab.name; }
-
-	public void InitializeCell(int row, int index, Transform cell)
+	public override void InitializeCell(int row, int index, Transform cell)
 	{
 		BundleShopCell bundleCell = cell.GetComponent<BundleShopCell>();
 		VCBundle item = items[index];
 		bundleCell.StartCoroutine(bundleCell.Initialize(item, ThriftMasterData.ShopBundle.GetShopBundle(item.sku), onPurchase));
 	}
-
-	public Transform InstantiateCell(int row, int index)
-	{
-		return UnityEngine.Object.Instantiate(prefab).transform;
-	}
-
-	public int NumberOfColumns { get { return 1; } }
-
-	public int NumberOfCells { get { return items.Count; } }
 }

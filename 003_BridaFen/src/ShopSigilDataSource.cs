@@ -8,26 +8,16 @@ using UnityEngine.UI;
 /// The currency popup's sigil tab: one cell per premium-currency pack on sale; a cell's first text
 /// shows what the pack gives, its second the price, and its button buys the pack.
 /// </summary>
-public class ShopSigilDataSource : IUITableViewDataSource
+public class ShopSigilDataSource : ShopDataSource<VCBundle>
 {
-	private List<VCBundle> items;
-	private GameObject prefab;
 	private Action<VCBundle> onPurchase;
 
-	public ShopSigilDataSource(List<VCBundle> items, GameObject prefab, Action<VCBundle> onPurchase)
+	public ShopSigilDataSource(List<VCBundle> items, GameObject prefab, Action<VCBundle> onPurchase) : base(items, prefab)
 	{
-		this.items = items;
-		this.prefab = prefab;
 		this.onPurchase = onPurchase;
 	}
 
-	public float GetCellWidth() { return prefab.GetComponent<LayoutElement>().preferredWidth; }
-
-	public float GetCellHeightForRow(int row) { return prefab.GetComponent<LayoutElement>().preferredHeight; }
-
-	public string GetReusableIdForRow(int row) { return prefab.name; }
-
-	public void InitializeCell(int row, int index, Transform cell)
+	public override void InitializeCell(int row, int index, Transform cell)
 	{
 		VCBundle item = items[index];
 		Text[] labels = cell.GetComponentsInChildren<Text>(true);
@@ -46,13 +36,4 @@ public class ShopSigilDataSource : IUITableViewDataSource
 			button.onClick.AddListener(() => onPurchase(item));
 		}
 	}
-
-	public Transform InstantiateCell(int row, int index)
-	{
-		return UnityEngine.Object.Instantiate(prefab).transform;
-	}
-
-	public int NumberOfColumns { get { return 1; } }
-
-	public int NumberOfCells { get { return items.Count; } }
 }
