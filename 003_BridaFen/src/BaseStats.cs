@@ -38,4 +38,26 @@ public class BaseStats
 	{
 		return new BaseStats(a.Hp - b.Hp, a.Attack - b.Attack, a.Defense - b.Defense, a.Wisdom - b.Wisdom);
 	}
+	public static void SetRaceIcon(UISprite icon, Const.Race race)
+	{
+		icon.spriteName = AssetPath.GetRaceIconPath(race);
+	}
+
+	/// <summary>Melee is the fallback for any affinity other than Range or Cavalry, as on AffinityIcon.</summary>
+	public static void SetAffinityIcon(UISprite icon, Const.Affinity affinity)
+	{
+		string spriteName = "icn_affinity_melee";
+		if (affinity == Const.Affinity.Range)
+			spriteName = "icn_affinity_range";
+		else if (affinity == Const.Affinity.Cavalry)
+			spriteName = "icn_affinity_cavalry";
+		icon.spriteName = spriteName;
+	}
+
+	/// <summary>The stat's icon, e.g. "icn_atk" for Attack.</summary>
+	public static void SetStatIcon(UISprite icon, Const.Stats stat)
+	{
+		string[] names = { "icn_hp", "icn_atk", "icn_def", "icn_wis" };
+		icon.spriteName = names[(int)stat];
+	}
 }

@@ -191,8 +191,8 @@ public class EquipmentSelectionSceneController : SelectionSceneController<Equipm
 		if (invExpController != null) {
 			invExpController.RemindInventoryFull = model.RemindInventoryFull;
 			invExpController.Type = model.EquipmentProductType == Const.EquipmentViewProductType.Gear
-				? InventoryExpansionController.ExpansionType.GearInventoryCount 
-				: InventoryExpansionController.ExpansionType.SoulInventoryCount;
+				? InventoryExpansionController.ExpansionType.Gear 
+				: InventoryExpansionController.ExpansionType.Soul;
 		}
 		
 		var sortModes = model.SortModes;
@@ -292,7 +292,7 @@ public class EquipmentSelectionSceneController : SelectionSceneController<Equipm
 			else {
 				EquipmentManager.SelectEquipment(stats, 
 				() => { // this is for assorting equipments
-					var assignModel = new EquipmentAssignTableViewModel(stats);
+					var assignModel = new EquipmentAssignTableViewModel(stats, null);
 					Singleton<MVPStack>.Instance.Push(new Scene(SceneName.RosterSelectionScene, assignModel), StackBehaviour.None);
 				}, 
 				() => { RefreshList(); UpdateItemCount(); });

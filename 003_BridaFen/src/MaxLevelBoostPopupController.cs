@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using BridaFen.MVP;
 
 public class MaxLevelBoostPopupController : PopupController<MaxLevelBoostPopupModel> {
 
@@ -23,7 +24,7 @@ public class MaxLevelBoostPopupController : PopupController<MaxLevelBoostPopupMo
 
         MaxLevelBoostPopupModel model = (MaxLevelBoostPopupModel)sceneModel;
 
-        _statsInitializer.Init(model.MaterialCharacter);
+        _statsInitializer.Init(model.MaterialCharacter, null);
 
         _commanderPortrait.LoadThumbnail(Const.ProductType.Character, model.MaterialCharacter.Id, Const.CharacterAssetType.Face);
        

@@ -35,7 +35,7 @@ public class SacrificeSoulRequirement : MonoBehaviour {
 			// ever hidden here, never shown again.
 			rarityReqComponent.gameObject.SetActive (rarityReq > 0);
 			if(rarityReq > 0) {
-				rarityReqComponent.Init(rarityReq);
+				rarityReqComponent.Init(rarityReq, 0);
 				rarityReqLabel.text = string.Format(BBLocalization.Get("ui_rarity_requirement", null), Const.GetRarityString(rarityReq));
 			} else {
 				rarityReqObject.SetActive(false);

@@ -58,8 +58,8 @@ public class SellMaterialPopupController : PopupController<SellMaterialPopupMode
 		this.model = this.sceneModel as SellMaterialPopupModel;
 		// The buttons only report press and release; timing and repetition come from
 		// QuantityChangeCoroutine.
-		increaseButton.Init(initialDelayDuration: 0, tickDuration: 0.1f, onClick: null, onLongPressDown: OnIncreaseButtonDown, onLongPressUp: OnIncreaseButtonUp, allowRepeatCalling: false, ignoreAllowInput: true);
-		decreaseButton.Init(initialDelayDuration: 0, tickDuration: 0.1f, onClick: null, onLongPressDown: OnDecreaseButtonDown, onLongPressUp: OnDecreaseButtonUp, allowRepeatCalling: false, ignoreAllowInput: true);
+		increaseButton.Init(triggerDelay: 0, updateInterval: 0.1f, onTrigger: null, onPress: OnIncreaseButtonDown, onRelease: OnIncreaseButtonUp, triggerOnce: true, skipTimeValidation: true);
+		decreaseButton.Init(triggerDelay: 0, updateInterval: 0.1f, onTrigger: null, onPress: OnDecreaseButtonDown, onRelease: OnDecreaseButtonUp, triggerOnce: true, skipTimeValidation: true);
 
 		itemIcon.OnCompleteCb = (objectType, imageObject) => 
 		{

@@ -1,4 +1,5 @@
 using System.Collections;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace BridaFen.MVP
@@ -10,6 +11,11 @@ namespace BridaFen.MVP
     public abstract class SceneController<T> : View where T : class
     {
         protected T model;
+
+        /// <summary>
+        /// The stack item's model as pushed, whatever its type.
+        /// </summary>
+        protected object sceneModel { get { return StackItem == null ? null : StackItem.Model; } }
 
         /// <summary>
         /// Used when the scene is pushed with no model; null loads nothing.
@@ -62,6 +68,26 @@ namespace BridaFen.MVP
         public void StartLoading(IEnumerator theCoroutine)
         {
             StartCoroutine(theCoroutine);
+        }
+
+        /// <summary>
+        /// A setting this scene saved on the device (kept per scene), or the default when none is saved.
+        /// </summary>
+        protected TValue GetData<TValue>(string key, TValue defaultValue)
+        {
+            var saved = PlayerPrefs.GetString(DataKey(key), null);
+            return string.IsNullOrEmpty(saved) ? defaultValue : JsonConvert.DeserializeObject<TValue>(saved);
+        }
+
+        protected void SaveData<TValue>(string key, TValue value)
+        {
+            PlayerPrefs.SetString(DataKey(key), JsonConvert.SerializeObject(value));
+            PlayerPrefs.Save();
+        }
+
+        private string DataKey(string key)
+        {
+            return GetType().Name + "." + key;
         }
 
         public override bool CanCreateView(object model)
