@@ -16,6 +16,10 @@ public static class SceneTable
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
+		Add("EquipmentConvertScene", typeof(EquipmentConvertSceneController));
+		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
+		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController));
+		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
@@ -25,12 +29,15 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
+		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
+		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));

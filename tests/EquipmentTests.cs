@@ -1,5 +1,10 @@
+using System.Linq;
+using BridaFen.Common;
+using BridaFen.SceneTransitionManager;
+using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 public class EquipmentTests : RosterTest
@@ -50,5 +55,46 @@ public class EquipmentTests : RosterTest
 		Assert.True(response.Result.NewlyAwakened);
 		Assert.True(Gamer.Characters["101"].Awakened);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
+	}
+	/// <summary>The client's master rows of gear 1 and soul 7, as roster.json prices them.</summary>
+	static void ClientEquipmentMasterData()
+	{
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Gear = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Gear> { { 1, new ThriftMasterData.Gear { Name = "Sword", Rarity = 1, Attack = 10, SellValue = 60 } } };
+		master.Souls = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Souls> { { 7, new ThriftMasterData.Souls { Name = "Soul", Rarity = 1, Hp = 10, SellValue = 40 } } };
+	}
+
+	/// <summary>The view of the scene or popup on top of the stack, once it is there.</summary>
+	static T TopView<T>() where T : View
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		Engine.Run(2000, () => Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
+		return Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
+	}
+
+	[Fact]
+	public void TheEquipmentRosterSellsTheTappedGear()
+	{
+		LogInWith(Armory);
+		ClientEquipmentMasterData();
+		// The roster scene's tab bar is the roster kind, with a materials tab.
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			SceneRouter.ToEquipmentRosterScene();
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
+		cell.OnButtonClick();
+		// Equip (right) or sell (left): sell, then yes on the confirmation.
+		TopView<EquipmentPoupController>().OnLeftButton();
+		TopView<StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !Gamer.Gear.ContainsKey("2"), 2);
+		Assert.Equal(5060, Gamer.Gold);
+		Assert.Equal(5060, (int)state["gold"]);
 	}
 }

@@ -101,8 +101,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Where a scene's object is a subclass of the field's declared type (a prefab holding
+		/// EquipmentRosterTabController in an EquipmentTabController field), the type to make
+		/// instead; empty unless a test or host says so.
+		/// </summary>
+		public static readonly Dictionary<Type, Type> Substitutes = new Dictionary<Type, Type>();
+
 		static object Make(Type type, string name, Component owner)
 		{
+			Type substitute;
+			if (Substitutes.TryGetValue(type, out substitute))
+			{
+				type = substitute;
+			}
 			if (type.IsArray)
 			{
 				return Array.CreateInstance(type.GetElementType(), 0);
