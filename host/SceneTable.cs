@@ -18,7 +18,7 @@ public static class SceneTable
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EquipmentConvertScene", typeof(EquipmentConvertSceneController));
 		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
-		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController));
+		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
 		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GiftScene", typeof(GiftSceneController));

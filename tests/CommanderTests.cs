@@ -53,7 +53,7 @@ public class CommanderTests : RosterTest
 	const string AtMax = "{ characters: { '101': { xp: 1000 } } }";
 
 	/// <summary>The client's master data rows for 101 and 102, the levels and train costs, as roster.json has them.</summary>
-	static void ClientMasterData()
+	internal static void ClientMasterData()
 	{
 		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
 		var rules = Data("roster.json");

@@ -76,6 +76,7 @@ public class EquipmentTests : RosterTest
 	public void TheEquipmentRosterSellsTheTappedGear()
 	{
 		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
 		ClientEquipmentMasterData();
 		// The roster scene's tab bar is the roster kind, with a materials tab.
 		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
@@ -96,5 +97,42 @@ public class EquipmentTests : RosterTest
 		Engine.Run(2000, () => !Gamer.Gear.ContainsKey("2"), 2);
 		Assert.Equal(5060, Gamer.Gold);
 		Assert.Equal(5060, (int)state["gold"]);
+	}
+	[Fact]
+	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		// As CommanderDetailSceneController opens an empty slot 0.
+		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), 0, Const.EquipmentViewProductType.Gear, false);
+		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
+		TopView<EquipmentPoupController>().OnRightButton();
+		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
+		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
+	}
+
+	// The multi-sell's cells can't be built here: their rarity backgrounds come from an art
+	// library the stand-in has blank, so the request is sent as EquipmentMultiSellController sends it.
+	[Fact]
+	public void MultiSellSellsAllTheListedGearForTheirSumOrNoneIfOneIsWorn()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 }, '4': { id: 1, uuid: 4, equippedBy: 101 } } }"));
+		var response = Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[2,3]}");
+		Assert.Equal(120, response.Result.Price);
+		Assert.Equal(new[] { 2, 3 }, response.Result.Ids);
+		Assert.Equal(5120, Gamer.Gold);
+		// A refusal ends the client's session, so it comes last.
+		state.Merge(JObject.Parse("{ gear: { '5': { id: 1, uuid: 5, equippedBy: 0 } } }"));
+		Assert.Null(Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[5,4]}"));
+		Assert.Equal(5120, (int)state["gold"]);
+		Assert.Equal(new[] { "4", "5" }, ((JObject)state["gear"]).Properties().Select(p => p.Name).OrderBy(n => n).ToArray());
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
-// are in data/roster.json (Souls, Gear).
+// are in data/roster.json (Souls, Gear); several at once for the multi-sell (/gear/sell_gears,
+// /soul/sell_souls).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -49,6 +50,8 @@ namespace GameServer
 			});
 			s.Route("POST /soul/sell", (user, request, body) => Sell(s, user, "souls", "Souls", (int)body["soul_uuid"]));
 			s.Route("POST /gear/sell", (user, request, body) => Sell(s, user, "gear", "Gear", (int)body["gear_uuid"]));
+			s.Route("POST /soul/sell_souls", (user, request, body) => SellAll(s, user, "souls", "Souls", body));
+			s.Route("POST /gear/sell_gears", (user, request, body) => SellAll(s, user, "gear", "Gear", body));
 			s.Route("POST /soul/sacrifice", (user, request, body) =>
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
@@ -109,6 +112,36 @@ namespace GameServer
 			character["equipments"] = slots;
 			changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = emptied } };
 			return RosterRoutes.Updated(gamer, changes);
+		}
+
+		/// <summary>
+		/// Sells every uuid of the list or none: a worn or unknown piece refuses the whole sale.
+		/// </summary>
+		static JObject SellAll(LocalGameServer s, string user, string map, string table, JObject body)
+		{
+			JObject gamer = RosterRoutes.Gamer(s, user);
+			var uuids = body["uuids"].Select(u => (int)u).ToArray();
+			int gold = 0;
+			foreach (int uuid in uuids)
+			{
+				JObject item = Item(gamer, map == "souls" ? 1 : 2, uuid);
+				if (((int?)item["equippedBy"] ?? 0) != 0)
+				{
+					throw new ServerError(400, 4003, "worn equipment can't be sold");
+				}
+				gold += (int)s.Data("roster.json")[table][(string)item["id"]]["SellValue"];
+			}
+			var removed = new JObject();
+			foreach (int uuid in uuids)
+			{
+				((JObject)gamer[map]).Remove(uuid.ToString());
+				removed[uuid.ToString()] = null;
+			}
+			gamer["gold"] = (long)gamer["gold"] + gold;
+			JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], [map] = removed });
+			reply["result"]["uuids"] = new JArray(uuids);
+			reply["result"]["price"] = gold;
+			return reply;
 		}
 
 		static JObject Sell(LocalGameServer s, string user, string map, string table, int uuid)
