@@ -135,4 +135,37 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5120, (int)state["gold"]);
 		Assert.Equal(new[] { "4", "5" }, ((JObject)state["gear"]).Properties().Select(p => p.Name).OrderBy(n => n).ToArray());
 	}
+	[Fact]
+	public void TheMaterialsTabSellsAllOfTheTappedMaterialAtItsPrice()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ items: { '301': { itemId: 301, quantity: 4 } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Item[301] = new ThriftMasterData.Item { Id = 301, Name = "Iron", ItemType = 2 };
+		master.MaterialPrice = new System.Collections.Generic.Dictionary<int, ThriftMasterData.MaterialPrice> { { 301, new ThriftMasterData.MaterialPrice(301, 25) } };
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
+			// are built once: their cells under a closed list get no placeholders on a rebuild).
+			var model = new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material);
+			Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene, model));
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is MaterialStats).OnButtonClick();
+		var popup = TopView<SellMaterialPopupController>();
+		popup.OnSelectAll();
+		popup.OnSellButton();
+		Engine.Run(2000, () => Gamer.ItemBalance(301) == 0, 2);
+		Assert.Equal(0, Gamer.ItemBalance(301));
+		Assert.Equal(5100, Gamer.Gold);
+		Assert.Equal(5100, (int)state["gold"]);
+	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
 // are in data/roster.json (Souls, Gear); several at once for the multi-sell (/gear/sell_gears,
-// /soul/sell_souls).
+// /soul/sell_souls), and materials at their MaterialPrice (/item/sell).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -52,6 +52,21 @@ namespace GameServer
 			s.Route("POST /gear/sell", (user, request, body) => Sell(s, user, "gear", "Gear", (int)body["gear_uuid"]));
 			s.Route("POST /soul/sell_souls", (user, request, body) => SellAll(s, user, "souls", "Souls", body));
 			s.Route("POST /gear/sell_gears", (user, request, body) => SellAll(s, user, "gear", "Gear", body));
+			s.Route("POST /item/sell", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				string itemId = (string)body["itemId"];
+				int quantity = (int)body["quantity"];
+				JToken price = s.Data("roster.json")["MaterialPrice"][itemId];
+				JObject item = gamer["items"]?[itemId] as JObject;
+				if (price == null || item == null || quantity <= 0 || quantity > (int)item["quantity"])
+				{
+					throw new ServerError(400, 4004, "can't sell " + quantity + " of item " + itemId);
+				}
+				item["quantity"] = (int)item["quantity"] - quantity;
+				gamer["gold"] = (long)gamer["gold"] + quantity * (int)price["GoldPrice"];
+				return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["items"] = new JObject { [itemId] = item.DeepClone() } });
+			});
 			s.Route("POST /soul/sacrifice", (user, request, body) =>
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
