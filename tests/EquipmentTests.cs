@@ -168,4 +168,37 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5100, Gamer.Gold);
 		Assert.Equal(5100, (int)state["gold"]);
 	}
+	[Fact]
+	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
+	{
+		LogInWith(Armory);
+		for (int uuid = 10; uuid < 15; uuid++)
+		{
+			state["gear"][uuid.ToString()] = JObject.Parse("{ id: 1, equippedBy: 0, uuid: " + uuid + " }");
+		}
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Gear[1].Craftable = true;
+		master.Gear[2] = new ThriftMasterData.Gear { Name = "Blade", Rarity = 2, Attack = 20, SellValue = 150 };
+		master.GearCrafting = new System.Collections.Generic.List<ThriftMasterData.GearCrafting> { new ThriftMasterData.GearCrafting { Rarity = 1, CraftingCost = 500, SuccessRate = 1 } };
+		// As SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take
+		// the dropped gear (the scene's list can't be built here: the rarity backgrounds' art
+		// library is blank in the stand-in).
+		var model = new EquipmentConvertSceneModel(Const.ProductType.Gear);
+		for (int i = 0; i < 5; i++)
+		{
+			model.SetMaterialAtIndex(i, new GearStats(Gamer.Gear[(10 + i).ToString()]));
+		}
+		Assert.Equal(2, model.GetPredictedResultRarity());
+		Assert.Equal(500, model.GetConvertCost());
+		EquipmentStats crafted = null;
+		model.Convert(result => crafted = result);
+		Engine.Run(2000, () => crafted != null, 2);
+		Assert.Equal("Blade", crafted.Name);
+		Assert.Equal(4500, Gamer.Gold);
+		Assert.Equal(0, model.GetMaterialCount());
+		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
+	}
 }

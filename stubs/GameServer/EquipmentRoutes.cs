@@ -1,7 +1,8 @@
 // Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
 // are in data/roster.json (Souls, Gear); several at once for the multi-sell (/gear/sell_gears,
-// /soul/sell_souls), and materials at their MaterialPrice (/item/sell).
+// /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
+// crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting in roster.json).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -66,6 +67,43 @@ namespace GameServer
 				item["quantity"] = (int)item["quantity"] - quantity;
 				gamer["gold"] = (long)gamer["gold"] + quantity * (int)price["GoldPrice"];
 				return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["items"] = new JObject { [itemId] = item.DeepClone() } });
+			});
+			s.Route("POST /gear/craftGear", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JToken rules = s.Data("roster.json");
+				var materials = body["uuids"].Select(u => Item(gamer, 2, (int)u)).ToList();
+				var rarities = materials.Select(m => (int)rules["Gear"][(string)m["id"]]["Rarity"]).Distinct().ToList();
+				if (materials.Count != 5 || rarities.Count != 1 || materials.Any(m => ((int?)m["equippedBy"] ?? 0) != 0))
+				{
+					throw new ServerError(400, 4005, "five unworn gear of one rarity are needed");
+				}
+				JToken crafting = rules["GearCrafting"][rarities[0].ToString()];
+				JProperty result = ((JObject)rules["Gear"]).Properties().FirstOrDefault(g => (int)g.Value["Rarity"] == rarities[0] + 1);
+				int cost = crafting == null ? 0 : (int)crafting["CraftingCost"];
+				if (crafting == null || result == null || (long)gamer["gold"] < cost)
+				{
+					throw new ServerError(400, 4006, "can't craft gear of rarity " + rarities[0]);
+				}
+				var gear = (JObject)gamer["gear"];
+				int next = gear.Properties().Max(g => int.Parse(g.Name)) + 1;
+				var changed = new JObject();
+				foreach (JObject m in materials)
+				{
+					gear.Remove((string)m["uuid"]);
+					changed[(string)m["uuid"]] = null;
+				}
+				gamer["gold"] = (long)gamer["gold"] - cost;
+				// A failed try (SuccessRate below 1, by chance) keeps the materials' loss and gives nothing.
+				int crafted = 0;
+				if (new System.Random().NextDouble() < (double)crafting["SuccessRate"])
+				{
+					crafted = next;
+					gear[crafted.ToString()] = changed[crafted.ToString()] = new JObject { ["id"] = int.Parse(result.Name), ["uuid"] = crafted, ["equippedBy"] = 0 };
+				}
+				JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["gear"] = changed });
+				reply["result"]["craftedUuid"] = crafted;
+				return reply;
 			});
 			s.Route("POST /soul/sacrifice", (user, request, body) =>
 			{
