@@ -27,6 +27,7 @@ public static class SceneTable
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));

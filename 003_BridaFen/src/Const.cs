@@ -130,6 +130,9 @@ public static partial class Const
 		Ugs = 2,
 		Platoon = 3,
 		RaidBoss = 4,
+		// An opponent's decks as a visit after a PvP match shows them: defence (squad) or attack (platoon).
+		PVP_DEF = 5,
+		PVP_ATK = 6,
 	}
 
 	public enum ImageCategory

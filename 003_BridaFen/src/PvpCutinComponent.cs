@@ -1,3 +1,4 @@
+using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;

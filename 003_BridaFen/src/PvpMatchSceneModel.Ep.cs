@@ -6,6 +6,23 @@ using ThriftMasterData;
 /// </summary>
 public partial class PvpMatchSceneModel
 {
+	private EventPointTypeModel eptModel;
+
+	/// <summary>The event points counted for the player (solo), as the event reward and leaderboard lists take them.</summary>
+	public EventPointTypeModel EPTModel {
+		get {
+			if (eptModel == null) {
+				eptModel = new EventPointTypeModel(Const.EventPointType.Solo);
+			}
+			return eptModel;
+		}
+	}
+
+	/// <summary>The multiplier the points of the next win get: the one of the player's win streak.</summary>
+	public double EpMultiplier {
+		get { return WinStreakMultiplier; }
+	}
+
 	public GamerReward NextRewards {
 		get {
 			if (ShowEp) {

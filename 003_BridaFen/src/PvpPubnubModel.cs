@@ -69,7 +69,7 @@ public class PvpPubnubModel
       
       Channel = channel;
       
-      PubnubManager.Subscribe<PubnubBattleMessage>(this.Channel, new System.Action<string, PubnubBattleMessage>(this.HandleMessage), null);
+      PubnubManager.Subscribe<PubnubBattleMessage>(this.Channel, PubnubManager.LogSource.TRACKER, new System.Action<string, PubnubBattleMessage>(this.HandleMessage), null);
     }
 
     public void Unsubscribe()
@@ -81,7 +81,7 @@ public class PvpPubnubModel
       }
       else
       {
-        PubnubManager.Unsubscribe(Channel);
+        PubnubManager.Unsubscribe(Channel, PubnubManager.LogSource.TRACKER);
       }
         
       Channel = null;

@@ -49,8 +49,8 @@ public class PvpRankAnimation : MonoBehaviour
 	/// </summary>
 	public IEnumerator UpdateIcon(ThriftMasterData.PvpLeague curLeague, ThriftMasterData.PvpLeague newLeague)
 	{
-		var curLeagueIconPath = AssetPath.GetLeagueIconPath(curLeague);
-		var newLeagueIconPath = AssetPath.GetLeagueIconPath(newLeague);
+		var curLeagueIconPath = AssetPath.GetLeagueIconPath(curLeague.GetTier());
+		var newLeagueIconPath = AssetPath.GetLeagueIconPath(newLeague.GetTier());
 		
 		int curStarCount = LegacyPvPRankIconProxy.GetStarCount(curLeague);
 		int newStarCount = LegacyPvPRankIconProxy.GetStarCount(newLeague);

@@ -3,7 +3,11 @@
 // While a player is matching, the server sends on the match's channel over PubNub (the stand-in's
 // bus) as the real server does: "ack-presence" and "heartbeat-matching" until the client answers
 // /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game" and
-// the result, and moves the player's league points.
+// the result, and moves the player's league points and league (master data PvpLeague ranges).
+// The opponent plays no moves of its own: each /pvp/act or /pvp/idle of the player closes the turn
+// with "next-round" (both sides' commands); after the data's number of turns the side that acted
+// wins ("end-game"), and a game where the player only idled is abandoned ("abandon-game").
+// /purchase/pvpEnergy refills the battle energy for premium currency.
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -69,11 +73,69 @@ namespace GameServer
 				var player = s.Player(user);
 				return LocalGameServer.Result(new JObject { ["pvpStats"] = Pvp(player).DeepClone(), ["pvpBattle"] = Battle(player).DeepClone() });
 			});
-			// The opponent from the data file plays no moves of its own: the turn calls are taken.
-			foreach (var call in new[] { "ready", "act", "idle", "emotion" })
+			s.Route("POST /pvp/act", (user, request, body) => Turn(s, user, body, body["action"]));
+			s.Route("POST /pvp/idle", (user, request, body) => Turn(s, user, body, null));
+			// The opponent from the data file is no live player: it neither waits to be ready nor sees emotions.
+			foreach (var call in new[] { "ready", "emotion" })
 			{
 				s.Route("POST /pvp/" + call, (user, request, body) => LocalGameServer.Result(new JObject()));
 			}
+			s.Route("POST /purchase/pvpEnergy", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				int price = (int)s.Data("pvp.json")["energyPrice"];
+				int balance = (int?)player["asc"] ?? 0;
+				if (balance < price)
+				{
+					throw new ServerError(400, 0, "not enough premium currency");
+				}
+				player["asc"] = balance - price;
+				var gamer = (JObject)player["gamer"];
+				gamer["battleEnergy"] = player["gamerSync"]["maxBattleEnergy"];
+				return LocalGameServer.Result(new JObject { ["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["battleEnergy"] = gamer["battleEnergy"] }) } });
+			});
+		}
+
+		/// <summary>Closes the current turn with the player's command (null: idle) and the opponent's none.</summary>
+		static JObject Turn(LocalGameServer s, string user, JObject body, JToken action)
+		{
+			var player = s.Player(user);
+			var battle = Battle(player);
+			if ((int?)battle["state"] != Playing)
+			{
+				throw new ServerError(400, 0, "no battle");
+			}
+			int turn = (int)battle["turn"];
+			if ((int?)body?["turn"] != turn)
+			{
+				throw new ServerError(400, 0, "not turn " + body?["turn"] + ", turn " + turn);
+			}
+			if (action != null)
+			{
+				battle["acted"] = (int)battle["acted"] + 1;
+			}
+			string me = (string)player["gamer"]["id"];
+			if (turn >= (int)s.Data("pvp.json")["turns"])
+			{
+				if ((int)battle["acted"] > 0)
+				{
+					EndGame(s, player, battle, true);
+				}
+				else
+				{
+					var abandon = (JObject)battle["game_state"].DeepClone();
+					Send((string)battle["channel_id"], new JObject { ["event_name"] = "abandon-game", ["game"] = Game((string)battle["current_battle"], "abandon", turn + 1, player, (JObject)battle["opponent"]), ["state"] = abandon });
+					battle["state"] = 0;
+					battle["current_battle"] = null;
+				}
+				return LocalGameServer.Result(new JObject());
+			}
+			battle["turn"] = turn + 1;
+			var state = (JObject)battle["game_state"].DeepClone();
+			state["commands"] = new JObject { [me] = action == null ? new JArray() : new JArray(action.DeepClone()), [(string)battle["opponent"]["id"]] = new JArray() };
+			state["animationRound"] = action != null && (bool?)action["animationRound"] == true;
+			Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", turn + 1, player, (JObject)battle["opponent"]), ["state"] = state });
+			return LocalGameServer.Result(new JObject());
 		}
 
 		static JObject Pvp(JObject player)
@@ -124,15 +186,18 @@ namespace GameServer
 				[me] = new JObject { ["nickname"] = player["gamer"]["nickname"], ["team"] = me, ["league"] = Pvp(player)["currentLeague"], ["characters"] = new JArray() },
 				[them] = opponent["deck"].DeepClone(),
 			};
+			battle["turn"] = 1;
+			battle["acted"] = 0;
+			battle["game_state"] = new JObject
+			{
+				["matching"] = new JObject { [me] = new JObject { ["opponentGamerId"] = opponent["id"], ["leagueId"] = battle["league"] } },
+				["state"] = new JObject { ["decks"] = decks, ["firstAttacker"] = me, ["isLivePlayer"] = false, ["battleWinners"] = new JArray() },
+			};
 			Send((string)battle["channel_id"], new JObject
 			{
 				["event_name"] = "start-game",
-				["game"] = Game(gameId, "battle", player, opponent),
-				["state"] = new JObject
-				{
-					["matching"] = new JObject { [me] = new JObject { ["opponentGamerId"] = opponent["id"], ["leagueId"] = battle["league"] } },
-					["state"] = new JObject { ["decks"] = decks, ["firstAttacker"] = me, ["isLivePlayer"] = false, ["battleWinners"] = new JArray() },
-				},
+				["game"] = Game(gameId, "battle", 1, player, opponent),
+				["state"] = battle["game_state"].DeepClone(),
 			});
 		}
 
@@ -147,32 +212,48 @@ namespace GameServer
 			pvp["totalBattles"] = (int)pvp["totalBattles"] + 1;
 			pvp["totalBattlesWon"] = (int)pvp["totalBattlesWon"] + (win ? 1 : 0);
 			pvp["consecutiveBattlesWon"] = win ? (int)pvp["consecutiveBattlesWon"] + 1 : 0;
+			int fromLeague = (int)pvp["currentLeague"], toLeague = League(s, after) ?? fromLeague;
+			pvp["currentLeague"] = toLeague;
+			pvp["highestLeague"] = Math.Max((int)pvp["highestLeague"], toLeague);
 			string me = (string)player["gamer"]["id"];
 			var opponent = (JObject)battle["opponent"];
+			var state = (JObject)(battle["game_state"] ?? new JObject()).DeepClone();
+			state["battleResult"] = new JObject
+			{
+				[me] = new JObject
+				{
+					["rankBefore"] = before, ["rankAfter"] = after, ["win"] = win, ["winStreakAfter"] = pvp["consecutiveBattlesWon"],
+					["total_battles"] = pvp["totalBattles"], ["total_battles_won"] = pvp["totalBattlesWon"],
+					["fromLeague"] = fromLeague, ["toLeague"] = toLeague,
+					["lpDetail"] = new JObject { ["total"] = after - before, ["baseWin"] = rules["lpWin"], ["baseLose"] = rules["lpLoss"], ["liveMatchBonus"] = 0, ["roundKOBonus"] = 0, ["multiplier"] = 1 },
+				},
+			};
 			Send((string)battle["channel_id"], new JObject
 			{
 				["event_name"] = "end-game",
-				["game"] = Game((string)battle["current_battle"], "end", player, opponent),
-				["state"] = new JObject
-				{
-					["battleResult"] = new JObject
-					{
-						[me] = new JObject
-						{
-							["rankBefore"] = before, ["rankAfter"] = after, ["win"] = win, ["winStreakAfter"] = pvp["consecutiveBattlesWon"],
-							["total_battles"] = pvp["totalBattles"], ["total_battles_won"] = pvp["totalBattlesWon"],
-							["fromLeague"] = pvp["currentLeague"], ["toLeague"] = pvp["currentLeague"],
-						},
-					},
-				},
+				["game"] = Game((string)battle["current_battle"], "end", (int?)battle["turn"] ?? 1, player, opponent),
+				["state"] = state,
 			});
 			battle["state"] = 0;
 			battle["current_battle"] = null;
 		}
 
-		static JObject Game(string id, string phase, JObject player, JObject opponent)
+		static JObject Game(string id, string phase, int turn, JObject player, JObject opponent)
 		{
-			return new JObject { ["id"] = id, ["phase"] = phase, ["battle"] = 1, ["turn"] = 1, ["members"] = new JArray(player["gamer"]["id"], opponent["id"]) };
+			return new JObject { ["id"] = id, ["phase"] = phase, ["battle"] = 1, ["turn"] = turn, ["members"] = new JArray(player["gamer"]["id"], opponent["id"]) };
+		}
+
+		/// <summary>The master data league whose LP range holds lp; null when none does.</summary>
+		static int? League(LocalGameServer s, int lp)
+		{
+			foreach (var league in ((JObject)s.Data("master.json")["PvpLeague"]).Properties())
+			{
+				if ((int)league.Value["StartLP"] <= lp && lp <= (int)league.Value["EndLP"])
+				{
+					return (int)league.Value["Id"];
+				}
+			}
+			return null;
 		}
 
 		static void Send(string channel, JObject message)
