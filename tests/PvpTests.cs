@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using BridaFen.Common;
+using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
 /// PvP against the server stand-in: the league list and match models read the player's PvP state
-/// as PvPController.SyncPvpStatus stores it; matching, cancel and forfeit as the server rules them.
+/// as PvPController.SyncPvpStatus stores it; matching over the PubNub bus as PvpMatchingSceneController
+/// drives PvpMatchingSceneModel; the match's turns as PvPController sends them and PvPSceneModel
+/// takes the server's messages; the results popup as the match scene shows it; cancel and forfeit.
 /// </summary>
 public class PvpTests : GameServerTest
 {
@@ -64,5 +70,118 @@ public class PvpTests : GameServerTest
 		Post<JObject>("/pvp/forfeit");
 		GamerPvp pvp = SyncPvpStatus();
 		Assert.Equal((140, 4, 2, 0), (pvp.Lp, pvp.TotalBattles, pvp.TotalBattlesWon, pvp.ConsecutiveBattlesWon));
+	}
+
+	static string User
+	{
+		get { return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]; }
+	}
+
+	static Gamer Gamer
+	{
+		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
+	}
+
+	/// <summary>Matching as PvpMatchingSceneController runs it: its callbacks, then StartMatching and CheckTimeout each frame.</summary>
+	PvPSceneModel Match(Const.PvpRankType rankType = Const.PvpRankType.LP)
+	{
+		// The static client of an earlier test's world outlives Program.Start, so InstantiatePubnub
+		// would not make the manager that runs the message handlers in this one.
+		Assert.NotNull(PubnubManager.Instance);
+		PubnubManager.InstantiatePubnub(AppConfig.pubnubPublishKey, AppConfig.pubnubSubscribeKey, AppConfig.pubnubSecretKey, Gamer.Id.ToString());
+		var matchScene = new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, rankType, null, 2);
+		var matching = new PvpMatchingSceneModel(1, matchScene, null);
+		PvPSceneModel battle = null;
+		string failure = null;
+		matching.MatchingStarted = () => { };
+		matching.MatchingFail = userCancel => failure = "fail " + userCancel;
+		matching.StartBattleError = code => failure = "error " + code;
+		matching.AlreadyInBattleError = () => failure = "already in battle";
+		// As SceneRouter.ToPvpBattle builds the battle's model from what matching hands over.
+		matching.MatchingSucceed = (tracker, battleState, gameState) => battle = new PvPSceneModel(tracker, battleState, gameState, matching.tier, matching.pvpMatchupType, matching.pvpBattleType, matching.pvpRankType, matching.CurrentEvent);
+		matching.StartMatching();
+		UnityEngine.Engine.Run(3000, () => { matching.CheckTimeout(); return battle != null || failure != null; }, 2);
+		Assert.Null(failure);
+		return battle;
+	}
+
+	/// <summary>Sends the turn's command as PvPController.SendPvpAction does, then takes the server's next message as its Update does.</summary>
+	PvPSceneModel.PvPMessageType Act(PvPSceneModel battle, int cmd)
+	{
+		var args = new Dictionary<string, object> { { "action", new BattleScene.BattleCommand { cmd = cmd, skillCmd = -1 } }, { "turn", battle.GameState.turn } };
+		Post<JObject>("/pvp/act", args);
+		PvPSceneModel.PvPMessageType? message = null;
+		battle.PvpMessage = type => message = type;
+		UnityEngine.Engine.Run(2000, () => { battle.CheckMessageQueue(); return message != null; }, 2);
+		return message.Value;
+	}
+
+	[Fact]
+	public void MatchingOverTheBusAnswersThePresenceCallAndFindsTheOpponentInTheLeague()
+	{
+		LogInToHome();
+		SyncPvpStatus();
+		PvPSceneModel battle = Match();
+		Assert.Equal(9001, battle.BattleState.OpponentId);
+		Assert.Equal(2, battle.BattleState.LeagueId);
+		Assert.True(battle.BattleState.isFirstAttacker());
+		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
+		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
+	}
+
+	[Fact]
+	public void AnActedTurnComesBackOverTheBusAsTheNextRoundWithBothSidesCommands()
+	{
+		LogInToHome();
+		PvPSceneModel battle = Match();
+		Assert.Equal(PvPSceneModel.PvPMessageType.NextRound, Act(battle, 3));
+		Assert.Equal(2, battle.GameState.turn);
+		Assert.Equal(3, battle.BattleState.commands[Gamer.Id.ToString()].commandList.Single().cmd);
+		Assert.Empty(battle.BattleState.commands["9001"].commandList);
+	}
+
+	[Fact]
+	public void AWonMatchIntoTheNextLeagueShowsTheRankUpInTheResultsPopup()
+	{
+		LogInToHome();
+		server.Player(User)["gamer"]["pvp"]["lp"] = 190;
+		SyncPvpStatus();
+		PvPSceneModel battle = Match();
+		Act(battle, 1);
+		Act(battle, 1);
+		Assert.Equal(PvPSceneModel.PvPMessageType.NormalEnd, Act(battle, 1));
+		PvpResult result = battle.BattleState.battleResult[Gamer.Id.ToString()];
+		GamerPvp pvp = SyncPvpStatus();
+		Assert.Equal((210, 3), (pvp.Lp, pvp.CurrentLeague));
+
+		// As PvPController.GoToPvpHome builds the popup's model; the match scene shows it.
+		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, null);
+		var next = Field<UnityEngine.GameObject>(null, "nextButton");
+		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
+		UnityEngine.Placeholders.MaxDepth = 3;
+		try
+		{
+			MVPStack.Instance.Push(new Popup(model, model.scene));
+			UnityEngine.Engine.Run(3000, () => next() != null, 2);
+		}
+		finally
+		{
+			UnityEngine.Placeholders.MaxDepth = 2;
+		}
+		// Hidden until the results have played, as the popup's prefab holds it.
+		next().SetActive(false);
+		UnityEngine.Engine.Run(3000, () => next().activeSelf, 2);
+		Assert.Equal(BBLocalization.Get("ui_rank_up"), Field<UnityEngine.UI.Text>(null, "title")().text);
+		Assert.Equal("League 3", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
+	}
+
+	/// <summary>A private field of the results popup (or of one of its parts) once the popup is there.</summary>
+	static Func<T> Field<T>(object owner, string name)
+	{
+		return () =>
+		{
+			object target = owner ?? UnityEngine.Object.FindObjectsOfType<PvpResultsPopupController>().FirstOrDefault();
+			return target == null ? default(T) : (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		};
 	}
 }

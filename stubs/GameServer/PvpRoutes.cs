@@ -132,7 +132,11 @@ namespace GameServer
 			}
 			battle["turn"] = turn + 1;
 			var state = (JObject)battle["game_state"].DeepClone();
-			state["commands"] = new JObject { [me] = action == null ? new JArray() : new JArray(action.DeepClone()), [(string)battle["opponent"]["id"]] = new JArray() };
+			state["commands"] = new JObject
+			{
+				[me] = new JObject { ["inputs"] = action == null ? new JArray() : new JArray(action.DeepClone()) },
+				[(string)battle["opponent"]["id"]] = new JObject { ["inputs"] = new JArray() },
+			};
 			state["animationRound"] = action != null && (bool?)action["animationRound"] == true;
 			Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", turn + 1, player, (JObject)battle["opponent"]), ["state"] = state });
 			return LocalGameServer.Result(new JObject());
@@ -183,7 +187,7 @@ namespace GameServer
 			battle["opponent"] = opponent;
 			var decks = new JObject
 			{
-				[me] = new JObject { ["nickname"] = player["gamer"]["nickname"], ["team"] = me, ["league"] = Pvp(player)["currentLeague"], ["characters"] = new JArray() },
+				[me] = new JObject { ["nickname"] = player["gamer"]["nickname"], ["teamName"] = me, ["pvpLeagueId"] = Pvp(player)["currentLeague"], ["characters"] = new JArray() },
 				[them] = opponent["deck"].DeepClone(),
 			};
 			battle["turn"] = 1;
@@ -231,7 +235,7 @@ namespace GameServer
 			Send((string)battle["channel_id"], new JObject
 			{
 				["event_name"] = "end-game",
-				["game"] = Game((string)battle["current_battle"], "end", (int?)battle["turn"] ?? 1, player, opponent),
+				["game"] = Game((string)battle["current_battle"], "end", ((int?)battle["turn"] ?? 0) + 1, player, opponent),
 				["state"] = state,
 			});
 			battle["state"] = 0;
