@@ -109,7 +109,18 @@ public class PvpTests : GameServerTest
 	PvPSceneModel.PvPMessageType Act(PvPSceneModel battle, int cmd)
 	{
 		var args = new Dictionary<string, object> { { "action", new BattleScene.BattleCommand { cmd = cmd, skillCmd = -1 } }, { "turn", battle.GameState.turn } };
-		Post<JObject>("/pvp/act", args);
+		return Send(battle, "/pvp/act", args);
+	}
+
+	/// <summary>Lets the turn's timer run out as PvPController.SendPvpIdle does.</summary>
+	PvPSceneModel.PvPMessageType Idle(PvPSceneModel battle)
+	{
+		return Send(battle, "/pvp/idle", new Dictionary<string, int> { { "turn", battle.GameState.turn } });
+	}
+
+	PvPSceneModel.PvPMessageType Send(PvPSceneModel battle, string path, object args)
+	{
+		Post<JObject>(path, args);
 		PvPSceneModel.PvPMessageType? message = null;
 		battle.PvpMessage = type => message = type;
 		UnityEngine.Engine.Run(2000, () => { battle.CheckMessageQueue(); return message != null; }, 2);
@@ -173,6 +184,66 @@ public class PvpTests : GameServerTest
 		UnityEngine.Engine.Run(3000, () => next().activeSelf, 2);
 		Assert.Equal(BBLocalization.Get("ui_rank_up"), Field<UnityEngine.UI.Text>(null, "title")().text);
 		Assert.Equal("League 3", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
+	}
+
+	[Fact]
+	public void AMatchWhereThePlayerOnlyIdledIsAbandonedWithoutMovingLeaguePoints()
+	{
+		LogInToHome();
+		PvPSceneModel battle = Match();
+		Assert.Equal(PvPSceneModel.PvPMessageType.NextRound, Idle(battle));
+		Assert.Empty(battle.BattleState.commands[Gamer.Id.ToString()].commandList);
+		Idle(battle);
+		Assert.Equal(PvPSceneModel.PvPMessageType.Abandon, Idle(battle));
+		Assert.Equal(150, SyncPvpStatus().Lp);
+	}
+
+	[Fact]
+	public void MatchingWhileAMatchIsUnderwayEndsInThePreviousBattleErrorAndClearsThePvpId()
+	{
+		LogInToHome();
+		Match();
+		var matching = new PvpMatchingSceneModel(1, new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2), null);
+		bool alreadyInBattle = false;
+		matching.AlreadyInBattleError = () => alreadyInBattle = true;
+		matching.StartMatching();
+		UnityEngine.Engine.Run(2000, () => alreadyInBattle, 2);
+		Assert.True(alreadyInBattle);
+		Assert.Null(Gamer.PvpId);
+	}
+
+	[Fact]
+	public void ALossBelowTheLeaguesFirstPointShowsTheLowerLeagueUnderTheDefeatTitle()
+	{
+		LogInToHome();
+		server.Player(User)["gamer"]["pvp"]["lp"] = 105;
+		SyncPvpStatus();
+		PvPSceneModel battle = Match();
+		Post<JObject>("/pvp/forfeit");
+		PvPSceneModel.PvPMessageType? message = null;
+		battle.PvpMessage = type => message = type;
+		UnityEngine.Engine.Run(2000, () => { battle.CheckMessageQueue(); return message != null; }, 2);
+		Assert.Equal(PvPSceneModel.PvPMessageType.NormalEnd, message);
+		PvpResult result = battle.BattleState.battleResult[Gamer.Id.ToString()];
+		Assert.Equal((95, 2, 1), (result.rankAfter, result.FromLeague, result.ToLeague));
+
+		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, null);
+		var next = Field<UnityEngine.GameObject>(null, "nextButton");
+		UnityEngine.Placeholders.MaxDepth = 3;
+		try
+		{
+			MVPStack.Instance.Push(new Popup(model, model.scene));
+			UnityEngine.Engine.Run(3000, () => next() != null, 2);
+		}
+		finally
+		{
+			UnityEngine.Placeholders.MaxDepth = 2;
+		}
+		next().SetActive(false);
+		UnityEngine.Engine.Run(3000, () => next().activeSelf, 2);
+		Assert.Equal(BBLocalization.Get("ui_pvp_defeat"), Field<UnityEngine.UI.Text>(null, "title")().text);
+		Assert.False(Field<PvpResultStatsController>(null, "statsController")().gameObject.activeSelf);
+		Assert.Equal("League 1", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
 	}
 
 	/// <summary>A private field of the results popup (or of one of its parts) once the popup is there.</summary>
