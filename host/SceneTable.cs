@@ -32,6 +32,7 @@ public static class SceneTable
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
