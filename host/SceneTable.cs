@@ -17,6 +17,9 @@ public static class SceneTable
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GachaListScene", typeof(GachaListSceneController));
+		Add("GachaResultsScene", typeof(GachaResultSceneController));
+		Add("GachaScene", typeof(GachaSceneController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
@@ -41,6 +44,8 @@ public static class SceneTable
 		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
+		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

@@ -10,13 +10,13 @@ public class BBItemThumbnail : MonoBehaviour
 
     public void LoadThumbnail(Const.ProductType productType, int id)
     {
-        var prefab = AssetPath.SetThumbnailPrefabPath(productType);
+        var prefab = AssetPath.GetThumbnailPrefabPath(productType);
         LoadThumbnailActual(prefab, Const.ImageCategory.Product, productType, id);
     }
 
     public void LoadThumbnail(Const.ImageCategory category, Const.ProductType productType, int id)
     {
-        var prefab = AssetPath.SetThumbnailPrefabPath(category, productType);
+        var prefab = AssetPath.GetThumbnailPrefabPath(category, productType);
         LoadThumbnailActual(prefab, category, productType, id);
     }
 

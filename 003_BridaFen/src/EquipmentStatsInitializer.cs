@@ -53,7 +53,7 @@ public class EquipmentStatsInitializer : MonoBehaviour
 		_equipmentBgComponent.Clear();
 	}
 
-	private void ShowRarity(int rarity)
+	public void ShowRarity(int rarity)
 	{
 		rarityContainer.Init(rarity,0);
 	}

@@ -55,7 +55,7 @@ public class GachaLayoutHandler : BaseLayoutHandler
 		}
 	}
 
-	public void InitBonuses (Gacha.GachaOffer primaryOffer)
+	public virtual void InitBonuses (Gacha.GachaOffer primaryOffer)
 	{
 		GachaBonusInitializer initializer = gameObject.GetComponentInChildren<GachaBonusInitializer> ();
 		if (initializer != null) {

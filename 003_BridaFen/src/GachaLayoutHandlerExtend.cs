@@ -17,7 +17,7 @@ public class GachaLayoutHandlerExtend : GachaLayoutHandler
     }
   }
 
-  public override BBUIButton GetDetailButton()
+  public new BBUIButton GetDetailButton()
   {
     return detailButton;
   }

@@ -301,6 +301,6 @@ public class GachaListSceneController : SceneController<GachaListModel>
 
 	private void OnCellClick(Gacha gacha)
 	{
-		StartCoroutine(SceneRouter.ToGachaScene(gacha));
+		StartCoroutine(SceneRouter.ToGachaScene(gacha, StackBehaviour.None));
 	}
 }

@@ -46,9 +46,9 @@ public class NewCharacterCutinHandler : MonoBehaviour
 		var info = getCharaParams[currentIndex];
 		// Falls back to the master stats when the player does not own the character, and uses the
 		// owned character's stats when available.
-		var charStats = new CharacterStats(info.CharId, 0);
+		var charStats = new CharacterStats(info.Character.Id, 0);
 		Gamer.Character gCharacter;
-		if(ModelManager.Instance.Get<Gamer>().Characters.TryGetValue(info.CharId.ToString(), out gCharacter))
+		if(ModelManager.Instance.Get<Gamer>().Characters.TryGetValue(info.Character.Id.ToString(), out gCharacter))
 		{
 			charStats = gCharacter.GetStats();
 		}

@@ -30,7 +30,7 @@ public class NewCharacterInfoRevealHandler : MonoBehaviour
 	{	
 		characterName.text = stats.Name;
 		characterSubtitle.text = stats.SecondaryTitle;
-		rarityContainer.SetRarity(stats.Rarity, showAsc: stats.EvolvesInto > 0);
+		rarityContainer.SetRarity(stats.Rarity, canEvolve: stats.EvolvesInto > 0);
 
 		string addType = param.Type.ToUpper();
 

@@ -45,7 +45,7 @@ public class NewGachaCutinHandler : NewCharacterCutinHandler {
 	IEnumerator LoadCharacters() {
 		var paths = new List<string>();
 		foreach (GetCharaParam character in getCharaParams) {
-			paths.Add(AssetPath.GetCharacterAssetPath(Const.CharacterAssetType.Full, character.CharId));
+			paths.Add(AssetPath.GetCharacterAssetPath(Const.CharacterAssetType.Full, character.Character.Id));
 		}
 		yield return StartCoroutine(EZBundleManager.Instance.LoadToCache(paths));
 		loadFinish = true;

@@ -11,7 +11,7 @@ public class TemplatedLabelExtend : TemplatedLabel {
 	public override bool InitWithPropertyName(object obj)
 	{
 		if(!string.IsNullOrEmpty(propertyName)){
-			string value = BBUtils.GetFieldValue(obj, propertyName);
+			string value = BBUtils.GetFieldValue<string>(obj, propertyName);
 			if(!string.IsNullOrEmpty(value)){
 				label.text = Localization.instance.Get(value);
 				label.enabled = true;

@@ -1,3 +1,4 @@
+using BridaFen.Common;
 using BridaFen.MVP;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using BridaFen.Common;
 using Core;
 using BridaFen.MVP;
 using Holoville.HOTween;

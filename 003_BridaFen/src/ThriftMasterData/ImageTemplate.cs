@@ -13,7 +13,7 @@ namespace ThriftMasterData
   {
     private int _category;
     private int _productType;
-    private string _imageId;
+    private int _imageId;
     private string _templateName;
     private string _key;
 
@@ -51,7 +51,7 @@ namespace ThriftMasterData
       }
     }
 
-    public string ImageId {
+    public int ImageId {
       get {
         return _imageId;
       }
@@ -107,8 +107,8 @@ namespace ThriftMasterData
             }
             break;
           case 3:
-            if (field.Type == TType.String) {
-              ImageId = iprot.ReadString();
+            if (field.Type == TType.I32) {
+              ImageId = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -156,12 +156,12 @@ namespace ThriftMasterData
         oprot.WriteI32(ProductType);
         oprot.WriteFieldEnd();
       }
-      if (ImageId != null && __isset.imageId) {
+      if (__isset.imageId) {
         field.Name = "imageId";
-        field.Type = TType.String;
+        field.Type = TType.I32;
         field.ID = 3;
         oprot.WriteFieldBegin(field);
-        oprot.WriteString(ImageId);
+        oprot.WriteI32(ImageId);
         oprot.WriteFieldEnd();
       }
       if (TemplateName != null && __isset.templateName) {

@@ -295,7 +295,7 @@ struct LabelTemplate {
 struct ImageTemplate {
   1: optional i32 Category
   2: optional i32 ProductType
-  3: optional string ImageId
+  3: optional i32 ImageId
   4: optional string TemplateName
   5: optional string Key
 }
