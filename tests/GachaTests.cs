@@ -28,6 +28,20 @@ public class GachaTests : GameServerTest
 		return spin;
 	}
 
+	/// <summary>Pact tickets (item 5) in the server's and the client's gamer alike.</summary>
+	void GiveTickets(int quantity)
+	{
+		PlayerGamer()["items"] = new JObject { ["5"] = new JObject { ["itemId"] = 5, ["quantity"] = quantity } };
+		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = quantity };
+	}
+
+	static T TopView<T>() where T : BridaFen.MVP.View
+	{
+		var stack = BridaFen.MVP.MVPStack.Instance;
+		Engine.Run(2000, () => Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()), 2);
+		return Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
+	}
+
 	JObject PlayerGamer()
 	{
 		return (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
@@ -86,5 +100,34 @@ public class GachaTests : GameServerTest
 		Assert.False(open.IsSoldOutByGlobalLimit);
 		Assert.Equal(new[] { false, true, true }, available);
 		Assert.False(bar.gameObject.activeSelf);
+	}
+	[Fact]
+	public void GachaRouteOpensTheListAndTheGachaWhoseTicketPactSpinsIntoTheResultsScene()
+	{
+		LogInToHome();
+		GiveTickets(1);
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+
+		SceneRouter.ToGachaScene(1);
+		Engine.Run(2000, () => Object.FindObjectOfType<GachaSceneController>() != null && !stack.IsLoading, 2);
+		// The list is kept under the gacha as history (shown on back), the gacha is on top.
+		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(3).ToArray());
+		Assert.Equal(2, stack.Depth);
+
+		var gacha = Object.FindObjectOfType<GachaSceneController>();
+		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 12));
+		Engine.Run(2000, () => Object.FindObjectOfType<GachaResultSceneController>() != null && !stack.IsLoading, 2);
+
+		var result = Object.FindObjectOfType<GachaResultSceneController>();
+		Assert.Equal(1, stack.Depth);
+		Assert.Equal(2, ((GachaResultModel)result.StackItem.Model).GachaResponse.GachaResults.Length);
+		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
+
+		// Next goes back to the gacha over its list, now skipping the confirmation; the first draw
+		// of gacha 1 first asks once about pact notifications, and either answer goes on.
+		result.OnNextClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
+		var again = TopView<GachaSceneController>();
+		Assert.True(((GachaSceneModel)again.StackItem.Model).SkipConfirmation);
 	}
 }

@@ -61,14 +61,22 @@ namespace GameServer
 			for (int i = 0; i < (int)offer["spinCount"]; i++)
 			{
 				JToken drawn = Draw(pool);
+				var extraResults = new JArray();
 				results.Add(new JObject
 				{
 					["productType"] = drawn["productType"],
 					["productId"] = drawn["productId"],
-					["quantity"] = 1
+					["quantity"] = 1,
+					["extraResults"] = extraResults
 				});
 				if ((int)drawn["productType"] == ProductCharacter)
 				{
+					// Each drawn commander joins the roster as a new one ("add").
+					extraResults.Add(new JObject
+					{
+						["type"] = ProductCharacter,
+						["contents"] = new JObject { ["type"] = "add", ["charId"] = drawn["productId"], ["value"] = 1 }
+					});
 					string uuid = Guid.NewGuid().ToString("N");
 					var character = new JObject
 					{
