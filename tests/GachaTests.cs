@@ -35,6 +35,18 @@ public class GachaTests : GameServerTest
 		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = quantity };
 	}
 
+	/// <summary>Gacha 1 opened as SceneRouter.ToGachaScene routes it (its list kept under it).</summary>
+	static GachaSceneController OpenGacha()
+	{
+		SceneRouter.ToGachaScene(1);
+		return TopView<GachaSceneController>();
+	}
+
+	static Gacha.GachaOffer Offer(GachaSceneController gacha, int offerId)
+	{
+		return ((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == offerId);
+	}
+
 	static T TopView<T>() where T : BridaFen.MVP.View
 	{
 		var stack = BridaFen.MVP.MVPStack.Instance;
@@ -106,22 +118,37 @@ public class GachaTests : GameServerTest
 	{
 		LogInToHome();
 		GiveTickets(1);
-		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		// The result cells' commander info has its rarity stars' grid three levels down.
+		Placeholders.MaxDepth = 4;
+		try
+		{
+			SpinThroughTheScreens();
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+	}
 
-		SceneRouter.ToGachaScene(1);
-		Engine.Run(2000, () => Object.FindObjectOfType<GachaSceneController>() != null && !stack.IsLoading, 2);
+	void SpinThroughTheScreens()
+	{
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		var gacha = OpenGacha();
 		// The list is kept under the gacha as history (shown on back), the gacha is on top.
 		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(3).ToArray());
 		Assert.Equal(2, stack.Depth);
 
-		var gacha = Object.FindObjectOfType<GachaSceneController>();
-		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 12));
-		Engine.Run(2000, () => Object.FindObjectOfType<GachaResultSceneController>() != null && !stack.IsLoading, 2);
-
+		gacha.OnItemSelected(Offer(gacha, 12));
+		var cutin = TopView<EventCutinPopupController>();
 		var result = Object.FindObjectOfType<GachaResultSceneController>();
-		Assert.Equal(1, stack.Depth);
 		Assert.Equal(2, ((GachaResultModel)result.StackItem.Model).GachaResponse.GachaResults.Length);
 		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
+		Assert.True(result.overlay.activeSelf);
+
+		// The cut-in's end (its handler's completion action) lifts the overlay off the results.
+		cutin.Close();
+		Engine.Run(500, () => !result.overlay.activeSelf, 2);
+		Assert.False(result.overlay.activeSelf);
 
 		// Next goes back to the gacha over its list, now skipping the confirmation; the first draw
 		// of gacha 1 first asks once about pact notifications, and either answer goes on.
@@ -129,5 +156,91 @@ public class GachaTests : GameServerTest
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
 		var again = TopView<GachaSceneController>();
 		Assert.True(((GachaSceneModel)again.StackItem.Model).SkipConfirmation);
+	}
+
+	[Fact]
+	public void PremiumPactWithTooFewSigilsOpensTheCurrencyPopupAndDrawsNothing()
+	{
+		LogInToHome();
+		int roster = SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count;
+		var gacha = OpenGacha();
+
+		// The billing stand-in answers unpaid: a balance of 0 against the price of 50.
+		gacha.OnItemSelected(Offer(gacha, 11));
+		Engine.Run(2000, () => BridaFen.MVP.MVPStack.Instance.Peek().Model is CurrencyPopupModel, 2);
+
+		Assert.IsType<CurrencyPopupModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
+		Assert.Equal(roster, SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count);
+		Assert.Null(PlayerGamer()["characters"]);
+	}
+
+	[Fact]
+	public void TicketPactWithoutTicketsOpensTheTicketsItemPopupInsteadOfSpinning()
+	{
+		LogInToHome();
+		var gacha = OpenGacha();
+
+		gacha.OnItemSelected(Offer(gacha, 12));
+		Engine.Run(200, () => BridaFen.MVP.MVPStack.Instance.Peek().Model is ItemPopupModel, 2);
+
+		var popup = Assert.IsType<ItemPopupModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
+		Assert.Equal(5, popup.item.Id);
+		Assert.Null(PlayerGamer()["characters"]);
+	}
+
+	[Fact]
+	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstTutorialStepIsDone()
+	{
+		LogInToHome();
+		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		foreach (int id in new[] { 1, 2, 3 })
+		{
+			gamer.Characters[(10 + id).ToString()] = new Gamer.Character { CharacterId = id, LevelMax = 1 };
+		}
+		gamer.Decks = new GamerDeck(new Dictionary<string, Deck> { { "0", new Deck { CharacterIds = new[] { 11, 12, 13 } } } });
+
+		// A redirect to the scene by name, as banners and notifications send it.
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
+		var lottery = TopView<TutorialGachaSceneController>();
+		var offer = Assert.Single(((TutorialGachaSceneModel)lottery.StackItem.Model).Gacha.GachaOffers);
+		Assert.Equal(new[] { 1, 2 }, offer.PreviewProducts.Select(p => p.ProductId));
+
+		lottery.OnSpinGacha();
+		Engine.Run(50, null, 2);
+		Assert.Equal("TutorialGachaScene", Engine.LoadedScenes.Last());
+
+		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
+		var results = TopView<TutorialGachaResultsSceneController>();
+		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
+
+		// Next leads on to the stage map in place of the results.
+		results.OnNextClick();
+		Engine.Run(2000, () => Engine.LoadedScenes.Last() == "StageScene" && !BridaFen.MVP.MVPStack.Instance.IsLoading, 2);
+		Assert.Equal("StageScene", Engine.LoadedScenes.Last());
+	}
+	[Fact]
+	public void GachaLayoutGivesEachPactTheOfferOfItsDisplayOrderAndHidesAPactWithout()
+	{
+		LogInToHome();
+		Gacha gacha = Request<SupernovaResponseData<GachaResponse>>("/gacha").Result.GetAvailableGachas()[0];
+		// The layout prefab as GachaSceneController.SetLayout fills it: pacts ordered 1 to 3.
+		var layout = new GameObject("layout").AddComponent<GachaLayoutHandler>();
+		var pacts = new[] { 1, 2, 3 }.Select(order =>
+		{
+			var pact = new GameObject("pact" + order).AddComponent<GachaPact>();
+			pact.order = order;
+			pact.transform.SetParent(layout.transform);
+			return pact;
+		}).ToArray();
+		var selected = new List<Gacha.GachaOffer>();
+
+		layout.InitGahaPacts(gacha, selected.Add);
+		pacts[1].OnClick();
+
+		Assert.Equal(new[] { "Single Pact", "Ticket Pact" }, pacts.Take(2).Select(p => p.gameObject.name));
+		Assert.False(pacts[2].gameObject.activeSelf);
+		Assert.Equal(12, Assert.Single(selected).Id);
+		Assert.Equal("2 Pacts", pacts[1].name.text);
 	}
 }
