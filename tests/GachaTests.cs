@@ -220,7 +220,7 @@ public class GachaTests : GameServerTest
 		Assert.Equal("StageScene", Engine.LoadedScenes.Last());
 	}
 	[Fact]
-	public void GachaLayoutGivesEachPactTheOfferOfItsDisplayOrderAndHidesAPactWithout()
+	public void GachaLayoutGivesPactsTheOffersOfTheirDisplayOrderAndBonusIconsThePrimaryOffersExtras()
 	{
 		LogInToHome();
 		Gacha gacha = Request<SupernovaResponseData<GachaResponse>>("/gacha").Result.GetAvailableGachas()[0];
@@ -233,14 +233,27 @@ public class GachaTests : GameServerTest
 			pact.transform.SetParent(layout.transform);
 			return pact;
 		}).ToArray();
+		var bonuses = new GameObject("bonuses").AddComponent<GachaBonusInitializer>();
+		bonuses.transform.SetParent(layout.transform);
+		var icons = new[] { 1, 2 }.Select(order =>
+		{
+			var icon = new GameObject("bonus" + order).AddComponent<GachaBonusIcon>();
+			icon.order = order;
+			icon.transform.SetParent(bonuses.transform);
+			return icon;
+		}).ToArray();
 		var selected = new List<Gacha.GachaOffer>();
 
 		layout.InitGahaPacts(gacha, selected.Add);
+		layout.InitBonuses(gacha.GetPrimaryOffer());
 		pacts[1].OnClick();
 
 		Assert.Equal(new[] { "Single Pact", "Ticket Pact" }, pacts.Take(2).Select(p => p.gameObject.name));
 		Assert.False(pacts[2].gameObject.activeSelf);
 		Assert.Equal(12, Assert.Single(selected).Id);
 		Assert.Equal("2 Pacts", pacts[1].name.text);
+		// The primary offer's one extra (3 potions) goes to the first bonus icon; the second hides.
+		Assert.Equal("x 3", icons[0].quantity.text);
+		Assert.False(icons[1].gameObject.activeSelf);
 	}
 }
