@@ -2,7 +2,7 @@ using BridaFen.ABLib;
 using BridaFen.MVP;
 using UnityEngine;
 
-public class AppConfig {
+public partial class AppConfig {
 #region Configurable
   public const SceneName defaultScene = SceneName.HomeScene;
   public const string gameName = "Blood Brothers 2";
