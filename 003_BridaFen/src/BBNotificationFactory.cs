@@ -57,7 +57,7 @@ public class BBNotificationFactory
 			var masterData = SuperNovaModelManager.Instance.Get<MasterData>().Tournament;
 			// An upcoming match is requested only when a current tournament exists and is found in
 			// master data.
-			Tournament tournament = masterData[currentTournament.TournamentId];
+			ThriftMasterData.Tournament tournament = masterData[currentTournament.TournamentId];
 			if (tournament != null)
 			{
 				BracketService.GetNextMatch(new TournamentHttpRequestProxy(), tournament.SnovaTournamentId,

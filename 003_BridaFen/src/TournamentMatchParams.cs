@@ -3,6 +3,21 @@ using BridaFen.Supernova.Client;
 
 public class TournamentMatchParams
 {
+	public TournamentMatchParams(int dataModelTournamentId, BridaFen.TournamentModule.Model.TournamentUpcomingMatch match)
+	{
+		DataModelTournamentId = dataModelTournamentId;
+		MatchId = match.matchId;
+		ZoneId = match.zoneId;
+		OpponentId = match.opponentId ?? 0;
+		StartDateTime = match.scheduledStartTime;
+		EndDateTime = match.scheduledEndTime;
+		OpponentName = match.opponentName;
+		// The opponent's guild comes in the user data the opponent registered with.
+		var userData = TournamentWrapper.TournamentUserData.Deserialize(match.opponentData) ?? new TournamentWrapper.TournamentUserData();
+		OpponentGuildName = userData.userGuildName;
+		OpponentGuildIconId = userData.userGuildIconId;
+	}
+
 	public int DataModelTournamentId { get; private set; }
 
 	public string MatchId { get; private set; }

@@ -419,6 +419,7 @@ struct EloKFactor {
 struct Tournament {
   1: optional string SnovaTournamentId
   2: optional i32 Id
+  3: optional string NewsUrl
 }
 
 struct TournamentZone {

@@ -13,6 +13,7 @@ namespace ThriftMasterData
   {
     private string _snovaTournamentId;
     private int _id;
+    private string _newsUrl;
 
     public Isset __isset;
 
@@ -20,6 +21,7 @@ namespace ThriftMasterData
     public struct Isset {
       public bool snovaTournamentId;
       public bool id;
+      public bool newsUrl;
     }
 
     public Tournament() {
@@ -45,6 +47,16 @@ namespace ThriftMasterData
       }
     }
 
+    public string NewsUrl {
+      get {
+        return _newsUrl;
+      }
+      set {
+        __isset.newsUrl = true;
+        this._newsUrl = value;
+      }
+    }
+
     public void Read (TProtocol iprot) {
       TField field;
       iprot.ReadStructBegin();
@@ -66,6 +78,13 @@ namespace ThriftMasterData
           case 2:
             if (field.Type == TType.I32) {
               Id = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.String) {
+              NewsUrl = iprot.ReadString();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -97,6 +116,14 @@ namespace ThriftMasterData
         field.ID = 2;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(Id);
+        oprot.WriteFieldEnd();
+      }
+      if (NewsUrl != null && __isset.newsUrl) {
+        field.Name = "newsUrl";
+        field.Type = TType.String;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(NewsUrl);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();
