@@ -22,6 +22,8 @@ public static class SceneTable
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("GuildBankPopUpScene", typeof(GuildBankPopupController));
+		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
@@ -41,6 +43,7 @@ public static class SceneTable
 		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("UgsListScene", typeof(UgsListSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

@@ -1,7 +1,7 @@
 using ThriftMasterData;
 using BridaFen.Common;
 
-public class GuildBankItem
+public partial class GuildBankItem
 {
     private string _productName;
 

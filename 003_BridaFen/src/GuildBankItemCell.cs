@@ -85,7 +85,7 @@ public class GuildBankItemCell : MonoBehaviour
 				obj.SetActive(true);
 			});
 			
-			Slot.Initialize(bankItem.Stats, sortMode, filterMode);
+			Slot.Initialize(bankItem.Stats, sortMode, filterMode, null);
 		}
 		else if (bankItem.ProductType == (int)Const.ProductType.Item)
 		{
@@ -94,7 +94,7 @@ public class GuildBankItemCell : MonoBehaviour
 				obj.SetActive(false);
 			});
 			
-			Slot.Initialize(null, sortMode, filterMode);
+			Slot.Initialize(null, sortMode, filterMode, null);
 
 			// Indexing the master data throws if ProductId is not an Item key.
 			Item item = SuperNovaModelManager.Instance.Get<MasterData>().Item[bankItem.ProductId];

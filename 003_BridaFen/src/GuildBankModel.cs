@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GuildBankModel
+public partial class GuildBankModel
 {
     /// <summary>
     /// Every event starts with an empty delegate, so it can be raised without a null check even
@@ -126,7 +126,7 @@ public class GuildBankModel
             Const.EquipmentFilterType stageFilter = Const.EquipmentFilterType.Unequipped;
             // One view model is reused for both queries. Only its product type changes between
             // them, so gear and souls both come from the unequipped filter.
-            var equipmentTableViewModel = new EquipmentTableViewModel(null, -1, Const.EquipmentViewProductType.Gear);
+            var equipmentTableViewModel = new EquipmentTableViewModel(null, -1, Const.EquipmentViewProductType.Gear, false);
 
             gamerEquipmentStats.AddRange(equipmentTableViewModel.GetItems(string.Empty, stageFilter.ToString()));
             equipmentTableViewModel.EquipmentProductType = Const.EquipmentViewProductType.Soul;

@@ -154,7 +154,7 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
         var errorDataModel = StandardPopupDataModel.Ok(
             title: BBLocalization.Get("error_guild_error_title"),
             message: ErrorCodeToString(errorCode),
-            onComplete: () =>
+            okAction: () =>
             {
                 // These four errors concern the bank contents or limits, so the bank is reloaded;
                 // any other error leaves the guild screens and returns home.
@@ -249,10 +249,10 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
         }
 
         var guildBankDataModel = new GuildBankPopupModel(
-            onDone: onDone,
+            onSelect: onDone,
             onCancel: onCancel,
             state: cell.State,
-            selectableCount: purchaseLimit,
+            remainingPurchaseCount: purchaseLimit,
             item: cell.Item);
         MVPStack.Instance.Push(new BridaFen.MVP.Popup(guildBankDataModel, guildBankDataModel.scene), StackBehaviour.None);
     }
