@@ -90,6 +90,73 @@ public class GuildTests : GameServerTest
 		Assert.Equal(1, stack.Depth);
 	}
 
+	[Fact]
+	public void OpeningTheGuildBankListsTheGuildsStock()
+	{
+		Guild guild = MakeGuild();
+		// As GuildBankSceneController binds its model: the controller opens the buy tab.
+		var model = new GuildBankModel(guild);
+		new GameObject("bank").AddComponent<GuildBankController>().Init(model);
+		Engine.Run(2000, () => model.ItemList.Count > 0, 2);
+
+		var item = Assert.Single(model.ItemList);
+		Assert.Equal(1, item.ProductId);
+		Assert.Equal(6, item.QuantityAvailable);
+		Assert.Equal(GuildBankModel.BankState.Buy, model.State);
+	}
+
+	[Fact]
+	public void BuyingFromTheBankTakesGoldAndUsesUpThePurchaseLimit()
+	{
+		MakeGuild();
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+
+		// The body GuildBankModel.BuySelected sends for two of item 1.
+		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"2\"}]}");
+
+		Assert.True(reply.Success);
+		Assert.Equal(gold - 2 * 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
+		Assert.Equal(5 - 2, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
+	}
+
+	[Fact]
+	public void BuyingPastThePurchaseLimitFailsWithTheBuyLimitCode()
+	{
+		MakeGuild();
+		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"6\"}]}");
+
+		Assert.False(reply.Success);
+		Assert.Equal(GuildBankModel.ErrorCode.GuildBankBuyLimit, reply.ErrorCode);
+	}
+
+	[Fact]
+	public void DonatingAnItemTheGamerDoesNotHoldFails()
+	{
+		MakeGuild();
+		var reply = Post("/guildbank/donate", "{\"products\": [{\"productUuid\":\"0\", \"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"1\"}]}");
+
+		Assert.False(reply.Success);
+		Assert.Equal(GuildBankModel.ErrorCode.InvalidResourceIds, reply.ErrorCode);
+	}
+
+	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
+	{
+		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;
+		Singleton<BBRequest>.Instance.Post<BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse>>(path, body, r => reply = r);
+		Engine.Run(2000, () => reply != null, 2);
+		return reply;
+	}
+
+	Guild MakeGuild()
+	{
+		LogInToHome();
+		Guild created = null;
+		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Bankers", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => created != null, 2);
+		return created;
+	}
+
 	/// <summary>A request as another player of the same server (their own SDK token).</summary>
 	Newtonsoft.Json.Linq.JObject AsPlayer(string user, string path, string body)
 	{

@@ -1,4 +1,5 @@
-// Game-server stand-in: the guild endpoints (/guild/*), from data/guild.json.
+// Game-server stand-in: the guild endpoints (/guild/*) and the guild bank (/guildbank/*), from
+// data/guild.json; bank prices and limits from the master data (GuildBankTrade, KeyValue).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,7 @@ namespace GameServer
 	{
 		const int InvalidName = 4001001, NotInGuild = 4001003, AlreadyExists = 4001004, DoesNotExist = 4001005,
 			Illegal = 4001006, AlreadyInGuild = 4001007, Full = 4001008;
+		const int NotTradable = 4002001, InvalidResourceIds = 4002002, BankNotEnough = 4002003, BankBuyLimit = 4002004;
 		const int HasGuild = 1, Requested = 0, NoGuild = 2, Owner = 1, Member = 4;
 
 		LocalGameServer server;
@@ -63,6 +65,155 @@ namespace GameServer
 				gamerGuild["guildRank"] = 0;
 				return Reply(user, new JObject());
 			});
+			s.Route("POST /guild/refresh", (user, request, body) => Reply(user, new JObject()));
+			s.Route("GET /guildbank/list", (user, request, body) =>
+			{
+				var guild = MyGuild(user);
+				if (guild == null || (long)guild["id"] != long.Parse(request.QueryString["guildId"] ?? "0"))
+				{
+					return Fail(NotInGuild, "not in this guild");
+				}
+				return Reply(user, new JObject { ["products"] = Bank(guild).DeepClone() });
+			});
+			s.Route("POST /guildbank/buy", Buy);
+			s.Route("POST /guildbank/donate", Donate);
+		}
+
+		/// <summary>
+		/// Buys from the guild's stock: each product must be traded and in stock, the purchases stay
+		/// within the gamer's bank purchase limit, and the gold covers the buy prices. Items bought go
+		/// to the gamer's items.
+		/// </summary>
+		JObject Buy(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var guild = MyGuild(user);
+			if (guild == null)
+			{
+				return Fail(NotInGuild, "not in a guild");
+			}
+			var gamer = (JObject)server.Player(user)["gamer"];
+			var stats = (JObject)GamerGuild(user)["bankStats"];
+			int cost = 0, count = 0;
+			foreach (var product in body["products"])
+			{
+				var trade = Trade(product);
+				var stock = Bank(guild).FirstOrDefault(p => Same(p, product));
+				if (trade == null || (int)product["productType"] != ProductItem)
+				{
+					return Fail(NotTradable, "not traded in the bank");
+				}
+				if (stock == null || (int)stock["quantity"] < (int)product["quantity"])
+				{
+					return Fail(BankNotEnough, "not enough in the bank");
+				}
+				cost += (int)trade["BuyAmount"] * (int)product["quantity"];
+				count += (int)product["quantity"];
+			}
+			if ((int)stats["purchaseCount"] + count > KeyValue("guild_bank_buy_limit"))
+			{
+				return Fail(BankBuyLimit, "bank purchase limit reached");
+			}
+			if ((long)gamer["gold"] < cost)
+			{
+				throw new ServerError(400, 4000001, "not enough gold");
+			}
+			var items = (JObject)(gamer["items"] ?? (gamer["items"] = new JObject()));
+			var changed = new JObject { ["id"] = gamer["id"], ["items"] = new JObject() };
+			foreach (var product in body["products"])
+			{
+				var stock = Bank(guild).First(p => Same(p, product));
+				stock["quantity"] = (int)stock["quantity"] - (int)product["quantity"];
+				string id = (string)product["productId"];
+				int held = items[id] == null ? 0 : (int)items[id]["quantity"];
+				items[id] = new JObject { ["itemId"] = int.Parse(id), ["quantity"] = held + (int)product["quantity"] };
+				changed["items"][id] = items[id];
+			}
+			Bank(guild).Where(p => (int)p["quantity"] <= 0).ToList().ForEach(p => p.Remove());
+			gamer["gold"] = (long)gamer["gold"] - cost;
+			changed["gold"] = gamer["gold"];
+			stats["purchaseCount"] = (int)stats["purchaseCount"] + count;
+			var reply = Reply(user, new JObject());
+			reply["result"]["updated"] = new JObject { ["Gamer"] = new JArray(changed) };
+			return reply;
+		}
+
+		/// <summary>
+		/// Donates the gamer's items to the guild's stock; the gamer earns the donate amounts as
+		/// amber, up to the donate limit.
+		/// </summary>
+		JObject Donate(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var guild = MyGuild(user);
+			if (guild == null)
+			{
+				return Fail(NotInGuild, "not in a guild");
+			}
+			var gamer = (JObject)server.Player(user)["gamer"];
+			var items = (JObject)(gamer["items"] ?? (gamer["items"] = new JObject()));
+			foreach (var product in body["products"])
+			{
+				var held = items[(string)product["productId"]];
+				if (Trade(product) == null || (int)product["productType"] != ProductItem)
+				{
+					return Fail(NotTradable, "not traded in the bank");
+				}
+				if (held == null || (int)held["quantity"] < (int)product["quantity"])
+				{
+					return Fail(InvalidResourceIds, "the gamer does not hold these");
+				}
+			}
+			var stats = (JObject)GamerGuild(user)["bankStats"];
+			var changed = new JObject { ["id"] = gamer["id"], ["items"] = new JObject() };
+			foreach (var product in body["products"])
+			{
+				string id = (string)product["productId"];
+				int quantity = (int)product["quantity"];
+				items[id]["quantity"] = (int)items[id]["quantity"] - quantity;
+				changed["items"][id] = items[id];
+				var stock = Bank(guild).FirstOrDefault(p => Same(p, product));
+				if (stock == null)
+				{
+					Bank(guild).Add(new JObject { ["productType"] = ProductItem, ["productId"] = int.Parse(id), ["quantity"] = quantity });
+				}
+				else
+				{
+					stock["quantity"] = (int)stock["quantity"] + quantity;
+				}
+				int amber = (int)Trade(product)["DonateAmount"] * quantity;
+				stats["amberReceived"] = Math.Min(KeyValue("guild_bank_donate_max_amber"), (int)stats["amberReceived"] + amber);
+			}
+			var reply = Reply(user, new JObject());
+			reply["result"]["updated"] = new JObject { ["Gamer"] = new JArray(changed) };
+			return reply;
+		}
+
+		const int ProductItem = 0;
+
+		JObject MyGuild(string user)
+		{
+			var gamerGuild = GamerGuild(user);
+			return (int)gamerGuild["state"] == HasGuild ? Find((long)gamerGuild["guildId"]) : null;
+		}
+
+		/// <summary>The guild's stock, made on first use from data/guild.json's "bank".</summary>
+		JArray Bank(JObject guild)
+		{
+			return (JArray)(guild["bank"] ?? (guild["bank"] = server.Data("guild.json")["bank"].DeepClone()));
+		}
+
+		static bool Same(JToken a, JToken b)
+		{
+			return (int)a["productType"] == (int)b["productType"] && (int)a["productId"] == (int)b["productId"];
+		}
+
+		JToken Trade(JToken product)
+		{
+			return server.Data("master.json")["GuildBankTrade"].Children<JProperty>().Select(p => p.Value).FirstOrDefault(t => Same(new JObject { ["productType"] = t["ProductType"], ["productId"] = t["ProductId"] }, product));
+		}
+
+		int KeyValue(string key)
+		{
+			return int.Parse((string)server.Data("master.json")["KeyValue"].First(k => (string)k["Key"] == key)["Value"]);
 		}
 
 		JObject Create(string user, System.Net.HttpListenerRequest request, JObject body)
@@ -199,7 +350,8 @@ namespace GameServer
 					["name"] = player["gamer"]["nickname"],
 					["guildId"] = 0,
 					["guildRank"] = 0,
-					["state"] = NoGuild
+					["state"] = NoGuild,
+					["bankStats"] = new JObject { ["amberReceived"] = 0, ["amberFullyRechargeAt"] = 0, ["purchaseCount"] = 0, ["purchaseFullyRechargeAt"] = 0 }
 				};
 			}
 			return (JObject)player["gamerGuild"];
@@ -219,6 +371,7 @@ namespace GameServer
 		{
 			var copy = (JObject)guild.DeepClone();
 			copy.Remove("members");
+			copy.Remove("bank");
 			return copy;
 		}
 
