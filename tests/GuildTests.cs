@@ -140,6 +140,46 @@ public class GuildTests : GameServerTest
 		Assert.Equal(GuildBankModel.ErrorCode.InvalidResourceIds, reply.ErrorCode);
 	}
 
+	[Fact]
+	public void TheOwnerKicksAMemberOutOfTheGuild()
+	{
+		var guild = MakeGuild();
+		// Every player of the stand-in starts as data/login.json's gamer: the member gets an id of its own.
+		server.Player("member1")["gamer"]["id"] = 2002;
+		var joined = AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		long memberId = (long)joined["result"]["guildData"]["gamerGuild"]["id"];
+
+		// As VisitSceneController.Kick asks for the visited member.
+		bool kicked = false;
+		int error = 0;
+		new VisitSceneModel(null).Kick(memberId, () => kicked = true, code => error = code);
+		Engine.Run(2000, () => kicked || error != 0, 2);
+		Assert.Equal(0, error);
+
+		Assert.True(kicked);
+		// The member is in no guild any more: leaving fails.
+		Assert.Equal((int)ApplicationError.ERROR_GAMER_NOT_IN_GUILD, (int)AsPlayer("member1", "/guild/leave", "{}")["errorCode"]);
+	}
+
+	[Fact]
+	public void AMemberCannotRaiseTheRankOfTheOwner()
+	{
+		LogInToHome();
+		server.Player("owner")["gamer"]["id"] = 2001;
+		var created = AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
+		long guildId = (long)created["result"]["guild"]["id"];
+		long ownerId = (long)created["result"]["guildData"]["gamerGuild"]["id"];
+		bool joined = false;
+		new GuildHomeModel().Join(guildId, () => joined = true, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => joined, 2);
+
+		int error = 0;
+		new VisitSceneModel(null).ChangeRank(ownerId, (int)Const.GuildRank.Leader, rank => throw new Exception("changed"), code => error = code);
+		Engine.Run(2000, () => error != 0, 2);
+
+		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+	}
+
 	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
 	{
 		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;

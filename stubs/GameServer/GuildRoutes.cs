@@ -65,6 +65,32 @@ namespace GameServer
 				gamerGuild["guildRank"] = 0;
 				return Reply(user, new JObject());
 			});
+			s.Route("POST /guild/kick", (user, request, body) =>
+			{
+				var target = Subordinate(user, body);
+				if (target == null)
+				{
+					return Fail(Illegal, "only a higher rank removes a member");
+				}
+				var guild = MyGuild(user);
+				((JArray)guild["members"]).Where(id => (long)id == (long)target["id"]).ToList().ForEach(id => id.Remove());
+				guild["memberCount"] = ((JArray)guild["members"]).Count;
+				target["guildId"] = 0;
+				target["state"] = NoGuild;
+				target["guildRank"] = 0;
+				return Reply(user, new JObject());
+			});
+			s.Route("POST /guild/change_rank", (user, request, body) =>
+			{
+				var target = Subordinate(user, body);
+				int rank = int.Parse((string)body["rank"] ?? "0");
+				if (target == null || rank <= (int)GamerGuild(user)["guildRank"] || rank > Member)
+				{
+					return Fail(Illegal, "only a higher rank gives a lower rank");
+				}
+				target["guildRank"] = rank;
+				return Reply(user, new JObject());
+			});
 			s.Route("POST /guild/refresh", (user, request, body) => Reply(user, new JObject()));
 			s.Route("GET /guildbank/list", (user, request, body) =>
 			{
@@ -188,6 +214,24 @@ namespace GameServer
 		}
 
 		const int ProductItem = 0;
+
+		/// <summary>
+		/// The membership of the body's "id" when that gamer is in the user's guild and of a lower
+		/// rank (a larger rank number) than the user; otherwise null.
+		/// </summary>
+		JObject Subordinate(string user, JObject body)
+		{
+			var guild = MyGuild(user);
+			long id = long.Parse((string)body["id"] ?? "0");
+			string other;
+			if (guild == null || !users.TryGetValue(id, out other))
+			{
+				return null;
+			}
+			var target = GamerGuild(other);
+			bool inGuild = (int)target["state"] == HasGuild && (long)target["guildId"] == (long)guild["id"];
+			return inGuild && (int)target["guildRank"] > (int)GamerGuild(user)["guildRank"] ? target : null;
+		}
 
 		JObject MyGuild(string user)
 		{
