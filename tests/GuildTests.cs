@@ -180,6 +180,24 @@ public class GuildTests : GameServerTest
 		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
 	}
 
+	[Fact]
+	public void VisitingAGuildMemberOpensTheVisitSceneWithTheirProfile()
+	{
+		var guild = MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		server.Player("member1")["gamer"]["nickname"] = "Scout";
+		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+
+		// As PvpResultsPopupController opens a visit, with the deck type to show.
+		SceneRouter.ToVisitScene(2002, null, false, Const.DeckType.Normal);
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.VisitScene, 2);
+
+		var model = (VisitSceneModel)stack.Peek().Model;
+		Assert.Equal("Scout", model.Profile.Nickname);
+		Assert.Empty(model.MainDecks);
+	}
+
 	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
 	{
 		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;

@@ -91,6 +91,28 @@ namespace GameServer
 				target["guildRank"] = rank;
 				return Reply(user, new JObject());
 			});
+			s.Route("GET /gamer/profile", (user, request, body) =>
+			{
+				// A gamer seen by this server (the user, or a guild member who made a request).
+				GamerGuild(user);
+				string other;
+				if (!users.TryGetValue(long.Parse(request.QueryString["gamerId"] ?? "0"), out other))
+				{
+					throw new ServerError(404, 0, "no such gamer");
+				}
+				var gamer = server.Player(other)["gamer"];
+				var options = JObject.Parse(Uri.UnescapeDataString(request.QueryString["options"] ?? "{}"));
+				var profile = new JObject { ["id"] = gamer["id"], ["nickname"] = gamer["nickname"] };
+				// The stand-in's players keep no decks of their own: the asked-for decks are empty.
+				foreach (var deck in new[] { "Pve:decks", "Pvp:pvpDecks", "Platoon:platoonDecks", "Ugs:ugsDecks" })
+				{
+					if ((bool?)options["include" + deck.Split(':')[0] + "Deck"] == true)
+					{
+						profile[deck.Split(':')[1]] = new JArray();
+					}
+				}
+				return LocalGameServer.Result(new JObject { ["profile"] = profile });
+			});
 			s.Route("POST /guild/refresh", (user, request, body) => Reply(user, new JObject()));
 			s.Route("GET /guildbank/list", (user, request, body) =>
 			{
