@@ -198,6 +198,38 @@ public class GuildTests : GameServerTest
 		Assert.Empty(model.MainDecks);
 	}
 
+	[Fact]
+	public void AcceptingAJoinRequestMakesTheRequesterAMember()
+	{
+		var guild = MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		AsPlayer("member1", "/guild/request", "{\"id\":\"" + guild.Id + "\"}");
+
+		// As the guild home's request list accepts a request.
+		long accepted = 0;
+		new GuildHomeModel().Process(2002, true, (id, accept) => accepted = id, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => accepted != 0, 2);
+
+		Assert.Equal(2002, accepted);
+		// The requester is in the guild now: leaving succeeds.
+		Assert.True((bool)AsPlayer("member1", "/guild/leave", "{}")["success"]);
+	}
+
+	[Fact]
+	public void ProcessingAGamerWhoNeverAskedFails()
+	{
+		MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		// member1 is known to the server (a guild request of theirs, which fails: they are in none).
+		AsPlayer("member1", "/guild/leave", "{}");
+
+		int error = 0;
+		new GuildHomeModel().Process(2002, true, (id, accept) => throw new Exception("processed"), (code, reason) => error = code);
+		Engine.Run(2000, () => error != 0, 2);
+
+		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+	}
+
 	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
 	{
 		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;

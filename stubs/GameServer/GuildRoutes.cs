@@ -91,6 +91,35 @@ namespace GameServer
 				target["guildRank"] = rank;
 				return Reply(user, new JObject());
 			});
+			s.Route("POST /guild/process", (user, request, body) =>
+			{
+				// An officer (any rank above Member) takes or turns down a request to join the guild.
+				var guild = MyGuild(user);
+				string other;
+				if (guild == null || (int)GamerGuild(user)["guildRank"] >= Member || !users.TryGetValue(long.Parse((string)body["id"] ?? "0"), out other))
+				{
+					return Fail(Illegal, "no request to process");
+				}
+				var requester = GamerGuild(other);
+				if ((int)requester["state"] != Requested || (long)requester["guildId"] != (long)guild["id"])
+				{
+					return Fail(Illegal, "no request to process");
+				}
+				if ((bool)body["accept"])
+				{
+					if ((int)guild["memberCount"] >= maxMembers)
+					{
+						return Fail(Full, "guild is full");
+					}
+					Enter(other, guild, Member);
+				}
+				else
+				{
+					requester["guildId"] = 0;
+					requester["state"] = NoGuild;
+				}
+				return Reply(user, new JObject());
+			});
 			s.Route("GET /gamer/profile", (user, request, body) =>
 			{
 				// A gamer seen by this server (the user, or a guild member who made a request).
