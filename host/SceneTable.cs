@@ -29,6 +29,8 @@ public static class SceneTable
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
 		Add("GuidanceListScene", typeof(GuidanceListSceneController));
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
+		Add("GuildBankPopUpScene", typeof(GuildBankPopupController));
+		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
@@ -54,6 +56,7 @@ public static class SceneTable
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
+		Add("UgsListScene", typeof(UgsListSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

@@ -90,6 +90,163 @@ public class GuildTests : GameServerTest
 		Assert.Equal(1, stack.Depth);
 	}
 
+	[Fact]
+	public void OpeningTheGuildBankListsTheGuildsStock()
+	{
+		Guild guild = MakeGuild();
+		// As GuildBankSceneController binds its model: the controller opens the buy tab.
+		var model = new GuildBankModel(guild);
+		new GameObject("bank").AddComponent<GuildBankController>().Init(model);
+		Engine.Run(2000, () => model.ItemList.Count > 0, 2);
+
+		var item = Assert.Single(model.ItemList);
+		Assert.Equal(1, item.ProductId);
+		Assert.Equal(6, item.QuantityAvailable);
+		Assert.Equal(GuildBankModel.BankState.Buy, model.State);
+	}
+
+	[Fact]
+	public void BuyingFromTheBankTakesGoldAndUsesUpThePurchaseLimit()
+	{
+		MakeGuild();
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+
+		// The body GuildBankModel.BuySelected sends for two of item 1.
+		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"2\"}]}");
+
+		Assert.True(reply.Success);
+		Assert.Equal(gold - 2 * 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
+		Assert.Equal(5 - 2, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
+	}
+
+	[Fact]
+	public void BuyingPastThePurchaseLimitFailsWithTheBuyLimitCode()
+	{
+		MakeGuild();
+		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"6\"}]}");
+
+		Assert.False(reply.Success);
+		Assert.Equal(GuildBankModel.ErrorCode.GuildBankBuyLimit, reply.ErrorCode);
+	}
+
+	[Fact]
+	public void DonatingAnItemTheGamerDoesNotHoldFails()
+	{
+		MakeGuild();
+		var reply = Post("/guildbank/donate", "{\"products\": [{\"productUuid\":\"0\", \"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"1\"}]}");
+
+		Assert.False(reply.Success);
+		Assert.Equal(GuildBankModel.ErrorCode.InvalidResourceIds, reply.ErrorCode);
+	}
+
+	[Fact]
+	public void TheOwnerKicksAMemberOutOfTheGuild()
+	{
+		var guild = MakeGuild();
+		// Every player of the stand-in starts as data/login.json's gamer: the member gets an id of its own.
+		server.Player("member1")["gamer"]["id"] = 2002;
+		var joined = AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		long memberId = (long)joined["result"]["guildData"]["gamerGuild"]["id"];
+
+		// As VisitSceneController.Kick asks for the visited member.
+		bool kicked = false;
+		int error = 0;
+		new VisitSceneModel(null).Kick(memberId, () => kicked = true, code => error = code);
+		Engine.Run(2000, () => kicked || error != 0, 2);
+		Assert.Equal(0, error);
+
+		Assert.True(kicked);
+		// The member is in no guild any more: leaving fails.
+		Assert.Equal((int)ApplicationError.ERROR_GAMER_NOT_IN_GUILD, (int)AsPlayer("member1", "/guild/leave", "{}")["errorCode"]);
+	}
+
+	[Fact]
+	public void AMemberCannotRaiseTheRankOfTheOwner()
+	{
+		LogInToHome();
+		server.Player("owner")["gamer"]["id"] = 2001;
+		var created = AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
+		long guildId = (long)created["result"]["guild"]["id"];
+		long ownerId = (long)created["result"]["guildData"]["gamerGuild"]["id"];
+		bool joined = false;
+		new GuildHomeModel().Join(guildId, () => joined = true, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => joined, 2);
+
+		int error = 0;
+		new VisitSceneModel(null).ChangeRank(ownerId, (int)Const.GuildRank.Leader, rank => throw new Exception("changed"), code => error = code);
+		Engine.Run(2000, () => error != 0, 2);
+
+		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+	}
+
+	[Fact]
+	public void VisitingAGuildMemberOpensTheVisitSceneWithTheirProfile()
+	{
+		var guild = MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		server.Player("member1")["gamer"]["nickname"] = "Scout";
+		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+
+		// As PvpResultsPopupController opens a visit, with the deck type to show.
+		SceneRouter.ToVisitScene(2002, null, false, Const.DeckType.Normal);
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.VisitScene, 2);
+
+		var model = (VisitSceneModel)stack.Peek().Model;
+		Assert.Equal("Scout", model.Profile.Nickname);
+		Assert.Empty(model.MainDecks);
+	}
+
+	[Fact]
+	public void AcceptingAJoinRequestMakesTheRequesterAMember()
+	{
+		var guild = MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		AsPlayer("member1", "/guild/request", "{\"id\":\"" + guild.Id + "\"}");
+
+		// As the guild home's request list accepts a request.
+		long accepted = 0;
+		new GuildHomeModel().Process(2002, true, (id, accept) => accepted = id, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => accepted != 0, 2);
+
+		Assert.Equal(2002, accepted);
+		// The requester is in the guild now: leaving succeeds.
+		Assert.True((bool)AsPlayer("member1", "/guild/leave", "{}")["success"]);
+	}
+
+	[Fact]
+	public void ProcessingAGamerWhoNeverAskedFails()
+	{
+		MakeGuild();
+		server.Player("member1")["gamer"]["id"] = 2002;
+		// member1 is known to the server (a guild request of theirs, which fails: they are in none).
+		AsPlayer("member1", "/guild/leave", "{}");
+
+		int error = 0;
+		new GuildHomeModel().Process(2002, true, (id, accept) => throw new Exception("processed"), (code, reason) => error = code);
+		Engine.Run(2000, () => error != 0, 2);
+
+		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+	}
+
+	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
+	{
+		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;
+		Singleton<BBRequest>.Instance.Post<BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse>>(path, body, r => reply = r);
+		Engine.Run(2000, () => reply != null, 2);
+		return reply;
+	}
+
+	Guild MakeGuild()
+	{
+		LogInToHome();
+		Guild created = null;
+		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Bankers", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => created != null, 2);
+		return created;
+	}
+
 	/// <summary>A request as another player of the same server (their own SDK token).</summary>
 	Newtonsoft.Json.Linq.JObject AsPlayer(string user, string path, string body)
 	{
