@@ -158,30 +158,12 @@ public class PvpTests : GameServerTest
 		server.Player(User)["gamer"]["pvp"]["lp"] = 190;
 		SyncPvpStatus();
 		PvPSceneModel battle = Match();
-		Act(battle, 1);
-		Act(battle, 1);
-		Assert.Equal(PvPSceneModel.PvPMessageType.NormalEnd, Act(battle, 1));
-		PvpResult result = battle.BattleState.battleResult[Gamer.Id.ToString()];
+		PvpResult result = Win(battle);
 		GamerPvp pvp = SyncPvpStatus();
 		Assert.Equal((210, 3), (pvp.Lp, pvp.CurrentLeague));
 
-		// As PvPController.GoToPvpHome builds the popup's model; the match scene shows it.
-		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, null);
-		var next = Field<UnityEngine.GameObject>(null, "nextButton");
-		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
-		UnityEngine.Placeholders.MaxDepth = 3;
-		try
-		{
-			MVPStack.Instance.Push(new Popup(model, model.scene));
-			UnityEngine.Engine.Run(3000, () => next() != null, 2);
-		}
-		finally
-		{
-			UnityEngine.Placeholders.MaxDepth = 2;
-		}
-		// Hidden until the results have played, as the popup's prefab holds it.
-		next().SetActive(false);
-		UnityEngine.Engine.Run(3000, () => next().activeSelf, 2);
+		ShowResults(battle, result, Const.PvpBattleType.SQUAD);
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
 		Assert.Equal(BBLocalization.Get("ui_rank_up"), Field<UnityEngine.UI.Text>(null, "title")().text);
 		Assert.Equal("League 3", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
 	}
@@ -227,8 +209,50 @@ public class PvpTests : GameServerTest
 		PvpResult result = battle.BattleState.battleResult[Gamer.Id.ToString()];
 		Assert.Equal((95, 2, 1), (result.rankAfter, result.FromLeague, result.ToLeague));
 
-		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, null);
+		ShowResults(battle, result, Const.PvpBattleType.SQUAD);
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+		Assert.Equal(BBLocalization.Get("ui_pvp_defeat"), Field<UnityEngine.UI.Text>(null, "title")().text);
+		Assert.False(Field<PvpResultStatsController>(null, "statsController")().gameObject.activeSelf);
+		Assert.Equal("League 1", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
+	}
+
+	[Fact]
+	public void APlatoonMatchOpensOnItsBattlesAndBackGoesOnToTheWinsStats()
+	{
+		LogInToHome();
+		PvPSceneModel battle = Match();
+		PvpResult result = Win(battle);
+		// As PvPController.GoToPvpHome keeps a platoon's battles for the results.
+		result.SetPlatoonResult(new List<string> { Gamer.Id.ToString(), "9001", Gamer.Id.ToString() }, battle.BattleState.PlayerDeck, battle.BattleState.OpponentDeck);
+		PvpResultsPopupController popup = ShowResults(battle, result, Const.PvpBattleType.PLATOON);
+		var platoon = Field<PlatoonMatchResultController>(null, "platoonController")();
+		var stats = Field<PvpResultStatsController>(null, "statsController")();
+		Assert.True(platoon.gameObject.activeSelf);
+		Assert.False(stats.gameObject.activeSelf);
+		popup.OnBackButton();
+		Assert.False(platoon.gameObject.activeSelf);
+		Assert.True(stats.gameObject.activeSelf);
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+	}
+
+	/// <summary>Plays the match's turns to the end as the player acting each turn, and gives the player's result.</summary>
+	PvpResult Win(PvPSceneModel battle)
+	{
+		Act(battle, 1);
+		Act(battle, 1);
+		Assert.Equal(PvPSceneModel.PvPMessageType.NormalEnd, Act(battle, 1));
+		return battle.BattleState.battleResult[Gamer.Id.ToString()];
+	}
+
+	/// <summary>
+	/// Shows the results as PvPController.GoToPvpHome builds their model and the match scene pushes it;
+	/// Next stays hidden until the results have played, as the popup's prefab holds it.
+	/// </summary>
+	PvpResultsPopupController ShowResults(PvPSceneModel battle, PvpResult result, Const.PvpBattleType battleType)
+	{
+		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, battleType, Const.PvpRankType.LP, null, null);
 		var next = Field<UnityEngine.GameObject>(null, "nextButton");
+		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
 		UnityEngine.Placeholders.MaxDepth = 3;
 		try
 		{
@@ -240,10 +264,7 @@ public class PvpTests : GameServerTest
 			UnityEngine.Placeholders.MaxDepth = 2;
 		}
 		next().SetActive(false);
-		UnityEngine.Engine.Run(3000, () => next().activeSelf, 2);
-		Assert.Equal(BBLocalization.Get("ui_pvp_defeat"), Field<UnityEngine.UI.Text>(null, "title")().text);
-		Assert.False(Field<PvpResultStatsController>(null, "statsController")().gameObject.activeSelf);
-		Assert.Equal("League 1", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
+		return UnityEngine.Object.FindObjectsOfType<PvpResultsPopupController>().Single();
 	}
 
 	/// <summary>A private field of the results popup (or of one of its parts) once the popup is there.</summary>
