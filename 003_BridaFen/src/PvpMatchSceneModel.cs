@@ -53,6 +53,18 @@ public partial class PvpMatchSceneModel
 		}
 	}
 
+	private SquadModel pvpSquadModel;
+
+	/// <summary>The squads the player fights with: the platoon's in a platoon match, else the PvP squad.</summary>
+	public SquadModel squadModel {
+		get {
+			if (pvpSquadModel == null) {
+				pvpSquadModel = SquadModel.ForDeckType(PvpBattleType == Const.PvpBattleType.PLATOON ? Const.DeckType.Platoon : Const.DeckType.Pvp);
+			}
+			return pvpSquadModel;
+		}
+	}
+
 	private Gamer Gamer {
 		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
 	}
