@@ -235,6 +235,35 @@ public class PvpTests : GameServerTest
 		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
 	}
 
+	[Fact]
+	public void AnEmptyPvpEnergyIsRefilledForPremiumCurrencyBeforeTheSearch()
+	{
+		LogInToHome();
+		server.Player(User)["asc"] = 7;
+		SELLEVAN.Bank.BankTestHook.Balance = 7;
+		try
+		{
+			bool searched = false, aborted = false;
+			// As the PvP lobby starts a search that costs one battle energy, its refill at 5.
+			var start = new StartEnergyBattle(() => searched = true, "/purchase/pvpEnergy", () => 1, () => Gamer.BattleEnergy, () => 5, () => aborted = true);
+			start.Begin(null);
+			var stack = MVPStack.Instance;
+			UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().Any(v => v.StackItem == stack.Peek()), 2);
+			UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().Single(v => v.StackItem == stack.Peek()).OnRightButton();
+			UnityEngine.Engine.Run(2000, () => aborted, 2);
+
+			Assert.False(searched);
+			Assert.Equal(10, Gamer.BattleEnergy);
+			Assert.Equal(2, (int)server.Player(User)["asc"]);
+			start.Begin(null);
+			Assert.True(searched);
+		}
+		finally
+		{
+			SELLEVAN.Bank.BankTestHook.Balance = 0;
+		}
+	}
+
 	/// <summary>Plays the match's turns to the end as the player acting each turn, and gives the player's result.</summary>
 	PvpResult Win(PvPSceneModel battle)
 	{
