@@ -16,7 +16,14 @@ public static class SceneTable
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
+		Add("EquipmentConvertScene", typeof(EquipmentConvertSceneController));
+		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
+		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
+		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GachaListScene", typeof(GachaListSceneController));
+		Add("GachaResultsScene", typeof(GachaResultSceneController));
+		Add("GachaScene", typeof(GachaSceneController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
@@ -25,6 +32,7 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
+		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
@@ -32,6 +40,8 @@ public static class SceneTable
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
+		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
@@ -42,6 +52,8 @@ public static class SceneTable
 		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
+		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
