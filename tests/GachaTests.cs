@@ -256,4 +256,20 @@ public class GachaTests : GameServerTest
 		Assert.Equal("x 3", icons[0].quantity.text);
 		Assert.False(icons[1].gameObject.activeSelf);
 	}
+	[Fact]
+	public void FeaturedGachaRouteShowsTheListUntilTheGachaListTutorialStepIsDone()
+	{
+		LogInToHome();
+
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		var list = TopView<GachaListSceneController>();
+		Assert.Single(((GachaListModel)list.StackItem.Model).GachaResponse.GetAvailableGachas());
+
+		// Once the step is done (and the direct feature is on), the featured gacha opens over the list.
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.GachaList);
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		var gacha = TopView<GachaSceneController>();
+		Assert.True(((GachaSceneModel)gacha.StackItem.Model).Gacha.Featured);
+		Assert.Equal(2, BridaFen.MVP.MVPStack.Instance.Depth);
+	}
 }
