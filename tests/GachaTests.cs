@@ -272,4 +272,23 @@ public class GachaTests : GameServerTest
 		Assert.True(((GachaSceneModel)gacha.StackItem.Model).Gacha.Featured);
 		Assert.Equal(2, BridaFen.MVP.MVPStack.Instance.Depth);
 	}
+	[Fact]
+	public void TutorialGachaWithASquadTooSmallForItsPresetsReportsAnOutOfDateAccountAndCanBeSpunAgain()
+	{
+		LogInToHome();
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
+		var lottery = TopView<TutorialGachaSceneController>();
+
+		// The logged-in gamer has no squad, and the presets need three commanders.
+		lottery.OnSpinGacha();
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal("ERROR", ((StandardPopupDataModel)error.StackItem.Model).title);
+		error.OnRightButton();
+		Engine.Run(200, () => BridaFen.MVP.MVPStack.Instance.Peek().Model is TutorialGachaSceneModel, 2);
+
+		lottery.OnSpinGacha();
+		Assert.IsType<StandardPopupDataModel>(TopView<BridaFen.SceneTransitionManager.StandardPopupController>().StackItem.Model);
+		Assert.Equal(BridaFen.MVP.SceneName.TutorialGachaScene, BridaFen.MVP.MVPStack.Instance.CurrentScene);
+	}
 }
