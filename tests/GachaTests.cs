@@ -256,4 +256,39 @@ public class GachaTests : GameServerTest
 		Assert.Equal("x 3", icons[0].quantity.text);
 		Assert.False(icons[1].gameObject.activeSelf);
 	}
+	[Fact]
+	public void FeaturedGachaRouteShowsTheListUntilTheGachaListTutorialStepIsDone()
+	{
+		LogInToHome();
+
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		var list = TopView<GachaListSceneController>();
+		Assert.Single(((GachaListModel)list.StackItem.Model).GachaResponse.GetAvailableGachas());
+
+		// Once the step is done (and the direct feature is on), the featured gacha opens over the list.
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.GachaList);
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		var gacha = TopView<GachaSceneController>();
+		Assert.True(((GachaSceneModel)gacha.StackItem.Model).Gacha.Featured);
+		Assert.Equal(2, BridaFen.MVP.MVPStack.Instance.Depth);
+	}
+	[Fact]
+	public void TutorialGachaWithASquadTooSmallForItsPresetsReportsAnOutOfDateAccountAndCanBeSpunAgain()
+	{
+		LogInToHome();
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
+		var lottery = TopView<TutorialGachaSceneController>();
+
+		// The logged-in gamer has no squad, and the presets need three commanders.
+		lottery.OnSpinGacha();
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal("ERROR", ((StandardPopupDataModel)error.StackItem.Model).title);
+		error.OnRightButton();
+		Engine.Run(200, () => BridaFen.MVP.MVPStack.Instance.Peek().Model is TutorialGachaSceneModel, 2);
+
+		lottery.OnSpinGacha();
+		Assert.IsType<StandardPopupDataModel>(TopView<BridaFen.SceneTransitionManager.StandardPopupController>().StackItem.Model);
+		Assert.Equal(BridaFen.MVP.SceneName.TutorialGachaScene, BridaFen.MVP.MVPStack.Instance.CurrentScene);
+	}
 }
