@@ -201,4 +201,25 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(0, model.GetMaterialCount());
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 	}
+	[Fact]
+	public void PickingASoulForTheCommandersStatSlotSacrificesItAfterConfirming()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		// An awakening entry without race, affinity or rarity needs takes any soul.
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().CharacterAwakening[0] = new ThriftMasterData.CharacterAwakening { Id = 0 };
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		// As CommanderDetailSceneController opens the souls for its empty Wisdom slot.
+		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), Const.Stats.Wisdom, stack.Peek(), 0);
+		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 1).OnButtonClick();
+		TopView<SacrificeSoulPopupController>().OnRightButton();
+		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.False(Gamer.Souls.ContainsKey("1"));
+		// The client names the stat as the server keys it: "wis".
+		Assert.Equal(7, (int)state["characters"]["101"]["statsUnlockSouls"]["wis"]);
+	}
 }
