@@ -21,6 +21,9 @@ public static class SceneTable
 		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
 		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GachaListScene", typeof(GachaListSceneController));
+		Add("GachaResultsScene", typeof(GachaResultSceneController));
+		Add("GachaScene", typeof(GachaSceneController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
@@ -32,6 +35,7 @@ public static class SceneTable
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
@@ -48,6 +52,8 @@ public static class SceneTable
 		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
+		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
