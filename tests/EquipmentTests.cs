@@ -222,4 +222,30 @@ public class EquipmentTests : RosterTest
 		// The client names the stat as the server keys it: "wis".
 		Assert.Equal(7, (int)state["characters"]["101"]["statsUnlockSouls"]["wis"]);
 	}
+	[Fact]
+	public void TappingWornGearOnTheRosterOffersToTakeItOff()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ gear: { '2': { equippedBy: 101 } }, characters: { '101': { equipments: { '0': { type: 3, uuid: 2 } } } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			SceneRouter.ToEquipmentRosterScene();
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
+		// Worn gear offers only "unequip", not equip or sell.
+		TopView<EquipmentPoupController>().OnRightButton();
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
+		Assert.Empty(Gamer.Characters["101"].Equipments);
+		Assert.Equal(5000, Gamer.Gold);
+	}
 }
