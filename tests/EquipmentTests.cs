@@ -201,4 +201,51 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(0, model.GetMaterialCount());
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 	}
+	[Fact]
+	public void PickingASoulForTheCommandersStatSlotSacrificesItAfterConfirming()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		// An awakening entry without race, affinity or rarity needs takes any soul.
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().CharacterAwakening[0] = new ThriftMasterData.CharacterAwakening { Id = 0 };
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		// As CommanderDetailSceneController opens the souls for its empty Wisdom slot.
+		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), Const.Stats.Wisdom, stack.Peek(), 0);
+		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 1).OnButtonClick();
+		TopView<SacrificeSoulPopupController>().OnRightButton();
+		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.False(Gamer.Souls.ContainsKey("1"));
+		// The client names the stat as the server keys it: "wis".
+		Assert.Equal(7, (int)state["characters"]["101"]["statsUnlockSouls"]["wis"]);
+	}
+	[Fact]
+	public void TappingWornGearOnTheRosterOffersToTakeItOff()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ gear: { '2': { equippedBy: 101 } }, characters: { '101': { equipments: { '0': { type: 3, uuid: 2 } } } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			SceneRouter.ToEquipmentRosterScene();
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
+		// Worn gear offers only "unequip", not equip or sell.
+		TopView<EquipmentPoupController>().OnRightButton();
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
+		Assert.Empty(Gamer.Characters["101"].Equipments);
+		Assert.Equal(5000, Gamer.Gold);
+	}
 }
