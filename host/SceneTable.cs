@@ -9,6 +9,8 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
+		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
+		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
@@ -16,6 +18,7 @@ public static class SceneTable
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
+		Add("EnemySquadListPopupScene", typeof(EnemySquadListPopupController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
@@ -26,6 +29,7 @@ public static class SceneTable
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
+		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
@@ -34,12 +38,16 @@ public static class SceneTable
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
+		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
+		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageScene", typeof(StageSceneController));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("StrengthenSquadPopupScene", typeof(StrengthenSquadPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));

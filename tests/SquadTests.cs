@@ -1,3 +1,6 @@
+using UnityEngine;
+using System.Linq;
+using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -34,5 +37,33 @@ public class SquadTests : RosterTest
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/gamer/savePreset", "{\"slotId\":2,\"slotInfo\":{\"squads\":[{\"commanders\":[{\"commanderDmId\":101}]}]}}"));
 		var presets = Request<SupernovaResponseData<JObject>>("/gamer/getPresets");
 		Assert.Equal(101, (int)presets.Result["slots"]["2"]["squads"][0]["commanders"][0]["commanderDmId"]);
+	}
+}
+
+public class SquadSceneTests : RosterTest
+{
+	// Commanders 1 and 2 of the master data.
+	const string Roster = "{ gold: 5000, characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } }, "
+		+ "decks: { '0': { chars: [0, 0, 0, 0, 0] }, '1': { chars: [0, 0, 0, 0, 0] }, '2': { chars: [0, 0, 0, 0, 0] } } }";
+
+	SquadSceneController OpenSquadScene()
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		SceneRouter.ToCommanderScene();
+		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<SquadSceneController>() != null && !stack.IsLoading, 2);
+		return UnityEngine.Object.FindObjectOfType<SquadSceneController>();
+	}
+
+	[Fact]
+	public void TheAutoButtonFillsTheSquadsAndSavesThem()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		// Before the auto-select tutorial step the squads are filled at once and saved.
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1), 2);
+		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
+		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
+		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BridaFen.MVP;
 
 public class EnemySquadListPopupController : PopupController<EnemySquadListPopupModel>
 {

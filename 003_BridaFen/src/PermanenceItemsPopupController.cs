@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using BridaFen.MVP;
 using UnityEngine.UI;
 using ThriftMasterData;
 
@@ -69,7 +70,7 @@ public class PermanenceItemsPopupController : PopupController<PermanenceItemsPop
     private void OnItemClick(int itemId){
         var count = BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(itemId);
         if(count == 0){
-            CurrencyPopupManager.Show(OnClosePopup: UpdateAmounts, DefaultTab: CurrencyPopupModel.TabCategory.Bundle);
+            CurrencyPopupManager.Show(UpdateAmounts, UpdateAmounts, CurrencyPopupModel.TabCategory.Bundle);
             return;
         }
 

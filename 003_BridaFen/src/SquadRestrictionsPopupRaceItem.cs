@@ -14,7 +14,7 @@ public class SquadRestrictionsPopupRaceItem : SquadRestrictionsPopupBaseItem
         this.SetActive(checker, state);
 
         //制限条件を満たしていない場合は種族情報を表示する
-        if (state != SquadRestrictionsChecker.DescState.NotCondition)
+        if (state != SquadRestrictionsChecker.DescState.INVISIBLE)
         {
             for (int i = 0; i < raceIcons.Length; ++i)
             {

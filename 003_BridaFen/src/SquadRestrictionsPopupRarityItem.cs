@@ -11,7 +11,7 @@ public class SquadRestrictionsPopupRarityItem : SquadRestrictionsPopupBaseItem
         this.SetActive(checker, state);
 
         //制限条件を満たしていない場合はレアリティ情報を表示する
-        if (state != SquadRestrictionsChecker.DescState.NotCondition)
+        if (state != SquadRestrictionsChecker.DescState.INVISIBLE)
         {
             for (var i = 0; i < rarityStars.Length; ++i)
             {

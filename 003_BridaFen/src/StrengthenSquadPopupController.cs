@@ -1,4 +1,5 @@
 using UnityEngine;
+using BridaFen.MVP;
 using UnityEngine.UI;
 using ThriftMasterData;
 using System.Collections.Generic;
