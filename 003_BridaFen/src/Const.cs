@@ -541,6 +541,8 @@ public static partial class Const
 	public enum StageUnitMovementType
 	{
 		None = 0,
+		Free = 0,
+		Dash = 1,
 		WaitAndAttack = 2
 	};
 
