@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
@@ -65,5 +66,86 @@ public class SquadSceneTests : RosterTest
 		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
 		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
 		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
+	}
+
+	[Fact]
+	public void AFavoriteSavedFromTheSquadSceneLoadsBack()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		// As the squad scene's favorites button opens the presets: slot 0 saves the squads.
+		var sceneModel = new SquadSceneModel { squadModel = SquadModel.FromGamer };
+		var presets = new SquadPresetsSceneModel(sceneModel);
+		bool done = false;
+		presets.InitSquads(() => done = true);
+		Engine.Run(2000, () => done, 2);
+		done = false;
+		presets.SaveSquad(0, () => done = true);
+		Engine.Run(2000, () => done, 2);
+		Assert.Equal(1, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["presets"]["0"]["squads"][0]["commanders"][0]["commanderDmId"]);
+		// The squads are emptied, then the favorite brings them back.
+		sceneModel.squadModel.Decks.RemoveAllCharactersFromDecks();
+		string err;
+		Assert.True(presets.LoadSquad(0, out err));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(1));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(2));
+	}
+}
+
+public class ResearchTests : RosterTest
+{
+	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } } }";
+
+	static CharacterStats Commander(int id)
+	{
+		return new CharacterStats(Gamer.Characters[id.ToString()]);
+	}
+
+	bool Assign(int characterId, int researchId)
+	{
+		// As RosterSelectionSceneController's research mode asks before assigning.
+		bool assigned = false;
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		var popup = new ResearchAssignPopupModel(Commander(characterId), researchId, null, () => assigned = true);
+		Assert.True(popup.ShowPopup);
+		popup.OnAssignClick();
+		Engine.Run(2000, () => assigned || (stack.Depth > depth && !stack.IsLoading), 2);
+		return assigned;
+	}
+
+	[Fact]
+	public void ACommanderAssignedToAResearchWorksOnIt()
+	{
+		LogInWith(Roster);
+		Assert.True(Assign(1, 1));
+		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+		var roster = new ResearchAssignTableViewModel(SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1]);
+		Assert.Equal(1, roster.AssignedCharacter.Id);
+		// Asked again for the same research there is nothing to confirm.
+		Assert.False(new ResearchAssignPopupModel(Commander(1), 1).ShowPopup);
+	}
+
+	[Fact]
+	public void ACommanderMovedToAnotherResearchPausesTheFirst()
+	{
+		LogInWith(Roster);
+		Assert.True(Assign(1, 3));
+		Assert.True(Assign(1, 1));
+		var items = Gamer.Research.ProgressingItems;
+		Assert.Equal(0, items["3"].AssignedCharacter);
+		Assert.Equal(System.DateTime.MaxValue, items["3"].CompleteTime);
+		Assert.Equal(1, items["1"].AssignedCharacter);
+	}
+
+	[Fact]
+	public void ALockedResearchIsRefused()
+	{
+		LogInWith(Roster);
+		// Research 2 needs research 1 done first.
+		Assert.False(Assign(1, 2));
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(2));
 	}
 }

@@ -1,6 +1,9 @@
 // Stand-in for the game server's squad endpoints: preset slots (/gamer/getPresets, /gamer/savePreset)
 // kept in the player's state by slot id, and the squads of one mode (/gamer/setDecks, as
-// SquadModel.SaveDecks sends them) kept as the player's deck maps ({"0": {"chars": [...]}}).
+// SquadModel.SaveDecks sends them) kept as the player's deck maps ({"0": {"chars": [...]}}), and
+// research (/research/assign, /research/remove): a commander works on an unlocked research of the
+// master data (data/master.json "Research") until its Duration (hours) has passed.
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -51,9 +54,75 @@ namespace GameServer
 				gamer[DeckMaps[deckType]] = decks;
 				return LocalGameServer.Result(new JObject());
 			});
+			s.Route("POST /research/assign", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				int researchId = (int)body["research_id"];
+				int characterId = (int)body["char_id"];
+				RosterRoutes.Owned(gamer, characterId);
+				JToken research = s.Data("master.json")["Research"]?[researchId.ToString()];
+				if (research == null)
+				{
+					throw new ServerError(400, 5004, "no such research: " + researchId);
+				}
+				JObject state = Research(gamer);
+				var complete = state["completeItems"].Values<int>().ToList();
+				if (complete.Contains(researchId) && !(bool)research["Repeat"])
+				{
+					throw new ServerError(400, 5005, "research already complete");
+				}
+				if (research["Requires"].Values<int>().Any(id => !complete.Contains(id)))
+				{
+					throw new ServerError(400, 5006, "research still locked");
+				}
+				var items = (JObject)state["progressingItems"];
+				var changed = new JObject();
+				// A commander works on one research at a time: the one it leaves is paused.
+				foreach (var item in items.Properties().Where(p => (int)p.Value["assignedCharacter"] == characterId && p.Name != researchId.ToString()))
+				{
+					item.Value["assignedCharacter"] = 0;
+					item.Value["completeTime"] = System.DateTime.MaxValue;
+					changed[item.Name] = item.Value.DeepClone();
+				}
+				items[researchId.ToString()] = new JObject
+				{
+					["id"] = researchId,
+					["assignedCharacter"] = characterId,
+					["completeTime"] = System.DateTime.UtcNow.AddHours((double)research["Duration"]),
+					["savedProgression"] = 0,
+				};
+				changed[researchId.ToString()] = items[researchId.ToString()].DeepClone();
+				return RosterRoutes.Updated(gamer, new JObject { ["research"] = new JObject { ["progressingItems"] = changed } });
+			});
+			s.Route("POST /research/remove", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				string researchId = ((int)body["research_id"]).ToString();
+				var items = (JObject)Research(gamer)["progressingItems"];
+				if (items[researchId] == null)
+				{
+					throw new ServerError(400, 5007, "no commander works on research " + researchId);
+				}
+				items.Remove(researchId);
+				return RosterRoutes.Updated(gamer, new JObject { ["research"] = new JObject { ["progressingItems"] = new JObject { [researchId] = null } } });
+			});
 		}
 
 		static readonly string[] DeckMaps = { "decks", "pvpDecks", "ugsDecks", "platoonDecks", "raidDecks" };
+
+		static JObject Research(JObject gamer)
+		{
+			var state = (JObject)(gamer["research"] ?? (gamer["research"] = new JObject()));
+			if (state["completeItems"] == null)
+			{
+				state["completeItems"] = new JArray();
+			}
+			if (state["progressingItems"] == null)
+			{
+				state["progressingItems"] = new JObject();
+			}
+			return state;
+		}
 
 		static JObject Presets(LocalGameServer s, string user)
 		{
