@@ -35,6 +35,7 @@ public static class SceneTable
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));

@@ -149,3 +149,52 @@ public class ResearchTests : RosterTest
 		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(2));
 	}
 }
+
+public class SquadItemTests : RosterTest
+{
+	// Commander 1 fell in permanence event 501; the gamer holds one revive item (9) and one SP boost (12).
+	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 } }, items: { '9': { itemId: 9, quantity: 1 }, '12': { itemId: 12, quantity: 1 } }, "
+		+ "sd: { '501': { chars: { '1': { charId: 1, curHP: 0 } } } } }";
+
+	bool UsePermanenceItem(int itemId)
+	{
+		// As PermanenceItemsPopupController's item buttons use an item on the fallen commander.
+		bool used = false, closed = false;
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		new PermanenceItemsPopupModel(501, 1, () => used = true).UseItem(itemId, () => closed = true);
+		Engine.Run(2000, () => used || (stack.Depth > depth && !stack.IsLoading), 2);
+		return used && closed;
+	}
+
+	[Fact]
+	public void APermanenceItemBringsTheCommanderBack()
+	{
+		LogInWith(Roster);
+		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
+		Assert.True(UsePermanenceItem(9));
+		Assert.False(Gamer.Sd["501"].IsCharacterDead(1));
+		Assert.Equal(0, Gamer.ItemBalance(9));
+	}
+
+	[Fact]
+	public void APermanenceItemTheGamerLacksIsRefused()
+	{
+		LogInWith(Roster);
+		Assert.False(UsePermanenceItem(10));
+		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
+	}
+
+	[Fact]
+	public void AnSpBoostIsCountedInTheGamersEvent()
+	{
+		LogInWith(Roster);
+		// As SpSquadController.UseSpItem: no body, the server knows the running event.
+		SupernovaResponseData<SyncResponse> reply = null;
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/item/useSPItem", null, r => reply = r);
+		Engine.Run(2000, () => reply != null && Gamer.GetGamerEvent(501) != null, 2);
+		Assert.True(reply.Success);
+		Assert.Equal(1, Gamer.GetGamerEvent(501).SpItemsUsed[0].Amount);
+		Assert.Equal(0, Gamer.ItemBalance(12));
+	}
+}

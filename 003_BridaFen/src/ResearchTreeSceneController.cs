@@ -42,7 +42,7 @@ public class ResearchTreeSceneController : SceneController<ResearchTreeSceneMode
 
     public override void Awake()
     {
-        OnModelChanged += ResearchTreeSceneController_OnModelChanged;
+        base.Awake();
     }
 
 
@@ -50,7 +50,7 @@ public class ResearchTreeSceneController : SceneController<ResearchTreeSceneMode
     /// Prefab sizes are read here before any drawing, because DrawArrowLines lays out every arrow
     /// from these heights.
     /// </summary>
-    void ResearchTreeSceneController_OnModelChanged()
+    protected override void SceneController_OnModelChanged()
     {
         SoundManager.Instance.PlayMusic(SoundManager.BGM.Home);
         var rect = treeCell.transform as RectTransform;

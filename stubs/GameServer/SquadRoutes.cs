@@ -2,7 +2,10 @@
 // kept in the player's state by slot id, and the squads of one mode (/gamer/setDecks, as
 // SquadModel.SaveDecks sends them) kept as the player's deck maps ({"0": {"chars": [...]}}), and
 // research (/research/assign, /research/remove): a commander works on an unlocked research of the
-// master data (data/master.json "Research") until its Duration (hours) has passed.
+// master data (data/master.json "Research") until its Duration (hours) has passed. Items
+// (data/squad.json): /item/useSPItem spends one boost item of the running strategy-point event
+// (the client names none) and counts it in the gamer's event; /item/usePermanenceItem spends one
+// permanence item on a commander of the event, whose event state (HP, cooldown) starts afresh.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -106,9 +109,66 @@ namespace GameServer
 				items.Remove(researchId);
 				return RosterRoutes.Updated(gamer, new JObject { ["research"] = new JObject { ["progressingItems"] = new JObject { [researchId] = null } } });
 			});
+			s.Route("POST /item/useSPItem", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JToken evt = s.Data("squad.json")["spEvent"];
+				int itemId = (int)evt["spItemId"];
+				JObject changes = Spend(gamer, itemId);
+				JObject events = Child(gamer, "events");
+				JObject data = Child(events, (string)evt["id"]);
+				var used = (JArray)(data["spItemsUsed"] ?? (data["spItemsUsed"] = new JArray()));
+				JToken entry = used.FirstOrDefault(u => (int)u["id"] == itemId);
+				if (entry == null)
+				{
+					used.Add(entry = new JObject { ["id"] = itemId, ["amount"] = 0 });
+				}
+				entry["amount"] = (int)entry["amount"] + 1;
+				changes["events"] = new JObject { [(string)evt["id"]] = data.DeepClone() };
+				return RosterRoutes.Updated(gamer, changes);
+			});
+			s.Route("POST /item/usePermanenceItem", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				int itemId = (int)body["itemId"];
+				if (!s.Data("squad.json")["permanenceItems"].Values<int>().Contains(itemId))
+				{
+					throw new ServerError(400, 5008, "not a permanence item: " + itemId);
+				}
+				RosterRoutes.Owned(gamer, (int)body["characterId"]);
+				string characterId = ((int)body["characterId"]).ToString();
+				JObject chars = gamer["sd"]?[((int)body["eventId"]).ToString()]?["chars"] as JObject;
+				if (chars == null || chars[characterId] == null)
+				{
+					throw new ServerError(400, 5009, "the commander has no state in the event");
+				}
+				JObject changes = Spend(gamer, itemId);
+				chars.Remove(characterId);
+				changes["sd"] = new JObject { [((int)body["eventId"]).ToString()] = new JObject { ["chars"] = new JObject { [characterId] = null } } };
+				return RosterRoutes.Updated(gamer, changes);
+			});
 		}
 
 		static readonly string[] DeckMaps = { "decks", "pvpDecks", "ugsDecks", "platoonDecks", "raidDecks" };
+
+		/// <summary>One of the item is spent (refused when the gamer has none): the items change.</summary>
+		static JObject Spend(JObject gamer, int itemId)
+		{
+			JObject items = Child(gamer, "items");
+			string key = itemId.ToString();
+			int held = items[key] == null ? 0 : (int)items[key]["quantity"];
+			if (held < 1)
+			{
+				throw new ServerError(400, 2002, "no item " + itemId + " left");
+			}
+			items[key] = new JObject { ["itemId"] = itemId, ["quantity"] = held - 1 };
+			return new JObject { ["items"] = new JObject { [key] = items[key].DeepClone() } };
+		}
+
+		static JObject Child(JObject parent, string name)
+		{
+			return (JObject)(parent[name] ?? (parent[name] = new JObject()));
+		}
 
 		static JObject Research(JObject gamer)
 		{
