@@ -92,6 +92,50 @@ public class SquadSceneTests : RosterTest
 		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(1));
 		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(2));
 	}
+
+	[Fact]
+	public void ACommanderDroppedOnAnotherSquadsSlotSwapsPlaces()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		// The scene's two squads of five slots, as its prefab holds them.
+		var squads = new SquadInitializer[2];
+		for (int i = 0; i < squads.Length; i++)
+		{
+			squads[i] = new GameObject("Squad" + i).AddComponent<SquadInitializer>();
+			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
+			for (int j = 0; j < 5; j++)
+			{
+				squads[i].commanderInitializers[j] = new GameObject("Slot" + j).AddComponent<SquadCommanderInitializer>();
+				squads[i].commanderInitializers[j].statsReference = null;
+			}
+		}
+		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller.squadController, squads);
+		var model = SquadModel.FromGamer;
+		controller.squadController.Init(model);
+		var from = squads[0].commanderInitializers[0];
+		var to = squads[1].commanderInitializers[1];
+		int moved = from.CharacterStats.Id;
+		// As DroppableSquadSlot takes the dragged commander, then DraggableSquadSlot the one it held.
+		to.UpdateCharacter(from.CharacterStats, true);
+		from.UpdateCharacter(null, true);
+		Assert.Equal(moved, model.Decks.GetCharacterAtPos(1, 1));
+		Assert.Equal(0, model.Decks.GetCharacterAtPos(0, 0));
+		Assert.Equal(moved, squads[1].commanderInitializers[1].CharacterStats.Id);
+		// Leaving the scene saves the squads as they now are.
+		bool saved = false;
+		controller.StartCoroutine(Saved(controller.squadController.SaveDecks(), () => saved = true));
+		Engine.Run(2000, () => saved, 2);
+		Assert.Equal(moved, (int)state["decks"]["1"]["chars"][1]);
+	}
+
+	static System.Collections.IEnumerator Saved(System.Collections.IEnumerator save, System.Action done)
+	{
+		yield return save;
+		done();
+	}
 }
 
 public class ResearchTests : RosterTest
