@@ -1,3 +1,7 @@
+using UnityEngine;
+using System.Linq;
+using BridaFen.Common;
+using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -34,5 +38,207 @@ public class SquadTests : RosterTest
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/gamer/savePreset", "{\"slotId\":2,\"slotInfo\":{\"squads\":[{\"commanders\":[{\"commanderDmId\":101}]}]}}"));
 		var presets = Request<SupernovaResponseData<JObject>>("/gamer/getPresets");
 		Assert.Equal(101, (int)presets.Result["slots"]["2"]["squads"][0]["commanders"][0]["commanderDmId"]);
+	}
+}
+
+public class SquadSceneTests : RosterTest
+{
+	// Commanders 1 and 2 of the master data.
+	const string Roster = "{ gold: 5000, characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } }, "
+		+ "decks: { '0': { chars: [0, 0, 0, 0, 0] }, '1': { chars: [0, 0, 0, 0, 0] }, '2': { chars: [0, 0, 0, 0, 0] } } }";
+
+	SquadSceneController OpenSquadScene()
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		SceneRouter.ToCommanderScene();
+		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<SquadSceneController>() != null && !stack.IsLoading, 2);
+		return UnityEngine.Object.FindObjectOfType<SquadSceneController>();
+	}
+
+	[Fact]
+	public void TheAutoButtonFillsTheSquadsAndSavesThem()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		// Before the auto-select tutorial step the squads are filled at once and saved.
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1), 2);
+		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
+		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
+		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
+	}
+
+	[Fact]
+	public void AFavoriteSavedFromTheSquadSceneLoadsBack()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		// As the squad scene's favorites button opens the presets: slot 0 saves the squads.
+		var sceneModel = new SquadSceneModel { squadModel = SquadModel.FromGamer };
+		var presets = new SquadPresetsSceneModel(sceneModel);
+		bool done = false;
+		presets.InitSquads(() => done = true);
+		Engine.Run(2000, () => done, 2);
+		done = false;
+		presets.SaveSquad(0, () => done = true);
+		Engine.Run(2000, () => done, 2);
+		Assert.Equal(1, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["presets"]["0"]["squads"][0]["commanders"][0]["commanderDmId"]);
+		// The squads are emptied, then the favorite brings them back.
+		sceneModel.squadModel.Decks.RemoveAllCharactersFromDecks();
+		string err;
+		Assert.True(presets.LoadSquad(0, out err));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(1));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(2));
+	}
+
+	[Fact]
+	public void ACommanderDroppedOnAnotherSquadsSlotSwapsPlaces()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		// The scene's two squads of five slots, as its prefab holds them.
+		var squads = new SquadInitializer[2];
+		for (int i = 0; i < squads.Length; i++)
+		{
+			squads[i] = new GameObject("Squad" + i).AddComponent<SquadInitializer>();
+			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
+			for (int j = 0; j < 5; j++)
+			{
+				squads[i].commanderInitializers[j] = new GameObject("Slot" + j).AddComponent<SquadCommanderInitializer>();
+				squads[i].commanderInitializers[j].statsReference = null;
+			}
+		}
+		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller.squadController, squads);
+		var model = SquadModel.FromGamer;
+		controller.squadController.Init(model);
+		var from = squads[0].commanderInitializers[0];
+		var to = squads[1].commanderInitializers[1];
+		int moved = from.CharacterStats.Id;
+		// As DroppableSquadSlot takes the dragged commander, then DraggableSquadSlot the one it held.
+		to.UpdateCharacter(from.CharacterStats, true);
+		from.UpdateCharacter(null, true);
+		Assert.Equal(moved, model.Decks.GetCharacterAtPos(1, 1));
+		Assert.Equal(0, model.Decks.GetCharacterAtPos(0, 0));
+		Assert.Equal(moved, squads[1].commanderInitializers[1].CharacterStats.Id);
+		// Leaving the scene saves the squads as they now are.
+		bool saved = false;
+		controller.StartCoroutine(Saved(controller.squadController.SaveDecks(), () => saved = true));
+		Engine.Run(2000, () => saved, 2);
+		Assert.Equal(moved, (int)state["decks"]["1"]["chars"][1]);
+	}
+
+	static System.Collections.IEnumerator Saved(System.Collections.IEnumerator save, System.Action done)
+	{
+		yield return save;
+		done();
+	}
+}
+
+public class ResearchTests : RosterTest
+{
+	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } } }";
+
+	static CharacterStats Commander(int id)
+	{
+		return new CharacterStats(Gamer.Characters[id.ToString()]);
+	}
+
+	bool Assign(int characterId, int researchId)
+	{
+		// As RosterSelectionSceneController's research mode asks before assigning.
+		bool assigned = false;
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		var popup = new ResearchAssignPopupModel(Commander(characterId), researchId, null, () => assigned = true);
+		Assert.True(popup.ShowPopup);
+		popup.OnAssignClick();
+		Engine.Run(2000, () => assigned || (stack.Depth > depth && !stack.IsLoading), 2);
+		return assigned;
+	}
+
+	[Fact]
+	public void ACommanderAssignedToAResearchWorksOnIt()
+	{
+		LogInWith(Roster);
+		Assert.True(Assign(1, 1));
+		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+		var roster = new ResearchAssignTableViewModel(SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1]);
+		Assert.Equal(1, roster.AssignedCharacter.Id);
+		// Asked again for the same research there is nothing to confirm.
+		Assert.False(new ResearchAssignPopupModel(Commander(1), 1).ShowPopup);
+	}
+
+	[Fact]
+	public void ACommanderMovedToAnotherResearchPausesTheFirst()
+	{
+		LogInWith(Roster);
+		Assert.True(Assign(1, 3));
+		Assert.True(Assign(1, 1));
+		var items = Gamer.Research.ProgressingItems;
+		Assert.Equal(0, items["3"].AssignedCharacter);
+		Assert.Equal(System.DateTime.MaxValue, items["3"].CompleteTime);
+		Assert.Equal(1, items["1"].AssignedCharacter);
+	}
+
+	[Fact]
+	public void ALockedResearchIsRefused()
+	{
+		LogInWith(Roster);
+		// Research 2 needs research 1 done first.
+		Assert.False(Assign(1, 2));
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(2));
+	}
+}
+
+public class SquadItemTests : RosterTest
+{
+	// Commander 1 fell in permanence event 501; the gamer holds one revive item (9) and one SP boost (12).
+	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 } }, items: { '9': { itemId: 9, quantity: 1 }, '12': { itemId: 12, quantity: 1 } }, "
+		+ "sd: { '501': { chars: { '1': { charId: 1, curHP: 0 } } } } }";
+
+	bool UsePermanenceItem(int itemId)
+	{
+		// As PermanenceItemsPopupController's item buttons use an item on the fallen commander.
+		bool used = false, closed = false;
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		new PermanenceItemsPopupModel(501, 1, () => used = true).UseItem(itemId, () => closed = true);
+		Engine.Run(2000, () => used || (stack.Depth > depth && !stack.IsLoading), 2);
+		return used && closed;
+	}
+
+	[Fact]
+	public void APermanenceItemBringsTheCommanderBack()
+	{
+		LogInWith(Roster);
+		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
+		Assert.True(UsePermanenceItem(9));
+		Assert.False(Gamer.Sd["501"].IsCharacterDead(1));
+		Assert.Equal(0, Gamer.ItemBalance(9));
+	}
+
+	[Fact]
+	public void APermanenceItemTheGamerLacksIsRefused()
+	{
+		LogInWith(Roster);
+		Assert.False(UsePermanenceItem(10));
+		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
+	}
+
+	[Fact]
+	public void AnSpBoostIsCountedInTheGamersEvent()
+	{
+		LogInWith(Roster);
+		// As SpSquadController.UseSpItem: no body, the server knows the running event.
+		SupernovaResponseData<SyncResponse> reply = null;
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/item/useSPItem", null, r => reply = r);
+		Engine.Run(2000, () => reply != null && Gamer.GetGamerEvent(501) != null, 2);
+		Assert.True(reply.Success);
+		Assert.Equal(1, Gamer.GetGamerEvent(501).SpItemsUsed[0].Amount);
+		Assert.Equal(0, Gamer.ItemBalance(12));
 	}
 }
