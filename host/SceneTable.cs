@@ -29,6 +29,8 @@ public static class SceneTable
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
+		Add("RaidBossListScene", typeof(RaidBossListSceneController), typeof(RaidBossRefreshController));
+		Add("RaidBossResultScene", typeof(RaidBossResultSceneController), typeof(RaidBossRefreshController), typeof(RaidBossStatsController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));

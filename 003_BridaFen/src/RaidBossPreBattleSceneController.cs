@@ -151,7 +151,7 @@ public class RaidBossPreBattleSceneController : SceneController<RaidBossPreBattl
 		{
 			if(i < model.DeckSize)
 			{
-				isDeckReady |= playerSlots[i].SetLeader(i + 1, gamer.RaidDecks.GetCharacterAtPos(i), Const.CommanderStatsMultiplierState.Active);
+				isDeckReady |= playerSlots[i].SetLeader(i + 1, gamer.RaidDecks.GetCharacterAtPos(i, 0), Const.CommanderStatsMultiplierState.Active);
 			}
 			else
 			{

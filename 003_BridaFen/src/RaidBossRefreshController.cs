@@ -84,16 +84,16 @@ public class RaidBossRefreshController : MonoBehaviour
     return shouldRefresh;
   }
 
-  public IEnumerator WaitForRefresh(System.Action cb = null) {
+  public IEnumerator WaitForRefresh(System.Action onRefresh = null) {
     while(isRefreshing) {
       yield return null;
     }
-    if(cb != null) {
-      cb();
+    if(onRefresh != null) {
+      onRefresh();
     }
   }
 
-  public void RemoveRBInstance(string[] rbIds) {
+  public void RemoveRBInstance(params string[] rbIds) {
     var rbSync = new RaidBossSync();
     // Builds a new sync object from a copy of the list, so the stored model is replaced through
     // Set instead of changed in place; ids that are not there are ignored.

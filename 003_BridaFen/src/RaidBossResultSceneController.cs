@@ -181,7 +181,7 @@ public class RaidBossResultSceneController : SceneController<RaidBossResultsScen
                 return;
               }
 
-              StandardPopupDataModel popupModel = StandardPopupDataModel.Full(title, message, localizedOKText: BBLocalization.Get("rb_share_ok"));
+              StandardPopupDataModel popupModel = StandardPopupDataModel.Full(title, message, null, null, BBLocalization.Get("rb_share_ok"), null);
               Singleton<MVPStack>.Instance.Push(new Popup(popupModel, popupModel.scene, true));
           });
     }
@@ -191,7 +191,7 @@ public class RaidBossResultSceneController : SceneController<RaidBossResultsScen
         string title = BBLocalization.Get("raidboss_share_fail_title", "Failed");
         string message = BBLocalization.Get("raidboss_share_expire_message", "Can't ask for help because this boss has escaped.");
 
-        StandardPopupDataModel popupModel = StandardPopupDataModel.Full(title, message, localizedOKText: BBLocalization.Get("rb_share_ok"), okCallback: delegate
+        StandardPopupDataModel popupModel = StandardPopupDataModel.Full(title, message, null, null, BBLocalization.Get("rb_share_ok"), delegate
             {
             // Once the popup is dismissed the screen switches to the expired layout.
             UpdateUI(RaidBossStatus.EXPIRED);

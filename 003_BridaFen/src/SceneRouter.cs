@@ -368,7 +368,7 @@ public static class SceneRouter {
         }
     }
 
-    public static void ToStageListScene(int regionId, Action onSquadInCombatCancel = null, bool replaceAll = false) {
+    public static void ToStageListScene(int regionId, Action onSquadInCombatCancel = null, bool replaceAll = false, bool hideRaidChest = false) {
         var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
         if (gamer.IsInStage) {
             ShowStageInProgressPopup(onSquadInCombatCancel);

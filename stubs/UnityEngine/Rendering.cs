@@ -298,6 +298,8 @@ namespace UnityEngine
 
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
+		public int anisoLevel { get; set; }
+		public bool generateMips { get; set; }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
