@@ -29,8 +29,8 @@ public static class SceneTable
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
-		Add("RaidBossListScene", typeof(RaidBossListSceneController), typeof(RaidBossRefreshController));
-		Add("RaidBossResultScene", typeof(RaidBossResultSceneController), typeof(RaidBossRefreshController), typeof(RaidBossStatsController));
+		Add("RaidBossListScene", typeof(RaidBossRefreshController), typeof(RaidBossListSceneController));
+		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));

@@ -1,6 +1,11 @@
-// Stand-in for the game server's raid boss endpoints (/raidboss/list, /raidboss/claim): the
-// player's raid bosses come from data/raidboss.json; a boss with no HP left whose finisher,
-// MVP or junior MVP is the player can be claimed once.
+// Stand-in for the game server's raid boss endpoints (/raidboss/list, claim, remove, share,
+// startBattle, battleCmd, battleForfeit; /purchase/rbBattleEnergy). The player's raid bosses and
+// the live raid event come from data/raidboss.json (the bosses are found at the first call); the
+// fight uses the player's deck of data/battle.json against the boss, on the turn rule of
+// BattleRoutes. A boss with no HP left can be claimed once; its finisher is the one who took its
+// last HP. A fight ends when the boss falls (defeated_by_us), when its escape turns run out
+// (out_of_turns) or when the player's squad falls.
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -10,41 +15,199 @@ namespace GameServer
 	{
 		public void Register(LocalGameServer s)
 		{
-			s.Route("POST /raidboss/list", (user, request, body) =>
-				LocalGameServer.Result(new JObject { ["raidBossList"] = Bosses(s, user) }));
+			s.Route("GET /raidboss/list", (user, request, body) => List(s, user));
 			s.Route("POST /raidboss/claim", (user, request, body) =>
 				LocalGameServer.Result(Claim(s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
+			s.Route("POST /raidboss/remove", (user, request, body) =>
+				LocalGameServer.Result(Remove(s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
+			s.Route("POST /raidboss/share", (user, request, body) =>
+			{
+				var boss = Boss(s, user, (string)body?["rbId"]);
+				boss["canBeShared"] = false;
+				return LocalGameServer.Result(new JObject { ["sharedWith"] = new JArray() });
+			});
+			s.Route("POST /raidboss/startBattle", (user, request, body) => Start(s, user, body));
+			s.Route("POST /raidboss/battleCmd", (user, request, body) =>
+				LocalGameServer.Result(Command(s, s.Player(user), (string)body?["battle_cmd"])));
+			s.Route("POST /raidboss/battleForfeit", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				var boss = Fighting(player, s);
+				player.Remove("raidBattle");
+				return LocalGameServer.Result(new JObject {
+					["battleEnd"] = true, ["endResult"] = "enemy", ["endReason"] = "forfeit", ["raidBossInstance"] = boss.DeepClone(), ["events"] = new JArray() });
+			});
+			s.Route("POST /purchase/rbBattleEnergy", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				int price = (int)s.Data("master.json")["Purchase"]["20"]["AscCost"];
+				int balance = (int?)player["asc"] ?? 0;
+				if (balance < price)
+					throw new ServerError(400, 0, "not enough premium currency");
+				player["asc"] = balance - price;
+				player["gamer"]["raidBossEnergy"] = player["gamerSync"]["maxRaidBossBattleEnergy"];
+				return Updated(player, new JObject());
+			});
 		}
 
-		static JArray Bosses(LocalGameServer s, string user)
+		/// <summary>The bosses found and the live raid event (the reply's sync carries the event status).</summary>
+		static JObject List(LocalGameServer s, string user)
+		{
+			return LocalGameServer.Result(new JObject {
+				["raidBossList"] = Bosses(s, user),
+				["eventStatus"] = new JObject { ["events"] = new JArray(s.Data("raidboss.json")["event"]) } });
+		}
+
+		static JObject Bosses(LocalGameServer s, string user)
 		{
 			var player = s.Player(user);
 			if (player["raidBosses"] == null)
-				player["raidBosses"] = s.Data("raidboss.json")["raidBossList"];
-			return (JArray)player["raidBosses"];
+			{
+				var bosses = (JObject)s.Data("raidboss.json")["raidBossList"];
+				foreach (var boss in bosses.PropertyValues())
+					boss["createdAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				player["raidBosses"] = bosses;
+			}
+			return (JObject)player["raidBosses"];
 		}
 
-		public static JObject Claim(JObject player, JArray bosses, JArray ids)
+		static JObject Boss(LocalGameServer s, string user, string id)
 		{
-			long me = (long)(player["id"] ?? 0);
-			var claimed = new JArray();
-			var mvp = new JArray();
-			var junior = new JArray();
+			var boss = id == null ? null : Bosses(s, user)[id];
+			if (boss == null)
+				throw new ServerError(400, 1003005, "raid boss not available");
+			return (JObject)boss;
+		}
+
+		public static JObject Claim(JObject player, JObject bosses, JArray ids)
+		{
+			var reply = Claimed();
 			foreach (var id in ids ?? new JArray())
 			{
-				var boss = bosses.FirstOrDefault(b => (string)b["id"] == (string)id);
+				var boss = bosses[(string)id];
 				if (boss == null || (int)(boss["hp"] ?? 0) > 0)
 					throw new ServerError(400, 1003010, "raid boss not finished");
-				claimed.Add((string)id);
-				if ((long)(boss["mvpId"] ?? 0) == me)
-					mvp.Add((string)id);
-				if ((long)(boss["juniorMvpId"] ?? 0) == me)
-					junior.Add((string)id);
-				boss.Remove();
+				Take(player, reply, (JObject)boss);
 			}
+			return reply;
+		}
+
+		/// <summary>Removes the bosses; one defeated in the meantime is claimed instead, as the client expects.</summary>
+		public static JObject Remove(JObject player, JObject bosses, JArray ids)
+		{
+			var reply = Claimed();
+			foreach (var id in ids ?? new JArray())
+			{
+				var boss = bosses[(string)id] as JObject;
+				if (boss != null && (int)(boss["hp"] ?? 0) <= 0)
+					Take(player, reply, boss);
+				else
+					bosses.Remove((string)id);
+			}
+			return reply;
+		}
+
+		static JObject Claimed()
+		{
 			return new JObject {
-				["claimedRaidBossesIds"] = claimed, ["mvpRaidBossesIds"] = mvp, ["juniorMvpRaidBossesIds"] = junior,
+				["claimedRaidBossesIds"] = new JArray(), ["mvpRaidBossesIds"] = new JArray(), ["juniorMvpRaidBossesIds"] = new JArray(),
 				["guildBonusRaidBossesIds"] = new JArray() };
+		}
+
+		static void Take(JObject player, JObject reply, JObject boss)
+		{
+			long me = (long)(player["gamer"]["id"] ?? 0);
+			var id = (string)boss["id"];
+			((JArray)reply["claimedRaidBossesIds"]).Add(id);
+			if ((long)(boss["mvpId"] ?? 0) == me)
+				((JArray)reply["mvpRaidBossesIds"]).Add(id);
+			if ((long)(boss["juniorMvpId"] ?? 0) == me)
+				((JArray)reply["juniorMvpRaidBossesIds"]).Add(id);
+			boss.Parent.Remove();
+		}
+
+		/// <summary>Pays the battle energy and sets the player's deck against the boss; a boss no longer alive answers its end reason.</summary>
+		static JObject Start(LocalGameServer s, string user, JObject body)
+		{
+			var player = s.Player(user);
+			var boss = Boss(s, user, (string)body?["raidBossInstanceId"]);
+			var master = s.Data("master.json")["RaidBoss"][(string)boss["defId"]];
+			if ((int)boss["hp"] <= 0)
+				return LocalGameServer.Result(new JObject { ["endReason"] = "defeated_by_other_player", ["raidBossInstance"] = boss.DeepClone() });
+			if ((long)boss["createdAt"] + (int)master["TimeLimitInMin"] * 60 <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+				return LocalGameServer.Result(new JObject { ["endReason"] = "expired", ["raidBossInstance"] = boss.DeepClone() });
+			var gamer = (JObject)player["gamer"];
+			int cost = Math.Max(1, (int?)body["battleEnergy"] ?? 1);
+			int energy = (int?)gamer["raidBossEnergy"] ?? (int)player["gamerSync"]["maxRaidBossBattleEnergy"];
+			if (energy < cost)
+				throw new ServerError(400, 0, "not enough raid boss energy");
+			gamer["raidBossEnergy"] = energy - cost;
+			var data = s.Data("raidboss.json")["boss"];
+			var enemy = new JObject { ["nickname"] = master["Name"], ["teamName"] = "enemy", ["characters"] = new JArray(new JObject {
+				["id"] = 100, ["charId"] = boss["defId"], ["curHP"] = boss["hp"], ["hp"] = master["Hp"], ["atk"] = data["atk"], ["def"] = data["def"], ["isRaidBoss"] = true }) };
+			var deck = s.Data("battle.json")["player"];
+			player["raidBattle"] = new JObject { ["id"] = boss["id"], ["turns"] = 0, ["player"] = deck, ["enemy"] = enemy };
+			return Updated(player, new JObject {
+				["playerUnit"] = deck.DeepClone(), ["enemyUnit"] = enemy.DeepClone(), ["events"] = new JArray(),
+				["raidBossInitInstance"] = new JObject { ["id"] = boss["id"], ["defId"] = boss["defId"], ["currentHp"] = boss["hp"] } });
+		}
+
+		static JObject Fighting(JObject player, LocalGameServer s)
+		{
+			var battle = player["raidBattle"];
+			if (battle == null)
+				throw new ServerError(400, 1003001, "no battle");
+			return (JObject)player["raidBosses"][(string)battle["id"]];
+		}
+
+		/// <summary>One turn of the fight: the damage the boss took is kept on the boss, with the player as its attacker.</summary>
+		public static JObject Command(LocalGameServer s, JObject player, string command)
+		{
+			var boss = Fighting(player, s);
+			var battle = (JObject)player["raidBattle"];
+			var bossUnit = battle["enemy"]["characters"][0];
+			int from = (int)bossUnit["curHP"];
+			var reply = BattleRoutes.Command(new JObject { ["battle"] = battle.DeepClone(), ["gamer"] = player["gamer"] }, command);
+			foreach (var team in new[] { "player", "enemy" })
+				battle[team]["characters"] = reply["updatedUnits"][(string)battle[team]["teamName"]]["characters"].DeepClone();
+			int hp = (int)battle["enemy"]["characters"][0]["curHP"];
+			battle["turns"] = (int)battle["turns"] + 1;
+
+			var gamer = player["gamer"];
+			var me = (string)gamer["id"];
+			var attackers = (JObject)boss["attackers"];
+			var attacker = attackers[me] ?? (attackers[me] = new JObject { ["_id"] = gamer["id"], ["nickname"] = gamer["nickname"], ["damage"] = 0, ["timesAttacked"] = 0 });
+			attacker["damage"] = (int)attacker["damage"] + from - hp;
+			attacker["updatedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			boss["hp"] = hp;
+
+			var escape = (int)s.Data("master.json")["RaidBoss"][(string)boss["defId"]]["EscapeBattleTurns"];
+			if (hp <= 0)
+			{
+				boss["finisherId"] = gamer["id"];
+				boss["mvpId"] = attackers.PropertyValues().OrderByDescending(a => (int)a["damage"]).First()["_id"];
+				reply["endReason"] = "defeated_by_us";
+			}
+			else if (!(bool)reply["battleEnd"] && (int)battle["turns"] >= escape)
+			{
+				reply["battleEnd"] = true;
+				reply["endResult"] = battle["enemy"]["teamName"];
+				reply["endReason"] = "out_of_turns";
+			}
+			if ((bool)reply["battleEnd"])
+			{
+				attacker["timesAttacked"] = (int)attacker["timesAttacked"] + 1;
+				reply["raidBossInstance"] = boss.DeepClone();
+				player.Remove("raidBattle");
+			}
+			return reply;
+		}
+
+		static JObject Updated(JObject player, JObject result)
+		{
+			var gamer = player["gamer"];
+			result["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["raidBossEnergy"] = gamer["raidBossEnergy"] }) };
+			return LocalGameServer.Result(result);
 		}
 	}
 }
