@@ -61,6 +61,17 @@ public class BattleTests : GameServerTest
 		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 	}
 
+	[Fact]
+	public void ACaptureCountsOnlyForTheUnitWhoseBattleIdAndCharacterBothMatch()
+	{
+		var pve = new PvESceneModel();
+		pve.SetBattleActionResponse(new BattleActionResponse { captured = new[] {
+			new BattleCapture { Id = 11, CharId = 1, Captured = true }, new BattleCapture { Id = 12, CharId = 2, Captured = false } } });
+		Assert.Equal(BattleBaseModel.CaptureState.Success, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 1 }));
+		Assert.Equal(BattleBaseModel.CaptureState.Fail, pve.CheckCapture(new BattleCharacter { id = 12, characterId = 2 }));
+		Assert.Equal(BattleBaseModel.CaptureState.None, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 2 }));
+	}
+
 	/// <summary>Stands in for the battle scene file's unit slots.</summary>
 	class UnitSlots : MonoBehaviour
 	{

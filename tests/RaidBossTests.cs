@@ -66,15 +66,70 @@ public class RaidBossTests : GameServerTest
 		Assert.Equal(new[] { "rb2" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 	}
 
-	[Fact]
-	public void AFightThatTakesTheBossesLastHpEndsOnTheResultScreenWhichClaimsIt()
+	/// <summary>
+	/// The battle scene as RaidBossPreBattleSceneController's start pushes it, for the boss at one
+	/// energy; RaidBossBattleController asks /raidboss/startBattle itself.
+	/// </summary>
+	RaidBossSceneModel StartFight(string bossId)
 	{
 		LogInToHome();
 		Refresh();
+		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
 		Placeholders.MaxDepth = 4;
+		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
+		var raid = new RaidBossSceneModel();
+		raid.RaidBossInstanceInfo = new RaidBossSceneModel.RaidBossInfo(1) { RaidBossInstanceId = bossId, EnergyUsed = 1 };
+		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(raid)), StackBehaviour.ReplaceAll);
+		Engine.Run(3000, () => raid.BattleInitialized(), 2);
+		Assert.True(raid.BattleInitialized());
+		return raid;
+	}
+
+	/// <summary>Runs frames until the scene loads; the cut-ins on the way end as their animation's handler ends them (the prefabs are blank).</summary>
+	static void RunUntilLoaded(string scene)
+	{
+		Engine.Run(3000, () =>
+		{
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.Close();
+			return Engine.LoadedScenes.Contains(scene);
+		}, 2);
+		Assert.Contains(scene, Engine.LoadedScenes);
+	}
+
+	[Fact]
+	public void AFightThatTakesTheBossesLastHpEndsOnTheResultScreenWhichClaimsIt()
+	{
 		try
 		{
-			Fight();
+			var raid = StartFight("rb2");
+			Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
+			var boss = raid.GetBattleCharacters(Const.Team.Enemy)[0];
+			Assert.True(boss.IsRaidBoss);
+			Assert.Equal(60, boss.HPCurrent);
+			Assert.Equal(500, boss.hpMax);
+
+			// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
+			var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", BindingFlags.NonPublic | BindingFlags.Instance);
+			for (int turn = 0; turn < 5 && raid.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
+			{
+				foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
+				{
+					touch.SetValue(selector, true);
+					var tap = new UnityEngine.EventSystems.PointerEventData(null);
+					selector.OnPointerDown(tap);
+					selector.OnPointerUp(tap);
+					selector.OnClick();
+				}
+				Engine.Run(3000, () => raid.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+			}
+			Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
+
+			// The result screen of a defeated boss claims it at once and shows the rewards.
+			RunUntilLoaded("RaidBossRewardsPopupScene");
+			Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
+			Refresh();
+			Assert.Equal(new[] { "rb1" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 		}
 		finally
 		{
@@ -82,46 +137,52 @@ public class RaidBossTests : GameServerTest
 		}
 	}
 
-	void Fight()
+	static SupernovaResponseData<RaidBossServerModels.RaidBossBattleInitResponse> Start(string bossId, int energy)
 	{
-		// The battle scene as RaidBossPreBattleSceneController's start pushes it, for boss rb2 at one energy.
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
-		var raid = new RaidBossSceneModel();
-		raid.RaidBossInstanceInfo = new RaidBossSceneModel.RaidBossInfo(1) { RaidBossInstanceId = "rb2", EnergyUsed = 1 };
-		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(raid)), StackBehaviour.ReplaceAll);
-		Engine.Run(3000, () => raid.BattleInitialized(), 2);
-		Assert.True(raid.BattleInitialized());
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
-		Assert.True(raid.GetBattleCharacters(Const.Team.Enemy)[0].IsRaidBoss);
-
-		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", BindingFlags.NonPublic | BindingFlags.Instance);
-		for (int turn = 0; turn < 5 && raid.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
-		{
-			foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
-			{
-				touch.SetValue(selector, true);
-				var tap = new UnityEngine.EventSystems.PointerEventData(null);
-				selector.OnPointerDown(tap);
-				selector.OnPointerUp(tap);
-				selector.OnClick();
-			}
-			Engine.Run(3000, () => raid.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-		}
-		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
-		// The result cut-ins end as their animation's handler ends them (the prefabs are blank).
-		Engine.Run(3000, () =>
-		{
-			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-				cutin.Close();
-			return Engine.LoadedScenes.Contains("RaidBossRewardsPopupScene");
-		}, 2);
-		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
-		Assert.Contains("RaidBossRewardsPopupScene", Engine.LoadedScenes);
-		Refresh();
-		Assert.Equal(new[] { "rb1" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
+		SupernovaResponseData<RaidBossServerModels.RaidBossBattleInitResponse> reply = null;
+		RaidBossBattleController.CallRaidBossStartBattle(
+			new RaidBossServerModels.RaidBossBattleInitRequest { RaidBossInstanceId = bossId, BattleEnergy = energy }, r => reply = r);
+		Engine.Run(2000, () => reply != null, 2);
+		return reply;
 	}
 
-	/// <summary>Stands in for the battle scene file's unit slots.</summary>
+	[Fact]
+	public void AFightPaysItsEnergyAndOneBeyondTheEnergyLeftIsRefused()
+	{
+		LogInToHome();
+		Refresh();
+		Assert.True(Start("rb2", 3).Success);
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
+		// The refusal goes to BBRequest's error popup, not to the caller.
+		Assert.Null(Start("rb2", 1));
+		Assert.Equal("StandardPopupScene", Engine.LoadedScenes.Last());
+	}
+
+	[Fact]
+	public void ABossAlreadyDefeatedAnswersItsEndReasonAndTakesNoEnergy()
+	{
+		LogInToHome();
+		Refresh();
+		var reply = Start("rb1", 1);
+		Assert.True(reply.Success);
+		Assert.Equal("defeated_by_other_player", reply.Result.endReason);
+		Assert.Equal(RaidBossStatus.DEFEATED, reply.Result.RaidBossInstance.Status);
+		Assert.Null(reply.Result.player);
+		Assert.True(Start("rb2", 3).Success);
+	}
+
+	[Fact]
+	public void RaidEndReasonsDecideTheWinnerWhateverTheEndResult()
+	{
+		LogInToHome();
+		var raid = new RaidBossSceneModel { playerTeamName = "player", opponentTeamName = "enemy" };
+		raid.SetBattleActionResponse(new BattleActionResponse { battleEnd = true, endResult = "enemy", endReason = "defeated_by_other_player" });
+		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
+		raid.SetBattleActionResponse(new BattleActionResponse { battleEnd = true, endResult = "player", endReason = "out_of_turns" });
+		Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, raid.GetBattleProgress());
+	}
+
+	/// <summary>Stands in for the battle scene file's unit slots and its raid boss unit prefab (whose full character is the boss's proxy and animator).</summary>
 	class UnitSlots : MonoBehaviour
 	{
 		void Awake()
@@ -129,6 +190,10 @@ public class RaidBossTests : GameServerTest
 			var view = GetComponent<BattleSceneController>();
 			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
 			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
+			view.raidBossBattleUnitPrefab = new GameObject("raid_boss_unit").AddComponent<RaidBossBattleUnit>();
+			var boss = new GameObject("raid_boss");
+			boss.AddComponent<RaidBossCharacterAnimController>();
+			view.raidBossBattleUnitPrefab.fullCharacter = boss.AddComponent<RaidBossCharacterProxy>();
 		}
 	}
 }
