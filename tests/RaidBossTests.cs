@@ -43,12 +43,12 @@ public class RaidBossTests : GameServerTest
 		Assert.Equal(50, EventStatus.GetCurrentRaidEvent().Id);
 
 		var rows = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList");
-		Assert.Equal(new[] { "rb2", "rb1" }, rows.Select(r => r.Id).ToArray());
-		Assert.Equal(new[] { RaidBossStatus.ALIVE, RaidBossStatus.DEFEATED }, rows.Select(r => r.Status).ToArray());
-		Assert.Equal(2, ((RaidBossListDataSource)Field<UITableView>(list, "_tableView").DataSource).NumberOfCells);
-		// One boss waits for its rewards and none has escaped.
+		Assert.Equal(new[] { "rb2", "rb1", "rb3" }, rows.Select(r => r.Id).ToArray());
+		Assert.Equal(new[] { RaidBossStatus.ALIVE, RaidBossStatus.DEFEATED, RaidBossStatus.EXPIRED }, rows.Select(r => r.Status).ToArray());
+		Assert.Equal(3, ((RaidBossListDataSource)Field<UITableView>(list, "_tableView").DataSource).NumberOfCells);
+		// One boss waits for its rewards and one has escaped.
 		Assert.True(Field<BBButton>(list, "_rewardAllButton").interactable);
-		Assert.False(Field<BBButton>(list, "_removeAllButton").interactable);
+		Assert.True(Field<BBButton>(list, "_removeAllButton").interactable);
 	}
 
 	[Fact]
@@ -61,9 +61,22 @@ public class RaidBossTests : GameServerTest
 		Assert.Contains("RaidBossRewardsPopupScene", Engine.LoadedScenes);
 		var rewards = Object.FindObjectOfType<RaidBossRewardsPopupController>();
 		Assert.NotNull(rewards);
-		// The server keeps only the boss still alive.
+		// The server keeps the bosses not taken.
 		Refresh();
-		Assert.Equal(new[] { "rb2" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
+		Assert.Equal(new[] { "rb2", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
+	}
+
+	[Fact]
+	public void RemoveAllDropsTheEscapedBossesWithoutRewards()
+	{
+		var list = OpenList();
+		list.OnRemoveAllClick();
+		Engine.Run(2000, () => !SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.ContainsKey("rb3"), 2);
+
+		Assert.Equal(new[] { "rb1", "rb2" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.OrderBy(k => k).ToArray());
+		Assert.DoesNotContain("RaidBossRewardsPopupScene", Engine.LoadedScenes);
+		Refresh();
+		Assert.Equal(new[] { "rb1", "rb2" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 	}
 
 	/// <summary>
@@ -129,7 +142,7 @@ public class RaidBossTests : GameServerTest
 			RunUntilLoaded("RaidBossRewardsPopupScene");
 			Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
 			Refresh();
-			Assert.Equal(new[] { "rb1" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
+			Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 		}
 		finally
 		{

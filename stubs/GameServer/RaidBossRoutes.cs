@@ -1,6 +1,7 @@
 // Stand-in for the game server's raid boss endpoints (/raidboss/list, claim, remove, share,
 // startBattle, battleCmd, battleForfeit; /purchase/rbBattleEnergy). The player's raid bosses and
-// the live raid event come from data/raidboss.json (the bosses are found at the first call); the
+// the live raid event come from data/raidboss.json (the bosses are found at the first call, when
+// those without a time are made); the
 // fight uses the player's deck of data/battle.json against the boss, on the turn rule of
 // BattleRoutes. A boss with no HP left can be claimed once; its finisher is the one who took its
 // last HP. A fight ends when the boss falls (defeated_by_us), when its escape turns run out
@@ -64,7 +65,7 @@ namespace GameServer
 			if (player["raidBosses"] == null)
 			{
 				var bosses = (JObject)s.Data("raidboss.json")["raidBossList"];
-				foreach (var boss in bosses.PropertyValues())
+				foreach (var boss in bosses.PropertyValues().Where(b => b["createdAt"] == null))
 					boss["createdAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				player["raidBosses"] = bosses;
 			}
