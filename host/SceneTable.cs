@@ -44,6 +44,8 @@ public static class SceneTable
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
+		Add("RaidBossListScene", typeof(RaidBossRefreshController), typeof(RaidBossListSceneController));
+		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));

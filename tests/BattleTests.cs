@@ -61,6 +61,50 @@ public class BattleTests : GameServerTest
 		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 	}
 
+	[Fact]
+	public void AForfeitedPvEBattleIsLostWithoutTheRewardGold()
+	{
+		LogInToHome();
+		Placeholders.MaxDepth = 4;
+		try
+		{
+			SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
+			Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
+			var pve = new PvESceneModel();
+			MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
+			Engine.Run(3000, () => pve.BattleInitialized(), 2);
+			int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+			// The forfeit button goes out after it has been held for three seconds.
+			Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
+			Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+			Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, pve.GetBattleProgress());
+			Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+			// The lose cut-in ends as its animation's handler ends it (the prefab is blank); the battle goes back to the stage.
+			Engine.Run(3000, () =>
+			{
+				foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+					cutin.Close();
+				return Engine.LoadedScenes.Contains("StageScene");
+			}, 2);
+			Assert.Equal("StageScene", Engine.LoadedScenes.Last());
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+	}
+
+	[Fact]
+	public void ACaptureCountsOnlyForTheUnitWhoseBattleIdAndCharacterBothMatch()
+	{
+		var pve = new PvESceneModel();
+		pve.SetBattleActionResponse(new BattleActionResponse { captured = new[] {
+			new BattleCapture { Id = 11, CharId = 1, Captured = true }, new BattleCapture { Id = 12, CharId = 2, Captured = false } } });
+		Assert.Equal(BattleBaseModel.CaptureState.Success, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 1 }));
+		Assert.Equal(BattleBaseModel.CaptureState.Fail, pve.CheckCapture(new BattleCharacter { id = 12, characterId = 2 }));
+		Assert.Equal(BattleBaseModel.CaptureState.None, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 2 }));
+	}
+
 	/// <summary>Stands in for the battle scene file's unit slots.</summary>
 	class UnitSlots : MonoBehaviour
 	{
