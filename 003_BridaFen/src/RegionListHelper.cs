@@ -107,7 +107,7 @@ public static class RegionListHelper
                 UIViewStack.Instance.Push (new UISceneController (Scene.StageScene), StackBehaviour.Replace);
             }
         });
-        UIViewStack.Instance.Push (new UIPopupSceneController (popup, popup.scene), StackBehaviour.None);
+        UIViewStack.Instance.Push (new UIPopupSceneController (popup), StackBehaviour.None);
     }
 
     public static void ShowEventLockedPopupYesNo ()
@@ -115,13 +115,13 @@ public static class RegionListHelper
         var popup = StandardPopupDataModel.NoYes(Localization.instance.Get ("popup_title_event_unlock"), Localization.instance.Get ("popup_content_event_unlock"),
                                                  () => GotoRegionList (false));
 
-        UIViewStack.Instance.Push (new UIPopupSceneController (popup, popup.scene), StackBehaviour.None);
+        UIViewStack.Instance.Push (new UIPopupSceneController (popup), StackBehaviour.None);
     }
 
     public static void ShowEventLockedPopupOk ()
     {
         var popup = StandardPopupDataModel.Ok(Localization.instance.Get ("popup_title_event_unlock"), Localization.instance.Get ("popup_content_event_unlock"));
 
-        UIViewStack.Instance.Push (new UIPopupSceneController (popup, popup.scene), StackBehaviour.None);
+        UIViewStack.Instance.Push (new UIPopupSceneController (popup), StackBehaviour.None);
     }
 }

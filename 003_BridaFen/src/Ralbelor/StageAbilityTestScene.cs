@@ -8,9 +8,9 @@ namespace Ralbelor
     /// </summary>
     public class StageAbilityTestScene : MonoBehaviour
     {
-        public StageScene.StageTile stageTileA; // Attacker
-        public StageScene.StageTile stageTileB; // Target
-        public StageScene.StageTile stageTileC; // Range 1
+        public StageTile stageTileA; // Attacker
+        public StageTile stageTileB; // Target
+        public StageTile stageTileC; // Range 1
 
         public float time;                      // Time to complete the circle
         public float angle;                     // Degree of the circle
