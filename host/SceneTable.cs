@@ -31,6 +31,7 @@ public static class SceneTable
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
@@ -38,7 +39,8 @@ public static class SceneTable
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
-		Add("StageScene", typeof(StageSceneController));
+		Add("StageResultsScene", typeof(StageResultsSceneController));
+		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));

@@ -5,6 +5,7 @@
 // GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -89,7 +90,9 @@ namespace GameServer
 				["turn"] = 1,
 				["turnLimit"] = data["turnLimit"],
 				["skillPt"] = 0,
-				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"] } },
+				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"], ["leaderId"] = 1,
+					["chars"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["charId"] = 1, ["curHP"] = 100, ["maxHP"] = 100, ["lv"] = 1, ["maxLv"] = 10 } } } },
+				["visitedTiles"] = new JArray(data["startTileId"]),
 			};
 			player["gamerCurrentStage"] = stage;
 			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
@@ -109,6 +112,10 @@ namespace GameServer
 			}
 			int prevTile = (int)unit["tileId"];
 			unit["tileId"] = body["tile_id"];
+			if (!((JArray)stage["visitedTiles"]).Any(t => (int)t == (int)body["tile_id"]))
+			{
+				((JArray)stage["visitedTiles"]).Add(body["tile_id"]);
+			}
 			var data = server.Data("campaign.json")["stages"][(string)stage["stageId"]];
 			var moved = Event(MovePlayer, new JObject { ["unitId"] = unit["id"], ["prevTileId"] = prevTile, ["nextTileId"] = body["tile_id"] });
 			if ((int)body["tile_id"] == (int)data["goalTileId"])
@@ -118,7 +125,12 @@ namespace GameServer
 				var gamer = (JObject)server.Player(user)["gamer"];
 				bool firstClear = (int)gamer["highestStage"] < (int)stage["stageId"];
 				gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage["stageId"]);
-				return Events(stage, moved, Event(StageWin, Result(stage, true, firstClear)));
+				var reply = Events(stage, moved, Event(StageWin, Result(stage, true, firstClear)));
+				// The stage counts as cleared in the player's progress (GamerProgress.StatusType.Cleared).
+				var progress = (JObject)server.Player(user)["gamerProgress"];
+				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = new JObject() };
+				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
+				return reply;
 			}
 			stage["turn"] = (int)stage["turn"] + 1;
 			stage["skillPt"] = Math.Min(100, (int)stage["skillPt"] + 20);
