@@ -4,7 +4,7 @@ using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
 using BridaFen.UIStack;
 
-public static class RegionListHelper
+public static partial class RegionListHelper
 {
     public static bool IsEventSDExist
     {
