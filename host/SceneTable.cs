@@ -16,7 +16,14 @@ public static class SceneTable
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
+		Add("EquipmentConvertScene", typeof(EquipmentConvertSceneController));
+		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
+		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
+		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
+		Add("GachaListScene", typeof(GachaListSceneController));
+		Add("GachaResultsScene", typeof(GachaResultSceneController));
+		Add("GachaScene", typeof(GachaSceneController));
 		Add("GiftScene", typeof(GiftSceneController));
 		Add("GoldShopPopupScene", typeof(GoldShopController));
 		Add("GooglePlaySettingsScene", typeof(GooglePlaySettingsSceneController));
@@ -25,13 +32,17 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
 		Add("LoginScene", typeof(LoginSceneController));
+		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
+		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
+		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
@@ -43,6 +54,8 @@ public static class SceneTable
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
+		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

@@ -1,5 +1,10 @@
+using System.Linq;
+using BridaFen.Common;
+using BridaFen.SceneTransitionManager;
+using BridaFen.MVP;
 using BridaFen.Supernova.Client;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 public class EquipmentTests : RosterTest
@@ -50,5 +55,150 @@ public class EquipmentTests : RosterTest
 		Assert.True(response.Result.NewlyAwakened);
 		Assert.True(Gamer.Characters["101"].Awakened);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
+	}
+	/// <summary>The client's master rows of gear 1 and soul 7, as roster.json prices them.</summary>
+	static void ClientEquipmentMasterData()
+	{
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Gear = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Gear> { { 1, new ThriftMasterData.Gear { Name = "Sword", Rarity = 1, Attack = 10, SellValue = 60 } } };
+		master.Souls = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Souls> { { 7, new ThriftMasterData.Souls { Name = "Soul", Rarity = 1, Hp = 10, SellValue = 40 } } };
+	}
+
+	/// <summary>The view of the scene or popup on top of the stack, once it is there.</summary>
+	static T TopView<T>() where T : View
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		Engine.Run(2000, () => Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
+		return Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
+	}
+
+	[Fact]
+	public void TheEquipmentRosterSellsTheTappedGear()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		// The roster scene's tab bar is the roster kind, with a materials tab.
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			SceneRouter.ToEquipmentRosterScene();
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
+		cell.OnButtonClick();
+		// Equip (right) or sell (left): sell, then yes on the confirmation.
+		TopView<EquipmentPoupController>().OnLeftButton();
+		TopView<StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !Gamer.Gear.ContainsKey("2"), 2);
+		Assert.Equal(5060, Gamer.Gold);
+		Assert.Equal(5060, (int)state["gold"]);
+	}
+	[Fact]
+	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		// As CommanderDetailSceneController opens an empty slot 0.
+		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), 0, Const.EquipmentViewProductType.Gear, false);
+		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
+		TopView<EquipmentPoupController>().OnRightButton();
+		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
+		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
+	}
+
+	// The multi-sell's cells can't be built here: their rarity backgrounds come from an art
+	// library the stand-in has blank, so the request is sent as EquipmentMultiSellController sends it.
+	[Fact]
+	public void MultiSellSellsAllTheListedGearForTheirSumOrNoneIfOneIsWorn()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 }, '4': { id: 1, uuid: 4, equippedBy: 101 } } }"));
+		var response = Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[2,3]}");
+		Assert.Equal(120, response.Result.Price);
+		Assert.Equal(new[] { 2, 3 }, response.Result.Ids);
+		Assert.Equal(5120, Gamer.Gold);
+		// A refusal ends the client's session, so it comes last.
+		state.Merge(JObject.Parse("{ gear: { '5': { id: 1, uuid: 5, equippedBy: 0 } } }"));
+		Assert.Null(Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[5,4]}"));
+		Assert.Equal(5120, (int)state["gold"]);
+		Assert.Equal(new[] { "4", "5" }, ((JObject)state["gear"]).Properties().Select(p => p.Name).OrderBy(n => n).ToArray());
+	}
+	[Fact]
+	public void TheMaterialsTabSellsAllOfTheTappedMaterialAtItsPrice()
+	{
+		LogInWith(Armory);
+		state.Merge(JObject.Parse("{ items: { '301': { itemId: 301, quantity: 4 } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Item[301] = new ThriftMasterData.Item { Id = 301, Name = "Iron", ItemType = 2 };
+		master.MaterialPrice = new System.Collections.Generic.Dictionary<int, ThriftMasterData.MaterialPrice> { { 301, new ThriftMasterData.MaterialPrice(301, 25) } };
+		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
+		try
+		{
+			// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
+			// are built once: their cells under a closed list get no placeholders on a rebuild).
+			var model = new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material);
+			Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene, model));
+			TopView<EquipmentRosterSceneController>();
+		}
+		finally
+		{
+			Placeholders.Substitutes.Clear();
+		}
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is MaterialStats).OnButtonClick();
+		var popup = TopView<SellMaterialPopupController>();
+		popup.OnSelectAll();
+		popup.OnSellButton();
+		Engine.Run(2000, () => Gamer.ItemBalance(301) == 0, 2);
+		Assert.Equal(0, Gamer.ItemBalance(301));
+		Assert.Equal(5100, Gamer.Gold);
+		Assert.Equal(5100, (int)state["gold"]);
+	}
+	[Fact]
+	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
+	{
+		LogInWith(Armory);
+		for (int uuid = 10; uuid < 15; uuid++)
+		{
+			state["gear"][uuid.ToString()] = JObject.Parse("{ id: 1, equippedBy: 0, uuid: " + uuid + " }");
+		}
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		master.Gear[1].Craftable = true;
+		master.Gear[2] = new ThriftMasterData.Gear { Name = "Blade", Rarity = 2, Attack = 20, SellValue = 150 };
+		master.GearCrafting = new System.Collections.Generic.List<ThriftMasterData.GearCrafting> { new ThriftMasterData.GearCrafting { Rarity = 1, CraftingCost = 500, SuccessRate = 1 } };
+		// As SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take
+		// the dropped gear (the scene's list can't be built here: the rarity backgrounds' art
+		// library is blank in the stand-in).
+		var model = new EquipmentConvertSceneModel(Const.ProductType.Gear);
+		for (int i = 0; i < 5; i++)
+		{
+			model.SetMaterialAtIndex(i, new GearStats(Gamer.Gear[(10 + i).ToString()]));
+		}
+		Assert.Equal(2, model.GetPredictedResultRarity());
+		Assert.Equal(500, model.GetConvertCost());
+		EquipmentStats crafted = null;
+		model.Convert(result => crafted = result);
+		Engine.Run(2000, () => crafted != null, 2);
+		Assert.Equal("Blade", crafted.Name);
+		Assert.Equal(4500, Gamer.Gold);
+		Assert.Equal(0, model.GetMaterialCount());
+		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 	}
 }
