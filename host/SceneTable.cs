@@ -53,6 +53,7 @@ public static class SceneTable
 		Add("StageResultsScene", typeof(StageResultsSceneController));
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
+		Add("StrengthenSquadPopupScene", typeof(StrengthenSquadPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using BridaFen.MVP;
 using ThriftMasterData;
 using System.Collections.Generic;
 
