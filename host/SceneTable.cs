@@ -48,6 +48,7 @@ public static class SceneTable
 		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
+		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
@@ -61,7 +62,8 @@ public static class SceneTable
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
-		Add("StageScene", typeof(StageSceneController));
+		Add("StageResultsScene", typeof(StageResultsSceneController));
+		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("StrengthenSquadPopupScene", typeof(StrengthenSquadPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));

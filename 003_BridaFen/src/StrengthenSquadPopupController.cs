@@ -1,6 +1,7 @@
 using UnityEngine;
 using BridaFen.MVP;
 using UnityEngine.UI;
+using BridaFen.MVP;
 using ThriftMasterData;
 using System.Collections.Generic;
 
