@@ -24,6 +24,7 @@ public static class SceneTable
 		Add("GuidancePopupScene", typeof(GuidancePopupController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
+		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));

@@ -97,4 +97,80 @@ public class GiftTests : GameServerTest
 		Assert.Equal(Const.ProductType.Item, reward.ProductType);
 		Assert.Equal(4, reward.Quantity);
 	}
+
+	static T Field<T>(object o, string name)
+	{
+		return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+	}
+
+	/// <summary>
+	/// The login bonus popup as SceneRouter.ShowLoginBonusPopup opens it: campaign 3 of days 1, 2
+	/// and 5 (2 and 5 featured), the gamer on day 2, today's gift 4 of item 1.
+	/// </summary>
+	LoginBonusPopupSceneController OpenLoginBonus(System.Action<RewardParam[]> onClose)
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.DailyBonusCampaign = new List<DailyBonusCampaign> { new DailyBonusCampaign { CampaignId = 3, Title = "Spring" } };
+		masterData.DailyBonusReward = new List<DailyBonusReward>
+		{
+			new DailyBonusReward { CampaignId = 3, Day = 1, RewardId = 10 },
+			new DailyBonusReward { CampaignId = 3, Day = 2, RewardId = 10, Featured = true },
+			new DailyBonusReward { CampaignId = 3, Day = 5, RewardId = 11, Featured = true },
+		};
+		masterData.Reward = new List<Reward>
+		{
+			new Reward { RewardId = 10, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 4 },
+			new Reward { RewardId = 11, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 1500 },
+		};
+		SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
+		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
+
+		// The featured panel's views sit three prefabs deep.
+		int depth = Placeholders.MaxDepth;
+		Placeholders.MaxDepth = 6;
+		try
+		{
+			SceneRouter.ShowLoginBonusPopup(gifts, 3, onClose);
+			Engine.Run(200, () => Object.FindObjectOfType<LoginBonusPopupSceneController>()?.StackItem != null, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = depth;
+		}
+		return Object.FindObjectOfType<LoginBonusPopupSceneController>();
+	}
+
+	[Fact]
+	public void LoginBonusPopupShowsTheCalendarAndHandsTodaysGiftsOnAtNext()
+	{
+		RewardParam[] shown = null;
+		var popup = OpenLoginBonus(r => shown = r);
+		Assert.Equal(3, Object.FindObjectsOfType<LoginRewardCell>().Length);
+
+		popup.OnNextClicked();
+		Engine.Run(200, () => shown != null && Object.FindObjectOfType<LoginBonusPopupSceneController>() == null, 2);
+
+		var reward = Assert.Single(shown);
+		Assert.Equal(4, reward.Quantity);
+		Assert.Null(Object.FindObjectOfType<LoginBonusPopupSceneController>());
+	}
+
+	[Fact]
+	public void OnlyFeaturedDaysFromTodayOnCanBePreviewedAndTheyCountTheDaysLeft()
+	{
+		var popup = OpenLoginBonus(r => { });
+		var text = Field<LoginBonusTextController>(Field<FeaturedLoginBonusController>(popup, "featuredBonusController"), "textController");
+		var days = Field<UnityEngine.UI.Text>(text, "_daysText");
+		var cells = Object.FindObjectsOfType<LoginRewardCell>().ToDictionary(c => Field<UnityEngine.UI.Text>(c, "dayLabel").text);
+		// Today's day is the next featured one: it reads as received.
+		Assert.Equal(BBLocalization.Get("ui_login_bonus_grats"), days.text);
+		Assert.False(Field<BBButton>(cells["1"], "button").interactable);
+		Assert.True(Field<BBButton>(cells["5"], "button").interactable);
+
+		cells["5"].OnClick();
+
+		Assert.Equal(string.Format(BBLocalization.Get("ui_login_bonus_days"), 3, "s"), days.text);
+		Assert.Equal("x1.5K", Field<UnityEngine.UI.Text>(Field<LoginBonusItemController>(Field<FeaturedLoginBonusController>(popup, "featuredBonusController"), "itemController"), "itemQuantity").text);
+	}
 }

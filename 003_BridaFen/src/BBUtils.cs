@@ -162,7 +162,7 @@ public static partial class BBUtils
 	/// <summary>
 	/// 999 stays "999", 1500 is "1.5K", 2000000 is "2M".
 	/// </summary>
-	public static string KiloFormat(int num)
+	public static string KiloFormat(this int num)
 	{
 		if (num >= 1000000)
 		{
