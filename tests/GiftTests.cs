@@ -173,4 +173,32 @@ public class GiftTests : GameServerTest
 		Assert.Equal(string.Format(BBLocalization.Get("ui_login_bonus_days"), 3, "s"), days.text);
 		Assert.Equal("x1.5K", Field<UnityEngine.UI.Text>(Field<LoginBonusItemController>(Field<FeaturedLoginBonusController>(popup, "featuredBonusController"), "itemController"), "itemQuantity").text);
 	}
+
+	[Fact]
+	public void OpeningUnreadNewsThroughARedirectMarksItRead()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.News = new Dictionary<int, News> { [7] = new News { Id = 7, ScenePath = "Assets/AssetBundles/News/Scenes/news_7.unity", IsLive = true } };
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "NewsScene", newsId: 7));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7), 2);
+
+		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));
+	}
+
+	[Fact]
+	public void NewsAlreadyReadIsNotMarkedAgain()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.News = new Dictionary<int, News> { [7] = new News { Id = 7, ScenePath = "Assets/AssetBundles/News/Scenes/news_7.unity", IsLive = true } };
+		SuperNovaModelManager.Instance.Get<Gamer>().ReadNews = new[] { 7 };
+
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "NewsScene", newsId: 7));
+		Engine.Run(100, null, 2);
+
+		Assert.Null(server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamer"]["readNews"]);
+	}
 }

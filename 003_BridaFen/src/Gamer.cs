@@ -309,12 +309,13 @@ public partial class Gamer
   [JsonProperty("dailyBonuses")]
   public Dictionary<string, DailyBonus> DailyBonuses { get; set; } = new Dictionary<string, DailyBonus>();
 
+  /// <summary>An array, as the update handler patches arrays (whole) but not lists.</summary>
   [JsonProperty("readNews")]
-  public List<int> ReadNews { get; set; } = new List<int>();
+  public int[] ReadNews { get; set; } = new int[0];
 
   public bool IsNewsRead(int newsId)
   {
-    return ReadNews != null && ReadNews.Contains(newsId);
+    return ReadNews != null && Array.IndexOf(ReadNews, newsId) >= 0;
   }
 
   [JsonProperty("unlockedStageAbilities")]

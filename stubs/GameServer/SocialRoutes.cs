@@ -1,6 +1,7 @@
 // Game-server stand-in: the gift inbox (/gift/list, /gift/claim, /gift/claimAll). A player's gifts
 // start from data/gifts.json and are kept in the player's state; a claimed item gift adds its
 // quantity to the gamer's items and the reply's "updated" block carries the changed items.
+// News read marks (/news/markread): the ids go to the gamer's readNews, sent back in "updated".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -24,6 +25,22 @@ namespace GameServer
 			});
 			s.Route("POST /gift/claimAll", (user, request, body) =>
 				Claim(s, user, Gifts(s, user).Cast<JObject>().ToArray()));
+			s.Route("POST /news/markread", (user, request, body) =>
+			{
+				var gamer = (JObject)s.Player(user)["gamer"];
+				var read = (JArray)(gamer["readNews"] ?? (gamer["readNews"] = new JArray()));
+				foreach (var id in (JArray)body["newsIds"])
+				{
+					if (!read.Any(r => (int)r == (int)id))
+					{
+						read.Add((int)id);
+					}
+				}
+				return LocalGameServer.Result(new JObject
+				{
+					["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["readNews"] = read.DeepClone() }) },
+				});
+			});
 		}
 
 		static JArray Gifts(LocalGameServer s, string user)
