@@ -201,4 +201,51 @@ public class GiftTests : GameServerTest
 
 		Assert.Null(server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamer"]["readNews"]);
 	}
+
+	[Fact]
+	public void EventProgressReadsTheGuildsOrThePlayersStandingAsSelected()
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Set(new EventStatus { Events = new[] { new EventStatus.Event { Id = 9, Name = "Siege" } } });
+		SuperNovaModelManager.Instance.Get<Gamer>().Events["9"] = new EventData { Score = 120, Rank = 30 };
+		SuperNovaModelManager.Instance.Set(new Guild { GuildEventData = new Dictionary<string, GuildEventData> { ["9"] = new GuildEventData { Score = 900, Rank = 2 } } });
+
+		// As GuildHomeController reads it.
+		var epModel = new EventProgressModel(9);
+		epModel.RefreshData();
+		Assert.Equal("Siege", epModel.EventStatusEvent.Name);
+		Assert.Equal(120, epModel.Score);
+		epModel.SelectedState = Const.EventPointType.Guild;
+		Assert.Equal(900, epModel.Score);
+		Assert.Equal(2, epModel.Rank);
+
+		// An event the player has no standing in counts as no points and no rank.
+		var other = new EventProgressModel(10);
+		other.RefreshData();
+		Assert.Null(other.EventStatusEvent);
+		Assert.Equal(0, other.Score);
+		Assert.Equal(0, other.Rank);
+	}
+
+	[Fact]
+	public void LeaderboardHighlightsOnlyThePlayersOwnRow()
+	{
+		LogInToHome();
+		long me = SuperNovaModelManager.Instance.Get<Gamer>().Id;
+		var prefab = new GameObject("LeaderboardCell");
+		prefab.AddComponent<LeaderboardCell>();
+		var model = new LeaderboardContentModel(9) { CellPrefab = prefab };
+		model.Rows.Add(new LeaderboardResponse.LeaderboardRow { Id = me + 1 });
+		model.Rows.Add(new LeaderboardResponse.LeaderboardRow { Id = me });
+
+		var highlighted = new List<bool>();
+		for (int i = 0; i < model.NumberOfCells; i++)
+		{
+			var cell = model.InstantiateCell(i, i);
+			model.InitializeCell(i, i, cell);
+			highlighted.Add(Field<GameObject>(cell.GetComponent<LeaderboardCell>(), "_highlight").activeSelf);
+		}
+
+		Assert.Equal(new[] { false, true }, highlighted);
+	}
 }

@@ -7,6 +7,7 @@ using BridaFen.TournamentModule.Model;
 using Newtonsoft.Json;
 using ThriftMasterData;
 using UnityEngine;
+using Tournament = ThriftMasterData.Tournament;
 
 /// <summary>
 /// Creates notifications from tournament and redirect sources and filters out ones already marked

@@ -5,10 +5,10 @@ using BridaFen.TournamentModule.Model;
 using System;
 using System.Collections.Generic;
 using ThriftMasterData;
-using ThriftSupernovaPlainJsonSerializable;
 using UnityEngine;
 using UnityEngine.UI;
 using BridaFen.Common;
+using TournamentRound = BridaFen.TournamentModule.Model.TournamentRound;
 
 /// <summary>
 /// Developer panel opened by shaking the device once the player is logged in; each button is built

@@ -30,4 +30,13 @@ public class SingletonManager
 
 	#endregion
 
+	/// <summary>Destroys the singleton components; the next use builds them anew.</summary>
+	public static void Destroy()
+	{
+		if(instance != null)
+		{
+			Object.Destroy(instance);
+			instance = null;
+		}
+	}
 }

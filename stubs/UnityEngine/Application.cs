@@ -133,6 +133,12 @@ namespace UnityEngine
 			Engine.QuitRequested = true;
 		}
 
+		/// <summary>A screen capture: there is no screen, so nothing is written.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			Debug.Log("Application.CaptureScreenshot " + filename);
+		}
+
 		public static void OpenURL(string url)
 		{
 			Debug.Log("Application.OpenURL " + url);
