@@ -2,6 +2,7 @@
 // data/ngwords.json is refused as the game's server does: success false, error code 1003002.
 // Story dialog choices (/cutin/makeChoice): the choice is kept in the player's state and answered
 // with the stage events data/cutins.json lists for "cutin id:choice" (none when not listed).
+// Debug account reset (/debug/gamer/reset): the player's state starts again from data/login.json.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -30,6 +31,13 @@ namespace GameServer
 				choices[(string)body["id"]] = body["choice"];
 				var events = s.Data("cutins.json")[(string)body["id"] + ":" + (string)body["choice"]] ?? new JArray();
 				return LocalGameServer.Result(new JObject { ["events"] = events });
+			});
+			s.Route("POST /debug/gamer/reset", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				player.RemoveAll();
+				player.Merge(s.Data("login.json"));
+				return LocalGameServer.Result(new JObject());
 			});
 		}
 	}
