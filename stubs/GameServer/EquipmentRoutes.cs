@@ -1,6 +1,8 @@
 // Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
-// are in data/roster.json (Souls, Gear).
+// are in data/roster.json (Souls, Gear); several at once for the multi-sell (/gear/sell_gears,
+// /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
+// crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting in roster.json).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -49,6 +51,60 @@ namespace GameServer
 			});
 			s.Route("POST /soul/sell", (user, request, body) => Sell(s, user, "souls", "Souls", (int)body["soul_uuid"]));
 			s.Route("POST /gear/sell", (user, request, body) => Sell(s, user, "gear", "Gear", (int)body["gear_uuid"]));
+			s.Route("POST /soul/sell_souls", (user, request, body) => SellAll(s, user, "souls", "Souls", body));
+			s.Route("POST /gear/sell_gears", (user, request, body) => SellAll(s, user, "gear", "Gear", body));
+			s.Route("POST /item/sell", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				string itemId = (string)body["itemId"];
+				int quantity = (int)body["quantity"];
+				JToken price = s.Data("roster.json")["MaterialPrice"][itemId];
+				JObject item = gamer["items"]?[itemId] as JObject;
+				if (price == null || item == null || quantity <= 0 || quantity > (int)item["quantity"])
+				{
+					throw new ServerError(400, 4004, "can't sell " + quantity + " of item " + itemId);
+				}
+				item["quantity"] = (int)item["quantity"] - quantity;
+				gamer["gold"] = (long)gamer["gold"] + quantity * (int)price["GoldPrice"];
+				return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["items"] = new JObject { [itemId] = item.DeepClone() } });
+			});
+			s.Route("POST /gear/craftGear", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JToken rules = s.Data("roster.json");
+				var materials = body["uuids"].Select(u => Item(gamer, 2, (int)u)).ToList();
+				var rarities = materials.Select(m => (int)rules["Gear"][(string)m["id"]]["Rarity"]).Distinct().ToList();
+				if (materials.Count != 5 || rarities.Count != 1 || materials.Any(m => ((int?)m["equippedBy"] ?? 0) != 0))
+				{
+					throw new ServerError(400, 4005, "five unworn gear of one rarity are needed");
+				}
+				JToken crafting = rules["GearCrafting"][rarities[0].ToString()];
+				JProperty result = ((JObject)rules["Gear"]).Properties().FirstOrDefault(g => (int)g.Value["Rarity"] == rarities[0] + 1);
+				int cost = crafting == null ? 0 : (int)crafting["CraftingCost"];
+				if (crafting == null || result == null || (long)gamer["gold"] < cost)
+				{
+					throw new ServerError(400, 4006, "can't craft gear of rarity " + rarities[0]);
+				}
+				var gear = (JObject)gamer["gear"];
+				int next = gear.Properties().Max(g => int.Parse(g.Name)) + 1;
+				var changed = new JObject();
+				foreach (JObject m in materials)
+				{
+					gear.Remove((string)m["uuid"]);
+					changed[(string)m["uuid"]] = null;
+				}
+				gamer["gold"] = (long)gamer["gold"] - cost;
+				// A failed try (SuccessRate below 1, by chance) keeps the materials' loss and gives nothing.
+				int crafted = 0;
+				if (new System.Random().NextDouble() < (double)crafting["SuccessRate"])
+				{
+					crafted = next;
+					gear[crafted.ToString()] = changed[crafted.ToString()] = new JObject { ["id"] = int.Parse(result.Name), ["uuid"] = crafted, ["equippedBy"] = 0 };
+				}
+				JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["gear"] = changed });
+				reply["result"]["craftedUuid"] = crafted;
+				return reply;
+			});
 			s.Route("POST /soul/sacrifice", (user, request, body) =>
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
@@ -109,6 +165,36 @@ namespace GameServer
 			character["equipments"] = slots;
 			changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = emptied } };
 			return RosterRoutes.Updated(gamer, changes);
+		}
+
+		/// <summary>
+		/// Sells every uuid of the list or none: a worn or unknown piece refuses the whole sale.
+		/// </summary>
+		static JObject SellAll(LocalGameServer s, string user, string map, string table, JObject body)
+		{
+			JObject gamer = RosterRoutes.Gamer(s, user);
+			var uuids = body["uuids"].Select(u => (int)u).ToArray();
+			int gold = 0;
+			foreach (int uuid in uuids)
+			{
+				JObject item = Item(gamer, map == "souls" ? 1 : 2, uuid);
+				if (((int?)item["equippedBy"] ?? 0) != 0)
+				{
+					throw new ServerError(400, 4003, "worn equipment can't be sold");
+				}
+				gold += (int)s.Data("roster.json")[table][(string)item["id"]]["SellValue"];
+			}
+			var removed = new JObject();
+			foreach (int uuid in uuids)
+			{
+				((JObject)gamer[map]).Remove(uuid.ToString());
+				removed[uuid.ToString()] = null;
+			}
+			gamer["gold"] = (long)gamer["gold"] + gold;
+			JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], [map] = removed });
+			reply["result"]["uuids"] = new JArray(uuids);
+			reply["result"]["price"] = gold;
+			return reply;
 		}
 
 		static JObject Sell(LocalGameServer s, string user, string map, string table, int uuid)
