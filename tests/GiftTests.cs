@@ -175,6 +175,17 @@ public class GiftTests : GameServerTest
 	}
 
 	[Fact]
+	public void DaysUpToTodayShowAsClaimed()
+	{
+		OpenLoginBonus(r => { });
+		var groups = Object.FindObjectsOfType<LoginRewardCell>().ToDictionary(c => Field<UnityEngine.UI.Text>(c, "dayLabel").text, c => Field<CanvasGroup>(c, "claimedObjectGroup"));
+
+		Assert.True(groups["1"].gameObject.activeSelf);
+		Assert.True(groups["2"].gameObject.activeSelf);
+		Assert.False(groups["5"].gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void OpeningUnreadNewsThroughARedirectMarksItRead()
 	{
 		LogInToHome();
