@@ -36,6 +36,7 @@ public static class SceneTable
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("HomeScene");
+		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));

@@ -97,4 +97,166 @@ public class GiftTests : GameServerTest
 		Assert.Equal(Const.ProductType.Item, reward.ProductType);
 		Assert.Equal(4, reward.Quantity);
 	}
+
+	static T Field<T>(object o, string name)
+	{
+		return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+	}
+
+	/// <summary>
+	/// The login bonus popup as SceneRouter.ShowLoginBonusPopup opens it: campaign 3 of days 1, 2
+	/// and 5 (2 and 5 featured), the gamer on day 2, today's gift 4 of item 1.
+	/// </summary>
+	LoginBonusPopupSceneController OpenLoginBonus(System.Action<RewardParam[]> onClose)
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.DailyBonusCampaign = new List<DailyBonusCampaign> { new DailyBonusCampaign { CampaignId = 3, Title = "Spring" } };
+		masterData.DailyBonusReward = new List<DailyBonusReward>
+		{
+			new DailyBonusReward { CampaignId = 3, Day = 1, RewardId = 10 },
+			new DailyBonusReward { CampaignId = 3, Day = 2, RewardId = 10, Featured = true },
+			new DailyBonusReward { CampaignId = 3, Day = 5, RewardId = 11, Featured = true },
+		};
+		masterData.Reward = new List<Reward>
+		{
+			new Reward { RewardId = 10, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 4 },
+			new Reward { RewardId = 11, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 1500 },
+		};
+		SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
+		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
+
+		// The featured panel's views sit three prefabs deep.
+		int depth = Placeholders.MaxDepth;
+		Placeholders.MaxDepth = 6;
+		try
+		{
+			SceneRouter.ShowLoginBonusPopup(gifts, 3, onClose);
+			Engine.Run(200, () => Object.FindObjectOfType<LoginBonusPopupSceneController>()?.StackItem != null, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = depth;
+		}
+		return Object.FindObjectOfType<LoginBonusPopupSceneController>();
+	}
+
+	[Fact]
+	public void LoginBonusPopupShowsTheCalendarAndHandsTodaysGiftsOnAtNext()
+	{
+		RewardParam[] shown = null;
+		var popup = OpenLoginBonus(r => shown = r);
+		Assert.Equal(3, Object.FindObjectsOfType<LoginRewardCell>().Length);
+
+		popup.OnNextClicked();
+		Engine.Run(200, () => shown != null && Object.FindObjectOfType<LoginBonusPopupSceneController>() == null, 2);
+
+		var reward = Assert.Single(shown);
+		Assert.Equal(4, reward.Quantity);
+		Assert.Null(Object.FindObjectOfType<LoginBonusPopupSceneController>());
+	}
+
+	[Fact]
+	public void OnlyFeaturedDaysFromTodayOnCanBePreviewedAndTheyCountTheDaysLeft()
+	{
+		var popup = OpenLoginBonus(r => { });
+		var text = Field<LoginBonusTextController>(Field<FeaturedLoginBonusController>(popup, "featuredBonusController"), "textController");
+		var days = Field<UnityEngine.UI.Text>(text, "_daysText");
+		var cells = Object.FindObjectsOfType<LoginRewardCell>().ToDictionary(c => Field<UnityEngine.UI.Text>(c, "dayLabel").text);
+		// Today's day is the next featured one: it reads as received.
+		Assert.Equal(BBLocalization.Get("ui_login_bonus_grats"), days.text);
+		Assert.False(Field<BBButton>(cells["1"], "button").interactable);
+		Assert.True(Field<BBButton>(cells["5"], "button").interactable);
+
+		cells["5"].OnClick();
+
+		Assert.Equal(string.Format(BBLocalization.Get("ui_login_bonus_days"), 3, "s"), days.text);
+		Assert.Equal("x1.5K", Field<UnityEngine.UI.Text>(Field<LoginBonusItemController>(Field<FeaturedLoginBonusController>(popup, "featuredBonusController"), "itemController"), "itemQuantity").text);
+	}
+
+	[Fact]
+	public void DaysUpToTodayShowAsClaimed()
+	{
+		OpenLoginBonus(r => { });
+		var groups = Object.FindObjectsOfType<LoginRewardCell>().ToDictionary(c => Field<UnityEngine.UI.Text>(c, "dayLabel").text, c => Field<CanvasGroup>(c, "claimedObjectGroup"));
+
+		Assert.True(groups["1"].gameObject.activeSelf);
+		Assert.True(groups["2"].gameObject.activeSelf);
+		Assert.False(groups["5"].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void OpeningUnreadNewsThroughARedirectMarksItRead()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.News = new Dictionary<int, News> { [7] = new News { Id = 7, ScenePath = "Assets/AssetBundles/News/Scenes/news_7.unity", IsLive = true } };
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "NewsScene", newsId: 7));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7), 2);
+
+		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));
+	}
+
+	[Fact]
+	public void NewsAlreadyReadIsNotMarkedAgain()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.News = new Dictionary<int, News> { [7] = new News { Id = 7, ScenePath = "Assets/AssetBundles/News/Scenes/news_7.unity", IsLive = true } };
+		SuperNovaModelManager.Instance.Get<Gamer>().ReadNews = new[] { 7 };
+
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "NewsScene", newsId: 7));
+		Engine.Run(100, null, 2);
+
+		Assert.Null(server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamer"]["readNews"]);
+	}
+
+	[Fact]
+	public void EventProgressReadsTheGuildsOrThePlayersStandingAsSelected()
+	{
+		LogInToHome();
+		SuperNovaModelManager.Instance.Set(new EventStatus { Events = new[] { new EventStatus.Event { Id = 9, Name = "Siege" } } });
+		SuperNovaModelManager.Instance.Get<Gamer>().Events["9"] = new EventData { Score = 120, Rank = 30 };
+		SuperNovaModelManager.Instance.Set(new Guild { GuildEventData = new Dictionary<string, GuildEventData> { ["9"] = new GuildEventData { Score = 900, Rank = 2 } } });
+
+		// As GuildHomeController reads it.
+		var epModel = new EventProgressModel(9);
+		epModel.RefreshData();
+		Assert.Equal("Siege", epModel.EventStatusEvent.Name);
+		Assert.Equal(120, epModel.Score);
+		epModel.SelectedState = Const.EventPointType.Guild;
+		Assert.Equal(900, epModel.Score);
+		Assert.Equal(2, epModel.Rank);
+
+		// An event the player has no standing in counts as no points and no rank.
+		var other = new EventProgressModel(10);
+		other.RefreshData();
+		Assert.Null(other.EventStatusEvent);
+		Assert.Equal(0, other.Score);
+		Assert.Equal(0, other.Rank);
+	}
+
+	[Fact]
+	public void LeaderboardHighlightsOnlyThePlayersOwnRow()
+	{
+		LogInToHome();
+		long me = SuperNovaModelManager.Instance.Get<Gamer>().Id;
+		var prefab = new GameObject("LeaderboardCell");
+		prefab.AddComponent<LeaderboardCell>();
+		var model = new LeaderboardContentModel(9) { CellPrefab = prefab };
+		model.Rows.Add(new LeaderboardResponse.LeaderboardRow { Id = me + 1 });
+		model.Rows.Add(new LeaderboardResponse.LeaderboardRow { Id = me });
+
+		var highlighted = new List<bool>();
+		for (int i = 0; i < model.NumberOfCells; i++)
+		{
+			var cell = model.InstantiateCell(i, i);
+			model.InitializeCell(i, i, cell);
+			highlighted.Add(Field<GameObject>(cell.GetComponent<LeaderboardCell>(), "_highlight").activeSelf);
+		}
+
+		Assert.Equal(new[] { false, true }, highlighted);
+	}
 }
