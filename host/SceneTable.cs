@@ -41,6 +41,7 @@ public static class SceneTable
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
+		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
@@ -61,6 +62,7 @@ public static class SceneTable
 		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
+		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
@@ -71,6 +73,7 @@ public static class SceneTable
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
+		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

@@ -311,18 +311,18 @@ public class BattleSelectorButton : MonoBehaviour
     void UpdateStats()
     {
         // Get all buffs as BuffEffects
-        var buffEffects = new List<BuffEffect>();
+        var buffEffects = new List<BuffEffectWrapper>();
         foreach (var buff in battleCharacter.battleBuffs)
         {
             buffEffects.AddRange(ThriftMasterData.StageBuff.GetBuffEffects(buff.buffId, buff.value));
         }
         // Effects from every buff are stacked first, so each stat gets a single combined boost.
-        var stackedEffects = BuffEffect.StackEffects(buffEffects);
+        var stackedEffects = BuffEffectWrapper.StackEffects(buffEffects);
 
         // Get stat boosts
-        float atkBoost = BuffEffect.GetStatsBoost(stackedEffects, Const.Stats.Attack);
-        float defBoost = BuffEffect.GetStatsBoost(stackedEffects, Const.Stats.Defense);
-        float wisBoost = BuffEffect.GetStatsBoost(stackedEffects, Const.Stats.Wisdom);
+        float atkBoost = BuffEffectWrapper.GetStatsBoost(stackedEffects, Const.Stats.Attack);
+        float defBoost = BuffEffectWrapper.GetStatsBoost(stackedEffects, Const.Stats.Defense);
+        float wisBoost = BuffEffectWrapper.GetStatsBoost(stackedEffects, Const.Stats.Wisdom);
 
         // Update display stats
         if (attackLabel != null)

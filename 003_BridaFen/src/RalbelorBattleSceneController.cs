@@ -62,9 +62,9 @@ public class RalbelorBattleSceneController : MonoBehaviour
         }
 
         // Needs at least three player units; a shorter array throws here during setup.
-        playerUnits[0].SetOnClick(OnSkillTest);
-        playerUnits[1].SetOnClick(OnSkillTest);
-        playerUnits[2].SetOnClick(OnSkillTest2);
+        playerUnits[0].SetOnDeselect(OnSkillTest);
+        playerUnits[1].SetOnDeselect(OnSkillTest);
+        playerUnits[2].SetOnDeselect(OnSkillTest2);
     }
 
     // Update is called once per frame

@@ -199,7 +199,7 @@ public class StageDetailSceneController : SceneController<StageDetailSceneModel>
         // character to start.
         if (deckState == DeckState.READY && currentEvent != null && currentEvent.HasPermanence)
         {
-            DeckBase firstDeck = gamer.Decks.GetDeck(Const.DeckType.PVE_STAGE_ATTACK);
+            DeckBase firstDeck = gamer.Decks.GetDeck(0);
             if (firstDeck == null || firstDeck.IsEmpty || !firstDeck.GetAllCharacters().Exists(c => !currentEvent.IsCharacterDead(c))) {
                 deckState = DeckState.FIRST_DECK_DOWN;
             }

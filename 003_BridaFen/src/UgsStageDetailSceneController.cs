@@ -101,9 +101,9 @@ public class UgsStageDetailSceneController : SceneController<UgsStageDetailModel
 		{
 			// Slots past the stage's DeckSize or without a valid deck position are hidden; the OR
 			// below makes the deck ready if any one leader is set.
-			if(i < model.Stage.DeckSize && decks.ValidatePosition(i))
+			if(i < model.Stage.DeckSize && decks.ValidatePosition(i, 0))
 			{
-				isDeckReady |= playerSlots[i].SetLeader(i + 1, decks.GetCharacterAtPos(i), Const.CommanderStatsMultiplierState.Inactive, false);
+				isDeckReady |= playerSlots[i].SetLeader(i + 1, decks.GetCharacterAtPos(i, 0), Const.CommanderStatsMultiplierState.Inactive, false);
 			}
 			else
 			{

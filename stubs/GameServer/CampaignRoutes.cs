@@ -1,8 +1,8 @@
 // Stand-in for the game server's campaign endpoints: stage play (/stage/init, refresh, move,
 // useAbility, retreat, kickout, complete) and the premium purchases around it
-// (/purchase/refillEnergy, /purchase/continue). Stages, prices and abilities come from
-// data/campaign.json; the stage in play is kept in the player's state ("gamerCurrentStage", in the client's
-// GamerCurrentStage shape, with "st" for the server's own step), energy in
+// (/purchase/refillEnergy, /purchase/continue). Stages and abilities come from
+// data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
+// is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
 using System;
 using System.Linq;
@@ -12,6 +12,9 @@ namespace GameServer
 {
 	public class CampaignRoutes : IRoutes
 	{
+		/// <summary>The master Purchase rows the client prices these with: the continue (StageSceneController) and the energy refill (StageDetailSceneController).</summary>
+		const string ContinuePurchase = "1", RefillEnergyPurchase = "3";
+
 		/// <summary>The client's own code for a stage start without the energy (StageSceneController).</summary>
 		public const int NotEnoughEnergy = 1027017;
 
@@ -44,14 +47,14 @@ namespace GameServer
 				return EndStage(user, Reply(new JObject { ["characters"] = new JArray(), ["raidBoss"] = null }));
 			});
 			s.Route("POST /purchase/refillEnergy", (user, request, body) => {
-				Pay(user, "refillEnergy");
+				Pay(user, RefillEnergyPurchase);
 				var gamer = (JObject)s.Player(user)["gamer"];
 				gamer["energy"] = s.Player(user)["gamerSync"]["maxEnergy"];
 				return Updated(user, Reply(new JObject()));
 			});
 			s.Route("POST /purchase/continue", (user, request, body) => {
 				var stage = Stage(user, "lost");
-				Pay(user, "continue");
+				Pay(user, ContinuePurchase);
 				stage["st"] = "active";
 				stage["turn"] = 1;
 				return Events(stage, Event(StartPlayerTurn, null));
@@ -188,11 +191,11 @@ namespace GameServer
 			return Updated(user, reply);
 		}
 
-		/// <summary>Takes the price from the premium currency; without enough, nothing is bought.</summary>
-		void Pay(string user, string item)
+		/// <summary>Takes the master price of the purchase from the premium currency; without enough, nothing is bought.</summary>
+		void Pay(string user, string purchaseId)
 		{
 			var player = server.Player(user);
-			int price = (int)server.Data("campaign.json")["prices"][item];
+			int price = (int)server.Data("master.json")["Purchase"][purchaseId]["AscCost"];
 			int balance = (int?)player["asc"] ?? 0;
 			if (balance < price)
 			{

@@ -141,6 +141,7 @@ struct StageBuffEffect {
 }
 
 struct StageBuff {
+  1: optional list<i32> EffectIds
 }
 
 struct LeaderSkill {
@@ -377,6 +378,8 @@ struct StageAltMode {
   1: optional list<string> DisabledBattleRewards
   2: optional i32 Id
   3: optional i32 StarCompletionRequired
+  4: optional bool IsNormalEnergyRequired
+  5: optional i32 RequiredEnergyItemId
 }
 
 struct SocialAchievement {

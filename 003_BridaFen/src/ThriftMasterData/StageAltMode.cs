@@ -14,6 +14,8 @@ namespace ThriftMasterData
     private List<string> _disabledBattleRewards;
     private int _id;
     private int _starCompletionRequired;
+    private bool _isNormalEnergyRequired;
+    private int _requiredEnergyItemId;
 
     public Isset __isset;
 
@@ -22,6 +24,8 @@ namespace ThriftMasterData
       public bool disabledBattleRewards;
       public bool id;
       public bool starCompletionRequired;
+      public bool isNormalEnergyRequired;
+      public bool requiredEnergyItemId;
     }
 
     public StageAltMode() {
@@ -54,6 +58,26 @@ namespace ThriftMasterData
       set {
         __isset.starCompletionRequired = true;
         this._starCompletionRequired = value;
+      }
+    }
+
+    public bool IsNormalEnergyRequired {
+      get {
+        return _isNormalEnergyRequired;
+      }
+      set {
+        __isset.isNormalEnergyRequired = true;
+        this._isNormalEnergyRequired = value;
+      }
+    }
+
+    public int RequiredEnergyItemId {
+      get {
+        return _requiredEnergyItemId;
+      }
+      set {
+        __isset.requiredEnergyItemId = true;
+        this._requiredEnergyItemId = value;
       }
     }
 
@@ -93,6 +117,20 @@ namespace ThriftMasterData
           case 3:
             if (field.Type == TType.I32) {
               StarCompletionRequired = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.Bool) {
+              IsNormalEnergyRequired = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.I32) {
+              RequiredEnergyItemId = iprot.ReadI32();
             } else { 
               TProtocolUtil.Skip(iprot, field.Type);
             }
@@ -137,6 +175,22 @@ namespace ThriftMasterData
         field.ID = 3;
         oprot.WriteFieldBegin(field);
         oprot.WriteI32(StarCompletionRequired);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.isNormalEnergyRequired) {
+        field.Name = "isNormalEnergyRequired";
+        field.Type = TType.Bool;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(IsNormalEnergyRequired);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.requiredEnergyItemId) {
+        field.Name = "requiredEnergyItemId";
+        field.Type = TType.I32;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(RequiredEnergyItemId);
         oprot.WriteFieldEnd();
       }
       oprot.WriteFieldStop();
