@@ -1,5 +1,6 @@
 // Stand-in for the game server's campaign endpoints: stage play (/stage/init, refresh, move,
-// useAbility, retreat, kickout, complete) and the premium purchases around it
+// useAbility, retreat, kickout, complete), the guild stage's opponent search (/ugs/searchTier)
+// and the premium purchases around it
 // (/purchase/refillEnergy, /purchase/continue). Stages and abilities come from
 // data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
@@ -52,6 +53,7 @@ namespace GameServer
 				gamer["energy"] = s.Player(user)["gamerSync"]["maxEnergy"];
 				return Updated(user, Reply(new JObject()));
 			});
+			s.Route("POST /ugs/searchTier", SearchTier);
 			s.Route("POST /purchase/continue", (user, request, body) => {
 				var stage = Stage(user, "lost");
 				Pay(user, ContinuePurchase);
@@ -144,6 +146,28 @@ namespace GameServer
 				return Events(stage, moved, Event(OverLimitTurn, null), Event(StageContinue, null));
 			}
 			return Events(stage, moved, Event(StartEnemyTurn, null), Event(StartPlayerTurn, null));
+		}
+
+		/// <summary>
+		/// Finds an opponent of the tier for the event's guild stage (UgsManager.SearchByTier): the
+		/// tier's opponent other than the one just fought (prevGamerId).
+		/// </summary>
+		JObject SearchTier(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			if ((int?)server.Player(user)["gamer"]["stageId"] > 0)
+			{
+				throw new ServerError(400, 1023001, "a stage is in progress");
+			}
+			var tier = (string)body["tierId"];
+			var opponents = server.Data("campaign.json")["ugsOpponents"][tier] as JArray;
+			var opponent = opponents == null ? null : opponents.FirstOrDefault(o => (string)o["opponentId"] != (string)body["prevGamerId"]);
+			if (opponent == null)
+			{
+				throw new ServerError(404, 0, "no opponent in tier " + tier);
+			}
+			var result = (JObject)opponent.DeepClone();
+			result["ugsDeckTier"] = int.Parse(tier);
+			return Reply(result);
 		}
 
 		JObject UseAbility(string user, System.Net.HttpListenerRequest request, JObject body)
