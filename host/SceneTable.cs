@@ -15,6 +15,7 @@ public static class SceneTable
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("CreditsScene", typeof(CreditsSceneController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
@@ -41,6 +42,7 @@ public static class SceneTable
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
+		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));

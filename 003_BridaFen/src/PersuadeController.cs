@@ -111,7 +111,7 @@ public class PersuadeController : BBSceneController<PersuadeSceneModel>
         {
             Trace.TraceError("endHostility:" + endHostility);
         }
-        yield return StartCoroutine(cell.UpdateProgress(endHostility, hostilityDurationSeconds, isCaptured));
+        yield return StartCoroutine(cell.UpdateProgress());
         if (addCharacterResult != null)
         {
             addCharacterResults.Add(addCharacterResult);

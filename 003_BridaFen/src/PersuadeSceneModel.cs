@@ -2,7 +2,7 @@
 /// The persuade scene's model: the stage completion whose characters may join, and the stage's
 /// difficulty and alternate mode for the way back.
 /// </summary>
-public class PersuadeSceneModel
+public class PersuadeSceneModel : BridaFen.SceneTransitionManager.SceneModel
 {
 	public CompleteResponse Result { get; private set; }
 	public int Difficulty { get; private set; }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BridaFen.UIStack;
+using BridaFen.MVP;
 using System;
 
 namespace BridaFen.SceneTransitionManager {
@@ -40,7 +41,7 @@ namespace BridaFen.SceneTransitionManager {
 			}
 			
 			// The quit confirmation appears only when Pop returns null.
-			if (UIViewStack.Instance.Pop() == null) {
+			if (MVPStack.Instance.Depth <= 1 || MVPStack.Instance.Pop() == null) {
 				ConfirmQuitApplication ();
 			}
 		}
@@ -57,7 +58,7 @@ namespace BridaFen.SceneTransitionManager {
 			});
 			// The popup is shown in the scene held by the model. For every factory-built popup
 			// that is StandardPopupScene.
-			UIViewStack.Instance.Push (new UIPopupSceneController (popupModel, popupModel.scene));
+			PopupManager.Show (popupModel);
 		}
 		
 		/// <summary>
@@ -73,12 +74,12 @@ namespace BridaFen.SceneTransitionManager {
 		/// </summary>
 		public virtual void OnHomeButton() {
 			// すでにモーダルが開いているとき何もしない
-			if (!UIViewStack.Instance.Peek().IsModal) {
+			if (!MVPStack.Instance.Peek().IsModal) {
 				// The home scene replaces the whole stack, so back input from home has nothing to
 				// pop.
-				UIViewStack.Instance.Push(
-					new UISceneController(Scene.HomeScene),
-					behaviour: StackBehaviour.ReplaceAll
+				MVPStack.Instance.Push(
+					new BridaFen.MVP.Scene(SceneName.HomeScene),
+					behaviour: BridaFen.MVP.StackBehaviour.ReplaceAll
 				);
 			}
 		}
@@ -103,6 +104,18 @@ namespace BridaFen.SceneTransitionManager {
 		protected abstract Action Initialize { get; }
 		
 		
+		/// <summary>
+		/// Called once the scene has come in and holds its model.
+		/// </summary>
+		public virtual void OnEndTransitionIn() {
+		}
+
+		/// <summary>
+		/// Called before this scene is left, with how it is left.
+		/// </summary>
+		public virtual void OnPrepareTransitionOut(SceneTransitionManager.Type type) {
+		}
+
 		/// <summary>
 		/// モデルが読み込まれた際に呼ばれるメソッド
 		/// </summary>

@@ -7,7 +7,7 @@ namespace BridaFen.SceneTransitionManager{
 	/// sceneの情報を管理する
 	/// </summary>
 	public class SceneModel{
-		public Scene _scene;
+		public SceneRegistry.Scene _scene;
 		
 		public SceneModel _previous;
 		

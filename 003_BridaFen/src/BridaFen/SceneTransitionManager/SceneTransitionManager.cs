@@ -1,0 +1,245 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using BridaFen.MVP;
+using BridaFen.UIStack;
+using StackBehaviour = BridaFen.MVP.StackBehaviour;
+using UnityEngine;
+
+namespace BridaFen.SceneTransitionManager
+{
+	/// <summary>
+	/// The oldest screens' way between scenes, kept on the MVP stack: a SceneRegistry scene is the
+	/// level of the same name, pushed as a LegacyScene. Its controller gets the model either as an
+	/// MVP View or, for the older SceneControllerBase controllers, through ModelReceiver.Load.
+	/// </summary>
+	public static class SceneTransitionManager
+	{
+		/// <summary>
+		/// How the scene that is left goes: kept below the next one, popped, or replaced.
+		/// </summary>
+		public enum Type
+		{
+			Push,
+			Pop,
+			Replace,
+		}
+
+		static readonly List<IEnumerator> preTransitionHooks = new List<IEnumerator>();
+
+		static MVPStack Stack
+		{
+			get { return BridaFen.MVP.Singleton<MVPStack>.Instance; }
+		}
+
+		/// <summary>
+		/// Pushes the scene over the current one, which stays on the stack to return to.
+		/// </summary>
+		public static void PushScene(SceneRegistry.Scene scene, object model = null)
+		{
+			Go(scene, model, Type.Push);
+		}
+
+		/// <summary>
+		/// With addToHistory the current scene stays below to return to; otherwise it is replaced.
+		/// </summary>
+		public static void PushToScene(SceneRegistry.Scene scene, object model = null, bool addToHistory = false)
+		{
+			Go(scene, model, addToHistory ? Type.Push : Type.Replace);
+		}
+
+		public static void ReplaceScene(SceneRegistry.Scene scene, object model)
+		{
+			Go(scene, model, Type.Replace);
+		}
+
+		/// <summary>
+		/// Goes back to the scene below; the bottom scene is never popped.
+		/// </summary>
+		public static void PopScene()
+		{
+			if (Stack.Depth > 1)
+			{
+				PrepareTransitionOut(Type.Pop);
+				Stack.Pop();
+			}
+		}
+
+		/// <summary>
+		/// Drops the scenes above the named one and shows it again with the new model. When it is not
+		/// on the stack, the bottom scene is replaced by it.
+		/// </summary>
+		public static void PopToScene(SceneRegistry.Scene scene, object model)
+		{
+			PrepareTransitionOut(Type.Pop);
+			while (Stack.Depth > 1 && Stack.Peek().StackItemName != scene.ToString())
+			{
+				Stack.Pop(null, null, true);
+			}
+			Stack.Push(new LegacyScene(scene, model), StackBehaviour.Replace);
+		}
+
+		/// <summary>
+		/// Forgets the scenes below the current one, so back input has nowhere to return.
+		/// </summary>
+		public static void ClearHistory()
+		{
+			StackItem top = Stack.Peek();
+			while (Stack.Depth > 1)
+			{
+				Stack.Pop(null, null, true);
+			}
+			if (top != null && Stack.Peek() != top)
+			{
+				Stack.Pop(null, null, true);
+				Stack.Push(top, StackBehaviour.History);
+			}
+		}
+
+		public static bool IsTransitioning()
+		{
+			return Stack.IsLoading;
+		}
+
+		/// <summary>
+		/// The hook runs before the next transition unless it is unregistered first.
+		/// </summary>
+		public static void RegisterPreTransitionHook(IEnumerator hook)
+		{
+			preTransitionHooks.Add(hook);
+			Stack.AddPreTransitionHook(() => preTransitionHooks.Remove(hook) ? hook : Nothing());
+		}
+
+		public static void UnregisterPreTransitionHook(IEnumerator hook)
+		{
+			preTransitionHooks.Remove(hook);
+		}
+
+		public static void LogError(string message)
+		{
+			Trace.TraceError(message);
+		}
+
+		static void Go(SceneRegistry.Scene scene, object model, Type type)
+		{
+			PrepareTransitionOut(type);
+			Stack.Push(new LegacyScene(scene, model), type == Type.Replace ? StackBehaviour.Replace : StackBehaviour.None);
+		}
+
+		static void PrepareTransitionOut(Type type)
+		{
+			SceneControllerBase.Broadcast("OnPrepareTransitionOut", type);
+		}
+
+		static IEnumerator Nothing()
+		{
+			yield break;
+		}
+
+		/// <summary>
+		/// Binds a loaded level that has no MVP View: its older controller loads the model, its
+		/// SceneTransition components run, and the controller hears that the transition ended.
+		/// Returns the controller bound, or null.
+		/// </summary>
+		public static SceneControllerBase BindLegacy(object model)
+		{
+			var receiver = GameObject.FindObjectOfType<SceneControllerBase>();
+			if (receiver == null)
+			{
+				return null;
+			}
+			SceneTransition[] transitions = GameObject.FindObjectsOfType<SceneTransition>();
+			foreach (SceneTransition transition in transitions)
+			{
+				transition.PrepareTransition();
+			}
+			receiver.Load(model);
+			foreach (SceneTransition transition in transitions)
+			{
+				transition.EndTransition();
+			}
+			receiver.OnEndTransitionIn();
+			return receiver;
+		}
+
+		/// <summary>
+		/// A SceneRegistry scene on the MVP stack: loads its level and binds its controller.
+		/// </summary>
+		class LegacyScene : StackItem
+		{
+			readonly string levelName;
+			View view;
+			SceneControllerBase receiver;
+
+			public LegacyScene(SceneRegistry.Scene scene, object model) : base(model)
+			{
+				levelName = scene.ToString();
+			}
+
+			public override IEnumerator OnPush()
+			{
+				yield return Application.LoadLevelAsync(levelName);
+				Bind();
+			}
+
+			public override IEnumerator OnPop()
+			{
+				if (view != null)
+				{
+					view.Unload();
+				}
+				if (receiver != null)
+				{
+					receiver.Unload();
+				}
+				yield break;
+			}
+
+			public override IEnumerator OnParentPopped(bool isParentModal)
+			{
+				if (!isParentModal)
+				{
+					yield return Application.LoadLevelAsync(levelName);
+					Bind();
+				}
+			}
+
+			void Bind()
+			{
+				view = GameObject.FindObjectOfType<View>();
+				if (view != null)
+				{
+					view.Initialize(this);
+				}
+				else
+				{
+					receiver = BindLegacy(Model);
+				}
+			}
+
+			public override void OnParentPushed(bool isParentModal)
+			{
+			}
+
+			public override bool IsModal
+			{
+				get { return false; }
+			}
+
+			public override string StackItemName
+			{
+				get { return levelName; }
+			}
+
+			public override SceneName SceneName
+			{
+				get
+				{
+					SceneName name;
+					return Enum.TryParse(levelName, out name) ? name : SceneName.None;
+				}
+			}
+		}
+	}
+}
