@@ -40,8 +40,8 @@ namespace GameServer
 				return EndStage(user, Events(null));
 			});
 			s.Route("POST /stage/complete", (user, request, body) => {
-				Stage(user, "result");
-				return EndStage(user, Reply(new JObject { ["characters"] = new JArray(), ["raidBoss"] = null }));
+				var met = PersuadeRoutes.Complete(s, user, Stage(user, "result"));
+				return EndStage(user, Reply(new JObject { ["characters"] = met, ["raidBoss"] = null }));
 			});
 			s.Route("POST /purchase/refillEnergy", (user, request, body) => {
 				Pay(user, "refillEnergy");

@@ -89,7 +89,11 @@ namespace BridaFen.MVP
         /// </summary>
         protected virtual YieldInstruction GotoScene(string sceneName)
         {
-            return Application.LoadLevelAsync(sceneName);
+            AsyncOperation load = Application.LoadLevelAsync(sceneName);
+            // A level of the older controllers (SceneTransitionManager's) takes the model as soon
+            // as it is loaded, before their Start, as they expect.
+            load.completed += op => BridaFen.SceneTransitionManager.SceneTransitionManager.BindLegacy(Model);
+            return load;
         }
 
         private void InjectPresenter()

@@ -129,7 +129,10 @@ namespace BridaFen.SceneTransitionManager
 
 		static void PrepareTransitionOut(Type type)
 		{
-			SceneControllerBase.Broadcast("OnPrepareTransitionOut", type);
+			foreach (SceneControllerBase scene in GameObject.FindObjectsOfType<SceneControllerBase>())
+			{
+				scene.OnPrepareTransitionOut(type);
+			}
 		}
 
 		static IEnumerator Nothing()
@@ -179,8 +182,7 @@ namespace BridaFen.SceneTransitionManager
 
 			public override IEnumerator OnPush()
 			{
-				yield return Application.LoadLevelAsync(levelName);
-				Bind();
+				yield return Load();
 			}
 
 			public override IEnumerator OnPop()
@@ -200,21 +202,23 @@ namespace BridaFen.SceneTransitionManager
 			{
 				if (!isParentModal)
 				{
-					yield return Application.LoadLevelAsync(levelName);
-					Bind();
+					yield return Load();
 				}
 			}
 
-			void Bind()
+			/// <summary>
+			/// An older controller takes its model as soon as the level is loaded, before its Start;
+			/// an MVP View once the load has been awaited, as MVP scenes bind it.
+			/// </summary>
+			IEnumerator Load()
 			{
+				AsyncOperation load = Application.LoadLevelAsync(levelName);
+				load.completed += op => receiver = BindLegacy(Model);
+				yield return load;
 				view = GameObject.FindObjectOfType<View>();
 				if (view != null)
 				{
 					view.Initialize(this);
-				}
-				else
-				{
-					receiver = BindLegacy(Model);
 				}
 			}
 

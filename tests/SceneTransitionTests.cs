@@ -1,0 +1,85 @@
+using System.Linq;
+using System.Reflection;
+using BridaFen.SceneTransitionManager;
+using BridaFen.Supernova.Client;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The oldest screens' scene moves (SceneTransitionManager on the MVP stack) and the screens that
+/// wait on them: persuade after a stage, the scene buttons, credits.
+/// </summary>
+public class SceneTransitionTests : GameServerTest
+{
+	static string User
+	{
+		get { return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]; }
+	}
+
+	static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	SupernovaResponseData<StageEventResponse> Post(string path, object body)
+	{
+		SupernovaResponseData<StageEventResponse> result = null;
+		BBRequest.Instance.Post<SupernovaResponseData<StageEventResponse>>(path, body, r => result = r);
+		Engine.Run(2000, () => result != null, 2);
+		return result;
+	}
+
+	/// <summary>Stage 102 played to its goal on the server, then completed as its results' Next does.</summary>
+	PersuadeController ClearStage102()
+	{
+		Post("/stage/init", new StageInitRequest(102, 1, Const.StageAltModeType.None, new object()));
+		Post("/stage/move", "{\"tile_id\" : 4, \"unit_id\" : 1}");
+		StageCompleteRedirect.CompleteStage(false);
+		Engine.Run(3000, () => Object.FindObjectsOfType<PersuadeController>().Any(), 2);
+		return Object.FindObjectsOfType<PersuadeController>().Single();
+	}
+
+	[Fact]
+	public void ClearingAStageShowsItsCharactersPersuadedThenNextGoesOn()
+	{
+		LogInToHome();
+		// The persuade cells' art (a prefab a few levels deep) stands in as deeper placeholders.
+		Placeholders.MaxDepth = 4;
+		var persuade = ClearStage102();
+		Placeholders.MaxDepth = 2;
+		Engine.Run(5);
+
+		persuade.OnPersuadeClick();
+		Assert.False(persuade.nextButton.enabled);
+		// Character 3 joins: its new-character cut-in shows and is closed before Next comes back.
+		Engine.Run(3000, () => Object.FindObjectsOfType<EventCutinPopupController>().Any(c => c.StackItem != null), 2);
+		Object.FindObjectsOfType<EventCutinPopupController>().Single(c => c.StackItem != null).Close();
+		Engine.Run(3000, () => Field<bool>(persuade, "persuadeComplete"), 2);
+		// Character 3 joined (progress 100) and character 2 came 60% of the way.
+		var player = server.Player(User);
+		Assert.Equal(60, (int)player["persuade"]["2"]);
+		Assert.Contains(((Newtonsoft.Json.Linq.JObject)player["gamer"]["characters"]).Properties(), c => (int)c.Value["characterId"] == 3);
+		Assert.True(persuade.nextButton.enabled);
+
+		// Next goes on as after any stage: 102 is the last stage, so home.
+		persuade.OnPersuadeClick();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene", 2);
+		Assert.Equal("HomeScene", BridaFen.MVP.MVPStack.Instance.Peek().StackItemName);
+	}
+
+	[Fact]
+	public void GotoSceneButtonPushesItsSceneOverTheCurrentOne()
+	{
+		LogInToHome();
+		var button = new GameObject("settings_button").AddComponent<GotoSceneButtonController>();
+		button.scene = SceneRegistry.Scene.SettingsScene;
+		button.SendMessage("OnClick");
+		Engine.Run(3000, () => Engine.LoadedScenes.Contains("SettingsScene"), 2);
+		Assert.Equal("SettingsScene", BridaFen.MVP.MVPStack.Instance.Peek().StackItemName);
+
+		// The home scene stayed beneath: back returns to it.
+		SceneTransitionManager.PopScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene", 2);
+		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
+	}
+}
