@@ -15,7 +15,7 @@ public static class SceneTable
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
-		Add("CreditsScene", typeof(CreditsSceneController));
+		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));

@@ -82,4 +82,27 @@ public class SceneTransitionTests : GameServerTest
 		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene", 2);
 		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
 	}
+
+	[Fact]
+	public void CreditsFromTheMoreMenuReplaceTheSceneAndBackOffersToQuit()
+	{
+		LogInToHome();
+		// A player past the tutorial (back input is ignored during it).
+		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
+		{
+			TutorialController.Instance.CompleteStep(step);
+		}
+		new GameObject("more_menu").AddComponent<MoreMenuController>().OnCreditClick();
+		Engine.Run(3000, () => Object.FindObjectsOfType<CreditsSceneController>().Any(), 2);
+		var credits = Object.FindObjectsOfType<CreditsSceneController>().Single();
+		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
+
+		// Nothing is beneath the credits, so back asks whether to quit the game.
+		credits.OnBackButton();
+		Engine.Run(3000, () => Object.FindObjectsOfType<StandardPopupController>().Any(p => p.StackItem != null), 2);
+		var popup = Object.FindObjectsOfType<StandardPopupController>().Single(p => p.StackItem != null);
+		Assert.Equal(Localization.instance.Get("ui_really_quit"), ((StandardPopupDataModel)popup.StackItem.Model).message);
+		popup.OnRightButton();
+		Assert.True(Engine.QuitRequested);
+	}
 }
