@@ -105,4 +105,51 @@ public class SceneTransitionTests : GameServerTest
 		popup.OnRightButton();
 		Assert.True(Engine.QuitRequested);
 	}
+
+	[Fact]
+	public void EventsButtonWithoutALiveEventReplacesTheSceneWithThePlainRegionList()
+	{
+		LogInToHome();
+		var button = new GameObject("events_button").AddComponent<GotoRegionListSceneButtonController>();
+		CampaignTests.Set(button, "_isGotoEvents", true);
+		button.SendMessage("OnClick");
+
+		Engine.Run(3000, () => Object.FindObjectsOfType<RegionListSceneController>().Any(v => v.StackItem != null), 2);
+		// An MVP view in a scene the older manager opened gets its default model; home was replaced.
+		var regions = (RegionListSceneModel)BridaFen.MVP.MVPStack.Instance.Peek().Model;
+		Assert.Equal(RegionListSceneModel.RegionListState.Normal, regions.State);
+		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
+
+		// The bottom scene is never popped.
+		SceneTransitionManager.PopScene();
+		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
+	}
+
+	[Fact]
+	public void APreTransitionHookRunsBeforeTheNextMoveUnlessUnregistered()
+	{
+		LogInToHome();
+		int saved = 0, dropped = 0;
+		SceneTransitionManager.RegisterPreTransitionHook(Count(() => saved++));
+		var droppedHook = Count(() => dropped++);
+		SceneTransitionManager.RegisterPreTransitionHook(droppedHook);
+		SceneTransitionManager.UnregisterPreTransitionHook(droppedHook);
+
+		SceneTransitionManager.PushToScene(SceneRegistry.Scene.SettingsScene, null, true);
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "SettingsScene" && !SceneTransitionManager.IsTransitioning(), 2);
+		Assert.Equal(1, saved);
+		Assert.Equal(0, dropped);
+		Assert.Equal(2, BridaFen.MVP.MVPStack.Instance.Depth);
+
+		// A hook runs once: going back does not run it again.
+		SceneTransitionManager.PopScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene", 2);
+		Assert.Equal(1, saved);
+	}
+
+	static System.Collections.IEnumerator Count(System.Action count)
+	{
+		count();
+		yield break;
+	}
 }

@@ -50,6 +50,10 @@ public abstract class CharacterSelectionModel : SelectionModel
         get { return NumOfCharacterLines; }
     }
 
+    public override int NumOfAdditionalLinesToBalance {
+        get { return 1; }
+    }
+
     public abstract bool DisableInBattle { get; }
 
     public abstract Action<CharacterStats> OnClick { get; } 
