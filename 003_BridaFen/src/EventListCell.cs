@@ -4,6 +4,7 @@ using BridaFen.Supernova.Client;
 public class EventListCell : RegionListCell
 {
     public UILabel titleLabel;
+    public UISprite statusSprite;
 
     /// <summary>
     /// Any status not listed leaves the sprite unchanged.

@@ -262,7 +262,7 @@ public class GuildHomeController : GuildBaseDetailController {
                         PvpMenuCell c = asset.GetComponent<PvpMenuCell>();
                         if (c != null)
                         {
-                            c.Init(evt);
+                            c.Init(evt, null);
                         }
                         var button = asset.GetComponent<Button>();
                         if (button != null)

@@ -75,7 +75,7 @@ public class ProductFeatureDisplay : MonoBehaviour
             {
                 case (int)Const.ProductType.Character:
                     var cps = new CharacterProfileStats (_featuredItem.Id, 0, -1);
-                    var vs = new VisitDetailSceneModel(new CharacterProfileStats[] {cps});
+                    var vs = new VisitDetailSceneModel(new CharacterProfileStats[] {cps}, 0);
                     Singleton<MVPStack>.Instance.Push(new Scene(SceneName.CommanderDetailsScene, vs));
                     break;
                 case (int)Const.ProductType.Gear:
