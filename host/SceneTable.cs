@@ -35,6 +35,7 @@ public static class SceneTable
 		Add("GuildBankPopUpScene", typeof(GuildBankPopupController));
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
+		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
@@ -68,6 +69,8 @@ public static class SceneTable
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("StrengthenSquadPopupScene", typeof(StrengthenSquadPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TournamentEventProgressScene", typeof(TournamentEventSceneController));
+		Add("TournamentRewardListScene", typeof(TournamentRewardListController));
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));

@@ -446,6 +446,7 @@ namespace GameServer
 					["guildId"] = 0,
 					["guildRank"] = 0,
 					["state"] = NoGuild,
+					["squad"] = EmptySquad(),
 					["bankStats"] = new JObject { ["amberReceived"] = 0, ["amberFullyRechargeAt"] = 0, ["purchaseCount"] = 0, ["purchaseFullyRechargeAt"] = 0 }
 				};
 			}
@@ -459,7 +460,13 @@ namespace GameServer
 			{
 				return GamerGuild(user);
 			}
-			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["state"] = HasGuild, ["guildRank"] = Owner };
+			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["state"] = HasGuild, ["guildRank"] = Owner, ["squad"] = EmptySquad() };
+		}
+
+		/// <summary>The five squad slots a member row shows (the stand-in keeps no decks: all empty).</summary>
+		static JArray EmptySquad()
+		{
+			return new JArray(0, 0, 0, 0, 0);
 		}
 
 		static JObject Public(JObject guild)
