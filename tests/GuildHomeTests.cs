@@ -4,6 +4,7 @@ using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
 using UnityEngine.UI;
+using BridaFen.TournamentModule.Model;
 using Xunit;
 
 public class GuildHomeTests : GameServerTest
@@ -41,6 +42,63 @@ public class GuildHomeTests : GameServerTest
 
 		Assert.Equal(SceneName.GuildBankScene, stack.CurrentScene);
 		Assert.Equal(1, ((GuildBankModel)stack.Peek().Model).Guild.Id);
+	}
+
+	[Fact]
+	public void TheTournamentRouteOpensTheLiveTournamentOnItsRegistration()
+	{
+		LogInToHome();
+		var scene = OpenTournament();
+
+		Assert.Equal("Spring Cup", Label(scene, "_titleLabel"));
+		Assert.True(Child(scene, "_registrationController").activeSelf);
+		Assert.False(Child(scene, "_registeredInfoController").activeSelf);
+	}
+
+	[Fact]
+	public void ARegisteredPlayerSeesTheRegisteredPanelOfTheTournament()
+	{
+		LogInToHome();
+		TournamentError error = new TournamentError(-99, null);
+		BridaFen.TournamentModule.RegistrationService.register(new TournamentHttpRequestProxy(), "t-spring", "z-bronze", "{}", e => error = e);
+		Engine.Run(2000, () => error == null || error.errorCode != -99, 2);
+
+		var scene = OpenTournament();
+
+		Assert.True(Child(scene, "_registeredInfoController").activeSelf);
+		Assert.False(Child(scene, "_registrationController").activeSelf);
+	}
+
+	[Fact]
+	public void AZonesRewardListFeaturesTheFirstItemOfAFeaturedReward()
+	{
+		LogInToHome();
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
+		var scene = OpenTournament();
+		scene.ShowZoneSelector();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>() != null, 2);
+
+		UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentFeatureRewardCell>() != null, 2);
+
+		var cell = UnityEngine.Object.FindObjectOfType<TournamentFeatureRewardCell>();
+		Assert.Equal(SceneName.TournamentRewardListScene, MVPStack.Instance.CurrentScene);
+		Assert.Equal("1", cell.rankLabel.text);
+		Assert.Equal("x3", cell.quantityLabel.text);
+		Assert.Equal("Potion", cell.displayName.text);
+		Assert.False(cell.commanderInitializer.gameObject.activeSelf);
+	}
+
+	TournamentEventSceneController OpenTournament()
+	{
+		// As a redirect to the tournament opens the live tournament event of the login's event status.
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TournamentEventProgressScene"));
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentEventSceneController>() != null
+			&& !Child(UnityEngine.Object.FindObjectOfType<TournamentEventSceneController>(), "_infoController").activeSelf, 2);
+		Engine.Run(2000, () => !Child(UnityEngine.Object.FindObjectOfType<TournamentEventSceneController>(), "_zoneController").activeSelf
+			|| !Child(UnityEngine.Object.FindObjectOfType<TournamentEventSceneController>(), "_registrationController").activeSelf, 2);
+		Assert.Equal(SceneName.TournamentEventProgressScene, MVPStack.Instance.CurrentScene);
+		return UnityEngine.Object.FindObjectOfType<TournamentEventSceneController>();
 	}
 
 	void JoinIronWolves()
