@@ -16,6 +16,7 @@ public static class SceneTable
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
+		Add("DebugPopupScene", typeof(DebugPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EnemySquadListPopupScene", typeof(EnemySquadListPopupController));

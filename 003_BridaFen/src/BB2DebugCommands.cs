@@ -26,11 +26,11 @@ public class BB2DebugCommands : Singleton<BB2DebugCommands>
 		SendCommand("/debug/gamer/tutorial/complete", () =>
 		                                              {
         		string requestBody = string.Format("{{\"gamerId\":{0}, \"worldId\":1}}", ModelManager.Instance.Get<Gamer>().Id);
-        		StartCoroutine(SupernovaRequest.Post<SupernovaResponse> (0.0f, "/debug/gamer/progress/make_all",
+        		SupernovaRequest.Post<SupernovaResponse> ("/debug/gamer/progress/make_all",
       			requestBody, response =>
       			{
         			Restart(Scene.HomeScene);
-      			}));
+      			});
 		});
 	}
 
@@ -73,11 +73,11 @@ public class BB2DebugCommands : Singleton<BB2DebugCommands>
 	{
     	// The doubled braces print literal braces, giving a body such as {"gamerId":42}.
     	string requestBody = string.Format("{{\"gamerId\":{0}}}", ModelManager.Instance.Get<Gamer>().Id);
-    	StartCoroutine(SupernovaRequest.Post<SupernovaResponse> (0.0f, path,
+    	SupernovaRequest.Post<SupernovaResponse> (path,
     		requestBody, response => 
     		{
 				// Runs only when a response arrives.
 				onComplete();
-			}));
+			});
 	}
 }

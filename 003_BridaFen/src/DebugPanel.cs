@@ -143,18 +143,18 @@ public class DebugPanel : MonoBehaviour
         // Unix seconds.
         long utcNow = DateTime.UtcNow.DateToUnix();
         BBNotificationFactory.CreateRedirectNotification(
-            userNotificationId: guid,
-            tag: "client_mock",
+            id: guid,
+            source: "client_mock",
             type: "redirect",
             title:  "Free Gacha",
             message: "Free Characters",
-            releaseAt: utcNow + 5L, 
-            displayDeadlineAt: utcNow + (60L * 60L) + 5L,
-            worldId: 1,
+            activeTime: utcNow + 5L, 
+            expirationTime: utcNow + (60L * 60L) + 5L,
+            regionId: 1,
             redirectType: Const.RedirectType.Scene,
-            assetPath: "GachaScene",
+            destinationName: "GachaScene",
             priority: 1,
-            stamina: 0);
+            gachaId: 0);
 
         ShowPanel(false);
     }

@@ -1,14 +1,15 @@
 using UnityEngine;
 using ThriftMasterData;
 using BridaFen.SceneTransitionManager;
+using BridaFen.MVP;
 
 /// <summary>
 /// Popup model that opens the debug popup scene.
 /// </summary>
-public class DebugPopupModel : PopupController.Model {
+public class DebugPopupModel : PopupModel {
 
     public DebugPopupModel ()
     {
-        scene = SceneRegistry.Scene.DebugPopupScene;
+        scene = SceneName.DebugPopupScene;
     }
 }

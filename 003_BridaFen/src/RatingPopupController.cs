@@ -34,7 +34,7 @@ public class RatingPopupController : MonoBehaviour
 				Localization.instance.Get("ui_no"), onNo,
 				Localization.instance.Get("popup_btn_rate"), onYes,
 				true);
-			UIViewStack.Instance.Push(new UIPopupSceneController(argument, argument.scene), StackBehaviour.None);
+			BridaFen.MVP.MVPStack.Instance.Push(new BridaFen.MVP.Popup(argument, argument.scene));
 
 		}
 	}

@@ -66,10 +66,10 @@ public class SoulCompleteCutinHandler : MonoBehaviour {
 		wisThumbnail.LoadImage( Const.ImageCategory.Product, Const.ProductType.Soul, wisSoul );
 		wisThumbnail.ChangeOverlay( Const.SacrificeSoulState.Sacrificed );
 		
-		hpValue.text = character.AwakenHp.ToString();
-		atkValue.text = character.AwakenAttack.ToString();
-		defValue.text = character.AwakenDefense.ToString();
-		wisValue.text = character.AwakenWisdom.ToString();
+		hpValue.text = character.AwakenHpBoost.ToString();
+		atkValue.text = character.AwakenAttackBoost.ToString();
+		defValue.text = character.AwakenDefenseBoost.ToString();
+		wisValue.text = character.AwakenWisdomBoost.ToString();
 		
 		// Before is the base skill speed and after is the awakened cooldown, so both labels must
 		// come from different fields.

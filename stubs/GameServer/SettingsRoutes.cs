@@ -3,6 +3,9 @@
 // Story dialog choices (/cutin/makeChoice): the choice is kept in the player's state and answered
 // with the stage events data/cutins.json lists for "cutin id:choice" (none when not listed).
 // Debug account reset (/debug/gamer/reset): the player's state starts again from data/login.json.
+// Debug skip tutorial (/debug/gamer/tutorial/complete, then /debug/gamer/progress/make_all): the
+// tutorial is marked done, and every region and stage of the body's world is cleared; both refuse
+// a gamerId that is not the caller's.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -32,6 +35,27 @@ namespace GameServer
 				var events = s.Data("cutins.json")[(string)body["id"] + ":" + (string)body["choice"]] ?? new JArray();
 				return LocalGameServer.Result(new JObject { ["events"] = events });
 			});
+			s.Route("POST /debug/gamer/tutorial/complete", (user, request, body) =>
+			{
+				OwnGamer(s, user, body)["tutorialComplete"] = true;
+				return LocalGameServer.Result(new JObject());
+			});
+			s.Route("POST /debug/gamer/progress/make_all", (user, request, body) =>
+			{
+				var gamer = OwnGamer(s, user, body);
+				var progress = (JObject)s.Player(user)["gamerProgress"];
+				var master = s.Data("master.json");
+				foreach (var region in ((JObject)master["Region"]).Properties().Where(r => (int)r.Value["WorldId"] == (int)body["worldId"]))
+				{
+					progress["regions"][region.Name] = new JObject { ["regionId"] = region.Value["Id"], ["status"] = 1 };
+					foreach (var stage in ((JObject)master["Stage"]).Properties().Where(st => (int)st.Value["RegionId"] == (int)region.Value["Id"]))
+					{
+						progress["stages"][stage.Name] = new JObject { ["stageId"] = stage.Value["Id"], ["status"] = 1, ["earnedStars"] = new JObject() };
+						gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage.Value["Id"]);
+					}
+				}
+				return LocalGameServer.Result(new JObject());
+			});
 			s.Route("POST /debug/gamer/reset", (user, request, body) =>
 			{
 				var player = s.Player(user);
@@ -39,6 +63,17 @@ namespace GameServer
 				player.Merge(s.Data("login.json"));
 				return LocalGameServer.Result(new JObject());
 			});
+		}
+
+		/// <summary>The caller's gamer, when the body's gamerId names it (a debug command acts on one's own account only).</summary>
+		static JObject OwnGamer(LocalGameServer s, string user, JObject body)
+		{
+			var gamer = (JObject)s.Player(user)["gamer"];
+			if ((long?)body["gamerId"] != (long)gamer["id"])
+			{
+				throw new ServerError(403, 0, "not your gamer");
+			}
+			return gamer;
 		}
 	}
 }

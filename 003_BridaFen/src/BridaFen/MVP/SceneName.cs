@@ -197,5 +197,6 @@ namespace BridaFen.MVP
 		SquadRestrictionsPopupScene,
 		SellMaterialPopupScene,
 		GoldShopPopupScene,
+		DebugPopupScene,
 	}
 }
