@@ -50,4 +50,76 @@ public class DebugTests : GameServerTest
 		Assert.False(LoginSceneController.IsLoggedIn);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene" }, Engine.LoadedScenes.ToArray());
 	}
+
+	[Fact]
+	public void DebugTogglerOpensTheDebugPopupListingTheGamerAndEnvironment()
+	{
+		LogInToHome();
+		var toggler = new GameObject("DebugButton").AddComponent<DebugToggler>();
+
+		toggler.DebugPopup();
+		Engine.Run(200, () => Object.FindObjectOfType<DebugPopupController>() != null && Engine.LoadedScenes.Last() == "DebugPopupScene", 2);
+		Engine.Run(2, null, 2);
+
+		var rows = Object.FindObjectsOfType<UILabel>().Select(l => l.text).ToList();
+		Assert.Contains("GamerID: 1001 ", rows);
+		Assert.Contains("Enviroment: local ", rows);
+		Assert.Contains("Client Version: " + AppConfig.clientVersion + " ", rows);
+		// The popup shown through PopupManager is closed again, as the manager keeps it until then.
+		BridaFen.SceneTransitionManager.PopupManager.Hide(BridaFen.SceneTransitionManager.PopupManager.CurrentPopupDM);
+		Engine.Run(20, null, 2);
+	}
+
+	[Fact]
+	public void GameInfoViewerShowsTheGamerMasterVersionAndEnvironmentOnceLoggedIn()
+	{
+		LogInToHome();
+		var viewer = new GameObject("GameInfo").AddComponent<GameInfoViewer>();
+
+		Engine.Run(2, null, 2);
+
+		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
+		Assert.Equal("1001, " + master.Version + ", local", viewer.label.text);
+	}
+
+	[Fact]
+	public void ShakeBeforeLoginDoesNotOpenThePanel()
+	{
+		Program.Start("HomeScene");
+		Singleton<DebugManager>.CreateInstance();
+		var panel = GameObject.Find("DebugPanel").GetComponent<DebugPanel>();
+		Engine.Run(1000, () => Time.time > 1.5f, 2);
+		var canvas = (Canvas)typeof(DebugPanel).GetField("canvas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
+		canvas.enabled = false;
+
+		Input.acceleration = new Vector3(0f, 0f, 3f);
+		Engine.Run(20, null, 2);
+		Input.acceleration = Vector3.zero;
+
+		Assert.False(LoginSceneController.IsLoggedIn);
+		Assert.False(canvas.enabled);
+	}
+
+	[Fact]
+	public void SkipTutorialIsDisabledOnThePanelOnceTheTutorialIsComplete()
+	{
+		LogInToHome();
+		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
+		{
+			Singleton<TutorialController>.Instance.CompleteStep(step);
+		}
+
+		ShakeOpenPanel();
+
+		Assert.False(PanelButton("Skip Tutorial").interactable);
+		Assert.True(PanelButton("Reset User").interactable);
+	}
+
+	[Fact]
+	public void BytesToStrScalesToTheLargestUnitAndKeepsTheSign()
+	{
+		Assert.Equal("0B", DebugPopupController.BytesToStr(0));
+		Assert.Equal("1.5KB", DebugPopupController.BytesToStr(1536));
+		Assert.Equal("-2MB", DebugPopupController.BytesToStr(-2L * 1024 * 1024));
+	}
 }

@@ -172,7 +172,15 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.FindObjects(type).ToArray();
+			// As in Unity, the array is of the type asked for, so callers may cast it (GameObject[]).
+			var found = Engine.FindObjects(type).ToArray();
+			if (!typeof(Object).IsAssignableFrom(type))
+			{
+				return found;
+			}
+			var typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 	}
 
