@@ -17,6 +17,7 @@ public static class SceneTable
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
+		Add("DebugPopupScene", typeof(DebugPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EnemySquadListPopupScene", typeof(EnemySquadListPopupController));
