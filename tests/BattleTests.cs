@@ -12,7 +12,7 @@ using Xunit;
 public class BattleTests : GameServerTest
 {
 	[Fact]
-	public void APvEBattleOnTheServersDecksIsWonAndPaysTheRewardGold()
+	public void APvEBattleOnTheServersDecksIsWonPaysTheRewardGoldAndPlaysTheServersHpOntoTheEnemies()
 	{
 		LogInToHome();
 		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
@@ -44,6 +44,7 @@ public class BattleTests : GameServerTest
 
 		// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
 		int gold = Data("login.json")["gamer"].Value<int>("gold");
+		WaitForInput();
 		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		for (int turn = 0; turn < 5 && pve.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
 		{
@@ -59,6 +60,18 @@ public class BattleTests : GameServerTest
 		}
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
 		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		// The turns play before the win cut-in: each hit sets its target's HP to the server's value.
+		Engine.Run(3000, () => Engine.LoadedScenes.Contains("EventCutinPopupScene"), 2);
+		Assert.Contains("EventCutinPopupScene", Engine.LoadedScenes);
+		Assert.All(pve.GetBattleCharacters(Const.Team.Enemy), enemy => Assert.Equal(0, enemy.HPCurrent));
+		Assert.All(pve.GetBattleCharacters(Const.Team.Player), player => Assert.Equal(50, player.HPCurrent));
+	}
+
+	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
+	internal static void WaitForInput()
+	{
+		var view = Object.FindObjectOfType<BattleSceneController>();
+		Engine.Run(3000, () => view.uiCanvasGroup.interactable && Object.FindObjectsOfType<BattleCommanderSelector>().Any(x => x.name.StartsWith("player_character")), 2);
 	}
 
 	[Fact]
@@ -105,14 +118,23 @@ public class BattleTests : GameServerTest
 		Assert.Equal(BattleBaseModel.CaptureState.None, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 2 }));
 	}
 
-	/// <summary>Stands in for the battle scene file's unit slots.</summary>
-	class UnitSlots : MonoBehaviour
+	/// <summary>Stands in for the battle scene file's unit slots, which the scene's animation controller shares.</summary>
+	internal class UnitSlots : MonoBehaviour
 	{
 		void Awake()
 		{
 			var view = GetComponent<BattleSceneController>();
 			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
 			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
+			ShareUnits(view);
+		}
+
+		/// <summary>The scene file gives the animation controller its own lists of the same slots; it finds each turn's actor there.</summary>
+		internal static void ShareUnits(BattleSceneController view)
+		{
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
+			typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
 		}
 	}
 }

@@ -124,6 +124,7 @@ public class RaidBossTests : GameServerTest
 
 			// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
 			var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", BindingFlags.NonPublic | BindingFlags.Instance);
+			BattleTests.WaitForInput();
 			for (int turn = 0; turn < 5 && raid.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
 			{
 				foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
@@ -155,7 +156,8 @@ public class RaidBossTests : GameServerTest
 		SupernovaResponseData<RaidBossServerModels.RaidBossBattleInitResponse> reply = null;
 		RaidBossBattleController.CallRaidBossStartBattle(
 			new RaidBossServerModels.RaidBossBattleInitRequest { RaidBossInstanceId = bossId, BattleEnergy = energy }, r => reply = r);
-		Engine.Run(2000, () => reply != null, 2);
+		// A refusal answers the caller nothing and shows BBRequest's error popup instead.
+		Engine.Run(2000, () => reply != null || Engine.LoadedScenes.Last() == "StandardPopupScene", 2);
 		return reply;
 	}
 
@@ -207,6 +209,7 @@ public class RaidBossTests : GameServerTest
 			var boss = new GameObject("raid_boss");
 			boss.AddComponent<RaidBossCharacterAnimController>();
 			view.raidBossBattleUnitPrefab.fullCharacter = boss.AddComponent<RaidBossCharacterProxy>();
+			BattleTests.UnitSlots.ShareUnits(view);
 		}
 	}
 }

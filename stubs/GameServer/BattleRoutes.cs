@@ -90,7 +90,7 @@ namespace GameServer
 			int hp = Math.Max(0, from - damage);
 			target["curHP"] = hp;
 			turns.Add(new JObject {
-				["actorTeam"] = team, ["index"] = index, ["action"] = "attack",
+				["actorTeam"] = team, ["index"] = index, ["action"] = "atk",
 				["args"] = new JArray { new JArray { new JObject {
 					["target"] = targetTeam, ["index"] = targets.IndexOf(target), ["damage"] = damage, ["hp"] = new JObject { ["fromAbs"] = from, ["toAbs"] = hp }, ["success"] = true } } } });
 		}
