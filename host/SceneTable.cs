@@ -42,10 +42,12 @@ public static class SceneTable
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossListScene", typeof(RaidBossRefreshController), typeof(RaidBossListSceneController));
+		Add("RaidBossPreBattleScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossPreBattleSceneController));
 		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));

@@ -128,14 +128,32 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void MatchingOverTheBusAnswersThePresenceCallAndFindsTheOpponentInTheLeague()
+	public void ALeagueChosenFromTheListMatchesOverTheBusOnTheMatchingScreenAndGoesToTheBattle()
 	{
 		LogInToHome();
 		SyncPvpStatus();
-		PvPSceneModel battle = Match();
-		Assert.Equal(9001, battle.BattleState.OpponentId);
-		Assert.Equal(2, battle.BattleState.LeagueId);
-		Assert.True(battle.BattleState.isFirstAttacker());
+		Assert.NotNull(PubnubManager.Instance);
+		PubnubManager.InstantiatePubnub(AppConfig.pubnubPublishKey, AppConfig.pubnubSubscribeKey, AppConfig.pubnubSecretKey, Gamer.Id.ToString());
+		SceneRouter.ToPvp(null);
+		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
+		// The league cell's tap, as the list hands OnItemSelected to its cells.
+		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
+		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
+		var match = (PvpMatchSceneModel)MVPStack.Instance.Peek().Model;
+		// The match screen's fight (its gen C controller is not in the source) opens the matching screen for one energy.
+		MVPStack.Instance.Push(new Scene(SceneName.PvpMatchingScene, new PvpMatchingSceneModel(1, match, null)), StackBehaviour.None);
+		UnityEngine.Engine.Run(3000, () =>
+		{
+			// The opponent-found cut-in ends as its animation's handler ends it (the prefab is blank).
+			foreach (var cutin in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.Close();
+			return MVPStack.Instance.CurrentScene == SceneName.BattleScene;
+		}, 2);
+
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
+		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
+		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
+		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
 		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
 		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
 	}

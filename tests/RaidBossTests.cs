@@ -197,6 +197,90 @@ public class RaidBossTests : GameServerTest
 		Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, raid.GetBattleProgress());
 	}
 
+	static string User
+	{
+		get { return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]; }
+	}
+
+	static Gamer Gamer
+	{
+		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
+	}
+
+	/// <summary>The pre-battle screen of a boss, as the list's attack button opens it; each of the player's raid squads has a leader.</summary>
+	RaidBossPreBattleSceneController OpenPreBattle(string bossId)
+	{
+		var list = OpenList();
+		// The player owns commanders 1 to 3 and leads a raid squad with each, as the squad screen saves them.
+		var state = (JObject)server.Player(User)["gamer"];
+		state.Merge(JObject.Parse("{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 }, '3': { characterId: 3, levelMax: 1 } }, "
+			+ "raidDecks: { '0': { chars: [1] }, '1': { chars: [2] }, '2': { chars: [3] } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		Engine.Scenes["RaidBossPreBattleScene"] = Engine.Scenes["RaidBossPreBattleScene"].Append(typeof(PlayerSlots)).ToArray();
+		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
+		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
+		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
+		Engine.Run(5);
+		return Object.FindObjectOfType<RaidBossPreBattleSceneController>();
+	}
+
+	[Fact]
+	public void TheListsAttackOpensThePreBattleWhoseSecondFightPaysTwoEnergyAndStartsTheBattle()
+	{
+		var preBattle = OpenPreBattle("rb2");
+		Assert.Equal(SceneName.RaidBossPreBattleScene, MVPStack.Instance.CurrentScene);
+		preBattle.OnFight2();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.BattleScene, 2);
+
+		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
+		var raid = (RaidBossSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
+		Assert.Equal(("rb2", 2), (raid.RaidBossInstanceInfo.RaidBossInstanceId, raid.RaidBossInstanceInfo.EnergyUsed));
+		Assert.Equal(1, Gamer.RaidBossEnergy);
+		Assert.Equal(1, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
+	}
+
+	[Fact]
+	public void WithoutEnergyTheFightOffersTheRefillWhichPaysPremiumCurrencyAndLeavesTheChoiceToThePlayer()
+	{
+		var preBattle = OpenPreBattle("rb2");
+		server.Player(User)["gamer"]["raidBossEnergy"] = 0;
+		server.Player(User)["asc"] = 12;
+		Gamer.RaidBossEnergy = 0;
+		SELLEVAN.Bank.BankTestHook.Balance = 12;
+		try
+		{
+			preBattle.OnFight1();
+			var stack = MVPStack.Instance;
+			System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
+				Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
+			Engine.Run(2000, () => popup() != null, 2);
+			popup().OnRightButton();
+			// The refill starts no fight: the screen takes taps again once it is paid.
+			Engine.Run(2000, () => !Field<bool>(preBattle, "_startingStage"), 2);
+
+			Assert.Equal(3, Gamer.RaidBossEnergy);
+			Assert.Equal(2, (int)server.Player(User)["asc"]);
+			Assert.Equal(SceneName.RaidBossPreBattleScene, MVPStack.Instance.CurrentScene);
+			preBattle.OnFight3();
+			Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.BattleScene, 2);
+			Assert.Equal(0, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
+		}
+		finally
+		{
+			SELLEVAN.Bank.BankTestHook.Balance = 0;
+		}
+	}
+
+	/// <summary>Stands in for the pre-battle scene file's three squad slots.</summary>
+	class PlayerSlots : MonoBehaviour
+	{
+		void Awake()
+		{
+			var slots = Enumerable.Range(1, 3).Select(i => new GameObject("player_slot" + i).AddComponent<StageDetailPlayerSlot>()).ToArray();
+			typeof(RaidBossPreBattleSceneController).GetField("playerSlots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GetComponent<RaidBossPreBattleSceneController>(), slots);
+		}
+	}
+
 	/// <summary>Stands in for the battle scene file's unit slots and its raid boss unit prefab (whose full character is the boss's proxy and animator).</summary>
 	class UnitSlots : MonoBehaviour
 	{

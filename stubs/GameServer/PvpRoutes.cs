@@ -1,5 +1,6 @@
 // The game server's PvP endpoints: matching (/pvp/start, present, cancel), the match (ready,
-// act, idle, emotion, forfeit) and the player's PvP status. The opponent comes from data/pvp.json.
+// act, idle, emotion, forfeit) and the player's PvP status. The opponent comes from data/pvp.json,
+// the player's squad from data/battle.json.
 // While a player is matching, the server sends on the match's channel over PubNub (the stand-in's
 // bus) as the real server does: "ack-presence" and "heartbeat-matching" until the client answers
 // /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game" and
@@ -187,7 +188,7 @@ namespace GameServer
 			battle["opponent"] = opponent;
 			var decks = new JObject
 			{
-				[me] = new JObject { ["nickname"] = player["gamer"]["nickname"], ["teamName"] = me, ["pvpLeagueId"] = Pvp(player)["currentLeague"], ["characters"] = new JArray() },
+				[me] = new JObject { ["nickname"] = player["gamer"]["nickname"], ["teamName"] = me, ["pvpLeagueId"] = Pvp(player)["currentLeague"], ["characters"] = s.Data("battle.json")["player"]["characters"].DeepClone() },
 				[them] = opponent["deck"].DeepClone(),
 			};
 			battle["turn"] = 1;
