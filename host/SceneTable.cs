@@ -45,6 +45,7 @@ public static class SceneTable
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PersuadeScene", typeof(PersuadeController));
+		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
@@ -67,6 +68,7 @@ public static class SceneTable
 		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
+		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
@@ -79,6 +81,7 @@ public static class SceneTable
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
+		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
