@@ -13,6 +13,7 @@ public static class SceneTable
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
@@ -51,6 +52,7 @@ public static class SceneTable
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
+		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
@@ -71,6 +73,7 @@ public static class SceneTable
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
+		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}

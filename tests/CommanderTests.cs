@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
@@ -69,46 +70,75 @@ public class CommanderTests : RosterTest
 		foreach (var row in (JObject)rules["Character"])
 		{
 			master.Character[int.Parse(row.Key)] = new ThriftMasterData.Character { Id = int.Parse(row.Key), Name = "C" + row.Key,
-				Rarity = (int)row.Value["Rarity"], MaxAsc = (int)row.Value["MaxAsc"], EvolvesInto = (int)row.Value["EvolvesInto"],
-				DismissGold = (int)row.Value["SellValue"], MaxMaxLevel = 5, MinMaxLevel = 5 };
+				Rarity = (int)row.Value["Rarity"], MaxAsc = (int)row.Value["MaxAsc"], EvolvesInto = (int)row.Value["EvolvesInto"], EvolutionSteps = (int)row.Value["EvolvesInto"] > 0 ? 1 : 0,
+				DismissGold = (int)row.Value["SellValue"], MaxMaxLevel = 5, MinMaxLevel = 5, RealCommander = true, Enabled = true };
 		}
 	}
 
-	[Fact]
-	public void TheDetailScreensModelTrainsTheCommanderItShows()
+	/// <summary>The view of the scene or popup on top of the stack, once it is there.</summary>
+	static T TopView<T>() where T : View
 	{
-		LogInWith(Roster);
-		ClientMasterData();
-		// As RosterSelectionSceneController opens the details of a commander.
-		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
-		Assert.Equal(5, model.CurrentCharacterMaxTrainableLevel);
-		bool trained = false;
-		model.TrainCurrentCharacter(2, () => trained = true);
-		Engine.Run(2000, () => trained, 2);
-		Assert.Equal(4400, Gamer.Gold);
-		Assert.Equal(3, Gamer.Characters["101"].GetStats().Level);
+		var stack = Singleton<MVPStack>.Instance;
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
+		return UnityEngine.Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
 	}
 
-	[Fact]
-	public void TappingTrainOnTheDetailSceneTrainsOneLevel()
+	static RosterCommanderInitializer Cell(int characterId)
 	{
-		LogInWith(Roster);
-		ClientMasterData();
-		// As RosterSelectionSceneController opens the details of a commander.
-		var stack = Singleton<MVPStack>.Instance;
-		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
-		// The scene nests the experience bar's slider three references deep (scene, level-up part, bar).
-		Placeholders.MaxDepth = 3;
+		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);
+	}
+
+	/// <summary>
+	/// The view that comes up once the action is done, with placeholders filled deeper than two
+	/// references: the roster's cells have their stat labels three deep (cell, stats part, label),
+	/// the details scene its rarity stars five deep (scene, stats tab, info part, rarity, grid).
+	/// </summary>
+	static T Deep<T>(Action action, int depth = 3) where T : View
+	{
+		Placeholders.MaxDepth = depth;
 		try
 		{
-			stack.Push(new Scene(SceneName.CommanderDetailsScene, model));
-			Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<CommanderDetailSceneController>() != null && !stack.IsLoading, 2);
+			action();
+			return TopView<T>();
 		}
 		finally
 		{
 			Placeholders.MaxDepth = 2;
 		}
-		var train = UnityEngine.Object.FindObjectOfType<CommanderDetailSceneController>().levelupController.GetComponentInChildren<LongPressButton>();
+	}
+
+	/// <summary>The details scene that a tap on the commander's cell (roster or collection) opens.</summary>
+	static CommanderDetailSceneController TapForDetails(int characterId)
+	{
+		return Deep<CommanderDetailSceneController>(() => Cell(characterId).SelectCharacter(), 5);
+	}
+
+	/// <summary>The roster as SceneRouter opens it, then the commander's cell tapped.</summary>
+	static CommanderDetailSceneController OpenDetailsFromRoster(int characterId)
+	{
+		Deep<RosterSelectionSceneController>(() => SceneRouter.ToRosterSelectionScene());
+		return TapForDetails(characterId);
+	}
+
+	static CommanderDetailModel DetailModel(CommanderDetailSceneController details)
+	{
+		return (CommanderDetailModel)details.StackItem.Model;
+	}
+
+	/// <summary>The server's state after the test changed it, as the client would have it.</summary>
+	void Resync()
+	{
+		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+	}
+
+	[Fact]
+	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		Assert.Equal(5, DetailModel(details).CurrentCharacterMaxTrainableLevel);
+		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
 		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
 		train.OnPointerDown(null);
 		train.OnPointerUp(null);
@@ -116,6 +146,38 @@ public class CommanderTests : RosterTest
 		Assert.Equal(2, Gamer.Characters["101"].GetStats().Level);
 		Assert.Equal(4800, Gamer.Gold);
 		Assert.Equal(4800, (int)state["gold"]);
+	}
+
+	[Fact]
+	public void EvolvingOnTheDetailsScreenPutsTheEvolutionInTheCommandersPlace()
+	{
+		LogInWith(Roster);
+		state.Merge(JObject.Parse(AtMax));
+		Resync();
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		details.evolveController.OnAbsolveEvolveClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(3000, () => DetailModel(details).CurrentCharacter.Id == 102, 2);
+		Assert.Equal(102, DetailModel(details).CurrentCharacter.Id);
+		Assert.False(Gamer.Characters.ContainsKey("101"));
+		Assert.Equal(102, Gamer.Characters["102"].CharacterId);
+		Assert.Null(state["characters"]["101"]);
+	}
+
+	[Fact]
+	public void AbsolvingACommanderThatDoesNotEvolveOnTheDetailsScreenGrantsItsSoul()
+	{
+		// 102 evolves no further: at full ascension and max level its one button absolves.
+		LogInWith("{ maxCharacters: 5, characters: { '102': { characterId: 102, xp: 1000, ascension: 2, levelMax: 5 } } }");
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(102);
+		details.evolveController.OnAbsolveEvolveClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(3000, () => Gamer.Characters["102"].Absolved, 2);
+		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
+		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 8 && soul.EquippedBy == 0);
+		Assert.True((bool)state["characters"]["102"]["absolved"]);
 	}
 
 	[Fact]
@@ -132,6 +194,110 @@ public class CommanderTests : RosterTest
 		Engine.Run(2000, () => goldAwarded > 0, 2);
 		Assert.Equal(100, goldAwarded);
 		Assert.False(Gamer.Characters.ContainsKey("101"));
+	}
+
+	const string Two = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '102': { characterId: 102, xp: 0, ascension: 0, levelMax: 5 } } }";
+
+	/// <summary>The roster as the squad screen's roster button opens it: multi-dismiss allowed.</summary>
+	static RosterMultiSellController OpenRosterFromSquads()
+	{
+		SceneRouter.ToCommanderScene();
+		var squads = TopView<SquadSceneController>();
+		var roster = Deep<RosterSelectionSceneController>(squads.OnRosterClick);
+		Engine.Run(5, null, 2);
+		return roster.GetComponent<RosterMultiSellController>();
+	}
+
+	[Fact]
+	public void MultiDismissOnTheRosterSellsThePickedCommandersForTheirSum()
+	{
+		LogInWith(Two);
+		state["maxCharacters"] = 3;
+		Resync();
+		ClientMasterData();
+		var multiSell = OpenRosterFromSquads();
+		multiSell.ToggleMultiSelect();
+		Cell(101).GetComponent<SelectItem>().IsSelected = true;
+		Cell(102).GetComponent<SelectItem>().IsSelected = true;
+		multiSell.SellSelected();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => Gamer.Characters.Count == 0, 2);
+		Assert.Equal(5400, Gamer.Gold);
+		Assert.Equal(5400, (int)state["gold"]);
+		Assert.Empty((JObject)state["characters"]);
+	}
+
+	[Fact]
+	public void ACommanderInASquadCannotBePickedForTheMultiDismiss()
+	{
+		LogInWith(Two);
+		state.Merge(JObject.Parse("{ maxCharacters: 3, pvpDecks: { '0': { chars: [102, 0, 0] } } }"));
+		Resync();
+		ClientMasterData();
+		OpenRosterFromSquads().ToggleMultiSelect();
+		Assert.True(Cell(101).GetComponent<SelectItem>().Interactable);
+		Assert.False(Cell(102).GetComponent<SelectItem>().Interactable);
+	}
+
+	/// <summary>The collection as the roster's collection button opens it, then the commander's cell tapped.</summary>
+	static CommanderDetailSceneController OpenDetailsFromCollection(int characterId)
+	{
+		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		return TapForDetails(characterId);
+	}
+
+	[Fact]
+	public void AStoredCommanderLeavesTheRosterForGoldAndComesBackToIt()
+	{
+		LogInWith(Two);
+		ClientMasterData();
+		var details = OpenDetailsFromCollection(101);
+		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
+		details.OnStoreClicked();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		Assert.Equal(4000, Gamer.Gold);
+		Assert.NotNull(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
+		Assert.Equal(4000, (int)state["gold"]);
+
+		details.OnRetreieveClicked();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) == null, 2);
+		Assert.Equal(1, Gamer.Characters["101"].Ascension);
+		Assert.Null(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
+		Assert.NotNull(state["characters"]["101"]);
+	}
+
+	[Fact]
+	public void StoringIsRefusedWhileTheRosterHasFreeSlots()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		var stack = Singleton<MVPStack>.Instance;
+		var details = OpenDetailsFromCollection(101);
+		int depth = stack.Depth;
+		details.OnStoreClicked();
+		// Only an Ok: the slots are not all filled.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(500, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.True(Gamer.Characters.ContainsKey("101"));
+		Assert.NotNull(state["characters"]["101"]);
+		Assert.Equal(5000, (int)state["gold"]);
+	}
+
+	[Fact]
+	public void TheCollectionMarksTheCommandersEverOwned()
+	{
+		LogInWith(Roster);
+		// 102 was owned once (dismissed since).
+		state["collection"] = new JArray(102);
+		ClientMasterData();
+		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		var collection = (CollectionModel)Singleton<MVPStack>.Instance.Peek().Model;
+		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(101));
+		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(102));
+		Assert.True(collection.IsCurrentlyOwned(101));
+		Assert.False(collection.IsCurrentlyOwned(102));
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing
@@ -156,27 +322,12 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void EvolvingReplacesTheCommanderWithItsEvolution()
+	public void AbsolvingTwiceIsRefused()
 	{
 		LogInWith(Roster);
-		state.Merge(JObject.Parse(AtMax));
-		var response = Post<SupernovaResponseData<EvolveResponse>>("/character/evolve", "{\"char_id\":101}");
-		Assert.Equal(102, response.Result.CharacterResult.CharacterId);
-		Assert.False(Gamer.Characters.ContainsKey("101"));
-		Assert.Equal(102, Gamer.Characters["102"].CharacterId);
-	}
-
-	[Fact]
-	public void AbsolvingGrantsTheSoulOnce()
-	{
-		LogInWith(Roster);
-		state.Merge(JObject.Parse(AtMax));
-		var response = Post<SupernovaResponseData<AbsolveResponse>>("/character/absolve", "{\"char_id\":101}");
-		Assert.Equal(7, response.Result.SoulId);
-		Assert.True(Gamer.Characters["101"].Absolved);
-		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 7 && soul.EquippedBy == 0);
+		state.Merge(JObject.Parse("{ characters: { '101': { xp: 1000, absolved: true } } }"));
 		Assert.Null(Post<SupernovaResponseData<AbsolveResponse>>("/character/absolve", "{\"char_id\":101}"));
-		Assert.Single(Gamer.Souls);
+		Assert.Empty((JObject)state["souls"]);
 	}
 
 	[Fact]
@@ -198,28 +349,13 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void StoredCommandersLeaveTheRosterAndComeBackWhileThereIsRoom()
+	public void RetrievingIntoAFullRosterIsRefused()
 	{
 		LogInWith(Roster);
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/character/storeCharacter", "{\"charId\":101}"));
-		Assert.Empty(Gamer.Characters);
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/character/retrieveCharacter", "{\"charId\":101}"));
-		Assert.Equal(1, Gamer.Characters["101"].Ascension);
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/character/storeCharacter", "{\"charId\":101}"));
-		state["maxCharacters"] = 0;
-		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/retrieveCharacter", "{\"charId\":101}"));
-		Assert.Empty(Gamer.Characters);
+		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["characterStorage"]["characters"]["102"] = JObject.Parse("{ characterId: 102, xp: 0, ascension: 0, levelMax: 5 }");
+		state["maxCharacters"] = 1;
+		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/retrieveCharacter", "{\"charId\":102}"));
+		Assert.Null(state["characters"]["102"]);
 	}
 
-	[Fact]
-	public void CollectionCountsEveryCommanderEverOwned()
-	{
-		LogInWith(Roster);
-		state["collection"] = new JArray(55);
-		// As SceneRouter.ToCharacterCollection.
-		var response = Request<SupernovaResponseData<CharacterCollectionResponse>>("/character/collection");
-		Assert.Equal((Const.CharacterCollectionState)1, response.Result.GetCollectionState(101));
-		Assert.Equal((Const.CharacterCollectionState)1, response.Result.GetCollectionState(55));
-		Assert.Equal((Const.CharacterCollectionState)0, response.Result.GetCollectionState(102));
-	}
 }

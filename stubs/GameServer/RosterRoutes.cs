@@ -113,9 +113,18 @@ namespace GameServer
 				{
 					throw new ServerError(400, 3005, "commander is in a squad");
 				}
+				var cost = s.Data("master.json")["KeyValue"].FirstOrDefault(k => (string)k["Key"] == "commander_storage_gold_cost");
+				long gold = cost == null ? 10000 : long.Parse((string)cost["Value"]);
+				if ((long)gamer["gold"] < gold)
+				{
+					throw new ServerError(400, 2001, "not enough gold");
+				}
+				gamer["gold"] = (long)gamer["gold"] - gold;
 				((JObject)gamer["characters"]).Remove(Key(character));
 				Storage(s, user)[Key(character)] = character;
-				return Updated(gamer, new JObject { ["characters"] = new JObject { [Key(character)] = null } });
+				JObject reply = Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["characters"] = new JObject { [Key(character)] = null } });
+				StorageUpdated(s, user, reply, Key(character), character.DeepClone());
+				return reply;
 			});
 			s.Route("POST /character/retrieveCharacter", (user, request, body) =>
 			{
@@ -133,7 +142,9 @@ namespace GameServer
 				}
 				Storage(s, user).Remove(key);
 				characters[key] = stored;
-				return Updated(gamer, new JObject { ["characters"] = new JObject { [key] = stored.DeepClone() } });
+				JObject reply = Updated(gamer, new JObject { ["characters"] = new JObject { [key] = stored.DeepClone() } });
+				StorageUpdated(s, user, reply, key, null);
+				return reply;
 			});
 			s.Route("GET /character/collection", (user, request, body) =>
 			{
@@ -195,14 +206,23 @@ namespace GameServer
 			return ((int)character["characterId"]).ToString();
 		}
 
+		/// <summary>The stored commanders: the login's characterStorage (the client's GamerCharacterStorage).</summary>
 		static JObject Storage(LocalGameServer s, string user)
 		{
 			JObject player = s.Player(user);
-			if (player["gamerCharacterStorage"] == null)
+			if (player["characterStorage"] == null)
 			{
-				player["gamerCharacterStorage"] = new JObject { ["_id"] = player["gamer"]["id"], ["characters"] = new JObject() };
+				player["characterStorage"] = new JObject { ["_id"] = player["gamer"]["id"], ["characters"] = new JObject() };
 			}
-			return (JObject)player["gamerCharacterStorage"]["characters"];
+			return (JObject)player["characterStorage"]["characters"];
+		}
+
+		/// <summary>Adds the storage's change (a commander put in, or null for one taken out) to a reply.</summary>
+		static void StorageUpdated(LocalGameServer s, string user, JObject reply, string key, JToken character)
+		{
+			Storage(s, user);
+			var change = new JObject { ["_id"] = s.Player(user)["characterStorage"]["_id"], ["characters"] = new JObject { [key] = character } };
+			reply["result"]["updated"]["GamerCharacterStorage"] = new JArray(change);
 		}
 
 		static JToken Rule(JToken rules, JObject character)
