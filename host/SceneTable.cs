@@ -13,6 +13,7 @@ public static class SceneTable
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
@@ -58,6 +59,7 @@ public static class SceneTable
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
+		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
@@ -82,6 +84,7 @@ public static class SceneTable
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
 		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
+		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
