@@ -9,7 +9,7 @@ public class BootTests
 	public void SplashWaitsForTheSignInTokenThenPushesLoginScene()
 	{
 		Program.Start("SplashScene");
-		Engine.Run(2000, () => Engine.LoadedScenes.Contains("LoginScene"));
+		Engine.Run(2000, () => Engine.LoadedScenes.Contains("LoginScene"), 2);
 
 		Assert.Equal(new[] { "SplashScene", "LoginScene" }, Engine.LoadedScenes.ToArray());
 		Assert.Equal(SceneName.LoginScene, Singleton<MVPStack>.Instance.CurrentScene);

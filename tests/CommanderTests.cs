@@ -255,7 +255,7 @@ public class CommanderTests : RosterTest
 		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
 		details.OnStoreClicked();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) != null, 2);
 		Assert.Equal(4000, Gamer.Gold);
 		Assert.NotNull(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
 		Assert.Equal(4000, (int)state["gold"]);

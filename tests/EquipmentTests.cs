@@ -243,7 +243,7 @@ public class EquipmentTests : RosterTest
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.
 		TopView<EquipmentPoupController>().OnRightButton();
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0, 2);
 		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
 		Assert.Equal(5000, Gamer.Gold);
