@@ -147,6 +147,22 @@ public class SceneTransitionTests : GameServerTest
 		Assert.Equal(1, saved);
 	}
 
+	[Fact]
+	public void ReplacingAfterClearingTheHistoryLeavesNothingToGoBackTo()
+	{
+		LogInToHome();
+		SceneTransitionManager.PushScene(SceneRegistry.Scene.SettingsScene, null);
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "SettingsScene", 2);
+		Assert.Equal(2, BridaFen.MVP.MVPStack.Instance.Depth);
+
+		// As SquadManager returns to the squad from its own flow.
+		SceneTransitionManager.ClearHistory();
+		SceneTransitionManager.ReplaceScene(SceneRegistry.Scene.RegionListScene, null);
+		Engine.Run(3000, () => Object.FindObjectsOfType<RegionListSceneController>().Any(v => v.StackItem != null), 2);
+		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);
+		Assert.Equal("RegionListScene", BridaFen.MVP.MVPStack.Instance.Peek().StackItemName);
+	}
+
 	static System.Collections.IEnumerator Count(System.Action count)
 	{
 		count();

@@ -27,6 +27,7 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		static readonly List<IEnumerator> preTransitionHooks = new List<IEnumerator>();
+		static bool historyCleared;
 
 		static MVPStack Stack
 		{
@@ -81,20 +82,12 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		/// <summary>
-		/// Forgets the scenes below the current one, so back input has nowhere to return.
+		/// Forgets the scenes below the current one, so back input has nowhere to return: the next
+		/// replace takes the whole stack.
 		/// </summary>
 		public static void ClearHistory()
 		{
-			StackItem top = Stack.Peek();
-			while (Stack.Depth > 1)
-			{
-				Stack.Pop(null, null, true);
-			}
-			if (top != null && Stack.Peek() != top)
-			{
-				Stack.Pop(null, null, true);
-				Stack.Push(top, StackBehaviour.History);
-			}
+			historyCleared = true;
 		}
 
 		public static bool IsTransitioning()
@@ -124,7 +117,13 @@ namespace BridaFen.SceneTransitionManager
 		static void Go(SceneRegistry.Scene scene, object model, Type type)
 		{
 			PrepareTransitionOut(type);
-			Stack.Push(new LegacyScene(scene, model), type == Type.Replace ? StackBehaviour.Replace : StackBehaviour.None);
+			StackBehaviour behaviour = StackBehaviour.None;
+			if (type == Type.Replace)
+			{
+				behaviour = historyCleared ? StackBehaviour.ReplaceAll : StackBehaviour.Replace;
+				historyCleared = false;
+			}
+			Stack.Push(new LegacyScene(scene, model), behaviour);
 		}
 
 		static void PrepareTransitionOut(Type type)
