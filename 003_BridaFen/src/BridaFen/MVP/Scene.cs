@@ -104,11 +104,6 @@ namespace BridaFen.MVP
             {
                 view.Initialize(this);
             }
-            else
-            {
-                // A level of the older controllers (SceneTransitionManager's) takes the model as they do.
-                BridaFen.SceneTransitionManager.SceneTransitionManager.BindLegacy(Model);
-            }
         }
 
         public override bool IsModal

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using BridaFen.MVP;
-using BridaFen.UIStack;
 using StackBehaviour = BridaFen.MVP.StackBehaviour;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ namespace BridaFen.SceneTransitionManager
 	/// <summary>
 	/// The oldest screens' way between scenes, kept on the MVP stack: a SceneRegistry scene is the
 	/// level of the same name, pushed as a LegacyScene. Its controller gets the model either as an
-	/// MVP View or, for the older SceneControllerBase controllers, through ModelReceiver.Load.
+	/// MVP View or, for the older SceneControllerBase controllers, through their Load.
 	/// </summary>
 	public static class SceneTransitionManager
 	{
