@@ -122,4 +122,24 @@ public class DebugTests : GameServerTest
 		Assert.Equal("1.5KB", DebugPopupController.BytesToStr(1536));
 		Assert.Equal("-2MB", DebugPopupController.BytesToStr(-2L * 1024 * 1024));
 	}
+
+	[Fact]
+	public void NotificationTestSchedulesAFreeGachaNoticeThatShowsFiveSecondsLater()
+	{
+		LogInToHome();
+		// As the notification bar (BBNotification) starts the factory.
+		BBNotificationFactory.Init();
+		var scheduler = BBNotificationFactory.NotificationScheduler;
+		global::Notification shown = null;
+		scheduler.OnFirstAciveNotificationChanged += n => shown = n;
+		ShakeOpenPanel();
+
+		PanelButton("Notification Test").onClick.Invoke();
+
+		var notice = scheduler.GetAllNotifications().Single();
+		Assert.Equal("Free Gacha", notice.Title);
+		Assert.Null(shown);
+		scheduler.UpdateCurrentTime(notice.ActiveTime);
+		Assert.Same(notice, shown);
+	}
 }
