@@ -10,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// PvP against the server stand-in: the league list and match models read the player's PvP state
-/// as PvPController.SyncPvpStatus stores it; matching over the PubNub bus as PvpMatchingSceneController
-/// drives PvpMatchingSceneModel; the match's turns as PvPController sends them and PvPSceneModel
+/// as PvPController.SyncPvpStatus stores it; matching over the PubNub bus on the matching screen
+/// (PvpMatchingSceneController) from the league list to the battle; the match's turns as PvPController sends them and PvPSceneModel
 /// takes the server's messages; the results popup as the match scene shows it; cancel and forfeit.
 /// </summary>
 public class PvpTests : GameServerTest
@@ -199,17 +199,20 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void MatchingWhileAMatchIsUnderwayEndsInThePreviousBattleErrorAndClearsThePvpId()
+	public void TheMatchingScreenWhileAMatchIsUnderwayShowsThePreviousBattlePopupWhoseOkLeavesItAndClearsThePvpId()
 	{
 		LogInToHome();
 		Match();
-		var matching = new PvpMatchingSceneModel(1, new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2), null);
-		bool alreadyInBattle = false;
-		matching.AlreadyInBattleError = () => alreadyInBattle = true;
-		matching.StartMatching();
-		UnityEngine.Engine.Run(2000, () => alreadyInBattle, 2);
-		Assert.True(alreadyInBattle);
+		var stack = MVPStack.Instance;
+		stack.Push(new Scene(SceneName.PvpMatchingScene, new PvpMatchingSceneModel(1, new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2), null)), StackBehaviour.None);
+		Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
+			UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
+		UnityEngine.Engine.Run(2000, () => popup() != null, 2);
+		Assert.Equal(BBLocalization.Get("popup_title_previous_battle_resolved"), ((StandardPopupDataModel)stack.Peek().Model).title);
 		Assert.Null(Gamer.PvpId);
+		popup().OnRightButton();
+		UnityEngine.Engine.Run(2000, () => stack.CurrentScene == SceneName.HomeScene, 2);
+		Assert.Equal(SceneName.HomeScene, stack.CurrentScene);
 	}
 
 	[Fact]

@@ -271,6 +271,24 @@ public class RaidBossTests : GameServerTest
 		}
 	}
 
+	[Fact]
+	public void ABossThatEscapedWhileThePreBattleWasOpenIsRefusedWithoutEnergyAndItsPopupGoesBackToTheList()
+	{
+		var preBattle = OpenPreBattle("rb2");
+		server.Player(User)["raidBosses"]["rb2"]["createdAt"] = 0;
+		preBattle.OnFight1();
+		var stack = MVPStack.Instance;
+		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
+			Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
+		Engine.Run(2000, () => popup() != null, 2);
+		Assert.Equal(BBLocalization.Get("rb_start_battle_error_expired"), ((StandardPopupDataModel)stack.Peek().Model).message);
+		popup().OnRightButton();
+		Engine.Run(2000, () => stack.CurrentScene == SceneName.RaidBossListScene, 2);
+
+		Assert.Equal(SceneName.RaidBossListScene, stack.CurrentScene);
+		Assert.Equal(3, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
+	}
+
 	/// <summary>Stands in for the pre-battle scene file's three squad slots.</summary>
 	class PlayerSlots : MonoBehaviour
 	{

@@ -45,6 +45,12 @@ public class SquadModel
 		return new SquadModel(GamerDecks(deckType).GetClone(), deckType);
 	}
 
+	/// <summary>Whether a squad has a commander still cooling down (the arena's cooldown refill can apply).</summary>
+	public bool CanCooldown()
+	{
+		return Decks.CanCooldown;
+	}
+
 	static IGamerDeck GamerDecks(Const.DeckType deckType)
 	{
 		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
