@@ -13,9 +13,12 @@ public static class SceneTable
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
+		Add("DebugPopupScene", typeof(DebugPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EnemySquadListPopupScene", typeof(EnemySquadListPopupController));
@@ -35,12 +38,15 @@ public static class SceneTable
 		Add("GuildBankPopUpScene", typeof(GuildBankPopupController));
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
+		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
+		Add("PersuadeScene", typeof(PersuadeController));
+		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
@@ -53,6 +59,7 @@ public static class SceneTable
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
+		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
@@ -63,6 +70,7 @@ public static class SceneTable
 		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
+		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
@@ -70,9 +78,13 @@ public static class SceneTable
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
 		Add("StrengthenSquadPopupScene", typeof(StrengthenSquadPopupController));
 		Add("TournamentBracketScene", typeof(TournamentBracketSceneController));
+		Add("TournamentEventProgressScene", typeof(TournamentEventSceneController));
+		Add("TournamentRewardListScene", typeof(TournamentRewardListController));
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
+		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
+		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
