@@ -285,6 +285,34 @@ public class PvpTests : GameServerTest
 		}
 	}
 
+	[Fact]
+	public void HeadToHeadFightsWantAGamerTagAndTheSecondAlsoASquadCommanderCoolingDown()
+	{
+		LogInToHome();
+		UnityEngine.PlayerPrefs.DeleteAll();
+		Gamer.PvpDecks = new GamerPvpDeck(new Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 1, 2, 3 }, Cooldowns = new[] { 0, 0, 0 } } } });
+		var h2h = new UnityEngine.GameObject("h2h").AddComponent<PvpMatchH2hController>();
+		Func<string, UnityEngine.UI.Button> button = name => (UnityEngine.UI.Button)typeof(PvpFightButton).GetField("button", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(typeof(PvpMatchH2hController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(h2h));
+		var tag = (UnityEngine.UI.InputField)typeof(PvpMatchH2hController).GetField("activeModeGamerTag", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(h2h);
+		h2h.Initialize(new PvpMatchSceneModel(Const.PvpMatchupType.H2H, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2));
+		h2h.Show();
+
+		// Active mode first: a tag needs more than three characters and a '#'.
+		tag.text = "Rival";
+		Assert.Equal((false, false), (button("fightButton1").interactable, button("fightButton2").interactable));
+		tag.text = "Rival#9001";
+		Assert.Equal((true, false), (button("fightButton1").interactable, button("fightButton2").interactable));
+		Assert.Equal("Rival#9001", h2h.GetOpponent());
+
+		// A commander cooling down in the arena squad lets the second fight (the cooldown refill) go too.
+		Gamer.PvpDecks = new GamerPvpDeck(new Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 1, 2, 3 }, Cooldowns = new[] { 0, 2, 0 } } } });
+		h2h.Initialize(new PvpMatchSceneModel(Const.PvpMatchupType.H2H, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2));
+		h2h.OnH2hSetPassiveMode();
+		Assert.Equal((true, true), (button("fightButton1").interactable, button("fightButton2").interactable));
+		Assert.Null(h2h.GetOpponent());
+	}
+
 	/// <summary>Plays the match's turns to the end as the player acting each turn, and gives the player's result.</summary>
 	PvpResult Win(PvPSceneModel battle)
 	{
