@@ -300,6 +300,36 @@ public class CommanderTests : RosterTest
 		Assert.False(collection.IsCurrentlyOwned(102));
 	}
 
+	// The material choice (MaxLevelBoostSelectionScene) has no controller in the source: the
+	// job goes as far as the push of its model.
+	[Fact]
+	public void MaxLevelBoostOnTheDetailsScreenOpensTheMaterialChoiceForTheCommander()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		var stack = Singleton<MVPStack>.Instance;
+		details.levelupController.OnMaxLevelBoostClick();
+		Engine.Run(50, () => stack.Peek().Model is MaxLevelBoostSelectionSceneModel, 2);
+		var choice = (MaxLevelBoostSelectionSceneModel)stack.Peek().Model;
+		Assert.Equal(101, choice.BaseCharacter.Id);
+		Assert.Same(DetailModel(details), choice.DetailModel);
+	}
+
+	[Fact]
+	public void VisitingAPlayerShowsTheCommandersOfTheirSquads()
+	{
+		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "
+			+ "decks: { '0': { chars: [101, 0, 0] } }, pvpDecks: { '0': { chars: [0, 101, 0] } } }");
+		ClientMasterData();
+		// As PvpResultsPopupController opens a visit, with the deck type to show.
+		SceneRouter.ToVisitScene((long)state["id"], null, false, Const.DeckType.Normal);
+		var model = (VisitSceneModel)TopView<VisitSceneController>().StackItem.Model;
+		Assert.Equal(new[] { 101 }, model.MainCharacterStats.Select(c => c.Id));
+		Assert.Equal(3, model.MainCharacterStats[0].Level);
+		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
+	}
+
 	// A refused request ends in the force-restart popup, after which the client sends nothing
 	// more: each refusal is the last request of its test.
 	[Fact]

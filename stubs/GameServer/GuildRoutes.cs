@@ -132,12 +132,17 @@ namespace GameServer
 				var gamer = server.Player(other)["gamer"];
 				var options = JObject.Parse(Uri.UnescapeDataString(request.QueryString["options"] ?? "{}"));
 				var profile = new JObject { ["id"] = gamer["id"], ["nickname"] = gamer["nickname"] };
-				// The stand-in's players keep no decks of their own: the asked-for decks are empty.
+				// The asked-for decks, each the list of its commanders (null for an empty position).
 				foreach (var deck in new[] { "Pve:decks", "Pvp:pvpDecks", "Platoon:platoonDecks", "Ugs:ugsDecks" })
 				{
 					if ((bool?)options["include" + deck.Split(':')[0] + "Deck"] == true)
 					{
-						profile[deck.Split(':')[1]] = new JArray();
+						var decks = new JArray();
+						foreach (var squad in ((gamer[deck.Split(':')[1]] as JObject) ?? new JObject()).Properties().OrderBy(p => int.Parse(p.Name)))
+						{
+							decks.Add(new JArray(squad.Value["chars"].Values<int>().Select(id => gamer["characters"]?[id.ToString()]?.DeepClone() ?? JValue.CreateNull())));
+						}
+						profile[deck.Split(':')[1]] = decks;
 					}
 				}
 				return LocalGameServer.Result(new JObject { ["profile"] = profile });

@@ -1,7 +1,8 @@
 // Stand-in for the game server's commander endpoints (/character/*): training, evolve, absolve,
 // dismiss, storage and collection, on the player's state. The rules' numbers (xp per level, train
 // cost per rarity, evolutions, sell values) are in data/roster.json, shaped as the master data rows
-// CharacterLevel, TrainingCost and Character the client reads.
+// CharacterLevel, TrainingCost and Character the client reads. Storing costs the master data's
+// KeyValue commander_storage_gold_cost; stored commanders are the login's characterStorage.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
