@@ -181,19 +181,36 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void TheDetailScreensModelDismissesOnlyAFreeCommander()
+	public void DismissingOnTheDetailsScreenPaysTheCommandersGoldAndGoesBackToTheRoster()
 	{
-		LogInWith(Roster);
+		LogInWith("{ gold: 5000, maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }");
 		ClientMasterData();
-		Gamer.PvpDecks = new GamerPvpDeck(new System.Collections.Generic.Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 102, 0, 0 } } } });
-		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
-		Assert.True(model.CheckCurrentCharacterCanBeSold());
-		int goldAwarded = 0;
-		model.onCurrentCharacterDismissed += (name, gold) => goldAwarded = gold;
-		model.SellCurrentCharacter();
-		Engine.Run(2000, () => goldAwarded > 0, 2);
-		Assert.Equal(100, goldAwarded);
-		Assert.False(Gamer.Characters.ContainsKey("101"));
+		var details = OpenDetailsFromRoster(101);
+		details.OnDismissClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		// The result popup's Ok leaves the details of the commander that is gone.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		TopView<RosterSelectionSceneController>();
+		Assert.Equal(5100, Gamer.Gold);
+		Assert.Equal(5100, (int)state["gold"]);
+		Assert.Null(state["characters"]["101"]);
+	}
+
+	[Fact]
+	public void ACommanderInASquadIsNotDismissedFromTheDetailsScreen()
+	{
+		LogInWith("{ maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, pvpDecks: { '0': { chars: [101, 0, 0] } } }");
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		details.OnDismissClick();
+		// Only an Ok, saying why.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(500, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.True(Gamer.Characters.ContainsKey("101"));
+		Assert.NotNull(state["characters"]["101"]);
 	}
 
 	const string Two = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '102': { characterId: 102, xp: 0, ascension: 0, levelMax: 5 } } }";
