@@ -13,9 +13,8 @@ public class GuildHomeTests : GameServerTest
 	public void GuildHomeShowsTheGuildAndItsStandingInTheLiveEvent()
 	{
 		JoinIronWolves();
-		OpenGuildHome();
+		var home = OpenGuildHome();
 
-		var home = UnityEngine.Object.FindObjectOfType<GuildHomeController>();
 		Assert.Equal("Iron Wolves", Label(home, "_name"));
 		// The guild's points and rank in the login's live guild event (guild.json's eventData).
 		var nextEp = UnityEngine.Object.FindObjectOfType<NextEpRewardCell>();
@@ -42,6 +41,88 @@ public class GuildHomeTests : GameServerTest
 
 		Assert.Equal(SceneName.GuildBankScene, stack.CurrentScene);
 		Assert.Equal(1, ((GuildBankModel)stack.Peek().Model).Guild.Id);
+	}
+
+	[Fact]
+	public void ANewGuildHasNoRankYetAndTheFirstRewardStepToGo()
+	{
+		LogInToHome();
+		CompleteTutorial();
+		Guild created = null;
+		new GuildEditModel(true, new System.Collections.Generic.List<ThriftMasterData.GuildIcon>()).Create("Fresh", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
+		Engine.Run(2000, () => created != null, 2);
+
+		var home = OpenGuildHome();
+
+		var nextEp = UnityEngine.Object.FindObjectOfType<NextEpRewardCell>();
+		Assert.Equal("0", Label(nextEp, "_epScoreLabel"));
+		Assert.Equal("2000", Label(nextEp, "_epToGoLabel"));
+		// Unranked: no bucket holds rank 0, so there is no rank reward.
+		var rank = UnityEngine.Object.FindObjectOfType<CurrentRankRewardCell>();
+		Assert.Equal("--", Label(rank, "_lbRankLabel"));
+		Assert.Equal(string.Empty, Label(rank, "_lbRewardTitleLabel"));
+		// The owner may edit the guild.
+		Assert.True(Child(home, "_editButton").activeSelf);
+	}
+
+	[Fact]
+	public void PvpEventsWithoutGuildRewardsAreLeftOffTheGuildHome()
+	{
+		JoinIronWolves();
+		// A later sync's event status: the guild war gives no guild points or rank rewards any more.
+		var events = SuperNovaModelManager.Instance.Get<EventStatus>().Events;
+		events[0].EnableGuildEp = false;
+		events[0].EnableGuildLb = false;
+
+		var home = OpenGuildHome(() => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
+			&& Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_memberCount") != string.Empty);
+
+		Assert.Null(UnityEngine.Object.FindObjectOfType<NextEpRewardCell>());
+		Assert.True(Child(home, "_info").activeSelf);
+		Assert.False(Child(home, "_event").activeSelf);
+		Assert.False(Child(home, "_eventTabOff").activeSelf);
+		Assert.Equal("2/50", Label(home, "_memberCount"));
+	}
+
+	[Fact]
+	public void LeavingFromGuildHomeReturnsToTheGuildListAndDropsTheGuildsEventData()
+	{
+		JoinIronWolves();
+		var home = OpenGuildHome();
+
+		home.Leave();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !home.gameObject.activeSelf, 2);
+
+		Assert.True(UnityEngine.Object.FindObjectOfType<GuildSelectionController>().gameObject.activeSelf);
+		Assert.Empty(SuperNovaModelManager.Instance.Get<Guild>().GuildEventData);
+		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+		Assert.Equal(0, (int)server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamerGuild"]["guildId"]);
+	}
+
+	[Fact]
+	public void VisitingAnotherGuildShowsItInTheVisitPanel()
+	{
+		LogInToHome();
+		CompleteTutorial();
+		Placeholders.MaxDepth = 3;
+		try
+		{
+			SceneRouter.ToGuildVisitScene(2);
+			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildVisitController>() != null
+				&& Label(UnityEngine.Object.FindObjectOfType<GuildVisitController>(), "_name") != string.Empty, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+
+		var visit = UnityEngine.Object.FindObjectOfType<GuildVisitController>();
+		Assert.Equal("Closed Circle", Label(visit, "_name"));
+		Assert.Equal("1/50", Label(visit, "_memberCount"));
+		// The home panel is off (inactive objects are not found).
+		Assert.Null(UnityEngine.Object.FindObjectOfType<GuildHomeController>());
+		Assert.Equal(2, ((GuildHomeModel)MVPStack.Instance.Peek().Model).VisitId);
 	}
 
 	[Fact]
@@ -107,7 +188,12 @@ public class GuildHomeTests : GameServerTest
 		bool joined = false;
 		new GuildHomeModel().Join(1, () => joined = true, (code, reason) => throw new Exception(reason));
 		Engine.Run(2000, () => joined, 2);
-		// A player past the tutorial: the guild feature is open.
+		CompleteTutorial();
+	}
+
+	/// <summary>A player past the tutorial: the guild feature is open.</summary>
+	static void CompleteTutorial()
+	{
 		foreach (TutorialController.Step step in Enum.GetValues(typeof(TutorialController.Step)))
 		{
 			Singleton<TutorialController>.Instance.CompleteStep(step);
@@ -115,18 +201,27 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	/// <summary>As the home menu opens it; the guild home's panels hold their widgets three deep.</summary>
-	void OpenGuildHome()
+	GuildHomeController OpenGuildHome(Func<bool> shown = null)
 	{
 		Placeholders.MaxDepth = 3;
 		try
 		{
 			SceneRouter.ToGuildHomeScene();
-			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null && !MVPStack.Instance.IsLoading, 2);
+			shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
+			Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
 		}
 		finally
 		{
 			Placeholders.MaxDepth = 2;
 		}
+		return UnityEngine.Object.FindObjectOfType<GuildHomeController>();
+	}
+
+	static T TopView<T>() where T : BridaFen.MVP.View
+	{
+		var stack = MVPStack.Instance;
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()), 2);
+		return UnityEngine.Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
 	}
 
 	static GameObject Child(Component owner, string name)
