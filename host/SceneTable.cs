@@ -13,9 +13,12 @@ public static class SceneTable
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
+		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
+		Add("DebugPopupScene", typeof(DebugPopupController));
 		Add("DialogCutinPopupScene", typeof(DialogCutinPopupSceneController));
 		Add("DownloadScene", typeof(DownloadSceneController));
 		Add("EnemySquadListPopupScene", typeof(EnemySquadListPopupController));
@@ -42,16 +45,21 @@ public static class SceneTable
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
+		Add("PersuadeScene", typeof(PersuadeController));
+		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
 		Add("RaidBossFoundPopupScene", typeof(RaidBossFoundPopupController));
 		Add("RaidBossListScene", typeof(RaidBossRefreshController), typeof(RaidBossListSceneController));
+		Add("RaidBossPreBattleScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossPreBattleSceneController));
 		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
+		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
@@ -62,6 +70,7 @@ public static class SceneTable
 		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
+		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
 		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
@@ -74,6 +83,8 @@ public static class SceneTable
 		Add("TutorialGachaResultsScene", typeof(TutorialGachaResultsSceneController));
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
+		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
+		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
