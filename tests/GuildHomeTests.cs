@@ -151,7 +151,7 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	[Fact]
-	public void AZonesRewardListFeaturesTheFirstItemOfAFeaturedReward()
+	public void AZonesRewardListFeaturesACommandersPortraitOrAnItemsThumbnail()
 	{
 		LogInToHome();
 		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
@@ -159,15 +159,35 @@ public class GuildHomeTests : GameServerTest
 		scene.ShowZoneSelector();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>() != null, 2);
 
-		UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
-		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentFeatureRewardCell>() != null, 2);
+		// The featured cell's portrait holds its labels and rarity stars four deep.
+		Placeholders.MaxDepth = 4;
+		try
+		{
+			UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
+			Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>().Length == 2, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
 
-		var cell = UnityEngine.Object.FindObjectOfType<TournamentFeatureRewardCell>();
 		Assert.Equal(SceneName.TournamentRewardListScene, MVPStack.Instance.CurrentScene);
-		Assert.Equal("1", cell.rankLabel.text);
-		Assert.Equal("x3", cell.quantityLabel.text);
-		Assert.Equal("Potion", cell.displayName.text);
-		Assert.False(cell.commanderInitializer.gameObject.activeSelf);
+		var cells = UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>();
+		// Rank 1 features a commander: the portrait with its name, no item thumbnail.
+		var commander = cells.Single(c => c.rankLabel.text == "1");
+		Assert.True(commander.commanderInitializer.gameObject.activeSelf);
+		Assert.False(commander.item.activeSelf);
+		Assert.Equal("Recruit", commander.commanderInitializer.infoInitializer.displayName.text);
+		// Rank 2 features the item with its name and quantity.
+		var item = cells.Single(c => c.rankLabel.text == "2");
+		Assert.Equal("x3", item.quantityLabel.text);
+		Assert.Equal("Potion", item.displayName.text);
+		Assert.False(item.commanderInitializer.gameObject.activeSelf);
+
+		// The commander's details open on that commander.
+		commander.OnDetailClick();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.CommanderDetailsScene, 2);
+		Assert.Equal(SceneName.CommanderDetailsScene, MVPStack.Instance.CurrentScene);
 	}
 
 	TournamentEventSceneController OpenTournament()
