@@ -190,6 +190,24 @@ public class GuildHomeTests : GameServerTest
 		Assert.Equal(SceneName.CommanderDetailsScene, MVPStack.Instance.CurrentScene);
 	}
 
+	[Fact]
+	public void ATournamentTheServiceDoesNotKnowEndsInTheClosedPopupAndGoesHome()
+	{
+		LogInToHome();
+		BBLocalization.Set("ui_tournament_reg_closed_popup_title", "Registration closed");
+		// Master data names a tournament that the tournament service has not got.
+		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Tournament[1].SnovaTournamentId = "t-gone";
+
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TournamentEventProgressScene"));
+		var closed = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal("Registration closed", ((StandardPopupDataModel)closed.StackItem.Model).title);
+
+		closed.OnRightButton();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
+		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
+		Assert.Equal(1, MVPStack.Instance.Depth);
+	}
+
 	TournamentEventSceneController OpenTournament()
 	{
 		// As a redirect to the tournament opens the live tournament event of the login's event status.
