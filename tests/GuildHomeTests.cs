@@ -101,6 +101,30 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	[Fact]
+	public void AGuildThatNoLongerExistsGivesTheErrorPopupWhoseOkGoesHome()
+	{
+		JoinIronWolves();
+		BBLocalization.Set("error_guild_does_not_exist", "The guild is gone.");
+		// The store still names a guild that the server has not got (disbanded meanwhile).
+		SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId = 99;
+
+		Placeholders.MaxDepth = 3;
+		try
+		{
+			SceneRouter.ToGuildHomeScene();
+			var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+			Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
+			error.OnRightButton();
+			Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
+	}
+
+	[Fact]
 	public void VisitingAnotherGuildShowsItInTheVisitPanel()
 	{
 		LogInToHome();
