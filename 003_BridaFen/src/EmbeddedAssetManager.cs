@@ -297,7 +297,7 @@ public class EmbeddedAssetManager : Singleton<EmbeddedAssetManager>
         if (asset == null)
         {
           Log.Info("[EmbeddedAssetManager] Asset failed to load: {0}", path);
-          onError();
+          if (onError != null) onError();
           return;
         }
 

@@ -7,6 +7,6 @@ using ThriftMasterData;
 /// <summary>
 /// Has no members.
 /// </summary>
-public class LoginBonusChecker
+public partial class LoginBonusChecker
 {
 }

@@ -75,9 +75,26 @@ public class LoginSceneController : MonoBehaviour
 		}
 		SupernovaRequest.OAuthToken = token.Result.OauthToken;
 
-		SupernovaResponseData<GamerSyncResponse> sync = null;
-		request.Get<SupernovaResponseData<GamerSyncResponse>>("/gamer/sync", r => sync = r);
-		while (sync == null)
+		// The refresh is the sync plus the login bonus the server claimed for this day.
+		SupernovaResponseData<GamerRefreshResponse> refresh = null;
+		request.Get<SupernovaResponseData<GamerRefreshResponse>>("/gamer/refresh", r => refresh = r);
+		while (refresh == null)
+		{
+			yield return null;
+		}
+
+		// Asset bundles come from the CDN, or from the dev server itself as master data does.
+		bool assetsReady = false;
+		string assetUrl = AppConfig.IsDevEnvironment(AppConfig.GameServer) || UsingCustomURL ? AppConfig.GetEnvUrl().TrimEnd('/') + "/ab" : AppConfig.ABLibURL;
+		Singleton<AssetBundleManager>.Instance.Initialize(assetUrl, 10, 0, 30, 50, 100, 30, 0.5f, 0, 0, e =>
+		{
+			if (e != null)
+			{
+				Log.Error("Asset bundles unavailable: {0}", e.Message);
+			}
+			assetsReady = true;
+		});
+		while (!assetsReady)
 		{
 			yield return null;
 		}
@@ -89,14 +106,24 @@ public class LoginSceneController : MonoBehaviour
 			OnLogin = null;
 			onLogin();
 		}
-		else if (BBPrefs.RequireBatchDownload)
-		{
-			Singleton<MVPStack>.Instance.Push(new Scene(SceneName.DownloadScene, new DownloadSceneModel(AppConfig.defaultScene)), StackBehaviour.Replace);
-		}
 		else
 		{
-			Singleton<MVPStack>.Instance.Push(new Scene(AppConfig.defaultScene), StackBehaviour.Replace);
+			if (BBPrefs.RequireBatchDownload)
+			{
+				Singleton<MVPStack>.Instance.Push(new Scene(SceneName.DownloadScene, new DownloadSceneModel(AppConfig.defaultScene)), StackBehaviour.Replace);
+			}
+			else
+			{
+				Singleton<MVPStack>.Instance.Push(new Scene(AppConfig.defaultScene), StackBehaviour.Replace);
+			}
+			Singleton<StartupManager>.Instance.StartCoroutine(LoginPopups(refresh.Result.DailyBonus));
 		}
+	}
+
+	/// <summary>The login-time popups, over the scene the login goes to.</summary>
+	static IEnumerator LoginPopups(GamerRefreshResponse.DailyBonusDesc dailyBonus)
+	{
+		yield return Singleton<StartupManager>.Instance.StartCoroutine(LoginBonusChecker.ShowLoginBonuses(dailyBonus));
 	}
 
 	static void Store<T>(T model) where T : class

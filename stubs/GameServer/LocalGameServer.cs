@@ -29,6 +29,7 @@ namespace GameServer
 		readonly HashSet<string> knownUsers = new HashSet<string>();
 		readonly Dictionary<string, JObject> players = new Dictionary<string, JObject>();
 		readonly Dictionary<string, Handler> routes = new Dictionary<string, Handler>();
+		readonly Dictionary<string, Func<string, byte[]>> files = new Dictionary<string, Func<string, byte[]>>();
 		readonly object sync = new object();
 
 		/// <summary>Answers one API call of a signed-in user: the reply's body, or a ServerError.</summary>
@@ -54,6 +55,12 @@ namespace GameServer
 		public void Route(string route, Handler handler)
 		{
 			routes[route] = handler;
+		}
+
+		/// <summary>Serves the files under "/prefix/" without a session, as a CDN does: the file's bytes, or null (404).</summary>
+		public void Files(string prefix, Func<string, byte[]> file)
+		{
+			files[prefix] = file;
 		}
 
 		/// <summary>A data file of the server, as JSON.</summary>
@@ -167,6 +174,23 @@ namespace GameServer
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				context.Response.Close();
 				return;
+			}
+
+			foreach (var entry in files)
+			{
+				if (path.StartsWith(entry.Key + "/"))
+				{
+					var file = entry.Value(path.Substring(entry.Key.Length + 1));
+					if (file == null)
+					{
+						Reply(context, 404, new JObject { ["reason"] = "no such file" });
+						return;
+					}
+					context.Response.ContentType = "application/octet-stream";
+					context.Response.OutputStream.Write(file, 0, file.Length);
+					context.Response.Close();
+					return;
+				}
 			}
 
 			if (path.StartsWith("/analytics/"))

@@ -1,0 +1,105 @@
+// Game-server stand-in: the asset bundle CDN (/ab/, the client's AppConfig.ABLibURL on a dev
+// server) and the login-time refresh (/gamer/refresh). data/assets.json lists the bundles (with
+// their dependencies) and the assets each holds; /ab/index.bin and /ab/Android/manifest.bin are
+// written from it by the game's own ABLib classes, gzipped, and a bundle file is a placeholder
+// (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
+// /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
+// last claimed before today (UTC): the day goes up by one and the campaign's reward of that day
+// (master data DailyBonusReward → Reward) comes as its claim gift.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using BridaFen.ABLib;
+using BridaFen.ABLib.Internal;
+using ICSharpCode.SharpZipLib.GZip;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class AssetsRoutes : IRoutes
+	{
+		public void Register(LocalGameServer s)
+		{
+			s.Files("/ab", path => AssetFile(s.Data("assets.json"), path));
+			s.Route("GET /gamer/refresh", (user, request, body) =>
+			{
+				var player = s.Player(user);
+				var gamer = (JObject)player["gamer"];
+				var bonuses = (JObject)(gamer["dailyBonuses"] ?? (gamer["dailyBonuses"] = new JObject()));
+				var master = s.Data("master.json");
+				long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+				var results = new JArray();
+				var gifts = new JArray();
+				foreach (var bonus in bonuses.Properties().Select(p => (JObject)p.Value))
+				{
+					if ((long?)bonus["claimedDay"] >= today)
+					{
+						continue;
+					}
+					bonus["day"] = (int)bonus["day"] + 1;
+					bonus["claimedDay"] = today;
+					results.Add(new JObject { ["hasDayChanged"] = true, ["campaignId"] = bonus["campaignId"] });
+					var day = master["DailyBonusReward"]?.FirstOrDefault(r => (int)r["CampaignId"] == (int)bonus["campaignId"] && (int)r["Day"] == (int)bonus["day"]);
+					var reward = day == null ? null : master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
+					if (reward != null)
+					{
+						gifts.Add(new JObject { ["id"] = gifts.Count + 1, ["type"] = reward["ProductType"], ["value"] = reward["ProductId"], ["quantity"] = reward["Quantity"] });
+					}
+				}
+				return LocalGameServer.Result(new JObject
+				{
+					["gamerSync"] = player["gamerSync"],
+					["dailyBonus"] = new JObject { ["claimResults"] = results, ["claimGifts"] = gifts },
+					["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["dailyBonuses"] = bonuses.DeepClone() }) }
+				});
+			});
+		}
+
+		static byte[] AssetFile(JToken assets, string path)
+		{
+			if (path == AssetBundleLoadConfiguration.IndexFileName)
+			{
+				var entries = new AssetEntryRepository();
+				foreach (var asset in assets["assets"])
+				{
+					entries.Add(new AssetEntry((string)asset["path"], (string)asset["bundle"], (string)asset["bundle"], (string)asset["type"]));
+				}
+				return Gzip(entries.Serialize);
+			}
+			string platform = AssetBundleLoadConfiguration.PlatformFolderForAssetBundles + "/";
+			if (!path.StartsWith(platform))
+			{
+				return null;
+			}
+			var bundles = (JObject)assets["bundles"];
+			string name = path.Substring(platform.Length);
+			if (name == AssetBundleLoadConfiguration.ManifestFileName)
+			{
+				return Gzip(w =>
+				{
+					w.Write(bundles.Count);
+					foreach (var bundle in bundles.Properties())
+					{
+						byte[] bytes = Encoding.UTF8.GetBytes(bundle.Name);
+						var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
+						crc.Update(bytes);
+						new AssetBundleManifestEntry(bundle.Name, (uint)bytes.Length, (uint)crc.Value, bundle.Value.Select(d => (string)d)).Serialize(w);
+					}
+				});
+			}
+			return bundles[name] != null ? Encoding.UTF8.GetBytes(name) : null;
+		}
+
+		static byte[] Gzip(Action<BinaryWriter> write)
+		{
+			var buffer = new MemoryStream();
+			using (var gz = new GZipOutputStream(buffer))
+			using (var writer = new BinaryWriter(gz))
+			{
+				write(writer);
+			}
+			return buffer.ToArray();
+		}
+	}
+}
