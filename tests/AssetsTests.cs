@@ -61,4 +61,96 @@ public class AssetsTests : GameServerTest
 		Engine.Run(20, null, 2);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoginBonusPopupSceneController>());
 	}
+
+	/// <summary>A bundle folder as the CDN lays it out (index, platform manifest), without bundle files.</summary>
+	static string BundleFolder(string assetPath, string bundle)
+	{
+		string dir = Path.Combine(Application.DataRoot, "cdn");
+		Directory.CreateDirectory(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles));
+		var entries = new AssetEntryRepository();
+		entries.Add(new AssetEntry(assetPath, bundle, bundle, typeof(GameObject).FullName));
+		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.IndexFileName), Gzip(entries.Serialize));
+		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles, AssetBundleLoadConfiguration.ManifestFileName), Gzip(w =>
+		{
+			w.Write(1);
+			new AssetBundleManifestEntry(bundle, 4, 0xCAFE).Serialize(w);
+		}));
+		return dir;
+	}
+
+	static byte[] Gzip(Action<BinaryWriter> write)
+	{
+		var buffer = new MemoryStream();
+		using (var gz = new GZipOutputStream(buffer))
+		using (var writer = new BinaryWriter(gz))
+		{
+			write(writer);
+		}
+		return buffer.ToArray();
+	}
+
+	static Exception Initialize(string url)
+	{
+		Exception error = null;
+		bool done = false;
+		// The settings LoginSceneController and StandAloneDMDownloader pass.
+		AssetBundleManager.Instance.Initialize(url, 10, 0, 30, 50, 100, 30, 0.5f, 0, 0, e => { error = e; done = true; });
+		Engine.Run(2000, () => done, 2);
+		return error;
+	}
+
+	static string Load(string path)
+	{
+		string error = null;
+		AssetBundleManager.Instance.InstantiateAsset<GameObject>(path, g => { }, e => error = e);
+		Engine.Run(2000, () => error != null, 2);
+		return error;
+	}
+
+	[Fact]
+	public void ABundleTheCdnLacksReportsItsDownloadErrorToTheScreen()
+	{
+		Program.Start("EmptyTestScene");
+		SuperNovaModelManager.Instance.Set(new ThriftMasterData.MasterData());
+		string path = "Assets/AssetBundles/RaidBoss/Cutin/RaidBossEliteStatBonusCutin_ab.prefab";
+		Assert.Null(Initialize(new Uri(BundleFolder(path, "raidboss_cutin")).AbsoluteUri));
+
+		Assert.StartsWith("Unable to download raidboss_cutin", Load(path));
+	}
+
+	[Fact]
+	public void WithoutItsIndexTheManagerStaysUninitializedAndLoadsReportIt()
+	{
+		Program.Start("EmptyTestScene");
+		string dir = Path.Combine(Application.DataRoot, "empty-cdn");
+		Directory.CreateDirectory(dir);
+
+		Assert.NotNull(Initialize(new Uri(dir).AbsoluteUri));
+		Assert.False(AssetBundleManager.Instance.Initialized);
+		Assert.Equal("AssetBundleService not initialized.", Load(AssetPath.GetPvpMenuAssetPath("tournament")));
+	}
+
+	[Fact]
+	public void StandAloneMasterDataDownloaderSwitchesAndKeepsTheChosenServer()
+	{
+		Program.Start("EmptyTestScene");
+		var downloader = new GameObject("downloader").AddComponent<StandAloneDMDownloader>();
+		Engine.Run(2, null, 0);
+
+		var before = AppConfig.GameServer;
+		try
+		{
+			downloader.DownloadNewDm(AppConfig.ServerEnvironment.DevQA, null);
+			Engine.Run(2, null, 0);
+
+			Assert.Equal(AppConfig.ServerEnvironment.DevQA, AppConfig.GameServer);
+			Assert.Equal(AppConfig.ServerEnvironment.DevQA, BBPrefs.SavedDevEnvSelection);
+		}
+		finally
+		{
+			// Later tests log in to the local server.
+			AppConfig.GameServer = before;
+			BBPrefs.SavedDevEnvSelection = AppConfig.ServerEnvironment.Local;
+		}
+	}
 }
