@@ -106,24 +106,16 @@ public class LoginSceneController : MonoBehaviour
 			OnLogin = null;
 			onLogin();
 		}
+		else if (BBPrefs.RequireBatchDownload)
+		{
+			Singleton<MVPStack>.Instance.Push(new Scene(SceneName.DownloadScene, new DownloadSceneModel(AppConfig.defaultScene)), StackBehaviour.Replace);
+		}
 		else
 		{
-			if (BBPrefs.RequireBatchDownload)
-			{
-				Singleton<MVPStack>.Instance.Push(new Scene(SceneName.DownloadScene, new DownloadSceneModel(AppConfig.defaultScene)), StackBehaviour.Replace);
-			}
-			else
-			{
-				Singleton<MVPStack>.Instance.Push(new Scene(AppConfig.defaultScene), StackBehaviour.Replace);
-			}
-			Singleton<StartupManager>.Instance.StartCoroutine(LoginPopups(refresh.Result.DailyBonus));
+			Singleton<MVPStack>.Instance.Push(new Scene(AppConfig.defaultScene), StackBehaviour.Replace);
 		}
-	}
-
-	/// <summary>The login-time popups, over the scene the login goes to.</summary>
-	static IEnumerator LoginPopups(GamerRefreshResponse.DailyBonusDesc dailyBonus)
-	{
-		yield return Singleton<StartupManager>.Instance.StartCoroutine(LoginBonusChecker.ShowLoginBonuses(dailyBonus));
+		// The login-time popups open over the scene the login goes to (pushes run in turn).
+		Singleton<StartupManager>.Instance.StartCoroutine(LoginBonusChecker.ShowLoginBonuses(refresh.Result.DailyBonus));
 	}
 
 	static void Store<T>(T model) where T : class
