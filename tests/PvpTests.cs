@@ -10,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// PvP against the server stand-in: the league list and match models read the player's PvP state
-/// as PvPController.SyncPvpStatus stores it; matching over the PubNub bus as PvpMatchingSceneController
-/// drives PvpMatchingSceneModel; the match's turns as PvPController sends them and PvPSceneModel
+/// as PvPController.SyncPvpStatus stores it; matching over the PubNub bus on the matching screen
+/// (PvpMatchingSceneController) from the league list to the battle; the match's turns as PvPController sends them and PvPSceneModel
 /// takes the server's messages; the results popup as the match scene shows it; cancel and forfeit.
 /// </summary>
 public class PvpTests : GameServerTest
@@ -128,14 +128,32 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void MatchingOverTheBusAnswersThePresenceCallAndFindsTheOpponentInTheLeague()
+	public void ALeagueChosenFromTheListMatchesOverTheBusOnTheMatchingScreenAndGoesToTheBattle()
 	{
 		LogInToHome();
 		SyncPvpStatus();
-		PvPSceneModel battle = Match();
-		Assert.Equal(9001, battle.BattleState.OpponentId);
-		Assert.Equal(2, battle.BattleState.LeagueId);
-		Assert.True(battle.BattleState.isFirstAttacker());
+		Assert.NotNull(PubnubManager.Instance);
+		PubnubManager.InstantiatePubnub(AppConfig.pubnubPublishKey, AppConfig.pubnubSubscribeKey, AppConfig.pubnubSecretKey, Gamer.Id.ToString());
+		SceneRouter.ToPvp(null);
+		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
+		// The league cell's tap, as the list hands OnItemSelected to its cells.
+		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
+		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
+		var match = (PvpMatchSceneModel)MVPStack.Instance.Peek().Model;
+		// The match screen's fight (its gen C controller is not in the source) opens the matching screen for one energy.
+		MVPStack.Instance.Push(new Scene(SceneName.PvpMatchingScene, new PvpMatchingSceneModel(1, match, null)), StackBehaviour.None);
+		UnityEngine.Engine.Run(3000, () =>
+		{
+			// The opponent-found cut-in ends as its animation's handler ends it (the prefab is blank).
+			foreach (var cutin in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.Close();
+			return MVPStack.Instance.CurrentScene == SceneName.BattleScene;
+		}, 2);
+
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
+		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
+		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
+		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
 		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
 		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
 	}
@@ -181,17 +199,20 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void MatchingWhileAMatchIsUnderwayEndsInThePreviousBattleErrorAndClearsThePvpId()
+	public void TheMatchingScreenWhileAMatchIsUnderwayShowsThePreviousBattlePopupWhoseOkLeavesItAndClearsThePvpId()
 	{
 		LogInToHome();
 		Match();
-		var matching = new PvpMatchingSceneModel(1, new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2), null);
-		bool alreadyInBattle = false;
-		matching.AlreadyInBattleError = () => alreadyInBattle = true;
-		matching.StartMatching();
-		UnityEngine.Engine.Run(2000, () => alreadyInBattle, 2);
-		Assert.True(alreadyInBattle);
+		var stack = MVPStack.Instance;
+		stack.Push(new Scene(SceneName.PvpMatchingScene, new PvpMatchingSceneModel(1, new PvpMatchSceneModel(Const.PvpMatchupType.NONE, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2), null)), StackBehaviour.None);
+		Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
+			UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
+		UnityEngine.Engine.Run(2000, () => popup() != null, 2);
+		Assert.Equal(BBLocalization.Get("popup_title_previous_battle_resolved"), ((StandardPopupDataModel)stack.Peek().Model).title);
 		Assert.Null(Gamer.PvpId);
+		popup().OnRightButton();
+		UnityEngine.Engine.Run(2000, () => stack.CurrentScene == SceneName.HomeScene, 2);
+		Assert.Equal(SceneName.HomeScene, stack.CurrentScene);
 	}
 
 	[Fact]
@@ -262,6 +283,34 @@ public class PvpTests : GameServerTest
 		{
 			SELLEVAN.Bank.BankTestHook.Balance = 0;
 		}
+	}
+
+	[Fact]
+	public void HeadToHeadFightsWantAGamerTagAndTheSecondAlsoASquadCommanderCoolingDown()
+	{
+		LogInToHome();
+		UnityEngine.PlayerPrefs.DeleteAll();
+		Gamer.PvpDecks = new GamerPvpDeck(new Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 1, 2, 3 }, Cooldowns = new[] { 0, 0, 0 } } } });
+		var h2h = new UnityEngine.GameObject("h2h").AddComponent<PvpMatchH2hController>();
+		Func<string, UnityEngine.UI.Button> button = name => (UnityEngine.UI.Button)typeof(PvpFightButton).GetField("button", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(typeof(PvpMatchH2hController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(h2h));
+		var tag = (UnityEngine.UI.InputField)typeof(PvpMatchH2hController).GetField("activeModeGamerTag", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(h2h);
+		h2h.Initialize(new PvpMatchSceneModel(Const.PvpMatchupType.H2H, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2));
+		h2h.Show();
+
+		// Active mode first: a tag needs more than three characters and a '#'.
+		tag.text = "Rival";
+		Assert.Equal((false, false), (button("fightButton1").interactable, button("fightButton2").interactable));
+		tag.text = "Rival#9001";
+		Assert.Equal((true, false), (button("fightButton1").interactable, button("fightButton2").interactable));
+		Assert.Equal("Rival#9001", h2h.GetOpponent());
+
+		// A commander cooling down in the arena squad lets the second fight (the cooldown refill) go too.
+		Gamer.PvpDecks = new GamerPvpDeck(new Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 1, 2, 3 }, Cooldowns = new[] { 0, 2, 0 } } } });
+		h2h.Initialize(new PvpMatchSceneModel(Const.PvpMatchupType.H2H, Const.PvpBattleType.SQUAD, Const.PvpRankType.LP, null, 2));
+		h2h.OnH2hSetPassiveMode();
+		Assert.Equal((true, true), (button("fightButton1").interactable, button("fightButton2").interactable));
+		Assert.Null(h2h.GetOpponent());
 	}
 
 	/// <summary>Plays the match's turns to the end as the player acting each turn, and gives the player's result.</summary>

@@ -132,12 +132,17 @@ namespace GameServer
 				var gamer = server.Player(other)["gamer"];
 				var options = JObject.Parse(Uri.UnescapeDataString(request.QueryString["options"] ?? "{}"));
 				var profile = new JObject { ["id"] = gamer["id"], ["nickname"] = gamer["nickname"] };
-				// The stand-in's players keep no decks of their own: the asked-for decks are empty.
+				// The asked-for decks, each the list of its commanders (null for an empty position).
 				foreach (var deck in new[] { "Pve:decks", "Pvp:pvpDecks", "Platoon:platoonDecks", "Ugs:ugsDecks" })
 				{
 					if ((bool?)options["include" + deck.Split(':')[0] + "Deck"] == true)
 					{
-						profile[deck.Split(':')[1]] = new JArray();
+						var decks = new JArray();
+						foreach (var squad in ((gamer[deck.Split(':')[1]] as JObject) ?? new JObject()).Properties().OrderBy(p => int.Parse(p.Name)))
+						{
+							decks.Add(new JArray(squad.Value["chars"].Values<int>().Select(id => gamer["characters"]?[id.ToString()]?.DeepClone() ?? JValue.CreateNull())));
+						}
+						profile[deck.Split(':')[1]] = decks;
 					}
 				}
 				return LocalGameServer.Result(new JObject { ["profile"] = profile });
@@ -446,6 +451,7 @@ namespace GameServer
 					["guildId"] = 0,
 					["guildRank"] = 0,
 					["state"] = NoGuild,
+					["squad"] = EmptySquad(),
 					["bankStats"] = new JObject { ["amberReceived"] = 0, ["amberFullyRechargeAt"] = 0, ["purchaseCount"] = 0, ["purchaseFullyRechargeAt"] = 0 }
 				};
 			}
@@ -459,7 +465,13 @@ namespace GameServer
 			{
 				return GamerGuild(user);
 			}
-			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["state"] = HasGuild, ["guildRank"] = Owner };
+			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["state"] = HasGuild, ["guildRank"] = Owner, ["squad"] = EmptySquad() };
+		}
+
+		/// <summary>The five squad slots a member row shows (the stand-in keeps no decks: all empty).</summary>
+		static JArray EmptySquad()
+		{
+			return new JArray(0, 0, 0, 0, 0);
 		}
 
 		static JObject Public(JObject guild)
