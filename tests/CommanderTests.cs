@@ -181,19 +181,36 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void TheDetailScreensModelDismissesOnlyAFreeCommander()
+	public void DismissingOnTheDetailsScreenPaysTheCommandersGoldAndGoesBackToTheRoster()
 	{
-		LogInWith(Roster);
+		LogInWith("{ gold: 5000, maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }");
 		ClientMasterData();
-		Gamer.PvpDecks = new GamerPvpDeck(new System.Collections.Generic.Dictionary<string, PvpDeck> { { "0", new PvpDeck { CharacterIds = new[] { 102, 0, 0 } } } });
-		var model = new CommanderDetailModel(new IGamerCharacterStats[] { Gamer.Characters["101"].GetStats() }, 0, null, Gamer.Decks);
-		Assert.True(model.CheckCurrentCharacterCanBeSold());
-		int goldAwarded = 0;
-		model.onCurrentCharacterDismissed += (name, gold) => goldAwarded = gold;
-		model.SellCurrentCharacter();
-		Engine.Run(2000, () => goldAwarded > 0, 2);
-		Assert.Equal(100, goldAwarded);
-		Assert.False(Gamer.Characters.ContainsKey("101"));
+		var details = OpenDetailsFromRoster(101);
+		details.OnDismissClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		// The result popup's Ok leaves the details of the commander that is gone.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		TopView<RosterSelectionSceneController>();
+		Assert.Equal(5100, Gamer.Gold);
+		Assert.Equal(5100, (int)state["gold"]);
+		Assert.Null(state["characters"]["101"]);
+	}
+
+	[Fact]
+	public void ACommanderInASquadIsNotDismissedFromTheDetailsScreen()
+	{
+		LogInWith("{ maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, pvpDecks: { '0': { chars: [101, 0, 0] } } }");
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		details.OnDismissClick();
+		// Only an Ok, saying why.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(500, () => stack.Depth == depth && !stack.IsLoading, 2);
+		Assert.True(Gamer.Characters.ContainsKey("101"));
+		Assert.NotNull(state["characters"]["101"]);
 	}
 
 	const string Two = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '102': { characterId: 102, xp: 0, ascension: 0, levelMax: 5 } } }";
@@ -255,7 +272,7 @@ public class CommanderTests : RosterTest
 		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
 		details.OnStoreClicked();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) != null, 2);
 		Assert.Equal(4000, Gamer.Gold);
 		Assert.NotNull(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
 		Assert.Equal(4000, (int)state["gold"]);
@@ -298,6 +315,36 @@ public class CommanderTests : RosterTest
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(102));
 		Assert.True(collection.IsCurrentlyOwned(101));
 		Assert.False(collection.IsCurrentlyOwned(102));
+	}
+
+	// The material choice (MaxLevelBoostSelectionScene) has no controller in the source: the
+	// job goes as far as the push of its model.
+	[Fact]
+	public void MaxLevelBoostOnTheDetailsScreenOpensTheMaterialChoiceForTheCommander()
+	{
+		LogInWith(Roster);
+		ClientMasterData();
+		var details = OpenDetailsFromRoster(101);
+		var stack = Singleton<MVPStack>.Instance;
+		details.levelupController.OnMaxLevelBoostClick();
+		Engine.Run(50, () => stack.Peek().Model is MaxLevelBoostSelectionSceneModel, 2);
+		var choice = (MaxLevelBoostSelectionSceneModel)stack.Peek().Model;
+		Assert.Equal(101, choice.BaseCharacter.Id);
+		Assert.Same(DetailModel(details), choice.DetailModel);
+	}
+
+	[Fact]
+	public void VisitingAPlayerShowsTheCommandersOfTheirSquads()
+	{
+		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "
+			+ "decks: { '0': { chars: [101, 0, 0] } }, pvpDecks: { '0': { chars: [0, 101, 0] } } }");
+		ClientMasterData();
+		// As PvpResultsPopupController opens a visit, with the deck type to show.
+		SceneRouter.ToVisitScene((long)state["id"], null, false, Const.DeckType.Normal);
+		var model = (VisitSceneModel)TopView<VisitSceneController>().StackItem.Model;
+		Assert.Equal(new[] { 101 }, model.MainCharacterStats.Select(c => c.Id));
+		Assert.Equal(3, model.MainCharacterStats[0].Level);
+		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using BridaFen.MVP;
-using BridaFen.UIStack;
 using StackBehaviour = BridaFen.MVP.StackBehaviour;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ namespace BridaFen.SceneTransitionManager
 	/// <summary>
 	/// The oldest screens' way between scenes, kept on the MVP stack: a SceneRegistry scene is the
 	/// level of the same name, pushed as a LegacyScene. Its controller gets the model either as an
-	/// MVP View or, for the older SceneControllerBase controllers, through ModelReceiver.Load.
+	/// MVP View or, for the older SceneControllerBase controllers, through their Load.
 	/// </summary>
 	public static class SceneTransitionManager
 	{
@@ -27,6 +26,7 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		static readonly List<IEnumerator> preTransitionHooks = new List<IEnumerator>();
+		static bool historyCleared;
 
 		static MVPStack Stack
 		{
@@ -81,20 +81,12 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		/// <summary>
-		/// Forgets the scenes below the current one, so back input has nowhere to return.
+		/// Forgets the scenes below the current one, so back input has nowhere to return: the next
+		/// replace takes the whole stack.
 		/// </summary>
 		public static void ClearHistory()
 		{
-			StackItem top = Stack.Peek();
-			while (Stack.Depth > 1)
-			{
-				Stack.Pop(null, null, true);
-			}
-			if (top != null && Stack.Peek() != top)
-			{
-				Stack.Pop(null, null, true);
-				Stack.Push(top, StackBehaviour.History);
-			}
+			historyCleared = true;
 		}
 
 		public static bool IsTransitioning()
@@ -124,7 +116,13 @@ namespace BridaFen.SceneTransitionManager
 		static void Go(SceneRegistry.Scene scene, object model, Type type)
 		{
 			PrepareTransitionOut(type);
-			Stack.Push(new LegacyScene(scene, model), type == Type.Replace ? StackBehaviour.Replace : StackBehaviour.None);
+			StackBehaviour behaviour = StackBehaviour.None;
+			if (type == Type.Replace)
+			{
+				behaviour = historyCleared ? StackBehaviour.ReplaceAll : StackBehaviour.Replace;
+				historyCleared = false;
+			}
+			Stack.Push(new LegacyScene(scene, model), behaviour);
 		}
 
 		static void PrepareTransitionOut(Type type)
