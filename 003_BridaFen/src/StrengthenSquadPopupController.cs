@@ -1,7 +1,6 @@
 using UnityEngine;
 using BridaFen.MVP;
 using UnityEngine.UI;
-using BridaFen.MVP;
 using ThriftMasterData;
 using System.Collections.Generic;
 
