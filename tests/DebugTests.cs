@@ -47,8 +47,10 @@ public class DebugTests : GameServerTest
 		Assert.Equal(102, (int)player["gamer"]["highestStage"]);
 		Assert.Equal(1, (int)player["gamerProgress"]["stages"]["102"]["status"]);
 		Assert.Equal(1, (int)player["gamerProgress"]["regions"]["1"]["status"]);
-		Assert.False(LoginSceneController.IsLoggedIn);
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene" }, Engine.LoadedScenes.ToArray());
+		// The restart destroys the singletons; the new splash builds them anew and logs in again.
+		Engine.Run(3000, () => Engine.LoadedScenes.Count(s => s == "HomeScene") == 2, 2);
+		Assert.True(LoginSceneController.IsLoggedIn);
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class Singleton<T>
 		//--------------------------------------------------------------------
 		get
 		{
-			if (Singleton<T>.instance == null)
+			if (Singleton<T>.instance == null || Singleton<T>.instance as UnityEngine.Object == null)
 			{
 				Log.Debug("Creating Singleton {0}", typeof(T).Name);
 				// Created lazily on the shared persistent object, so every singleton survives
