@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BridaFen.ABLib;
@@ -8,6 +9,7 @@ using BridaFen.Common;
 using BridaFen.MVP;
 using ICSharpCode.SharpZipLib.GZip;
 using Newtonsoft.Json.Linq;
+using ThriftMasterData;
 using UnityEngine;
 using Xunit;
 
@@ -152,5 +154,42 @@ public class AssetsTests : GameServerTest
 			AppConfig.GameServer = before;
 			BBPrefs.SavedDevEnvSelection = AppConfig.ServerEnvironment.Local;
 		}
+	}
+
+	[Fact]
+	public void EachLiveUnreadAnnouncementIsShownInTurnAndClosingItMarksItRead()
+	{
+		LogInToHome();
+		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
+		masterData.News = new Dictionary<int, News> {
+			[8] = new News { Id = 8, Announcement = true, IsLive = true, PrefabFilepath = "8" },
+			[9] = new News { Id = 9, Announcement = true, IsLive = false, PrefabFilepath = "9" },
+			[10] = new News { Id = 10, Announcement = false, IsLive = true } };
+
+		// As the login step runs it after the login bonuses.
+		var container = Singleton<AssetBundleContainer>.Instance;
+		bool done = false;
+		container.StartCoroutine(Then(AnnouncementChecker.ShowAnnouncements(container), () => done = true));
+		var popup = TopView<AnnouncementPopupController>();
+		Assert.Equal(8, ((AnnouncementPopupModel)popup.StackItem.Model).Announcement.Id);
+		Engine.Run(20, null, 2);
+		Assert.False(done);
+
+		popup.Close();
+		Engine.Run(2000, () => done && SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8), 2);
+
+		Assert.Equal(1, Engine.LoadedScenes.Count(s => s == "AnnouncementPopupScene"));
+		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8));
+		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(9));
+		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(10));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator run, System.Action after)
+	{
+		while (run.MoveNext())
+		{
+			yield return run.Current;
+		}
+		after();
 	}
 }

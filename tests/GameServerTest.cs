@@ -47,7 +47,12 @@ public abstract class GameServerTest : IDisposable
 	{
 		server.Dispose();
 		LoginSceneController.UsingCustomURL = false;
-		Directory.Delete(Application.DataRoot, true);
+		// A download still finishing can write into the device folder while it is deleted.
+		for (int tries = 0; ; tries++)
+		{
+			try { Directory.Delete(Application.DataRoot, true); return; }
+			catch (IOException) when (tries < 20) { System.Threading.Thread.Sleep(50); }
+		}
 	}
 
 	static string FindDataDir()

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using BridaFen.SceneTransitionManager;
 using BridaFen.Supernova.Client;
-using BridaFen.UIStack;
+using BridaFen.MVP;
 using ThriftMasterData;
 
 /// <summary>
@@ -55,27 +55,13 @@ public class AnnouncementChecker
 		bool isAnnouncementShowing = true;
 
 		// Create model
-		AnnouncementPopupModel model = new AnnouncementPopupModel(announcement);
-		model.scene = Scene.AnnouncementPopupScene;
-		model.OnClose += () => { isAnnouncementShowing = false; };
+		AnnouncementPopupModel model = new AnnouncementPopupModel(announcement, () => { isAnnouncementShowing = false; });
 
 		// Show loading screen while parsing announcemnt HTML
-		var loadingPopupId = LoadingPopupManager.Show(allowClose: false);
+		var loadingPopupId = LoadingPopupManager.Show();
 
-		// Prefetch images/contents for html and parse it
-		yield return assetBundleContainer.StartCoroutine(model.LoadAnnouncement(assetBundleContainer, (bool success) =>
-		{ 
-			if (success)
-			{
-				UIViewStack.Instance.Push(new UIPopupSceneController(model));
-			}
-			else
-			{
-				// If loading fails, no popup is pushed and nothing would ever fire OnClose, so the
-				// flag is cleared here to let the sequence go on.
-				isAnnouncementShowing = false;
-			}
-		}));
+		// The popup loads its own content from the asset bundle and closes itself if that fails.
+		MVPStack.Instance.Push(new Popup(model, model.scene, true));
 
 		// Hide loading screen
 		LoadingPopupManager.Hide(loadingPopupId);

@@ -34,10 +34,10 @@ public class AnnouncementPopupModel : PopupModel
     private void MarkAnnoucementsAsRead(News announcement)
     {
         // The response is ignored, so a failed request leaves the item unread with no retry.
-        Singleton<WorkQueue>.Instance.StartCoroutine(BBRequest.Post<SupernovaResponseData<SyncResponse>>("/news/markread",
+        BBRequest.Instance.Post<SupernovaResponseData<SyncResponse>>("/news/markread",
             new NewsReadRequest(new int[] { announcement.Id }), (response) =>
         {
             // Do nothing for success or failure
-        }));
+        });
     }
 }

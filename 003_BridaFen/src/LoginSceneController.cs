@@ -115,7 +115,15 @@ public class LoginSceneController : MonoBehaviour
 			Singleton<MVPStack>.Instance.Push(new Scene(AppConfig.defaultScene), StackBehaviour.Replace);
 		}
 		// The login-time popups open over the scene the login goes to (pushes run in turn).
-		Singleton<StartupManager>.Instance.StartCoroutine(LoginBonusChecker.ShowLoginBonuses(refresh.Result.DailyBonus));
+		Singleton<StartupManager>.Instance.StartCoroutine(LoginPopups(refresh.Result.DailyBonus));
+	}
+
+	/// <summary>The day's login bonuses, then the live announcements not read yet.</summary>
+	static IEnumerator LoginPopups(GamerRefreshResponse.DailyBonusDesc dailyBonus)
+	{
+		yield return Singleton<StartupManager>.Instance.StartCoroutine(LoginBonusChecker.ShowLoginBonuses(dailyBonus));
+		var container = Singleton<AssetBundleContainer>.Instance;
+		yield return container.StartCoroutine(AnnouncementChecker.ShowAnnouncements(container));
 	}
 
 	static void Store<T>(T model) where T : class

@@ -198,5 +198,6 @@ namespace BridaFen.MVP
 		SellMaterialPopupScene,
 		GoldShopPopupScene,
 		DebugPopupScene,
+		AnnouncementPopupScene,
 	}
 }
