@@ -1,28 +1,85 @@
+using System;
+using System.Linq;
 using BridaFen.Common;
-using BridaFen.Supernova.Client;
+using BridaFen.MVP;
+using BridaFen.SceneTransitionManager;
+using SELLEVAN.Bank;
 using ThriftMasterData;
 using UnityEngine;
 using Xunit;
 
-public class StoreTests : GameServerTest
+public class StoreTests : GameServerTest, IDisposable
 {
+	public StoreTests()
+	{
+		BankTestHook.Reset();
+	}
+
+	void IDisposable.Dispose()
+	{
+		BankTestHook.Reset();
+		Placeholders.MaxDepth = 2;
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// The view of the popup or scene on top of the stack, once it is there (active or not: a
+	/// bundle's detail popup hides its timer's parent, which the placeholder timer hangs on the popup).
+	/// </summary>
+	static T TopView<T>() where T : View
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		Func<T> top = () => UnityEngine.Object.FindObjectsOfType<T>(true).SingleOrDefault(v => v.StackItem == stack.Peek());
+		Engine.Run(2000, () => top() != null && !stack.IsLoading, 2);
+		return top();
+	}
+
 	[Fact]
-	public void GoldPackPurchaseGivesTheGoldTheServerAnswers()
+	public void BundleBoughtFromTheHeadersStoreStaysUnpaidAndGrantsNothing()
+	{
+		LogInToHome();
+		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		BankTestHook.Bundles.Add(new VCBundle("bundle.starter", 500, "Starter bundle", "4.99"));
+
+		// As MainHeader.OnCurrencyClick opens it, then its bundle tab.
+		CurrencyPopupManager.Show();
+		var store = TopView<CurrencyPopupController>();
+		store.OnBundleClick();
+		Engine.Run(200, () => UnityEngine.Object.FindObjectOfType<BundleShopCell>() != null, 2);
+		UnityEngine.Object.FindObjectOfType<BundleShopCell>().OnInfoClick();
+		TopView<BundleDetailPopupController>().OnPurchaseClick();
+		Engine.Run(200, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel && !Singleton<MVPStack>.Instance.IsLoading, 2);
+
+		Assert.IsType<CurrencyPopupModel>(Singleton<MVPStack>.Instance.Peek().Model);
+		Assert.Equal(0, BankTestHook.Balance);
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<ASCBalance>()?.Balance ?? 0);
+		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+	}
+
+	[Fact]
+	public void GoldShopButtonBuysItsPackWithThePremiumCurrencyOnClientAndServer()
 	{
 		LogInToHome();
 		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		Purchase pack = Purchase.GetGoldPurchases()[0];
-		SELLEVAN.Bank.BankTestHook.Balance = pack.AscCost;
+		BankTestHook.Balance = pack.AscCost;
 		ASCBalance.SyncBalance(false);
-		var model = new GoldShopPopupModel();
+		var shop = new GoldShopPopupModel();
+		Singleton<MVPStack>.Instance.Push(new Popup(shop, shop.scene));
+		var popup = TopView<GoldShopController>();
 
-		bool done = false;
-		model.MakePurchase(pack.Id, () => done = true);
-		Engine.Run(2000, () => done, 2);
+		// A pack's button in the gold shop popup, as its prefab holds it.
+		var button = new GameObject("pack").AddComponent<GoldShopButtonController>();
+		button.transform.SetParent(popup.transform, false);
+		button.purchaseId = pack.Id;
+		bool bought = false;
+		button.onSuccessfulPurchase = () => bought = true;
+		Engine.Run(2, null, 2);
+		button.OnButtonCLicked();
+		Engine.Run(2000, () => bought, 2);
 
-		Assert.Equal(gold + pack.Quantity, model.GoldBalance);
 		Assert.Equal(gold + pack.Quantity, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		SELLEVAN.Bank.BankTestHook.Reset();
+		Assert.Equal(gold + pack.Quantity, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["gold"]);
 	}
 
 	[Fact]
@@ -35,32 +92,51 @@ public class StoreTests : GameServerTest
 
 		bool done = false;
 		model.MakePurchase(Purchase.GetGoldPurchases()[0].Id, () => done = true);
-		Engine.Run(2000, () => Singleton<BridaFen.MVP.MVPStack>.Instance.Peek().Model is CurrencyPopupModel, 2);
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel, 2);
 
-		Assert.IsType<CurrencyPopupModel>(Singleton<BridaFen.MVP.MVPStack>.Instance.Peek().Model);
+		Assert.IsType<CurrencyPopupModel>(Singleton<MVPStack>.Instance.Peek().Model);
 		Assert.False(done);
 		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 	}
 
+	/// <summary>The roster as SceneRouter opens it, and its expand button pressed; OK on the confirmation.</summary>
+	static InventoryExpansionController ExpandRoster()
+	{
+		Placeholders.MaxDepth = 3;
+		SceneRouter.ToRosterSelectionScene();
+		var roster = TopView<RosterSelectionSceneController>();
+		var expansion = roster.invExpController;
+		expansion.transform.Find("_expandButton").GetComponent<BBButton>().onClick.Invoke();
+		TopView<StandardPopupController>().OnRightButton();
+		return expansion;
+	}
+
 	[Fact]
-	public void SlotPurchasesRaiseTheirOwnInventoryCap()
+	public void RosterExpansionBuysCommanderSlots()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
-		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		int chars = gamer.MaxCharsWithExtraSlots, souls = gamer.MaxSoulWithExtraSlots, gear = gamer.MaxGearWithExtraSlots;
+		int cap = SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots;
+		int slots = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].Quantity;
+		BankTestHook.Balance = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].AscCost;
+		ASCBalance.SyncBalance(false);
+		ExpandRoster();
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == 0, 2);
 
-		// As InventoryExpansionController.SendRequest posts them (roster 100, soul 101, gear 102).
-		int answers = 0;
-		foreach (string endpoint in new[] { "/purchase/charSlots", "/purchase/soulSlots", "/purchase/gearSlots", "/purchase/charSlots" })
-		{
-			Singleton<BBRequest>.Instance.Post(endpoint, string.Empty, (SupernovaResponseData<SyncResponse> response) => answers++);
-		}
-		Engine.Run(3000, () => answers == 4, 2);
+		Assert.Equal(cap + slots, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<ASCBalance>().Balance);
+	}
 
-		gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		Assert.Equal(chars + 2 * masterData.Purchase[100].Quantity, gamer.MaxCharsWithExtraSlots);
-		Assert.Equal(souls + masterData.Purchase[101].Quantity, gamer.MaxSoulWithExtraSlots);
-		Assert.Equal(gear + masterData.Purchase[102].Quantity, gamer.MaxGearWithExtraSlots);
+	[Fact]
+	public void RosterExpansionWithTooLittlePremiumCurrencyOpensTheBankAndBuysNothing()
+	{
+		LogInToHome();
+		int cap = SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots;
+		ASCBalance.SyncBalance(false);
+
+		ExpandRoster();
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel, 2);
+
+		Assert.Equal(CurrencyPopupModel.TabCategory.Sigil, ((CurrencyPopupModel)Singleton<MVPStack>.Instance.Peek().Model).Tab);
+		Assert.Equal(cap, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
 	}
 }

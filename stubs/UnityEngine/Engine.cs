@@ -413,11 +413,11 @@ namespace UnityEngine
 			pendingStart.Remove(c);
 		}
 
-		internal static IEnumerable<Object> FindObjects(Type type)
+		internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive = false)
 		{
 			foreach (var go in objects.ToArray())
 			{
-				if (go.destroyed || go.isAsset || !go.activeInHierarchy)
+				if (go.destroyed || go.isAsset || !(includeInactive || go.activeInHierarchy))
 				{
 					continue;
 				}

@@ -170,6 +170,11 @@ namespace UnityEngine
 			return Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
 		}
 
+		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+		{
+			return Engine.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
+		}
+
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			// As in Unity, the array is of the type asked for, so callers may cast it (GameObject[]).
