@@ -18,7 +18,6 @@ public class StoreTests : GameServerTest, IDisposable
 	void IDisposable.Dispose()
 	{
 		BankTestHook.Reset();
-		Placeholders.MaxDepth = 2;
 		base.Dispose();
 	}
 
@@ -100,15 +99,21 @@ public class StoreTests : GameServerTest, IDisposable
 	}
 
 	/// <summary>The roster as SceneRouter opens it, and its expand button pressed; OK on the confirmation.</summary>
-	static InventoryExpansionController ExpandRoster()
+	static void ExpandRoster()
 	{
+		RosterSelectionSceneController roster;
 		Placeholders.MaxDepth = 3;
-		SceneRouter.ToRosterSelectionScene();
-		var roster = TopView<RosterSelectionSceneController>();
-		var expansion = roster.invExpController;
-		expansion.transform.Find("_expandButton").GetComponent<BBButton>().onClick.Invoke();
+		try
+		{
+			SceneRouter.ToRosterSelectionScene();
+			roster = TopView<RosterSelectionSceneController>();
+		}
+		finally
+		{
+			Placeholders.MaxDepth = 2;
+		}
+		roster.invExpController.transform.Find("_expandButton").GetComponent<BBButton>().onClick.Invoke();
 		TopView<StandardPopupController>().OnRightButton();
-		return expansion;
 	}
 
 	[Fact]
