@@ -81,12 +81,12 @@ public class CharacterSkills : MonoBehaviour
             if (sprite != null)
             {
                 skillModIcon.sprite = sprite;
-                skillModIcon.SetImageAlpha(1f);
+                BBUtils.SetImageAlpha(skillModIcon, 1f);
             }
             else
             {
                 //#BB-404 handle null skill Stats
-                skillModIcon.SetImageAlpha(0f);
+                BBUtils.SetImageAlpha(skillModIcon, 0f);
                 skillModIcon.sprite = null;
             }
         }

@@ -29,7 +29,7 @@ public class CharacterStatPanel : MonoBehaviour
 			rarityContainer.SetRarity(character.Rarity, (character.EvolvesInto>0));
 			CharacterStats.SetAffinity(character.Character.Affinity, affinityIcon);
 			nameLabel.text = character.Character.Name;
-			characterSkills.SetSkillsText(character.Character);
+			characterSkills.SetSkillsText(character);
 		}
 	}
 	
@@ -41,7 +41,7 @@ public class CharacterStatPanel : MonoBehaviour
 			rarityContainer.SetRarity(charStats.Rarity, (charStats.EvolvesInto>0));
 			CharacterStats.SetAffinity(charStats.Character.Affinity, affinityIcon);
 			nameLabel.text = charStats.Character.Name;
-			characterSkills.SetSkillsText(charStats.Character);
+			characterSkills.SetSkillsText(charStats);
 		}
 	}
 

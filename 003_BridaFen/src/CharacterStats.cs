@@ -7,7 +7,7 @@ using BridaFen.Common;
 /// <summary>
 /// A character with gamer character information combined for ease of access.
 /// </summary>
-public class CharacterStats : CharacterStatsBase
+public partial class CharacterStats : CharacterStatsBase
 {
     protected ThriftMasterData.MaxLevelBoost _maxLevelBoost;
     protected Gamer.Character gamerCharacter = null;

@@ -19,7 +19,7 @@ public class PopupCommanderInitializer : MonoBehaviour
 
 		if (rarityContainer != null)
 		{
-			rarityContainer.SetRarity(stats.Rarity, showAsc: stats.EvolvesInto > 0);
+			rarityContainer.SetRarity(stats.Rarity, canEvolve: stats.EvolvesInto > 0);
 		}
 
 		// The squad label is filled only when there is text. Otherwise the whole squad info block
@@ -44,7 +44,7 @@ public class PopupCommanderInitializer : MonoBehaviour
 			// within that count stay visible but cleared.
 			for (int i = 0; i < equipments.Length; i++)
 			{
-				if (i < stats.NumberOfEquipmentSlots)
+				if (i < stats.Character.NumberOfEquipmentSlots)
 				{
 					equipments[i].gameObject.SetActive(true);
 					var equipment = stats.GetEquipmentAtIndex(i);
@@ -54,12 +54,12 @@ public class PopupCommanderInitializer : MonoBehaviour
 					}
 					else
 					{
-						equipments[i].gameObject.DestroyAllChildren();
+						BBUtils.DestroyAllChildren(equipments[i].gameObject);
 					}
 				}
 				else
 				{
-					equipments[i].gameObject.DestroyAllChildren();
+					BBUtils.DestroyAllChildren(equipments[i].gameObject);
 					equipments[i].gameObject.SetActive(false);
 				}
 			}

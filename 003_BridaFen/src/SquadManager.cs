@@ -3,11 +3,9 @@ using UnityEngine;
 using System;
 
 using BridaFen.SceneTransitionManager;
-using Const = AppConstant;
 
 using BridaFen.Supernova.Client;
 
-using ThriftAPI;
 using ThriftMasterData;
 using CharacterSkill = ThriftMasterData.Character.Skill;
 using BBReponse = BridaFen.Supernova.Client.SupernovaResponseData<SyncResponse>;

@@ -17,7 +17,7 @@ namespace ThriftMasterData
   /// CharacterAwakening
   /// </summary>
   [Serializable]
-  public class CharacterAwakening : TAbstractBase, TBase
+  public partial class CharacterAwakening : TAbstractBase, TBase
   {
 
     public enum RequirementType

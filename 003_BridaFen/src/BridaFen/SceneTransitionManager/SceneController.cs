@@ -8,6 +8,11 @@ namespace BridaFen.SceneTransitionManager
         protected T model;
 
 		/// <summary>
+		/// The loaded model, as the scene controllers built on this class read it.
+		/// </summary>
+		protected T rc { get { return model; } }
+
+		/// <summary>
 		/// Returns null by default, so a null model loads nothing unless a subclass overrides this.
 		/// </summary>
 		protected virtual T MakeDefaultModel()
