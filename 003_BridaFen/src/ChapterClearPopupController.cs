@@ -35,7 +35,7 @@ public class ChapterClearPopupController : PopupController
 
 		for (int i = 0; i < infos.Rewards.Length; ++i)
 		{
-			StageEvent.RewardDialog.RewardDesc rewardInfo = infos.Rewards[i];			
+			RewardDesc rewardInfo = infos.Rewards[i];			
 
 			GameObject go = Instantiate(cellPrefab) as GameObject;
 			go.transform.parent = listGrid.transform;
@@ -43,8 +43,9 @@ public class ChapterClearPopupController : PopupController
 			go.transform.localPosition = Vector3.zero;
 
 			PvpRewardCell rewardCell = go.GetComponent<PvpRewardCell>();
-			rewardCell.productId = rewardInfo.ProductId;
-			rewardCell.productType = (Const.ProductType) rewardInfo.ProductType;
+			RewardDesc.ProductPayload payload = rewardInfo.GetPayload<RewardDesc.ProductPayload>();
+			rewardCell.productId = payload.ProductId;
+			rewardCell.productType = (Const.ProductType) payload.ProductType;
 			// The display name comes from the master data, looked up by the product type and id.
 			rewardCell.name = master.GetProductName(rewardCell.productType, rewardCell.productId);
 			rewardCell.quantity = rewardInfo.Quantity;

@@ -9,4 +9,5 @@ public class SquadSceneModel
 	public SquadModel squadModel;
 	public EventStatus.Event CurrentEvent;
 	public long StageId;
+	public Deck[] Decks;
 }

@@ -7,6 +7,8 @@ public class UrlPopupController : StandardPopupController
 {
     [SerializeField]
     private Button urlButtonPrefab;
+    [SerializeField]
+    private Text message;
 
     UrlPopupModel urlModel;
 

@@ -50,6 +50,10 @@ namespace BridaFen.SceneTransitionManager
             camera.depth = Singleton<UIViewStack>.Instance.Depth;
         }
 
+        public virtual void Awake()
+        {
+        }
+
         public virtual void Close()
         {
             Singleton<UIViewStack>.Instance.Pop(Controller, null, false);
