@@ -13,6 +13,7 @@ public static class SceneTable
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
+		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
@@ -84,6 +85,7 @@ public static class SceneTable
 		Add("TutorialGachaScene", typeof(TutorialGachaSceneController));
 		Add("UgsListScene", typeof(UgsListSceneController));
 		Add("UgsStageDetailScene", typeof(UgsStageDetailSceneController));
+		Add("UrlPopupScene", typeof(UrlPopupController));
 		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));

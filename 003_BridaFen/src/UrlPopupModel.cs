@@ -20,6 +20,8 @@ public class UrlPopupModel : StandardPopupDataModel
         this.rightLabel = sourceModel.rightLabel;
         this.rightAction = sourceModel.rightAction;
         this.urlAction = urlCb;
+        // The URL popup writes the message into its own label, so the content stays empty.
+        this.buildContent = (content, font) => { };
 
         // Each match is replaced with the next {n} placeholder, then formatted back into a white
         // link tag whose href is urlButton plus n.
