@@ -42,22 +42,9 @@ public class BattleTests : GameServerTest
 		Assert.Equal(3, pve.GetBattleCharacters(Const.Team.Player).Length);
 		Assert.Equal(20, pve.GetBattleCharacters(Const.Team.Enemy)[0].HPCurrent);
 
-		// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
 		int gold = Data("login.json")["gamer"].Value<int>("gold");
 		WaitForInput();
-		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		for (int turn = 0; turn < 5 && pve.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
-		{
-			foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
-			{
-				touch.SetValue(selector, true);
-				var tap = new UnityEngine.EventSystems.PointerEventData(null);
-				selector.OnPointerDown(tap);
-				selector.OnPointerUp(tap);
-				selector.OnClick();
-			}
-			Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-		}
+		TapCommandersUntilTheEnd(pve);
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
 		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 		// The turns play before the win cut-in: each hit sets its target's HP to the server's value.
@@ -68,6 +55,24 @@ public class BattleTests : GameServerTest
 	}
 
 	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
+	/// <summary>Each turn, every commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.</summary>
+	internal static void TapCommandersUntilTheEnd(BattleBaseModel battle)
+	{
+		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		for (int turn = 0; turn < 5 && battle.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
+		{
+			foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
+			{
+				touch.SetValue(selector, true);
+				var tap = new UnityEngine.EventSystems.PointerEventData(null);
+				selector.OnPointerDown(tap);
+				selector.OnPointerUp(tap);
+				selector.OnClick();
+			}
+			Engine.Run(3000, () => battle.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+		}
+	}
+
 	internal static void WaitForInput()
 	{
 		var view = Object.FindObjectOfType<BattleSceneController>();

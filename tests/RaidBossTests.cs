@@ -122,21 +122,8 @@ public class RaidBossTests : GameServerTest
 			Assert.Equal(60, boss.HPCurrent);
 			Assert.Equal(500, boss.hpMax);
 
-			// Each commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.
-			var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", BindingFlags.NonPublic | BindingFlags.Instance);
 			BattleTests.WaitForInput();
-			for (int turn = 0; turn < 5 && raid.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
-			{
-				foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
-				{
-					touch.SetValue(selector, true);
-					var tap = new UnityEngine.EventSystems.PointerEventData(null);
-					selector.OnPointerDown(tap);
-					selector.OnPointerUp(tap);
-					selector.OnClick();
-				}
-				Engine.Run(3000, () => raid.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-			}
+			BattleTests.TapCommandersUntilTheEnd(raid);
 			Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
 
 			// The result screen of a defeated boss claims it at once and shows the rewards.
