@@ -15,13 +15,6 @@ using Xunit;
 
 public class AssetsTests : GameServerTest
 {
-	static T TopView<T>() where T : View
-	{
-		var stack = MVPStack.Instance;
-		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()), 2);
-		return UnityEngine.Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
-	}
-
 	JObject PlayerGamer()
 	{
 		return (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];

@@ -75,14 +75,6 @@ public class CommanderTests : RosterTest
 		}
 	}
 
-	/// <summary>The view of the scene or popup on top of the stack, once it is there.</summary>
-	static T TopView<T>() where T : View
-	{
-		var stack = Singleton<MVPStack>.Instance;
-		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
-		return UnityEngine.Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
-	}
-
 	static RosterCommanderInitializer Cell(int characterId)
 	{
 		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);

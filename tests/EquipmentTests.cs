@@ -64,14 +64,6 @@ public class EquipmentTests : RosterTest
 		master.Souls = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Souls> { { 7, new ThriftMasterData.Souls { Name = "Soul", Rarity = 1, Hp = 10, SellValue = 40 } } };
 	}
 
-	/// <summary>The view of the scene or popup on top of the stack, once it is there.</summary>
-	static T TopView<T>() where T : View
-	{
-		var stack = Singleton<MVPStack>.Instance;
-		Engine.Run(2000, () => Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
-		return Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
-	}
-
 	[Fact]
 	public void TheEquipmentRosterSellsTheTappedGear()
 	{

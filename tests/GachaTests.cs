@@ -47,13 +47,6 @@ public class GachaTests : GameServerTest
 		return ((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == offerId);
 	}
 
-	static T TopView<T>() where T : BridaFen.MVP.View
-	{
-		var stack = BridaFen.MVP.MVPStack.Instance;
-		Engine.Run(2000, () => Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()), 2);
-		return Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
-	}
-
 	JObject PlayerGamer()
 	{
 		return (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];

@@ -81,6 +81,18 @@ public abstract class GameServerTest : IDisposable
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
 	}
 
+	/// <summary>
+	/// The view of the scene or popup on top of the stack, once it is there and loaded; with
+	/// includeInactive, a hidden one too (the store's placeholder timers hang on the popup itself,
+	/// and the popup hides the timer's parent).
+	/// </summary>
+	protected static T TopView<T>(bool includeInactive = false) where T : View
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>(includeInactive).Any(v => v.StackItem == stack.Peek()) && !stack.IsLoading, 2);
+		return UnityEngine.Object.FindObjectsOfType<T>(includeInactive).Single(v => v.StackItem == stack.Peek());
+	}
+
 	protected T Request<T>(string path) where T : class
 	{
 		T result = null;

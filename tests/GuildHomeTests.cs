@@ -279,13 +279,6 @@ public class GuildHomeTests : GameServerTest
 		return UnityEngine.Object.FindObjectOfType<GuildHomeController>();
 	}
 
-	static T TopView<T>() where T : BridaFen.MVP.View
-	{
-		var stack = MVPStack.Instance;
-		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<T>().Any(v => v.StackItem == stack.Peek()), 2);
-		return UnityEngine.Object.FindObjectsOfType<T>().Single(v => v.StackItem == stack.Peek());
-	}
-
 	static GameObject Child(Component owner, string name)
 	{
 		return owner.GetComponentsInChildren<Transform>(true).First(t => t.gameObject.name == name).gameObject;

@@ -268,9 +268,7 @@ public class PvpTests : GameServerTest
 			// As the PvP lobby starts a search that costs one battle energy, its refill at 5.
 			var start = new StartEnergyBattle(() => searched = true, "/purchase/pvpEnergy", () => 1, () => Gamer.BattleEnergy, () => 5, () => aborted = true);
 			start.Begin(null);
-			var stack = MVPStack.Instance;
-			UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().Any(v => v.StackItem == stack.Peek()), 2);
-			UnityEngine.Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().Single(v => v.StackItem == stack.Peek()).OnRightButton();
+			TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 			UnityEngine.Engine.Run(2000, () => aborted, 2);
 
 			Assert.False(searched);

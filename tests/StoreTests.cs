@@ -21,18 +21,6 @@ public class StoreTests : GameServerTest, IDisposable
 		base.Dispose();
 	}
 
-	/// <summary>
-	/// The view of the popup or scene on top of the stack, once it is there (active or not: a
-	/// bundle's detail popup hides its timer's parent, which the placeholder timer hangs on the popup).
-	/// </summary>
-	static T TopView<T>() where T : View
-	{
-		var stack = Singleton<MVPStack>.Instance;
-		Func<T> top = () => UnityEngine.Object.FindObjectsOfType<T>(true).SingleOrDefault(v => v.StackItem == stack.Peek());
-		Engine.Run(2000, () => top() != null && !stack.IsLoading, 2);
-		return top();
-	}
-
 	[Fact]
 	public void BundleBoughtFromTheHeadersStoreStaysUnpaidAndGrantsNothing()
 	{
@@ -42,11 +30,11 @@ public class StoreTests : GameServerTest, IDisposable
 
 		// As MainHeader.OnCurrencyClick opens it, then its bundle tab.
 		CurrencyPopupManager.Show();
-		var store = TopView<CurrencyPopupController>();
+		var store = TopView<CurrencyPopupController>(true);
 		store.OnBundleClick();
 		Engine.Run(200, () => UnityEngine.Object.FindObjectOfType<BundleShopCell>() != null, 2);
 		UnityEngine.Object.FindObjectOfType<BundleShopCell>().OnInfoClick();
-		TopView<BundleDetailPopupController>().OnPurchaseClick();
+		TopView<BundleDetailPopupController>(true).OnPurchaseClick();
 		Engine.Run(200, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel && !Singleton<MVPStack>.Instance.IsLoading, 2);
 
 		Assert.IsType<CurrencyPopupModel>(Singleton<MVPStack>.Instance.Peek().Model);
@@ -65,7 +53,7 @@ public class StoreTests : GameServerTest, IDisposable
 		ASCBalance.SyncBalance(false);
 		var shop = new GoldShopPopupModel();
 		Singleton<MVPStack>.Instance.Push(new Popup(shop, shop.scene));
-		var popup = TopView<GoldShopController>();
+		var popup = TopView<GoldShopController>(true);
 
 		// A pack's button in the gold shop popup, as its prefab holds it.
 		var button = new GameObject("pack").AddComponent<GoldShopButtonController>();
@@ -106,14 +94,14 @@ public class StoreTests : GameServerTest, IDisposable
 		try
 		{
 			SceneRouter.ToRosterSelectionScene();
-			roster = TopView<RosterSelectionSceneController>();
+			roster = TopView<RosterSelectionSceneController>(true);
 		}
 		finally
 		{
 			Placeholders.MaxDepth = 2;
 		}
 		roster.invExpController.transform.Find("_expandButton").GetComponent<BBButton>().onClick.Invoke();
-		TopView<StandardPopupController>().OnRightButton();
+		TopView<StandardPopupController>(true).OnRightButton();
 	}
 
 	[Fact]
