@@ -64,23 +64,28 @@ public class EquipmentTests : RosterTest
 		master.Souls = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Souls> { { 7, new ThriftMasterData.Souls { Name = "Soul", Rarity = 1, Hp = 10, SellValue = 40 } } };
 	}
 
-	[Fact]
-	public void TheEquipmentRosterSellsTheTappedGear()
+	/// <summary>Opens the equipment roster as open does; the roster scene's tab bar is the roster kind, with a materials tab.</summary>
+	static void OpenEquipmentRoster(System.Action open)
 	{
-		LogInWith(Armory);
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
-		// The roster scene's tab bar is the roster kind, with a materials tab.
 		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
 		try
 		{
-			SceneRouter.ToEquipmentRosterScene();
+			open();
 			TopView<EquipmentRosterSceneController>();
 		}
 		finally
 		{
 			Placeholders.Substitutes.Clear();
 		}
+	}
+
+	[Fact]
+	public void TheEquipmentRosterSellsTheTappedGear()
+	{
+		LogInWith(Armory);
+		CommanderTests.ClientMasterData();
+		ClientEquipmentMasterData();
+		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
 		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
 		cell.OnButtonClick();
 		// Equip (right) or sell (left): sell, then yes on the confirmation.
@@ -138,19 +143,10 @@ public class EquipmentTests : RosterTest
 		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
 		master.Item[301] = new ThriftMasterData.Item { Id = 301, Name = "Iron", ItemType = 2 };
 		master.MaterialPrice = new System.Collections.Generic.Dictionary<int, ThriftMasterData.MaterialPrice> { { 301, new ThriftMasterData.MaterialPrice(301, 25) } };
-		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
-		try
-		{
-			// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
-			// are built once: their cells under a closed list get no placeholders on a rebuild).
-			var model = new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material);
-			Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene, model));
-			TopView<EquipmentRosterSceneController>();
-		}
-		finally
-		{
-			Placeholders.Substitutes.Clear();
-		}
+		// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
+		// are built once: their cells under a closed list get no placeholders on a rebuild).
+		OpenEquipmentRoster(() => Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene,
+			new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material))));
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is MaterialStats).OnButtonClick();
 		var popup = TopView<SellMaterialPopupController>();
 		popup.OnSelectAll();
@@ -222,16 +218,7 @@ public class EquipmentTests : RosterTest
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 		CommanderTests.ClientMasterData();
 		ClientEquipmentMasterData();
-		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
-		try
-		{
-			SceneRouter.ToEquipmentRosterScene();
-			TopView<EquipmentRosterSceneController>();
-		}
-		finally
-		{
-			Placeholders.Substitutes.Clear();
-		}
+		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.
 		TopView<EquipmentPoupController>().OnRightButton();
