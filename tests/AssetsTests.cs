@@ -7,7 +7,6 @@ using BridaFen.ABLib;
 using BridaFen.ABLib.Internal;
 using BridaFen.Common;
 using BridaFen.MVP;
-using ICSharpCode.SharpZipLib.GZip;
 using Newtonsoft.Json.Linq;
 using ThriftMasterData;
 using UnityEngine;
@@ -64,24 +63,13 @@ public class AssetsTests : GameServerTest
 		Directory.CreateDirectory(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles));
 		var entries = new AssetEntryRepository();
 		entries.Add(new AssetEntry(assetPath, bundle, bundle, typeof(GameObject).FullName));
-		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.IndexFileName), Gzip(entries.Serialize));
-		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles, AssetBundleLoadConfiguration.ManifestFileName), Gzip(w =>
+		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.IndexFileName), GameServer.AssetsRoutes.Gzip(entries.Serialize));
+		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles, AssetBundleLoadConfiguration.ManifestFileName), GameServer.AssetsRoutes.Gzip(w =>
 		{
 			w.Write(1);
 			new AssetBundleManifestEntry(bundle, 4, 0xCAFE).Serialize(w);
 		}));
 		return dir;
-	}
-
-	static byte[] Gzip(Action<BinaryWriter> write)
-	{
-		var buffer = new MemoryStream();
-		using (var gz = new GZipOutputStream(buffer))
-		using (var writer = new BinaryWriter(gz))
-		{
-			write(writer);
-		}
-		return buffer.ToArray();
 	}
 
 	static Exception Initialize(string url)

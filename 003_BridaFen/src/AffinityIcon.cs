@@ -6,6 +6,11 @@ public class AffinityIcon : MonoBehaviour
 
     public void SetAffinityIcon(Const.Affinity affinity)
     {
+        SetAffinityIcon(icon, affinity);
+    }
+
+    public static void SetAffinityIcon(UISprite icon, Const.Affinity affinity)
+    {
         // Melee is the fallback for any affinity other than Range or Cavalry.
         string spriteName = "icn_affinity_melee";
         if (affinity == Const.Affinity.Range)

@@ -43,15 +43,9 @@ public class BaseStats
 		icon.spriteName = AssetPath.GetRaceIconPath(race);
 	}
 
-	/// <summary>Melee is the fallback for any affinity other than Range or Cavalry, as on AffinityIcon.</summary>
 	public static void SetAffinityIcon(UISprite icon, Const.Affinity affinity)
 	{
-		string spriteName = "icn_affinity_melee";
-		if (affinity == Const.Affinity.Range)
-			spriteName = "icn_affinity_range";
-		else if (affinity == Const.Affinity.Cavalry)
-			spriteName = "icn_affinity_cavalry";
-		icon.spriteName = spriteName;
+		AffinityIcon.SetAffinityIcon(icon, affinity);
 	}
 
 	/// <summary>The stat's icon, e.g. "icn_atk" for Attack.</summary>

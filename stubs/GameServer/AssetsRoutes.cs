@@ -91,7 +91,8 @@ namespace GameServer
 			return bundles[name] != null ? Encoding.UTF8.GetBytes(name) : null;
 		}
 
-		static byte[] Gzip(Action<BinaryWriter> write)
+		/// <summary>What write writes, gzipped, as the asset index and manifest files are.</summary>
+		public static byte[] Gzip(Action<BinaryWriter> write)
 		{
 			var buffer = new MemoryStream();
 			using (var gz = new GZipOutputStream(buffer))
