@@ -44,18 +44,10 @@ public class StartEnergyBattle
     /// Without a maximum the cost is always payable after a refill; abort ends the flow without a start.
     /// </summary>
     public StartEnergyBattle(Action start, string api, Func<int> getEnergyRequired, Func<int> getEnergyRemaining, Func<int> getRefillCost, Action abort)
+        : this(start, api, 0, int.MaxValue, getEnergyRemaining, getRefillCost, abort, abort,
+            BBLocalization.Get("popup_title_energy_refill"), BBLocalization.Get("popup_content_energy_refill"), string.Empty)
     {
-        startBattleCallback = start;
-        this.api = api;
         getEnergyCost = getEnergyRequired;
-        maxEnergy = int.MaxValue;
-        getEnergy = getEnergyRemaining;
-        getRefillPrice = getRefillCost;
-        buyEnergySuccess = abort;
-        startEnergyFail = abort;
-        energyIsFullTitle = BBLocalization.Get("popup_title_energy_refill");
-        energyIsFullMessage = BBLocalization.Get("popup_content_energy_refill");
-        energyIsFullTip = string.Empty;
     }
 
     public void Begin(MonoBehaviour owner)
