@@ -53,28 +53,6 @@ public class CommanderTests : RosterTest
 	const string Roster = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }";
 	const string AtMax = "{ characters: { '101': { xp: 1000 } } }";
 
-	/// <summary>The client's master data rows for 101 and 102, the levels and train costs, as roster.json has them.</summary>
-	internal static void ClientMasterData()
-	{
-		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		var rules = Data("roster.json");
-		master.CharacterLevel = rules["CharacterLevel"].ToObject<System.Collections.Generic.List<ThriftMasterData.CharacterLevel>>();
-		master.TrainingCost = new System.Collections.Generic.Dictionary<int, ThriftMasterData.TrainingCost>();
-		foreach (var cost in rules["TrainingCost"])
-		{
-			master.TrainingCost[(int)cost["Rarity"]] = new ThriftMasterData.TrainingCost((int)cost["TrainMult"], (int)cost["Rarity"]);
-		}
-		master.MaxLevelBoost = new System.Collections.Generic.List<ThriftMasterData.MaxLevelBoost>();
-		master.CharacterAwakening = new System.Collections.Generic.Dictionary<int, ThriftMasterData.CharacterAwakening>();
-		master.Character = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Character>();
-		foreach (var row in (JObject)rules["Character"])
-		{
-			master.Character[int.Parse(row.Key)] = new ThriftMasterData.Character { Id = int.Parse(row.Key), Name = "C" + row.Key,
-				Rarity = (int)row.Value["Rarity"], MaxAsc = (int)row.Value["MaxAsc"], EvolvesInto = (int)row.Value["EvolvesInto"], EvolutionSteps = (int)row.Value["EvolvesInto"] > 0 ? 1 : 0,
-				DismissGold = (int)row.Value["SellValue"], MaxMaxLevel = 5, MinMaxLevel = 5, RealCommander = true, Enabled = true };
-		}
-	}
-
 	static RosterCommanderInitializer Cell(int characterId)
 	{
 		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);
@@ -127,7 +105,6 @@ public class CommanderTests : RosterTest
 	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
 	{
 		LogInWith(Roster);
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(101);
 		Assert.Equal(5, DetailModel(details).CurrentCharacterMaxTrainableLevel);
 		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
@@ -146,7 +123,6 @@ public class CommanderTests : RosterTest
 		LogInWith(Roster);
 		state.Merge(JObject.Parse(AtMax));
 		Resync();
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(101);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
@@ -162,7 +138,6 @@ public class CommanderTests : RosterTest
 	{
 		// 102 evolves no further: at full ascension and max level its one button absolves.
 		LogInWith("{ maxCharacters: 5, characters: { '102': { characterId: 102, xp: 1000, ascension: 2, levelMax: 5 } } }");
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(102);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
@@ -176,7 +151,6 @@ public class CommanderTests : RosterTest
 	public void DismissingOnTheDetailsScreenPaysTheCommandersGoldAndGoesBackToTheRoster()
 	{
 		LogInWith("{ gold: 5000, maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }");
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(101);
 		details.OnDismissClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
@@ -193,7 +167,6 @@ public class CommanderTests : RosterTest
 	public void ACommanderInASquadIsNotDismissedFromTheDetailsScreen()
 	{
 		LogInWith("{ maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, pvpDecks: { '0': { chars: [101, 0, 0] } } }");
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(101);
 		var stack = Singleton<MVPStack>.Instance;
 		int depth = stack.Depth;
@@ -223,7 +196,6 @@ public class CommanderTests : RosterTest
 		LogInWith(Two);
 		state["maxCharacters"] = 3;
 		Resync();
-		ClientMasterData();
 		var multiSell = OpenRosterFromSquads();
 		multiSell.ToggleMultiSelect();
 		Cell(101).GetComponent<SelectItem>().IsSelected = true;
@@ -242,7 +214,6 @@ public class CommanderTests : RosterTest
 		LogInWith(Two);
 		state.Merge(JObject.Parse("{ maxCharacters: 3, pvpDecks: { '0': { chars: [102, 0, 0] } } }"));
 		Resync();
-		ClientMasterData();
 		OpenRosterFromSquads().ToggleMultiSelect();
 		Assert.True(Cell(101).GetComponent<SelectItem>().Interactable);
 		Assert.False(Cell(102).GetComponent<SelectItem>().Interactable);
@@ -259,7 +230,6 @@ public class CommanderTests : RosterTest
 	public void AStoredCommanderLeavesTheRosterForGoldAndComesBackToIt()
 	{
 		LogInWith(Two);
-		ClientMasterData();
 		var details = OpenDetailsFromCollection(101);
 		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
 		details.OnStoreClicked();
@@ -281,7 +251,6 @@ public class CommanderTests : RosterTest
 	public void StoringIsRefusedWhileTheRosterHasFreeSlots()
 	{
 		LogInWith(Roster);
-		ClientMasterData();
 		var stack = Singleton<MVPStack>.Instance;
 		var details = OpenDetailsFromCollection(101);
 		int depth = stack.Depth;
@@ -300,7 +269,6 @@ public class CommanderTests : RosterTest
 		LogInWith(Roster);
 		// 102 was owned once (dismissed since).
 		state["collection"] = new JArray(102);
-		ClientMasterData();
 		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
 		var collection = (CollectionModel)Singleton<MVPStack>.Instance.Peek().Model;
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(101));
@@ -315,7 +283,6 @@ public class CommanderTests : RosterTest
 	public void MaxLevelBoostOnTheDetailsScreenOpensTheMaterialChoiceForTheCommander()
 	{
 		LogInWith(Roster);
-		ClientMasterData();
 		var details = OpenDetailsFromRoster(101);
 		var stack = Singleton<MVPStack>.Instance;
 		details.levelupController.OnMaxLevelBoostClick();
@@ -330,7 +297,6 @@ public class CommanderTests : RosterTest
 	{
 		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "
 			+ "decks: { '0': { chars: [101, 0, 0] } }, pvpDecks: { '0': { chars: [0, 101, 0] } } }");
-		ClientMasterData();
 		// As PvpResultsPopupController opens a visit, with the deck type to show.
 		SceneRouter.ToVisitScene((long)state["id"], null, false, Const.DeckType.Normal);
 		var model = (VisitSceneModel)TopView<VisitSceneController>().StackItem.Model;

@@ -56,14 +56,6 @@ public class EquipmentTests : RosterTest
 		Assert.True(Gamer.Characters["101"].Awakened);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
 	}
-	/// <summary>The client's master rows of gear 1 and soul 7, as roster.json prices them.</summary>
-	static void ClientEquipmentMasterData()
-	{
-		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		master.Gear = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Gear> { { 1, new ThriftMasterData.Gear { Name = "Sword", Rarity = 1, Attack = 10, SellValue = 60 } } };
-		master.Souls = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Souls> { { 7, new ThriftMasterData.Souls { Name = "Soul", Rarity = 1, Hp = 10, SellValue = 40 } } };
-	}
-
 	/// <summary>Opens the equipment roster as open does; the roster scene's tab bar is the roster kind, with a materials tab.</summary>
 	static void OpenEquipmentRoster(System.Action open)
 	{
@@ -83,8 +75,6 @@ public class EquipmentTests : RosterTest
 	public void TheEquipmentRosterSellsTheTappedGear()
 	{
 		LogInWith(Armory);
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
 		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
 		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
 		cell.OnButtonClick();
@@ -99,8 +89,6 @@ public class EquipmentTests : RosterTest
 	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
 	{
 		LogInWith(Armory);
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
 		var stack = Singleton<MVPStack>.Instance;
 		int depth = stack.Depth;
 		// As CommanderDetailSceneController opens an empty slot 0.
@@ -138,11 +126,6 @@ public class EquipmentTests : RosterTest
 		LogInWith(Armory);
 		state.Merge(JObject.Parse("{ items: { '301': { itemId: 301, quantity: 4 } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
-		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		master.Item[301] = new ThriftMasterData.Item { Id = 301, Name = "Iron", ItemType = 2 };
-		master.MaterialPrice = new System.Collections.Generic.Dictionary<int, ThriftMasterData.MaterialPrice> { { 301, new ThriftMasterData.MaterialPrice(301, 25) } };
 		// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
 		// are built once: their cells under a closed list get no placeholders on a rebuild).
 		OpenEquipmentRoster(() => Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene,
@@ -165,12 +148,6 @@ public class EquipmentTests : RosterTest
 			state["gear"][uuid.ToString()] = JObject.Parse("{ id: 1, equippedBy: 0, uuid: " + uuid + " }");
 		}
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
-		var master = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		master.Gear[1].Craftable = true;
-		master.Gear[2] = new ThriftMasterData.Gear { Name = "Blade", Rarity = 2, Attack = 20, SellValue = 150 };
-		master.GearCrafting = new System.Collections.Generic.List<ThriftMasterData.GearCrafting> { new ThriftMasterData.GearCrafting { Rarity = 1, CraftingCost = 500, SuccessRate = 1 } };
 		// As SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take
 		// the dropped gear (the scene's list can't be built here: the rarity backgrounds' art
 		// library is blank in the stand-in).
@@ -193,10 +170,6 @@ public class EquipmentTests : RosterTest
 	public void PickingASoulForTheCommandersStatSlotSacrificesItAfterConfirming()
 	{
 		LogInWith(Armory);
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
-		// An awakening entry without race, affinity or rarity needs takes any soul.
-		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().CharacterAwakening[0] = new ThriftMasterData.CharacterAwakening { Id = 0 };
 		var stack = Singleton<MVPStack>.Instance;
 		int depth = stack.Depth;
 		// As CommanderDetailSceneController opens the souls for its empty Wisdom slot.
@@ -216,8 +189,6 @@ public class EquipmentTests : RosterTest
 		LogInWith(Armory);
 		state.Merge(JObject.Parse("{ gear: { '2': { equippedBy: 101 } }, characters: { '101': { equipments: { '0': { type: 3, uuid: 2 } } } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		CommanderTests.ClientMasterData();
-		ClientEquipmentMasterData();
 		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.

@@ -4,14 +4,13 @@ using Xunit;
 /// <summary>
 /// The commander stat panels of the old selection chain (StatsInitializer, as the commander popup
 /// and the level-up animation fill it) on a logged-in player's commander 101, whose levels are
-/// 0, 100, 300, 600 and 1000 XP (roster.json).
+/// 0, 100, 300, 600 and 1000 XP (master.json).
 /// </summary>
 public class SelectionTests : RosterTest
 {
 	StatsInitializer Panel(string gamerJson)
 	{
 		LogInWith(gamerJson);
-		CommanderTests.ClientMasterData();
 		var panel = new GameObject("stats").AddComponent<StatsInitializer>();
 		panel.experience = new GameObject("xp").AddComponent<UILabel>();
 		panel.level = new GameObject("level").AddComponent<UILabel>();

@@ -1,8 +1,8 @@
 // Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
-// are in data/roster.json (Souls, Gear); several at once for the multi-sell (/gear/sell_gears,
+// are the master data's Souls and Gear rows (data/master.json); several at once for the multi-sell (/gear/sell_gears,
 // /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
-// crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting in roster.json).
+// crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -58,7 +58,7 @@ namespace GameServer
 				JObject gamer = RosterRoutes.Gamer(s, user);
 				string itemId = (string)body["itemId"];
 				int quantity = (int)body["quantity"];
-				JToken price = s.Data("roster.json")["MaterialPrice"][itemId];
+				JToken price = s.Data("master.json")["MaterialPrice"][itemId];
 				JObject item = gamer["items"]?[itemId] as JObject;
 				if (price == null || item == null || quantity <= 0 || quantity > (int)item["quantity"])
 				{
@@ -71,14 +71,14 @@ namespace GameServer
 			s.Route("POST /gear/craftGear", (user, request, body) =>
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
-				JToken rules = s.Data("roster.json");
+				JToken rules = s.Data("master.json");
 				var materials = body["uuids"].Select(u => Item(gamer, 2, (int)u)).ToList();
 				var rarities = materials.Select(m => (int)rules["Gear"][(string)m["id"]]["Rarity"]).Distinct().ToList();
 				if (materials.Count != 5 || rarities.Count != 1 || materials.Any(m => ((int?)m["equippedBy"] ?? 0) != 0))
 				{
 					throw new ServerError(400, 4005, "five unworn gear of one rarity are needed");
 				}
-				JToken crafting = rules["GearCrafting"][rarities[0].ToString()];
+				JToken crafting = rules["GearCrafting"].FirstOrDefault(c => (int)c["Rarity"] == rarities[0]);
 				JProperty result = ((JObject)rules["Gear"]).Properties().FirstOrDefault(g => (int)g.Value["Rarity"] == rarities[0] + 1);
 				int cost = crafting == null ? 0 : (int)crafting["CraftingCost"];
 				if (crafting == null || result == null || (long)gamer["gold"] < cost)
@@ -182,7 +182,7 @@ namespace GameServer
 				{
 					throw new ServerError(400, 4003, "worn equipment can't be sold");
 				}
-				gold += (int)s.Data("roster.json")[table][(string)item["id"]]["SellValue"];
+				gold += (int)s.Data("master.json")[table][(string)item["id"]]["SellValue"];
 			}
 			var removed = new JObject();
 			foreach (int uuid in uuids)
@@ -205,7 +205,7 @@ namespace GameServer
 			{
 				throw new ServerError(400, 4003, "worn equipment can't be sold");
 			}
-			int gold = (int)s.Data("roster.json")[table][(string)item["id"]]["SellValue"];
+			int gold = (int)s.Data("master.json")[table][(string)item["id"]]["SellValue"];
 			((JObject)gamer[map]).Remove(uuid.ToString());
 			gamer["gold"] = (long)gamer["gold"] + gold;
 			return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], [map] = new JObject { [uuid.ToString()] = null } });

@@ -1,7 +1,7 @@
 // Stand-in for the game server's commander endpoints (/character/*): training, evolve, absolve,
 // dismiss, storage and collection, on the player's state. The rules' numbers (xp per level, train
-// cost per rarity, evolutions, sell values) are in data/roster.json, shaped as the master data rows
-// CharacterLevel, TrainingCost and Character the client reads. Storing costs the master data's
+// cost per rarity, evolutions, sell values) are the master data rows CharacterLevel, TrainingCost
+// and Character of data/master.json, which the client reads too. Storing costs the master data's
 // KeyValue commander_storage_gold_cost; stored commanders are the login's characterStorage.
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,7 @@ namespace GameServer
 				JObject gamer = Gamer(s, user);
 				JObject character = Owned(gamer, (int)body["char_id"]);
 				int count = (int)body["level_count"];
-				JToken rules = s.Data("roster.json");
+				JToken rules = s.Data("master.json");
 				long xp = (long?)character["xp"] ?? 0;
 				int level = LevelFromXp(rules, xp);
 				int levelMax = (int?)character["levelMax"] ?? 0;
@@ -27,7 +27,7 @@ namespace GameServer
 					throw new ServerError(400, 3001, "level over the commander's max level");
 				}
 				long needed = XpForLevel(rules, level + count) - xp;
-				int mult = (int)rules["TrainingCost"].First(t => (int)t["Rarity"] == Rule(rules, character)["Rarity"].Value<int>())["TrainMult"];
+				int mult = (int)rules["TrainingCost"][(string)Rule(rules, character)["Rarity"]]["TrainMult"];
 				long cost = needed * mult;
 				if ((long)gamer["gold"] < cost)
 				{
@@ -47,7 +47,7 @@ namespace GameServer
 					throw new ServerError(400, 3003, "already absolved");
 				}
 				character["absolved"] = true;
-				int soulId = (int)rule["AbsolveSoul"];
+				int soulId = (int)rule["EvolveSoulId"];
 				JObject soul = AddEquipment(gamer, "souls", soulId);
 				JObject reply = Updated(gamer, new JObject
 				{
@@ -61,7 +61,7 @@ namespace GameServer
 			{
 				JObject gamer = Gamer(s, user);
 				JObject character = Owned(gamer, (int)body["char_id"]);
-				int into = (int)AtMaximum(s, character)["EvolvesInto"];
+				int into = (int?)AtMaximum(s, character)["EvolvesInto"] ?? 0;
 				if (into == 0)
 				{
 					throw new ServerError(400, 3004, "this commander does not evolve");
@@ -87,7 +87,7 @@ namespace GameServer
 			s.Route("POST /character/dismiss", (user, request, body) =>
 			{
 				JObject gamer = Gamer(s, user);
-				JToken rules = s.Data("roster.json");
+				JToken rules = s.Data("master.json");
 				var changes = new JObject();
 				int gold = 0;
 				foreach (int id in body["char_ids"].Values<int>())
@@ -97,7 +97,7 @@ namespace GameServer
 					{
 						throw new ServerError(400, 3005, "commander is in a squad");
 					}
-					gold += (int)Rule(rules, character)["SellValue"];
+					gold += (int)Rule(rules, character)["DismissGold"];
 					((JObject)gamer["characters"]).Remove(Key(character));
 					changes[Key(character)] = null;
 				}
@@ -239,7 +239,7 @@ namespace GameServer
 		/// <summary>Evolve and absolve need full ascension and the base max level.</summary>
 		static JToken AtMaximum(LocalGameServer s, JObject character)
 		{
-			JToken rules = s.Data("roster.json");
+			JToken rules = s.Data("master.json");
 			JToken rule = Rule(rules, character);
 			if ((int?)character["ascension"] < (int)rule["MaxAsc"] || LevelFromXp(rules, (long?)character["xp"] ?? 0) < ((int?)character["levelMax"] ?? 0))
 			{
