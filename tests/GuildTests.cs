@@ -68,12 +68,11 @@ public class GuildTests : GameServerTest
 	public void CreatingThroughTheEditSceneMakesTheGamersGuildAndGoesToItsHome()
 	{
 		LogInToHome();
-		// As GuildHomeSceneController.HandleCreate opens the edit scene.
+		// As GuildHomeSceneController.HandleCreate opens the edit scene, with the master data's icons.
 		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
-		var icons = new List<ThriftMasterData.GuildIcon> { new ThriftMasterData.GuildIcon { Id = 4 }, new ThriftMasterData.GuildIcon { Id = 5 } };
+		var icons = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GuildIcon;
 		stack.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildCreationEditScene) { Model = new GuildEditModel(true, icons, null) });
-		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<GuildEditSceneController>() != null && !stack.IsLoading, 2);
-		var controller = UnityEngine.Object.FindObjectOfType<GuildEditSceneController>();
+		var controller = TopView<GuildEditSceneController>();
 		foreach (var field in controller.GetComponentsInChildren<UnityEngine.UI.InputField>())
 		{
 			field.text = field.gameObject.name == "_name" ? "  Lanterns " : "Night watch";
@@ -85,7 +84,8 @@ public class GuildTests : GameServerTest
 		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
 		var guild = SuperNovaModelManager.Instance.Get<Guild>();
 		Assert.Equal("Lanterns", guild.DisplayName);
-		Assert.Equal(4, guild.Icon);
+		// The first of the master data's icons is the one picked at first.
+		Assert.Equal((int)Data("master.json")["GuildIcon"][0]["Id"], guild.Icon);
 		Assert.False(guild.Locked);
 		Assert.Equal(1, stack.Depth);
 	}

@@ -61,28 +61,19 @@ public class SettingsTests : GameServerTest
 	public void GuidanceListOpensTheFirstHelpAndItsPagesCloseInTurn()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		masterData.HelpGuidance = new System.Collections.Generic.List<ThriftMasterData.HelpGuidance>
-		{
-			new ThriftMasterData.HelpGuidance { Id = 2, TemplateIds = new System.Collections.Generic.List<string> { "battle" } },
-			new ThriftMasterData.HelpGuidance { Id = 1, TemplateIds = new System.Collections.Generic.List<string> { "stage1", "stage2" } },
-		};
-		masterData.LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
-
-		// SceneRouter.ToGuidance
-		MVPStack.Instance.Push(new Scene(SceneName.GuidanceListScene, new GuidanceListModel()), StackBehaviour.None);
+		SceneRouter.ToGuidance();
 		Engine.Run(200, () => Object.FindObjectsOfType<GuidanceListButtonController>().Length == 2, 2);
 		var buttons = Object.FindObjectsOfType<GuidanceListButtonController>();
 		Assert.Equal(2, buttons.Length);
 
-		buttons.First(b => typeof(GuidanceListButtonController).GetField("templateNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) is string[] t && t[0] == "stage1").OnButtonClick();
+		buttons.First(b => typeof(GuidanceListButtonController).GetField("templateNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) is string[] t && t[0] == "guide_roster").OnButtonClick();
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		var popup = Object.FindObjectOfType<GuidancePopupController>();
 		var model = (GuidancePopupModel)popup.StackItem.Model;
-		Assert.Equal("stage1", model.TemplateId);
+		Assert.Equal("guide_roster", model.TemplateId);
 
 		popup.Close();
-		Assert.Equal("stage2", model.TemplateId);
+		Assert.Equal("guide_battle", model.TemplateId);
 		popup.Close();
 		Engine.Run(100, () => Object.FindObjectOfType<GuidancePopupController>() == null, 2);
 		Assert.Equal(SceneName.GuidanceListScene, Singleton<MVPStack>.Instance.CurrentScene);
@@ -117,15 +108,10 @@ public class SettingsTests : GameServerTest
 		Assert.False(settings.EnergyNotificationItem.transform.parent.gameObject.activeSelf);
 	}
 
-	/// <summary>A cut-in stage event shown as PvEController.ExecuteEvent shows it, on cut-ins the test makes.</summary>
+	/// <summary>A cut-in stage event shown as PvEController.ExecuteEvent shows it, on the shipped cut-ins.</summary>
 	DialogCutinPopupDataModel ShowDialog(int cutinId, System.Collections.Generic.LinkedList<StageEvent> queue, System.Action onEnd)
 	{
 		LogInToHome();
-		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Cutin = new System.Collections.Generic.Dictionary<int, ThriftMasterData.Cutin>
-		{
-			[1] = new ThriftMasterData.Cutin { Id = 1, CutinId = 10, NumChoices = 2, Text = "Well met, :nickname", TemplateType = "left" },
-			[5] = new ThriftMasterData.Cutin { Id = 5, CutinId = 20, Text = "Onward", TemplateType = "right" },
-		};
 		DialogCutinManager.HandleCutinEvent(new StageEvent { Type = 17, Contents = new { cutin_id = cutinId } }, queue, onEnd);
 		Engine.Run(20, null, 2);
 		return Singleton<MVPStack>.Instance.Peek()?.Model as DialogCutinPopupDataModel;
@@ -163,10 +149,6 @@ public class SettingsTests : GameServerTest
 	RateAppPopupController ShowRatePrompt(System.Action onClose)
 	{
 		LogInToHome();
-		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().AvailableFeature = new System.Collections.Generic.Dictionary<string, ThriftMasterData.AvailableFeature>
-		{
-			[Const.AvailableFeatures.RatingPromnt.ToString()] = new ThriftMasterData.AvailableFeature { Enabled = true },
-		};
 		Assert.True(RateAppPopupTracker.WillShowRatingPopup);
 		RateAppPopupTracker.ShowPopup(onClose);
 		Engine.Run(200, () => Object.FindObjectOfType<RateAppPopupController>()?.StackItem != null, 2);
@@ -266,7 +248,6 @@ public class SettingsTests : GameServerTest
 	public void TipsButtonOpensItsGuidancePagesAndHidesWithoutThem()
 	{
 		LogInToHome();
-		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().LabelTemplate = new System.Collections.Generic.Dictionary<string, ThriftMasterData.LabelTemplate>();
 		var tips = new GameObject("TipsButton").AddComponent<TipsButton>();
 
 		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[\"pvp_rules\", \"pvp_rewards\"]");
