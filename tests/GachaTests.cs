@@ -143,10 +143,10 @@ public class GachaTests : GameServerTest
 		Engine.Run(500, () => !result.overlay.activeSelf, 2);
 		Assert.False(result.overlay.activeSelf);
 
-		// Next goes back to the gacha over its list, now skipping the confirmation; the first draw
-		// of gacha 1 first asks once about pact notifications, and either answer goes on.
+		// Next goes back to the gacha over its list, now skipping the confirmation; the gacha's
+		// primary pact is premium-priced, so the rating prompt (on in the master data) comes first.
 		result.OnNextClick();
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
+		TopView<RateAppPopupController>().OnAskLaterClicked();
 		var again = TopView<GachaSceneController>();
 		Assert.True(((GachaSceneModel)again.StackItem.Model).SkipConfirmation);
 	}
