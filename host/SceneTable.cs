@@ -74,7 +74,7 @@ public static class SceneTable
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
-		Add("StageResultPopupScene", typeof(StageResultsPopupController));
+		Add("StageResultPopupScene", typeof(StageResultsPopupController), typeof(StageResultPopupStars));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
@@ -95,5 +95,20 @@ public static class SceneTable
 	static void Add(string scene, params Type[] controllers)
 	{
 		Engine.Scenes[scene] = controllers;
+	}
+}
+
+/// <summary>The stage result popup's five stars (the most a stage has), as its scene file holds them.</summary>
+public class StageResultPopupStars : MonoBehaviour
+{
+	void Awake()
+	{
+		var stars = new GameObject[5];
+		for (int i = 0; i < stars.Length; i++)
+		{
+			stars[i] = new GameObject("star" + (i + 1));
+			stars[i].transform.SetParent(transform, false);
+		}
+		typeof(StageResultsPopupController).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<StageResultsPopupController>(), stars);
 	}
 }

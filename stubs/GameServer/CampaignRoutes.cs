@@ -21,7 +21,10 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5,
-			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21;
+
+		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
+		const int ClearStars = 3;
 
 		// The client's Const.DefeatType.
 		const int DefeatNone = 0, DefeatTurns = 2;
@@ -58,7 +61,7 @@ namespace GameServer
 				var stage = Stage(user, "lost");
 				Pay(user, ContinuePurchase);
 				stage["st"] = "active";
-				stage["turn"] = 1;
+				stage["turn"] = 0;
 				return Events(stage, Event(StartPlayerTurn, null));
 			});
 		}
@@ -92,7 +95,7 @@ namespace GameServer
 				["altModeId"] = body["stage_alt_mode"] ?? 0,
 				["st"] = "active",
 				["state"] = StateOpen,
-				["turn"] = 1,
+				["turn"] = 0,
 				["turnLimit"] = data["turnLimit"],
 				["skillPt"] = 0,
 				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"], ["leaderId"] = 1,
@@ -105,7 +108,9 @@ namespace GameServer
 
 		/// <summary>
 		/// A player unit steps to a tile: the goal tile clears the stage; otherwise the turn passes,
-		/// and past the turn limit the stage is lost (a continue can buy it back).
+		/// and past the turn limit the stage is lost (a continue can buy it back). Turns are
+		/// half-turns, as the client counts them (GamerCurrentStage.TurnsLeft): a move is the
+		/// player's and the enemy's.
 		/// </summary>
 		JObject Move(string user, System.Net.HttpListenerRequest request, JObject body)
 		{
@@ -130,16 +135,23 @@ namespace GameServer
 				var gamer = (JObject)server.Player(user)["gamer"];
 				bool firstClear = (int)gamer["highestStage"] < (int)stage["stageId"];
 				gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage["stageId"]);
-				var reply = Events(stage, moved, Event(StageWin, Result(stage, true, firstClear)));
-				// The stage counts as cleared in the player's progress (GamerProgress.StatusType.Cleared).
+				// The stage counts as cleared in the player's progress (GamerProgress.StatusType.Cleared),
+				// with the stars of the clear at its difficulty; stars beyond the best so far are shown.
 				var progress = (JObject)server.Player(user)["gamerProgress"];
-				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = new JObject() };
+				var stars = (JObject)progress["stages"][(string)stage["stageId"]]?["earnedStars"] ?? new JObject();
+				int before = (int?)stars[(string)stage["difficulty"]] ?? 0;
+				stars[(string)stage["difficulty"]] = Math.Max(before, ClearStars);
+				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = stars };
+				var win = Event(StageWin, Result(stage, true, firstClear));
+				var reply = before < ClearStars
+					? Events(stage, moved, Event(StarDialog, new JObject { ["earnedStars"] = ClearStars, ["starsBefore"] = before, ["squadEpMultiplier"] = 0 }), win)
+					: Events(stage, moved, win);
 				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
 				return reply;
 			}
-			stage["turn"] = (int)stage["turn"] + 1;
+			stage["turn"] = (int)stage["turn"] + 2;
 			stage["skillPt"] = Math.Min(100, (int)stage["skillPt"] + 20);
-			if ((int)stage["turn"] > (int)stage["turnLimit"])
+			if (((int)stage["turn"] + 1) / 2 >= (int)stage["turnLimit"])
 			{
 				// Out of turns: the continue is offered; declining it is a retreat.
 				stage["st"] = "lost";
