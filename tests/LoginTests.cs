@@ -67,6 +67,24 @@ public class LoginTests : GameServerTest
 	}
 
 	[Fact]
+	public void FailedMasterDataDownloadOffersRetryAndTheRetryLogsIn()
+	{
+		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
+		server.MasterDataUnavailable = true;
+		Program.Start("SplashScene");
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>(true);
+
+		Assert.False(LoginSceneController.IsLoggedIn);
+		server.MasterDataUnavailable = false;
+		popup.OnRightButton();
+		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
+
+		Assert.True(LoginSceneController.IsLoggedIn);
+		Assert.Equal(server.MasterDataVersion, SupernovaRequest.MasterDataVersion);
+		Assert.NotNull(SuperNovaModelManager.Instance.Get<MasterData>());
+	}
+
+	[Fact]
 	public void ExpiredSessionRefreshesTheTokenAndRetries()
 	{
 		LogInToHome();

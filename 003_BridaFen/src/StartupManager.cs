@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using BridaFen.Common;
+using BridaFen.MVP;
 using ThriftMasterData;
 using Thrift.Protocol;
 using Thrift.Transport;
@@ -26,6 +27,9 @@ public class StartupManager : Singleton<StartupManager>
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			Log.Error("Master data download failed: {0} {1}", url, www.error);
+			// As the request path offers for a lost connection: the popup's retry downloads again.
+			StandardPopupDataModel data = StandardPopupDataModel.ConnectionError(() => StartCoroutine(DownloadDataModel(version, onComplete)));
+			Singleton<MVPStack>.Instance.Push(new Popup(data, data.scene), Singleton<MVPStack>.Instance.IsLoading ? StackBehaviour.WaitCurrentScene : StackBehaviour.None);
 			yield break;
 		}
 		MasterData masterData = new MasterData();

@@ -87,6 +87,9 @@ namespace GameServer
 		/// <summary>The master data version clients must send; another one is answered 409.</summary>
 		public int MasterDataVersion { get; set; }
 
+		/// <summary>While set, master data downloads are answered 503, as when the CDN can't be reached.</summary>
+		public bool MasterDataUnavailable { get; set; }
+
 		/// <summary>Older clients are answered 412 (update required).</summary>
 		public string MinClientVersion { get; set; }
 
@@ -164,6 +167,11 @@ namespace GameServer
 			string masterPath = "/masterdata/" + MasterDataVersion + "/client_master.bin";
 			if (path.StartsWith("/masterdata/"))
 			{
+				if (MasterDataUnavailable)
+				{
+					Reply(context, 503, new JObject { ["reason"] = "master data unavailable" });
+					return;
+				}
 				if (path != masterPath)
 				{
 					Reply(context, 404, new JObject { ["reason"] = "no such master data" });
