@@ -13,10 +13,9 @@ public class DebugTests : GameServerTest
 		return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 	}
 
-	/// <summary>The debug panel as DebugManager builds it from its prefab, opened by a shake.</summary>
+	/// <summary>The debug panel as DebugManager, created by the splash, builds it from its prefab, opened by a shake.</summary>
 	DebugPanel ShakeOpenPanel()
 	{
-		Singleton<DebugManager>.CreateInstance();
 		var panel = GameObject.Find("DebugPanel").GetComponent<DebugPanel>();
 		Engine.Run(2, null, 2);
 		var canvas = (Canvas)typeof(DebugPanel).GetField("canvas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
@@ -51,6 +50,23 @@ public class DebugTests : GameServerTest
 		Engine.Run(3000, () => Engine.LoadedScenes.Count(s => s == "HomeScene") == 2, 2);
 		Assert.True(LoginSceneController.IsLoggedIn);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+	}
+
+	[Fact]
+	public void DebugConsoleCommandsSetTheGameSpeedAndCompleteTheTutorialOnTheServer()
+	{
+		LogInToHome();
+
+		Assert.True(KGFConsole.ExecuteCommand("gs10"));
+		Assert.Equal(10f, Time.timeScale);
+		Assert.True(KGFConsole.ExecuteCommand("gs1"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(KGFConsole.ExecuteCommand("ct"));
+		Engine.Run(2000, () => (int)server.Player(ServerUser())["gamer"]["highestStage"] == 102, 2);
+
+		var player = server.Player(ServerUser());
+		Assert.True((bool)player["gamer"]["tutorialComplete"]);
+		Assert.Equal(102, (int)player["gamer"]["highestStage"]);
 	}
 
 	[Fact]

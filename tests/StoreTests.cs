@@ -124,8 +124,8 @@ public class StoreTests : GameServerTest, IDisposable
 	{
 		LogInToHome();
 		int cap = SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots;
-		ASCBalance.SyncBalance(false);
 
+		// Right after login: the balance synced at login is the store's.
 		ExpandRoster();
 		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel, 2);
 

@@ -66,6 +66,8 @@ public class LoginSceneController : MonoBehaviour
 		Store(login.GamerCharacterStorage);
 		Store(login.GamerUgs);
 		Store(login.GuildData);
+		// The premium currency is the SDK wallet's: the store's screens read it from the model store.
+		ASCBalance.SyncBalance();
 
 		SupernovaResponseData<GetTokenResponse> token = null;
 		request.Get<SupernovaResponseData<GetTokenResponse>>("/auth/token", r => token = r);

@@ -43,6 +43,10 @@ public class SplashSceneController : MonoBehaviour
 		}
 
 		Singleton<SELLEVANController>.CreateInstance();
+		// The shake-opened debug panel (only where its prefab is in Resources) and the debug
+		// console's commands.
+		Singleton<DebugManager>.CreateInstance();
+		Singleton<BB2DebugCommands>.Instance.AddCommands();
 
 		// A saved value of -1 means no language was chosen and English is used; the value is
 		// written back unchanged, so -1 stays stored until a language is picked.
