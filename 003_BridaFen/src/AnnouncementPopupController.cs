@@ -45,4 +45,9 @@ public class AnnouncementPopupController : PopupController<AnnouncementPopupMode
 
         model.OnPopupClose();
     }
+
+    public void OnCloseClicked()
+    {
+        Close();
+    }
 }

@@ -295,6 +295,57 @@ public static class AssetPath
 		return (category == Const.ImageCategory.Product) ? GetThumbnailPrefabPath(productType) : "Common/CommonThumbnail";
 	}
 
+	/// <summary>
+	/// The gacha detail screen's prefabs in list order (header, offer cells when shown, footer),
+	/// named by the gacha's GachaDetail row and its offers' GachaOfferDetail rows. A prefab's key
+	/// is its path.
+	/// </summary>
+	public static List<string> GetGachaDetailPrefabPaths(Gacha gacha)
+	{
+		var paths = new List<string>();
+		ThriftMasterData.GachaDetail detail;
+		if (!MasterData.GachaDetail.TryGetValue(gacha.Id, out detail))
+		{
+			return paths;
+		}
+		if (!string.IsNullOrEmpty(detail.HeaderPrefabFilePath))
+		{
+			paths.Add(GetGachaDetailHeaderKey(gacha));
+		}
+		if (detail.ShowOfferList)
+		{
+			foreach (Gacha.GachaOffer offer in gacha.GachaOffers)
+			{
+				paths.Add(GetGachaDetailListKey(offer));
+			}
+		}
+		if (!string.IsNullOrEmpty(detail.FooterPrefabFilePath))
+		{
+			paths.Add(GetGachaDetailFooterKey(gacha));
+		}
+		return paths;
+	}
+
+	public static string GetGachaDetailHeaderKey(Gacha gacha)
+	{
+		return string.Format(gachaDetailPrefabPath, MasterData.GachaDetail[gacha.Id].HeaderPrefabFilePath);
+	}
+
+	public static string GetGachaDetailFooterKey(Gacha gacha)
+	{
+		return string.Format(gachaDetailPrefabPath, MasterData.GachaDetail[gacha.Id].FooterPrefabFilePath);
+	}
+
+	public static string GetGachaDetailListKey(Gacha.GachaOffer offer)
+	{
+		return string.Format(gachaDetailPrefabPath, MasterData.GachaOfferDetail[offer.Id].CellPrefabFilePath);
+	}
+
+	static ThriftMasterData.MasterData MasterData
+	{
+		get { return BridaFen.Supernova.Client.ModelManager.Instance.Get<ThriftMasterData.MasterData>(); }
+	}
+
 	public static string GetGachaLayoutPrefabPath(string prefabPath)
 	{
 		return string.Format(gachaLayoutPrefabPath, prefabPath);

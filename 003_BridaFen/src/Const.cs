@@ -226,6 +226,17 @@ public static partial class Const
 		NoGuild = 2,
 	}
 	
+	/// <summary>
+	/// Rarity steps (the star count) at which the gacha reveal's effects change; rarity 3 and up
+	/// gets the rare burst, 5 the legendary one.
+	/// </summary>
+	public enum CharacterRarity
+	{
+		NMN = 3,
+		EPIC = 4,
+		LGND = 5
+	}
+
 	public enum CharacterAssetType
 	{
 		Face = 0,

@@ -82,14 +82,14 @@ public class DebugController : BBSceneController<DebugModel> {
     private void PopupPhase1Done ()
     {
         Message("Ok!");
-        SceneTransitionManager.SceneTransitionManager.PushScene(SceneRegistry.Scene.LoginScene);
+        SceneTransitionManager.PushScene(SceneRegistry.Scene.LoginScene);
         // Runs on the WorkQueue singleton because this controller leaves with the scene push.
         Singleton<WorkQueue>.Instance.StartCoroutine(WaitForTransition());
     }
 
     private IEnumerator WaitForTransition ()
     {
-        while (SceneTransitionManager.SceneTransitionManager.IsTransitioning()) {
+        while (SceneTransitionManager.IsTransitioning()) {
             yield return 0;
         }
         PopupManager.Show(StandardPopupDataModel.Ok("Phase 2", "Aaargh!"));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Const = AppConstant;
 
 /// <summary>
 /// Drag item that swaps its portrait with the one already in the drop container and raises OnSwap

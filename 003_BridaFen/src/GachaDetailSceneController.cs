@@ -4,6 +4,7 @@ using UnityEngine;
 using BridaFen.UIStack;
 using BridaFen.EZBundles;
 using ThriftMasterData;
+using BridaFen.Supernova.Client;
 
 	/// <summary>
 	/// Builds the detail list as header cell, optional offer cells, then footer cell, all parented

@@ -35,7 +35,7 @@ public class GotoGachaSceneButtonController : MonoBehaviour
         {
             // Runs on this MonoBehaviour, so the transition stops if the button object is
             // destroyed first.
-            StartCoroutine(GachaListHelper.TransitionToGacha(Singleton<StartupManager>.Instance, gachaId, routeFailedCallback));
+            StartCoroutine(SceneRouter.ToGachaListScene(gachaId, BridaFen.MVP.StackBehaviour.Replace, false, routeFailedCallback));
         }
         else
         {

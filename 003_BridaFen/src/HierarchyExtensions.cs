@@ -18,6 +18,14 @@ public static class HierarchyExtensions
 	}
 
 	/// <summary>
+	/// The T on the direct child of parent named name.
+	/// </summary>
+	public static T FindChild<T>(this Transform parent, string name) where T : Component
+	{
+		return parent.FindChild(name).GetComponent<T>();
+	}
+
+	/// <summary>
 	/// Instantiates prefab as a child of parent (see MakeChild) and returns the instance.
 	/// </summary>
 	public static GameObject InstantiateAsChild(this Transform parent, GameObject prefab)

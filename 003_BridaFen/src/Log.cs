@@ -45,6 +45,19 @@ public static class Log
 		UnityEngine.Debug.Log(Format(format, args), context);
 	}
 
+	/// <summary>
+	/// A debug line tagged with the names of the given types.
+	/// </summary>
+	public static void Debug<T>(string message)
+	{
+		UnityEngine.Debug.Log(string.Format("[{0}] {1}", typeof(T).Name, message));
+	}
+
+	public static void Debug<T1, T2, T3, T4>(string message)
+	{
+		UnityEngine.Debug.Log(string.Format("[{0},{1},{2},{3}] {4}", typeof(T1).Name, typeof(T2).Name, typeof(T3).Name, typeof(T4).Name, message));
+	}
+
 	static string Format(string format, object[] args)
 	{
 		if (args == null || args.Length == 0)

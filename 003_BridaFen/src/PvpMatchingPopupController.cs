@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Popup Controller for Matching a PVP Opponent 
 /// </summary>
-public class PvpMatchingPopupController : PopupController {
+public class PvpMatchingPopupController : BridaFen.MVP.PopupController<StandardPopupDataModel> {
 
     public UILabel titleLabel;
     public UILabel dotsLabel;
@@ -41,8 +41,6 @@ public class PvpMatchingPopupController : PopupController {
             timeElapsed = 0;
             UpdateText();
         }
-
-        base.Update();
     }
 
     public void OnCancelButton() {

@@ -34,7 +34,7 @@ public class RewardPopupTestController : BBSceneControllerBase
         PopupManager.Show (new PopupModel () {
             scene = SceneRegistry.Scene.ChapterClearPopupScene,
             productId = 1,
-            productType = ThriftMasterData.Const.ProductType.InAppCurrency,
+            productType = Const.ProductType.InAppCurrency,
             quantity = 2000
 
         });

@@ -1,7 +1,6 @@
 #pragma warning disable 0414 // private field assigned but not used.
 using UnityEngine;
 
-using Const = AppConstant;
 
 /// <summary>
 /// Fills one squad cell from a character or shows placeholders when empty, and blinks the skill
@@ -63,7 +62,7 @@ public class SquadCharacterInitializer : MonoBehaviour {
 			affinityIcon.alpha = 0;
 			Texture portrait = null;
 
-			if(assetType==AppConstant.CharacterAssetType.Logo){
+			if(assetType==Const.CharacterAssetType.Face){
 				portrait = Resources.Load("Common/avatar_placeholder_face") as Texture;
 			}else{
 				portrait = Resources.Load("Common/avatar_placeholder_portrait") as Texture;

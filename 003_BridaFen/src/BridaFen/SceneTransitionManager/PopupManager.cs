@@ -20,6 +20,14 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		/// <summary>
+		/// An oldest popup's model goes the oldest screens' way, to the SceneRegistry scene it names.
+		/// </summary>
+		public static void Show(PopupController.Model model)
+		{
+			SceneTransitionManager.PushScene(model.scene, model);
+		}
+
+		/// <summary>
 		/// Pops the popup showing model; a model not shown here is ignored.
 		/// </summary>
 		public static void Hide(PopupModel model)
