@@ -38,4 +38,26 @@ public class AchievementTests : GameServerTest
 		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 		Assert.Equal(new[] { 1 }, server.Player(user)["gamer"]["claimedAchievements"].Select(t => (int)t).ToArray());
 	}
+
+	[Fact]
+	public void AnAchievementClaimedElsewhereIsRefusedWithoutTheRestartPopup()
+	{
+		LogInToHome();
+		// Claimed on another device: the server has it, this client's store not yet.
+		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
+		server.Player(user)["gamer"]["claimedAchievements"] = new Newtonsoft.Json.Linq.JArray(1);
+		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
+		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
+		var controller = Object.FindObjectOfType<AchievementListSceneController>();
+		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
+		controller.Initialize(controller.StackItem);
+
+		controller.OnClaimAll();
+		Engine.Run(300, null, 2);
+
+		Assert.Equal(SceneName.AchievementListScene, MVPStack.Instance.CurrentScene);
+		Assert.Null(Object.FindObjectOfType<BridaFen.SceneTransitionManager.StandardPopupController>());
+		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"));
+	}
 }

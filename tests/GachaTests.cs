@@ -152,6 +152,23 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
+	public void TicketPactKeysItsCommandersAsTheRosterDoesAndPaysADuplicatesDismissGold()
+	{
+		LogInToHome();
+		GiveTickets(1);
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		var gacha = OpenGacha();
+		gacha.OnItemSelected(Offer(gacha, 12));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
+
+		// Two draws of commanders 1 and 2 (MaxAsc 0): a second of the same one is dismissed for its DismissGold.
+		var characters = (JObject)PlayerGamer()["characters"];
+		Assert.All(characters.Properties(), p => Assert.Equal(p.Name, (string)p.Value["characterId"]));
+		Assert.Equal(characters.Properties().Select(p => p.Name).OrderBy(k => k), SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.OrderBy(k => k));
+		Assert.Equal(gold + (2 - characters.Count) * 50, (long)PlayerGamer()["gold"]);
+	}
+
+	[Fact]
 	public void PremiumPactWithTooFewSigilsOpensTheCurrencyPopupAndDrawsNothing()
 	{
 		LogInToHome();

@@ -9,14 +9,12 @@ using Xunit;
 public class GiftTests : GameServerTest
 {
 	/// <summary>
-	/// The gift inbox as SceneRouter.ToGift routes to it, with an item the gifts name:
-	/// GiftSceneController asks for the list when its model arrives.
+	/// The gift inbox as SceneRouter.ToGift routes to it: GiftSceneController asks for the list
+	/// when its model arrives.
 	/// </summary>
 	GiftSceneModel OpenGiftInbox()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
-		masterData.Item = new Dictionary<int, Item> { [1] = new Item { Id = 1, Name = "Potion" } };
 		var model = new GiftSceneModel();
 		bool listed = false;
 		model.refreshView += () => listed = true;
@@ -27,10 +25,10 @@ public class GiftTests : GameServerTest
 	}
 
 	[Fact]
-	public void ClaimAllEmptiesTheInboxAndPutsTheItemsInTheGamer()
+	public void ClaimAllEmptiesTheInboxAndGivesTheGamerItsItemsAndCommander()
 	{
 		var model = OpenGiftInbox();
-		Assert.Equal(new[] { 1, 2 }, model.GiftDatas.Keys.OrderBy(k => k).ToArray());
+		Assert.Equal(new[] { 1, 2, 3 }, model.GiftDatas.Keys.OrderBy(k => k).ToArray());
 		Assert.Equal("Potion", model.GiftDatas[1].title);
 
 		// The Claim All button's handler.
@@ -38,8 +36,23 @@ public class GiftTests : GameServerTest
 		Engine.Run(2000, () => model.GiftDatas.Count == 0, 2);
 
 		Assert.Empty(model.GiftDatas);
-		Assert.Equal(5, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		Assert.Equal(5, gamer.Items["1"].Quantity);
+		Assert.Equal(101, gamer.Characters["101"].CharacterId);
 		Assert.Empty(Request<BridaFen.Supernova.Client.SupernovaResponseData<GiftScene.GiftListResponse>>("/gift/list").Result.Gifts);
+	}
+
+	[Fact]
+	public void AGiftThatDoesNotFitTheRosterStaysInTheInbox()
+	{
+		var model = OpenGiftInbox();
+		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["maxCharacters"] = 0;
+		Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"), 2);
+
+		var left = Request<BridaFen.Supernova.Client.SupernovaResponseData<GiftScene.GiftListResponse>>("/gift/list").Result.Gifts;
+		Assert.Equal(3, Assert.Single(left).Id);
+		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().Characters.ContainsKey("101"));
 	}
 
 	[Fact]
@@ -50,7 +63,7 @@ public class GiftTests : GameServerTest
 		model.ClaimSingleGift(model.GiftDatas[2], r => claimed = r);
 		Engine.Run(2000, () => claimed != null, 2);
 
-		Assert.Equal(new[] { 1 }, model.GiftDatas.Keys.ToArray());
+		Assert.Equal(new[] { 1, 3 }, model.GiftDatas.Keys.OrderBy(k => k).ToArray());
 		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 	}
 
@@ -72,27 +85,18 @@ public class GiftTests : GameServerTest
 	public void LoginBonusShowsTodaysGiftsAndTheNextFeaturedDay()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
-		masterData.DailyBonusCampaign = new List<DailyBonusCampaign> { new DailyBonusCampaign { CampaignId = 3, Title = "Spring" } };
-		masterData.DailyBonusReward = new List<DailyBonusReward>
-		{
-			new DailyBonusReward { CampaignId = 3, Day = 5, Featured = true },
-			new DailyBonusReward { CampaignId = 3, Day = 1, Featured = true },
-			new DailyBonusReward { CampaignId = 3, Day = 2 },
-			new DailyBonusReward { CampaignId = 4, Day = 3, Featured = true },
-		};
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		gamer.DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
+		gamer.DailyBonuses["1"] = new Gamer.DailyBonus { CampaignId = 1, Day = 1 };
 		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
 		RewardParam[] shown = null;
 
 		// SceneRouter.ShowLoginBonusPopup: the day is the gamer's day in the campaign.
-		var model = new LoginBonusPopupModel(gifts, 3, gamer.DailyBonuses["3"].Day, r => shown = r);
+		var model = new LoginBonusPopupModel(gifts, 1, gamer.DailyBonuses["1"].Day, r => shown = r);
 		model.OnPopupClose();
 
-		Assert.Equal("Spring", model.CampaignTitle);
+		Assert.Equal("Daily Login", model.CampaignTitle);
 		Assert.Equal(new[] { 1, 2, 5 }, model.RewardTable.Select(r => r.Day).ToArray());
-		Assert.Equal(5, model.NextFeaturedReward.Day);
+		Assert.Equal(2, model.NextFeaturedReward.Day);
 		var reward = Assert.Single(shown);
 		Assert.Equal(Const.ProductType.Item, reward.ProductType);
 		Assert.Equal(4, reward.Quantity);
@@ -104,26 +108,13 @@ public class GiftTests : GameServerTest
 	}
 
 	/// <summary>
-	/// The login bonus popup as SceneRouter.ShowLoginBonusPopup opens it: campaign 3 of days 1, 2
-	/// and 5 (2 and 5 featured), the gamer on day 2, today's gift 4 of item 1.
+	/// The login bonus popup as SceneRouter.ShowLoginBonusPopup opens it: the shipped campaign 1 of
+	/// days 1, 2 and 5 (2 and 5 featured), the gamer on day 2, today's gift 4 of item 1.
 	/// </summary>
 	LoginBonusPopupSceneController OpenLoginBonus(System.Action<RewardParam[]> onClose)
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
-		masterData.DailyBonusCampaign = new List<DailyBonusCampaign> { new DailyBonusCampaign { CampaignId = 3, Title = "Spring" } };
-		masterData.DailyBonusReward = new List<DailyBonusReward>
-		{
-			new DailyBonusReward { CampaignId = 3, Day = 1, RewardId = 10 },
-			new DailyBonusReward { CampaignId = 3, Day = 2, RewardId = 10, Featured = true },
-			new DailyBonusReward { CampaignId = 3, Day = 5, RewardId = 11, Featured = true },
-		};
-		masterData.Reward = new List<Reward>
-		{
-			new Reward { RewardId = 10, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 4 },
-			new Reward { RewardId = 11, ProductType = (int)Const.ProductType.Item, ProductId = 1, Quantity = 1500 },
-		};
-		SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
+		SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"] = new Gamer.DailyBonus { CampaignId = 1, Day = 2 };
 		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
 
 		// The featured panel's views sit three prefabs deep.
@@ -131,7 +122,7 @@ public class GiftTests : GameServerTest
 		Placeholders.MaxDepth = 6;
 		try
 		{
-			SceneRouter.ShowLoginBonusPopup(gifts, 3, onClose);
+			SceneRouter.ShowLoginBonusPopup(gifts, 1, onClose);
 			Engine.Run(200, () => Object.FindObjectOfType<LoginBonusPopupSceneController>()?.StackItem != null, 2);
 		}
 		finally

@@ -181,6 +181,18 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
+	public void VisitingAGamerTheServerDoesNotKnowOpensNothingAndNoRestartPopup()
+	{
+		LogInToHome();
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		SceneRouter.ToVisitScene(424242, null, false, Const.DeckType.Normal);
+		Engine.Run(300, null, 2);
+
+		Assert.Equal(BridaFen.MVP.SceneName.HomeScene, stack.CurrentScene);
+		Assert.Equal(1, stack.Depth);
+	}
+
+	[Fact]
 	public void VisitingAGuildMemberOpensTheVisitSceneWithTheirProfile()
 	{
 		var guild = MakeGuild();

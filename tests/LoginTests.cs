@@ -27,6 +27,23 @@ public class LoginTests : GameServerTest
 		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
 		Assert.Equal((string)Data("master.json")["InitDownload"][0]["Title"], masterData.InitDownload[0].Title);
 		Assert.Equal(server.MasterDataVersion, SupernovaRequest.MasterDataVersion);
+		// The login carries the guild state, no guild at first, as the chat header reads it.
+		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+	}
+
+	[Fact]
+	public void TheNextStartsRefreshGivesTheDaysLoginBonusToTheGamer()
+	{
+		LogInToHome();
+		// Campaign 1 last claimed on an earlier day: the next start's refresh claims its day 1 (3 potions).
+		var gamer = server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+		gamer["dailyBonuses"] = JObject.Parse("{ '1': { campaignId: 1, day: 0, claimedDay: 0 } }");
+		LoginSceneController.IsLoggedIn = false;
+		Program.Start("SplashScene");
+		Engine.Run(3000, () => SuperNovaModelManager.Instance.Get<Gamer>()?.Items.ContainsKey("1") == true, 2);
+
+		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		Assert.Equal(3, (int)gamer["items"]["1"]["quantity"]);
 	}
 
 	[Fact]

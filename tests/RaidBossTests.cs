@@ -61,6 +61,12 @@ public class RaidBossTests : GameServerTest
 		Assert.Contains("RaidBossRewardsPopupScene", Engine.LoadedScenes);
 		var rewards = Object.FindObjectOfType<RaidBossRewardsPopupController>();
 		Assert.NotNull(rewards);
+		// rb1's scout, finisher, attacker and mvp: the finisher's 3 potions, the mvp's recruit and
+		// the roles' event points (100 x (0.2 + 1 + 0.3 + 0.5)).
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		Assert.Equal(3, gamer.Items["1"].Quantity);
+		Assert.Equal(1, gamer.Characters["1"].CharacterId);
+		Assert.Equal(200, gamer.GetGamerEvent(50).Score);
 		// The server keeps the bosses not taken.
 		Refresh();
 		Assert.Equal(new[] { "rb2", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());

@@ -31,7 +31,7 @@ namespace GameServer
 					var claimed = (JArray)(gamer[listName] ?? (gamer[listName] = new JArray()));
 					if (claimed.Any(c => (int)c == id) || (int)(stats[stat] ?? 0) < (int)achievement["Amount"])
 					{
-						throw new ServerError(400, 1015002, "achievement not claimable");
+						return GuildRoutes.Fail(1015002, "achievement not claimable");
 					}
 					claimed.Add(id);
 					updated[listName] = claimed.DeepClone();

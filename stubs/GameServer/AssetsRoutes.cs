@@ -5,7 +5,7 @@
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
 // /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
 // last claimed before today (UTC): the day goes up by one and the campaign's reward of that day
-// (master data DailyBonusReward → Reward) comes as its claim gift.
+// (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift.
 using System;
 using System.IO;
 using System.Linq;
@@ -31,6 +31,7 @@ namespace GameServer
 				long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
 				var results = new JArray();
 				var gifts = new JArray();
+				var changed = new JObject { ["id"] = gamer["id"] };
 				foreach (var bonus in bonuses.Properties().Select(p => (JObject)p.Value))
 				{
 					if ((long?)bonus["claimedDay"] >= today)
@@ -44,14 +45,16 @@ namespace GameServer
 					var reward = day == null ? null : master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
 					if (reward != null)
 					{
+						RosterRoutes.Grant(s, gamer, (int)reward["ProductType"], (int)reward["ProductId"], (int)reward["Quantity"], changed);
 						gifts.Add(new JObject { ["id"] = gifts.Count + 1, ["type"] = reward["ProductType"], ["value"] = reward["ProductId"], ["quantity"] = reward["Quantity"] });
 					}
 				}
+				changed["dailyBonuses"] = bonuses.DeepClone();
 				return LocalGameServer.Result(new JObject
 				{
 					["gamerSync"] = player["gamerSync"],
 					["dailyBonus"] = new JObject { ["claimResults"] = results, ["claimGifts"] = gifts },
-					["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["dailyBonuses"] = bonuses.DeepClone() }) }
+					["updated"] = new JObject { ["Gamer"] = new JArray(changed) }
 				});
 			});
 		}

@@ -56,8 +56,6 @@ namespace GameServer
 
 			JArray pool = (JArray)data["pools"][offerId.ToString()];
 			var results = new JArray();
-			var newCharacters = new JObject();
-			JObject characters = Child(gamer, "characters");
 			for (int i = 0; i < (int)offer["spinCount"]; i++)
 			{
 				JToken drawn = Draw(pool);
@@ -71,26 +69,15 @@ namespace GameServer
 				});
 				if ((int)drawn["productType"] == ProductCharacter)
 				{
-					// Each drawn commander joins the roster as a new one ("add").
+					// The drawn commander, keyed and its duplicate handled as the roster does.
+					string kind = RosterRoutes.Grant(s, gamer, ProductCharacter, (int)drawn["productId"], 1, changed);
 					extraResults.Add(new JObject
 					{
 						["type"] = ProductCharacter,
-						["contents"] = new JObject { ["type"] = "add", ["charId"] = drawn["productId"], ["value"] = 1 }
+						["contents"] = new JObject { ["type"] = kind, ["charId"] = drawn["productId"], ["value"] = 1 }
 					});
-					string uuid = Guid.NewGuid().ToString("N");
-					var character = new JObject
-					{
-						["characterId"] = drawn["productId"],
-						["xp"] = 0,
-						["levelMax"] = 1,
-						["cooldown"] = 0,
-						["obtainedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-					};
-					characters[uuid] = character;
-					newCharacters[uuid] = character.DeepClone();
 				}
 			}
-			changed["characters"] = newCharacters;
 			return LocalGameServer.Result(new JObject
 			{
 				["gachaResult"] = results,

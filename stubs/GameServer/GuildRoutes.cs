@@ -29,6 +29,8 @@ namespace GameServer
 		public void Register(LocalGameServer s)
 		{
 			server = s;
+			// The login carries the gamer's guild state (no guild at first), as guild replies do.
+			s.LoggingIn += (user, login) => login["guildData"] = Reply(user, new JObject())["result"]["guildData"];
 			s.Route("POST /guild/create", Create);
 			s.Route("POST /guild/edit", Edit);
 			s.Route("GET /guild/search", (user, request, body) =>
@@ -127,7 +129,7 @@ namespace GameServer
 				string other;
 				if (!users.TryGetValue(long.Parse(request.QueryString["gamerId"] ?? "0"), out other))
 				{
-					throw new ServerError(404, 0, "no such gamer");
+					return Fail(0, "no such gamer");
 				}
 				var gamer = server.Player(other)["gamer"];
 				var options = JObject.Parse(Uri.UnescapeDataString(request.QueryString["options"] ?? "{}"));
@@ -501,7 +503,8 @@ namespace GameServer
 			return LocalGameServer.Result(result);
 		}
 
-		static JObject Fail(int errorCode, string reason)
+		/// <summary>A refusal as the client's error handling takes it: 200, success false and the error code.</summary>
+		internal static JObject Fail(int errorCode, string reason)
 		{
 			return new JObject { ["success"] = false, ["errorCode"] = errorCode, ["reason"] = reason };
 		}

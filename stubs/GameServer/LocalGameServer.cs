@@ -51,6 +51,9 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Lets a file of routes add its part of the player's state to the login reply.</summary>
+		public event Action<string, JObject> LoggingIn;
+
 		/// <summary>Adds the handler of "METHOD /path" (a file of routes calls it from IRoutes.Register).</summary>
 		public void Route(string route, Handler handler)
 		{
@@ -244,11 +247,14 @@ namespace GameServer
 					Reply(context, 200, Result(new JObject { ["activeUser"] = active }));
 					break;
 				case "POST /auth/login":
+					JObject login;
 					lock (sync)
 					{
 						knownUsers.Add(user);
+						login = (JObject)Player(user).DeepClone();
+						LoggingIn?.Invoke(user, login);
 					}
-					Reply(context, 200, Player(user));
+					Reply(context, 200, login);
 					break;
 				case "GET /auth/token":
 					Reply(context, 200, Result(new JObject { ["oauth_token"] = Guid.NewGuid().ToString("N") }));

@@ -18,9 +18,9 @@ namespace GameServer
 		{
 			s.Route("GET /raidboss/list", (user, request, body) => List(s, user));
 			s.Route("POST /raidboss/claim", (user, request, body) =>
-				LocalGameServer.Result(Claim(s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
+				LocalGameServer.Result(Claim(s, s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
 			s.Route("POST /raidboss/remove", (user, request, body) =>
-				LocalGameServer.Result(Remove(s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
+				LocalGameServer.Result(Remove(s, s.Player(user), Bosses(s, user), body?["raidBossesIds"] as JArray)));
 			s.Route("POST /raidboss/share", (user, request, body) =>
 			{
 				var boss = Boss(s, user, (string)body?["rbId"]);
@@ -80,42 +80,49 @@ namespace GameServer
 			return (JObject)boss;
 		}
 
-		public static JObject Claim(JObject player, JObject bosses, JArray ids)
+		public static JObject Claim(LocalGameServer s, JObject player, JObject bosses, JArray ids)
 		{
-			var reply = Claimed();
+			var reply = Claimed(player);
 			foreach (var id in ids ?? new JArray())
 			{
 				var boss = bosses[(string)id];
 				if (boss == null || (int)(boss["hp"] ?? 0) > 0)
 					throw new ServerError(400, 1003010, "raid boss not finished");
-				Take(player, reply, (JObject)boss);
+				Take(s, player, reply, (JObject)boss);
 			}
 			return reply;
 		}
 
 		/// <summary>Removes the bosses; one defeated in the meantime is claimed instead, as the client expects.</summary>
-		public static JObject Remove(JObject player, JObject bosses, JArray ids)
+		public static JObject Remove(LocalGameServer s, JObject player, JObject bosses, JArray ids)
 		{
-			var reply = Claimed();
+			var reply = Claimed(player);
 			foreach (var id in ids ?? new JArray())
 			{
 				var boss = bosses[(string)id] as JObject;
 				if (boss != null && (int)(boss["hp"] ?? 0) <= 0)
-					Take(player, reply, boss);
+					Take(s, player, reply, boss);
 				else
 					bosses.Remove((string)id);
 			}
 			return reply;
 		}
 
-		static JObject Claimed()
+		static JObject Claimed(JObject player)
 		{
 			return new JObject {
 				["claimedRaidBossesIds"] = new JArray(), ["mvpRaidBossesIds"] = new JArray(), ["juniorMvpRaidBossesIds"] = new JArray(),
-				["guildBonusRaidBossesIds"] = new JArray() };
+				["guildBonusRaidBossesIds"] = new JArray(),
+				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = player["gamer"]["id"] }) } };
 		}
 
-		static void Take(JObject player, JObject reply, JObject boss)
+		/// <summary>
+		/// Takes a defeated boss: the gamer gets the master data's rewards of each role they had
+		/// (scout, finisher, attacker, mvp, junior mvp; social on a shared boss with enough
+		/// attackers), as the client's RaidBossInstance.GetEarnedRewardTypes lists them, and the
+		/// roles' event points go to the raid event's score.
+		/// </summary>
+		static void Take(LocalGameServer s, JObject player, JObject reply, JObject boss)
 		{
 			long me = (long)(player["gamer"]["id"] ?? 0);
 			var id = (string)boss["id"];
@@ -124,6 +131,29 @@ namespace GameServer
 				((JArray)reply["mvpRaidBossesIds"]).Add(id);
 			if ((long)(boss["juniorMvpId"] ?? 0) == me)
 				((JArray)reply["juniorMvpRaidBossesIds"]).Add(id);
+			var master = s.Data("master.json");
+			var def = master["RaidBoss"][(string)boss["defId"]];
+			var attackers = (JObject)boss["attackers"] ?? new JObject();
+			var roles = new[] {
+				("Scout", (long)(boss["scoutId"] ?? 0) == me), ("Finisher", (long)(boss["finisherId"] ?? 0) == me),
+				("Assist", attackers[me.ToString()] != null),
+				("Social", (int)(def["ShareableBy"] ?? 0) != 0 && attackers.Count >= (int)(def["SocialBonusUserCount"] ?? 0)),
+				("Mvp", (long)(boss["mvpId"] ?? 0) == me), ("JuniorMvp", (long)(boss["juniorMvpId"] ?? 0) == me) };
+			var gamer = (JObject)player["gamer"];
+			var changed = (JObject)reply["updated"]["Gamer"][0];
+			double ep = 0;
+			foreach (var (role, earned) in roles.Where(r => r.Item2))
+			{
+				long rewardId = (long)(double)(def[role + "RewardId"] ?? 0);
+				foreach (var reward in master["Reward"].Where(r => (long)r["RewardId"] == rewardId))
+					RosterRoutes.Grant(s, gamer, (int)reward["ProductType"], (int)reward["ProductId"], (int)reward["Quantity"], changed);
+				ep += (int)(def["WinEventPoints"] ?? 0) * (double)(def[role + "Multiplier"] ?? 0);
+			}
+			var eventId = (string)s.Data("raidboss.json")["event"]["id"];
+			var events = (JObject)(gamer["events"] ?? (gamer["events"] = new JObject()));
+			var data = (JObject)(events[eventId] ?? (events[eventId] = new JObject { ["eventId"] = int.Parse(eventId), ["score"] = 0 }));
+			data["score"] = (long)data["score"] + (long)ep;
+			changed["events"] = new JObject { [eventId] = data.DeepClone() };
 			boss.Parent.Remove();
 		}
 

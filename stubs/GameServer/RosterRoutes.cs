@@ -159,15 +159,7 @@ namespace GameServer
 
 		internal static JObject Gamer(LocalGameServer s, string user)
 		{
-			JObject gamer = (JObject)s.Player(user)["gamer"];
-			foreach (string map in new[] { "characters", "souls", "gear" })
-			{
-				if (gamer[map] == null)
-				{
-					gamer[map] = new JObject();
-				}
-			}
-			return gamer;
+			return WithMaps((JObject)s.Player(user)["gamer"]);
 		}
 
 		/// <summary>The reply of a change: {"result": {"updated": {"Gamer": [changes with the gamer's id]}}}.</summary>
@@ -200,6 +192,93 @@ namespace GameServer
 			var equipment = new JObject { ["id"] = id, ["uuid"] = uuid, ["equippedBy"] = 0 };
 			gamer[map][uuid.ToString()] = equipment;
 			return equipment;
+		}
+
+		/// <summary>
+		/// Gives the gamer quantity of a product (0 item, 1 commander, 2 soul, 3 gear, as
+		/// Const.ProductType) and adds what changed to changes (the reply's Gamer block). A commander
+		/// joins the roster under its id ("add"); one already held ascends up to its master MaxAsc
+		/// ("ascension") and past it is dismissed for its DismissGold ("dismiss"). Null, with nothing
+		/// given, when the roster or the inventory has no room for it.
+		/// </summary>
+		internal static string Grant(LocalGameServer s, JObject gamer, int type, int id, int quantity, JObject changes)
+		{
+			WithMaps(gamer);
+			string key = id.ToString();
+			switch (type)
+			{
+				case 0:
+					var items = (JObject)(gamer["items"] ?? (gamer["items"] = new JObject()));
+					var item = (JObject)(items[key] ?? (items[key] = new JObject { ["itemId"] = id, ["quantity"] = 0 }));
+					item["quantity"] = (int)item["quantity"] + quantity;
+					Changed(changes, "items")[key] = item.DeepClone();
+					return "add";
+				case 1:
+					var characters = (JObject)gamer["characters"];
+					JToken master = s.Data("master.json")["Character"][key];
+					var character = characters[key] as JObject;
+					string kind = "add";
+					if (character == null)
+					{
+						if (!HasRoom(gamer, "characters", "maxCharacters", "extraCharacterSlots", 1))
+						{
+							return null;
+						}
+						character = new JObject { ["characterId"] = id, ["xp"] = 0, ["ascension"] = 0, ["levelMax"] = (int?)master?["MinMaxLevel"] ?? 1,
+							["cooldown"] = 0, ["obtainedAt"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+						characters[key] = character;
+					}
+					else if (((int?)character["ascension"] ?? 0) < ((int?)master?["MaxAsc"] ?? 0))
+					{
+						character["ascension"] = ((int?)character["ascension"] ?? 0) + 1;
+						kind = "ascension";
+					}
+					else
+					{
+						gamer["gold"] = (long)gamer["gold"] + ((int?)master?["DismissGold"] ?? 0);
+						changes["gold"] = gamer["gold"];
+						return "dismiss";
+					}
+					Changed(changes, "characters")[key] = character.DeepClone();
+					return kind;
+				case 2:
+				case 3:
+					string map = type == 2 ? "souls" : "gear";
+					if (!HasRoom(gamer, map, type == 2 ? "maxSouls" : "maxGear", type == 2 ? "extraSoulSlots" : "extraGearSlots", quantity))
+					{
+						return null;
+					}
+					for (int i = 0; i < quantity; i++)
+					{
+						JObject equipment = AddEquipment(gamer, map, id);
+						Changed(changes, map)[(string)equipment["uuid"]] = equipment.DeepClone();
+					}
+					return "add";
+			}
+			return null;
+		}
+
+		/// <summary>The gamer with its characters, souls and gear maps, made empty where missing.</summary>
+		static JObject WithMaps(JObject gamer)
+		{
+			foreach (string map in new[] { "characters", "souls", "gear" })
+			{
+				if (gamer[map] == null)
+				{
+					gamer[map] = new JObject();
+				}
+			}
+			return gamer;
+		}
+
+		static bool HasRoom(JObject gamer, string map, string max, string extra, int count)
+		{
+			return ((JObject)gamer[map]).Count + count <= ((int?)gamer[max] ?? 0) + ((int?)gamer[extra] ?? 0);
+		}
+
+		static JObject Changed(JObject changes, string map)
+		{
+			return (JObject)(changes[map] ?? (changes[map] = new JObject()));
 		}
 
 		static string Key(JObject character)

@@ -1,6 +1,6 @@
 // Game-server stand-in: the gift inbox (/gift/list, /gift/claim, /gift/claimAll). A player's gifts
-// start from data/gifts.json and are kept in the player's state; a claimed item gift adds its
-// quantity to the gamer's items and the reply's "updated" block carries the changed items.
+// start from data/gifts.json and are kept in the player's state; a claimed gift gives its item,
+// commander, soul or gear to the gamer and the reply's "updated" block carries what changed.
 // News read marks (/news/markread): the ids go to the gamer's readNews, sent back in "updated".
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -53,21 +53,20 @@ namespace GameServer
 			return (JArray)player["gifts"];
 		}
 
-		/// <summary>Claims the gifts: item gifts go to the gamer's items; other kinds are only taken out of the inbox.</summary>
+		/// <summary>
+		/// Claims the gifts: each is given to the gamer as its product type says (items, commanders,
+		/// souls, gear); one that does not fit the roster or inventory stays in the inbox.
+		/// </summary>
 		static JObject Claim(LocalGameServer s, string user, JObject[] gifts)
 		{
 			var gamer = (JObject)s.Player(user)["gamer"];
-			var items = (JObject)(gamer["items"] ?? (gamer["items"] = new JObject()));
-			var changed = new JObject();
+			var changed = new JObject { ["id"] = gamer["id"] };
 			var results = new JArray();
 			foreach (var gift in gifts)
 			{
-				if ((int)gift["type"] == 0)
+				if (RosterRoutes.Grant(s, gamer, (int)gift["type"], (int)gift["value"], (int)gift["quantity"], changed) == null)
 				{
-					string key = ((int)gift["value"]).ToString();
-					var item = (JObject)(items[key] ?? (items[key] = new JObject { ["itemId"] = (int)gift["value"], ["quantity"] = 0 }));
-					item["quantity"] = (int)item["quantity"] + (int)gift["quantity"];
-					changed[key] = item.DeepClone();
+					continue;
 				}
 				var result = (JObject)gift.DeepClone();
 				result["extraResults"] = new JArray();
@@ -80,7 +79,7 @@ namespace GameServer
 			{
 				// The client reads the results by its property name (GiftClaimedResults).
 				["giftClaimedResults"] = results,
-				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["items"] = changed }) },
+				["updated"] = new JObject { ["Gamer"] = new JArray(changed) },
 			});
 		}
 	}
