@@ -50,6 +50,7 @@ public static class SceneTable
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));

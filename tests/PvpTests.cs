@@ -132,16 +132,17 @@ public class PvpTests : GameServerTest
 	{
 		LogInToHome();
 		SyncPvpStatus();
+		// The static client of an earlier test's world outlives Program.Start (see Match).
 		Assert.NotNull(PubnubManager.Instance);
-		PubnubManager.InstantiatePubnub(AppConfig.pubnubPublishKey, AppConfig.pubnubSubscribeKey, AppConfig.pubnubSecretKey, Gamer.Id.ToString());
 		SceneRouter.ToPvp(null);
 		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
 		// The league cell's tap, as the list hands OnItemSelected to its cells.
 		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
 		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
-		var match = (PvpMatchSceneModel)MVPStack.Instance.Peek().Model;
-		// The match screen's fight (its gen C controller is not in the source) opens the matching screen for one energy.
-		MVPStack.Instance.Push(new Scene(SceneName.PvpMatchingScene, new PvpMatchingSceneModel(1, match, null)), StackBehaviour.None);
+		// The match screen's fight opens the matching screen for the battle's energy.
+		var fight = (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
+		int energy = Gamer.BattleEnergy;
+		fight.OnClick();
 		UnityEngine.Engine.Run(3000, () =>
 		{
 			// The opponent-found cut-in ends as its animation's handler ends it (the prefab is blank).
@@ -156,6 +157,7 @@ public class PvpTests : GameServerTest
 		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
 		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
 		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
+		Assert.Equal(energy - 1, Gamer.BattleEnergy);
 	}
 
 	[Fact]
@@ -166,7 +168,8 @@ public class PvpTests : GameServerTest
 		Assert.Equal(PvPSceneModel.PvPMessageType.NextRound, Act(battle, 3));
 		Assert.Equal(2, battle.GameState.turn);
 		Assert.Equal(3, battle.BattleState.commands[Gamer.Id.ToString()].commandList.Single().cmd);
-		Assert.Empty(battle.BattleState.commands["9001"].commandList);
+		// The opponent takes its turn too: its first commander.
+		Assert.Equal(0, battle.BattleState.commands["9001"].commandList.Single().cmd);
 	}
 
 	[Fact]
@@ -261,6 +264,8 @@ public class PvpTests : GameServerTest
 	{
 		LogInToHome();
 		server.Player(User)["asc"] = 7;
+		server.Player(User)["gamer"]["battleEnergy"] = 0;
+		Gamer.BattleEnergy = 0;
 		SELLEVAN.Bank.BankTestHook.Balance = 7;
 		try
 		{

@@ -548,9 +548,10 @@ public abstract class BattleBaseController
 
     /// <summary>
     /// Advantages stay Normal when either side is missing or dead, so the sound then is the "same"
-    /// sound. Each side's advantage is computed from its own point of view.
+    /// sound. Each side's advantage is computed from its own point of view. A PvP pick leaves
+    /// sendData off: it goes out as its own PvP command.
     /// </summary>
-    protected void MoveInCallback(BattleUnit playerUnit, BattleUnit opponentUnit, bool showAffinityAdvantage, bool playSound = true, bool sendData = true)
+    protected void MoveInCallback(BattleUnit playerUnit, BattleUnit opponentUnit, bool showAffinityAdvantage, bool playSound = true, bool sendData = false)
     {
         Const.AffinityAdvantage playerAdvantage = Const.AffinityAdvantage.Normal;
         Const.AffinityAdvantage opponentAdvantage = Const.AffinityAdvantage.Normal;

@@ -5,9 +5,12 @@
 // bus) as the real server does: "ack-presence" and "heartbeat-matching" until the client answers
 // /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game" and
 // the result, and moves the player's league points and league (master data PvpLeague ranges).
-// The opponent plays no moves of its own: each /pvp/act or /pvp/idle of the player closes the turn
-// with "next-round" (both sides' commands); after the data's number of turns the side that acted
-// wins ("end-game"), and a game where the player only idled is abandoned ("abandon-game").
+// Each /pvp/act or /pvp/idle of the player closes the turn with "next-round" (both sides'
+// commands): the opponent picks its first commander every turn, and each side's pick deals
+// max(1, atk - def) to the other's; after the data's number of turns the side that dealt more wins
+// ("end-game", a tie goes to the opponent), and a game where the player only idled is abandoned
+// ("abandon-game"). /pvp/start spends the energy asked for; /pvp/ready and /pvp/emotion answer
+// only while a game is played (the opponent is no live player: the emotion is kept, not relayed).
 // /purchase/pvpEnergy refills the battle energy for premium currency.
 using System;
 using System.Threading.Tasks;
@@ -31,12 +34,23 @@ namespace GameServer
 				{
 					return LocalGameServer.Result(new JObject { ["pvpBattle"] = battle.DeepClone() });
 				}
+				var gamer = (JObject)player["gamer"];
+				int energy = (int?)body?["energy"] ?? 0;
+				if ((int)gamer["battleEnergy"] < energy)
+				{
+					throw new ServerError(400, 0, "not enough battle energy");
+				}
+				gamer["battleEnergy"] = (int)gamer["battleEnergy"] - energy;
 				string channel = "pvp-" + user + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 				battle["channel_id"] = channel;
 				battle["state"] = Matching;
 				battle["league"] = body["leagueId"] ?? 0;
 				Task.Run(() => CallWhileMatching(s, player, channel));
-				return LocalGameServer.Result(new JObject { ["client_id"] = channel, ["pvpBattle"] = battle.DeepClone() });
+				return LocalGameServer.Result(new JObject
+				{
+					["client_id"] = channel, ["pvpBattle"] = battle.DeepClone(),
+					["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["battleEnergy"] = gamer["battleEnergy"] }) },
+				});
 			});
 			s.Route("POST /pvp/present", (user, request, body) =>
 			{
@@ -76,11 +90,17 @@ namespace GameServer
 			});
 			s.Route("POST /pvp/act", (user, request, body) => Turn(s, user, body, body["action"]));
 			s.Route("POST /pvp/idle", (user, request, body) => Turn(s, user, body, null));
-			// The opponent from the data file is no live player: it neither waits to be ready nor sees emotions.
-			foreach (var call in new[] { "ready", "emotion" })
+			s.Route("POST /pvp/ready", (user, request, body) =>
 			{
-				s.Route("POST /pvp/" + call, (user, request, body) => LocalGameServer.Result(new JObject()));
-			}
+				PlayedGame(s, user)["ready"] = true;
+				return LocalGameServer.Result(new JObject());
+			});
+			s.Route("POST /pvp/emotion", (user, request, body) =>
+			{
+				var battle = PlayedGame(s, user);
+				battle["emotion"] = (int?)body?["emotion"] ?? throw new ServerError(400, 0, "no emotion");
+				return LocalGameServer.Result(new JObject());
+			});
 			s.Route("POST /purchase/pvpEnergy", (user, request, body) =>
 			{
 				var player = s.Player(user);
@@ -97,30 +117,47 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>Closes the current turn with the player's command (null: idle) and the opponent's none.</summary>
-		static JObject Turn(LocalGameServer s, string user, JObject body, JToken action)
+		/// <summary>The player's game being played; 400 when there is none.</summary>
+		static JObject PlayedGame(LocalGameServer s, string user)
 		{
-			var player = s.Player(user);
-			var battle = Battle(player);
+			var battle = Battle(s.Player(user));
 			if ((int?)battle["state"] != Playing)
 			{
 				throw new ServerError(400, 0, "no battle");
 			}
+			return battle;
+		}
+
+		/// <summary>Closes the current turn with the player's command (null: idle) and the opponent's.</summary>
+		static JObject Turn(LocalGameServer s, string user, JObject body, JToken action)
+		{
+			var player = s.Player(user);
+			var battle = PlayedGame(s, user);
 			int turn = (int)battle["turn"];
 			if ((int?)body?["turn"] != turn)
 			{
 				throw new ServerError(400, 0, "not turn " + body?["turn"] + ", turn " + turn);
 			}
+			string me = (string)player["gamer"]["id"], them = (string)battle["opponent"]["id"];
+			var decks = battle["game_state"]["state"]["decks"];
+			var mine = (JArray)decks[me]["characters"];
+			var theirs = (JArray)decks[them]["characters"];
+			var opponentAction = new JObject { ["cmd"] = 0, ["skillCmd"] = -1 };
+			int pick = (int?)action?["cmd"] ?? -1;
 			if (action != null)
 			{
 				battle["acted"] = (int)battle["acted"] + 1;
+				if (pick >= 0 && pick < mine.Count)
+				{
+					battle["dealt"] = (int)battle["dealt"] + Damage(mine[pick], theirs[0]);
+				}
 			}
-			string me = (string)player["gamer"]["id"];
+			battle["taken"] = (int)battle["taken"] + Damage(theirs[0], pick >= 0 && pick < mine.Count ? mine[pick] : mine[0]);
 			if (turn >= (int)s.Data("pvp.json")["turns"])
 			{
 				if ((int)battle["acted"] > 0)
 				{
-					EndGame(s, player, battle, true);
+					EndGame(s, player, battle, (int)battle["dealt"] > (int)battle["taken"]);
 				}
 				else
 				{
@@ -136,7 +173,7 @@ namespace GameServer
 			state["commands"] = new JObject
 			{
 				[me] = new JObject { ["inputs"] = action == null ? new JArray() : new JArray(action.DeepClone()) },
-				[(string)battle["opponent"]["id"]] = new JObject { ["inputs"] = new JArray() },
+				[them] = new JObject { ["inputs"] = new JArray(opponentAction) },
 			};
 			state["animationRound"] = action != null && (bool?)action["animationRound"] == true;
 			Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", turn + 1, player, (JObject)battle["opponent"]), ["state"] = state });
@@ -193,6 +230,8 @@ namespace GameServer
 			};
 			battle["turn"] = 1;
 			battle["acted"] = 0;
+			battle["dealt"] = 0;
+			battle["taken"] = 0;
 			battle["game_state"] = new JObject
 			{
 				["matching"] = new JObject { [me] = new JObject { ["opponentGamerId"] = opponent["id"], ["leagueId"] = battle["league"] } },
@@ -241,6 +280,11 @@ namespace GameServer
 			});
 			battle["state"] = 0;
 			battle["current_battle"] = null;
+		}
+
+		static int Damage(JToken attacker, JToken defender)
+		{
+			return Math.Max(1, (int)attacker["atk"] - (int)defender["def"]);
 		}
 
 		static JObject Game(string id, string phase, int turn, JObject player, JObject opponent)
