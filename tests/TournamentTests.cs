@@ -92,6 +92,27 @@ public class ChatTests : GameServerTest
 		Assert.Equal("Kai: Newer", LastChat(header));
 	}
 
+	[Fact]
+	public void TheHeadersButtonOpensTheChatPopupWithTheChannelsLinesAndASentLineComesBack()
+	{
+		ChatHeader header;
+		var guild = LogInWithAGuild(out header);
+		int now = ServerTime.CurrentServerUnixTime;
+		Say(guild.ChatChannel, "Kai", "Raid at 8", now - 60);
+		Say(guild.ChatChannel, "Mia", "On my way", now - 30);
+		Engine.Run(200, () => Singleton<ChatService>.Instance.GetLastMessage(guild.ChatChannel) != null, 2);
+		((BBButton)typeof(ChatHeader).GetField("_chatButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(header)).onClick.Invoke();
+		var popup = TopView<ChatPopupController>();
+		Func<string> lines = () => ((Text)typeof(ChatPopupController).GetField("lines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup)).text;
+		Engine.Run(200, () => lines().Contains("Mia"), 2);
+		Assert.Equal("Kai: Raid at 8\nMia: On my way", lines());
+
+		((InputField)typeof(ChatPopupController).GetField("input", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup)).text = " Ready ";
+		popup.OnSendClick();
+		Engine.Run(200, () => lines().EndsWith("Ready"), 2);
+		Assert.Equal("Kai: Raid at 8\nMia: On my way\nCommander: Ready", lines());
+	}
+
 	/// <summary>
 	/// The header is up (the player has no guild yet) while the player makes a guild.
 	/// </summary>
