@@ -46,6 +46,9 @@ public static class SceneTable
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
+		Add("NewsListScene", typeof(NewsListSceneController));
+		Add("NewsScene", typeof(NewsSceneController));
+		Add("news_7", typeof(NewsAssetBundleSceneController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));

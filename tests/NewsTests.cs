@@ -1,0 +1,46 @@
+using System.Linq;
+using BridaFen.Common;
+using BridaFen.MVP;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The news list from its route: the master data's news, each opened and marked read.</summary>
+public class NewsTests : GameServerTest
+{
+	[Fact]
+	public void NewsListOpensItsItemsAndMarksThemRead()
+	{
+		LogInToHome();
+		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
+		{
+			Singleton<TutorialController>.Instance.CompleteStep(step);
+		}
+		var stack = Singleton<MVPStack>.Instance;
+
+		SceneRouter.ToNews();
+		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		var cells = Object.FindObjectsOfType<NewsListCell>().OrderBy(c => c.News.Id).ToArray();
+		Assert.Equal(new[] { 7, 8 }, cells.Select(c => c.News.Id));
+		Assert.All(cells, c => Assert.False(c.IsRead));
+
+		// The prefab news opens in the news scene, its page under the scene's layout.
+		cells[1].GetComponentInChildren<BBButton>(true).onClick.Invoke();
+		var news = TopView<NewsSceneController>();
+		Engine.Run(500, () => news.GetComponentsInChildren<Transform>(true).Any(t => t.name == "news_ab(Clone)"), 2);
+		Assert.Contains(news.GetComponentsInChildren<Transform>(true), t => t.name == "news_ab(Clone)");
+		Engine.Run(500, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8), 2);
+		Assert.Contains(8, server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamer"]["readNews"].Select(t => (int)t));
+
+		stack.Pop();
+		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		cells = Object.FindObjectsOfType<NewsListCell>().OrderBy(c => c.News.Id).ToArray();
+		Assert.Equal(new[] { false, true }, cells.Select(c => c.IsRead));
+
+		// The scene news opens as its own bundle scene.
+		cells[0].GetComponentInChildren<BBButton>(true).onClick.Invoke();
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7), 2);
+		Assert.Equal("news_7", Engine.LoadedScenes.Last());
+		Assert.NotNull(Object.FindObjectOfType<NewsAssetBundleSceneController>());
+		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));
+	}
+}
