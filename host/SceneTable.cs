@@ -28,6 +28,8 @@ public static class SceneTable
 		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
 		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
 		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
+		Add("EventProgressScene", typeof(EventProgressSceneController));
+		Add("EventRewardsListScene", typeof(EventRewardsListSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GachaListScene", typeof(GachaListSceneController));
 		Add("GachaResultsScene", typeof(GachaResultSceneController));
@@ -42,6 +44,7 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
+		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));

@@ -84,6 +84,15 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The player states of every user so far.</summary>
+		public List<JObject> Players()
+		{
+			lock (sync)
+			{
+				return new List<JObject>(players.Values);
+			}
+		}
+
 		/// <summary>The master data version clients must send; another one is answered 409.</summary>
 		public int MasterDataVersion { get; set; }
 
