@@ -15,6 +15,7 @@ public static class SceneTable
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
+		Add("ChatPopupScene", typeof(ChatPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
@@ -28,6 +29,8 @@ public static class SceneTable
 		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
 		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
 		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
+		Add("EventProgressScene", typeof(EventProgressSceneController));
+		Add("EventRewardsListScene", typeof(EventRewardsListSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GachaListScene", typeof(GachaListSceneController));
 		Add("GachaResultsScene", typeof(GachaResultSceneController));
@@ -42,14 +45,19 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
+		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
+		Add("NewsListScene", typeof(NewsListSceneController));
+		Add("NewsScene", typeof(NewsSceneController));
+		Add("news_7", typeof(NewsAssetBundleSceneController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
