@@ -141,7 +141,8 @@ public class CommanderTests : RosterTest
 		var details = OpenDetailsFromRoster(102);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(3000, () => Gamer.Characters["102"].Absolved, 2);
+		// The reply patches the store on the request's thread: the frames run until the soul is whole.
+		Engine.Run(3000, () => Gamer.Characters["102"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 8), 2);
 		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
 		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 8 && soul.EquippedBy == 0);
 		Assert.True((bool)state["characters"]["102"]["absolved"]);
