@@ -13,7 +13,7 @@ public class GotoRegionListSceneButtonController : MonoBehaviour {
 		// コアクエ中はエラーメッセージを表示して遷移させない
         if (ModelManager.Instance.Get<Gamer>().IsInStage)
         {
-            RegionListHelper.ShowStageInProgressPopup();
+            SceneRouter.ShowStageInProgressPopup();
         }
         else
         {

@@ -25,7 +25,7 @@ public class GotoStageListSceneButtonController : MonoBehaviour {
         // コアクエ中はエラーメッセージを表示して遷移させない
         if (ModelManager.Instance.Get<Gamer>().IsInStage)
         {
-            RegionListHelper.ShowStageInProgressPopup();
+            SceneRouter.ShowStageInProgressPopup();
             // Stops the coroutine before any event check is started.
             yield break;
         }
@@ -54,7 +54,7 @@ public class GotoStageListSceneButtonController : MonoBehaviour {
         // コアクエ中はエラーメッセージを表示して遷移させない
         if (ModelManager.Instance.Get<Gamer>().IsInStage)
         {
-            RegionListHelper.ShowStageInProgressPopup();
+            SceneRouter.ShowStageInProgressPopup();
         }
         else
         {

@@ -22,7 +22,7 @@ public static partial class RegionListHelper
     public static void GotoRegionList (bool gotoEvents)
     {
         if (ModelManager.Instance.Get<Gamer>().IsInStage) {
-            ShowStageInProgressPopup ();
+            SceneRouter.ShowStageInProgressPopup ();
             return;
         }
 
@@ -53,7 +53,7 @@ public static partial class RegionListHelper
     public static void GotoStageList (int regionId, int difficulty = 1)
     {
         if (ModelManager.Instance.Get<Gamer>().IsInStage) {
-            ShowStageInProgressPopup ();
+            SceneRouter.ShowStageInProgressPopup ();
             return;
         }
 
