@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using BridaFen.Common;
@@ -6,7 +7,8 @@ using BridaFen.MVP;
 
 /// <summary>
 /// The part of StageEventHandler that plays one server event on the field and tells the stage
-/// screen what came of it (turns, a clear, a loss, the continue offer).
+/// screen what came of it (turns, a clear, a loss, the continue offer); cut-ins, dialogs, drops,
+/// a raid boss found and the chapter's rewards are shown on the way.
 /// </summary>
 public partial class StageEventHandler
 {
@@ -60,6 +62,60 @@ public partial class StageEventHandler
                 Singleton<MVPStack>.Instance.Push(new Scene(SceneName.StageScene), StackBehaviour.ReplaceAll);
                 break;
 
+            case StageEvent.EventType.EnemyAttack:
+                // An enemy steps onto a player's unit: its move plays, then its battle opens as the Battle event's does.
+                var attack = stageEvent.GetContents<StageEvent.MoveEnemy>();
+                if (attack.IsMove)
+                {
+                    yield return StartCoroutine(field.MoveUnit(attack.SourceUnitId, attack.PrevTileId, attack.NextTileId));
+                }
+                if (attack.IsBattle)
+                {
+                    Singleton<MVPStack>.Instance.Push(new Scene(SceneName.StageScene), StackBehaviour.ReplaceAll);
+                }
+                break;
+
+            case StageEvent.EventType.PlayerCooperationAttack:
+            case StageEvent.EventType.EnemyCooperationAttack:
+                // The units' HP after the attack come with the stage: the field shakes and the icons show them.
+                yield return StartCoroutine(ShakeFieldCamera(0f));
+                field.UpdateUnitIcons();
+                break;
+
+            case StageEvent.EventType.StageCutin:
+                var stageCutin = stageEvent.GetContents<StageEvent.StageCutin>();
+                yield return StartCoroutine(EventCutinManager.ShowStageEventCutin(stageCutin.CutinPath, 0, stageCutin.Title));
+                break;
+
+            case StageEvent.EventType.CharacterCutin:
+                var characterCutin = stageEvent.GetContents<StageEvent.CharacterCutin>();
+                yield return StartCoroutine(EventCutinManager.ShowStageEventCutin((EventCutinManager.EventCutin)characterCutin.CutinType, characterCutin.CharacterId));
+                break;
+
+            case StageEvent.EventType.CutinEvent:
+                yield return StartCoroutine(PlayDialog(stageEvent));
+                break;
+
+            case StageEvent.EventType.RandomDrop:
+                yield return StartCoroutine(EventCutinManager.ShowRandomDropCutins(stageEvent.GetContents<StageEvent.RandomDropsDialog>().RandomDrop));
+                break;
+
+            case StageEvent.EventType.RaidBossFound:
+                // Ignoring the boss goes on with the stage; fighting it leaves for its pre-battle screen.
+                bool ignored = false;
+                SceneRouter.ToRaidBossFound(stageEvent.GetContents<RaidBossInstance>(), SuperNovaModelManager.Instance.Get<GamerCurrentStage>().StageId, () => ignored = true);
+                while (!ignored)
+                {
+                    yield return null;
+                }
+                break;
+
+            case StageEvent.EventType.RewardDialog:
+                // The chapter's rewards, in the chapter-clear popup.
+                BridaFen.SceneTransitionManager.PopupManager.Show(new ChapterClearPopupController.PopupModel {
+                    scene = SceneRegistry.Scene.ChapterClearPopupScene, rewardInfos = stageEvent.GetContents<StageEvent.RewardDialog>() });
+                break;
+
             case StageEvent.EventType.StageContinue:
                 if (ContinuePopped != null)
                 {
@@ -86,6 +142,24 @@ public partial class StageEventHandler
         if (EventExecuted != null)
         {
             EventExecuted(eventType);
+        }
+    }
+
+    /// <summary>
+    /// The story dialog of a cut-in event; the events its choices add play next, after this one.
+    /// </summary>
+    IEnumerator PlayDialog(StageEvent stageEvent)
+    {
+        bool done = false;
+        var added = new LinkedList<StageEvent>();
+        DialogCutinManager.HandleCutinEvent(stageEvent, added, () => done = true);
+        while (!done)
+        {
+            yield return null;
+        }
+        for (var node = added.Last; node != null; node = node.Previous)
+        {
+            eventQueue.AddAfter(eventQueue.First, node.Value);
         }
     }
 
