@@ -16,6 +16,7 @@ public class UITableView : MonoBehaviour
 	private float verticalSpacing;
 
 	private IUITableViewDataSource dataSource;
+	private bool reloadPending;
 	private readonly List<KeyValuePair<string, Transform>> cells = new List<KeyValuePair<string, Transform>>();
 
 	public float HorizontalSpacing
@@ -31,7 +32,8 @@ public class UITableView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting a data source reloads the table from it.
+	/// Setting a data source reloads the table from it at the end of the frame, once the caller
+	/// has finished setting up what its cells read.
 	/// </summary>
 	public IUITableViewDataSource DataSource
 	{
@@ -39,7 +41,7 @@ public class UITableView : MonoBehaviour
 		set
 		{
 			dataSource = value;
-			ReloadData();
+			reloadPending = true;
 		}
 	}
 
@@ -65,11 +67,20 @@ public class UITableView : MonoBehaviour
 		}
 	}
 
+	private void LateUpdate()
+	{
+		if (reloadPending)
+		{
+			ReloadData();
+		}
+	}
+
 	/// <summary>
 	/// Asks the data source for every cell again and lays them out.
 	/// </summary>
 	public void ReloadData()
 	{
+		reloadPending = false;
 		var unused = new List<KeyValuePair<string, Transform>>(cells);
 		cells.Clear();
 

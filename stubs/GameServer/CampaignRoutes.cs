@@ -44,8 +44,11 @@ namespace GameServer
 				return EndStage(user, Events(null));
 			});
 			s.Route("POST /stage/complete", (user, request, body) => {
-				var met = PersuadeRoutes.Complete(s, user, Stage(user, "result"));
-				return EndStage(user, Reply(new JObject { ["characters"] = met, ["raidBoss"] = null }));
+				var joined = new JObject();
+				var met = PersuadeRoutes.Complete(s, user, Stage(user, "result"), joined);
+				var reply = EndStage(user, Reply(new JObject { ["characters"] = met, ["raidBoss"] = null }));
+				reply["result"]["updated"]["Gamer"][0]["characters"] = joined;
+				return reply;
 			});
 			s.Route("POST /purchase/refillEnergy", (user, request, body) => {
 				Pay(user, RefillEnergyPurchase);

@@ -2,7 +2,8 @@
 // answers which characters met in the stage were persuaded: a cleared stage's "persuade" list in
 // data/campaign.json names the characters met, their hostility and the progress a clear gains.
 // Progress is kept per character in the player's state ("persuade"); at 100 the character joins
-// the roster (gamer.characters, as a gacha draw adds one) and its progress starts over.
+// the roster (gamer.characters, keyed by character id; one already owned ascends) and its progress
+// starts over.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -11,8 +12,8 @@ namespace GameServer
 {
 	static class PersuadeRoutes
 	{
-		/// <summary>The client's CompleteResponse.Character list for the stage being completed.</summary>
-		public static JArray Complete(LocalGameServer s, string user, JObject stage)
+		/// <summary>The client's CompleteResponse.Character list for the stage being completed; the characters who join go into joined too.</summary>
+		public static JArray Complete(LocalGameServer s, string user, JObject stage, JObject joined)
 		{
 			var result = new JArray();
 			var data = s.Data("campaign.json")["stages"][(string)stage["stageId"]];
@@ -37,15 +38,25 @@ namespace GameServer
 				progress[id] = after >= 100 ? 0 : after;
 				if (after >= 100)
 				{
+					// The roster is keyed by character id: one met again, already owned, ascends instead.
 					var gamer = (JObject)player["gamer"];
 					var characters = gamer["characters"] as JObject ?? new JObject();
 					gamer["characters"] = characters;
-					characters[Guid.NewGuid().ToString("N")] = new JObject
+					var owned = characters[id] as JObject;
+					if (owned != null)
 					{
-						["characterId"] = character["characterId"], ["xp"] = 0, ["levelMax"] = 1, ["cooldown"] = 0,
-						["obtainedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-					};
-					entry["addCharacterResult"] = new JObject { ["type"] = "add", ["characterId"] = character["characterId"], ["value"] = 1 };
+						owned["ascension"] = ((int?)owned["ascension"] ?? 0) + 1;
+					}
+					else
+					{
+						characters[id] = new JObject
+						{
+							["characterId"] = character["characterId"], ["xp"] = 0, ["levelMax"] = 1, ["cooldown"] = 0,
+							["obtainedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+						};
+					}
+					joined[id] = characters[id].DeepClone();
+					entry["addCharacterResult"] = new JObject { ["type"] = owned != null ? "ascension" : "add", ["characterId"] = character["characterId"], ["value"] = 1 };
 				}
 				result.Add(entry);
 			}
