@@ -51,6 +51,8 @@ public class DebugTests : GameServerTest
 		Engine.Run(3000, () => Engine.LoadedScenes.Count(s => s == "HomeScene") == 2, 2);
 		Assert.True(LoginSceneController.IsLoggedIn);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		// The login carried the finished tutorial: its gates are open.
+		Assert.True(TutorialController.IsTutorialComplete);
 	}
 
 	[Fact]

@@ -182,7 +182,7 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
-	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstTutorialStepIsDone()
+	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstStageIsCleared()
 	{
 		LogInToHome();
 		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
@@ -202,8 +202,10 @@ public class GachaTests : GameServerTest
 		Engine.Run(50, null, 2);
 		Assert.Equal("TutorialGachaScene", Engine.LoadedScenes.Last());
 
+		// The first stage cleared finishes the first tutorial step, as the server's reply says.
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/init", new StageInitRequest(101, 1, Const.StageAltModeType.None, new object()), null);
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 

@@ -189,6 +189,14 @@ public partial class Gamer
   [JsonProperty("highestStage")]
   public int HighestStage { get; set; }
 
+  /// <summary>The tutorial as the server records it: how many steps are finished, in
+  /// TutorialController.Step order, and whether it is complete (as the debug skip marks it).</summary>
+  [JsonProperty("tutorialStep")]
+  public int TutorialStep { get; set; }
+
+  [JsonProperty("tutorialComplete")]
+  public bool TutorialComplete { get; set; }
+
   /// <summary>The stage the player is playing; 0 when not in a stage.</summary>
   [JsonProperty("stageId")]
   public int StageId { get; set; }

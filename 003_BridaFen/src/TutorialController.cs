@@ -4,8 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// The player's tutorial progress and the conditions the game reports to it ("stage_ready",
-/// "turn_1", "character_ascended"...). Finished steps are kept in PlayerPrefs, so they survive a
-/// restart; Reset forgets them. The tutorial is complete once every step is.
+/// "turn_1", "character_ascended"...). It follows the server's: a step is finished when the
+/// player's Gamer (from the login and the replies) says so, or when it is recorded here in
+/// PlayerPrefs, which survive a restart; Reset forgets those, as for a reset account. The tutorial
+/// is complete once every step is.
 /// </summary>
 public class TutorialController : Singleton<TutorialController>
 {
@@ -30,6 +32,11 @@ public class TutorialController : Singleton<TutorialController>
 
 	private static bool IsStepComplete(Step step)
 	{
+		Gamer gamer = BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>();
+		if (gamer != null && (gamer.TutorialComplete || gamer.TutorialStep > (int)step))
+		{
+			return true;
+		}
 		return PlayerPrefs.GetInt(StepKey(step), 0) == 1;
 	}
 

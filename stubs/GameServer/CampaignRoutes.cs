@@ -5,6 +5,7 @@
 // data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
+// A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -138,6 +139,12 @@ namespace GameServer
 				var progress = (JObject)server.Player(user)["gamerProgress"];
 				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = new JObject() };
 				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
+				if ((int?)data["tutorialStep"] > ((int?)gamer["tutorialStep"] ?? 0))
+				{
+					// Clearing the stage finishes the tutorial steps up to the one campaign.json names.
+					gamer["tutorialStep"] = data["tutorialStep"];
+					reply["result"]["updated"]["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["tutorialStep"] = data["tutorialStep"] });
+				}
 				return reply;
 			}
 			stage["turn"] = (int)stage["turn"] + 1;

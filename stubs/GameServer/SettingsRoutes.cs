@@ -4,7 +4,7 @@
 // with the stage events data/cutins.json lists for "cutin id:choice" (none when not listed).
 // Debug account reset (/debug/gamer/reset): the player's state starts again from data/login.json.
 // Debug skip tutorial (/debug/gamer/tutorial/complete, then /debug/gamer/progress/make_all): the
-// tutorial is marked done, and every region and stage of the body's world is cleared; both refuse
+// tutorial is marked done (gamer.tutorialComplete, which the reply carries), and every region and stage of the body's world is cleared; both refuse
 // a gamerId that is not the caller's.
 using System;
 using System.Linq;
@@ -37,8 +37,9 @@ namespace GameServer
 			});
 			s.Route("POST /debug/gamer/tutorial/complete", (user, request, body) =>
 			{
-				OwnGamer(s, user, body)["tutorialComplete"] = true;
-				return LocalGameServer.Result(new JObject());
+				var gamer = OwnGamer(s, user, body);
+				gamer["tutorialComplete"] = true;
+				return RosterRoutes.Updated(gamer, new JObject { ["tutorialComplete"] = true });
 			});
 			s.Route("POST /debug/gamer/progress/make_all", (user, request, body) =>
 			{
