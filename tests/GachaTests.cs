@@ -252,6 +252,21 @@ public class GachaTests : GameServerTest
 		Assert.False(icons[1].gameObject.activeSelf);
 	}
 	[Fact]
+	public void TheGachaListsCellFromTheAssetCdnOpensItsGachaWithItsLayout()
+	{
+		LogInToHome();
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		TopView<GachaListSceneController>();
+		Engine.Run(2000, () => Object.FindObjectsOfType<GachaListCell>(true).Any(), 2);
+
+		var cell = Object.FindObjectsOfType<GachaListCell>(true).Single();
+		Assert.Equal(1, cell.Gacha.Id);
+		cell.OnItemClick();
+		var gacha = TopView<GachaSceneController>();
+		Engine.Run(2000, () => gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Any(), 2);
+		Assert.Equal("standard", gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Single().Template);
+	}
+	[Fact]
 	public void FeaturedGachaRouteShowsTheListUntilTheGachaListTutorialStepIsDone()
 	{
 		LogInToHome();
