@@ -205,6 +205,7 @@ public class GachaTests : GameServerTest
 		// The first stage cleared finishes the first tutorial step, as the server's reply says.
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/init", new StageInitRequest(101, 1, Const.StageAltModeType.None, new object()), null);
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<CompleteResponse>>("/stage/complete", null, null);
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);

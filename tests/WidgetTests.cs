@@ -26,6 +26,9 @@ public class WidgetTests
 		table.HorizontalSpacing = 10f;
 		var cells = new Cells();
 		table.DataSource = cells;
+		// The cells are built at the end of the frame, once the caller has set up what they read.
+		Assert.Equal(0, table.transform.childCount);
+		Engine.Run(1);
 
 		Assert.Equal(5, table.transform.childCount);
 		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, cells.Initialized.ToArray());
