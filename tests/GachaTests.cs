@@ -182,7 +182,7 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
-	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstTutorialStepIsDone()
+	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstStageIsCleared()
 	{
 		LogInToHome();
 		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
@@ -202,8 +202,11 @@ public class GachaTests : GameServerTest
 		Engine.Run(50, null, 2);
 		Assert.Equal("TutorialGachaScene", Engine.LoadedScenes.Last());
 
+		// The first stage cleared finishes the first tutorial step, as the server's reply says.
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/init", new StageInitRequest(101, 1, Const.StageAltModeType.None, new object()), null);
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
+		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<CompleteResponse>>("/stage/complete", null, null);
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 
@@ -248,6 +251,21 @@ public class GachaTests : GameServerTest
 		// The primary offer's one extra (3 potions) goes to the first bonus icon; the second hides.
 		Assert.Equal("x 3", icons[0].quantity.text);
 		Assert.False(icons[1].gameObject.activeSelf);
+	}
+	[Fact]
+	public void TheGachaListsCellFromTheAssetCdnOpensItsGachaWithItsLayout()
+	{
+		LogInToHome();
+		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
+		TopView<GachaListSceneController>();
+		Engine.Run(2000, () => Object.FindObjectsOfType<GachaListCell>(true).Any(), 2);
+
+		var cell = Object.FindObjectsOfType<GachaListCell>(true).Single();
+		Assert.Equal(1, cell.Gacha.Id);
+		cell.OnItemClick();
+		var gacha = TopView<GachaSceneController>();
+		Engine.Run(2000, () => gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Any(), 2);
+		Assert.Equal("standard", gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Single().Template);
 	}
 	[Fact]
 	public void FeaturedGachaRouteShowsTheListUntilTheGachaListTutorialStepIsDone()
