@@ -15,6 +15,7 @@ public static class SceneTable
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
+		Add("ChangeUgsMessagePopupScene", typeof(ChangeUgsMessagePopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));

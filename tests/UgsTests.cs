@@ -20,4 +20,43 @@ public class UgsTests : GameServerTest
 		Assert.True(cells[0].GetComponentInChildren<BBButton>(true).interactable);
 		Assert.False(cells[1].GetComponentInChildren<BBButton>(true).interactable);
 	}
+
+	[Fact]
+	public void RedirectedTierListSearchesTheTappedTierForTheGuildStage()
+	{
+		LogInToHome();
+		var stack = Singleton<MVPStack>.Instance;
+
+		// As a banner or tip redirects to the scene by name, with no model.
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "UgsListScene"));
+		Engine.Run(500, () => Object.FindObjectsOfType<UgsTierListCell>().Length == 2 && !stack.IsLoading, 2);
+		Object.FindObjectsOfType<UgsTierListCell>().Single(c => c.Tier.TierId == 1).OnClick();
+		TopView<UgsStageDetailSceneController>();
+
+		var model = (UgsStageDetailModel)stack.Peek().Model;
+		Assert.Equal(101, model.StageId);
+		Assert.Equal(2001, model.OpponentId);
+		Assert.Equal(Const.UgsSearchType.TierSearch, model.SearchType);
+	}
+
+	[Fact]
+	public void GuildStageMessageIsSentAndKept()
+	{
+		LogInToHome();
+		// As the UGS squad scene's message button (SpSquadSceneController.ShowSetMessagePopup) opens it.
+		var model = new ChangeUgsMessagePopupModel();
+		Singleton<MVPStack>.Instance.Push(new Popup(model, model.scene));
+		var popup = TopView<ChangeUgsMessagePopupController>();
+		var field = popup.GetComponentInChildren<UnityEngine.UI.InputField>(true);
+		var submit = popup.GetComponentInChildren<BBButton>(true);
+		Assert.False(submit.interactable);
+
+		field.text = "Come at us";
+		Assert.True(submit.interactable);
+		popup.OnSubmit();
+		Engine.Run(2000, () => Object.FindObjectOfType<ChangeUgsMessagePopupController>() == null, 2);
+
+		Assert.Equal("Come at us", BridaFen.Common.SuperNovaModelManager.Instance.Get<GamerUgs>().UgsMessage);
+		Assert.Null(Object.FindObjectOfType<ChangeUgsMessagePopupController>());
+	}
 }

@@ -54,6 +54,14 @@ public class GuildVisitController : GuildBaseDetailController {
             // Member count is shown against a fixed capacity of 50, as in 12/50.
             _memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, 50);
         }
+
+        // The attack searches this guild with the player's UGS squad, at the search cost of the
+        // player's highest league, while a UGS event is live.
+        Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+        _isUgsDeckReady = gamer.UgsDecks.HasMinimumAmountOfCharacters;
+        _searchCost = ThriftMasterData.UgsSearchCost.GetCostForLeague(gamer.Pvp.HighestLeague);
+        _searchCostText.text = _searchCost.ToString();
+        _attackButton.gameObject.SetActive(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentUgsEvent() != null);
     }
 
     private void OnInsufficientGold() {

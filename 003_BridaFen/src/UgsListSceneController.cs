@@ -25,6 +25,14 @@ public class UgsListSceneController : SceneController<UgsListSceneModel>
 
 	private List<UgsTierListCell> cellList = new List<UgsTierListCell>();
 
+	/// <summary>
+	/// Redirects push the list with no model: the tiers and the player's UGS power as they are now.
+	/// </summary>
+	protected override UgsListSceneModel MakeDefaultModel()
+	{
+		return new UgsListSceneModel();
+	}
+
 	protected override void SceneController_OnModelChanged()
 	{
 		SoundManager.Instance.PlayMusic(SoundManager.BGM.Home);
