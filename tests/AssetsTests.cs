@@ -56,6 +56,20 @@ public class AssetsTests : GameServerTest
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoginBonusPopupSceneController>());
 	}
 
+	[Fact]
+	public void ALoginPastTheCalendarsLastDayClaimsNothingAndGoesHome()
+	{
+		LogInToHome();
+		long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+		PlayerGamer()["dailyBonuses"] = new JObject { ["1"] = new JObject { ["campaignId"] = 1, ["day"] = 2, ["claimedDay"] = today - 1 } };
+
+		LogInToHome();
+		Engine.Run(20, null, 2);
+
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoginBonusPopupSceneController>());
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
+	}
+
 	/// <summary>A bundle folder as the CDN lays it out (index, platform manifest), without bundle files.</summary>
 	static string BundleFolder(string assetPath, string bundle)
 	{

@@ -110,6 +110,11 @@ public class SceneTransitionTests : GameServerTest
 	public void EventsButtonWithoutALiveEventReplacesTheSceneWithThePlainRegionList()
 	{
 		LogInToHome();
+		// A later sync's event status: the guild stage's story event has ended.
+		foreach (var evt in BridaFen.Common.SuperNovaModelManager.Instance.Get<EventStatus>().Events.Where(e => e.Type == EventStatus.EventType.SD))
+		{
+			evt.IsActive = false;
+		}
 		var button = new GameObject("events_button").AddComponent<GotoRegionListSceneButtonController>();
 		CampaignTests.Set(button, "_isGotoEvents", true);
 		button.SendMessage("OnClick");

@@ -771,10 +771,11 @@ public class EventStatus
 
 	public Event GetCurrentUgsEvent()
 	{
-        // Returns the first live event of any type.
+        // The first live story (SD) event: its default stage is the guild stage that every
+        // caller fights on.
         return Array.Find(Events,
           delegate(Event evt) {
-            return evt.IsLive;
+            return evt.IsLive && evt.Type == EventType.SD;
           });
 	}
 

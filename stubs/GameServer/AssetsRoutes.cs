@@ -5,7 +5,8 @@
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
 // /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
 // last claimed before today (UTC): the day goes up by one and the campaign's reward of that day
-// (master data DailyBonusReward → Reward) comes as its claim gift.
+// (master data DailyBonusReward → Reward) comes as its claim gift; past the calendar's last day
+// nothing more is claimed.
 using System;
 using System.IO;
 using System.Linq;
@@ -37,11 +38,16 @@ namespace GameServer
 					{
 						continue;
 					}
+					var day = master["DailyBonusReward"]?.FirstOrDefault(r => (int)r["CampaignId"] == (int)bonus["campaignId"] && (int)r["Day"] == (int)bonus["day"] + 1);
+					if (day == null)
+					{
+						// The campaign's calendar is over: no day past it is claimed.
+						continue;
+					}
 					bonus["day"] = (int)bonus["day"] + 1;
 					bonus["claimedDay"] = today;
 					results.Add(new JObject { ["hasDayChanged"] = true, ["campaignId"] = bonus["campaignId"] });
-					var day = master["DailyBonusReward"]?.FirstOrDefault(r => (int)r["CampaignId"] == (int)bonus["campaignId"] && (int)r["Day"] == (int)bonus["day"]);
-					var reward = day == null ? null : master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
+					var reward = master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
 					if (reward != null)
 					{
 						gifts.Add(new JObject { ["id"] = gifts.Count + 1, ["type"] = reward["ProductType"], ["value"] = reward["ProductId"], ["quantity"] = reward["Quantity"] });
