@@ -16,6 +16,7 @@ public static class SceneTable
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
 		Add("ChangeUgsMessagePopupScene", typeof(ChangeUgsMessagePopupController));
+		Add("ChatPopupScene", typeof(ChatPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
@@ -57,6 +58,7 @@ public static class SceneTable
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
