@@ -49,6 +49,9 @@ public class AssetsTests : GameServerTest
 		Assert.Equal("Daily Login", model.CampaignTitle);
 		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
 		Assert.Equal(2, (int)PlayerGamer()["dailyBonuses"]["1"]["day"]);
+		// Day 2's reward (3 potions) is the gamer's, on the server and in the client's store.
+		Assert.Equal(3, (int)PlayerGamer()["items"]["1"]["quantity"]);
+		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 
 		// A second login the same day claims nothing: home without the popup.
 		LogInToHome();
@@ -61,13 +64,14 @@ public class AssetsTests : GameServerTest
 	{
 		LogInToHome();
 		long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
-		PlayerGamer()["dailyBonuses"] = new JObject { ["1"] = new JObject { ["campaignId"] = 1, ["day"] = 2, ["claimedDay"] = today - 1 } };
+		int last = Data("master.json")["DailyBonusReward"].Where(r => (int)r["CampaignId"] == 1).Max(r => (int)r["Day"]);
+		PlayerGamer()["dailyBonuses"] = new JObject { ["1"] = new JObject { ["campaignId"] = 1, ["day"] = last, ["claimedDay"] = today - 1 } };
 
 		LogInToHome();
 		Engine.Run(20, null, 2);
 
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoginBonusPopupSceneController>());
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
+		Assert.Equal(last, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
 	}
 
 	/// <summary>A bundle folder as the CDN lays it out (index, platform manifest), without bundle files.</summary>

@@ -32,21 +32,6 @@ public class LoginTests : GameServerTest
 	}
 
 	[Fact]
-	public void TheNextStartsRefreshGivesTheDaysLoginBonusToTheGamer()
-	{
-		LogInToHome();
-		// Campaign 1 last claimed on an earlier day: the next start's refresh claims its day 1 (3 potions).
-		var gamer = server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
-		gamer["dailyBonuses"] = JObject.Parse("{ '1': { campaignId: 1, day: 0, claimedDay: 0 } }");
-		LoginSceneController.IsLoggedIn = false;
-		Program.Start("SplashScene");
-		Engine.Run(3000, () => SuperNovaModelManager.Instance.Get<Gamer>()?.Items.ContainsKey("1") == true, 2);
-
-		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
-		Assert.Equal(3, (int)gamer["items"]["1"]["quantity"]);
-	}
-
-	[Fact]
 	public void FirstRunOffersTheDownloadSceneBeforeHome()
 	{
 		Program.Start("SplashScene");
