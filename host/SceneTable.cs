@@ -17,6 +17,7 @@ public static class SceneTable
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
+		Add("CommanderDetailedPopupScene", typeof(CommanderPopupController), typeof(ResearchAssignPopupController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
@@ -69,7 +70,7 @@ public static class SceneTable
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
-		Add("SquadScene", typeof(SquadSceneController));
+		Add("SquadScene", typeof(SquadSceneController), typeof(SquadSceneSquads));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
@@ -95,5 +96,26 @@ public static class SceneTable
 	static void Add(string scene, params Type[] controllers)
 	{
 		Engine.Scenes[scene] = controllers;
+	}
+}
+
+/// <summary>The squad scene's three squads of five commander slots, as its scene file holds them.</summary>
+public class SquadSceneSquads : MonoBehaviour
+{
+	void Awake()
+	{
+		var squads = new SquadInitializer[3];
+		for (int i = 0; i < squads.Length; i++)
+		{
+			squads[i] = new GameObject("squad" + (i + 1)).AddComponent<SquadInitializer>();
+			squads[i].transform.SetParent(transform, false);
+			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
+			for (int j = 0; j < 5; j++)
+			{
+				squads[i].commanderInitializers[j] = new GameObject("slot" + (j + 1)).AddComponent<SquadCommanderInitializer>();
+				squads[i].commanderInitializers[j].transform.SetParent(squads[i].transform, false);
+			}
+		}
+		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<SquadSceneController>().squadController, squads);
 	}
 }

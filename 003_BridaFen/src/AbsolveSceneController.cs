@@ -67,7 +67,7 @@ public class AbsolveSceneController : CommanderSceneControllerBase
                 Debug.Log("Absolve success!");
                 // Refreshes the screen before the absolve cutin starts.
                 Initialize();
-                StartCoroutine(EventCutinScene.EventCutinManager.ShowAbsolveCutin(response.Result.SoulId));
+                StartCoroutine(EventCutinManager.ShowAbsolveCutin(character.Character.Id, response.Result.SoulId));
             }));
         }
     }
@@ -79,7 +79,7 @@ public class AbsolveSceneController : CommanderSceneControllerBase
     {
         Initialize();
         // Waits for the cutin to finish before leaving this scene.
-        yield return StartCoroutine(EventCutinScene.EventCutinManager.ShowEvolveCuntin(origCharId, evolvedCharId));
+        yield return StartCoroutine(EventCutinManager.ShowEvolveCuntin(origCharId, evolvedCharId));
         Gamer gamer = ModelManager.Instance.Get<Gamer>();
         // Characters is keyed by the character id as a string.
         Gamer.Character newChar = gamer.Characters[evolvedCharId.ToString()];

@@ -7,6 +7,16 @@ public class CharacterDetailModel : SceneModel
     public SelectionInfo SelectionInfo { get; private set; }
     public int StartIndex { get; private set; }
 
+    /// <summary>
+    /// The one character of an older detail screen (train, absolve, dismiss, equip), set by the
+    /// screen that pushes it.
+    /// </summary>
+    public CharacterStats CharacterStats { get; set; }
+
+    public CharacterDetailModel()
+    {
+    }
+
     public CharacterDetailModel(
         CharacterStats[] characterStatsList, SelectionInfo selectionInfo, int startIndex)
     {

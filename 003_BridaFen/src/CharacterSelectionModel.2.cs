@@ -164,7 +164,7 @@ public abstract class CharacterSelectionModel : SelectionModel
 		return stats.Hp + stats.Attack + stats.Defense + stats.Wisdom;
 	}
 
-	protected class CharacterStatsSortMode : SortMode
+	public class CharacterStatsSortMode : SortMode
 	{
 		public CharacterStatsSortMode(string name, Action<List<CharacterStats>> sort) : base(name)
 		{

@@ -81,6 +81,25 @@ public abstract partial class CharacterSelectionModel<T>: SelectionModel where T
 	}
 	
 	/// <summary>
+	/// Reuses a pooled card if any; a click goes to the selection handler.
+	/// </summary>
+	protected virtual GameObject BuildCharacter(CharacterStats character, string sortMode)
+	{
+		GameObject cardObj;
+		if (pool.Count > 0)
+		{
+			cardObj = pool.Pop();
+			cardObj.SetActive(true);
+		}
+		else
+		{
+			cardObj = Instantiate(SceneController.characterPrefab) as GameObject;
+		}
+		cardObj.GetComponent<CommanderSelectionInitializer>().Initialize(character, IsCharacterAvailable(character), DisableInBattle, IsInCombat, ShowSquadLabel, false, sortMode, Info, SelectionHandler.OnClick);
+		return cardObj;
+	}
+
+	/// <summary>
 	/// Pooled objects are only deactivated, not destroyed; the Contains check keeps an object from
 	/// being pushed twice.
 	/// </summary>

@@ -40,4 +40,41 @@ public partial class CharacterStats
     {
         return ThriftMasterData.CharacterLevel.GetLevelFromXp(xp);
     }
+
+    /// <summary>
+    /// The level for xp, the XP at which that level starts and the XP of the next one (-1 at the
+    /// top level).
+    /// </summary>
+    public void GetLevelFromXp(long xp, out int level, out int levelXp, out int nextLevelXp)
+    {
+        long start, next;
+        ThriftMasterData.CharacterLevel.GetLevelFromXp(xp, out level, out start, out next);
+        levelXp = (int)start;
+        nextLevelXp = (int)next;
+    }
+
+    /// <summary>
+    /// The Evo of the last form in this character's evolution line.
+    /// </summary>
+    public int EvoMax
+    {
+        get
+        {
+            var characters = BridaFen.Common.SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Character;
+            ThriftMasterData.Character last = Character;
+            while (last.EvolvesInto > 0 && characters.ContainsKey(last.EvolvesInto))
+            {
+                last = characters[last.EvolvesInto];
+            }
+            return last.Evo;
+        }
+    }
+
+    /// <summary>
+    /// The one-based number of the player's squad that holds this character, 0 when none does.
+    /// </summary>
+    public int DeckNumber
+    {
+        get { return BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().Decks.GetCharacterDeckPosition(Id).deckIndex + 1; }
+    }
 }

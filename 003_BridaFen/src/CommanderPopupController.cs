@@ -1,6 +1,6 @@
 using BridaFen.SceneTransitionManager;
 
-public class CommanderPopupController : PopupController
+public class CommanderPopupController : BridaFen.MVP.PopupController<CommanderPopupModel>
 {
 	public StatsInitializer statsInitializer;
 	public PopupCommanderInitializer commanderInitializer;

@@ -110,7 +110,7 @@ public class CommanderSceneController : BBSceneController<CommanderSceneModel> {
 		grungeButtonPrefab.name = button.Name;
 	}
 
-	void LoadSelectionScreen(CharacterSelectionModel model)
+	void LoadSelectionScreen(SelectionModel model)
 	{
 		SceneTransitionManager.PushToScene(SceneRegistry.Scene.SelectionScene, model, true);
 	}

@@ -106,6 +106,14 @@ public class CommanderSelectionInitializer : MonoBehaviour
 		statsLabel.text = GetStatBySortMode(sortMode);
 	}
 	
+	/// <summary>
+	/// The older lists' form: the squad label is shown and the player's own squads are read.
+	/// </summary>
+	public void Initialize(CharacterStats stats, Action<CharacterStats> onClick, bool isCharacterAvailable, bool disableInBattle, bool isInCombat, bool showPvp, string sortMode)
+	{
+		Initialize(stats, isCharacterAvailable, disableInBattle, isInCombat, true, showPvp, sortMode, null, onClick);
+	}
+
 	private void OnButtonClick()
 	{
 		if (onClick != null)

@@ -1,3 +1,4 @@
+using BridaFen.Supernova.Client;
 using BridaFen.SceneTransitionManager;
 
 /// <summary>

@@ -268,6 +268,23 @@ public class EquipmentManager : Singleton<EquipmentManager> {
         MVPStack.Instance.Push(new Popup(popup, popup.scene));
     }
 
+    /// <summary>
+    /// The older screens' equip, into the commander's first slot.
+    /// </summary>
+    public static void Equip(EquipmentStats stats, int characterId, Action next)
+    {
+        Equip(stats, 0, characterId, next);
+    }
+
+    /// <summary>
+    /// The older selection list's choice: equip it on the commander and go back, or sell it and
+    /// reload the list.
+    /// </summary>
+    public static void SelectEquipment(int characterId, EquipmentStats stats, SelectionSceneController scene)
+    {
+        SelectEquipment(stats, () => Equip(stats, characterId, BridaFen.SceneTransitionManager.SceneTransitionManager.PopScene), scene.ReloadItems);
+    }
+
     public static void SelectEquipment(EquipmentStats stats, Action onEquip, Action onSell)
     {
         var popup = EquipmentPopupModel.EquipmentSellEquipModel(stats, onEquip, () => { ConfirmSell(stats, onSell); });

@@ -48,6 +48,16 @@ public abstract partial class EquipmentSelectionModel<T> : SelectionModel where 
 	}
 	
 	/// <summary>
+	/// A new card for each item; a click goes to the selection handler.
+	/// </summary>
+	private GameObject BuildEquipment(EquipmentStats equipment, string sortMode)
+	{
+		var cardObj = Instantiate(SceneController.equipmentPrefab) as GameObject;
+		cardObj.GetComponent<EquipmentSelectionInitializer>().Initialize(equipment, true, sortMode, SelectionHandler.OnClick);
+		return cardObj;
+	}
+
+	/// <summary>
 	/// Unlike the commander list, no secondary name order is applied, so equal entries can change
 	/// places between sorts.
 	/// </summary>

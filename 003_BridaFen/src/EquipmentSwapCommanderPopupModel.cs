@@ -4,23 +4,15 @@ using BridaFen.MVP;
 using ThriftMasterData;
 
 /// <summary>
-/// Asks to confirm moving all equipment onto the chosen commander; shown only for a commander
-/// that can be edited now.
+/// Asks to confirm moving all equipment onto the chosen commander (the commander popup's assign
+/// button confirms); shown only for a commander that can be edited now.
 /// </summary>
-public class EquipmentSwapCommanderPopupModel : PopupModel
+public class EquipmentSwapCommanderPopupModel : CommanderPopupModel
 {
-	public IGamerCharacterStats CharacterStats { get; private set; }
-	public string SquadLabelText { get; private set; }
-	public List<RaceMatchBonus> RaceBoosts { get; private set; }
-	public Action OnConfirm { get; private set; }
-
 	public EquipmentSwapCommanderPopupModel(IGamerCharacterStats stats, string squadLabelText, List<RaceMatchBonus> raceBoosts, Action onConfirm)
+		: base(stats as CharacterStats, squadLabelText, raceBoosts)
 	{
-		scene = SceneName.CommanderDetailedPopupScene;
-		CharacterStats = stats;
-		SquadLabelText = squadLabelText;
-		RaceBoosts = raceBoosts;
-		OnConfirm = onConfirm;
+		OnAssignClick = onConfirm;
 	}
 
 	/// <summary>

@@ -9,6 +9,8 @@ public partial class Gamer
   /// <summary>A squad as the older selection screens hold it (SelectionInfo, SquadManager).</summary>
   public class Deck : global::Deck
   {
+    /// <summary>The skill cooldown of each slot's commander, -1 for an empty slot; null when not tracked.</summary>
+    public int[] Cooldowns { get; set; }
   }
 
   [JsonIgnore]

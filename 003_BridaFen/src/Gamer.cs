@@ -197,6 +197,11 @@ public partial class Gamer
     get { return StageId > 0; }
   }
 
+  /// <summary>The older screens' name for IsInStage.</summary>
+  public bool IsInCombat {
+    get { return IsInStage; }
+  }
+
   /// <summary>The PvP match the player is queued in or fighting; null when none.</summary>
   [JsonProperty("pvpId")]
   public string PvpId { get; set; }

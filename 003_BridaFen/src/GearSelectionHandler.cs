@@ -1,3 +1,4 @@
+using BridaFen.Supernova.Client;
 using System.Collections.Generic;
 using BridaFen.SceneTransitionManager;
 

@@ -12,6 +12,10 @@ public class GearSelectionModel : EquipmentSelectionModel<GearSelectionHandler>
 		SelectionHandler = new GearSelectionHandler(this);
 	}
 	
+	public GearSelectionModel() : this(null)
+	{
+	}
+
 	public override string Title { get { return "Select Gear"; } }
 	public override string ItemText
 	{

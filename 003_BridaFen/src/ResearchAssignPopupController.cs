@@ -7,7 +7,7 @@ using BridaFen.Supernova.Client;
 /// Confirms a commander assignment for research; both buttons close the popup before the model's
 /// callback runs.
 /// </summary>
-public class ResearchAssignPopupController : PopupController
+public class ResearchAssignPopupController : BridaFen.MVP.PopupController<ResearchAssignPopupModel>
 {
     public StatsInitializer statsInitializer;
     public CommanderSelectionInitializer commanderInitializer;
@@ -16,7 +16,7 @@ public class ResearchAssignPopupController : PopupController
 
     private ResearchAssignPopupModel model;
 
-    private void Start()
+    protected override void OnModelChanged()
     {
         model = sceneModel as ResearchAssignPopupModel;
         statsInitializer.Initialize(model.CharacterStats);

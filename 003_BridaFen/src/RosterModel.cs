@@ -14,6 +14,13 @@ public class RosterModel : CharacterSelectionModel<RosterHandler>
 		SelectionHandler = new RosterHandler(this);
 	}
 	
+	/// <summary>
+	/// The whole roster, with no squad slot chosen.
+	/// </summary>
+	public RosterModel() : this(new SelectionInfo())
+	{
+	}
+
 	public override bool ShowSquadLabel { 
 		get {
 			return true;

@@ -34,6 +34,12 @@ public abstract class SelectionModel : SceneModel, IReusableGridModel
 	}
 	
 	public SelectionSceneController SceneController { get; set; }
+
+	protected static UnityEngine.Object Instantiate(UnityEngine.Object original)
+	{
+		return UnityEngine.Object.Instantiate(original);
+	}
+
 	/// <summary>
 	/// Settable so a model can turn it on at construction, as RosterModel does.
 	/// </summary>

@@ -11,6 +11,8 @@ public class SelectionSceneController : BBSceneController<SelectionModel> {
 	
 	public UILabel title;
 	public GameObject cellPrefab;
+	public GameObject characterPrefab;
+	public GameObject equipmentPrefab;
 	public UILabel itemCount;
 	public GameObject remove;
 	public UIPopupList sortButton;

@@ -51,6 +51,9 @@ public class SoulSelectionModel : EquipmentSelectionModel<SoulSelectionHandler> 
 		SelectionHandler = new SoulSelectionHandler(this);
 	}
 
+	public SoulSelectionModel() : this(null){
+	}
+
 	override public string Title{
 		get{
 			return "Select Soul";

@@ -54,7 +54,7 @@ public class TrainDetailsSceneController : CommanderSceneControllerBase
 		model.CharacterStats.GetLevelFromXp(model.CharacterStats.Xp, out level, out startXp, out nextXp);
 
 		int currentMaxXp = nextXp - startXp;
-		int currentXp = model.CharacterStats.XpGainCurrentLevel;
+		int currentXp = (int)model.CharacterStats.XpGainCurrentLevel;
 
 		// The bar shows progress within the current level. For example, 30 XP into a level
 		// spanning 100 to 200 gives 0.3.
@@ -66,7 +66,7 @@ public class TrainDetailsSceneController : CommanderSceneControllerBase
 		if (isMaximumLevel) {
 			necessaryGold.text = string.Empty;
 		} else {
-			cost = GetCost(model.CharacterStats.XpToNextLevel, model.CharacterStats.Character.Rarity);
+			cost = GetCost((int)model.CharacterStats.XpToNextLevel, model.CharacterStats.Character.Rarity);
 			necessaryGold.text = cost.ToString("F0");
 		}
 

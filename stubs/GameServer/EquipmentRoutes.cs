@@ -1,4 +1,4 @@
-// Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
+// Stand-in for the game server's equipment endpoints: equip, unequip and swap souls and gear
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
 // are the master data's Souls and Gear rows (data/master.json); several at once for the multi-sell (/gear/sell_gears,
 // /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
@@ -48,6 +48,29 @@ namespace GameServer
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
 				return Unequip(gamer, RosterRoutes.Owned(gamer, (int)body["char_id"]), uuid => true);
+			});
+			s.Route("POST /equipment/swapAll", (user, request, body) =>
+			{
+				// The two commanders trade everything they wear, slot for slot.
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JObject[] pair = { RosterRoutes.Owned(gamer, (int)body["char_id_1"]), RosterRoutes.Owned(gamer, (int)body["char_id_2"]) };
+				JObject[] before = pair.Select(c => (JObject)c["equipments"] ?? new JObject()).ToArray();
+				var changes = new JObject { ["characters"] = new JObject() };
+				for (int i = 0; i < 2; i++)
+				{
+					JObject after = before[1 - i];
+					pair[i]["equipments"] = after;
+					var equipments = new JObject(before[i].Properties().Select(p => new JProperty(p.Name, null)));
+					foreach (JProperty slot in after.Properties())
+					{
+						JObject item = Item(gamer, (int)slot.Value["type"], (int)slot.Value["uuid"]);
+						item["equippedBy"] = pair[i]["characterId"];
+						changes.Merge(Change(slot.Value["type"], item));
+						equipments[slot.Name] = slot.Value.DeepClone();
+					}
+					changes["characters"][(string)pair[i]["characterId"]] = new JObject { ["equipments"] = equipments };
+				}
+				return RosterRoutes.Updated(gamer, changes);
 			});
 			s.Route("POST /soul/sell", (user, request, body) => Sell(s, user, "souls", "Souls", (int)body["soul_uuid"]));
 			s.Route("POST /gear/sell", (user, request, body) => Sell(s, user, "gear", "Gear", (int)body["gear_uuid"]));
