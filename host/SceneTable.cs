@@ -29,6 +29,8 @@ public static class SceneTable
 		Add("EquipmentPopupScene", typeof(EquipmentPoupController));
 		Add("EquipmentRosterScene", typeof(EquipmentRosterSceneController), typeof(InventoryExpansionController), typeof(EquipmentMultiSellController));
 		Add("EquipmentSelectionScene", typeof(EquipmentSelectionSceneController));
+		Add("EventProgressScene", typeof(EventProgressSceneController));
+		Add("EventRewardsListScene", typeof(EventRewardsListSceneController));
 		Add("EventCutinPopupScene", typeof(EventCutinPopupController));
 		Add("GachaListScene", typeof(GachaListSceneController));
 		Add("GachaResultsScene", typeof(GachaResultSceneController));
@@ -43,10 +45,14 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
+		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
+		Add("NewsListScene", typeof(NewsListSceneController));
+		Add("NewsScene", typeof(NewsSceneController));
+		Add("news_7", typeof(NewsAssetBundleSceneController));
 		Add("PermanenceItemsPopupScene", typeof(PermanenceItemsPopupController));
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
@@ -75,7 +81,7 @@ public static class SceneTable
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
-		Add("StageResultPopupScene", typeof(StageResultsPopupController));
+		Add("StageResultPopupScene", typeof(StageResultsPopupController), typeof(StageResultPopupStars));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
@@ -96,6 +102,21 @@ public static class SceneTable
 	static void Add(string scene, params Type[] controllers)
 	{
 		Engine.Scenes[scene] = controllers;
+	}
+}
+
+/// <summary>The stage result popup's five stars (the most a stage has), as its scene file holds them.</summary>
+public class StageResultPopupStars : MonoBehaviour
+{
+	void Awake()
+	{
+		var stars = new GameObject[5];
+		for (int i = 0; i < stars.Length; i++)
+		{
+			stars[i] = new GameObject("star" + (i + 1));
+			stars[i].transform.SetParent(transform, false);
+		}
+		typeof(StageResultsPopupController).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<StageResultsPopupController>(), stars);
 	}
 }
 
