@@ -15,6 +15,7 @@ public static class SceneTable
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
+		Add("ChatPopupScene", typeof(ChatPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
 		Add("CommanderDetailedPopupScene", typeof(CommanderPopupController), typeof(ResearchAssignPopupController));
@@ -57,6 +58,7 @@ public static class SceneTable
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
 		Add("RaidBossDetailPopupScene", typeof(RaidBossDetailPopupController));
