@@ -306,6 +306,24 @@ public class CommanderTests : RosterTest
 		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
 	}
 
+	[Fact]
+	public void AutoEquipOnTheDetailsScreenFillsTheSlotsWithTheBestPiecesForThePickedStat()
+	{
+		// Soul 7 (10 HP) and gear 1 (10 attack) unworn; 101 has two empty slots.
+		LogInWith("{ characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
+			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }");
+		var details = OpenDetailsFromRoster(101);
+		details.equipmentController.OnAutoEquip();
+		var popup = TopView<AutoEquipPopupController>();
+		popup.OnStatSelect((int)Const.Stats.Attack);
+		popup.OnOk();
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 101 && Gamer.Souls["1"].EquippedBy == 101, 2);
+
+		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
+		Assert.Equal(101, (int)state["souls"]["1"]["equippedBy"]);
+	}
+
 	// A refused request ends in the force-restart popup, after which the client sends nothing
 	// more: each refusal is the last request of its test.
 	[Fact]

@@ -167,6 +167,68 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 	}
 	[Fact]
+	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
+	{
+		LogInWith(Armory);
+		for (int uuid = 10; uuid < 15; uuid++)
+		{
+			state["souls"][uuid.ToString()] = JObject.Parse("{ id: 7, equippedBy: 0, uuid: " + uuid + " }");
+		}
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		// As SceneRouter.ToEquipmentConvert builds the souls' convert model and its slots take the souls.
+		var model = new EquipmentConvertSceneModel(Const.ProductType.Soul);
+		for (int i = 0; i < 5; i++)
+		{
+			model.SetMaterialAtIndex(i, new SoulStats(Gamer.Souls[(10 + i).ToString()]));
+		}
+		EquipmentStats crafted = null;
+		model.Convert(result => crafted = result);
+		Engine.Run(2000, () => crafted != null, 2);
+
+		Assert.Equal("Bright Soul", crafted.Name);
+		Assert.Equal(4600, Gamer.Gold);
+		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
+	}
+
+	/// <summary>The squads screen as the commander route opens it, 101 in the first squad.</summary>
+	SquadSceneController OpenSquads(string gamerJson)
+	{
+		LogInWith(gamerJson);
+		SceneRouter.ToCommanderScene();
+		return TopView<SquadSceneController>();
+	}
+
+	[Fact]
+	public void TheSquadsUnequipButtonTakesOffEveryCommandersGear()
+	{
+		var squads = OpenSquads("{ gold: 5000, characters: { '101': { characterId: 101, levelMax: 5, equipments: { '0': { type: 2, uuid: 2 } } } }, "
+			+ "gear: { '2': { id: 1, uuid: 2, equippedBy: 101 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
+		squads.OnUnequipAllCommanders();
+		TopView<AutoUnequipPopUpController>().OnGearSelect();
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+
+		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
+		Assert.Empty(Gamer.Characters["101"].Equipments);
+	}
+
+	[Fact]
+	public void TheSquadsAutoButtonEquipsTheSquadsCommandersWithTheBestPieces()
+	{
+		var squads = OpenSquads("{ gold: 5000, characters: { '101': { characterId: 101, levelMax: 5 } }, "
+			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
+		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
+		{
+			Singleton<TutorialController>.Instance.CompleteStep(step);
+		}
+		squads.AutoSetDeck();
+		TopView<AutoSelectPopupController>().OnGearSelect();
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 101 && Gamer.Souls["1"].EquippedBy == 101, 2);
+
+		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
+		Assert.Equal(2, Gamer.Characters["101"].Equipments.Count);
+	}
+
+	[Fact]
 	public void PickingASoulForTheCommandersStatSlotSacrificesItAfterConfirming()
 	{
 		LogInWith(Armory);

@@ -2,7 +2,9 @@
 // (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
 // are the master data's Souls and Gear rows (data/master.json); several at once for the multi-sell (/gear/sell_gears,
 // /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
-// crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting).
+// crafting five gear or souls of one rarity into one of the next (/gear/craftGear, /soul/craftSoul;
+// GearCrafting, SoulCrafting); auto-equip fills a commander's empty slots, or those of every
+// commander of a deck type's squads, with the best unworn pieces.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -91,42 +93,39 @@ namespace GameServer
 				gamer["gold"] = (long)gamer["gold"] + quantity * (int)price["GoldPrice"];
 				return RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["items"] = new JObject { [itemId] = item.DeepClone() } });
 			});
-			s.Route("POST /gear/craftGear", (user, request, body) =>
+			s.Route("POST /gear/craftGear", (user, request, body) => Craft(s, user, body, 2));
+			s.Route("POST /soul/craftSoul", (user, request, body) => Craft(s, user, body, 1));
+			s.Route("POST /equipment/autoEquipAll", (user, request, body) =>
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
-				JToken rules = s.Data("master.json");
-				var materials = body["uuids"].Select(u => Item(gamer, 2, (int)u)).ToList();
-				var rarities = materials.Select(m => (int)rules["Gear"][(string)m["id"]]["Rarity"]).Distinct().ToList();
-				if (materials.Count != 5 || rarities.Count != 1 || materials.Any(m => ((int?)m["equippedBy"] ?? 0) != 0))
+				var changes = new JObject();
+				AutoEquip(s, gamer, RosterRoutes.Owned(gamer, (int)body["char_id"]), StatNames[(int)body["sort_attribute"]], changes);
+				return RosterRoutes.Updated(gamer, changes);
+			});
+			s.Route("POST /equipment/autoEquipAllCommanders", (user, request, body) =>
+			{
+				// Every commander of the deck type's squads, by their total of the four stats.
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				var changes = new JObject();
+				string decks = new[] { "decks", "decks", "pvpDecks", "ugsDecks", "platoonDecks", "raidDecks" }.ElementAtOrDefault((int?)body["deckType"] ?? 0) ?? "decks";
+				foreach (int id in (gamer[decks]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Select(t => (int)t).Where(id => id != 0).Distinct().ToList())
 				{
-					throw new ServerError(400, 4005, "five unworn gear of one rarity are needed");
+					if (gamer["characters"][id.ToString()] is JObject character)
+					{
+						AutoEquip(s, gamer, character, null, changes);
+					}
 				}
-				JToken crafting = rules["GearCrafting"].FirstOrDefault(c => (int)c["Rarity"] == rarities[0]);
-				JProperty result = ((JObject)rules["Gear"]).Properties().FirstOrDefault(g => (int)g.Value["Rarity"] == rarities[0] + 1);
-				int cost = crafting == null ? 0 : (int)crafting["CraftingCost"];
-				if (crafting == null || result == null || (long)gamer["gold"] < cost)
+				return RosterRoutes.Updated(gamer, changes);
+			});
+			s.Route("POST /equipment/unequipAllCommanders", (user, request, body) =>
+			{
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				var changes = new JObject();
+				foreach (JObject character in ((JObject)gamer["characters"]).Values().ToList())
 				{
-					throw new ServerError(400, 4006, "can't craft gear of rarity " + rarities[0]);
+					changes.Merge(Unequip(gamer, character, uuid => true)["result"]["updated"]["Gamer"][0]);
 				}
-				var gear = (JObject)gamer["gear"];
-				int next = gear.Properties().Max(g => int.Parse(g.Name)) + 1;
-				var changed = new JObject();
-				foreach (JObject m in materials)
-				{
-					gear.Remove((string)m["uuid"]);
-					changed[(string)m["uuid"]] = null;
-				}
-				gamer["gold"] = (long)gamer["gold"] - cost;
-				// A failed try (SuccessRate below 1, by chance) keeps the materials' loss and gives nothing.
-				int crafted = 0;
-				if (new System.Random().NextDouble() < (double)crafting["SuccessRate"])
-				{
-					crafted = next;
-					gear[crafted.ToString()] = changed[crafted.ToString()] = new JObject { ["id"] = int.Parse(result.Name), ["uuid"] = crafted, ["equippedBy"] = 0 };
-				}
-				JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], ["gear"] = changed });
-				reply["result"]["craftedUuid"] = crafted;
-				return reply;
+				return RosterRoutes.Updated(gamer, changes);
 			});
 			s.Route("POST /soul/sacrifice", (user, request, body) =>
 			{
@@ -150,6 +149,82 @@ namespace GameServer
 				reply["result"]["newlyAwakened"] = !wasAwakened && (bool)character["awakened"];
 				return reply;
 			});
+		}
+
+		/// <summary>
+		/// Crafts five unworn gear (type 2) or souls (type 1) of one rarity into one of the next, for
+		/// the GearCrafting or SoulCrafting cost of that rarity.
+		/// </summary>
+		static JObject Craft(LocalGameServer s, string user, JObject body, int type)
+		{
+			JObject gamer = RosterRoutes.Gamer(s, user);
+			JToken rules = s.Data("master.json");
+			string map = type == 1 ? "souls" : "gear", table = type == 1 ? "Souls" : "Gear";
+			var materials = body["uuids"].Select(u => Item(gamer, type, (int)u)).ToList();
+			var rarities = materials.Select(m => (int)rules[table][(string)m["id"]]["Rarity"]).Distinct().ToList();
+			if (materials.Count != 5 || rarities.Count != 1 || materials.Any(m => ((int?)m["equippedBy"] ?? 0) != 0))
+			{
+				throw new ServerError(400, 4005, "five unworn " + map + " of one rarity are needed");
+			}
+			JToken crafting = rules[type == 1 ? "SoulCrafting" : "GearCrafting"].FirstOrDefault(c => (int)c["Rarity"] == rarities[0]);
+			JProperty result = ((JObject)rules[table]).Properties().FirstOrDefault(g => (int)g.Value["Rarity"] == rarities[0] + 1);
+			int cost = crafting == null ? 0 : (int)crafting["CraftingCost"];
+			if (crafting == null || result == null || (long)gamer["gold"] < cost)
+			{
+				throw new ServerError(400, 4006, "can't craft " + map + " of rarity " + rarities[0]);
+			}
+			var changed = new JObject();
+			foreach (JObject m in materials)
+			{
+				((JObject)gamer[map]).Remove((string)m["uuid"]);
+				changed[(string)m["uuid"]] = null;
+			}
+			gamer["gold"] = (long)gamer["gold"] - cost;
+			// A failed try (SuccessRate below 1, by chance) keeps the materials' loss and gives nothing.
+			int crafted = 0;
+			if (new System.Random().NextDouble() < (double)crafting["SuccessRate"])
+			{
+				JObject piece = RosterRoutes.AddEquipment(gamer, map, int.Parse(result.Name));
+				crafted = (int)piece["uuid"];
+				changed[crafted.ToString()] = piece.DeepClone();
+			}
+			JObject reply = RosterRoutes.Updated(gamer, new JObject { ["gold"] = gamer["gold"], [map] = changed });
+			reply["result"]["craftedUuid"] = crafted;
+			return reply;
+		}
+
+		static readonly string[] StatNames = { "Hp", "Attack", "Defense", "Wisdom" };
+
+		/// <summary>
+		/// Fills the commander's empty slots (its master NumberOfEquipmentSlots) with the unworn
+		/// souls and gear that are best in the stat (all four summed when stat is null).
+		/// </summary>
+		static void AutoEquip(LocalGameServer s, JObject gamer, JObject character, string stat, JObject changes)
+		{
+			JToken master = s.Data("master.json");
+			int slotCount = (int?)master["Character"][(string)character["characterId"]]?["NumberOfEquipmentSlots"] ?? 0;
+			var slots = (JObject)(character["equipments"] ?? (character["equipments"] = new JObject()));
+			System.Func<string, JObject, int> value = (table, item) => (stat == null ? StatNames : new[] { stat })
+				.Sum(name => (int?)master[table][(string)item["id"]]?[name] ?? 0);
+			var free = new[] { ("souls", "Souls", 1), ("gear", "Gear", 2) }
+				.SelectMany(kind => ((JObject)gamer[kind.Item1]).Values().Cast<JObject>()
+					.Where(item => ((int?)item["equippedBy"] ?? 0) == 0)
+					.Select(item => (item, type: kind.Item3, worth: value(kind.Item2, item))))
+				.OrderByDescending(c => c.worth).ToList();
+			var filled = new JObject();
+			for (int slot = 0; slot < slotCount && free.Count > 0; slot++)
+			{
+				if (slots[slot.ToString()] != null)
+				{
+					continue;
+				}
+				var best = free[0];
+				free.RemoveAt(0);
+				best.item["equippedBy"] = character["characterId"];
+				slots[slot.ToString()] = filled[slot.ToString()] = new JObject { ["type"] = best.type, ["uuid"] = best.item["uuid"] };
+				changes.Merge(Change(best.type, best.item));
+			}
+			changes.Merge(new JObject { ["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = filled } } });
 		}
 
 		/// <summary>The soul (type 1, EquipmentMasterData.EquipmentType.SOUL) or gear of the uuid.</summary>
