@@ -84,7 +84,7 @@ public class BattleAnimationController : MonoBehaviour
     public IEnumerator ProcessAnimation(BattleAction action, Func<BattleCharacter, ActiveSkill, Const.Team, IEnumerator> getCutinCoroutine)
     {
         ActiveSkill skill = ActiveSkill.GetActiveSkill(action.skillId);
-        BattleUnit actor = this.GetBattleUnitByTeamAndIndex(action.actorTeam, action.selfDeckIndex) as BattleUnit;
+        BattleUnit actor = this.GetBattleUnitByTeamAndIndex(action.actorTeam, action.index) as BattleUnit;
 
         if (actor == null || actor.IsDead)
         {

@@ -55,6 +55,10 @@ public class BattleCharacter : INotifyPropertyChanged
 		set {
 			if (skillCooldown != value) {
 				skillCooldown = value;
+				// Each time the cooldown reaches 0, before the change event.
+				if (skillCooldown == 0) {
+					TutorialController.Instance.AddCondition("Skill Ready");
+				}
 				SendPropertyChanged("SkillCooldown");
 			}
 		}

@@ -1,9 +1,19 @@
 using Pathfinding.Serialization.JsonFx;
 using System.Text;
+using Newtonsoft.Json;
 
-namespace BattleScene {
 	public class BattleAction
 	{
+		/// <summary>
+		/// Values of action; they are compared by name.
+		/// </summary>
+		public enum BattleActionType
+		{
+			atk,
+			skill,
+			disable,
+		}
+
 		[JsonName("actorTeam")]
 		public string actorTeam;
 
@@ -20,7 +30,20 @@ namespace BattleScene {
 		/// JSON key args fills effects, an array of effect groups that ToString flattens in order.
 		/// </summary>
 		[JsonName("args")]
+		[JsonProperty("args")]
 		public BattleActionEffect[][] effects;
+
+		/// <summary>
+		/// One of Const.BattleActionSkillType.
+		/// </summary>
+		public string skillType;
+
+		/// <summary>
+		/// Only an active skill shows the skill cut-in; passive skills and the raid boss attack do not.
+		/// </summary>
+		public bool SkillNeedsCutin {
+			get { return skillType == null || skillType == Const.BattleActionSkillType.ACTIVE; }
+		}
 		
 		
 		public override string ToString() {
@@ -35,4 +58,3 @@ namespace BattleScene {
 			return s.ToString();
 		}
 	}
-}

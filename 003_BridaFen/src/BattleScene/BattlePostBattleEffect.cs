@@ -2,7 +2,6 @@ using UnityEngine;
 using Pathfinding.Serialization.JsonFx;
 using BridaFen.Supernova.Client;
 
-namespace BattleScene {
     /// <summary>
     /// Effects applied after a battle to one unit, found by team and slot index.
     /// </summary>
@@ -18,4 +17,3 @@ namespace BattleScene {
         public BattleActionEffect[] effects;
 
     }
-}
