@@ -317,7 +317,8 @@ public class CommanderTests : RosterTest
 		var popup = TopView<AutoEquipPopupController>();
 		popup.OnStatSelect((int)Const.Stats.Attack);
 		popup.OnOk();
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 101 && Gamer.Souls["1"].EquippedBy == 101, 2);
+		// The reply patches the store on the request's thread: the frames run until both slots are whole.
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true, 2);
 
 		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
 		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
