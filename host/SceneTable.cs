@@ -1,6 +1,7 @@
 // The scenes' content stands in for scene files, which are not written: scene name → the
 // controller component that the scene holds. Only scenes whose controller is in the build.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class SceneTable
@@ -12,7 +13,7 @@ public static class SceneTable
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
-		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
+		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController), typeof(BattleSceneUnitSlots));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
 		Add("ChatPopupScene", typeof(ChatPopupController));
@@ -118,5 +119,27 @@ public class StageResultPopupStars : MonoBehaviour
 			stars[i].transform.SetParent(transform, false);
 		}
 		typeof(StageResultsPopupController).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<StageResultsPopupController>(), stars);
+	}
+}
+
+/// <summary>
+/// The battle scene file's three unit slots a side, which its animation controller shares (it
+/// finds each turn's actor in its own lists of the same slots).
+/// </summary>
+public class BattleSceneUnitSlots : MonoBehaviour
+{
+	void Awake()
+	{
+		var view = GetComponent<BattleSceneController>();
+		view.playerUnits = new[] { 1, 2, 3 }.Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
+		view.opponentUnits = new[] { 1, 2, 3 }.Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
+		ShareUnits(view);
+	}
+
+	public static void ShareUnits(BattleSceneController view)
+	{
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
+		typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
 	}
 }

@@ -6,55 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The PvE battle as the stage map starts it: BattleScene pushed with a fresh PvESceneModel, played
-/// against the server stand-in's /battle/* routes.
+/// The battle's taps (the stage map's battles are played in CampaignServerTests) and its capture rule.
 /// </summary>
 public class BattleTests : GameServerTest
 {
-	[Fact]
-	public void APvEBattleOnTheServersDecksIsWonPaysTheRewardGoldAndPlaysTheServersHpOntoTheEnemies()
-	{
-		LogInToHome();
-		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			Play();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
-	}
-
-	void Play()
-	{
-		// The player stands on campaign stage 101, as the stage map has it when it starts a battle.
-		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-		// The scene file's three unit slots a side (placeholders leave serialized arrays empty).
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
-		var pve = new PvESceneModel();
-		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
-		Engine.Run(3000, () => pve.BattleInitialized(), 2);
-		Assert.True(pve.BattleInitialized());
-		Assert.Contains("BattleScene", Engine.LoadedScenes);
-		Assert.Equal(("player", "enemy"), (pve.playerTeamName, pve.opponentTeamName));
-		Assert.Equal(3, pve.GetBattleCharacters(Const.Team.Player).Length);
-		Assert.Equal(20, pve.GetBattleCharacters(Const.Team.Enemy)[0].HPCurrent);
-
-		int gold = Data("login.json")["gamer"].Value<int>("gold");
-		WaitForInput();
-		TapCommandersUntilTheEnd(pve);
-		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
-		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		// The turns play before the win cut-in: each hit sets its target's HP to the server's value.
-		Engine.Run(3000, () => Engine.LoadedScenes.Contains("EventCutinPopupScene"), 2);
-		Assert.Contains("EventCutinPopupScene", Engine.LoadedScenes);
-		Assert.All(pve.GetBattleCharacters(Const.Team.Enemy), enemy => Assert.Equal(0, enemy.HPCurrent));
-		Assert.All(pve.GetBattleCharacters(Const.Team.Player), player => Assert.Equal(50, player.HPCurrent));
-	}
-
-	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
 	/// <summary>Each turn, every commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.</summary>
 	internal static void TapCommandersUntilTheEnd(BattleBaseModel battle)
 	{
@@ -73,43 +28,11 @@ public class BattleTests : GameServerTest
 		}
 	}
 
+	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
 	internal static void WaitForInput()
 	{
 		var view = Object.FindObjectOfType<BattleSceneController>();
 		Engine.Run(3000, () => view.uiCanvasGroup.interactable && Object.FindObjectsOfType<BattleCommanderSelector>().Any(x => x.name.StartsWith("player_character")), 2);
-	}
-
-	[Fact]
-	public void AForfeitedPvEBattleIsLostWithoutTheRewardGold()
-	{
-		LogInToHome();
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-			Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
-			var pve = new PvESceneModel();
-			MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
-			Engine.Run(3000, () => pve.BattleInitialized(), 2);
-			int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-			// The forfeit button goes out after it has been held for three seconds.
-			Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
-			Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-			Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, pve.GetBattleProgress());
-			Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-			// The lose cut-in ends as its animation's handler ends it (the prefab is blank); the battle goes back to the stage.
-			Engine.Run(3000, () =>
-			{
-				foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-					cutin.Close();
-				return Engine.LoadedScenes.Contains("StageScene");
-			}, 2);
-			Assert.Equal("StageScene", Engine.LoadedScenes.Last());
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
 	}
 
 	[Fact]
@@ -121,25 +44,5 @@ public class BattleTests : GameServerTest
 		Assert.Equal(BattleBaseModel.CaptureState.Success, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 1 }));
 		Assert.Equal(BattleBaseModel.CaptureState.Fail, pve.CheckCapture(new BattleCharacter { id = 12, characterId = 2 }));
 		Assert.Equal(BattleBaseModel.CaptureState.None, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 2 }));
-	}
-
-	/// <summary>Stands in for the battle scene file's unit slots, which the scene's animation controller shares.</summary>
-	internal class UnitSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var view = GetComponent<BattleSceneController>();
-			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			ShareUnits(view);
-		}
-
-		/// <summary>The scene file gives the animation controller its own lists of the same slots; it finds each turn's actor there.</summary>
-		internal static void ShareUnits(BattleSceneController view)
-		{
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-			typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
-			typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
-		}
 	}
 }

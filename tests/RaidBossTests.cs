@@ -298,7 +298,7 @@ public class RaidBossTests : GameServerTest
 			var boss = new GameObject("raid_boss");
 			boss.AddComponent<RaidBossCharacterAnimController>();
 			view.raidBossBattleUnitPrefab.fullCharacter = boss.AddComponent<RaidBossCharacterProxy>();
-			BattleTests.UnitSlots.ShareUnits(view);
+			BattleSceneUnitSlots.ShareUnits(view);
 		}
 	}
 }

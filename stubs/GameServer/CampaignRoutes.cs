@@ -21,7 +21,7 @@ namespace GameServer
 		public const int NotEnoughEnergy = 1027017;
 
 		// Event types of the client's StageEvent.EventType.
-		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5,
+		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
 			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21;
 
 		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
@@ -91,6 +91,9 @@ namespace GameServer
 			}
 			gamer["energy"] = energy - (int)data["energyCost"];
 			gamer["stageId"] = int.Parse(stageId);
+			// The player's unit is the first squad's commanders (commander 1 without a squad).
+			var squad = (gamer["decks"]?["0"]?["chars"] ?? new JArray()).Where(c => (int)c > 0).Take(3)
+				.Select(c => (int)gamer["characters"][(string)c]["characterId"]).ToArray();
 			var stage = new JObject
 			{
 				["_id"] = gamer["id"],
@@ -102,19 +105,46 @@ namespace GameServer
 				["turn"] = 0,
 				["turnLimit"] = data["turnLimit"],
 				["skillPt"] = 0,
-				["units"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["team"] = 1, ["tileId"] = data["startTileId"], ["leaderId"] = 1,
-					["chars"] = new JObject { ["1"] = new JObject { ["id"] = 1, ["charId"] = 1, ["curHP"] = 100, ["maxHP"] = 100, ["lv"] = 1, ["maxLv"] = 10 } } } },
+				["units"] = new JObject { ["1"] = Unit(1, 1, (int)data["startTileId"], 0, squad.Length > 0 ? squad : new[] { 1 }) },
 				["visitedTiles"] = new JArray(data["startTileId"]),
+				["contextBattle"] = new JObject { ["tileId"] = 0 },
 			};
+			// The master data's enemy spawns of the stage stand on their tiles.
+			foreach (var spawn in ((JObject)server.Data("master.json")["EnemySpawn"]).Properties().Select(p => p.Value).Where(x => (string)x["StageId"] == stageId))
+			{
+				int id = ((JObject)stage["units"]).Count + 1;
+				stage["units"][id.ToString()] = Unit(id, 2, (int)spawn["TileId"], (long)spawn["Id"], (int)spawn["EnId1"], (int?)spawn["EnId2"] ?? 0, (int?)spawn["EnId3"] ?? 0);
+			}
 			player["gamerCurrentStage"] = stage;
 			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
 		}
 
+		/// <summary>A unit of the team (1: the player's, 2: an enemy) of the given characters, at campaign.json's unit stats of its team.</summary>
+		JObject Unit(int id, int team, int tileId, long spawnId, params int[] charIds)
+		{
+			var stats = server.Data("campaign.json")["unitStats"][team.ToString()];
+			var chars = new JObject();
+			int leader = 1 + (team - 1) * 10;
+			foreach (var charId in charIds.Where(c => c > 0))
+			{
+				int charKey = leader + chars.Count;
+				chars[charKey.ToString()] = new JObject { ["id"] = charKey, ["charId"] = charId, ["curHP"] = stats["hp"], ["maxHP"] = stats["hp"],
+					["atk"] = stats["atk"], ["def"] = stats["def"], ["lv"] = 1, ["maxLv"] = 10 };
+			}
+			return new JObject { ["id"] = id, ["team"] = team, ["tileId"] = tileId, ["leaderId"] = leader, ["spawnId"] = spawnId, ["chars"] = chars };
+		}
+
+		public static bool Alive(JToken unit)
+		{
+			return ((JObject)unit["chars"]).PropertyValues().Any(c => (int)c["curHP"] > 0);
+		}
+
 		/// <summary>
-		/// A player unit steps to a tile: the goal tile clears the stage; otherwise the turn passes,
-		/// and past the turn limit the stage is lost (a continue can buy it back). Turns are
-		/// half-turns, as the client counts them (GamerCurrentStage.TurnsLeft): a move is the
-		/// player's and the enemy's.
+		/// A player unit steps to a tile: onto a living enemy the battle starts (contextBattle, as
+		/// the client reads it); the goal tile clears the stage; otherwise the turn passes, and past
+		/// the turn limit the stage is lost (a continue can buy it back). Turns are half-turns, as
+		/// the client counts them (GamerCurrentStage.TurnsLeft): a move is the player's and the
+		/// enemy's.
 		/// </summary>
 		JObject Move(string user, System.Net.HttpListenerRequest request, JObject body)
 		{
@@ -132,6 +162,13 @@ namespace GameServer
 			}
 			var data = server.Data("campaign.json")["stages"][(string)stage["stageId"]];
 			var moved = Event(MovePlayer, new JObject { ["unitId"] = unit["id"], ["prevTileId"] = prevTile, ["nextTileId"] = body["tile_id"] });
+			var enemy = ((JObject)stage["units"]).PropertyValues().FirstOrDefault(u => (int)u["team"] == 2 && (int)u["tileId"] == (int)body["tile_id"] && Alive(u));
+			if (enemy != null)
+			{
+				stage["turn"] = (int)stage["turn"] + 2;
+				stage["contextBattle"] = new JObject { ["tileId"] = body["tile_id"], ["playerId"] = unit["id"], ["enemyId"] = enemy["id"], ["phase"] = "battle", ["attacker"] = 0 };
+				return Events(stage, moved, Event(Battle, null));
+			}
 			if ((int)body["tile_id"] == (int)data["goalTileId"])
 			{
 				stage["st"] = "result";
