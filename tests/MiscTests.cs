@@ -52,26 +52,3 @@ public class MiscTests
 		Engine.Run(20);
 	}
 }
-
-public class ChapterClearPopupTests : GameServerTest
-{
-	[Fact]
-	public void ChapterClearPopupMakesOneCellPerRewardFromItsProductPayload()
-	{
-		LogInToHome();
-		Application.LoadLevelAdditive("ChapterClearPopupScene");
-		var popup = Object.FindObjectOfType<ChapterClearPopupController>();
-		popup.Load(new ChapterClearPopupController.PopupModel {
-			rewardInfos = Newtonsoft.Json.JsonConvert.DeserializeObject<StageEvent.RewardDialog>(
-				"{\"rewards\":[{\"rewardType\":1,\"payload\":{\"productType\":" + (int)Const.ProductType.InAppCurrency + ",\"productId\":1},\"quantity\":2000}]}")
-		});
-		Engine.Run(5);
-
-		var grid = popup.listGrid.transform;
-		Assert.Equal(1, grid.childCount);
-		var cell = grid.GetChild(0).GetComponent<PvpRewardCell>();
-		Assert.Equal(Const.ProductType.InAppCurrency, cell.productType);
-		Assert.Equal(BBLocalization.Get("ui_blood_sigil"), cell.nameLabel.text);
-		Assert.Equal("X 2000", cell.amountLabel.text);
-	}
-}

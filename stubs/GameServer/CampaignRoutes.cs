@@ -22,7 +22,7 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
-			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16;
 
 		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
 		const int ClearStars = 3;
@@ -183,10 +183,25 @@ namespace GameServer
 				int before = (int?)stars[(string)stage["difficulty"]] ?? 0;
 				stars[(string)stage["difficulty"]] = Math.Max(before, ClearStars);
 				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = stars };
-				var win = Event(StageWin, Result(stage, true, firstClear));
-				var reply = before < ClearStars
-					? Events(stage, moved, Event(StarDialog, new JObject { ["earnedStars"] = ClearStars, ["starsBefore"] = before, ["squadEpMultiplier"] = 0 }), win)
-					: Events(stage, moved, win);
+				var result = Result(stage, true, firstClear);
+				var events = new JArray(moved);
+				if (before < ClearStars)
+				{
+					events.Add(Event(StarDialog, new JObject { ["earnedStars"] = ClearStars, ["starsBefore"] = before, ["squadEpMultiplier"] = 0 }));
+				}
+				events.Add(Event(StageWin, result));
+				// The first clear of a region's last stage clears the region (the chapter), with its rewards.
+				var master = server.Data("master.json");
+				if (firstClear && ((JObject)master["Stage"]).PropertyValues().Where(x => (int)x["RegionId"] == (int)result["regionId"]).Max(x => (int)x["Id"]) == (int)stage["stageId"])
+				{
+					result["regionFirstClear"] = true;
+					var rewards = (JArray)server.Data("campaign.json")["regionRewards"][(string)result["regionId"]];
+					// The premium currency (product type 4) is the one kind of reward there.
+					var player = server.Player(user);
+					player["asc"] = ((int?)player["asc"] ?? 0) + rewards.Where(r => (int)r["payload"]["productType"] == 4).Sum(r => (int)r["quantity"]);
+					events.Add(Event(RewardDialog, new JObject { ["rewards"] = rewards }));
+				}
+				var reply = Events(stage, events.Cast<JObject>().ToArray());
 				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
 				if ((int?)data["tutorialStep"] > ((int?)gamer["tutorialStep"] ?? 0))
 				{

@@ -205,13 +205,22 @@ namespace BridaFen.SceneTransitionManager
 			}
 
 			/// <summary>
-			/// An older controller takes its model as soon as the level is loaded, before its Start;
+			/// An older controller or popup takes its model as soon as the level is loaded, before its Start;
 			/// an MVP View once the load has been awaited, as MVP scenes bind it.
 			/// </summary>
 			IEnumerator Load()
 			{
 				AsyncOperation load = Application.LoadLevelAsync(levelName);
-				load.completed += op => receiver = BindLegacy(Model);
+				load.completed += op =>
+				{
+					receiver = BindLegacy(Model);
+					// An older popup (a ModelReceiver, no scene controller) takes its model the same way.
+					var popup = receiver == null ? GameObject.FindObjectOfType<PopupController>() : null;
+					if (popup != null)
+					{
+						popup.Load(Model);
+					}
+				};
 				yield return load;
 				view = GameObject.FindObjectOfType<View>();
 				if (view != null)
