@@ -16,6 +16,7 @@ public static class SceneTable
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController), typeof(BattleSceneUnitSlots));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
+		Add("ChangeUgsMessagePopupScene", typeof(ChangeUgsMessagePopupController));
 		Add("ChatPopupScene", typeof(ChatPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
