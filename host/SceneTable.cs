@@ -20,6 +20,7 @@ public static class SceneTable
 		Add("ChatPopupScene", typeof(ChatPopupController));
 		Add("CollectionScene", typeof(CollectionSceneController));
 		Add("CommanderDetailsScene", typeof(CommanderDetailSceneController));
+		Add("CommanderDetailedPopupScene", typeof(CommanderPopupController), typeof(ResearchAssignPopupController));
 		Add("ContinuePopupScene", typeof(ContinuePopupController));
 		Add("CreditsScene", typeof(CreditsSceneController), typeof(BaseLayoutHandler));
 		Add("CurrencyPopupScene", typeof(CurrencyPopupController));
@@ -79,7 +80,7 @@ public static class SceneTable
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
-		Add("SquadScene", typeof(SquadSceneController));
+		Add("SquadScene", typeof(SquadSceneController), typeof(SquadSceneSquads));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
@@ -142,5 +143,26 @@ public class BattleSceneUnitSlots : MonoBehaviour
 		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 		typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
 		typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
+	}
+}
+
+/// <summary>The squad scene's three squads of five commander slots, as its scene file holds them.</summary>
+public class SquadSceneSquads : MonoBehaviour
+{
+	void Awake()
+	{
+		var squads = new SquadInitializer[3];
+		for (int i = 0; i < squads.Length; i++)
+		{
+			squads[i] = new GameObject("squad" + (i + 1)).AddComponent<SquadInitializer>();
+			squads[i].transform.SetParent(transform, false);
+			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
+			for (int j = 0; j < 5; j++)
+			{
+				squads[i].commanderInitializers[j] = new GameObject("slot" + (j + 1)).AddComponent<SquadCommanderInitializer>();
+				squads[i].commanderInitializers[j].transform.SetParent(squads[i].transform, false);
+			}
+		}
+		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<SquadSceneController>().squadController, squads);
 	}
 }

@@ -5,8 +5,8 @@
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
 // /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
 // last claimed before today (UTC): the day goes up by one and the campaign's reward of that day
-// (master data DailyBonusReward → Reward) comes as its claim gift; past the calendar's last day
-// nothing more is claimed.
+// (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift; past
+// the calendar's last day nothing more is claimed.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,14 +32,15 @@ namespace GameServer
 				long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
 				var results = new JArray();
 				var gifts = new JArray();
+				var changed = new JObject { ["id"] = gamer["id"] };
 				foreach (var bonus in bonuses.Properties().Select(p => (JObject)p.Value))
 				{
 					if ((long?)bonus["claimedDay"] >= today)
 					{
 						continue;
 					}
-					var day = master["DailyBonusReward"]?.FirstOrDefault(r => (int)r["CampaignId"] == (int)bonus["campaignId"] && (int)r["Day"] == (int)bonus["day"] + 1);
-					if (day == null)
+					var calendar = master["DailyBonusReward"]?.Where(r => (int)r["CampaignId"] == (int)bonus["campaignId"]).ToList();
+					if (calendar == null || (int)bonus["day"] >= calendar.Select(r => (int)r["Day"]).DefaultIfEmpty(0).Max())
 					{
 						// The campaign's calendar is over: no day past it is claimed.
 						continue;
@@ -47,17 +48,20 @@ namespace GameServer
 					bonus["day"] = (int)bonus["day"] + 1;
 					bonus["claimedDay"] = today;
 					results.Add(new JObject { ["hasDayChanged"] = true, ["campaignId"] = bonus["campaignId"] });
-					var reward = master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
+					var day = calendar.FirstOrDefault(r => (int)r["Day"] == (int)bonus["day"]);
+					var reward = day == null ? null : master["Reward"].FirstOrDefault(r => (long)r["RewardId"] == (long)day["RewardId"]);
 					if (reward != null)
 					{
+						RosterRoutes.Grant(s, gamer, (int)reward["ProductType"], (int)reward["ProductId"], (int)reward["Quantity"], changed);
 						gifts.Add(new JObject { ["id"] = gifts.Count + 1, ["type"] = reward["ProductType"], ["value"] = reward["ProductId"], ["quantity"] = reward["Quantity"] });
 					}
 				}
+				changed["dailyBonuses"] = bonuses.DeepClone();
 				return LocalGameServer.Result(new JObject
 				{
 					["gamerSync"] = player["gamerSync"],
 					["dailyBonus"] = new JObject { ["claimResults"] = results, ["claimGifts"] = gifts },
-					["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["dailyBonuses"] = bonuses.DeepClone() }) }
+					["updated"] = new JObject { ["Gamer"] = new JArray(changed) }
 				});
 			});
 		}
