@@ -39,6 +39,8 @@ public static class Program
 		Engine.Reset();
 		ForgetSingletons();
 		SceneTable.Register();
+		// The SDK's web channel (billing, support) talks to the server the client is set to.
+		SELLEVAN.Internal.Web.SDKWebUtil.BaseUrl = AppConfig.GetEnvUrl;
 		Application.LoadLevel(scene);
 	}
 

@@ -53,20 +53,18 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
-	public void SpinDrawsFromTheOfferPoolAndAddsTheDrawnCommandersToTheGamer()
+	public void PremiumPactChargesItsPriceOnTheLedgerAndDrawsFromTheOfferPool()
 	{
 		LogInToHome();
-		int before = SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count;
+		BuyPremium(60);
+		var gacha = OpenGacha();
+		gacha.OnItemSelected(Offer(gacha, 11));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
 
-		var spin = Spin(1, 1);
-
-		Assert.True(spin.Success);
+		// The 50-sigil pact leaves 10 of the 60 on the server's one ledger.
+		Assert.Equal(10, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
 		var pool = Data("gacha.json")["pools"]["11"].Select(p => (int)p["productId"]).ToList();
-		GachaResponse.GachaResult drawn = Assert.Single(spin.Result.GachaResults);
-		Assert.Contains(drawn.ProductId, pool);
-		var characters = SuperNovaModelManager.Instance.Get<Gamer>().Characters;
-		Assert.Equal(before + 1, characters.Count);
-		Assert.Contains(characters.Values, c => c.CharacterId == drawn.ProductId);
+		Assert.Contains(Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Characters.Values).CharacterId, pool);
 	}
 
 	[Fact]

@@ -93,6 +93,19 @@ public abstract class GameServerTest : IDisposable
 		return UnityEngine.Object.FindObjectsOfType<T>(includeInactive).Single(v => v.StackItem == stack.Peek());
 	}
 
+	/// <summary>
+	/// The test pays the store for amount of premium currency (its own BankTestHook answer): the
+	/// billing stand-in credits the server's ledger, as a paid purchase does.
+	/// </summary>
+	protected static void BuyPremium(int amount)
+	{
+		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = bundle => null;
+		bool done = false;
+		new SELLEVAN.Bank.VCBundle("test.sigils", amount, "", "").Purchase((wallet, error) => done = true);
+		Engine.Run(2000, () => done, 2);
+		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = null;
+	}
+
 	protected T Request<T>(string path) where T : class
 	{
 		T result = null;

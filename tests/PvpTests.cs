@@ -263,29 +263,21 @@ public class PvpTests : GameServerTest
 	public void AnEmptyPvpEnergyIsRefilledForPremiumCurrencyBeforeTheSearch()
 	{
 		LogInToHome();
-		server.Player(User)["asc"] = 7;
+		BuyPremium(7);
 		server.Player(User)["gamer"]["battleEnergy"] = 0;
 		Gamer.BattleEnergy = 0;
-		SELLEVAN.Bank.BankTestHook.Balance = 7;
-		try
-		{
-			bool searched = false, aborted = false;
-			// As the PvP lobby starts a search that costs one battle energy, its refill at 5.
-			var start = new StartEnergyBattle(() => searched = true, "/purchase/pvpEnergy", () => 1, () => Gamer.BattleEnergy, () => 5, () => aborted = true);
-			start.Begin(null);
-			TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-			UnityEngine.Engine.Run(2000, () => aborted, 2);
+		bool searched = false, aborted = false;
+		// As the PvP lobby starts a search that costs one battle energy, its refill at 5.
+		var start = new StartEnergyBattle(() => searched = true, "/purchase/pvpEnergy", () => 1, () => Gamer.BattleEnergy, () => 5, () => aborted = true);
+		start.Begin(null);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		UnityEngine.Engine.Run(2000, () => aborted, 2);
 
-			Assert.False(searched);
-			Assert.Equal(10, Gamer.BattleEnergy);
-			Assert.Equal(2, (int)server.Player(User)["asc"]);
-			start.Begin(null);
-			Assert.True(searched);
-		}
-		finally
-		{
-			SELLEVAN.Bank.BankTestHook.Balance = 0;
-		}
+		Assert.False(searched);
+		Assert.Equal(10, Gamer.BattleEnergy);
+		Assert.Equal(2, (int)server.Player(User)["asc"]);
+		start.Begin(null);
+		Assert.True(searched);
 	}
 
 	[Fact]

@@ -237,31 +237,23 @@ public class RaidBossTests : GameServerTest
 	{
 		var preBattle = OpenPreBattle("rb2");
 		server.Player(User)["gamer"]["raidBossEnergy"] = 0;
-		server.Player(User)["asc"] = 12;
+		BuyPremium(12);
 		Gamer.RaidBossEnergy = 0;
-		SELLEVAN.Bank.BankTestHook.Balance = 12;
-		try
-		{
-			preBattle.OnFight1();
-			var stack = MVPStack.Instance;
-			System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
-				Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
-			Engine.Run(2000, () => popup() != null, 2);
-			popup().OnRightButton();
-			// The refill starts no fight: the screen takes taps again once it is paid.
-			Engine.Run(2000, () => !Field<bool>(preBattle, "_startingStage"), 2);
+		preBattle.OnFight1();
+		var stack = MVPStack.Instance;
+		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
+			Object.FindObjectsOfType<BridaFen.SceneTransitionManager.StandardPopupController>().FirstOrDefault(v => v.StackItem == stack.Peek());
+		Engine.Run(2000, () => popup() != null, 2);
+		popup().OnRightButton();
+		// The refill starts no fight: the screen takes taps again once it is paid.
+		Engine.Run(2000, () => !Field<bool>(preBattle, "_startingStage"), 2);
 
-			Assert.Equal(3, Gamer.RaidBossEnergy);
-			Assert.Equal(2, (int)server.Player(User)["asc"]);
-			Assert.Equal(SceneName.RaidBossPreBattleScene, MVPStack.Instance.CurrentScene);
-			preBattle.OnFight3();
-			Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.BattleScene, 2);
-			Assert.Equal(0, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
-		}
-		finally
-		{
-			SELLEVAN.Bank.BankTestHook.Balance = 0;
-		}
+		Assert.Equal(3, Gamer.RaidBossEnergy);
+		Assert.Equal(2, (int)server.Player(User)["asc"]);
+		Assert.Equal(SceneName.RaidBossPreBattleScene, MVPStack.Instance.CurrentScene);
+		preBattle.OnFight3();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.BattleScene, 2);
+		Assert.Equal(0, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
 	}
 
 	[Fact]

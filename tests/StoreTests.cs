@@ -38,7 +38,7 @@ public class StoreTests : GameServerTest, IDisposable
 		Engine.Run(200, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel && !Singleton<MVPStack>.Instance.IsLoading, 2);
 
 		Assert.IsType<CurrencyPopupModel>(Singleton<MVPStack>.Instance.Peek().Model);
-		Assert.Equal(0, BankTestHook.Balance);
+		Assert.Null(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<ASCBalance>()?.Balance ?? 0);
 		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 	}
@@ -49,7 +49,7 @@ public class StoreTests : GameServerTest, IDisposable
 		LogInToHome();
 		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		Purchase pack = Purchase.GetGoldPurchases()[0];
-		BankTestHook.Balance = pack.AscCost;
+		BuyPremium(pack.AscCost);
 		ASCBalance.SyncBalance(false);
 		var shop = new GoldShopPopupModel();
 		Singleton<MVPStack>.Instance.Push(new Popup(shop, shop.scene));
@@ -110,7 +110,7 @@ public class StoreTests : GameServerTest, IDisposable
 		LogInToHome();
 		int cap = SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots;
 		int slots = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].Quantity;
-		BankTestHook.Balance = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].AscCost;
+		BuyPremium(SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].AscCost);
 		ASCBalance.SyncBalance(false);
 		ExpandRoster();
 		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == 0, 2);

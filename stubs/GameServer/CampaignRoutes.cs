@@ -4,7 +4,7 @@
 // (/purchase/refillEnergy, /purchase/continue). Stages and abilities come from
 // data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
-// gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
+// gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
 using System;
 using System.Linq;
@@ -292,14 +292,7 @@ namespace GameServer
 		/// <summary>Takes the master price of the purchase from the premium currency; without enough, nothing is bought.</summary>
 		void Pay(string user, string purchaseId)
 		{
-			var player = server.Player(user);
-			int price = (int)server.Data("master.json")["Purchase"][purchaseId]["AscCost"];
-			int balance = (int?)player["asc"] ?? 0;
-			if (balance < price)
-			{
-				throw new ServerError(400, 0, "not enough premium currency");
-			}
-			player["asc"] = balance - price;
+			server.ChargePremium(user, (int)server.Data("master.json")["Purchase"][purchaseId]["AscCost"]);
 		}
 
 		JObject Result(JObject stage, bool cleared, bool firstClear)

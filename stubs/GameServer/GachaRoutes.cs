@@ -1,6 +1,6 @@
 // Stand-in for the game server's gacha endpoints: the offers on show (data/gacha.json) and a spin
-// that charges the offer's item price and draws its spin count from the offer's pool by weight.
-// Premium prices are charged by the billing service, not by this server.
+// that charges the offer's item price, or its premium price on the server's ledger, and draws its
+// spin count from the offer's pool by weight.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -41,6 +41,10 @@ namespace GameServer
 
 			JObject gamer = (JObject)s.Player(user)["gamer"];
 			var changed = new JObject { ["id"] = gamer["id"] };
+			if ((int)offer["paymentType"] == PaymentPremium)
+			{
+				s.ChargePremium(user, (int)offer["price"]);
+			}
 			if ((int)offer["paymentType"] == PaymentCurrency)
 			{
 				string itemId = (string)offer["currencyId"];

@@ -96,6 +96,22 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// Takes the price from the user's premium-currency ledger ("asc", 0 at first; only a paid
+		/// purchase of the billing stand-in credits it, see BankRoutes); a short balance refuses the
+		/// request and takes nothing.
+		/// </summary>
+		public void ChargePremium(string user, int price)
+		{
+			var player = Player(user);
+			int balance = (int?)player["asc"] ?? 0;
+			if (balance < price)
+			{
+				throw new ServerError(400, 0, "not enough premium currency");
+			}
+			player["asc"] = balance - price;
+		}
+
 		/// <summary>The master data version clients must send; another one is answered 409.</summary>
 		public int MasterDataVersion { get; set; }
 
@@ -230,13 +246,15 @@ namespace GameServer
 				}
 				liveTokens.Add(token);
 			}
+			// The SDK's own web channel (billing, support) sends no game versions.
+			bool sdk = path.StartsWith("/bank/") || path.StartsWith("/helpshift/");
 			Version clientVersion;
-			if (!Version.TryParse(request.QueryString["clientVersion"], out clientVersion) || clientVersion < Version.Parse(MinClientVersion))
+			if (!sdk && (!Version.TryParse(request.QueryString["clientVersion"], out clientVersion) || clientVersion < Version.Parse(MinClientVersion)))
 			{
 				Reply(context, 412, new JObject { ["reason"] = "update required", ["androidAppstoreUrl"] = AppstoreUrl });
 				return;
 			}
-			if (request.QueryString["masterVersion"] != MasterDataVersion.ToString())
+			if (!sdk && request.QueryString["masterVersion"] != MasterDataVersion.ToString())
 			{
 				Reply(context, 409, new JObject { ["reason"] = "master data changed", ["masterDataVersion"] = MasterDataVersion });
 				return;

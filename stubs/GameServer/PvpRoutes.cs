@@ -104,13 +104,7 @@ namespace GameServer
 			s.Route("POST /purchase/pvpEnergy", (user, request, body) =>
 			{
 				var player = s.Player(user);
-				int price = (int)s.Data("pvp.json")["energyPrice"];
-				int balance = (int?)player["asc"] ?? 0;
-				if (balance < price)
-				{
-					throw new ServerError(400, 0, "not enough premium currency");
-				}
-				player["asc"] = balance - price;
+				s.ChargePremium(user, (int)s.Data("pvp.json")["energyPrice"]);
 				var gamer = (JObject)player["gamer"];
 				gamer["battleEnergy"] = player["gamerSync"]["maxBattleEnergy"];
 				return LocalGameServer.Result(new JObject { ["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["battleEnergy"] = gamer["battleEnergy"] }) } });

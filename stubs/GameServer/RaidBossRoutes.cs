@@ -41,11 +41,7 @@ namespace GameServer
 			s.Route("POST /purchase/rbBattleEnergy", (user, request, body) =>
 			{
 				var player = s.Player(user);
-				int price = (int)s.Data("master.json")["Purchase"]["20"]["AscCost"];
-				int balance = (int?)player["asc"] ?? 0;
-				if (balance < price)
-					throw new ServerError(400, 0, "not enough premium currency");
-				player["asc"] = balance - price;
+				s.ChargePremium(user, (int)s.Data("master.json")["Purchase"]["20"]["AscCost"]);
 				player["gamer"]["raidBossEnergy"] = player["gamerSync"]["maxRaidBossBattleEnergy"];
 				return Updated(player, new JObject());
 			});

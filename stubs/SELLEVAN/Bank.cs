@@ -1,9 +1,13 @@
 // Stand-in for the SELLEVAN SDK's billing (SELLEVAN.Bank, SELLEVAN.Bank.Datastore): the virtual-currency
 // bundles on sale (VCBundle), the player's wallet (Wallet) and the bundle catalogue (BankDatastore).
-// There is no store on this machine, so it answers unpaid: the balance is 0, the catalogue is empty and a
-// purchase ends as cancelled. Only a test's own call to BankTestHook sets it otherwise.
+// The wallet is the game server's premium-currency ledger, read through the SDK web channel
+// (/bank/wallet). There is no store on this machine, so it answers unpaid: the catalogue is empty and a
+// purchase ends as cancelled. Only a test's own BankTestHook answer pays, crediting the ledger
+// (/bank/credit).
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using SELLEVAN.Internal.Web;
 
 namespace SELLEVAN.Bank
 {
@@ -33,14 +37,15 @@ namespace SELLEVAN.Bank
 			SELLEVANError error = BankTestHook.PurchaseAnswer != null
 				? BankTestHook.PurchaseAnswer(this)
 				: new SELLEVANError(SELLEVANError.ErrorType.USERCANCEL, 0, "No store on this device: the purchase did not take place.");
-			if (error == null)
+			if (error != null)
 			{
-				BankTestHook.Balance += value;
+				if (onDone != null)
+				{
+					onDone(null, error);
+				}
+				return;
 			}
-			if (onDone != null)
-			{
-				onDone(error == null ? new Wallet(BankTestHook.Balance) : null, error);
-			}
+			SDKWebUtil.Execute("POST", "/bank/credit", null, new Dictionary<string, object> { { "amount", value } }, new Wallet.Reply(onDone));
 		}
 	}
 
@@ -54,23 +59,46 @@ namespace SELLEVAN.Bank
 
 		public int balance { get; private set; }
 
+		/// <summary>The ledger's balance, from the server; onDone gets it in a later frame, or an error.</summary>
 		public static void GetCurrentBalance(Action<Wallet, SELLEVANError> onDone)
 		{
-			if (onDone != null)
+			SDKWebUtil.Execute("GET", "/bank/wallet", null, null, new Reply(onDone));
+		}
+
+		/// <summary>A wallet reply of the SDK web channel ({"balance": n}) handed on as a Wallet.</summary>
+		internal class Reply : SDKWebCallbackHandler
+		{
+			readonly Action<Wallet, SELLEVANError> onDone;
+
+			internal Reply(Action<Wallet, SELLEVANError> onDone)
 			{
-				onDone(new Wallet(BankTestHook.Balance), null);
+				this.onDone = onDone;
+			}
+
+			public void onSuccess(string message)
+			{
+				if (onDone != null)
+				{
+					onDone(new Wallet((int)JObject.Parse(message)["balance"]), null);
+				}
+			}
+
+			public void onFailure(string message)
+			{
+				if (onDone != null)
+				{
+					onDone(null, new SELLEVANError(SELLEVANError.ErrorType.NETWORK, 0, message));
+				}
 			}
 		}
 	}
 
 	/// <summary>
-	/// For tests only: what the billing stand-in answers. By default nothing is on sale, the balance is 0
-	/// and a purchase is cancelled.
+	/// For tests only: what the billing stand-in answers. By default nothing is on sale and a purchase
+	/// is cancelled.
 	/// </summary>
 	public static class BankTestHook
 	{
-		public static int Balance;
-
 		/// <summary>Bundles the catalogue lists.</summary>
 		public static readonly List<VCBundle> Bundles = new List<VCBundle>();
 
@@ -80,7 +108,6 @@ namespace SELLEVAN.Bank
 		/// <summary>Back to unpaid.</summary>
 		public static void Reset()
 		{
-			Balance = 0;
 			Bundles.Clear();
 			PurchaseAnswer = null;
 		}

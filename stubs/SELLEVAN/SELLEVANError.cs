@@ -6,6 +6,7 @@ namespace SELLEVAN
 		public enum ErrorType
 		{
 			USERCANCEL,
+			NETWORK,
 		}
 
 		public SELLEVANError(ErrorType errorType, int errorCode, string errorMessage)

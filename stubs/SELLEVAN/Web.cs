@@ -1,6 +1,7 @@
 // Stand-in for the SELLEVAN SDK's web channel (SELLEVAN.Internal.Web): SDKWebUtil.Execute and the
-// SDKWebCallbackHandler callback interface. Requests go to the local server (http://localhost:8090);
-// replies reach the handler on the main thread, in a later frame.
+// SDKWebCallbackHandler callback interface. Requests go to the server that BaseUrl names (the host
+// points it at the client's server setting); replies reach the handler on the main thread, in a
+// later frame.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,15 +24,15 @@ namespace SELLEVAN.Internal.Web
 
 	public static class SDKWebUtil
 	{
-		/// <summary>The SDK's server: the local server stand-in.</summary>
-		public static string BaseUrl = "http://localhost:8090";
+		/// <summary>The SDK's server: the local server stand-in, as the host's setting gives it.</summary>
+		public static Func<string> BaseUrl = () => "http://localhost:8090";
 
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		/// <summary>Sends method path?query with body as JSON; handler (may be null) gets the reply text.</summary>
 		public static void Execute(string method, string path, Dictionary<string, string> query, Dictionary<string, object> body, SDKWebCallbackHandler handler)
 		{
-			var url = BaseUrl.TrimEnd('/') + path;
+			var url = BaseUrl().TrimEnd('/') + path;
 			if (query != null && query.Count > 0)
 			{
 				url += "?" + string.Join("&", query.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
