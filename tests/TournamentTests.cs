@@ -148,6 +148,28 @@ public class ChatTests : GameServerTest
 public class NotificationTests : GameServerTest
 {
 	[Fact]
+	public void GoingToTheBackgroundSchedulesTheDailyPactReminderOnlyAfterTheOptInAndComingBackClearsIt()
+	{
+		LogInToHome();
+		var adapter = (BridaFen.LocalNotifications.EditorNotificationAdapter)BridaFen.LocalNotifications.NotificationAdapterFactory.GetNotificationAdapter();
+		var service = BridaFen.LocalNotifications.NotificationService.instance.gameObject;
+		service.SendMessage("OnApplicationPause", true);
+		Assert.Empty(adapter.ScheduledNotifications);
+		service.SendMessage("OnApplicationPause", false);
+
+		// As the settings' switches store the player's choice.
+		BBPrefs.NotificationsEnabled = true;
+		BBPrefs.PactNotificationEnabled = true;
+		service.SendMessage("OnApplicationPause", true);
+		var reminder = adapter.ScheduledNotifications.Single();
+		Assert.Equal("Your free pact is ready", reminder.Message);
+		Assert.Equal(12, reminder.Time.Hour);
+		Assert.True(reminder.Time > DateTime.UtcNow);
+		service.SendMessage("OnApplicationPause", false);
+		Assert.Empty(adapter.ScheduledNotifications);
+	}
+
+	[Fact]
 	public void AcceptingTheDailyPactReminderTurnsRemindersOnAndIsAskedOnce()
 	{
 		LogInToHome();

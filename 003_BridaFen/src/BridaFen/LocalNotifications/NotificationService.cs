@@ -3,8 +3,9 @@ using UnityEngine;
 namespace BridaFen.LocalNotifications
 {
 	/// <summary>
-	/// The game's local (device) notifications: whether the player allows them, and clearing the
-	/// ones the device holds, through the platform's adapter.
+	/// The game's local (device) notifications: whether the player allows them, scheduling them
+	/// when the game goes to the background (the daily pact reminder, if the player opted in) and
+	/// clearing them when it comes back, through the platform's adapter.
 	/// </summary>
 	public class NotificationService : BridaFen.Common.Singleton.Singleton<NotificationService>
 	{
@@ -19,6 +20,26 @@ namespace BridaFen.LocalNotifications
 		public void ClearNotifications()
 		{
 			NotificationAdapterFactory.GetNotificationAdapter().ClearAllNotifications();
+		}
+
+		private void OnApplicationPause(bool paused)
+		{
+			if (!paused)
+			{
+				ClearNotifications();
+				return;
+			}
+			if (!IsNotificationEnabled || !BBPrefs.NotificationsEnabled || !BBPrefs.PactNotificationEnabled)
+			{
+				return;
+			}
+			INotificationAdapter adapter = NotificationAdapterFactory.GetNotificationAdapter();
+			adapter.BeginScheduleBatchNotifications();
+			foreach (Notification notification in GachaSceneController.GetGachaNotifications())
+			{
+				adapter.ScheduleBatchNotification(notification.Title, notification.Message, notification.NotificationTime, notification.Config);
+			}
+			adapter.EndScheduleBatchNotifications();
 		}
 	}
 }
