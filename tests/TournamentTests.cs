@@ -49,6 +49,39 @@ public class TournamentTests : GameServerTest
 	}
 
 	[Fact]
+	public void RegisteringThroughTheTournamentScreenShowsTheRegisteredPanelWhoseMatchReadyOpensTheTournamentMatch()
+	{
+		LogInToHome();
+		var evt = SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent();
+		SceneRouter.ToEventProgressScene(evt, "Pvp");
+		var screen = TopView<TournamentEventSceneController>();
+		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
+		try
+		{
+			// A player past the PvP tutorial: the intro's button, the first zone's toggle, then the register button.
+			Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
+			screen.ShowZoneSelector();
+			UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().First().OnZoneSelected();
+			((TournamentZoneSelectionController)panel("_zoneController")).OnZoneConfirmed();
+			Engine.Run(2000, () => panel("_registeredInfoController").gameObject.activeSelf, 2);
+			Assert.True(panel("_registeredInfoController").gameObject.activeSelf);
+			Assert.Equal("z-bronze", (string)server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["tournamentEntries"]["t-spring"]["zoneId"]);
+
+			((TournamentRegisteredController)panel("_registeredInfoController")).OnMatchReadyClicked();
+			var model = (PvpMatchSceneModel)TopView<PvpMatchSceneController>().StackItem.Model;
+			Assert.True(model.IsTournament);
+			Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], model.TournamentParams.OpponentName);
+		}
+		finally
+		{
+			// The manager keeps the fetched match and bracket for the process, which outlives this test's world.
+			typeof(TournamentManager).GetProperty("SnovaNextMatch").SetValue(null, null);
+			typeof(TournamentManager).GetProperty("SnovaLastBracket").SetValue(null, null);
+		}
+	}
+
+	[Fact]
 	public void UnregisteredPlayerGetsTheCodesTheTournamentManagerTellsApart()
 	{
 		LogInToHome();
