@@ -324,13 +324,17 @@ public class PvpTests : GameServerTest
 	PvpResultsPopupController ShowResults(PvPSceneModel battle, PvpResult result, Const.PvpBattleType battleType)
 	{
 		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, battleType, Const.PvpRankType.LP, null, null);
+		var matchScene = new PvpMatchSceneModel(Const.PvpMatchupType.NONE, battleType, Const.PvpRankType.LP, null, ThriftMasterData.PvpLeague.CalcTier(result.ToLeague));
+		matchScene.PvpResultModel = model;
 		var next = Field<UnityEngine.GameObject>(null, "nextButton");
 		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
 		UnityEngine.Placeholders.MaxDepth = 3;
 		try
 		{
-			MVPStack.Instance.Push(new Popup(model, model.scene));
+			MVPStack.Instance.Push(new Scene(SceneName.PvpMatchScene, matchScene), StackBehaviour.Replace);
 			UnityEngine.Engine.Run(3000, () => next() != null, 2);
+			Assert.Same(model, MVPStack.Instance.Peek().Model);
+			Assert.Null(matchScene.PvpResultModel);
 		}
 		finally
 		{
