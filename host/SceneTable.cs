@@ -8,6 +8,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		AddPrefabs();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
@@ -90,6 +91,37 @@ public static class SceneTable
 		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
+	}
+
+	/// <summary>The cut-in prefabs that EventCutinManager loads from Resources, with their handlers.</summary>
+	static void AddPrefabs()
+	{
+		Placeholders.Prefabs.Clear();
+		Prefab("cutin/AbsolveCutin", typeof(AbsolveCutinHandler));
+		Prefab("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
+		Prefab("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));
+		Prefab("cutin/BossBattleCutin", typeof(BossBattleCutinHandler));
+		Prefab("cutin/EvolveCutin", typeof(EvolveCutinHandler));
+		Prefab("cutin/GachaCutin", typeof(GetCharacterCutinHandler));
+		Prefab("cutin/MasteryCompleteCutin", typeof(ResearchCompleteCutinHandler));
+		Prefab("cutin/MaxLvlBoostCutin", typeof(MaxLevelBoostCutinHandler));
+		Prefab("cutin/NewCharacterCutin", typeof(GetCharacterCutinHandler));
+		Prefab("cutin/PlatoonBattleResultCutin", typeof(PlatoonBattleResultCutinHandler));
+		Prefab("cutin/PvpOpponentFoundCutin", typeof(PvpOpponentFoundCutinHandler));
+		Prefab("cutin/RaidBossBattleSkillCutin", typeof(SimpleMessageCutinHandler));
+		Prefab("cutin/RandomDropCutin", typeof(RandomDropCutinHandler));
+		Prefab("cutin/RewardCutin", typeof(RewardCutinHandler));
+		Prefab("cutin/SacrificeCompleteCutin", typeof(SacrificeCompleteCutinHandler));
+		Prefab("cutin/SacrificeSoulCutin", typeof(SoulSacrificeCutinHandler));
+		foreach (var stageEvent in EventCutinManager.CutinPaths.Values)
+		{
+			Prefab("cutin/" + stageEvent, typeof(StageEventCutinHandler));
+		}
+	}
+
+	static void Prefab(string path, params Type[] components)
+	{
+		Placeholders.Prefabs[path] = components;
 	}
 
 	static void Add(string scene, params Type[] controllers)

@@ -15,16 +15,7 @@ public class BattleTests : GameServerTest
 	public void APvEBattleOnTheServersDecksIsWonPaysTheRewardGoldAndPlaysTheServersHpOntoTheEnemies()
 	{
 		LogInToHome();
-		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			Play();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		Play();
 	}
 
 	void Play()
@@ -83,33 +74,25 @@ public class BattleTests : GameServerTest
 	public void AForfeitedPvEBattleIsLostWithoutTheRewardGold()
 	{
 		LogInToHome();
-		Placeholders.MaxDepth = 4;
-		try
+		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
+		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
+		var pve = new PvESceneModel();
+		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
+		Engine.Run(3000, () => pve.BattleInitialized(), 2);
+		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		// The forfeit button goes out after it has been held for three seconds.
+		Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
+		Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+		Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, pve.GetBattleProgress());
+		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		// The lose cut-in ends as its animation's handler ends it (the prefab is blank); the battle goes back to the stage.
+		Engine.Run(3000, () =>
 		{
-			SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-			Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
-			var pve = new PvESceneModel();
-			MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
-			Engine.Run(3000, () => pve.BattleInitialized(), 2);
-			int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-			// The forfeit button goes out after it has been held for three seconds.
-			Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
-			Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-			Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, pve.GetBattleProgress());
-			Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-			// The lose cut-in ends as its animation's handler ends it (the prefab is blank); the battle goes back to the stage.
-			Engine.Run(3000, () =>
-			{
-				foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-					cutin.Close();
-				return Engine.LoadedScenes.Contains("StageScene");
-			}, 2);
-			Assert.Equal("StageScene", Engine.LoadedScenes.Last());
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.Close();
+			return Engine.LoadedScenes.Contains("StageScene");
+		}, 2);
+		Assert.Equal("StageScene", Engine.LoadedScenes.Last());
 	}
 
 	[Fact]

@@ -80,35 +80,18 @@ public class CommanderTests : RosterTest
 		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);
 	}
 
-	/// <summary>
-	/// The view that comes up once the action is done, with placeholders filled deeper than two
-	/// references: the roster's cells have their stat labels three deep (cell, stats part, label),
-	/// the details scene its rarity stars five deep (scene, stats tab, info part, rarity, grid).
-	/// </summary>
-	static T Deep<T>(Action action, int depth = 3) where T : View
-	{
-		Placeholders.MaxDepth = depth;
-		try
-		{
-			action();
-			return TopView<T>();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
-	}
-
 	/// <summary>The details scene that a tap on the commander's cell (roster or collection) opens.</summary>
 	static CommanderDetailSceneController TapForDetails(int characterId)
 	{
-		return Deep<CommanderDetailSceneController>(() => Cell(characterId).SelectCharacter(), 5);
+		Cell(characterId).SelectCharacter();
+		return TopView<CommanderDetailSceneController>();
 	}
 
 	/// <summary>The roster as SceneRouter opens it, then the commander's cell tapped.</summary>
 	static CommanderDetailSceneController OpenDetailsFromRoster(int characterId)
 	{
-		Deep<RosterSelectionSceneController>(() => SceneRouter.ToRosterSelectionScene());
+		SceneRouter.ToRosterSelectionScene();
+		TopView<RosterSelectionSceneController>();
 		return TapForDetails(characterId);
 	}
 
@@ -212,7 +195,8 @@ public class CommanderTests : RosterTest
 	{
 		SceneRouter.ToCommanderScene();
 		var squads = TopView<SquadSceneController>();
-		var roster = Deep<RosterSelectionSceneController>(squads.OnRosterClick);
+		squads.OnRosterClick();
+		var roster = TopView<RosterSelectionSceneController>();
 		Engine.Run(5, null, 2);
 		return roster.GetComponent<RosterMultiSellController>();
 	}
@@ -251,7 +235,8 @@ public class CommanderTests : RosterTest
 	/// <summary>The collection as the roster's collection button opens it, then the commander's cell tapped.</summary>
 	static CommanderDetailSceneController OpenDetailsFromCollection(int characterId)
 	{
-		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		SceneRouter.ToCharacterCollection();
+		TopView<CollectionSceneController>();
 		return TapForDetails(characterId);
 	}
 
@@ -301,7 +286,8 @@ public class CommanderTests : RosterTest
 		// 102 was owned once (dismissed since).
 		state["collection"] = new JArray(102);
 		ClientMasterData();
-		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		SceneRouter.ToCharacterCollection();
+		TopView<CollectionSceneController>();
 		var collection = (CollectionModel)Singleton<MVPStack>.Instance.Peek().Model;
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(101));
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(102));

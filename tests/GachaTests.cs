@@ -111,16 +111,7 @@ public class GachaTests : GameServerTest
 	{
 		LogInToHome();
 		GiveTickets(1);
-		// The result cells' commander info has its rarity stars' grid three levels down.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			SpinThroughTheScreens();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SpinThroughTheScreens();
 	}
 
 	void SpinThroughTheScreens()
@@ -204,6 +195,14 @@ public class GachaTests : GameServerTest
 
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
 		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
+		// The new commanders' cut-in comes first: a tap shows the next, and the last one ends it.
+		TopView<EventCutinPopupController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.OnNext();
+			return Object.FindObjectsOfType<EventCutinPopupController>().Length == 0;
+		}, 2);
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 

@@ -126,18 +126,8 @@ public class GiftTests : GameServerTest
 		SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["3"] = new Gamer.DailyBonus { CampaignId = 3, Day = 2 };
 		var gifts = new[] { new GamerRefreshResponse.DailyBonusDesc.ClaimGift { Type = (int)Const.ProductType.Item, Value = 1, Quantity = 4 } };
 
-		// The featured panel's views sit three prefabs deep.
-		int depth = Placeholders.MaxDepth;
-		Placeholders.MaxDepth = 6;
-		try
-		{
-			SceneRouter.ShowLoginBonusPopup(gifts, 3, onClose);
-			Engine.Run(200, () => Object.FindObjectOfType<LoginBonusPopupSceneController>()?.StackItem != null, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = depth;
-		}
+		SceneRouter.ShowLoginBonusPopup(gifts, 3, onClose);
+		Engine.Run(200, () => Object.FindObjectOfType<LoginBonusPopupSceneController>()?.StackItem != null, 2);
 		return Object.FindObjectOfType<LoginBonusPopupSceneController>();
 	}
 

@@ -108,19 +108,11 @@ public class GuildHomeTests : GameServerTest
 		// The store still names a guild that the server has not got (disbanded meanwhile).
 		SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId = 99;
 
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildHomeScene();
-			var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-			Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
-			error.OnRightButton();
-			Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildHomeScene();
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
+		error.OnRightButton();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
 		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
 	}
 
@@ -129,17 +121,9 @@ public class GuildHomeTests : GameServerTest
 	{
 		LogInToHome();
 		CompleteTutorial();
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildVisitScene(2);
-			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildVisitController>() != null
-				&& Label(UnityEngine.Object.FindObjectOfType<GuildVisitController>(), "_name") != string.Empty, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildVisitScene(2);
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildVisitController>() != null
+			&& Label(UnityEngine.Object.FindObjectOfType<GuildVisitController>(), "_name") != string.Empty, 2);
 
 		var visit = UnityEngine.Object.FindObjectOfType<GuildVisitController>();
 		Assert.Equal("Closed Circle", Label(visit, "_name"));
@@ -183,17 +167,8 @@ public class GuildHomeTests : GameServerTest
 		scene.ShowZoneSelector();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>() != null, 2);
 
-		// The featured cell's portrait holds its labels and rarity stars four deep.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
-			Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>().Length == 2, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>().Length == 2, 2);
 
 		Assert.Equal(SceneName.TournamentRewardListScene, MVPStack.Instance.CurrentScene);
 		var cells = UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>();
@@ -265,17 +240,9 @@ public class GuildHomeTests : GameServerTest
 	/// <summary>As the home menu opens it; the guild home's panels hold their widgets three deep.</summary>
 	GuildHomeController OpenGuildHome(Func<bool> shown = null)
 	{
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildHomeScene();
-			shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
-			Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildHomeScene();
+		shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
+		Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
 		return UnityEngine.Object.FindObjectOfType<GuildHomeController>();
 	}
 

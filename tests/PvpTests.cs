@@ -328,17 +328,8 @@ public class PvpTests : GameServerTest
 	{
 		var model = new PvpResultsPopupModel(battle.BattleState.OpponentName, battle.BattleState.OpponentId, result, false, Const.PvpMatchupType.NONE, battleType, Const.PvpRankType.LP, null, null);
 		var next = Field<UnityEngine.GameObject>(null, "nextButton");
-		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
-		UnityEngine.Placeholders.MaxDepth = 3;
-		try
-		{
-			MVPStack.Instance.Push(new Popup(model, model.scene));
-			UnityEngine.Engine.Run(3000, () => next() != null, 2);
-		}
-		finally
-		{
-			UnityEngine.Placeholders.MaxDepth = 2;
-		}
+		MVPStack.Instance.Push(new Popup(model, model.scene));
+		UnityEngine.Engine.Run(3000, () => next() != null, 2);
 		next().SetActive(false);
 		return UnityEngine.Object.FindObjectsOfType<PvpResultsPopupController>().Single();
 	}

@@ -87,8 +87,6 @@ public class RaidBossTests : GameServerTest
 	{
 		LogInToHome();
 		Refresh();
-		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
-		Placeholders.MaxDepth = 4;
 		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var raid = new RaidBossSceneModel();
 		raid.RaidBossInstanceInfo = new RaidBossSceneModel.RaidBossInfo(1) { RaidBossInstanceId = bossId, EnergyUsed = 1 };
@@ -113,29 +111,22 @@ public class RaidBossTests : GameServerTest
 	[Fact]
 	public void AFightThatTakesTheBossesLastHpEndsOnTheResultScreenWhichClaimsIt()
 	{
-		try
-		{
-			var raid = StartFight("rb2");
-			Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
-			var boss = raid.GetBattleCharacters(Const.Team.Enemy)[0];
-			Assert.True(boss.IsRaidBoss);
-			Assert.Equal(60, boss.HPCurrent);
-			Assert.Equal(500, boss.hpMax);
+		var raid = StartFight("rb2");
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
+		var boss = raid.GetBattleCharacters(Const.Team.Enemy)[0];
+		Assert.True(boss.IsRaidBoss);
+		Assert.Equal(60, boss.HPCurrent);
+		Assert.Equal(500, boss.hpMax);
 
-			BattleTests.WaitForInput();
-			BattleTests.TapCommandersUntilTheEnd(raid);
-			Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
+		BattleTests.WaitForInput();
+		BattleTests.TapCommandersUntilTheEnd(raid);
+		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
 
-			// The result screen of a defeated boss claims it at once and shows the rewards.
-			RunUntilLoaded("RaidBossRewardsPopupScene");
-			Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
-			Refresh();
-			Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		// The result screen of a defeated boss claims it at once and shows the rewards.
+		RunUntilLoaded("RaidBossRewardsPopupScene");
+		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
+		Refresh();
+		Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 	}
 
 	static SupernovaResponseData<RaidBossServerModels.RaidBossBattleInitResponse> Start(string bossId, int energy)

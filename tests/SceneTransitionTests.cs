@@ -43,10 +43,7 @@ public class SceneTransitionTests : GameServerTest
 	public void ClearingAStageShowsItsCharactersPersuadedThenNextGoesOn()
 	{
 		LogInToHome();
-		// The persuade cells' art (a prefab a few levels deep) stands in as deeper placeholders.
-		Placeholders.MaxDepth = 4;
 		var persuade = ClearStage102();
-		Placeholders.MaxDepth = 2;
 		Engine.Run(5);
 
 		persuade.OnPersuadeClick();

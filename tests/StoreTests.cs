@@ -89,18 +89,10 @@ public class StoreTests : GameServerTest, IDisposable
 	/// <summary>The roster as SceneRouter opens it, and its expand button pressed; OK on the confirmation.</summary>
 	static void ExpandRoster()
 	{
-		RosterSelectionSceneController roster;
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToRosterSelectionScene();
-			roster = TopView<RosterSelectionSceneController>(true);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
-		roster.invExpController.transform.Find("_expandButton").GetComponent<BBButton>().onClick.Invoke();
+		SceneRouter.ToRosterSelectionScene();
+		var roster = TopView<RosterSelectionSceneController>(true);
+		var expand = (BBButton)typeof(InventoryExpansionController).GetField("_expandButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roster.invExpController);
+		expand.onClick.Invoke();
 		TopView<StandardPopupController>(true).OnRightButton();
 	}
 

@@ -11,6 +11,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		GameObject owner;
+		/// <summary>Its serialized references have been given placeholders (Placeholders.Fill).</summary>
+		internal bool filled;
 
 		internal void Attach(GameObject go)
 		{

@@ -228,9 +228,18 @@ namespace UnityEngine
 
 		internal static void ComponentAdded(Component c)
 		{
-			if (c.gameObject.activeInHierarchy && !c.gameObject.isAsset)
+			if (c.gameObject.isAsset)
+			{
+				return;
+			}
+			if (c.gameObject.activeInHierarchy)
 			{
 				Awake(c);
+			}
+			else
+			{
+				// A hidden object's serialized references are there before it is shown.
+				Placeholders.Fill(c);
 			}
 		}
 
@@ -470,6 +479,14 @@ namespace UnityEngine
 			{
 				ActivateTree(clone);
 			}
+			else
+			{
+				// A copy under a hidden parent holds its prefab's references all the same.
+				foreach (var c in map.Values.OfType<Component>().ToArray())
+				{
+					Placeholders.Fill(c);
+				}
+			}
 			return map[original];
 		}
 
@@ -529,10 +546,16 @@ namespace UnityEngine
 				return;
 			}
 			Debug.Log("Loaded scene " + name);
+			// As a scene file is read: all of the object's components are there before the first wakes.
 			var root = new GameObject(name);
-			foreach (var type in controllers)
+			var components = controllers.Select(type => (Component)Activator.CreateInstance(type, true)).ToArray();
+			foreach (var c in components)
 			{
-				root.AddComponent(type);
+				c.Attach(root);
+			}
+			foreach (var c in components)
+			{
+				ComponentAdded(c);
 			}
 		}
 

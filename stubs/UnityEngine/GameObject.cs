@@ -152,12 +152,18 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
+		/// <summary>The first found; a placeholder with none adds one, as it answers GetComponent.</summary>
+		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
-			return GetComponentsInChildren(type, false).FirstOrDefault();
+			var found = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+			if (found == null && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+			{
+				found = AddComponent(type);
+			}
+			return found;
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -174,10 +180,6 @@ namespace UnityEngine
 		{
 			var result = new List<Component>();
 			Collect(this, type, includeInactive, result);
-			if (result.Count == 0 && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-			{
-				result.Add(AddComponent(type));
-			}
 			return result.ToArray();
 		}
 

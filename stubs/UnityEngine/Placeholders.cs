@@ -4,16 +4,25 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
 	public static class Placeholders
 	{
-		/// <summary>How deep placeholders fill the placeholders' own serialized references.</summary>
-		public static int MaxDepth = 2;
-		static int depth;
+		/// <summary>
+		/// The types whose placeholders are being filled, outermost first: a type is not filled again
+		/// inside itself, so that a prefab that refers to its own kind does not fill without end.
+		/// </summary>
+		static readonly List<Type> filling = new List<Type>();
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		/// <summary>
+		/// Prefab path → the components that the prefab holds (a cut-in's handler), as the scene
+		/// table holds a scene's; the host fills it.
+		/// </summary>
+		public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>();
 
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
@@ -21,6 +30,14 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(path) { isPlaceholder = true, isAsset = true };
+				Type[] held;
+				if (path != null && Prefabs.TryGetValue(path, out held))
+				{
+					foreach (var t in held)
+					{
+						go.AddComponent(t);
+					}
+				}
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
@@ -44,18 +61,19 @@ namespace UnityEngine
 		/// <summary>Fills the null serialized references of a component that is coming to life.</summary>
 		internal static void Fill(Component c)
 		{
-			if (depth >= MaxDepth || c is Transform)
+			if (c.filled || c is Transform || filling.Contains(c.GetType()))
 			{
 				return;
 			}
-			depth++;
+			c.filled = true;
+			filling.Add(c.GetType());
 			try
 			{
 				FillFields(c, c.GetType(), c, 0);
 			}
 			finally
 			{
-				depth--;
+				filling.RemoveAt(filling.Count - 1);
 			}
 		}
 
@@ -104,7 +122,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Where a scene's object is a subclass of the field's declared type (a prefab holding
 		/// EquipmentRosterTabController in an EquipmentTabController field), the type to make
-		/// instead; empty unless a test or host says so.
+		/// instead; the host's scene table says so.
 		/// </summary>
 		public static readonly Dictionary<Type, Type> Substitutes = new Dictionary<Type, Type>();
 
@@ -114,6 +132,11 @@ namespace UnityEngine
 			if (Substitutes.TryGetValue(type, out substitute))
 			{
 				type = substitute;
+			}
+			if (type.IsAbstract && type.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(type))
+			{
+				// An engine widget of an abstract kind (a LayoutGroup) is one of its concrete kinds in a scene.
+				type = type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract) ?? type;
 			}
 			if (type.IsArray)
 			{
@@ -125,9 +148,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(GameObject))
 			{
-				var go = new GameObject(name) { isPlaceholder = true };
-				go.transform.SetParent(owner.transform, false);
-				return go;
+				return Child(name, owner);
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
@@ -135,15 +156,28 @@ namespace UnityEngine
 				{
 					return null;
 				}
-				var go = new GameObject(name) { isPlaceholder = true };
-				go.transform.SetParent(owner.transform, false);
-				return go.AddComponent(type);
+				// A reference to another component of the object itself is that component.
+				var own = typeof(Transform).IsAssignableFrom(type) ? null : owner.gameObject.components.FirstOrDefault(c => c != owner && !c.destroyed && type.IsInstanceOfType(c));
+				return own ?? Child(name, owner).AddComponent(type);
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
 				return Asset(name, type);
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A placeholder object under the owner, in a row object of its own, so that a part that hides
+		/// its parent (its row) hides itself and not the owner.
+		/// </summary>
+		public static GameObject Child(string name, Component owner)
+		{
+			var row = new GameObject(name + " row");
+			row.transform.SetParent(owner.transform, false);
+			var go = new GameObject(name) { isPlaceholder = true };
+			go.transform.SetParent(row.transform, false);
+			return go;
 		}
 	}
 }

@@ -243,7 +243,14 @@ namespace UnityEngine.UI
 				onValueChangedOwner = this;
 			}
 		}
-		public RectTransform fillRect { get; set; }
+		RectTransform fill;
+
+		/// <summary>The scene's fill bar: a placeholder until the game sets one.</summary>
+		public RectTransform fillRect
+		{
+			get { return fill ?? (fill = (RectTransform)Placeholders.Child("Fill", this).transform); }
+			set { fill = value; }
+		}
 		public RectTransform handleRect { get; set; }
 		public float minValue { get; set; }
 		public float maxValue { get; set; } = 1f;
