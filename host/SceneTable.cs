@@ -1,6 +1,9 @@
 // The scenes' content stands in for scene files, which are not written: scene name → the
 // controller component that the scene holds. Only scenes whose controller is in the build.
 using System;
+using System.Linq;
+using System.Reflection;
+using BB2.FogOfWar;
 using UnityEngine;
 
 public static class SceneTable
@@ -9,6 +12,7 @@ public static class SceneTable
 	{
 		Engine.Scenes.Clear();
 		AddPrefabs();
+		AddValues();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
@@ -45,7 +49,9 @@ public static class SceneTable
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
-		Add("HomeScene");
+		// The home scene's header (gold, energy, the gold and more buttons), its more menu, chat
+		// header, daily achievement timer and the in-game notifications.
+		Add("HomeScene", typeof(MainHeaderController), typeof(MoreMenuController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
@@ -58,6 +64,7 @@ public static class SceneTable
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMenuScene", typeof(PvpMenuSceneController));
 		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
@@ -75,7 +82,9 @@ public static class SceneTable
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
+		Add("SpSquadScene", typeof(SpSquadSceneController));
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("SquadEditScene", typeof(SquadEditSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
 		Add("SquadScene", typeof(SquadSceneController));
@@ -101,35 +110,157 @@ public static class SceneTable
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 
+	/// <summary>
+	/// What the scene and prefab files set beyond blank references: the slots, prefabs, sizes and
+	/// kinds that the scenes' code indexes or reads.
+	/// </summary>
+	static void AddValues()
+	{
+		Placeholders.Serialized.Clear();
+		Serialized<BattleSceneController>(battle =>
+		{
+			battle.playerUnits = Slots<BattleUnit>(battle, "player_unit", 3);
+			battle.opponentUnits = Slots<BattleUnit>(battle, "opponent_unit", 3);
+		});
+		// The battle's animation controller has the same unit slots; it finds each turn's actor there.
+		Serialized<BattleAnimationController>(animation =>
+		{
+			var battle = animation.GetComponentInParent<BattleSceneController>();
+			if (battle != null)
+			{
+				Set(animation, "playerUnits", battle.playerUnits);
+				Set(animation, "enemyUnits", battle.opponentUnits);
+			}
+		});
+		// The raid boss's unit shows the boss through its raid boss proxy.
+		Serialized<RaidBossBattleUnit>(unit => unit.fullCharacter = Part<RaidBossCharacterProxy>(unit, "fullCharacter"));
+		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
+		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
+		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
+		Serialized<EquipmentRosterSceneController>(roster => roster.tabController = Part<EquipmentRosterTabController>(roster, "tabController"));
+		// The stage map's parts, each with the fog-of-war revealer of its shape.
+		Serialized<StageField>(field =>
+		{
+			field.tilePrefab = Prefab("tile", typeof(StageTile), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+			field.roadPrefab = Prefab("road", typeof(StageRoad), typeof(FogOfWarRevealer), typeof(LineRendererRevealerShape));
+			field.tilePropPrefab = Prefab("tile_prop", typeof(TileProp), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+			field.tilePropPrefab.GetComponent<TileProp>().sprites = new Sprite[7];
+			field.unitIconPrefab = Prefab("unit_icon", typeof(StageUnitIcon), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+		});
+		// The fog covers the stage map (KeyToPos: about 10 by 13 units at the field's origin) in 2-unit tiles.
+		Serialized<FogOfWar2D>(fog =>
+		{
+			fog.HorizontalTiles = 6;
+			fog.VerticalTiles = 13;
+		});
+		Serialized<CreatePlaneScript>(plane =>
+		{
+			plane.width = 12f;
+			plane.length = 26f;
+		});
+		Serialized<SettingsSceneController>(settings =>
+		{
+			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);
+			settings.BGMItem = Switch(settings, "BGMItem", SettingItem.Type.BGM);
+			settings.NotificationItem = Switch(settings, "NotificationItem", SettingItem.Type.AllNotifications);
+			settings.EnergyNotificationItem = Switch(settings, "EnergyNotificationItem", SettingItem.Type.EnergyNotifications);
+			settings.MoraleNotificationItem = Switch(settings, "MoraleNotificationItem", SettingItem.Type.MoraleNotifications);
+			settings.VigorNotificationItem = Switch(settings, "VigorNotificationItem", SettingItem.Type.VigorNotifications);
+			settings.ResearchNotificationItem = Switch(settings, "ResearchNotificationItem", SettingItem.Type.ResearchNotifications);
+			settings.StrengthenNotificationItem = Switch(settings, "StrengthenNotificationItem", SettingItem.Type.StrengthenNotification);
+			settings.PactNotificationItem = Switch(settings, "PactNotificationItem", SettingItem.Type.PactNotifications);
+		});
+	}
+
+	static void Serialized<T>(Action<T> values) where T : Component
+	{
+		Placeholders.Serialized[typeof(T)] = c => values((T)c);
+	}
+
+	/// <summary>A part of the owner's scene or prefab: a T on its own object.</summary>
+	static T Part<T>(Component owner, string name) where T : Component
+	{
+		return Placeholders.Child(name, owner).AddComponent<T>();
+	}
+
+	static T[] Slots<T>(Component owner, string name, int count) where T : Component
+	{
+		return Enumerable.Range(1, count).Select(i => Part<T>(owner, name + i)).ToArray();
+	}
+
+	static SettingItem Switch(SettingsSceneController settings, string name, SettingItem.Type type)
+	{
+		var item = Part<SettingItem>(settings, name);
+		item.type = type;
+		return item;
+	}
+
+	/// <summary>A prefab that holds the given components on one object.</summary>
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		var prefab = (GameObject)Placeholders.Asset(name, typeof(GameObject));
+		Hold(prefab, components);
+		return prefab;
+	}
+
+	static void Hold(GameObject go, Type[] components)
+	{
+		foreach (var type in components)
+		{
+			go.AddComponent(type);
+		}
+	}
+
+	/// <summary>A serialized field that the code keeps private.</summary>
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	/// <summary>The cut-in prefabs that EventCutinManager loads from Resources, with their handlers.</summary>
 	static void AddPrefabs()
 	{
 		Placeholders.Prefabs.Clear();
-		Prefab("cutin/AbsolveCutin", typeof(AbsolveCutinHandler));
-		Prefab("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
-		Prefab("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));
-		Prefab("cutin/BossBattleCutin", typeof(BossBattleCutinHandler));
-		Prefab("cutin/EvolveCutin", typeof(EvolveCutinHandler));
-		Prefab("cutin/GachaCutin", typeof(GetCharacterCutinHandler));
-		Prefab("cutin/MasteryCompleteCutin", typeof(ResearchCompleteCutinHandler));
-		Prefab("cutin/MaxLvlBoostCutin", typeof(MaxLevelBoostCutinHandler));
-		Prefab("cutin/NewCharacterCutin", typeof(GetCharacterCutinHandler));
-		Prefab("cutin/PlatoonBattleResultCutin", typeof(PlatoonBattleResultCutinHandler));
-		Prefab("cutin/PvpOpponentFoundCutin", typeof(PvpOpponentFoundCutinHandler));
-		Prefab("cutin/RaidBossBattleSkillCutin", typeof(SimpleMessageCutinHandler));
-		Prefab("cutin/RandomDropCutin", typeof(RandomDropCutinHandler));
-		Prefab("cutin/RewardCutin", typeof(RewardCutinHandler));
-		Prefab("cutin/SacrificeCompleteCutin", typeof(SacrificeCompleteCutinHandler));
-		Prefab("cutin/SacrificeSoulCutin", typeof(SoulSacrificeCutinHandler));
+		Loaded("cutin/AbsolveCutin", typeof(AbsolveCutinHandler));
+		Loaded("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
+		Loaded("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));
+		Loaded("cutin/BossBattleCutin", typeof(BossBattleCutinHandler));
+		Loaded("cutin/EvolveCutin", typeof(EvolveCutinHandler));
+		Loaded("cutin/GachaCutin", typeof(GetCharacterCutinHandler));
+		Loaded("cutin/MasteryCompleteCutin", typeof(ResearchCompleteCutinHandler));
+		Loaded("cutin/MaxLvlBoostCutin", typeof(MaxLevelBoostCutinHandler));
+		Loaded("cutin/NewCharacterCutin", typeof(GetCharacterCutinHandler));
+		Loaded("cutin/PlatoonBattleResultCutin", typeof(PlatoonBattleResultCutinHandler));
+		Loaded("cutin/PvpOpponentFoundCutin", typeof(PvpOpponentFoundCutinHandler));
+		Loaded("cutin/RaidBossBattleSkillCutin", typeof(SimpleMessageCutinHandler));
+		Loaded("cutin/RandomDropCutin", typeof(RandomDropCutinHandler));
+		Loaded("cutin/RewardCutin", typeof(RewardCutinHandler));
+		Loaded("cutin/SacrificeCompleteCutin", typeof(SacrificeCompleteCutinHandler));
+		Loaded("cutin/SacrificeSoulCutin", typeof(SoulSacrificeCutinHandler));
+		// Each template's gacha layout: its three pacts by display order and the primary offer's two bonus icons.
+		Placeholders.Prefabs["layout_ab"] = layout =>
+		{
+			var handler = layout.AddComponent<GachaLayoutHandler>();
+			var pacts = Slots<GachaPact>(handler, "pact", 3);
+			var icons = Slots<GachaBonusIcon>(Part<GachaBonusInitializer>(handler, "bonuses"), "bonus", 2);
+			for (int i = 0; i < pacts.Length; i++)
+			{
+				pacts[i].order = i + 1;
+			}
+			for (int i = 0; i < icons.Length; i++)
+			{
+				icons[i].order = i + 1;
+			}
+		};
 		foreach (var stageEvent in EventCutinManager.CutinPaths.Values)
 		{
-			Prefab("cutin/" + stageEvent, typeof(StageEventCutinHandler));
+			Loaded("cutin/" + stageEvent, typeof(StageEventCutinHandler));
 		}
 	}
 
-	static void Prefab(string path, params Type[] components)
+	static void Loaded(string path, params Type[] components)
 	{
-		Placeholders.Prefabs[path] = components;
+		Placeholders.Prefabs[path] = go => Hold(go, components);
 	}
 
 	static void Add(string scene, params Type[] controllers)

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
@@ -18,11 +17,6 @@ public class AchievementTests : GameServerTest
 		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
 		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
 		var controller = Object.FindObjectOfType<AchievementListSceneController>();
-		// The scene file wires the list's layout group, an abstract LayoutGroup that gets no
-		// placeholder: wired here, and the scene's presenter injected again as the load does.
-		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
-		controller.Initialize(controller.StackItem);
 
 		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
 		controller.OnClaimAll();

@@ -22,8 +22,6 @@ public class BattleTests : GameServerTest
 	{
 		// The player stands on campaign stage 101, as the stage map has it when it starts a battle.
 		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-		// The scene file's three unit slots a side (placeholders leave serialized arrays empty).
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var pve = new PvESceneModel();
 		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
 		Engine.Run(3000, () => pve.BattleInitialized(), 2);
@@ -75,7 +73,6 @@ public class BattleTests : GameServerTest
 	{
 		LogInToHome();
 		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var pve = new PvESceneModel();
 		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
 		Engine.Run(3000, () => pve.BattleInitialized(), 2);
@@ -104,25 +101,5 @@ public class BattleTests : GameServerTest
 		Assert.Equal(BattleBaseModel.CaptureState.Success, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 1 }));
 		Assert.Equal(BattleBaseModel.CaptureState.Fail, pve.CheckCapture(new BattleCharacter { id = 12, characterId = 2 }));
 		Assert.Equal(BattleBaseModel.CaptureState.None, pve.CheckCapture(new BattleCharacter { id = 11, characterId = 2 }));
-	}
-
-	/// <summary>Stands in for the battle scene file's unit slots, which the scene's animation controller shares.</summary>
-	internal class UnitSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var view = GetComponent<BattleSceneController>();
-			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			ShareUnits(view);
-		}
-
-		/// <summary>The scene file gives the animation controller its own lists of the same slots; it finds each turn's actor there.</summary>
-		internal static void ShareUnits(BattleSceneController view)
-		{
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-			typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
-			typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
-		}
 	}
 }

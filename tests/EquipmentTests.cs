@@ -56,26 +56,12 @@ public class EquipmentTests : RosterTest
 		Assert.True(Gamer.Characters["101"].Awakened);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
 	}
-	/// <summary>Opens the equipment roster as open does; the roster scene's tab bar is the roster kind, with a materials tab.</summary>
-	static void OpenEquipmentRoster(System.Action open)
-	{
-		Placeholders.Substitutes[typeof(EquipmentTabController)] = typeof(EquipmentRosterTabController);
-		try
-		{
-			open();
-			TopView<EquipmentRosterSceneController>();
-		}
-		finally
-		{
-			Placeholders.Substitutes.Clear();
-		}
-	}
-
 	[Fact]
 	public void TheEquipmentRosterSellsTheTappedGear()
 	{
 		LogInWith(Armory);
-		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
+		SceneRouter.ToEquipmentRosterScene();
+		TopView<EquipmentRosterSceneController>();
 		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
 		cell.OnButtonClick();
 		// Equip (right) or sell (left): sell, then yes on the confirmation.
@@ -128,8 +114,9 @@ public class EquipmentTests : RosterTest
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 		// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
 		// are built once: their cells under a closed list get no placeholders on a rebuild).
-		OpenEquipmentRoster(() => Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene,
-			new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material))));
+		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene,
+			new EquipmentRosterTableViewModel(null, updateInProductType: Const.EquipmentViewProductType.Material)));
+		TopView<EquipmentRosterSceneController>();
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is MaterialStats).OnButtonClick();
 		var popup = TopView<SellMaterialPopupController>();
 		popup.OnSelectAll();
@@ -189,7 +176,8 @@ public class EquipmentTests : RosterTest
 		LogInWith(Armory);
 		state.Merge(JObject.Parse("{ gear: { '2': { equippedBy: 101 } }, characters: { '101': { equipments: { '0': { type: 3, uuid: 2 } } } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		OpenEquipmentRoster(() => SceneRouter.ToEquipmentRosterScene());
+		SceneRouter.ToEquipmentRosterScene();
+		TopView<EquipmentRosterSceneController>();
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.
 		TopView<EquipmentPoupController>().OnRightButton();

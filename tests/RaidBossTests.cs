@@ -87,7 +87,6 @@ public class RaidBossTests : GameServerTest
 	{
 		LogInToHome();
 		Refresh();
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var raid = new RaidBossSceneModel();
 		raid.RaidBossInstanceInfo = new RaidBossSceneModel.RaidBossInfo(1) { RaidBossInstanceId = bossId, EnergyUsed = 1 };
 		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(raid)), StackBehaviour.ReplaceAll);
@@ -194,7 +193,6 @@ public class RaidBossTests : GameServerTest
 		state.Merge(JObject.Parse("{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 }, '3': { characterId: 3, levelMax: 1 } }, "
 			+ "raidDecks: { '0': { chars: [1] }, '1': { chars: [2] }, '2': { chars: [3] } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		Engine.Scenes["RaidBossPreBattleScene"] = Engine.Scenes["RaidBossPreBattleScene"].Append(typeof(PlayerSlots)).ToArray();
 		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
 		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
@@ -265,31 +263,5 @@ public class RaidBossTests : GameServerTest
 
 		Assert.Equal(SceneName.RaidBossListScene, stack.CurrentScene);
 		Assert.Equal(3, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
-	}
-
-	/// <summary>Stands in for the pre-battle scene file's three squad slots.</summary>
-	class PlayerSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var slots = Enumerable.Range(1, 3).Select(i => new GameObject("player_slot" + i).AddComponent<StageDetailPlayerSlot>()).ToArray();
-			typeof(RaidBossPreBattleSceneController).GetField("playerSlots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GetComponent<RaidBossPreBattleSceneController>(), slots);
-		}
-	}
-
-	/// <summary>Stands in for the battle scene file's unit slots and its raid boss unit prefab (whose full character is the boss's proxy and animator).</summary>
-	class UnitSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var view = GetComponent<BattleSceneController>();
-			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.raidBossBattleUnitPrefab = new GameObject("raid_boss_unit").AddComponent<RaidBossBattleUnit>();
-			var boss = new GameObject("raid_boss");
-			boss.AddComponent<RaidBossCharacterAnimController>();
-			view.raidBossBattleUnitPrefab.fullCharacter = boss.AddComponent<RaidBossCharacterProxy>();
-			BattleTests.UnitSlots.ShareUnits(view);
-		}
 	}
 }

@@ -8,9 +8,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public RequireComponent(Type type) { }
-		public RequireComponent(Type type, Type type2) { }
-		public RequireComponent(Type type, Type type2, Type type3) { }
+		/// <summary>The components that AddComponent adds first where the object has none.</summary>
+		public readonly Type[] Types;
+		public RequireComponent(Type type) { Types = new[] { type }; }
+		public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
+		public RequireComponent(Type type, Type type2, Type type3) { Types = new[] { type, type2, type3 }; }
 	}
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class ContextMenuItemAttribute : Attribute { public ContextMenuItemAttribute(string name, string function) { } }

@@ -547,13 +547,13 @@ namespace UnityEngine
 			}
 			Debug.Log("Loaded scene " + name);
 			// As a scene file is read: all of the object's components are there before the first wakes.
-			var root = new GameObject(name);
-			var components = controllers.Select(type => (Component)Activator.CreateInstance(type, true)).ToArray();
-			foreach (var c in components)
+			var root = new GameObject(name) { isAsset = true };
+			foreach (var type in controllers)
 			{
-				c.Attach(root);
+				root.AddComponent(type);
 			}
-			foreach (var c in components)
+			root.isAsset = false;
+			foreach (var c in root.components.Skip(1).ToArray())
 			{
 				ComponentAdded(c);
 			}

@@ -109,6 +109,13 @@ namespace UnityEngine
 			{
 				return transform;
 			}
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (var t in required.Types.Where(t => t != null && !t.IsAbstract && GetComponents(t).Length == 0))
+				{
+					AddComponent(t);
+				}
+			}
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.Attach(this);
 			Engine.ComponentAdded(c);
@@ -155,13 +162,16 @@ namespace UnityEngine
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		/// <summary>The first found; a placeholder with none adds one, as it answers GetComponent.</summary>
+		/// <summary>
+		/// The first found; a placeholder with none adds one on a child of its own, as it answers
+		/// GetComponent (a part that hides itself leaves the placeholder shown).
+		/// </summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			var found = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
 			if (found == null && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
 			{
-				found = AddComponent(type);
+				found = Placeholders.Child(type.Name, transform).AddComponent(type);
 			}
 			return found;
 		}

@@ -19,10 +19,17 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		/// <summary>
-		/// Prefab path → the components that the prefab holds (a cut-in's handler), as the scene
-		/// table holds a scene's; the host fills it.
+		/// Prefab path → what the prefab holds beyond blank references (a cut-in's handler, a layout's
+		/// parts), as the scene table holds a scene's; the host fills it.
 		/// </summary>
-		public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>();
+		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
+
+		/// <summary>
+		/// Component type → what a scene or prefab file sets on it beyond blank references: the
+		/// values and array lengths that its code indexes. Runs before the blank references are
+		/// filled, so what it sets stays; the host's scene table fills it.
+		/// </summary>
+		public static readonly Dictionary<Type, Action<Component>> Serialized = new Dictionary<Type, Action<Component>>();
 
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
@@ -30,13 +37,11 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(path) { isPlaceholder = true, isAsset = true };
-				Type[] held;
-				if (path != null && Prefabs.TryGetValue(path, out held))
+				Action<GameObject> held;
+				// By its path, or by its name where the prefabs of one kind share it (a gacha's layout_ab).
+				if (path != null && (Prefabs.TryGetValue(path, out held) || Prefabs.TryGetValue(System.IO.Path.GetFileName(path), out held)))
 				{
-					foreach (var t in held)
-					{
-						go.AddComponent(t);
-					}
+					held(go);
 				}
 				return go;
 			}
@@ -69,6 +74,11 @@ namespace UnityEngine
 			filling.Add(c.GetType());
 			try
 			{
+				Action<Component> values;
+				if (Serialized.TryGetValue(c.GetType(), out values))
+				{
+					values(c);
+				}
 				FillFields(c, c.GetType(), c, 0);
 			}
 			finally
@@ -119,25 +129,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Where a scene's object is a subclass of the field's declared type (a prefab holding
-		/// EquipmentRosterTabController in an EquipmentTabController field), the type to make
-		/// instead; the host's scene table says so.
-		/// </summary>
-		public static readonly Dictionary<Type, Type> Substitutes = new Dictionary<Type, Type>();
-
 		static object Make(Type type, string name, Component owner)
 		{
-			Type substitute;
-			if (Substitutes.TryGetValue(type, out substitute))
-			{
-				type = substitute;
-			}
-			if (type.IsAbstract && type.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(type))
-			{
-				// An engine widget of an abstract kind (a LayoutGroup) is one of its concrete kinds in a scene.
-				type = type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract) ?? type;
-			}
 			if (type.IsArray)
 			{
 				return Array.CreateInstance(type.GetElementType(), 0);
@@ -152,13 +145,18 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				if (type.IsAbstract || type.IsGenericTypeDefinition)
-				{
-					return null;
-				}
 				// A reference to another component of the object itself is that component.
 				var own = typeof(Transform).IsAssignableFrom(type) ? null : owner.gameObject.components.FirstOrDefault(c => c != owner && !c.destroyed && type.IsInstanceOfType(c));
-				return own ?? Child(name, owner).AddComponent(type);
+				if (own == null && type.IsAbstract && type.Assembly == typeof(Object).Assembly)
+				{
+					// An engine widget of an abstract kind (a LayoutGroup) is one of its concrete kinds in a scene.
+					type = type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract) ?? type;
+				}
+				if (own != null || type.IsAbstract || type.IsGenericTypeDefinition)
+				{
+					return own;
+				}
+				return Child(name, owner).AddComponent(type);
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
@@ -173,9 +171,10 @@ namespace UnityEngine
 		/// </summary>
 		public static GameObject Child(string name, Component owner)
 		{
-			var row = new GameObject(name + " row");
+			// A prefab's parts are the prefab's: no part of an asset comes to life before it is instantiated.
+			var row = new GameObject(name + " row") { isAsset = owner.gameObject.isAsset };
 			row.transform.SetParent(owner.transform, false);
-			var go = new GameObject(name) { isPlaceholder = true };
+			var go = new GameObject(name) { isPlaceholder = true, isAsset = owner.gameObject.isAsset };
 			go.transform.SetParent(row.transform, false);
 			return go;
 		}

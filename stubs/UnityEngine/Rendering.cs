@@ -104,7 +104,14 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
-		public Camera worldCamera { get; set; }
+		Camera camera;
+
+		/// <summary>The scene's UI camera: a placeholder until the game sets one.</summary>
+		public Camera worldCamera
+		{
+			get { return camera ?? (camera = Placeholders.Child("Camera", this).AddComponent<Camera>()); }
+			set { camera = value; }
+		}
 		public bool overrideSorting { get; set; }
 		public int sortingOrder { get; set; }
 		public float scaleFactor { get; set; } = 1f;
