@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using BridaFen.Common;
 using BridaFen.MVP;
 using UnityEngine;
