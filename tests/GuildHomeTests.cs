@@ -40,7 +40,12 @@ public class GuildHomeTests : GameServerTest
 		Engine.Run(2000, () => stack.CurrentScene == SceneName.GuildBankScene && !stack.IsLoading, 2);
 
 		Assert.Equal(SceneName.GuildBankScene, stack.CurrentScene);
-		Assert.Equal(1, ((GuildBankModel)stack.Peek().Model).Guild.Id);
+		var bank = (GuildBankModel)stack.Peek().Model;
+		Assert.Equal(1, bank.Guild.Id);
+		// The bank opens on its buy tab, whose list the server sends.
+		Engine.Run(2000, () => bank.ItemList.Count > 0, 2);
+		Assert.Equal(GuildBankModel.BankState.Buy, bank.State);
+		Assert.Equal(6, Assert.Single(bank.ItemList).QuantityAvailable);
 	}
 
 	[Fact]

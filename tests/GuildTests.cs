@@ -91,21 +91,6 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
-	public void OpeningTheGuildBankListsTheGuildsStock()
-	{
-		Guild guild = MakeGuild();
-		// As GuildBankSceneController binds its model: the controller opens the buy tab.
-		var model = new GuildBankModel(guild);
-		new GameObject("bank").AddComponent<GuildBankController>().Init(model);
-		Engine.Run(2000, () => model.ItemList.Count > 0, 2);
-
-		var item = Assert.Single(model.ItemList);
-		Assert.Equal(1, item.ProductId);
-		Assert.Equal(6, item.QuantityAvailable);
-		Assert.Equal(GuildBankModel.BankState.Buy, model.State);
-	}
-
-	[Fact]
 	public void BuyingFromTheBankTakesGoldAndUsesUpThePurchaseLimit()
 	{
 		MakeGuild();

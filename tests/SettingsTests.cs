@@ -91,11 +91,6 @@ public class SettingsTests : GameServerTest
 		Engine.Run(200, () => Object.FindObjectOfType<SettingsSceneController>() != null, 2);
 		Engine.Run(5, null, 2);
 		var settings = Object.FindObjectOfType<SettingsSceneController>();
-		// The switches' kinds, as the scene sets them.
-		settings.NotificationItem.type = SettingItem.Type.AllNotifications;
-		settings.EnergyNotificationItem.type = SettingItem.Type.EnergyNotifications;
-		settings.PactNotificationItem.type = SettingItem.Type.PactNotifications;
-		settings.StrengthenNotificationItem.type = SettingItem.Type.StrengthenNotification;
 		settings.NotificationItem.SetValid(true);
 		BBPrefs.DefeatPopupEnabled = true;
 
@@ -106,6 +101,8 @@ public class SettingsTests : GameServerTest
 		Assert.False(BBPrefs.PactNotificationEnabled);
 		Assert.True(BBPrefs.DefeatPopupEnabled);
 		Assert.False(settings.EnergyNotificationItem.transform.parent.gameObject.activeSelf);
+		// A hidden row leaves its scene shown.
+		Assert.True(settings.gameObject.activeInHierarchy);
 	}
 
 	/// <summary>A cut-in stage event shown as PvEController.ExecuteEvent shows it, on the shipped cut-ins.</summary>

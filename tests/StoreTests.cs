@@ -87,28 +87,38 @@ public class StoreTests : GameServerTest, IDisposable
 	}
 
 	/// <summary>The roster as SceneRouter opens it, and its expand button pressed; OK on the confirmation.</summary>
-	static void ExpandRoster()
+	static RosterSelectionSceneController ExpandRoster()
 	{
 		SceneRouter.ToRosterSelectionScene();
 		var roster = TopView<RosterSelectionSceneController>(true);
+		Expand(roster);
+		return roster;
+	}
+
+	static void Expand(RosterSelectionSceneController roster)
+	{
 		var expand = (BBButton)typeof(InventoryExpansionController).GetField("_expandButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roster.invExpController);
 		expand.onClick.Invoke();
 		TopView<StandardPopupController>(true).OnRightButton();
 	}
 
 	[Fact]
-	public void RosterExpansionBuysCommanderSlots()
+	public void RosterExpansionBuysCommanderSlotsEachTimeItIsPressed()
 	{
 		LogInToHome();
 		int cap = SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots;
 		int slots = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].Quantity;
-		BankTestHook.Balance = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].AscCost;
+		int cost = SuperNovaModelManager.Instance.Get<MasterData>().Purchase[100].AscCost;
+		BankTestHook.Balance = 2 * cost;
 		ASCBalance.SyncBalance(false);
-		ExpandRoster();
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == 0, 2);
-
+		var roster = ExpandRoster();
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == cost, 2);
 		Assert.Equal(cap + slots, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
-		Assert.Equal(0, SuperNovaModelManager.Instance.Get<ASCBalance>().Balance);
+
+		// The roster's own expansion part took the reply, so the next request goes out too.
+		Expand(roster);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == 0, 2);
+		Assert.Equal(cap + 2 * slots, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
 	}
 
 	[Fact]

@@ -125,7 +125,8 @@ public class ChatTests : GameServerTest
 		List<Guild> recommended = null;
 		new GuildHomeModel().Recommend(r => recommended = r);
 		Engine.Run(2000, () => recommended != null, 2);
-		header = new GameObject("ChatHeader").AddComponent<ChatHeader>();
+		// The home scene's chat header.
+		header = UnityEngine.Object.FindObjectOfType<ChatHeader>();
 		Guild created = null;
 		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Chatters " + Guid.NewGuid().ToString("N"), "", 1, false, g => created = g, null);
 		Engine.Run(2000, () => created != null, 2);
