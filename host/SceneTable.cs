@@ -89,12 +89,12 @@ public static class SceneTable
 		Add("SquadEditScene", typeof(SquadEditSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
-		Add("SquadScene", typeof(SquadSceneController), typeof(SquadSceneSquads));
+		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
-		Add("StageResultPopupScene", typeof(StageResultsPopupController), typeof(StageResultPopupStars));
+		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
@@ -136,6 +136,11 @@ public static class SceneTable
 		});
 		// The raid boss's unit shows the boss through its raid boss proxy.
 		Serialized<RaidBossBattleUnit>(unit => unit.fullCharacter = Part<RaidBossCharacterProxy>(unit, "fullCharacter"));
+		// The stage result popup's five stars (the most a stage has).
+		Serialized<StageResultsPopupController>(popup => Set(popup, "stars", Enumerable.Range(1, 5).Select(i => Placeholders.Child("star" + i, popup)).ToArray()));
+		// The squad scene's three squads of five commander slots.
+		Serialized<SquadController>(squads => Set(squads, "squads", Slots<SquadInitializer>(squads, "squad", 3)));
+		Serialized<SquadInitializer>(squad => squad.commanderInitializers = Slots<SquadCommanderInitializer>(squad, "slot", 5));
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
@@ -216,7 +221,12 @@ public static class SceneTable
 	/// <summary>A serialized field that the code keeps private.</summary>
 	static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+		var type = target.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+		{
+			type = type.BaseType;
+		}
+		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).SetValue(target, value);
 	}
 
 	/// <summary>The cut-in prefabs that EventCutinManager loads from Resources, with their handlers.</summary>
@@ -268,41 +278,5 @@ public static class SceneTable
 	static void Add(string scene, params Type[] controllers)
 	{
 		Engine.Scenes[scene] = controllers;
-	}
-}
-
-/// <summary>The stage result popup's five stars (the most a stage has), as its scene file holds them.</summary>
-public class StageResultPopupStars : MonoBehaviour
-{
-	void Awake()
-	{
-		var stars = new GameObject[5];
-		for (int i = 0; i < stars.Length; i++)
-		{
-			stars[i] = new GameObject("star" + (i + 1));
-			stars[i].transform.SetParent(transform, false);
-		}
-		typeof(StageResultsPopupController).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<StageResultsPopupController>(), stars);
-	}
-}
-
-/// <summary>The squad scene's three squads of five commander slots, as its scene file holds them.</summary>
-public class SquadSceneSquads : MonoBehaviour
-{
-	void Awake()
-	{
-		var squads = new SquadInitializer[3];
-		for (int i = 0; i < squads.Length; i++)
-		{
-			squads[i] = new GameObject("squad" + (i + 1)).AddComponent<SquadInitializer>();
-			squads[i].transform.SetParent(transform, false);
-			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
-			for (int j = 0; j < 5; j++)
-			{
-				squads[i].commanderInitializers[j] = new GameObject("slot" + (j + 1)).AddComponent<SquadCommanderInitializer>();
-				squads[i].commanderInitializers[j].transform.SetParent(squads[i].transform, false);
-			}
-		}
-		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<SquadSceneController>().squadController, squads);
 	}
 }

@@ -6,44 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The PvE battle as the stage map starts it: BattleScene pushed with a fresh PvESceneModel, played
-/// against the server stand-in's /battle/* routes.
+/// The battle's taps (the stage map's battles are played in CampaignServerTests) and its capture rule.
 /// </summary>
 public class BattleTests : GameServerTest
 {
-	[Fact]
-	public void APvEBattleOnTheServersDecksIsWonPaysTheRewardGoldAndPlaysTheServersHpOntoTheEnemies()
-	{
-		LogInToHome();
-		Play();
-	}
-
-	void Play()
-	{
-		// The player stands on campaign stage 101, as the stage map has it when it starts a battle.
-		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-		var pve = new PvESceneModel();
-		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
-		Engine.Run(3000, () => pve.BattleInitialized(), 2);
-		Assert.True(pve.BattleInitialized());
-		Assert.Contains("BattleScene", Engine.LoadedScenes);
-		Assert.Equal(("player", "enemy"), (pve.playerTeamName, pve.opponentTeamName));
-		Assert.Equal(3, pve.GetBattleCharacters(Const.Team.Player).Length);
-		Assert.Equal(20, pve.GetBattleCharacters(Const.Team.Enemy)[0].HPCurrent);
-
-		int gold = Data("login.json")["gamer"].Value<int>("gold");
-		WaitForInput();
-		TapCommandersUntilTheEnd(pve);
-		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
-		Assert.Equal(gold + 100, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		// The turns play before the win cut-in: each hit sets its target's HP to the server's value.
-		Engine.Run(3000, () => Engine.LoadedScenes.Contains("EventCutinPopupScene"), 2);
-		Assert.Contains("EventCutinPopupScene", Engine.LoadedScenes);
-		Assert.All(pve.GetBattleCharacters(Const.Team.Enemy), enemy => Assert.Equal(0, enemy.HPCurrent));
-		Assert.All(pve.GetBattleCharacters(Const.Team.Player), player => Assert.Equal(50, player.HPCurrent));
-	}
-
-	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
 	/// <summary>Each turn, every commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.</summary>
 	internal static void TapCommandersUntilTheEnd(BattleBaseModel battle)
 	{
@@ -62,34 +28,11 @@ public class BattleTests : GameServerTest
 		}
 	}
 
+	/// <summary>The battle takes commands once its opening has played and the player's commanders are laid out.</summary>
 	internal static void WaitForInput()
 	{
 		var view = Object.FindObjectOfType<BattleSceneController>();
 		Engine.Run(3000, () => view.uiCanvasGroup.interactable && Object.FindObjectsOfType<BattleCommanderSelector>().Any(x => x.name.StartsWith("player_character")), 2);
-	}
-
-	[Fact]
-	public void AForfeitedPvEBattleIsLostWithoutTheRewardGold()
-	{
-		LogInToHome();
-		SuperNovaModelManager.Instance.Get<Gamer>().StageId = 101;
-		var pve = new PvESceneModel();
-		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(pve)), StackBehaviour.ReplaceAll);
-		Engine.Run(3000, () => pve.BattleInitialized(), 2);
-		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-		// The forfeit button goes out after it has been held for three seconds.
-		Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
-		Engine.Run(3000, () => pve.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
-		Assert.Equal(BattleBaseModel.BattleProgress.OpponentWin, pve.GetBattleProgress());
-		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		// The lose cut-in ends as its animation's handler ends it (the prefab is blank); the battle goes back to the stage.
-		Engine.Run(3000, () =>
-		{
-			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-				cutin.Close();
-			return Engine.LoadedScenes.Contains("StageScene");
-		}, 2);
-		Assert.Equal("StageScene", Engine.LoadedScenes.Last());
 	}
 
 	[Fact]

@@ -74,10 +74,19 @@ namespace UnityEngine
 			filling.Add(c.GetType());
 			try
 			{
-				Action<Component> values;
-				if (Serialized.TryGetValue(c.GetType(), out values))
+				// What the component's kind and each of its base kinds hold, the base's first.
+				var kinds = new List<Type>();
+				for (var t = c.GetType(); t != null; t = t.BaseType)
 				{
-					values(c);
+					kinds.Insert(0, t);
+				}
+				foreach (var kind in kinds)
+				{
+					Action<Component> values;
+					if (Serialized.TryGetValue(kind, out values))
+					{
+						values(c);
+					}
 				}
 				FillFields(c, c.GetType(), c, 0);
 			}
