@@ -15,6 +15,7 @@ public static class SceneTable
 		AddValues();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
+		Add("AutoEquipPopupScene", typeof(AutoEquipPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
