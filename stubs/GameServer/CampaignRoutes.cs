@@ -22,7 +22,7 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
-			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16, CutinEvent = 17;
 
 		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
 		const int ClearStars = 3;
@@ -116,6 +116,12 @@ namespace GameServer
 				stage["units"][id.ToString()] = Unit(id, 2, (int)spawn["TileId"], (long)spawn["Id"], (int)spawn["EnId1"], (int?)spawn["EnId2"] ?? 0, (int?)spawn["EnId3"] ?? 0);
 			}
 			player["gamerCurrentStage"] = stage;
+			// The stage's story dialog plays before the first turn, where the master data's Cutin table has its lines.
+			var cutinId = (int?)data["cutinId"] ?? 0;
+			if (((JObject)server.Data("master.json")["Cutin"]).PropertyValues().Any(c => (int)c["CutinId"] == cutinId))
+			{
+				return Updated(user, Events(stage, Event(StageStart, null), Event(CutinEvent, new JObject { ["cutin_id"] = cutinId }), Event(StartPlayerTurn, null)));
+			}
 			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
 		}
 
