@@ -124,11 +124,9 @@ public class GuildHomeTests : GameServerTest
 		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
 	}
 
-	[Fact]
-	public void VisitingAnotherGuildShowsItInTheVisitPanel()
+	/// <summary>Guild 2 visited as SceneRouter.ToGuildVisitScene routes it, its panel loaded.</summary>
+	static GuildVisitController OpenGuildVisit()
 	{
-		LogInToHome();
-		CompleteTutorial();
 		Placeholders.MaxDepth = 3;
 		try
 		{
@@ -140,13 +138,41 @@ public class GuildHomeTests : GameServerTest
 		{
 			Placeholders.MaxDepth = 2;
 		}
+		return UnityEngine.Object.FindObjectOfType<GuildVisitController>();
+	}
 
-		var visit = UnityEngine.Object.FindObjectOfType<GuildVisitController>();
+	[Fact]
+	public void VisitingAnotherGuildShowsItInTheVisitPanel()
+	{
+		LogInToHome();
+		CompleteTutorial();
+		var visit = OpenGuildVisit();
 		Assert.Equal("Closed Circle", Label(visit, "_name"));
 		Assert.Equal("1/50", Label(visit, "_memberCount"));
 		// The home panel is off (inactive objects are not found).
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GuildHomeController>());
 		Assert.Equal(2, ((GuildHomeModel)MVPStack.Instance.Peek().Model).VisitId);
+	}
+
+	[Fact]
+	public void AttackingAVisitedGuildSearchesOneOfItsMembersForTheGuildStage()
+	{
+		LogInToHome();
+		CompleteTutorial();
+		// A guild stage squad of the minimum size, in the store and on the server.
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"] = Newtonsoft.Json.Linq.JObject.Parse("{ '101': { characterId: 101, levelMax: 5 } }");
+		gamer.Characters["101"] = new Gamer.Character { CharacterId = 101, LevelMax = 5 };
+		gamer.UgsDecks = new GamerUgsDeck(new System.Collections.Generic.Dictionary<string, UgsDeck> { { "0", new UgsDeck { CharacterIds = new[] { 101, 0, 0, 0, 0 } } } });
+		long gold = gamer.Gold;
+		OpenGuildVisit().OnAttackButton();
+		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is UgsStageDetailModel, 2);
+
+		var search = ((UgsStageDetailModel)MVPStack.Instance.Peek().Model).SearchResult;
+		Assert.Equal(9002, search.OpponentId);
+		Assert.Equal("Closed Circle", search.GuildName);
+		// The search cost of the gamer's highest league (2) in gold.
+		Assert.Equal(gold - 100, (long)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["gold"]);
 	}
 
 	[Fact]

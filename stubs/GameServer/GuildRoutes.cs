@@ -159,8 +159,52 @@ namespace GameServer
 				}
 				return Reply(user, new JObject { ["products"] = Bank(guild).DeepClone() });
 			});
+			s.Route("POST /ugs/searchGuild", SearchGuild);
 			s.Route("POST /guildbank/buy", Buy);
 			s.Route("POST /guildbank/donate", Donate);
+		}
+
+		/// <summary>
+		/// A guild stage opponent from the guild the gamer attacks: a member of it other than the
+		/// gamer and the one searched before, with their guild stage squad (the commanders of their
+		/// ugsDecks); the search costs the gold of the master data's UgsSearchCost for the gamer's
+		/// highest league.
+		/// </summary>
+		JObject SearchGuild(string user, System.Net.HttpListenerRequest request, JObject body)
+		{
+			var guild = Find(long.Parse((string)body["guildId"] ?? "0"));
+			if (guild == null)
+			{
+				return Fail(DoesNotExist, "no such guild");
+			}
+			var gamer = (JObject)server.Player(user)["gamer"];
+			long me = GamerId(user), previous = long.Parse((string)body["prevGamerId"] ?? "0");
+			var opponentId = ((JArray)guild["members"]).Select(id => (long)id).FirstOrDefault(id => id != me && id != previous);
+			if (opponentId == 0)
+			{
+				return Fail(DoesNotExist, "no opponent in the guild");
+			}
+			var cost = server.Data("master.json")["UgsSearchCost"]?.Children<JProperty>().Select(p => p.Value)
+				.FirstOrDefault(c => (int)c["PvpLeagueId"] == ((int?)gamer["pvp"]?["highestLeague"] ?? 0));
+			int gold = cost == null ? 0 : (int)cost["ItemCost"];
+			if ((long)gamer["gold"] < gold)
+			{
+				throw new ServerError(400, 4000001, "not enough gold");
+			}
+			gamer["gold"] = (long)gamer["gold"] - gold;
+			string other;
+			var opponent = users.TryGetValue(opponentId, out other) ? (JObject)server.Player(other)["gamer"] : null;
+			var squad = new JArray((opponent?["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(id => (int)id != 0)
+				.Select(id => opponent["characters"]?[(string)id]?.DeepClone()).Where(c => c != null));
+			var result = new JObject
+			{
+				["opponentId"] = opponentId, ["nickname"] = opponent?["nickname"] ?? (string)MemberOf(opponentId)["name"],
+				["guildName"] = Uri.UnescapeDataString((string)guild["displayName"]), ["guildIcon"] = guild["iconId"], ["guildId"] = guild["id"],
+				["ugs"] = new JObject { ["ugsMessage"] = other == null ? "" : (string)server.Player(other)["gamerUgs"]?["ugsMessage"] ?? "" },
+				["decks"] = new JObject { ["1"] = new JObject { ["characters"] = squad } },
+				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["gold"] = gamer["gold"] }) },
+			};
+			return LocalGameServer.Result(result);
 		}
 
 		/// <summary>
