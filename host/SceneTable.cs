@@ -2,6 +2,8 @@
 // controller component that the scene holds. Only scenes whose controller is in the build.
 using System;
 using System.Linq;
+using System.Reflection;
+using BB2.FogOfWar;
 using UnityEngine;
 
 public static class SceneTable
@@ -9,12 +11,14 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		AddPrefabs();
+		AddValues();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
 		Add("AutoEquipPopupScene", typeof(AutoEquipPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
-		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController), typeof(BattleSceneUnitSlots));
+		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
 		Add("BundleDetailPopupScene", typeof(BundleDetailPopupController));
 		Add("ChapterClearPopupScene", typeof(ChapterClearPopupController));
 		Add("ChangeUgsMessagePopupScene", typeof(ChangeUgsMessagePopupController));
@@ -48,7 +52,9 @@ public static class SceneTable
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
-		Add("HomeScene");
+		// The home scene's header (gold, energy, the gold and more buttons), its more menu, chat
+		// header, daily achievement timer and the in-game notifications.
+		Add("HomeScene", typeof(MainHeaderController), typeof(MoreMenuController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
@@ -61,6 +67,7 @@ public static class SceneTable
 		Add("PersuadeScene", typeof(PersuadeController));
 		Add("PlayerSquadListScene", typeof(PlayerSquadListPopupController));
 		Add("PvpListScene", typeof(PvpListSceneController));
+		Add("PvpMenuScene", typeof(PvpMenuSceneController));
 		Add("PvpMatchScene", typeof(PvpMatchSceneController));
 		Add("PvpMatchingScene", typeof(PvpMatchingSceneController));
 		Add("PvpResultsPopupScene", typeof(PvpResultsPopupController));
@@ -78,15 +85,17 @@ public static class SceneTable
 		Add("SellMaterialPopupScene", typeof(SellMaterialPopupController));
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
+		Add("SpSquadScene", typeof(SpSquadSceneController));
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("SquadEditScene", typeof(SquadEditSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
-		Add("SquadScene", typeof(SquadSceneController), typeof(SquadSceneSquads));
+		Add("SquadScene", typeof(SquadSceneController));
 		Add("StageAbilityPopupScene", typeof(StageAbilityPopupSceneCotroller));
 		Add("StageDetailsPopupScene", typeof(StageDetailsPopupController));
 		Add("StageDetailsScene", typeof(StageDetailSceneController));
 		Add("StageListScene", typeof(StageListSceneController));
-		Add("StageResultPopupScene", typeof(StageResultsPopupController), typeof(StageResultPopupStars));
+		Add("StageResultPopupScene", typeof(StageResultsPopupController));
 		Add("StageResultsScene", typeof(StageResultsSceneController));
 		Add("StageScene", typeof(StageSceneController), typeof(StageEventHandler));
 		Add("StandardPopupScene", typeof(BridaFen.SceneTransitionManager.StandardPopupController));
@@ -104,66 +113,171 @@ public static class SceneTable
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
 	}
 
+	/// <summary>
+	/// What the scene and prefab files set beyond blank references: the slots, prefabs, sizes and
+	/// kinds that the scenes' code indexes or reads.
+	/// </summary>
+	static void AddValues()
+	{
+		Placeholders.Serialized.Clear();
+		Serialized<BattleSceneController>(battle =>
+		{
+			battle.playerUnits = Slots<BattleUnit>(battle, "player_unit", 3);
+			battle.opponentUnits = Slots<BattleUnit>(battle, "opponent_unit", 3);
+		});
+		// The battle's animation controller has the same unit slots; it finds each turn's actor there.
+		Serialized<BattleAnimationController>(animation =>
+		{
+			var battle = animation.GetComponentInParent<BattleSceneController>();
+			if (battle != null)
+			{
+				Set(animation, "playerUnits", battle.playerUnits);
+				Set(animation, "enemyUnits", battle.opponentUnits);
+			}
+		});
+		// The raid boss's unit shows the boss through its raid boss proxy.
+		Serialized<RaidBossBattleUnit>(unit => unit.fullCharacter = Part<RaidBossCharacterProxy>(unit, "fullCharacter"));
+		// The stage result popup's five stars (the most a stage has).
+		Serialized<StageResultsPopupController>(popup => Set(popup, "stars", Enumerable.Range(1, 5).Select(i => Placeholders.Child("star" + i, popup)).ToArray()));
+		// The squad scene's three squads of five commander slots.
+		Serialized<SquadController>(squads => Set(squads, "squads", Slots<SquadInitializer>(squads, "squad", 3)));
+		Serialized<SquadInitializer>(squad => squad.commanderInitializers = Slots<SquadCommanderInitializer>(squad, "slot", 5));
+		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
+		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
+		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
+		Serialized<EquipmentRosterSceneController>(roster => roster.tabController = Part<EquipmentRosterTabController>(roster, "tabController"));
+		// The stage map's parts, each with the fog-of-war revealer of its shape.
+		Serialized<StageField>(field =>
+		{
+			field.tilePrefab = Prefab("tile", typeof(StageTile), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+			field.roadPrefab = Prefab("road", typeof(StageRoad), typeof(FogOfWarRevealer), typeof(LineRendererRevealerShape));
+			field.tilePropPrefab = Prefab("tile_prop", typeof(TileProp), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+			field.tilePropPrefab.GetComponent<TileProp>().sprites = new Sprite[7];
+			field.unitIconPrefab = Prefab("unit_icon", typeof(StageUnitIcon), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+		});
+		// The fog covers the stage map (KeyToPos: about 10 by 13 units at the field's origin) in 2-unit tiles.
+		Serialized<FogOfWar2D>(fog =>
+		{
+			fog.HorizontalTiles = 6;
+			fog.VerticalTiles = 13;
+		});
+		Serialized<CreatePlaneScript>(plane =>
+		{
+			plane.width = 12f;
+			plane.length = 26f;
+		});
+		Serialized<SettingsSceneController>(settings =>
+		{
+			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);
+			settings.BGMItem = Switch(settings, "BGMItem", SettingItem.Type.BGM);
+			settings.NotificationItem = Switch(settings, "NotificationItem", SettingItem.Type.AllNotifications);
+			settings.EnergyNotificationItem = Switch(settings, "EnergyNotificationItem", SettingItem.Type.EnergyNotifications);
+			settings.MoraleNotificationItem = Switch(settings, "MoraleNotificationItem", SettingItem.Type.MoraleNotifications);
+			settings.VigorNotificationItem = Switch(settings, "VigorNotificationItem", SettingItem.Type.VigorNotifications);
+			settings.ResearchNotificationItem = Switch(settings, "ResearchNotificationItem", SettingItem.Type.ResearchNotifications);
+			settings.StrengthenNotificationItem = Switch(settings, "StrengthenNotificationItem", SettingItem.Type.StrengthenNotification);
+			settings.PactNotificationItem = Switch(settings, "PactNotificationItem", SettingItem.Type.PactNotifications);
+		});
+	}
+
+	static void Serialized<T>(Action<T> values) where T : Component
+	{
+		Placeholders.Serialized[typeof(T)] = c => values((T)c);
+	}
+
+	/// <summary>A part of the owner's scene or prefab: a T on its own object.</summary>
+	static T Part<T>(Component owner, string name) where T : Component
+	{
+		return Placeholders.Child(name, owner).AddComponent<T>();
+	}
+
+	static T[] Slots<T>(Component owner, string name, int count) where T : Component
+	{
+		return Enumerable.Range(1, count).Select(i => Part<T>(owner, name + i)).ToArray();
+	}
+
+	static SettingItem Switch(SettingsSceneController settings, string name, SettingItem.Type type)
+	{
+		var item = Part<SettingItem>(settings, name);
+		item.type = type;
+		return item;
+	}
+
+	/// <summary>A prefab that holds the given components on one object.</summary>
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		var prefab = (GameObject)Placeholders.Asset(name, typeof(GameObject));
+		Hold(prefab, components);
+		return prefab;
+	}
+
+	static void Hold(GameObject go, Type[] components)
+	{
+		foreach (var type in components)
+		{
+			go.AddComponent(type);
+		}
+	}
+
+	/// <summary>A serialized field that the code keeps private.</summary>
+	static void Set(object target, string field, object value)
+	{
+		var type = target.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+		{
+			type = type.BaseType;
+		}
+		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).SetValue(target, value);
+	}
+
+	/// <summary>The cut-in prefabs that EventCutinManager loads from Resources, with their handlers.</summary>
+	static void AddPrefabs()
+	{
+		Placeholders.Prefabs.Clear();
+		Loaded("cutin/AbsolveCutin", typeof(AbsolveCutinHandler));
+		Loaded("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
+		Loaded("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));
+		Loaded("cutin/BossBattleCutin", typeof(BossBattleCutinHandler));
+		Loaded("cutin/EvolveCutin", typeof(EvolveCutinHandler));
+		Loaded("cutin/GachaCutin", typeof(GetCharacterCutinHandler));
+		Loaded("cutin/MasteryCompleteCutin", typeof(ResearchCompleteCutinHandler));
+		Loaded("cutin/MaxLvlBoostCutin", typeof(MaxLevelBoostCutinHandler));
+		Loaded("cutin/NewCharacterCutin", typeof(GetCharacterCutinHandler));
+		Loaded("cutin/PlatoonBattleResultCutin", typeof(PlatoonBattleResultCutinHandler));
+		Loaded("cutin/PvpOpponentFoundCutin", typeof(PvpOpponentFoundCutinHandler));
+		Loaded("cutin/RaidBossBattleSkillCutin", typeof(SimpleMessageCutinHandler));
+		Loaded("cutin/RandomDropCutin", typeof(RandomDropCutinHandler));
+		Loaded("cutin/RewardCutin", typeof(RewardCutinHandler));
+		Loaded("cutin/SacrificeCompleteCutin", typeof(SacrificeCompleteCutinHandler));
+		Loaded("cutin/SacrificeSoulCutin", typeof(SoulSacrificeCutinHandler));
+		// Each template's gacha layout: its three pacts by display order and the primary offer's two bonus icons.
+		Placeholders.Prefabs["layout_ab"] = layout =>
+		{
+			var handler = layout.AddComponent<GachaLayoutHandler>();
+			var pacts = Slots<GachaPact>(handler, "pact", 3);
+			var icons = Slots<GachaBonusIcon>(Part<GachaBonusInitializer>(handler, "bonuses"), "bonus", 2);
+			for (int i = 0; i < pacts.Length; i++)
+			{
+				pacts[i].order = i + 1;
+			}
+			for (int i = 0; i < icons.Length; i++)
+			{
+				icons[i].order = i + 1;
+			}
+		};
+		foreach (var stageEvent in EventCutinManager.CutinPaths.Values)
+		{
+			Loaded("cutin/" + stageEvent, typeof(StageEventCutinHandler));
+		}
+	}
+
+	static void Loaded(string path, params Type[] components)
+	{
+		Placeholders.Prefabs[path] = go => Hold(go, components);
+	}
+
 	static void Add(string scene, params Type[] controllers)
 	{
 		Engine.Scenes[scene] = controllers;
-	}
-}
-
-/// <summary>The stage result popup's five stars (the most a stage has), as its scene file holds them.</summary>
-public class StageResultPopupStars : MonoBehaviour
-{
-	void Awake()
-	{
-		var stars = new GameObject[5];
-		for (int i = 0; i < stars.Length; i++)
-		{
-			stars[i] = new GameObject("star" + (i + 1));
-			stars[i].transform.SetParent(transform, false);
-		}
-		typeof(StageResultsPopupController).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<StageResultsPopupController>(), stars);
-	}
-}
-
-/// <summary>
-/// The battle scene file's three unit slots a side, which its animation controller shares (it
-/// finds each turn's actor in its own lists of the same slots).
-/// </summary>
-public class BattleSceneUnitSlots : MonoBehaviour
-{
-	void Awake()
-	{
-		var view = GetComponent<BattleSceneController>();
-		view.playerUnits = new[] { 1, 2, 3 }.Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
-		view.opponentUnits = new[] { 1, 2, 3 }.Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
-		ShareUnits(view);
-	}
-
-	public static void ShareUnits(BattleSceneController view)
-	{
-		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-		typeof(BattleAnimationController).GetField("playerUnits", flags).SetValue(view.animationController, view.playerUnits.ToArray());
-		typeof(BattleAnimationController).GetField("enemyUnits", flags).SetValue(view.animationController, view.opponentUnits.ToArray());
-	}
-}
-
-/// <summary>The squad scene's three squads of five commander slots, as its scene file holds them.</summary>
-public class SquadSceneSquads : MonoBehaviour
-{
-	void Awake()
-	{
-		var squads = new SquadInitializer[3];
-		for (int i = 0; i < squads.Length; i++)
-		{
-			squads[i] = new GameObject("squad" + (i + 1)).AddComponent<SquadInitializer>();
-			squads[i].transform.SetParent(transform, false);
-			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
-			for (int j = 0; j < 5; j++)
-			{
-				squads[i].commanderInitializers[j] = new GameObject("slot" + (j + 1)).AddComponent<SquadCommanderInitializer>();
-				squads[i].commanderInitializers[j].transform.SetParent(squads[i].transform, false);
-			}
-		}
-		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GetComponent<SquadSceneController>().squadController, squads);
 	}
 }

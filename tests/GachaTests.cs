@@ -109,16 +109,7 @@ public class GachaTests : GameServerTest
 	{
 		LogInToHome();
 		GiveTickets(1);
-		// The result cells' commander info has its rarity stars' grid three levels down.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			SpinThroughTheScreens();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SpinThroughTheScreens();
 	}
 
 	void SpinThroughTheScreens()
@@ -222,6 +213,14 @@ public class GachaTests : GameServerTest
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<CompleteResponse>>("/stage/complete", null, null);
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
+		// The new commanders' cut-in comes first: a tap shows the next, and the last one ends it.
+		TopView<EventCutinPopupController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.OnNext();
+			return Object.FindObjectsOfType<EventCutinPopupController>().Length == 0;
+		}, 2);
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 

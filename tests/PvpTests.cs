@@ -327,19 +327,10 @@ public class PvpTests : GameServerTest
 		var matchScene = new PvpMatchSceneModel(Const.PvpMatchupType.NONE, battleType, Const.PvpRankType.LP, null, ThriftMasterData.PvpLeague.CalcTier(result.ToLeague));
 		matchScene.PvpResultModel = model;
 		var next = Field<UnityEngine.GameObject>(null, "nextButton");
-		// The popup nests the bar's slider and the badge's stars three references deep (popup, part, widget).
-		UnityEngine.Placeholders.MaxDepth = 3;
-		try
-		{
-			MVPStack.Instance.Push(new Scene(SceneName.PvpMatchScene, matchScene), StackBehaviour.Replace);
-			UnityEngine.Engine.Run(3000, () => next() != null, 2);
-			Assert.Same(model, MVPStack.Instance.Peek().Model);
-			Assert.Null(matchScene.PvpResultModel);
-		}
-		finally
-		{
-			UnityEngine.Placeholders.MaxDepth = 2;
-		}
+		MVPStack.Instance.Push(new Scene(SceneName.PvpMatchScene, matchScene), StackBehaviour.Replace);
+		UnityEngine.Engine.Run(3000, () => next() != null, 2);
+		Assert.Same(model, MVPStack.Instance.Peek().Model);
+		Assert.Null(matchScene.PvpResultModel);
 		next().SetActive(false);
 		return UnityEngine.Object.FindObjectsOfType<PvpResultsPopupController>().Single();
 	}

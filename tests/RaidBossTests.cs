@@ -93,9 +93,6 @@ public class RaidBossTests : GameServerTest
 	{
 		LogInToHome();
 		Refresh();
-		// The selector prefab's commander portrait has its preloader's face prefab three levels down.
-		Placeholders.MaxDepth = 4;
-		Engine.Scenes["BattleScene"] = Engine.Scenes["BattleScene"].Append(typeof(UnitSlots)).ToArray();
 		var raid = new RaidBossSceneModel();
 		raid.RaidBossInstanceInfo = new RaidBossSceneModel.RaidBossInfo(1) { RaidBossInstanceId = bossId, EnergyUsed = 1 };
 		MVPStack.Instance.Push(new Scene(SceneName.BattleScene, new BattleSceneModel(raid)), StackBehaviour.ReplaceAll);
@@ -119,29 +116,22 @@ public class RaidBossTests : GameServerTest
 	[Fact]
 	public void AFightThatTakesTheBossesLastHpEndsOnTheResultScreenWhichClaimsIt()
 	{
-		try
-		{
-			var raid = StartFight("rb2");
-			Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
-			var boss = raid.GetBattleCharacters(Const.Team.Enemy)[0];
-			Assert.True(boss.IsRaidBoss);
-			Assert.Equal(60, boss.HPCurrent);
-			Assert.Equal(500, boss.hpMax);
+		var raid = StartFight("rb2");
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().RaidBossEnergy);
+		var boss = raid.GetBattleCharacters(Const.Team.Enemy)[0];
+		Assert.True(boss.IsRaidBoss);
+		Assert.Equal(60, boss.HPCurrent);
+		Assert.Equal(500, boss.hpMax);
 
-			BattleTests.WaitForInput();
-			BattleTests.TapCommandersUntilTheEnd(raid);
-			Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
+		BattleTests.WaitForInput();
+		BattleTests.TapCommandersUntilTheEnd(raid);
+		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
 
-			// The result screen of a defeated boss claims it at once and shows the rewards.
-			RunUntilLoaded("RaidBossRewardsPopupScene");
-			Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
-			Refresh();
-			Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		// The result screen of a defeated boss claims it at once and shows the rewards.
+		RunUntilLoaded("RaidBossRewardsPopupScene");
+		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
+		Refresh();
+		Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 	}
 
 	static SupernovaResponseData<RaidBossServerModels.RaidBossBattleInitResponse> Start(string bossId, int energy)
@@ -209,7 +199,6 @@ public class RaidBossTests : GameServerTest
 		state.Merge(JObject.Parse("{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 }, '3': { characterId: 3, levelMax: 1 } }, "
 			+ "raidDecks: { '0': { chars: [1] }, '1': { chars: [2] }, '2': { chars: [3] } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		Engine.Scenes["RaidBossPreBattleScene"] = Engine.Scenes["RaidBossPreBattleScene"].Append(typeof(PlayerSlots)).ToArray();
 		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
 		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
@@ -272,31 +261,5 @@ public class RaidBossTests : GameServerTest
 
 		Assert.Equal(SceneName.RaidBossListScene, stack.CurrentScene);
 		Assert.Equal(3, (int)server.Player(User)["gamer"]["raidBossEnergy"]);
-	}
-
-	/// <summary>Stands in for the pre-battle scene file's three squad slots.</summary>
-	class PlayerSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var slots = Enumerable.Range(1, 3).Select(i => new GameObject("player_slot" + i).AddComponent<StageDetailPlayerSlot>()).ToArray();
-			typeof(RaidBossPreBattleSceneController).GetField("playerSlots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GetComponent<RaidBossPreBattleSceneController>(), slots);
-		}
-	}
-
-	/// <summary>Stands in for the battle scene file's unit slots and its raid boss unit prefab (whose full character is the boss's proxy and animator).</summary>
-	class UnitSlots : MonoBehaviour
-	{
-		void Awake()
-		{
-			var view = GetComponent<BattleSceneController>();
-			view.playerUnits = Enumerable.Range(1, 3).Select(i => new GameObject("player_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.opponentUnits = Enumerable.Range(1, 3).Select(i => new GameObject("opponent_unit" + i).AddComponent<BattleUnit>()).ToArray();
-			view.raidBossBattleUnitPrefab = new GameObject("raid_boss_unit").AddComponent<RaidBossBattleUnit>();
-			var boss = new GameObject("raid_boss");
-			boss.AddComponent<RaidBossCharacterAnimController>();
-			view.raidBossBattleUnitPrefab.fullCharacter = boss.AddComponent<RaidBossCharacterProxy>();
-			BattleSceneUnitSlots.ShareUnits(view);
-		}
 	}
 }

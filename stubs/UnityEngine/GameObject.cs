@@ -109,6 +109,13 @@ namespace UnityEngine
 			{
 				return transform;
 			}
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (var t in required.Types.Where(t => t != null && !t.IsAbstract && GetComponents(t).Length == 0))
+				{
+					AddComponent(t);
+				}
+			}
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.Attach(this);
 			Engine.ComponentAdded(c);
@@ -152,12 +159,21 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
+		/// <summary>
+		/// The first found; a placeholder with none adds one on a child of its own, as it answers
+		/// GetComponent (a part that hides itself leaves the placeholder shown).
+		/// </summary>
+		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
-			return GetComponentsInChildren(type, false).FirstOrDefault();
+			var found = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+			if (found == null && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+			{
+				found = Placeholders.Child(type.Name, transform).AddComponent(type);
+			}
+			return found;
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -174,10 +190,6 @@ namespace UnityEngine
 		{
 			var result = new List<Component>();
 			Collect(this, type, includeInactive, result);
-			if (result.Count == 0 && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-			{
-				result.Add(AddComponent(type));
-			}
 			return result.ToArray();
 		}
 
