@@ -7,14 +7,9 @@ using Xunit;
 
 public class AchievementTests : GameServerTest
 {
-	[Fact]
-	public void ClaimAllThroughTheListClaimsTheReachedTierAndPaysItsReward()
+	/// <summary>The achievement list as SceneRouter.ToAchievementList pushes it.</summary>
+	static AchievementListSceneController OpenAchievementList()
 	{
-		LogInToHome();
-		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		Assert.Equal(3, gamer.AchievementStats["wins"]);
-
-		// SceneRouter.ToAchievementList
 		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
 		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
 		var controller = Object.FindObjectOfType<AchievementListSceneController>();
@@ -23,6 +18,17 @@ public class AchievementTests : GameServerTest
 		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
 			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
 		controller.Initialize(controller.StackItem);
+		return controller;
+	}
+
+	[Fact]
+	public void ClaimAllThroughTheListClaimsTheReachedTierAndPaysItsReward()
+	{
+		LogInToHome();
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		Assert.Equal(3, gamer.AchievementStats["wins"]);
+
+		var controller = OpenAchievementList();
 
 		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
 		controller.OnClaimAll();
@@ -46,12 +52,7 @@ public class AchievementTests : GameServerTest
 		// Claimed on another device: the server has it, this client's store not yet.
 		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 		server.Player(user)["gamer"]["claimedAchievements"] = new Newtonsoft.Json.Linq.JArray(1);
-		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
-		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
-		var controller = Object.FindObjectOfType<AchievementListSceneController>();
-		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
-		controller.Initialize(controller.StackItem);
+		var controller = OpenAchievementList();
 
 		controller.OnClaimAll();
 		Engine.Run(300, null, 2);

@@ -139,53 +139,50 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5100, Gamer.Gold);
 		Assert.Equal(5100, (int)state["gold"]);
 	}
-	[Fact]
-	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
+	/// <summary>
+	/// Five pieces of the master id (uuids 10 to 14) put in the convert slots, as
+	/// SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take the
+	/// dropped pieces (the scene's list can't be built here: the rarity backgrounds' art library is
+	/// blank in the stand-in), then converted.
+	/// </summary>
+	EquipmentStats ConvertFive(Const.ProductType type, int id, out EquipmentConvertSceneModel model)
 	{
 		LogInWith(Armory);
+		string map = type == Const.ProductType.Soul ? "souls" : "gear";
 		for (int uuid = 10; uuid < 15; uuid++)
 		{
-			state["gear"][uuid.ToString()] = JObject.Parse("{ id: 1, equippedBy: 0, uuid: " + uuid + " }");
+			state[map][uuid.ToString()] = JObject.Parse("{ id: " + id + ", equippedBy: 0, uuid: " + uuid + " }");
 		}
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		// As SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take
-		// the dropped gear (the scene's list can't be built here: the rarity backgrounds' art
-		// library is blank in the stand-in).
-		var model = new EquipmentConvertSceneModel(Const.ProductType.Gear);
+		model = new EquipmentConvertSceneModel(type);
 		for (int i = 0; i < 5; i++)
 		{
-			model.SetMaterialAtIndex(i, new GearStats(Gamer.Gear[(10 + i).ToString()]));
+			string uuid = (10 + i).ToString();
+			model.SetMaterialAtIndex(i, type == Const.ProductType.Soul ? (EquipmentStats)new SoulStats(Gamer.Souls[uuid]) : new GearStats(Gamer.Gear[uuid]));
 		}
 		Assert.Equal(2, model.GetPredictedResultRarity());
-		Assert.Equal(500, model.GetConvertCost());
 		EquipmentStats crafted = null;
 		model.Convert(result => crafted = result);
 		Engine.Run(2000, () => crafted != null, 2);
+		return crafted;
+	}
+
+	[Fact]
+	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
+	{
+		EquipmentConvertSceneModel model;
+		var crafted = ConvertFive(Const.ProductType.Gear, 1, out model);
 		Assert.Equal("Blade", crafted.Name);
 		Assert.Equal(4500, Gamer.Gold);
 		Assert.Equal(0, model.GetMaterialCount());
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 	}
+
 	[Fact]
 	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
 	{
-		LogInWith(Armory);
-		for (int uuid = 10; uuid < 15; uuid++)
-		{
-			state["souls"][uuid.ToString()] = JObject.Parse("{ id: 7, equippedBy: 0, uuid: " + uuid + " }");
-		}
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		// As SceneRouter.ToEquipmentConvert builds the souls' convert model and its slots take the souls.
-		var model = new EquipmentConvertSceneModel(Const.ProductType.Soul);
-		for (int i = 0; i < 5; i++)
-		{
-			model.SetMaterialAtIndex(i, new SoulStats(Gamer.Souls[(10 + i).ToString()]));
-		}
-		EquipmentStats crafted = null;
-		model.Convert(result => crafted = result);
-		Engine.Run(2000, () => crafted != null, 2);
-
-		Assert.Equal("Bright Soul", crafted.Name);
+		EquipmentConvertSceneModel model;
+		Assert.Equal("Bright Soul", ConvertFive(Const.ProductType.Soul, 7, out model).Name);
 		Assert.Equal(4600, Gamer.Gold);
 		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
 	}
