@@ -121,15 +121,19 @@ public class GachaTests : GameServerTest
 		Assert.Equal(2, stack.Depth);
 
 		gacha.OnItemSelected(Offer(gacha, 12));
-		var cutin = TopView<EventCutinPopupController>();
+		TopView<EventCutinPopupController>();
 		var result = Object.FindObjectOfType<GachaResultSceneController>();
 		Assert.Equal(2, ((GachaResultModel)result.StackItem.Model).GachaResponse.GachaResults.Length);
 		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
 		Assert.True(result.overlay.activeSelf);
 
-		// The cut-in's end (its handler's completion action) lifts the overlay off the results.
-		cutin.Close();
-		Engine.Run(500, () => !result.overlay.activeSelf, 2);
+		// A tap ends the cut-in (its handler's completion action), which lifts the overlay off the results.
+		Engine.Run(2000, () =>
+		{
+			foreach (var shown in Object.FindObjectsOfType<EventCutinPopupController>())
+				shown.OnNext();
+			return !result.overlay.activeSelf;
+		}, 2);
 		Assert.False(result.overlay.activeSelf);
 
 		// Next goes back to the gacha over its list, now skipping the confirmation; the gacha's

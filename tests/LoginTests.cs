@@ -29,6 +29,9 @@ public class LoginTests : GameServerTest
 		Assert.Equal(server.MasterDataVersion, SupernovaRequest.MasterDataVersion);
 		// The login carries the guild state, no guild at first, as the chat header reads it.
 		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+		// The home scene's header shows the gamer's gold.
+		Engine.Run(2);
+		Assert.Equal(gamer.Gold.ToString(), UnityEngine.Object.FindObjectOfType<MainHeaderController>().gold.text);
 	}
 
 	[Fact]
@@ -47,6 +50,8 @@ public class LoginTests : GameServerTest
 		Engine.Run(3000, () => controller.button.activeSelf, 2);
 		Assert.True(controller.button.activeSelf);
 		Assert.Equal((string)Data("master.json")["InitDownload"][0]["Title"], controller.titleLabel.text);
+		// The showcase shows the intro commander with its text.
+		Assert.Equal(BBLocalization.Get("intro_text_1"), controller.bioLabel.text);
 		controller.OnStartClick();
 		Engine.Run(200, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
 

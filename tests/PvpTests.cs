@@ -145,9 +145,9 @@ public class PvpTests : GameServerTest
 		fight.OnClick();
 		UnityEngine.Engine.Run(3000, () =>
 		{
-			// The opponent-found cut-in ends as its animation's handler ends it (the prefab is blank).
+			// The opponent-found cut-in, tapped, ends.
 			foreach (var cutin in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
-				cutin.Close();
+				cutin.OnNext();
 			return MVPStack.Instance.CurrentScene == SceneName.BattleScene;
 		}, 2);
 

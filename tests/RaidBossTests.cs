@@ -101,13 +101,13 @@ public class RaidBossTests : GameServerTest
 		return raid;
 	}
 
-	/// <summary>Runs frames until the scene loads; the cut-ins on the way end as their animation's handler ends them (the prefabs are blank).</summary>
+	/// <summary>Runs frames until the scene loads; the cut-ins on the way are tapped to their end.</summary>
 	static void RunUntilLoaded(string scene)
 	{
 		Engine.Run(3000, () =>
 		{
 			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-				cutin.Close();
+				cutin.OnNext();
 			return Engine.LoadedScenes.Contains(scene);
 		}, 2);
 		Assert.Contains(scene, Engine.LoadedScenes);

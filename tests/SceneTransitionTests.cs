@@ -48,9 +48,14 @@ public class SceneTransitionTests : GameServerTest
 
 		persuade.OnPersuadeClick();
 		Assert.False(persuade.nextButton.enabled);
-		// Character 3 joins: its new-character cut-in shows and is closed before Next comes back.
+		// Character 3 joins: its new-character cut-in shows and is tapped to its end before Next comes back.
 		Engine.Run(3000, () => Object.FindObjectsOfType<EventCutinPopupController>().Any(c => c.StackItem != null), 2);
-		Object.FindObjectsOfType<EventCutinPopupController>().Single(c => c.StackItem != null).Close();
+		Engine.Run(3000, () =>
+		{
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.OnNext();
+			return !Object.FindObjectsOfType<EventCutinPopupController>().Any();
+		}, 2);
 		Engine.Run(3000, () => Field<bool>(persuade, "persuadeComplete"), 2);
 		// Character 3 joined (progress 100) and character 2 came 60% of the way.
 		var player = server.Player(User);

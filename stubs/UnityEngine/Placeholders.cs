@@ -154,8 +154,9 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				// A reference to another component of the object itself is that component.
-				var own = typeof(Transform).IsAssignableFrom(type) ? null : owner.gameObject.components.FirstOrDefault(c => c != owner && !c.destroyed && type.IsInstanceOfType(c));
+				// A reference to another of the game's components on the object itself is that component
+				// (an engine widget, such as a label, is a part of its own).
+				var own = type.Assembly == typeof(Object).Assembly ? null : owner.gameObject.components.FirstOrDefault(c => c != owner && !c.destroyed && type.IsInstanceOfType(c));
 				if (own == null && type.IsAbstract && type.Assembly == typeof(Object).Assembly)
 				{
 					// An engine widget of an abstract kind (a LayoutGroup) is one of its concrete kinds in a scene.
