@@ -72,6 +72,16 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5060, (int)state["gold"]);
 	}
 	[Fact]
+	public void TheEquipmentRostersSoulTabListsTheSouls()
+	{
+		LogInWith(Armory);
+		SceneRouter.ToEquipmentRosterScene();
+		var roster = TopView<EquipmentRosterSceneController>();
+		roster.tabController.OnSoulab();
+		Engine.Run(2000, () => Object.FindObjectsOfType<EquipmentSlotInitializer>().Any(c => c.EquipmentStats is SoulStats), 2);
+		Assert.Equal(1, Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is SoulStats).EquipmentStats.UUID);
+	}
+	[Fact]
 	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
 	{
 		LogInWith(Armory);
