@@ -106,6 +106,55 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
+	public void TheGuildBankScreenBuysTheTappedStockForGold()
+	{
+		Guild guild = MakeGuild();
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		TapAndConfirm(OpenBank(guild), 1);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"), 2);
+
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
+	}
+
+	[Fact]
+	public void TheGuildBankScreenDonatesTheGamersAmberToTheStock()
+	{
+		Guild guild = MakeGuild();
+		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["items"] = Newtonsoft.Json.Linq.JObject.Parse("{ '5': { itemId: 5, quantity: 1 } }");
+		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = 1 };
+		var bank = OpenBank(guild);
+		bank.DonateTabClick();
+		TapAndConfirm(bank, 5);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0, 2);
+
+		// Item 5 is traded (master GuildBankTrade): it joins the guild's stock.
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
+		var stock = new GuildBankModel(guild);
+		new GameObject("bank").AddComponent<GuildBankController>().Init(stock);
+		Engine.Run(2000, () => stock.ItemList.Count > 1, 2);
+		Assert.Contains(stock.ItemList, item => item.ProductId == 5 && item.QuantityAvailable == 1);
+	}
+
+	/// <summary>The bank as GuildHomeSceneController.HandleGuildBank opens it, on its buy tab.</summary>
+	GuildBankSceneController OpenBank(Guild guild)
+	{
+		Singleton<BridaFen.MVP.MVPStack>.Instance.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildBankScene, new GuildBankModel(guild)));
+		return TopView<GuildBankSceneController>();
+	}
+
+	/// <summary>The cell of the item on the tab tapped, then the buy or donate button and OK on its confirmation.</summary>
+	static void TapAndConfirm(GuildBankSceneController bank, int itemId)
+	{
+		System.Func<GuildBankItemCell> cell = () => System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<GuildBankItemCell>(), c => c.Item?.ProductId == itemId && c.State == ((GuildBankModel)bank.StackItem.Model).State);
+		Engine.Run(2000, () => cell() != null, 2);
+		cell().GetComponent<SelectItem>().IsSelected = true;
+		bank.BuyDonateClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+	}
+
+	[Fact]
 	public void BuyingPastThePurchaseLimitFailsWithTheBuyLimitCode()
 	{
 		MakeGuild();
