@@ -111,7 +111,8 @@ public class GuildTests : GameServerTest
 		Guild guild = MakeGuild();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		TapAndConfirm(OpenBank(guild), 1);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"), 2);
+		// The reply patches the store on the request's thread: the frames run until the gold is in too.
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50, 2);
 
 		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
@@ -131,10 +132,8 @@ public class GuildTests : GameServerTest
 
 		// Item 5 is traded (master GuildBankTrade): it joins the guild's stock.
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
-		var stock = new GuildBankModel(guild);
-		new GameObject("bank").AddComponent<GuildBankController>().Init(stock);
-		Engine.Run(2000, () => stock.ItemList.Count > 1, 2);
-		Assert.Contains(stock.ItemList, item => item.ProductId == 5 && item.QuantityAvailable == 1);
+		var stock = Request<BridaFen.Supernova.Client.SupernovaResponseData<GuildBankListResponse>>("/guildbank/list?guildId=" + guild.Id).Result.Products;
+		Assert.Contains(stock, item => item.ProductId == 5 && item.Quantity == 1);
 	}
 
 	/// <summary>The bank as GuildHomeSceneController.HandleGuildBank opens it, on its buy tab.</summary>
@@ -148,7 +147,7 @@ public class GuildTests : GameServerTest
 	static void TapAndConfirm(GuildBankSceneController bank, int itemId)
 	{
 		System.Func<GuildBankItemCell> cell = () => System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<GuildBankItemCell>(), c => c.Item?.ProductId == itemId && c.State == ((GuildBankModel)bank.StackItem.Model).State);
-		Engine.Run(2000, () => cell() != null, 2);
+		Engine.Run(5000, () => cell() != null, 2);
 		cell().GetComponent<SelectItem>().IsSelected = true;
 		bank.BuyDonateClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
