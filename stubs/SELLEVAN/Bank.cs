@@ -45,7 +45,7 @@ namespace SELLEVAN.Bank
 				}
 				return;
 			}
-			SDKWebUtil.Execute("POST", "/bank/credit", null, new Dictionary<string, object> { { "amount", value } }, new Wallet.Reply(onDone));
+			SDKWebUtil.ExecuteNow("POST", "/bank/credit", new Dictionary<string, object> { { "amount", value } }, new Wallet.Reply(onDone));
 		}
 	}
 
@@ -59,10 +59,10 @@ namespace SELLEVAN.Bank
 
 		public int balance { get; private set; }
 
-		/// <summary>The ledger's balance, from the server; onDone gets it in a later frame, or an error.</summary>
+		/// <summary>The ledger's balance, from the server; onDone gets it, or an error.</summary>
 		public static void GetCurrentBalance(Action<Wallet, SELLEVANError> onDone)
 		{
-			SDKWebUtil.Execute("GET", "/bank/wallet", null, null, new Reply(onDone));
+			SDKWebUtil.ExecuteNow("GET", "/bank/wallet", null, new Reply(onDone));
 		}
 
 		/// <summary>A wallet reply of the SDK web channel ({"balance": n}) handed on as a Wallet.</summary>

@@ -32,6 +32,29 @@ namespace SELLEVAN.Internal.Web
 		/// <summary>Sends method path?query with body as JSON; handler (may be null) gets the reply text.</summary>
 		public static void Execute(string method, string path, Dictionary<string, string> query, Dictionary<string, object> body, SDKWebCallbackHandler handler)
 		{
+			var request = Request(method, path, query, body);
+			var dispatcher = handler != null ? SDKWebDispatcher.Get() : null;
+			Task.Run(async () =>
+			{
+				var reply = await Send(request).ConfigureAwait(false);
+				if (dispatcher != null)
+				{
+					dispatcher.Post(() => Answer(handler, reply));
+				}
+			});
+		}
+
+		/// <summary>
+		/// The same request, answered before it returns: the billing stand-in's wallet and purchase
+		/// answer their callers at once, as the SDK's cached wallet does.
+		/// </summary>
+		internal static void ExecuteNow(string method, string path, Dictionary<string, object> body, SDKWebCallbackHandler handler)
+		{
+			Answer(handler, Send(Request(method, path, null, body)).GetAwaiter().GetResult());
+		}
+
+		static HttpRequestMessage Request(string method, string path, Dictionary<string, string> query, Dictionary<string, object> body)
+		{
 			var url = BaseUrl().TrimEnd('/') + path;
 			if (query != null && query.Count > 0)
 			{
@@ -47,47 +70,45 @@ namespace SELLEVAN.Internal.Web
 			{
 				request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 			}
-			var dispatcher = handler != null ? SDKWebDispatcher.Get() : null;
-			Task.Run(async () =>
+			return request;
+		}
+
+		/// <summary>Whether the server took the request, and its reply text (or why it failed).</summary>
+		static async Task<KeyValuePair<bool, string>> Send(HttpRequestMessage request)
+		{
+			try
 			{
-				bool ok;
-				string text;
-				try
+				using (var response = await client.SendAsync(request).ConfigureAwait(false))
 				{
-					using (var response = await client.SendAsync(request).ConfigureAwait(false))
+					string text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+					bool ok = response.IsSuccessStatusCode;
+					if (!ok && string.IsNullOrEmpty(text))
 					{
-						text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-						ok = response.IsSuccessStatusCode;
-						if (!ok && string.IsNullOrEmpty(text))
-						{
-							text = ((int)response.StatusCode).ToString() + " " + response.ReasonPhrase;
-						}
+						text = ((int)response.StatusCode).ToString() + " " + response.ReasonPhrase;
 					}
+					return new KeyValuePair<bool, string>(ok, text);
 				}
-				catch (Exception e)
-				{
-					ok = false;
-					text = e.Message;
-				}
-				finally
-				{
-					request.Dispose();
-				}
-				if (dispatcher != null)
-				{
-					dispatcher.Post(() =>
-					{
-						if (ok)
-						{
-							handler.onSuccess(text);
-						}
-						else
-						{
-							handler.onFailure(text);
-						}
-					});
-				}
-			});
+			}
+			catch (Exception e)
+			{
+				return new KeyValuePair<bool, string>(false, e.Message);
+			}
+			finally
+			{
+				request.Dispose();
+			}
+		}
+
+		static void Answer(SDKWebCallbackHandler handler, KeyValuePair<bool, string> reply)
+		{
+			if (reply.Key)
+			{
+				handler.onSuccess(reply.Value);
+			}
+			else
+			{
+				handler.onFailure(reply.Value);
+			}
 		}
 	}
 
