@@ -58,35 +58,18 @@ public class CommanderTests : RosterTest
 		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);
 	}
 
-	/// <summary>
-	/// The view that comes up once the action is done, with placeholders filled deeper than two
-	/// references: the roster's cells have their stat labels three deep (cell, stats part, label),
-	/// the details scene its rarity stars five deep (scene, stats tab, info part, rarity, grid).
-	/// </summary>
-	static T Deep<T>(Action action, int depth = 3) where T : View
-	{
-		Placeholders.MaxDepth = depth;
-		try
-		{
-			action();
-			return TopView<T>();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
-	}
-
 	/// <summary>The details scene that a tap on the commander's cell (roster or collection) opens.</summary>
 	static CommanderDetailSceneController TapForDetails(int characterId)
 	{
-		return Deep<CommanderDetailSceneController>(() => Cell(characterId).SelectCharacter(), 5);
+		Cell(characterId).SelectCharacter();
+		return TopView<CommanderDetailSceneController>();
 	}
 
 	/// <summary>The roster as SceneRouter opens it, then the commander's cell tapped.</summary>
 	static CommanderDetailSceneController OpenDetailsFromRoster(int characterId)
 	{
-		Deep<RosterSelectionSceneController>(() => SceneRouter.ToRosterSelectionScene());
+		SceneRouter.ToRosterSelectionScene();
+		TopView<RosterSelectionSceneController>();
 		return TapForDetails(characterId);
 	}
 
@@ -186,7 +169,8 @@ public class CommanderTests : RosterTest
 	{
 		SceneRouter.ToCommanderScene();
 		var squads = TopView<SquadSceneController>();
-		var roster = Deep<RosterSelectionSceneController>(squads.OnRosterClick);
+		squads.OnRosterClick();
+		var roster = TopView<RosterSelectionSceneController>();
 		Engine.Run(5, null, 2);
 		return roster.GetComponent<RosterMultiSellController>();
 	}
@@ -223,7 +207,8 @@ public class CommanderTests : RosterTest
 	/// <summary>The collection as the roster's collection button opens it, then the commander's cell tapped.</summary>
 	static CommanderDetailSceneController OpenDetailsFromCollection(int characterId)
 	{
-		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		SceneRouter.ToCharacterCollection();
+		TopView<CollectionSceneController>();
 		return TapForDetails(characterId);
 	}
 
@@ -270,7 +255,8 @@ public class CommanderTests : RosterTest
 		LogInWith(Roster);
 		// 102 was owned once (dismissed since).
 		state["collection"] = new JArray(102);
-		Deep<CollectionSceneController>(() => SceneRouter.ToCharacterCollection());
+		SceneRouter.ToCharacterCollection();
+		TopView<CollectionSceneController>();
 		var collection = (CollectionModel)Singleton<MVPStack>.Instance.Peek().Model;
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(101));
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(102));
@@ -304,6 +290,25 @@ public class CommanderTests : RosterTest
 		Assert.Equal(new[] { 101 }, model.MainCharacterStats.Select(c => c.Id));
 		Assert.Equal(3, model.MainCharacterStats[0].Level);
 		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
+	}
+
+	[Fact]
+	public void AutoEquipOnTheDetailsScreenFillsTheSlotsWithTheBestPiecesForThePickedStat()
+	{
+		// Soul 7 (10 HP) and gear 1 (10 attack) unworn; 101 has two empty slots.
+		LogInWith("{ characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
+			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }");
+		var details = OpenDetailsFromRoster(101);
+		details.equipmentController.OnAutoEquip();
+		var popup = TopView<AutoEquipPopupController>();
+		popup.OnStatSelect((int)Const.Stats.Attack);
+		popup.OnOk();
+		// The reply patches the store on the request's thread: the frames run until both slots are whole.
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true, 2);
+
+		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
+		Assert.Equal(101, (int)state["souls"]["1"]["equippedBy"]);
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing

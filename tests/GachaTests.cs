@@ -53,20 +53,18 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
-	public void SpinDrawsFromTheOfferPoolAndAddsTheDrawnCommandersToTheGamer()
+	public void PremiumPactChargesItsPriceOnTheLedgerAndDrawsFromTheOfferPool()
 	{
 		LogInToHome();
-		int before = SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count;
+		BuyPremium(60);
+		var gacha = OpenGacha();
+		gacha.OnItemSelected(Offer(gacha, 11));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
 
-		var spin = Spin(1, 1);
-
-		Assert.True(spin.Success);
+		// The 50-sigil pact leaves 10 of the 60 on the server's one ledger.
+		Assert.Equal(10, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
 		var pool = Data("gacha.json")["pools"]["11"].Select(p => (int)p["productId"]).ToList();
-		GachaResponse.GachaResult drawn = Assert.Single(spin.Result.GachaResults);
-		Assert.Contains(drawn.ProductId, pool);
-		var characters = SuperNovaModelManager.Instance.Get<Gamer>().Characters;
-		Assert.Equal(before + 1, characters.Count);
-		Assert.Contains(characters.Values, c => c.CharacterId == drawn.ProductId);
+		Assert.Contains(Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Characters.Values).CharacterId, pool);
 	}
 
 	[Fact]
@@ -111,16 +109,7 @@ public class GachaTests : GameServerTest
 	{
 		LogInToHome();
 		GiveTickets(1);
-		// The result cells' commander info has its rarity stars' grid three levels down.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			SpinThroughTheScreens();
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SpinThroughTheScreens();
 	}
 
 	void SpinThroughTheScreens()
@@ -224,6 +213,14 @@ public class GachaTests : GameServerTest
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<CompleteResponse>>("/stage/complete", null, null);
 		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
+		// The new commanders' cut-in comes first: a tap shows the next, and the last one ends it.
+		TopView<EventCutinPopupController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.OnNext();
+			return Object.FindObjectsOfType<EventCutinPopupController>().Length == 0;
+		}, 2);
 		var results = TopView<TutorialGachaResultsSceneController>();
 		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 

@@ -4,16 +4,32 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
 	public static class Placeholders
 	{
-		/// <summary>How deep placeholders fill the placeholders' own serialized references.</summary>
-		public static int MaxDepth = 2;
-		static int depth;
+		/// <summary>
+		/// The types whose placeholders are being filled, outermost first: a type is not filled again
+		/// inside itself, so that a prefab that refers to its own kind does not fill without end.
+		/// </summary>
+		static readonly List<Type> filling = new List<Type>();
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		/// <summary>
+		/// Prefab path → what the prefab holds beyond blank references (a cut-in's handler, a layout's
+		/// parts), as the scene table holds a scene's; the host fills it.
+		/// </summary>
+		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
+
+		/// <summary>
+		/// Component type → what a scene or prefab file sets on it beyond blank references: the
+		/// values and array lengths that its code indexes. Runs before the blank references are
+		/// filled, so what it sets stays; the host's scene table fills it.
+		/// </summary>
+		public static readonly Dictionary<Type, Action<Component>> Serialized = new Dictionary<Type, Action<Component>>();
 
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
@@ -21,6 +37,12 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object) || type == typeof(GameObject))
 			{
 				var go = new GameObject(path) { isPlaceholder = true, isAsset = true };
+				Action<GameObject> held;
+				// By its path, or by its name where the prefabs of one kind share it (a gacha's layout_ab).
+				if (path != null && (Prefabs.TryGetValue(path, out held) || Prefabs.TryGetValue(System.IO.Path.GetFileName(path), out held)))
+				{
+					held(go);
+				}
 				return go;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
@@ -44,18 +66,33 @@ namespace UnityEngine
 		/// <summary>Fills the null serialized references of a component that is coming to life.</summary>
 		internal static void Fill(Component c)
 		{
-			if (depth >= MaxDepth || c is Transform)
+			if (c.filled || c is Transform || filling.Contains(c.GetType()))
 			{
 				return;
 			}
-			depth++;
+			c.filled = true;
+			filling.Add(c.GetType());
 			try
 			{
+				// What the component's kind and each of its base kinds hold, the base's first.
+				var kinds = new List<Type>();
+				for (var t = c.GetType(); t != null; t = t.BaseType)
+				{
+					kinds.Insert(0, t);
+				}
+				foreach (var kind in kinds)
+				{
+					Action<Component> values;
+					if (Serialized.TryGetValue(kind, out values))
+					{
+						values(c);
+					}
+				}
 				FillFields(c, c.GetType(), c, 0);
 			}
 			finally
 			{
-				depth--;
+				filling.RemoveAt(filling.Count - 1);
 			}
 		}
 
@@ -101,20 +138,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Where a scene's object is a subclass of the field's declared type (a prefab holding
-		/// EquipmentRosterTabController in an EquipmentTabController field), the type to make
-		/// instead; empty unless a test or host says so.
-		/// </summary>
-		public static readonly Dictionary<Type, Type> Substitutes = new Dictionary<Type, Type>();
-
 		static object Make(Type type, string name, Component owner)
 		{
-			Type substitute;
-			if (Substitutes.TryGetValue(type, out substitute))
-			{
-				type = substitute;
-			}
 			if (type.IsArray)
 			{
 				return Array.CreateInstance(type.GetElementType(), 0);
@@ -125,25 +150,42 @@ namespace UnityEngine
 			}
 			if (type == typeof(GameObject))
 			{
-				var go = new GameObject(name) { isPlaceholder = true };
-				go.transform.SetParent(owner.transform, false);
-				return go;
+				return Child(name, owner);
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				if (type.IsAbstract || type.IsGenericTypeDefinition)
+				// A reference to another component of the object itself is that component.
+				var own = typeof(Transform).IsAssignableFrom(type) ? null : owner.gameObject.components.FirstOrDefault(c => c != owner && !c.destroyed && type.IsInstanceOfType(c));
+				if (own == null && type.IsAbstract && type.Assembly == typeof(Object).Assembly)
 				{
-					return null;
+					// An engine widget of an abstract kind (a LayoutGroup) is one of its concrete kinds in a scene.
+					type = type.Assembly.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract) ?? type;
 				}
-				var go = new GameObject(name) { isPlaceholder = true };
-				go.transform.SetParent(owner.transform, false);
-				return go.AddComponent(type);
+				if (own != null || type.IsAbstract || type.IsGenericTypeDefinition)
+				{
+					return own;
+				}
+				return Child(name, owner).AddComponent(type);
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
 				return Asset(name, type);
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A placeholder object under the owner, in a row object of its own, so that a part that hides
+		/// its parent (its row) hides itself and not the owner.
+		/// </summary>
+		public static GameObject Child(string name, Component owner)
+		{
+			// A prefab's parts are the prefab's: no part of an asset comes to life before it is instantiated.
+			var row = new GameObject(name + " row") { isAsset = owner.gameObject.isAsset };
+			row.transform.SetParent(owner.transform, false);
+			var go = new GameObject(name) { isPlaceholder = true, isAsset = owner.gameObject.isAsset };
+			go.transform.SetParent(row.transform, false);
+			return go;
 		}
 	}
 }
