@@ -242,3 +242,70 @@ public class SquadItemTests : RosterTest
 		Assert.Equal(0, Gamer.ItemBalance(12));
 	}
 }
+
+/// <summary>The commander popup (CommanderDetailedPopupScene) from the three places that open it.</summary>
+public class CommanderPopupTests : RosterTest
+{
+	static T Tapped<T>(System.Func<T, bool> which) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().Single(which);
+	}
+
+	static bool Shows(RosterCommanderInitializer cell, int characterId)
+	{
+		return cell.GetCharacter() != null && cell.GetCharacter().Id == characterId;
+	}
+
+	[Fact]
+	public void ACommanderTappedInASquadShowsItsPopupWhoseLeftButtonClosesIt()
+	{
+		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } }, decks: { '0': { chars: [1, 0, 0, 0, 0] }, '1': { chars: [0, 0, 0, 0, 0] }, '2': { chars: [0, 0, 0, 0, 0] } } }");
+		SceneRouter.ToCommanderScene();
+		var squads = TopView<SquadSceneController>();
+		Tapped<SquadCommanderInitializer>(s => s.CharacterStats != null && s.CharacterStats.Id == 1).SelectCharacter();
+		var popup = TopView<CommanderPopupController>();
+		Assert.Equal("Recruit", popup.title.text);
+		popup.OnLeftButton();
+		Assert.Same(squads, TopView<SquadSceneController>());
+	}
+
+	[Fact]
+	public void ACommanderPickedForAResearchIsAssignedFromThePopup()
+	{
+		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } } }");
+		// The research tree as the research list opens it (that list, ResearchScene, has no controller in the source).
+		var tree = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().ResearchTree[1];
+		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.ResearchTreeScene, new ResearchTreeSceneModel { Research = tree }));
+		TopView<ResearchTreeSceneController>();
+		// A second tap on the chosen research opens the roster to pick its commander.
+		var cell = Tapped<TreeCell>(c => c.Research.Id == 1);
+		cell.OnClick();
+		cell.OnClick();
+		TopView<RosterSelectionSceneController>();
+		Tapped<RosterCommanderInitializer>(c => Shows(c, 1)).SelectCharacter();
+		var popup = TopView<ResearchAssignPopupController>();
+		Assert.Equal("Drill", popup.title.text);
+		popup.OnAssignClick();
+		// Assigned, the popup closes and the roster goes back to the tree.
+		TopView<ResearchTreeSceneController>();
+		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+	}
+
+	[Fact]
+	public void SwapAllMovesTheEquipmentOntoTheCommanderConfirmedInThePopup()
+	{
+		LogInWith("{ characters: { '101': { characterId: 101, levelMax: 5, equipments: { '0': { type: 2, uuid: 1 } } }, '102': { characterId: 102, levelMax: 5 } }, "
+			+ "gear: { '1': { id: 1, uuid: 1, equippedBy: 101 } } }");
+		SceneRouter.ToRosterSelectionScene();
+		TopView<RosterSelectionSceneController>();
+		Tapped<RosterCommanderInitializer>(c => Shows(c, 101)).SelectCharacter();
+		TopView<CommanderDetailSceneController>().equipmentController.OnSwapAll();
+		TopView<RosterSelectionSceneController>();
+		Tapped<RosterCommanderInitializer>(c => Shows(c, 102)).SelectCharacter();
+		TopView<CommanderPopupController>().OnRightButton();
+		// Swapped, the roster goes back to the details.
+		TopView<CommanderDetailSceneController>();
+		Assert.Equal(102, (int)state["gear"]["1"]["equippedBy"]);
+		Assert.Equal(102, Gamer.Gear["1"].EquippedBy);
+	}
+}
