@@ -7,6 +7,14 @@ using Xunit;
 
 public class AchievementTests : GameServerTest
 {
+	/// <summary>The achievement list as SceneRouter.ToAchievementList pushes it.</summary>
+	static AchievementListSceneController OpenAchievementList()
+	{
+		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
+		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
+		return Object.FindObjectOfType<AchievementListSceneController>();
+	}
+
 	[Fact]
 	public void ClaimAllThroughTheListClaimsTheReachedTierAndPaysItsReward()
 	{
@@ -14,10 +22,7 @@ public class AchievementTests : GameServerTest
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
 		Assert.Equal(3, gamer.AchievementStats["wins"]);
 
-		// SceneRouter.ToAchievementList
-		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
-		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
-		var controller = Object.FindObjectOfType<AchievementListSceneController>();
+		var controller = OpenAchievementList();
 
 		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
 		controller.OnClaimAll();
@@ -41,12 +46,7 @@ public class AchievementTests : GameServerTest
 		// Claimed on another device: the server has it, this client's store not yet.
 		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 		server.Player(user)["gamer"]["claimedAchievements"] = new Newtonsoft.Json.Linq.JArray(1);
-		MVPStack.Instance.Push(new Scene(SceneName.AchievementListScene) { Model = new AchievementListModel() });
-		Engine.Run(200, () => Object.FindObjectOfType<AchievementListSceneController>()?.StackItem != null, 2);
-		var controller = Object.FindObjectOfType<AchievementListSceneController>();
-		typeof(AchievementListSceneController).GetField("_layoutGroup", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(controller, new GameObject("List").AddComponent<UnityEngine.UI.VerticalLayoutGroup>());
-		controller.Initialize(controller.StackItem);
+		var controller = OpenAchievementList();
 
 		controller.OnClaimAll();
 		Engine.Run(300, null, 2);
