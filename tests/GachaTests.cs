@@ -237,34 +237,16 @@ public class GachaTests : GameServerTest
 	public void GachaLayoutGivesPactsTheOffersOfTheirDisplayOrderAndBonusIconsThePrimaryOffersExtras()
 	{
 		LogInToHome();
-		Gacha gacha = Request<SupernovaResponseData<GachaResponse>>("/gacha").Result.GetAvailableGachas()[0];
-		// The layout prefab as GachaSceneController.SetLayout fills it: pacts ordered 1 to 3.
-		var layout = new GameObject("layout").AddComponent<GachaLayoutHandler>();
-		var pacts = new[] { 1, 2, 3 }.Select(order =>
-		{
-			var pact = new GameObject("pact" + order).AddComponent<GachaPact>();
-			pact.order = order;
-			pact.transform.SetParent(layout.transform);
-			return pact;
-		}).ToArray();
-		var bonuses = new GameObject("bonuses").AddComponent<GachaBonusInitializer>();
-		bonuses.transform.SetParent(layout.transform);
-		var icons = new[] { 1, 2 }.Select(order =>
-		{
-			var icon = new GameObject("bonus" + order).AddComponent<GachaBonusIcon>();
-			icon.order = order;
-			icon.transform.SetParent(bonuses.transform);
-			return icon;
-		}).ToArray();
-		var selected = new List<Gacha.GachaOffer>();
-
-		layout.InitGahaPacts(gacha, selected.Add);
-		layout.InitBonuses(gacha.GetPrimaryOffer());
-		pacts[1].OnClick();
+		// The layout prefab as the gacha scene loads it: pacts ordered 1 to 3, two bonus icons.
+		var gacha = OpenGacha();
+		Engine.Run(2000, () => gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Any(), 2);
+		var layout = gacha.layoutParent.GetComponentsInChildren<GachaLayoutHandler>().Single();
+		var pacts = layout.GetComponentsInChildren<GachaPact>(true).OrderBy(p => p.order).ToArray();
+		var icons = layout.GetComponentsInChildren<GachaBonusIcon>(true).OrderBy(i => i.order).ToArray();
 
 		Assert.Equal(new[] { "Single Pact", "Ticket Pact" }, pacts.Take(2).Select(p => p.gameObject.name));
 		Assert.False(pacts[2].gameObject.activeSelf);
-		Assert.Equal(12, Assert.Single(selected).Id);
+		Assert.Equal(12, pacts[1].GachaOffer.Id);
 		Assert.Equal("2 Pacts", pacts[1].name.text);
 		// The primary offer's one extra (3 potions) goes to the first bonus icon; the second hides.
 		Assert.Equal("x 3", icons[0].quantity.text);

@@ -185,6 +185,20 @@ public class ResearchTests : RosterTest
 	}
 
 	[Fact]
+	public void ACommanderPickedOnTheResearchRosterIsAssignedOnceConfirmed()
+	{
+		LogInWith(Roster);
+		// As ResearchTreeSceneController.OnCommanderClick opens the roster for research 1.
+		var research = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1];
+		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.RosterSelectionScene, null) { Model = new ResearchAssignTableViewModel(research) });
+		TopView<RosterSelectionSceneController>();
+		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 1).SelectCharacter();
+		TopView<ResearchAssignPopupController>().OnAssignClick();
+		Engine.Run(2000, () => ThriftMasterData.Research.GetAssignedCommander(1) == 1, 2);
+		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+	}
+
+	[Fact]
 	public void ALockedResearchIsRefused()
 	{
 		LogInWith(Roster);
