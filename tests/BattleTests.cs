@@ -13,18 +13,24 @@ public class BattleTests : GameServerTest
 	/// <summary>Each turn, every commander tapped as its prefab allows (touch enabled): pointer down/up arm the click, OnClick selects.</summary>
 	internal static void TapCommandersUntilTheEnd(BattleBaseModel battle)
 	{
-		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		for (int turn = 0; turn < 5 && battle.GetBattleProgress() == BattleBaseModel.BattleProgress.OnGoing; turn++)
 		{
-			foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
-			{
-				touch.SetValue(selector, true);
-				var tap = new UnityEngine.EventSystems.PointerEventData(null);
-				selector.OnPointerDown(tap);
-				selector.OnPointerUp(tap);
-				selector.OnClick();
-			}
+			TapCommanders();
 			Engine.Run(3000, () => battle.GetBattleProgress() != BattleBaseModel.BattleProgress.OnGoing, 2);
+		}
+	}
+
+	/// <summary>Every commander of the player tapped once.</summary>
+	internal static void TapCommanders()
+	{
+		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
+		{
+			touch.SetValue(selector, true);
+			var tap = new UnityEngine.EventSystems.PointerEventData(null);
+			selector.OnPointerDown(tap);
+			selector.OnPointerUp(tap);
+			selector.OnClick();
 		}
 	}
 

@@ -132,6 +132,21 @@ public class PvpTests : GameServerTest
 	{
 		LogInToHome();
 		SyncPvpStatus();
+		int energy = Gamer.BattleEnergy;
+		FightFromTheLeagueList();
+
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
+		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
+		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
+		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
+		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
+		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
+		Assert.Equal(energy - 1, Gamer.BattleEnergy);
+	}
+
+	/// <summary>The league list's second league tapped, the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
+	void FightFromTheLeagueList()
+	{
 		// The static client of an earlier test's world outlives Program.Start (see Match).
 		Assert.NotNull(PubnubManager.Instance);
 		SceneRouter.ToPvp(null);
@@ -141,7 +156,6 @@ public class PvpTests : GameServerTest
 		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
 		// The match screen's fight opens the matching screen for the battle's energy.
 		var fight = (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
-		int energy = Gamer.BattleEnergy;
 		fight.OnClick();
 		UnityEngine.Engine.Run(3000, () =>
 		{
@@ -150,14 +164,28 @@ public class PvpTests : GameServerTest
 				cutin.OnNext();
 			return MVPStack.Instance.CurrentScene == SceneName.BattleScene;
 		}, 2);
+	}
 
-		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
-		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
-		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
-		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
-		Assert.Equal((string)server.Player(User)["pvpBattle"]["channel_id"], battle.pubnubTracker.GetChannel());
-		Assert.Equal(battle.GameState.id, (string)server.Player(User)["pvpBattle"]["current_battle"]);
-		Assert.Equal(energy - 1, Gamer.BattleEnergy);
+	[Fact]
+	public void AMatchFromTheLeagueListIsPlayedByTapsToTheResultsWithTheServersLeaguePoints()
+	{
+		LogInToHome();
+		SyncPvpStatus();
+		FightFromTheLeagueList();
+		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
+		BattleTests.WaitForInput();
+		// Each turn the commanders are tapped; the server's last turn ends the match with its result.
+		UnityEngine.Engine.Run(4000, () =>
+		{
+			BattleTests.TapCommanders();
+			return Field<UnityEngine.GameObject>(null, "nextButton")() != null;
+		}, 2);
+		// The stats play, then the league points count up to the server's.
+		var progress = Field<PvpResultProgressController>(null, "progressController")();
+		var points = Field<UnityEngine.UI.Text>(progress, "pointsLabel");
+		UnityEngine.Engine.Run(3000, () => points().text == "170", 2);
+		Assert.Equal((170, "170", "+20"), ((int)server.Player(User)["gamer"]["pvp"]["lp"], points().text, Field<UnityEngine.UI.Text>(progress, "gainedLabel")().text));
+		Assert.Equal(BBLocalization.Get("ui_pvp_victory"), Field<UnityEngine.UI.Text>(null, "title")().text);
 	}
 
 	[Fact]

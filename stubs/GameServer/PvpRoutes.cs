@@ -256,6 +256,9 @@ namespace GameServer
 			string me = (string)player["gamer"]["id"];
 			var opponent = (JObject)battle["opponent"];
 			var state = (JObject)(battle["game_state"] ?? new JObject()).DeepClone();
+			// The last round plays as an animation round whose battle data carries the end, as the client reads it.
+			state["animationRound"] = true;
+			state["battleData"] = new JObject { ["battleEnd"] = true, ["endResult"] = win ? me : (string)opponent["id"], ["endReason"] = "complete" };
 			state["battleResult"] = new JObject
 			{
 				[me] = new JObject
