@@ -49,6 +49,7 @@ public static class SceneTable
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
+		Add("MaxLevelBoostSelectionScene", typeof(RosterSelectionSceneController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("NewsListScene", typeof(NewsListSceneController));
 		Add("NewsScene", typeof(NewsSceneController));

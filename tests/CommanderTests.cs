@@ -277,19 +277,25 @@ public class CommanderTests : RosterTest
 		Assert.False(collection.IsCurrentlyOwned(102));
 	}
 
-	// The material choice (MaxLevelBoostSelectionScene) has no controller in the source: the
-	// job goes as far as the push of its model.
 	[Fact]
-	public void MaxLevelBoostOnTheDetailsScreenOpensTheMaterialChoiceForTheCommander()
+	public void MaxLevelBoostOnTheDetailsScreenSpendsTheChosenMaterialOnTheCommandersLevelCap()
 	{
-		LogInWith(Roster);
+		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '1': { characterId: 1, levelMax: 1 } } }");
 		var details = OpenDetailsFromRoster(101);
-		var stack = Singleton<MVPStack>.Instance;
-		details.levelupController.OnMaxLevelBoostClick();
-		Engine.Run(50, () => stack.Peek().Model is MaxLevelBoostSelectionSceneModel, 2);
-		var choice = (MaxLevelBoostSelectionSceneModel)stack.Peek().Model;
-		Assert.Equal(101, choice.BaseCharacter.Id);
-		Assert.Same(DetailModel(details), choice.DetailModel);
+		var choice = Deep<RosterSelectionSceneController>(() => details.levelupController.OnMaxLevelBoostClick());
+		Assert.Equal(RosterTableViewModel.RosterSelectionMode.MaxLevelBoost, ((RosterTableViewModel)choice.StackItem.Model).Mode);
+		// The base is no material for itself.
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && c.GetCharacter().Id == 101);
+
+		Cell(1).SelectCharacter();
+		var popup = TopView<MaxLevelBoostPopupController>();
+		Assert.Equal(1, ((MaxLevelBoostPopupModel)popup.StackItem.Model).NewMaxLevelBoost);
+		popup.OnRightButton();
+		// Commander 1 (rarity 1, no ascension) is spent whole for one level over 101's cap.
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() == details.StackItem && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		Assert.Equal(1, Gamer.Characters["101"].MaxBoostedLevel);
+		Assert.False(Gamer.Characters.ContainsKey("1"));
+		Assert.Equal(1, (int)state["characters"]["101"]["maxBoostedLevel"]);
 	}
 
 	[Fact]

@@ -102,6 +102,10 @@ public class RosterSelectionSceneController : SelectionSceneController<RosterTab
 			{
 				onClick = OnEquipmentSwapSelect;
 			}
+			else if (model.Mode == RosterTableViewModel.RosterSelectionMode.MaxLevelBoost)
+			{
+				onClick = OnMaxLevelBoostSelect;
+			}
 
 			bool canView = true;
 			// Commanders who died in the current event stay listed but are initialized as not
@@ -371,6 +375,21 @@ public class RosterSelectionSceneController : SelectionSceneController<RosterTab
 		{
 			MVPStack.Instance.Push(new Popup(popupModel, popupModel.scene));
 		}
+	}
+
+	private void OnMaxLevelBoostSelect(CharacterStats stats)
+	{
+		var vm = (MaxLevelBoostSelectionSceneModel)(object)model;
+		MaxLevelBoostPopupModel popupModel = null;
+		popupModel = new MaxLevelBoostPopupModel(vm.BaseCharacter, stats, () =>
+		{
+			// The choice closes once the boost is applied, back on the base's details.
+			vm.Boost(stats, popupModel.MaxLevelBoostBefore, popupModel.NewMaxLevelBoost, () =>
+			{
+				MVPStack.Instance.Pop();
+			});
+		});
+		MVPStack.Instance.Push(new Popup(popupModel, popupModel.scene));
 	}
 
 	private string GetSquadText(IGamerCharacterStats stats)

@@ -1,5 +1,6 @@
 // Stand-in for the game server's commander endpoints (/character/*): training, evolve, absolve,
-// dismiss, storage and collection, on the player's state. The rules' numbers (xp per level, train
+// dismiss, storage, collection and the max level boost (a material commander spent to raise
+// another's level cap), on the player's state. The rules' numbers (xp per level, train
 // cost per rarity, evolutions, sell values) are the master data rows CharacterLevel, TrainingCost
 // and Character of data/master.json, which the client reads too. Storing costs the master data's
 // KeyValue commander_storage_gold_cost; stored commanders are the login's characterStorage.
@@ -83,6 +84,37 @@ namespace GameServer
 				JObject reply = Updated(gamer, new JObject { ["characters"] = changes });
 				reply["result"]["addCharaResult"] = new JObject { ["type"] = "character", ["characterId"] = into, ["value"] = 1 };
 				return reply;
+			});
+			s.Route("POST /character/maxLevelBoost", (user, request, body) =>
+			{
+				// The material's ascension levels (and at last the commander itself) each raise the
+				// base's boosted max level by level_boost_per_char, up to the cap of the material's
+				// rarity (level_boost_cap_per_rarity), as the client's CharacterHelper counts them.
+				JObject gamer = Gamer(s, user);
+				JToken rules = s.Data("master.json");
+				JObject character = Owned(gamer, (int)body["char_id"]);
+				JObject material = Owned(gamer, (int)body["material_id"]);
+				if (material == character || InDeck(gamer, (int)body["material_id"]))
+				{
+					throw new ServerError(400, 3005, "the material can't be used");
+				}
+				int perChar = KeyValue(rules, "level_boost_per_char"), cap = KeyValue(rules, "level_boost_cap_per_rarity");
+				int boosted = (int?)character["maxBoostedLevel"] ?? 0, ascension = (int?)material["ascension"] ?? 0;
+				int room = System.Math.Max(0, ((int)Rule(rules, material)["Rarity"] + 1) * cap - ((int)Rule(rules, character)["Rarity"] * cap + boosted));
+				int used = System.Math.Min(room / perChar, ascension + 1);
+				character["maxBoostedLevel"] = boosted + used * perChar;
+				var changed = new JObject { [Key(character)] = new JObject { ["maxBoostedLevel"] = character["maxBoostedLevel"] } };
+				if (used > ascension)
+				{
+					((JObject)gamer["characters"]).Remove(Key(material));
+					changed[Key(material)] = null;
+				}
+				else
+				{
+					material["ascension"] = ascension - used;
+					changed[Key(material)] = new JObject { ["ascension"] = material["ascension"] };
+				}
+				return Updated(gamer, new JObject { ["characters"] = changed });
 			});
 			s.Route("POST /character/dismiss", (user, request, body) =>
 			{
@@ -200,6 +232,13 @@ namespace GameServer
 			var equipment = new JObject { ["id"] = id, ["uuid"] = uuid, ["equippedBy"] = 0 };
 			gamer[map][uuid.ToString()] = equipment;
 			return equipment;
+		}
+
+		/// <summary>A master KeyValue as a number; 1 when the table has none, as the client reads it.</summary>
+		static int KeyValue(JToken rules, string key)
+		{
+			JToken row = rules["KeyValue"].FirstOrDefault(kv => (string)kv["Key"] == key);
+			return row == null ? 1 : int.Parse((string)row["Value"]);
 		}
 
 		static string Key(JObject character)
