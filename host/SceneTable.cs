@@ -10,6 +10,7 @@ public static class SceneTable
 		Engine.Scenes.Clear();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
 		Add("AnnouncementPopupScene", typeof(AnnouncementPopupController));
+		Add("AutoEquipPopupScene", typeof(AutoEquipPopupController));
 		Add("AutoSelectPopupScene", typeof(AutoSelectPopupController));
 		Add("AutoUnequipPopUpScene", typeof(AutoUnequipPopUpController));
 		Add("BattleScene", typeof(BattleSceneController), typeof(BoostEffectController));
@@ -45,6 +46,7 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		Add("HomeScene");
+		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));

@@ -299,6 +299,29 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
+	public void AutoEquipOnTheDetailsScreenWearsTheStrongestInTheChosenStatAndUnequipAllTakesThemOff()
+	{
+		// Soul 7 (Hp 10), gear 1 (Attack 10) and gear 2 (Attack 20); 101 has two slots.
+		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
+			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 }, '3': { id: 2, uuid: 3, equippedBy: 0 } } }");
+		var details = OpenDetailsFromRoster(101);
+		details.equipmentController.OnAutoEquip();
+		var popup = TopView<AutoEquipPopupController>();
+		popup.OnStatClick((int)Const.Stats.Attack);
+		popup.OnRightButton();
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments != null && Gamer.Characters["101"].Equipments.Count == 2, 2);
+		Assert.Equal(new[] { 3, 2 }, Gamer.Characters["101"].Equipments.OrderBy(e => e.Key).Select(e => e.Value.UUID));
+		Assert.Equal(0, Gamer.Souls["1"].EquippedBy);
+
+		// The details screen's commander wears them: unequip-all takes them off.
+		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
+		details.equipmentController.OnUnequipAll();
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Assert.Empty(Gamer.Characters["101"].Equipments);
+		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
+	}
+
+	[Fact]
 	public void VisitingAPlayerShowsTheCommandersOfTheirSquads()
 	{
 		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "

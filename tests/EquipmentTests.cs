@@ -17,15 +17,17 @@ public class EquipmentTests : RosterTest
 	public void EquippingASoulPutsItInTheCommandersSlot()
 	{
 		LogInWith(Armory);
-		// As EquipmentManager's equip: char_id, uuid, type (1 = soul), slot.
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":1, \"type\":1, \"slot\":0}"));
+		// As EquipmentManager's equip: char_id, uuid, type (Const.ProductType: 2 = soul, 3 = gear), slot.
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":1, \"type\":2, \"slot\":0}"));
 		Assert.Equal(101, Gamer.Souls["1"].EquippedBy);
 		Assert.Equal(1, Gamer.Characters["101"].Equipments["0"].UUID);
 
 		// Gear in the same slot takes the soul off.
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":2, \"type\":2, \"slot\":0}"));
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":2, \"type\":3, \"slot\":0}"));
 		Assert.Equal(0, Gamer.Souls["1"].EquippedBy);
 		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
+		// The commander's stats (as the details screen holds them) see the gear worn.
+		Assert.True(Gamer.Characters["101"].GetStats().HasGearEquipped);
 
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/unequipAll", "{\"char_id\":101}"));
 		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);

@@ -1,5 +1,5 @@
-// Stand-in for the game server's equipment endpoints: equip and unequip souls and gear
-// (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
+// Stand-in for the game server's equipment endpoints: equip, equip automatically by a stat and
+// unequip souls and gear (/equipment/*), soul sacrifice and selling (/soul/*, /gear/*), on the player's state; sell values
 // are the master data's Souls and Gear rows (data/master.json); several at once for the multi-sell (/gear/sell_gears,
 // /soul/sell_souls), materials at their MaterialPrice (/item/sell), and
 // crafting five gear of one rarity into one of the next (/gear/craftGear, GearCrafting).
@@ -16,7 +16,9 @@ namespace GameServer
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
 				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
-				int type = (int)body["type"];
+				// The request names the client's Const.ProductType (soul 2, gear 3); slots keep its
+				// EquipmentMasterData.EquipmentType (soul 1, gear 2).
+				int type = (int)body["type"] == 2 ? 1 : 2;
 				JObject item = Item(gamer, type, (int)body["uuid"]);
 				int wearer = (int?)item["equippedBy"] ?? 0;
 				if (wearer != 0 && wearer != (int)character["characterId"])
@@ -35,6 +37,35 @@ namespace GameServer
 				item["equippedBy"] = character["characterId"];
 				slots[(string)body["slot"]] = new JObject { ["type"] = type, ["uuid"] = item["uuid"] };
 				changes.Merge(Change(type, item));
+				changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = slots.DeepClone() } };
+				return RosterRoutes.Updated(gamer, changes);
+			});
+			s.Route("POST /equipment/autoEquipAll", (user, request, body) =>
+			{
+				// The commander's empty slots (of the master Character's NumberOfEquipmentSlots) take
+				// the unworn souls and gear strongest in the chosen Const.Stats, strongest first.
+				JObject gamer = RosterRoutes.Gamer(s, user);
+				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
+				JToken master = s.Data("master.json");
+				string stat = new[] { "Hp", "Attack", "Defense", "Wisdom" }[(int)body["sort_attribute"]];
+				var unworn = new[] { "souls", "gear" }.SelectMany(map => ((JObject)gamer[map]).Properties()
+					.Select(p => (JObject)p.Value).Where(item => ((int?)item["equippedBy"] ?? 0) == 0)
+					.Select(item => (type: map == "souls" ? 1 : 2, item, power: (int?)master[map == "souls" ? "Souls" : "Gear"][(string)item["id"]]?[stat] ?? 0)))
+					.OrderByDescending(c => c.power).ToList();
+				var slots = (JObject)(character["equipments"] ?? (character["equipments"] = new JObject()));
+				var changes = new JObject();
+				int slotCount = (int?)master["Character"][(string)character["characterId"]]?["NumberOfEquipmentSlots"] ?? 0;
+				for (int slot = 0; slot < slotCount && unworn.Count > 0; slot++)
+				{
+					if (slots[slot.ToString()] == null)
+					{
+						var chosen = unworn[0];
+						unworn.RemoveAt(0);
+						chosen.item["equippedBy"] = character["characterId"];
+						slots[slot.ToString()] = new JObject { ["type"] = chosen.type, ["uuid"] = chosen.item["uuid"] };
+						changes.Merge(Change(chosen.type, chosen.item));
+					}
+				}
 				changes["characters"] = new JObject { [(string)character["characterId"]] = new JObject { ["equipments"] = slots.DeepClone() } };
 				return RosterRoutes.Updated(gamer, changes);
 			});
