@@ -71,6 +71,7 @@ public static class SceneTable
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
+		Add("ResearchScene", typeof(ResearchSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
 		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
@@ -78,6 +79,7 @@ public static class SceneTable
 		Add("SettingsScene", typeof(SettingsSceneController));
 		Add("SimpleInputPopupScene", typeof(SimpleInputPopupController));
 		Add("SplashScene", typeof(SplashSceneController));
+		Add("SquadPresetsDetailScene", typeof(SquadPresetsDetailSceneController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
 		Add("SquadScene", typeof(SquadSceneController));

@@ -50,8 +50,14 @@ public class DebugTests : GameServerTest
 		Engine.Run(3000, () => Engine.LoadedScenes.Count(s => s == "HomeScene") == 2, 2);
 		Assert.True(LoginSceneController.IsLoggedIn);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
-		// The login carried the finished tutorial: its gates are open.
+		// The login carried the finished tutorial: its gates are open, research among them; its
+		// menu's tree button opens the tree.
 		Assert.True(TutorialController.IsTutorialComplete);
+		SceneRouter.ToResearch();
+		var research = TopView<ResearchSceneController>();
+		research.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
+		var tree = TopView<ResearchTreeSceneController>();
+		Assert.Equal("Basics", ((ResearchTreeSceneModel)tree.StackItem.Model).Research.Name);
 	}
 
 	[Fact]

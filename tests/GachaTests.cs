@@ -179,6 +179,13 @@ public class GachaTests : GameServerTest
 		var popup = Assert.IsType<ItemPopupModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
 		Assert.Equal(5, popup.item.Id);
 		Assert.Null(PlayerGamer()["characters"]);
+
+		// The popup names the ticket; closing it goes back to the gacha.
+		var view = TopView<ItemPopupController>();
+		Assert.Equal("Pact Ticket", view.GetComponentsInChildren<UnityEngine.UI.Text>(true).Single(t => t.text != "").text);
+		view.OnCloseClick();
+		Engine.Run(200, () => BridaFen.MVP.MVPStack.Instance.Peek().Model is GachaSceneModel, 2);
+		Assert.IsType<GachaSceneModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
 	}
 
 	[Fact]

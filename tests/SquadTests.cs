@@ -94,6 +94,33 @@ public class SquadSceneTests : RosterTest
 	}
 
 	[Fact]
+	public void AFavoriteSavedFromTheFavoritesShowsItsSquadsInItsDetails()
+	{
+		LogInWith(Roster);
+		var controller = OpenSquadScene();
+		controller.AutoSetDeck();
+		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		controller.OnFavoritesClick();
+		TopView<SquadPresetsSceneController>();
+		// The table's first row (the prefab it instantiates from has no row set up).
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<SquadPresetsCell>().Any(c => c.OnSave != null), 2);
+		var cell = UnityEngine.Object.FindObjectsOfType<SquadPresetsCell>().Where(c => c.OnSave != null).OrderBy(c => c.transform.GetSiblingIndex()).First();
+		cell.OnSaveButton();
+		// A slot saved by an earlier run asks before it is overwritten.
+		if (Singleton<MVPStack>.Instance.Peek().Model is StandardPopupDataModel)
+		{
+			TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		}
+		Engine.Run(2000, () => SquadPresetsSceneModel.Cells[0] != null, 2);
+
+		cell.OnDetailsButton();
+		var details = TopView<SquadPresetsDetailSceneController>();
+		var squads = details.GetComponentsInChildren<SquadInitializer>(true).Where(q => q.Decks != null).ToArray();
+		Assert.Equal(SquadPresetsSceneModel.Cells[0].DeckCount, squads.Length);
+		Assert.True(squads[0].Decks.IsCharacterInDeck(1));
+	}
+
+	[Fact]
 	public void ACommanderDroppedOnAnotherSquadsSlotSwapsPlaces()
 	{
 		LogInWith(Roster);
