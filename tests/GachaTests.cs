@@ -143,12 +143,29 @@ public class GachaTests : GameServerTest
 		Engine.Run(500, () => !result.overlay.activeSelf, 2);
 		Assert.False(result.overlay.activeSelf);
 
-		// Next goes back to the gacha over its list, now skipping the confirmation; the first draw
-		// of gacha 1 first asks once about pact notifications, and either answer goes on.
+		// Next goes back to the gacha over its list, now skipping the confirmation; the gacha's
+		// primary pact is premium-priced, so the rating prompt (on in the master data) comes first.
 		result.OnNextClick();
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
+		TopView<RateAppPopupController>().OnAskLaterClicked();
 		var again = TopView<GachaSceneController>();
 		Assert.True(((GachaSceneModel)again.StackItem.Model).SkipConfirmation);
+	}
+
+	[Fact]
+	public void TicketPactKeysItsCommandersAsTheRosterDoesAndPaysADuplicatesDismissGold()
+	{
+		LogInToHome();
+		GiveTickets(1);
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		var gacha = OpenGacha();
+		gacha.OnItemSelected(Offer(gacha, 12));
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
+
+		// Two draws of commanders 1 and 2 (MaxAsc 0): a second of the same one is dismissed for its DismissGold.
+		var characters = (JObject)PlayerGamer()["characters"];
+		Assert.All(characters.Properties(), p => Assert.Equal(p.Name, (string)p.Value["characterId"]));
+		Assert.Equal(characters.Properties().Select(p => p.Name).OrderBy(k => k), SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.OrderBy(k => k));
+		Assert.Equal(gold + (2 - characters.Count) * 50, (long)PlayerGamer()["gold"]);
 	}
 
 	[Fact]

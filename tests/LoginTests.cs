@@ -27,6 +27,8 @@ public class LoginTests : GameServerTest
 		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
 		Assert.Equal((string)Data("master.json")["InitDownload"][0]["Title"], masterData.InitDownload[0].Title);
 		Assert.Equal(server.MasterDataVersion, SupernovaRequest.MasterDataVersion);
+		// The login carries the guild state, no guild at first, as the chat header reads it.
+		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
 	}
 
 	[Fact]
