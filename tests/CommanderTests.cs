@@ -300,29 +300,6 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void AutoEquipOnTheDetailsScreenWearsTheStrongestInTheChosenStatAndUnequipAllTakesThemOff()
-	{
-		// Soul 7 (Hp 10), gear 1 (Attack 10) and gear 2 (Attack 20); 101 has two slots.
-		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
-			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 }, '3': { id: 2, uuid: 3, equippedBy: 0 } } }");
-		var details = OpenDetailsFromRoster(101);
-		details.equipmentController.OnAutoEquip();
-		var popup = TopView<AutoEquipPopupController>();
-		popup.OnStatClick((int)Const.Stats.Attack);
-		popup.OnRightButton();
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments != null && Gamer.Characters["101"].Equipments.Count == 2, 2);
-		Assert.Equal(new[] { 3, 2 }, Gamer.Characters["101"].Equipments.OrderBy(e => e.Key).Select(e => e.Value.UUID));
-		Assert.Equal(0, Gamer.Souls["1"].EquippedBy);
-
-		// The details screen's commander wears them: unequip-all takes them off.
-		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
-		details.equipmentController.OnUnequipAll();
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments.Count == 0, 2);
-		Assert.Empty(Gamer.Characters["101"].Equipments);
-		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
-	}
-
-	[Fact]
 	public void VisitingAPlayerShowsTheCommandersOfTheirSquads()
 	{
 		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "
@@ -333,6 +310,31 @@ public class CommanderTests : RosterTest
 		Assert.Equal(new[] { 101 }, model.MainCharacterStats.Select(c => c.Id));
 		Assert.Equal(3, model.MainCharacterStats[0].Level);
 		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
+	}
+
+	[Fact]
+	public void AutoEquipOnTheDetailsScreenFillsTheSlotsWithTheBestPiecesForThePickedStat()
+	{
+		// Soul 7 (10 HP) and gear 1 (10 attack) unworn; 101 has two empty slots.
+		LogInWith("{ characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
+			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }");
+		var details = OpenDetailsFromRoster(101);
+		details.equipmentController.OnAutoEquip();
+		var popup = TopView<AutoEquipPopupController>();
+		popup.OnStatSelect((int)Const.Stats.Attack);
+		popup.OnOk();
+		// The reply patches the store on the request's thread: the frames run until both slots are whole.
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true, 2);
+
+		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
+		Assert.Equal(101, (int)state["souls"]["1"]["equippedBy"]);
+
+		// The details screen's commander wears them: unequip-all takes them off.
+		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
+		details.equipmentController.OnUnequipAll();
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing

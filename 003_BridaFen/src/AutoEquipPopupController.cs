@@ -1,38 +1,31 @@
 using BridaFen.MVP;
-using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
-/// The stat choice before a commander is equipped automatically (AutoEquipPopupScene): one button
-/// per Const.Stats, starting on the model's stat; OK closes and hands the chosen stat on.
+/// The stat choice before a commander is equipped automatically (AutoEquipPopupScene): it starts
+/// on the model's SelectedStat, a stat's button picks another, and OK closes the popup and equips
+/// by the picked stat.
 /// </summary>
-public class AutoEquipPopupController : PopupController<AutoEquipPopupModel> {
+public class AutoEquipPopupController : PopupController<AutoEquipPopupModel>
+{
+	protected AutoEquipPopupModel model;
 
-    [SerializeField] private Text selectedStatLabel;
+	protected override void OnModelChanged()
+	{
+		model = sceneModel as AutoEquipPopupModel;
+	}
 
-    protected override void OnModelChanged() {
-        UpdateSelectedStat();
-    }
+	/// <summary>A stat's button: its Const.Stats value.</summary>
+	public void OnStatSelect(int stat)
+	{
+		model.SelectedStat = (Const.Stats)stat;
+	}
 
-    /// <summary>A stat button, given the Const.Stats value it stands for.</summary>
-    public void OnStatClick(int stat) {
-        sceneModel.SelectedStat = (Const.Stats)stat;
-        UpdateSelectedStat();
-    }
-
-    public void OnLeftButton() {
-        Close();
-    }
-
-    public void OnRightButton() {
-        AutoEquipPopupModel model = sceneModel;
-        Close();
-        if (model.onSelect != null) {
-            model.onSelect(model.SelectedStat);
-        }
-    }
-
-    private void UpdateSelectedStat() {
-        selectedStatLabel.text = sceneModel.SelectedStat.ToString();
-    }
+	public void OnOk()
+	{
+		Close();
+		if (model.onSelect != null)
+		{
+			model.onSelect(model.SelectedStat);
+		}
+	}
 }
