@@ -4,7 +4,7 @@
 // (/purchase/refillEnergy, /purchase/continue). Stages and abilities come from
 // data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
-// gamer.energy and the premium currency in "asc" (0 unless a test sets it: nothing is paid).
+// gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
 using System;
 using System.Linq;
@@ -22,7 +22,7 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
-			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16, CutinEvent = 17;
 
 		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
 		const int ClearStars = 3;
@@ -116,6 +116,12 @@ namespace GameServer
 				stage["units"][id.ToString()] = Unit(id, 2, (int)spawn["TileId"], (long)spawn["Id"], (int)spawn["EnId1"], (int?)spawn["EnId2"] ?? 0, (int?)spawn["EnId3"] ?? 0);
 			}
 			player["gamerCurrentStage"] = stage;
+			// The stage's story dialog plays before the first turn, where the master data's Cutin table has its lines.
+			var cutinId = (int?)data["cutinId"] ?? 0;
+			if (((JObject)server.Data("master.json")["Cutin"]).PropertyValues().Any(c => (int)c["CutinId"] == cutinId))
+			{
+				return Updated(user, Events(stage, Event(StageStart, null), Event(CutinEvent, new JObject { ["cutin_id"] = cutinId }), Event(StartPlayerTurn, null)));
+			}
 			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
 		}
 
@@ -292,14 +298,7 @@ namespace GameServer
 		/// <summary>Takes the master price of the purchase from the premium currency; without enough, nothing is bought.</summary>
 		void Pay(string user, string purchaseId)
 		{
-			var player = server.Player(user);
-			int price = (int)server.Data("master.json")["Purchase"][purchaseId]["AscCost"];
-			int balance = (int?)player["asc"] ?? 0;
-			if (balance < price)
-			{
-				throw new ServerError(400, 0, "not enough premium currency");
-			}
-			player["asc"] = balance - price;
+			server.ChargePremium(user, (int)server.Data("master.json")["Purchase"][purchaseId]["AscCost"]);
 		}
 
 		JObject Result(JObject stage, bool cleared, bool firstClear)
