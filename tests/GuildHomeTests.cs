@@ -40,7 +40,12 @@ public class GuildHomeTests : GameServerTest
 		Engine.Run(2000, () => stack.CurrentScene == SceneName.GuildBankScene && !stack.IsLoading, 2);
 
 		Assert.Equal(SceneName.GuildBankScene, stack.CurrentScene);
-		Assert.Equal(1, ((GuildBankModel)stack.Peek().Model).Guild.Id);
+		var bank = (GuildBankModel)stack.Peek().Model;
+		Assert.Equal(1, bank.Guild.Id);
+		// The bank opens on its buy tab, whose list the server sends.
+		Engine.Run(2000, () => bank.ItemList.Count > 0, 2);
+		Assert.Equal(GuildBankModel.BankState.Buy, bank.State);
+		Assert.Equal(6, Assert.Single(bank.ItemList).QuantityAvailable);
 	}
 
 	[Fact]
@@ -108,36 +113,20 @@ public class GuildHomeTests : GameServerTest
 		// The store still names a guild that the server has not got (disbanded meanwhile).
 		SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId = 99;
 
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildHomeScene();
-			var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-			Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
-			error.OnRightButton();
-			Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildHomeScene();
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
+		error.OnRightButton();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
 		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
 	}
 
 	/// <summary>Guild 2 visited as SceneRouter.ToGuildVisitScene routes it, its panel loaded.</summary>
 	static GuildVisitController OpenGuildVisit()
 	{
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildVisitScene(2);
-			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildVisitController>() != null
-				&& Label(UnityEngine.Object.FindObjectOfType<GuildVisitController>(), "_name") != string.Empty, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildVisitScene(2);
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildVisitController>() != null
+			&& Label(UnityEngine.Object.FindObjectOfType<GuildVisitController>(), "_name") != string.Empty, 2);
 		return UnityEngine.Object.FindObjectOfType<GuildVisitController>();
 	}
 
@@ -209,17 +198,8 @@ public class GuildHomeTests : GameServerTest
 		scene.ShowZoneSelector();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>() != null, 2);
 
-		// The featured cell's portrait holds its labels and rarity stars four deep.
-		Placeholders.MaxDepth = 4;
-		try
-		{
-			UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
-			Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>().Length == 2, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>().OnZoneRewardsSelected();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>().Length == 2, 2);
 
 		Assert.Equal(SceneName.TournamentRewardListScene, MVPStack.Instance.CurrentScene);
 		var cells = UnityEngine.Object.FindObjectsOfType<TournamentFeatureRewardCell>();
@@ -291,17 +271,9 @@ public class GuildHomeTests : GameServerTest
 	/// <summary>As the home menu opens it; the guild home's panels hold their widgets three deep.</summary>
 	GuildHomeController OpenGuildHome(Func<bool> shown = null)
 	{
-		Placeholders.MaxDepth = 3;
-		try
-		{
-			SceneRouter.ToGuildHomeScene();
-			shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
-			Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
-		}
-		finally
-		{
-			Placeholders.MaxDepth = 2;
-		}
+		SceneRouter.ToGuildHomeScene();
+		shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
+		Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
 		return UnityEngine.Object.FindObjectOfType<GuildHomeController>();
 	}
 
