@@ -269,7 +269,8 @@ public class CommanderTests : RosterTest
 	{
 		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '1': { characterId: 1, levelMax: 1 } } }");
 		var details = OpenDetailsFromRoster(101);
-		var choice = Deep<RosterSelectionSceneController>(() => details.levelupController.OnMaxLevelBoostClick());
+		details.levelupController.OnMaxLevelBoostClick();
+		var choice = TopView<RosterSelectionSceneController>();
 		Assert.Equal(RosterTableViewModel.RosterSelectionMode.MaxLevelBoost, ((RosterTableViewModel)choice.StackItem.Model).Mode);
 		// The base is no material for itself.
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && c.GetCharacter().Id == 101);
