@@ -55,7 +55,7 @@ public class DebugTests : GameServerTest
 		Assert.True(TutorialController.IsTutorialComplete);
 		SceneRouter.ToResearch();
 		var research = TopView<ResearchSceneController>();
-		research.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
+		research.buttonContainer.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
 		var tree = TopView<ResearchTreeSceneController>();
 		Assert.Equal("Basics", ((ResearchTreeSceneModel)tree.StackItem.Model).Research.Name);
 	}
