@@ -81,6 +81,22 @@ public class SettingsTests : GameServerTest
 	}
 
 	[Fact]
+	public void TheMusicSwitchTurnsTheMusicOffAndLeavesTheSounds()
+	{
+		LogInToHome();
+		BBPrefs.SaveSEVolume(1f);
+		BBPrefs.SaveBGMVolume(1f);
+		MVPStack.Instance.Push(new Scene(SceneName.SettingsScene, null), StackBehaviour.None);
+		Engine.Run(200, () => Object.FindObjectOfType<SettingsSceneController>() != null, 2);
+		Engine.Run(5, null, 2);
+
+		Object.FindObjectOfType<SettingsSceneController>().BGMItem.ToggleButtonClicked();
+
+		Assert.Equal(0f, BBPrefs.BGMVolume);
+		Assert.Equal(1f, BBPrefs.SEVolume);
+	}
+
+	[Fact]
 	public void TurningAllNotificationsOffTurnsEachKindOffAndHidesIt()
 	{
 		LogInToHome();
