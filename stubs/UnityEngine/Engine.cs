@@ -44,9 +44,17 @@ namespace UnityEngine
 			public float Repeat;
 		}
 
-		/// <summary>Forgets every object and scene: a fresh engine, as at the program's start.</summary>
+		/// <summary>
+		/// Forgets every object and scene: a fresh engine, as at the program's start. The old run's
+		/// objects are destroyed as Unity destroys them when the player quits (OnDisable, OnDestroy),
+		/// so what they hung on static events comes off with them.
+		/// </summary>
 		public static void Reset()
 		{
+			foreach (var go in objects.Where(o => o.transform.parent == null).ToArray())
+			{
+				DestroyNow(go);
+			}
 			foreach (var go in objects.ToArray())
 			{
 				go.destroyed = true;
