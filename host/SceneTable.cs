@@ -55,10 +55,12 @@ public static class SceneTable
 		// The home scene's header (gold, energy, the gold and more buttons), its more menu, chat
 		// header, daily achievement timer and the in-game notifications.
 		Add("HomeScene", typeof(MainHeaderController), typeof(MoreMenuController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
 		Add("LoginScene", typeof(LoginSceneController));
 		Add("MaxLevelBoostPopupScene", typeof(MaxLevelBoostPopupController));
+		Add("MaxLevelBoostSelectionScene", typeof(RosterSelectionSceneController));
 		Add("MoveSelectionPopupScene", typeof(MoveSelectionPopupController));
 		Add("NewsListScene", typeof(NewsListSceneController));
 		Add("NewsScene", typeof(NewsSceneController));
@@ -79,6 +81,7 @@ public static class SceneTable
 		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
+		Add("ResearchScene", typeof(ResearchSceneController));
 		Add("ResearchTreeScene", typeof(ResearchTreeSceneController));
 		Add("RosterSelectionScene", typeof(RosterSelectionSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
 		Add("SacrificeSoulPopupScene", typeof(SacrificeSoulPopupController));
@@ -88,6 +91,7 @@ public static class SceneTable
 		Add("SpSquadScene", typeof(SpSquadSceneController));
 		Add("SplashScene", typeof(SplashSceneController));
 		Add("SquadEditScene", typeof(SquadEditSceneController), typeof(InventoryExpansionController), typeof(RosterMultiSellController));
+		Add("SquadPresetsDetailScene", typeof(SquadPresetsDetailSceneController));
 		Add("SquadPresetsScene", typeof(SquadPresetsSceneController));
 		Add("SquadRestrictionsPopupScene", typeof(SquadRestrictionsPopupController));
 		Add("SquadScene", typeof(SquadSceneController));

@@ -264,19 +264,26 @@ public class CommanderTests : RosterTest
 		Assert.False(collection.IsCurrentlyOwned(102));
 	}
 
-	// The material choice (MaxLevelBoostSelectionScene) has no controller in the source: the
-	// job goes as far as the push of its model.
 	[Fact]
-	public void MaxLevelBoostOnTheDetailsScreenOpensTheMaterialChoiceForTheCommander()
+	public void MaxLevelBoostOnTheDetailsScreenSpendsTheChosenMaterialOnTheCommandersLevelCap()
 	{
-		LogInWith(Roster);
+		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '1': { characterId: 1, levelMax: 1 } } }");
 		var details = OpenDetailsFromRoster(101);
-		var stack = Singleton<MVPStack>.Instance;
 		details.levelupController.OnMaxLevelBoostClick();
-		Engine.Run(50, () => stack.Peek().Model is MaxLevelBoostSelectionSceneModel, 2);
-		var choice = (MaxLevelBoostSelectionSceneModel)stack.Peek().Model;
-		Assert.Equal(101, choice.BaseCharacter.Id);
-		Assert.Same(DetailModel(details), choice.DetailModel);
+		var choice = TopView<RosterSelectionSceneController>();
+		Assert.Equal(RosterTableViewModel.RosterSelectionMode.MaxLevelBoost, ((RosterTableViewModel)choice.StackItem.Model).Mode);
+		// The base is no material for itself.
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && c.GetCharacter().Id == 101);
+
+		Cell(1).SelectCharacter();
+		var popup = TopView<MaxLevelBoostPopupController>();
+		Assert.Equal(1, ((MaxLevelBoostPopupModel)popup.StackItem.Model).NewMaxLevelBoost);
+		popup.OnRightButton();
+		// Commander 1 (rarity 1, no ascension) is spent whole for one level over 101's cap.
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() == details.StackItem && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		Assert.Equal(1, Gamer.Characters["101"].MaxBoostedLevel);
+		Assert.False(Gamer.Characters.ContainsKey("1"));
+		Assert.Equal(1, (int)state["characters"]["101"]["maxBoostedLevel"]);
 	}
 
 	[Fact]
@@ -309,6 +316,12 @@ public class CommanderTests : RosterTest
 		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
 		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
 		Assert.Equal(101, (int)state["souls"]["1"]["equippedBy"]);
+
+		// The details screen's commander wears them: unequip-all takes them off.
+		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
+		details.equipmentController.OnUnequipAll();
+		Engine.Run(2000, () => Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing

@@ -18,7 +18,9 @@ namespace GameServer
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
 				JObject character = RosterRoutes.Owned(gamer, (int)body["char_id"]);
-				int type = (int)body["type"];
+				// The request names the client's Const.ProductType (soul 2, gear 3); slots keep its
+				// EquipmentMasterData.EquipmentType (soul 1, gear 2).
+				int type = (int)body["type"] == 2 ? 1 : 2;
 				JObject item = Item(gamer, type, (int)body["uuid"]);
 				int wearer = (int?)item["equippedBy"] ?? 0;
 				if (wearer != 0 && wearer != (int)character["characterId"])
