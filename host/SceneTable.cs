@@ -158,12 +158,15 @@ public static class SceneTable
 			field.tilePropPrefab = Prefab("tile_prop", typeof(TileProp), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
 			field.tilePropPrefab.GetComponent<TileProp>().sprites = new Sprite[7];
 			field.unitIconPrefab = Prefab("unit_icon", typeof(StageUnitIcon), typeof(FogOfWarRevealer), typeof(QuadRevealerShape));
+			// A unit reveals nothing until it is revealed itself (StageUnitIcon.RevealCoroutine turns its revealer on).
+			((Behaviour)field.unitIconPrefab.GetComponent<FogOfWarRevealer>()).enabled = false;
 		});
-		// The fog covers the stage map (KeyToPos: about 10 by 13 units at the field's origin) in 2-unit tiles.
+		// The fog covers the stage map (KeyToPos: about 10 by 13 units at the field's origin) in 1-unit
+		// tiles, finer than the map's tiles (about 2 units apart), so each tile has an area of its own.
 		Serialized<FogOfWar2D>(fog =>
 		{
-			fog.HorizontalTiles = 6;
-			fog.VerticalTiles = 13;
+			fog.HorizontalTiles = 12;
+			fog.VerticalTiles = 26;
 		});
 		Serialized<CreatePlaneScript>(plane =>
 		{

@@ -1,8 +1,8 @@
 // Stand-in for the game server's campaign endpoints: stage play (/stage/init, refresh, move,
 // useAbility, retreat, kickout, complete), the guild stage's opponent search (/ugs/searchTier)
 // and the premium purchases around it
-// (/purchase/refillEnergy, /purchase/continue). Stages and abilities come from
-// data/campaign.json, prices from the master Purchase rows the client reads; the stage in play
+// (/purchase/refillEnergy, /purchase/continue). Stages come from data/campaign.json, ability
+// costs from the master StageAbility rows and prices from the master Purchase rows the client reads; the stage in play
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
@@ -253,16 +253,16 @@ namespace GameServer
 		JObject UseAbility(string user, System.Net.HttpListenerRequest request, JObject body)
 		{
 			var stage = Stage(user, "active");
-			var ability = server.Data("campaign.json")["abilities"][(string)body["stage_ability_id"]];
+			var ability = server.Data("master.json")["StageAbility"][(string)body["stage_ability_id"]];
 			if (ability == null)
 			{
 				throw new ServerError(400, 0, "no such stage ability");
 			}
-			if ((int)stage["skillPt"] < (int)ability["skillPtCost"])
+			if ((int)stage["skillPt"] < (int)ability["ApCost"])
 			{
 				throw new ServerError(400, 0, "not enough tactics points");
 			}
-			stage["skillPt"] = (int)stage["skillPt"] - (int)ability["skillPtCost"];
+			stage["skillPt"] = (int)stage["skillPt"] - (int)ability["ApCost"];
 			return Events(stage, Event(StageEffect, new JObject { ["name"] = (string)body["stage_ability_id"], ["tileEffects"] = new JArray() }));
 		}
 

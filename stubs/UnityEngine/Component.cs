@@ -26,7 +26,8 @@ namespace UnityEngine
 		/// </summary>
 		internal object CloneComponent()
 		{
-			var clone = MemberwiseClone();
+			var clone = (Component)MemberwiseClone();
+			clone.TakeOwnId();
 			object fresh = null;
 			for (var type = GetType(); type != null && type.Assembly != typeof(Component).Assembly; type = type.BaseType)
 			{

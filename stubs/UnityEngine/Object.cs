@@ -9,7 +9,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId = 1;
-		readonly int instanceId = nextId++;
+		int instanceId = nextId++;
 		string objectName;
 		internal bool destroyed;
 
@@ -24,6 +24,12 @@ namespace UnityEngine
 		public int GetInstanceID()
 		{
 			return instanceId;
+		}
+
+		/// <summary>A copy made by MemberwiseClone gets an instance id of its own, as every object has in Unity.</summary>
+		internal void TakeOwnId()
+		{
+			instanceId = nextId++;
 		}
 
 		public override string ToString()
@@ -69,6 +75,7 @@ namespace UnityEngine
 		internal virtual Object CloneObject(Dictionary<Object, Object> map)
 		{
 			var clone = (Object)MemberwiseClone();
+			clone.TakeOwnId();
 			clone.objectName = objectName;
 			map[this] = clone;
 			return clone;
