@@ -61,17 +61,6 @@ public class PvpTests : GameServerTest
 		Assert.False(string.IsNullOrEmpty((string)third["result"]["pvpBattle"]["current_battle"]));
 	}
 
-	[Fact]
-	public void AForfeitIsALossThatCostsLeaguePointsAndTheStreak()
-	{
-		LogInToHome();
-		Post<JObject>("/pvp/start");
-		Post<JObject>("/pvp/present");
-		Post<JObject>("/pvp/forfeit");
-		GamerPvp pvp = SyncPvpStatus();
-		Assert.Equal((140, 4, 2, 0), (pvp.Lp, pvp.TotalBattles, pvp.TotalBattlesWon, pvp.ConsecutiveBattlesWon));
-	}
-
 	static string User
 	{
 		get { return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]; }
@@ -147,16 +136,8 @@ public class PvpTests : GameServerTest
 	/// <summary>The league list's second league tapped, the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
 	void FightFromTheLeagueList()
 	{
-		// The static client of an earlier test's world outlives Program.Start (see Match).
-		Assert.NotNull(PubnubManager.Instance);
-		SceneRouter.ToPvp(null);
-		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
-		// The league cell's tap, as the list hands OnItemSelected to its cells.
-		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
-		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
 		// The match screen's fight opens the matching screen for the battle's energy.
-		var fight = (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
-		fight.OnClick();
+		MatchScreenFromTheLeagueList().OnClick();
 		UnityEngine.Engine.Run(3000, () =>
 		{
 			// The opponent-found cut-in, tapped, ends.
@@ -164,6 +145,19 @@ public class PvpTests : GameServerTest
 				cutin.OnNext();
 			return MVPStack.Instance.CurrentScene == SceneName.BattleScene;
 		}, 2);
+	}
+
+	/// <summary>The league list's second league tapped, to the match screen; its fight button.</summary>
+	PvpFightButton MatchScreenFromTheLeagueList()
+	{
+		// The static client of an earlier test's world outlives Program.Start (see Match).
+		Assert.NotNull(PubnubManager.Instance);
+		SceneRouter.ToPvp(null);
+		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
+		// The league cell's tap, as the list hands OnItemSelected to its cells.
+		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
+		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
+		return (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
 	}
 
 	[Fact]
@@ -247,25 +241,33 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void ALossBelowTheLeaguesFirstPointShowsTheLowerLeagueUnderTheDefeatTitle()
+	public void AForfeitFromTheBattleIsALossWhosePopupLeadsToTheResultsWithTheLowerLeagueBelowItsFirstPoint()
 	{
 		LogInToHome();
 		server.Player(User)["gamer"]["pvp"]["lp"] = 105;
 		SyncPvpStatus();
-		PvPSceneModel battle = Match();
-		Post<JObject>("/pvp/forfeit");
-		PvPSceneModel.PvPMessageType? message = null;
-		battle.PvpMessage = type => message = type;
-		UnityEngine.Engine.Run(2000, () => { battle.CheckMessageQueue(); return message != null; }, 2);
-		Assert.Equal(PvPSceneModel.PvPMessageType.NormalEnd, message);
-		PvpResult result = battle.BattleState.battleResult[Gamer.Id.ToString()];
-		Assert.Equal((95, 2, 1), (result.rankAfter, result.FromLeague, result.ToLeague));
+		FightFromTheLeagueList();
+		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
+		BattleTests.WaitForInput();
+		// The forfeit button goes out after it has been held for three seconds; the server's end by forfeit is told in a popup first.
+		UnityEngine.Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
+		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.Peek().Model is StandardPopupDataModel, 2);
+		Assert.Equal(BBLocalization.Get("popup_title_pvp_forfeit_lose"), ((StandardPopupDataModel)MVPStack.Instance.Peek().Model).title);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 
-		ShowResults(battle, result, Const.PvpBattleType.SQUAD);
-		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+		UnityEngine.Engine.Run(4000, () =>
+		{
+			foreach (var cutin in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+				cutin.OnNext();
+			return Field<UnityEngine.GameObject>(null, "nextButton")() != null && Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf;
+		}, 2);
 		Assert.Equal(BBLocalization.Get("ui_pvp_defeat"), Field<UnityEngine.UI.Text>(null, "title")().text);
 		Assert.False(Field<PvpResultStatsController>(null, "statsController")().gameObject.activeSelf);
-		Assert.Equal("League 1", Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName")().text);
+		// The badge changes once the rank-down has played.
+		var league = Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName");
+		UnityEngine.Engine.Run(100, () => league().text == "League 1", 2);
+		Assert.Equal("League 1", league().text);
+		Assert.Equal((95, 1, 0), (Gamer.Pvp.Lp, Gamer.Pvp.CurrentLeague, Gamer.Pvp.ConsecutiveBattlesWon));
 	}
 
 	[Fact]
@@ -288,24 +290,23 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void AnEmptyPvpEnergyIsRefilledForPremiumCurrencyBeforeTheSearch()
+	public void TheMatchScreensFightWithNoEnergyRefillsItAtTheMasterPriceForPremiumCurrencyAndTheNextFightSearches()
 	{
 		LogInToHome();
 		BuyPremium(7);
 		server.Player(User)["gamer"]["battleEnergy"] = 0;
 		Gamer.BattleEnergy = 0;
-		bool searched = false, aborted = false;
-		// As the PvP lobby starts a search that costs one battle energy, its refill at 5.
-		var start = new StartEnergyBattle(() => searched = true, "/purchase/pvpEnergy", () => 1, () => Gamer.BattleEnergy, () => 5, () => aborted = true);
-		start.Begin(null);
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		UnityEngine.Engine.Run(2000, () => aborted, 2);
+		var fight = MatchScreenFromTheLeagueList();
+		fight.OnClick();
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(string.Format(BBLocalization.Get("popup_content_energy_refill"), 5), ((StandardPopupDataModel)popup.StackItem.Model).message);
+		popup.OnRightButton();
+		UnityEngine.Engine.Run(2000, () => Gamer.BattleEnergy > 0, 2);
 
-		Assert.False(searched);
-		Assert.Equal(10, Gamer.BattleEnergy);
-		Assert.Equal(2, (int)server.Player(User)["asc"]);
-		start.Begin(null);
-		Assert.True(searched);
+		Assert.Equal((SceneName.PvpMatchScene, 10, 2), (MVPStack.Instance.CurrentScene, Gamer.BattleEnergy, (int)server.Player(User)["asc"]));
+		fight.OnClick();
+		UnityEngine.Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.PvpMatchingScene, 2);
+		Assert.Equal(SceneName.PvpMatchingScene, MVPStack.Instance.CurrentScene);
 	}
 
 	[Fact]

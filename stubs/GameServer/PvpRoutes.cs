@@ -3,15 +3,17 @@
 // the player's squad from data/battle.json.
 // While a player is matching, the server sends on the match's channel over PubNub (the stand-in's
 // bus) as the real server does: "ack-presence" and "heartbeat-matching" until the client answers
-// /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game" and
-// the result, and moves the player's league points and league (master data PvpLeague ranges).
+// /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game", the
+// end reason "forfeit" and the result, and moves the player's league points and league (master
+// data PvpLeague ranges).
 // Each /pvp/act or /pvp/idle of the player closes the turn with "next-round" (both sides'
 // commands): the opponent picks its first commander every turn, and each side's pick deals
 // max(1, atk - def) to the other's; after the data's number of turns the side that dealt more wins
 // ("end-game", a tie goes to the opponent), and a game where the player only idled is abandoned
 // ("abandon-game"). /pvp/start spends the energy asked for; /pvp/ready and /pvp/emotion answer
 // only while a game is played (the opponent is no live player: the emotion is kept, not relayed).
-// /purchase/pvpEnergy refills the battle energy for premium currency.
+// /purchase/pvpEnergy refills the battle energy for premium currency, at the price of the master
+// Purchase row the client reads (PurchaseType.FillBattleEnergy).
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -22,6 +24,7 @@ namespace GameServer
 	public class PvpRoutes : IRoutes
 	{
 		const int Matching = 1, Playing = 2;
+		const string FillBattleEnergyPurchase = "2";
 		static readonly Pubnub bus = new Pubnub("server", "server", "", "", false);
 
 		public void Register(LocalGameServer s)
@@ -80,7 +83,7 @@ namespace GameServer
 				{
 					throw new ServerError(400, 0, "no battle");
 				}
-				EndGame(s, player, battle, false);
+				EndGame(s, player, battle, false, "forfeit");
 				return LocalGameServer.Result(new JObject());
 			});
 			s.Route("GET /pvp/status", (user, request, body) =>
@@ -104,7 +107,7 @@ namespace GameServer
 			s.Route("POST /purchase/pvpEnergy", (user, request, body) =>
 			{
 				var player = s.Player(user);
-				s.ChargePremium(user, (int)s.Data("pvp.json")["energyPrice"]);
+				s.ChargePremium(user, (int)s.Data("master.json")["Purchase"][FillBattleEnergyPurchase]["AscCost"]);
 				var gamer = (JObject)player["gamer"];
 				gamer["battleEnergy"] = player["gamerSync"]["maxBattleEnergy"];
 				return LocalGameServer.Result(new JObject { ["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["battleEnergy"] = gamer["battleEnergy"] }) } });
@@ -151,7 +154,7 @@ namespace GameServer
 			{
 				if ((int)battle["acted"] > 0)
 				{
-					EndGame(s, player, battle, (int)battle["dealt"] > (int)battle["taken"]);
+					EndGame(s, player, battle, (int)battle["dealt"] > (int)battle["taken"], "complete");
 				}
 				else
 				{
@@ -239,8 +242,8 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>Ends the game: the player's LP, battle counts and win streak move; the result goes out on the channel.</summary>
-		static void EndGame(LocalGameServer s, JObject player, JObject battle, bool win)
+		/// <summary>Ends the game for the reason given: the player's LP, battle counts and win streak move; the result goes out on the channel.</summary>
+		static void EndGame(LocalGameServer s, JObject player, JObject battle, bool win, string endReason)
 		{
 			var rules = s.Data("pvp.json");
 			var pvp = Pvp(player);
@@ -258,7 +261,7 @@ namespace GameServer
 			var state = (JObject)(battle["game_state"] ?? new JObject()).DeepClone();
 			// The last round plays as an animation round whose battle data carries the end, as the client reads it.
 			state["animationRound"] = true;
-			state["battleData"] = new JObject { ["battleEnd"] = true, ["endResult"] = win ? me : (string)opponent["id"], ["endReason"] = "complete" };
+			state["battleData"] = new JObject { ["battleEnd"] = true, ["endResult"] = win ? me : (string)opponent["id"], ["endReason"] = endReason };
 			state["battleResult"] = new JObject
 			{
 				[me] = new JObject
