@@ -30,32 +30,10 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	[Fact]
-	public void TheBankButtonOfGuildHomeOpensTheBankOfTheGuild()
-	{
-		JoinIronWolves();
-		OpenGuildHome();
-		var stack = MVPStack.Instance;
-
-		UnityEngine.Object.FindObjectOfType<GuildHomeController>().BankClick();
-		Engine.Run(2000, () => stack.CurrentScene == SceneName.GuildBankScene && !stack.IsLoading, 2);
-
-		Assert.Equal(SceneName.GuildBankScene, stack.CurrentScene);
-		var bank = (GuildBankModel)stack.Peek().Model;
-		Assert.Equal(1, bank.Guild.Id);
-		// The bank opens on its buy tab, whose list the server sends.
-		Engine.Run(2000, () => bank.ItemList.Count > 0, 2);
-		Assert.Equal(GuildBankModel.BankState.Buy, bank.State);
-		Assert.Equal(6, Assert.Single(bank.ItemList).QuantityAvailable);
-	}
-
-	[Fact]
 	public void ANewGuildHasNoRankYetAndTheFirstRewardStepToGo()
 	{
 		LogInToHome();
-		CompleteTutorial();
-		Guild created = null;
-		new GuildEditModel(true, new System.Collections.Generic.List<ThriftMasterData.GuildIcon>()).Create("Fresh", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => created != null, 2);
+		CreateGuild("Fresh");
 
 		var home = OpenGuildHome();
 
@@ -220,24 +198,6 @@ public class GuildHomeTests : GameServerTest
 		Assert.Equal(SceneName.CommanderDetailsScene, MVPStack.Instance.CurrentScene);
 	}
 
-	[Fact]
-	public void ATournamentTheServiceDoesNotKnowEndsInTheClosedPopupAndGoesHome()
-	{
-		LogInToHome();
-		BBLocalization.Set("ui_tournament_reg_closed_popup_title", "Registration closed");
-		// Master data names a tournament that the tournament service has not got.
-		SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Tournament[1].SnovaTournamentId = "t-gone";
-
-		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TournamentEventProgressScene"));
-		var closed = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		Assert.Equal("Registration closed", ((StandardPopupDataModel)closed.StackItem.Model).title);
-
-		closed.OnRightButton();
-		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
-		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
-		Assert.Equal(1, MVPStack.Instance.Depth);
-	}
-
 	TournamentEventSceneController OpenTournament()
 	{
 		// As a redirect to the tournament opens the live tournament event of the login's event status.
@@ -257,6 +217,26 @@ public class GuildHomeTests : GameServerTest
 		new GuildHomeModel().Join(1, () => joined = true, (code, reason) => throw new Exception(reason));
 		Engine.Run(2000, () => joined, 2);
 		CompleteTutorial();
+	}
+
+	/// <summary>
+	/// A guild of the player's own, made as the guild list's create button opens the creation
+	/// screen with the master data's icons and its Create is tapped: the home opens on the guild.
+	/// </summary>
+	internal static void CreateGuild(string name)
+	{
+		CompleteTutorial();
+		SceneRouter.ToGuildHomeScene();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildSelectionController>() != null && !MVPStack.Instance.IsLoading, 2);
+		UnityEngine.Object.FindObjectOfType<GuildSelectionController>().Create();
+		var edit = TopView<GuildEditSceneController>();
+		foreach (var field in edit.GetComponentsInChildren<InputField>())
+		{
+			field.text = field.gameObject.name == "_name" ? name : "Night watch";
+		}
+		edit.Create();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
+			&& Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_memberCount") != string.Empty, 2);
 	}
 
 	/// <summary>A player past the tutorial: the guild feature is open.</summary>

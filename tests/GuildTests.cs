@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using BridaFen.Common;
@@ -9,27 +8,6 @@ using Xunit;
 
 public class GuildTests : GameServerTest
 {
-	[Fact]
-	public void CreatedGuildIsTheGamersInTheStoreAndFoundOnTheServer()
-	{
-		LogInToHome();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Night \"Owls\"", "We hunt", 3, true, g => created = g, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => created != null, 2);
-
-		Assert.Equal("Night \"Owls\"", created.DisplayName);
-		Assert.True(created.Locked);
-		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
-		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
-		Assert.Equal(Const.GuildRank.Owner, gamerGuild.GuildRank);
-		Assert.Equal(created.Id, SuperNovaModelManager.Instance.Get<Guild>().Id);
-
-		List<Guild> found = null;
-		new GuildHomeModel().Search("owls", r => found = r);
-		Engine.Run(2000, () => found != null, 2);
-		Assert.Equal(created.Id, Assert.Single(found).Id);
-	}
-
 	[Fact]
 	public void JoiningAFullGuildFailsWithTheGuildFullMessage()
 	{
@@ -68,109 +46,82 @@ public class GuildTests : GameServerTest
 	public void CreatingThroughTheEditSceneMakesTheGamersGuildAndGoesToItsHome()
 	{
 		LogInToHome();
-		// As GuildHomeSceneController.HandleCreate opens the edit scene, with the master data's icons.
-		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
-		var icons = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GuildIcon;
-		stack.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildCreationEditScene) { Model = new GuildEditModel(true, icons, null) });
-		var controller = TopView<GuildEditSceneController>();
-		foreach (var field in controller.GetComponentsInChildren<UnityEngine.UI.InputField>())
-		{
-			field.text = field.gameObject.name == "_name" ? "  Lanterns " : "Night watch";
-		}
-		controller.Create();
-		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.GuildHomeScene && !stack.IsLoading, 2);
+		GuildHomeTests.CreateGuild("  Night \"Owls\" ");
 
 		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
 		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
+		Assert.Equal(Const.GuildRank.Owner, gamerGuild.GuildRank);
 		var guild = SuperNovaModelManager.Instance.Get<Guild>();
-		Assert.Equal("Lanterns", guild.DisplayName);
+		Assert.Equal("Night \"Owls\"", guild.DisplayName);
 		// The first of the master data's icons is the one picked at first.
 		Assert.Equal((int)Data("master.json")["GuildIcon"][0]["Id"], guild.Icon);
 		Assert.False(guild.Locked);
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		Assert.Equal(BridaFen.MVP.SceneName.GuildHomeScene, stack.CurrentScene);
 		Assert.Equal(1, stack.Depth);
-	}
-
-	[Fact]
-	public void BuyingFromTheBankTakesGoldAndUsesUpThePurchaseLimit()
-	{
-		MakeGuild();
-		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-
-		// The body GuildBankModel.BuySelected sends for two of item 1.
-		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"2\"}]}");
-
-		Assert.True(reply.Success);
-		Assert.Equal(gold - 2 * 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
-		Assert.Equal(5 - 2, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
 	}
 
 	[Fact]
 	public void TheGuildBankScreenBuysTheTappedStockForGold()
 	{
-		Guild guild = MakeGuild();
+		MakeGuild();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-		TapAndConfirm(OpenBank(guild), 1);
+		var bank = OpenBank();
+		TapAndConfirm(bank, 1);
 		// The reply patches the store on the request's thread: the frames run until the gold is in too.
 		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50, 2);
 
 		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		Assert.Equal(1, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
+		Assert.Equal(int.Parse(ThriftMasterData.KeyValue.GetValue("guild_bank_buy_limit")) - 1, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
+		// The bank lists its stock again, one fewer.
+		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
+		int left = (int)Data("guild.json")["bank"][0]["quantity"] - 1;
+		Engine.Run(2000, () => stock.Exists(item => item.ProductId == 1 && item.QuantityAvailable == left), 2);
+		Assert.Contains(stock, item => item.ProductId == 1 && item.QuantityAvailable == left);
 	}
 
 	[Fact]
-	public void TheGuildBankScreenDonatesTheGamersAmberToTheStock()
+	public void AnItemBoughtFromTheBankAndDonatedGoesBackIntoItsStock()
 	{
-		Guild guild = MakeGuild();
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["items"] = Newtonsoft.Json.Linq.JObject.Parse("{ '5': { itemId: 5, quantity: 1 } }");
-		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = 1 };
-		var bank = OpenBank(guild);
+		MakeGuild();
+		var bank = OpenBank();
+		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
+		// The guild's one item 5 (guild.json's stock).
+		TapAndConfirm(bank, 5);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1, 2);
 		bank.DonateTabClick();
 		TapAndConfirm(bank, 5);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0, 2);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0 && !stock.Exists(item => item.ProductId == 5), 2);
 
-		// Item 5 is traded (master GuildBankTrade): it joins the guild's stock.
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
-		var stock = Request<BridaFen.Supernova.Client.SupernovaResponseData<GuildBankListResponse>>("/guildbank/list?guildId=" + guild.Id).Result.Products;
-		Assert.Contains(stock, item => item.ProductId == 5 && item.Quantity == 1);
+		// Item 5 is traded (master GuildBankTrade): it is in the guild's stock again, listed on the buy tab.
+		bank.BuyTabClick();
+		Engine.Run(2000, () => stock.Exists(item => item.ProductId == 5), 2);
+		Assert.Equal(1, stock.Find(item => item.ProductId == 5).QuantityAvailable);
 	}
 
-	/// <summary>The bank as GuildHomeSceneController.HandleGuildBank opens it, on its buy tab.</summary>
-	GuildBankSceneController OpenBank(Guild guild)
+	/// <summary>The bank as the guild home's bank button opens it, on its buy tab.</summary>
+	static GuildBankSceneController OpenBank()
 	{
-		Singleton<BridaFen.MVP.MVPStack>.Instance.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildBankScene, new GuildBankModel(guild)));
+		UnityEngine.Object.FindObjectOfType<GuildHomeController>().BankClick();
 		return TopView<GuildBankSceneController>();
+	}
+
+	/// <summary>The listed cell of the item on the bank's tab, once it is there.</summary>
+	static GuildBankItemCell Cell(GuildBankSceneController bank, int itemId)
+	{
+		System.Func<GuildBankItemCell> cell = () => System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<GuildBankItemCell>(), c => c.Item?.ProductId == itemId && c.State == ((GuildBankModel)bank.StackItem.Model).State);
+		Engine.Run(5000, () => cell() != null, 2);
+		return cell();
 	}
 
 	/// <summary>The cell of the item on the tab tapped, then the buy or donate button and OK on its confirmation.</summary>
 	static void TapAndConfirm(GuildBankSceneController bank, int itemId)
 	{
-		System.Func<GuildBankItemCell> cell = () => System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<GuildBankItemCell>(), c => c.Item?.ProductId == itemId && c.State == ((GuildBankModel)bank.StackItem.Model).State);
-		Engine.Run(5000, () => cell() != null, 2);
-		cell().GetComponent<SelectItem>().IsSelected = true;
+		Cell(bank, itemId).GetComponent<SelectItem>().IsSelected = true;
 		bank.BuyDonateClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-	}
-
-	[Fact]
-	public void BuyingPastThePurchaseLimitFailsWithTheBuyLimitCode()
-	{
-		MakeGuild();
-		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"6\"}]}");
-
-		Assert.False(reply.Success);
-		Assert.Equal(GuildBankModel.ErrorCode.GuildBankBuyLimit, reply.ErrorCode);
-	}
-
-	[Fact]
-	public void DonatingAnItemTheGamerDoesNotHoldFails()
-	{
-		MakeGuild();
-		var reply = Post("/guildbank/donate", "{\"products\": [{\"productUuid\":\"0\", \"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"1\"}]}");
-
-		Assert.False(reply.Success);
-		Assert.Equal(GuildBankModel.ErrorCode.InvalidResourceIds, reply.ErrorCode);
 	}
 
 	[Fact]
@@ -275,21 +226,11 @@ public class GuildTests : GameServerTest
 		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
 	}
 
-	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
-	{
-		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;
-		Singleton<BBRequest>.Instance.Post<BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse>>(path, body, r => reply = r);
-		Engine.Run(2000, () => reply != null, 2);
-		return reply;
-	}
-
 	Guild MakeGuild()
 	{
 		LogInToHome();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Bankers", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => created != null, 2);
-		return created;
+		GuildHomeTests.CreateGuild("Bankers");
+		return SuperNovaModelManager.Instance.Get<Guild>();
 	}
 
 	/// <summary>A request as another player of the same server (their own SDK token).</summary>

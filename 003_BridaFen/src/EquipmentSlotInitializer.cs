@@ -50,7 +50,7 @@ public class EquipmentSlotInitializer : MonoBehaviour
 		}
 		
 		if (button != null) {
-			button.interactable = stats.IsClickable ? true : false;
+			button.interactable = stats != null && stats.IsClickable;
 		}
 	}
 	
