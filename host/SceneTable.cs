@@ -173,6 +173,13 @@ public static class SceneTable
 			plane.width = 12f;
 			plane.length = 26f;
 		});
+		// The equipment backgrounds (Resources Common/GearsBG): a blank one per rarity, 1 to 6 (the
+		// convert screen's rare craft is above 5).
+		Serialized<EquipmentBgScriptableObject>(library =>
+		{
+			library.keys = Enumerable.Range(1, 6).ToList();
+			library.values = library.keys.Select(rarity => (GameObject)Placeholders.Asset("rarity_bg" + rarity, typeof(GameObject))).ToList();
+		});
 		Serialized<SettingsSceneController>(settings =>
 		{
 			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);
@@ -187,7 +194,7 @@ public static class SceneTable
 		});
 	}
 
-	static void Serialized<T>(Action<T> values) where T : Component
+	static void Serialized<T>(Action<T> values) where T : UnityEngine.Object
 	{
 		Placeholders.Serialized[typeof(T)] = c => values((T)c);
 	}

@@ -35,5 +35,6 @@ public class EventTests : GameServerTest
 		Engine.Run(500, () => Object.FindObjectOfType<LeaderboardCell>() != null, 2);
 		var row = Object.FindObjectsOfType<LeaderboardCell>().Single();
 		Assert.Equal(SuperNovaModelManager.Instance.Get<Gamer>().Id, row.LeaderboardRow.Id);
+		Assert.True(row.GetComponentsInChildren<Transform>(true).Single(t => t.name == "_highlight").gameObject.activeSelf);
 	}
 }

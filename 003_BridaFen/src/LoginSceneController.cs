@@ -85,7 +85,10 @@ public class LoginSceneController : MonoBehaviour
 			yield return null;
 		}
 
-		// Asset bundles come from the CDN, or from the dev server itself as master data does.
+		// Asset bundles come from the CDN, or from the dev server itself as master data does. The
+		// embedded assets' manager is made with it (as StandAloneDMDownloader does): it is ready
+		// (Start) by the time a screen loads a thumbnail.
+		Singleton<EmbeddedAssetManager>.CreateInstance();
 		bool assetsReady = false;
 		string assetUrl = AppConfig.IsDevEnvironment(AppConfig.GameServer) || UsingCustomURL ? AppConfig.GetEnvUrl().TrimEnd('/') + "/ab" : AppConfig.ABLibURL;
 		Singleton<AssetBundleManager>.Instance.Initialize(assetUrl, 10, 0, 30, 50, 100, 30, 0.5f, 0, 0, e =>

@@ -47,15 +47,16 @@ namespace UnityEngine
 		/// <summary>
 		/// Forgets every object and scene: a fresh engine, as at the program's start. The old run's
 		/// objects are destroyed as Unity destroys them when the player quits (OnDisable, OnDestroy),
-		/// so what they hung on static events comes off with them.
+		/// so what they hung on static events comes off with them. Loaded assets stay, as the static
+		/// fields that hold them do (the equipment backgrounds' library).
 		/// </summary>
 		public static void Reset()
 		{
-			foreach (var go in objects.Where(o => o.transform.parent == null).ToArray())
+			foreach (var go in objects.Where(o => o.transform.parent == null && !o.isAsset).ToArray())
 			{
 				DestroyNow(go);
 			}
-			foreach (var go in objects.ToArray())
+			foreach (var go in objects.Where(o => !o.isAsset).ToArray())
 			{
 				go.destroyed = true;
 				foreach (var c in go.components)

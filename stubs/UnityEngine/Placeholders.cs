@@ -27,9 +27,10 @@ namespace UnityEngine
 		/// <summary>
 		/// Component type → what a scene or prefab file sets on it beyond blank references: the
 		/// values and array lengths that its code indexes. Runs before the blank references are
-		/// filled, so what it sets stays; the host's scene table fills it.
+		/// filled, so what it sets stays; the host's scene table fills it. An asset type loaded by
+		/// path (a ScriptableObject) → what its asset file holds.
 		/// </summary>
-		public static readonly Dictionary<Type, Action<Component>> Serialized = new Dictionary<Type, Action<Component>>();
+		public static readonly Dictionary<Type, Action<Object>> Serialized = new Dictionary<Type, Action<Object>>();
 
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
@@ -60,6 +61,13 @@ namespace UnityEngine
 			}
 			var obj = (Object)Activator.CreateInstance(type, true);
 			obj.name = path;
+			Action<Object> values;
+			if (Serialized.TryGetValue(type, out values))
+			{
+				// Its file's values, then the callback Unity makes once an asset is read.
+				values(obj);
+				(obj as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+			}
 			return obj;
 		}
 
@@ -82,7 +90,7 @@ namespace UnityEngine
 				}
 				foreach (var kind in kinds)
 				{
-					Action<Component> values;
+					Action<Object> values;
 					if (Serialized.TryGetValue(kind, out values))
 					{
 						values(c);
