@@ -16,6 +16,9 @@ public class GuildHomeTests : GameServerTest
 		var home = OpenGuildHome();
 
 		Assert.Equal("Iron Wolves", Label(home, "_name"));
+		Assert.Equal("2/50", Label(home, "_memberCount"));
+		// The live Spring Cup gives no guild points or rank rewards (login.json): only the guild war is listed.
+		Assert.Single(Child(home, "_eventTable").GetComponentsInChildren<GuildEventTimer>());
 		// The guild's points and rank in the login's live guild event (guild.json's eventData).
 		var nextEp = UnityEngine.Object.FindObjectOfType<NextEpRewardCell>();
 		Assert.Equal("1500", Label(nextEp, "_epScoreLabel"));
@@ -49,25 +52,6 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	[Fact]
-	public void PvpEventsWithoutGuildRewardsAreLeftOffTheGuildHome()
-	{
-		JoinIronWolves();
-		// A later sync's event status: the guild war gives no guild points or rank rewards any more.
-		var events = SuperNovaModelManager.Instance.Get<EventStatus>().Events;
-		events[0].EnableGuildEp = false;
-		events[0].EnableGuildLb = false;
-
-		var home = OpenGuildHome(() => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
-			&& Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_memberCount") != string.Empty);
-
-		Assert.Null(UnityEngine.Object.FindObjectOfType<NextEpRewardCell>());
-		Assert.True(Child(home, "_info").activeSelf);
-		Assert.False(Child(home, "_event").activeSelf);
-		Assert.False(Child(home, "_eventTabOff").activeSelf);
-		Assert.Equal("2/50", Label(home, "_memberCount"));
-	}
-
-	[Fact]
 	public void LeavingFromGuildHomeReturnsToTheGuildListAndDropsTheGuildsEventData()
 	{
 		JoinIronWolves();
@@ -81,22 +65,6 @@ public class GuildHomeTests : GameServerTest
 		Assert.Empty(SuperNovaModelManager.Instance.Get<Guild>().GuildEventData);
 		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
 		Assert.Equal(0, (int)server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamerGuild"]["guildId"]);
-	}
-
-	[Fact]
-	public void AGuildThatNoLongerExistsGivesTheErrorPopupWhoseOkGoesHome()
-	{
-		JoinIronWolves();
-		BBLocalization.Set("error_guild_does_not_exist", "The guild is gone.");
-		// The store still names a guild that the server has not got (disbanded meanwhile).
-		SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId = 99;
-
-		SceneRouter.ToGuildHomeScene();
-		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		Assert.Equal("The guild is gone.", ((StandardPopupDataModel)error.StackItem.Model).message);
-		error.OnRightButton();
-		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
-		Assert.Equal(SceneName.HomeScene, MVPStack.Instance.CurrentScene);
 	}
 
 	/// <summary>Guild 2 visited as SceneRouter.ToGuildVisitScene routes it, its panel loaded.</summary>
@@ -213,26 +181,52 @@ public class GuildHomeTests : GameServerTest
 	void JoinIronWolves()
 	{
 		LogInToHome();
-		bool joined = false;
-		new GuildHomeModel().Join(1, () => joined = true, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => joined, 2);
-		CompleteTutorial();
+		JoinFromTheList("Iron Wolves");
 	}
 
 	/// <summary>
-	/// A guild of the player's own, made as the guild list's create button opens the creation
-	/// screen with the master data's icons and its Create is tapped: the home opens on the guild.
+	/// The guild list as the home menu opens it, the guild's name searched, its cell tapped and
+	/// Join on its details: the guild home opens, or the error popup.
 	/// </summary>
-	internal static void CreateGuild(string name)
+	internal static void JoinFromTheList(string name)
+	{
+		var list = OpenGuildList();
+		Child(list, "_search").GetComponent<Text>().text = name;
+		list.Search();
+		Func<GuildCell> cell = () => UnityEngine.Object.FindObjectsOfType<GuildCell>().FirstOrDefault(c => Label(c, "_name") == name);
+		Engine.Run(2000, () => cell() != null, 2);
+		cell().Click();
+		Func<GuildDetailsController> details = UnityEngine.Object.FindObjectOfType<GuildDetailsController>;
+		Engine.Run(2000, () => details() != null && Label(details(), "_memberCount") != string.Empty, 2);
+		details().Join();
+		Func<GuildHomeController> home = UnityEngine.Object.FindObjectOfType<GuildHomeController>;
+		Engine.Run(2000, () => (home() != null && Label(home(), "_memberCount") != string.Empty) || MVPStack.Instance.Peek().IsModal, 2);
+	}
+
+	static GuildSelectionController OpenGuildList()
 	{
 		CompleteTutorial();
 		SceneRouter.ToGuildHomeScene();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildSelectionController>() != null && !MVPStack.Instance.IsLoading, 2);
-		UnityEngine.Object.FindObjectOfType<GuildSelectionController>().Create();
+		return UnityEngine.Object.FindObjectOfType<GuildSelectionController>();
+	}
+
+	/// <summary>
+	/// A guild of the player's own, made as the guild list's create button opens the creation
+	/// screen with the master data's icons and its Create is tapped (a locked one made Private on
+	/// its requirement dropdown): the home opens on the guild.
+	/// </summary>
+	internal static void CreateGuild(string name, bool locked = false)
+	{
+		OpenGuildList().Create();
 		var edit = TopView<GuildEditSceneController>();
 		foreach (var field in edit.GetComponentsInChildren<InputField>())
 		{
 			field.text = field.gameObject.name == "_name" ? name : "Night watch";
+		}
+		if (locked)
+		{
+			edit.GetComponentsInChildren<DropDownCell>(true).First(c => c.Content == "Private").OnClick();
 		}
 		edit.Create();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
@@ -249,20 +243,21 @@ public class GuildHomeTests : GameServerTest
 	}
 
 	/// <summary>As the home menu opens it; the guild home's panels hold their widgets three deep.</summary>
-	GuildHomeController OpenGuildHome(Func<bool> shown = null)
+	internal static GuildHomeController OpenGuildHome(Func<bool> shown = null)
 	{
 		SceneRouter.ToGuildHomeScene();
+		TopView<GuildHomeSceneController>();
 		shown = shown ?? (() => UnityEngine.Object.FindObjectOfType<NextEpRewardCell>() != null);
 		Engine.Run(2000, () => shown() && !MVPStack.Instance.IsLoading, 2);
 		return UnityEngine.Object.FindObjectOfType<GuildHomeController>();
 	}
 
-	static GameObject Child(Component owner, string name)
+	internal static GameObject Child(Component owner, string name)
 	{
 		return owner.GetComponentsInChildren<Transform>(true).First(t => t.gameObject.name == name).gameObject;
 	}
 
-	static string Label(Component owner, string field)
+	internal static string Label(Component owner, string field)
 	{
 		return owner.GetComponentsInChildren<Text>(true).First(t => t.gameObject.name == field).text;
 	}

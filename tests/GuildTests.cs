@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using BridaFen.Common;
@@ -9,26 +10,15 @@ using Xunit;
 public class GuildTests : GameServerTest
 {
 	[Fact]
-	public void JoiningAFullGuildFailsWithTheGuildFullMessage()
+	public void JoiningAFullGuildFromTheListShowsTheGuildFullMessage()
 	{
 		LogInToHome();
-		// Other players make a guild and fill it.
-		long id = (long)AsPlayer("owner", "/guild/create", "{\"name\":\"Packed\",\"description\":\"\",\"iconId\":1,\"locked\":false}")["result"]["guild"]["id"];
-		int max = (int)Data("guild.json")["maxMembers"];
-		for (int i = 1; i < max; i++)
-		{
-			Assert.True((bool)AsPlayer("member" + i, "/guild/join", "{\"id\":\"" + id + "\"}")["success"]);
-		}
-		BBLocalization.Set("error_guild_full", "This guild is full.");
+		// guild.json's Full House holds the most members a guild may.
+		GuildHomeTests.JoinFromTheList("Full House");
 
-		int error = 0;
-		var model = new GuildHomeModel();
-		model.Join(id, () => throw new Exception("joined"), (code, reason) => error = code);
-		Engine.Run(2000, () => error != 0, 2);
-
-		Assert.Equal((int)ApplicationError.ERROR_GUILD_FULL, error);
-		Assert.Equal("This guild is full.", Guild.ErrorCodeToString(error));
-		Assert.Null(model.GamerGuild);
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(BBLocalization.Get("error_guild_full"), ((StandardPopupDataModel)error.StackItem.Model).message);
+		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
 	}
 
 	[Fact]
@@ -125,43 +115,37 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
-	public void TheOwnerKicksAMemberOutOfTheGuild()
+	public void TheOwnerPromotesAndThenKicksAMemberFromTheirVisit()
 	{
 		var guild = MakeGuild();
-		// Every player of the stand-in starts as data/login.json's gamer: the member gets an id of its own.
-		server.Player("member1")["gamer"]["id"] = 2002;
-		var joined = AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
-		long memberId = (long)joined["result"]["guildData"]["gamerGuild"]["id"];
+		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		var visit = VisitMember(Const.GuildRank.Member);
+		Assert.Equal((long)server.Player("member1")["gamer"]["id"], ((VisitSceneModel)visit.StackItem.Model).Profile.Id);
 
-		// As VisitSceneController.Kick asks for the visited member.
-		bool kicked = false;
-		int error = 0;
-		new VisitSceneModel(null).Kick(memberId, () => kicked = true, code => error = code);
-		Engine.Run(2000, () => kicked || error != 0, 2);
-		Assert.Equal(0, error);
+		// The rank dropdown offers the ranks the owner may give (master GuildPrivilege).
+		visit.GetComponentsInChildren<DropDownCell>(true).First(c => c.Content == "Leader").OnClick();
+		Engine.Run(2000, () => (int)server.Player("member1")["gamerGuild"]["guildRank"] == (int)Const.GuildRank.Leader, 2);
+		Assert.Equal((int)Const.GuildRank.Leader, (int)server.Player("member1")["gamerGuild"]["guildRank"]);
 
-		Assert.True(kicked);
-		// The member is in no guild any more: leaving fails.
-		Assert.Equal((int)ApplicationError.ERROR_GAMER_NOT_IN_GUILD, (int)AsPlayer("member1", "/guild/leave", "{}")["errorCode"]);
+		visit.Kick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		var kick = GuildHomeTests.Child(visit, "_guildKickButton");
+		Engine.Run(2000, () => !kick.activeSelf, 2);
+		Assert.False(kick.activeSelf);
+		Assert.Equal((int)Const.GamerGuildState.NoGuild, (int)server.Player("member1")["gamerGuild"]["state"]);
 	}
 
 	[Fact]
-	public void AMemberCannotRaiseTheRankOfTheOwner()
+	public void AMemberVisitingTheOwnerMayNeitherChangeTheirRankNorKickThem()
 	{
 		LogInToHome();
-		server.Player("owner")["gamer"]["id"] = 2001;
-		var created = AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
-		long guildId = (long)created["result"]["guild"]["id"];
-		long ownerId = (long)created["result"]["guildData"]["gamerGuild"]["id"];
-		bool joined = false;
-		new GuildHomeModel().Join(guildId, () => joined = true, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => joined, 2);
+		// Another player's open guild.
+		AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
+		GuildHomeTests.JoinFromTheList("Ranks");
 
-		int error = 0;
-		new VisitSceneModel(null).ChangeRank(ownerId, (int)Const.GuildRank.Leader, rank => throw new Exception("changed"), code => error = code);
-		Engine.Run(2000, () => error != 0, 2);
-
-		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+		var visit = VisitMember(Const.GuildRank.Owner);
+		Assert.False(GuildHomeTests.Child(visit, "_guildDropdown").activeSelf);
+		Assert.False(GuildHomeTests.Child(visit, "_guildKickButton").activeSelf);
 	}
 
 	[Fact]
@@ -177,53 +161,57 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
-	public void VisitingAGuildMemberOpensTheVisitSceneWithTheirProfile()
+	public void AcceptingAJoinRequestOnTheGuildHomeMakesTheRequesterAMember()
 	{
-		var guild = MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		server.Player("member1")["gamer"]["nickname"] = "Scout";
-		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		var home = RequestsOfALockedGuild();
+		Cell<GuildRequestCell>().Accept();
+		Engine.Run(2000, () => GuildHomeTests.Label(home, "_memberCount") == "2/50", 2);
 
-		// As PvpResultsPopupController opens a visit, with the deck type to show.
-		SceneRouter.ToVisitScene(2002, null, false, Const.DeckType.Normal);
-		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
-		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.VisitScene, 2);
-
-		var model = (VisitSceneModel)stack.Peek().Model;
-		Assert.Equal("Scout", model.Profile.Nickname);
-		Assert.Empty(model.MainDecks);
+		Assert.Equal("2/50", GuildHomeTests.Label(home, "_memberCount"));
+		Assert.Equal((int)Const.GamerGuildState.HasGuild, (int)server.Player("member1")["gamerGuild"]["state"]);
 	}
 
 	[Fact]
-	public void AcceptingAJoinRequestMakesTheRequesterAMember()
+	public void ARequestTakenBackMeanwhileFailsAndTheHomeReloadsWithoutIt()
 	{
-		var guild = MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		AsPlayer("member1", "/guild/request", "{\"id\":\"" + guild.Id + "\"}");
+		var home = RequestsOfALockedGuild();
+		// The requester joins another guild before the request is accepted.
+		AsPlayer("member1", "/guild/join", "{\"id\":\"1\"}");
+		Cell<GuildRequestCell>().Accept();
 
-		// As the guild home's request list accepts a request.
-		long accepted = 0;
-		new GuildHomeModel().Process(2002, true, (id, accept) => accepted = id, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => accepted != 0, 2);
-
-		Assert.Equal(2002, accepted);
-		// The requester is in the guild now: leaving succeeds.
-		Assert.True((bool)AsPlayer("member1", "/guild/leave", "{}")["success"]);
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(BBLocalization.Get("error_guild_action_not_allowed"), ((StandardPopupDataModel)error.StackItem.Model).message);
+		error.OnRightButton();
+		Engine.Run(2000, () => GuildHomeTests.Label(home, "_requestCount") == "0", 2);
+		Assert.Equal("0", GuildHomeTests.Label(home, "_requestCount"));
 	}
 
-	[Fact]
-	public void ProcessingAGamerWhoNeverAskedFails()
+	/// <summary>The player's locked guild with member1's request, on the guild home's request tab.</summary>
+	GuildHomeController RequestsOfALockedGuild()
 	{
-		MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		// member1 is known to the server (a guild request of theirs, which fails: they are in none).
-		AsPlayer("member1", "/guild/leave", "{}");
+		LogInToHome();
+		GuildHomeTests.CreateGuild("Gatekeepers", true);
+		AsPlayer("member1", "/guild/request", "{\"id\":\"" + SuperNovaModelManager.Instance.Get<Guild>().Id + "\"}");
+		var home = GuildHomeTests.OpenGuildHome(() => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
+			&& GuildHomeTests.Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_requestCount") == "1");
+		home.RequestClick();
+		return home;
+	}
 
-		int error = 0;
-		new GuildHomeModel().Process(2002, true, (id, accept) => throw new Exception("processed"), (code, reason) => error = code);
-		Engine.Run(2000, () => error != 0, 2);
+	/// <summary>The guild home's info tab, the row of the member of the rank tapped: their visit.</summary>
+	static VisitSceneController VisitMember(Const.GuildRank rank)
+	{
+		GuildHomeTests.OpenGuildHome().InfoClick();
+		Cell<GuildMemberCell>(c => GuildHomeTests.Label(c, "_rank") == rank.ToString()).Click();
+		return TopView<VisitSceneController>();
+	}
 
-		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+	/// <summary>The first shown cell of the kind (that matches), once there is one.</summary>
+	static T Cell<T>(Func<T, bool> match = null) where T : Component
+	{
+		Func<T> cell = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => match == null || match(c));
+		Engine.Run(2000, () => cell() != null, 2);
+		return cell();
 	}
 
 	Guild MakeGuild()

@@ -47,7 +47,9 @@ namespace GameServer
 				{
 					return Fail(DoesNotExist, "no such guild");
 				}
+				// The members, then the gamers who asked to join (their state tells the two apart).
 				var members = new JArray(((JArray)guild["members"]).Select(id => MemberOf((long)id)));
+				users.Values.ToList().Select(GamerGuild).Where(g => (int)g["state"] == Requested && (long)g["guildId"] == (long)guild["id"]).ToList().ForEach(members.Add);
 				return Reply(user, new JObject { ["detail"] = new JObject { ["guild"] = Public(guild), ["members"] = members } });
 			});
 			s.Route("POST /guild/join", (user, request, body) => Join(user, body, false));

@@ -72,7 +72,10 @@ namespace GameServer
 			return JToken.Parse(File.ReadAllText(Path.Combine(dataDir, file)));
 		}
 
-		/// <summary>The user's player state (from login.json at first), kept and changed while the server runs.</summary>
+		/// <summary>
+		/// The user's player state (from login.json at first, a later user with a gamer id of its
+		/// own), kept and changed while the server runs.
+		/// </summary>
 		public JObject Player(string user)
 		{
 			lock (sync)
@@ -81,6 +84,7 @@ namespace GameServer
 				if (!players.TryGetValue(user, out state))
 				{
 					state = (JObject)Data("login.json");
+					state["gamer"]["id"] = (long)state["gamer"]["id"] + players.Count;
 					players[user] = state;
 				}
 				return state;
