@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The UGS tier list: the master data's tiers, each locked while the player's UGS power is below its start.</summary>
-public class UgsTests : GameServerTest
+public class UgsTests : RosterTest
 {
 	[Fact]
 	public void TierListLocksTheTiersAboveThePlayersUgsPower()
@@ -22,9 +22,10 @@ public class UgsTests : GameServerTest
 	}
 
 	[Fact]
-	public void RedirectedTierListSearchesTheTappedTierForTheGuildStage()
+	public void RedirectedTierListSearchesTheTappedTierForTheGuildStageWhoseFightIsWonByTaps()
 	{
-		LogInToHome();
+		// The login's gamer owns no commanders: commander 1 leads the first squad.
+		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } }, decks: { '0': { chars: [1, 0, 0, 0, 0] } } }");
 		var stack = Singleton<MVPStack>.Instance;
 
 		// As a banner or tip redirects to the scene by name, with no model.
@@ -37,6 +38,22 @@ public class UgsTests : GameServerTest
 		Assert.Equal(101, model.StageId);
 		Assert.Equal(2001, model.OpponentId);
 		Assert.Equal(Const.UgsSearchType.TierSearch, model.SearchType);
+
+		// The fight, with the login's squad in the details' slots: the stage opens on the searched
+		// opponent, whose squad the unit meets on the enemy's tile and beats by taps.
+		Object.FindObjectOfType<UgsStageDetailSceneController>().Fight();
+		Engine.Run(3000, () => Object.FindObjectsOfType<StageSceneController>().Any(s => s.field.IsTouchable), 2);
+		Engine.Run(2);
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 2).OnTouch();
+		Engine.Run(3000, () => Object.FindObjectOfType<StageSceneController>().field.IsTouchable, 2);
+		Engine.Run(2);
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 4).OnTouch();
+		var pve = (PvESceneModel)((BattleSceneModel)TopView<BattleSceneController>().StackItem.Model).battleModel;
+		Engine.Run(3000, () => pve.BattleInitialized(), 2);
+		BattleTests.WaitForInput();
+		Assert.Equal(1, pve.GetBattleCharacters(Const.Team.Player).Single().characterId);
+		BattleTests.TapCommandersUntilTheEnd(pve);
+		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
 	}
 
 	[Fact]
