@@ -133,11 +133,11 @@ public class PvpTests : GameServerTest
 		Assert.Equal(energy - 1, Gamer.BattleEnergy);
 	}
 
-	/// <summary>The league list's second league tapped, the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
-	void FightFromTheLeagueList()
+	/// <summary>The league list's second league tapped (or the given match screen), the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
+	void FightFromTheLeagueList(PvpFightButton fight = null)
 	{
 		// The match screen's fight opens the matching screen for the battle's energy.
-		MatchScreenFromTheLeagueList().OnClick();
+		(fight ?? MatchScreenFromTheLeagueList()).OnClick();
 		UnityEngine.Engine.Run(3000, () =>
 		{
 			// The opponent-found cut-in, tapped, ends.
@@ -166,6 +166,17 @@ public class PvpTests : GameServerTest
 		LogInToHome();
 		SyncPvpStatus();
 		FightFromTheLeagueList();
+		PlayToTheResults();
+		// The stats play, then the league points count up to the server's.
+		var progress = Field<PvpResultProgressController>(null, "progressController")();
+		var points = Field<UnityEngine.UI.Text>(progress, "pointsLabel");
+		UnityEngine.Engine.Run(3000, () => points().text == "170", 2);
+		Assert.Equal((170, "170", "+20"), ((int)server.Player(User)["gamer"]["pvp"]["lp"], points().text, Field<UnityEngine.UI.Text>(progress, "gainedLabel")().text));
+		Assert.Equal(BBLocalization.Get("ui_pvp_victory"), Field<UnityEngine.UI.Text>(null, "title")().text);
+	}
+
+	void PlayToTheResults()
+	{
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
 		BattleTests.WaitForInput();
 		// Each turn the commanders are tapped; the server's last turn ends the match with its result.
@@ -174,12 +185,33 @@ public class PvpTests : GameServerTest
 			BattleTests.TapCommanders();
 			return Field<UnityEngine.GameObject>(null, "nextButton")() != null;
 		}, 2);
-		// The stats play, then the league points count up to the server's.
-		var progress = Field<PvpResultProgressController>(null, "progressController")();
-		var points = Field<UnityEngine.UI.Text>(progress, "pointsLabel");
-		UnityEngine.Engine.Run(3000, () => points().text == "170", 2);
-		Assert.Equal((170, "170", "+20"), ((int)server.Player(User)["gamer"]["pvp"]["lp"], points().text, Field<UnityEngine.UI.Text>(progress, "gainedLabel")().text));
-		Assert.Equal(BBLocalization.Get("ui_pvp_victory"), Field<UnityEngine.UI.Text>(null, "title")().text);
+	}
+
+	[Fact]
+	public void TheTournamentsPvpTutorialMatchPlayedToTheResultsFinishesThePvpStepSoTheTournamentThenOpensItsZones()
+	{
+		LogInToHome();
+		Func<TournamentEventSceneController, string, UnityEngine.GameObject> panel = (screen, name) =>
+			((UnityEngine.MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen)).gameObject;
+		Func<TournamentEventSceneController> tournament = () =>
+		{
+			SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
+			var screen = TopView<TournamentEventSceneController>();
+			UnityEngine.Engine.Run(2000, () => !panel(screen, "_infoController").activeSelf, 2);
+			return screen;
+		};
+		// Before the PvP step the tournament's intro offers the tutorial match; yes opens its match screen.
+		tournament().ShowZoneSelector();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		FightFromTheLeagueList((PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>()));
+		PlayToTheResults();
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
+		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene, 2);
+
+		var again = tournament();
+		again.ShowZoneSelector();
+		Assert.True(panel(again, "_zoneController").activeSelf);
 	}
 
 	[Fact]

@@ -83,11 +83,12 @@ public partial class PvpResultsPopupModel : PopupModel
 	}
 
 	/// <summary>
-	/// Before the PvP tutorial steps are complete the results lead back home, where the tutorial
-	/// goes on.
+	/// Before the PvP tutorial steps are complete, the results of the match finish the PvP step
+	/// and lead back home.
 	/// </summary>
 	public void CheckTutorial()
 	{
+		TutorialController.Instance.CompleteStep(TutorialController.Step.Pvp);
 		SceneRouter.ReturnToHomeScene();
 	}
 }
