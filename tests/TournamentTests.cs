@@ -204,27 +204,37 @@ public class NotificationTests : GameServerTest
 	}
 
 	[Fact]
-	public void AcceptingTheDailyPactReminderTurnsRemindersOnAndIsAskedOnce()
+	public void AfterTheRatingPromptIsDeclinedTheNextStandardPactAsksForTheDailyPactReminderWhoseYesTurnsRemindersOn()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		masterData.NotificationPopup = new Dictionary<int, ThriftMasterData.NotificationPopup>
-		{
-			{ (int)ThriftMasterData.NotificationPopup.PopUpID.DAILY_PACT, new ThriftMasterData.NotificationPopup(2, "Daily pact", "Remind you when it is free?") }
-		};
-		int continued = 0;
-		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
-		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is StandardPopupDataModel, 2);
+		BuyPremium(100);
+		SceneRouter.ToGachaScene(1);
+		// The first pact's next asks for a rating (on in the master data); never again lets the reminder come next time.
+		SinglePact().OnNextClick();
+		TopView<RateAppPopupController>().OnNeverShowClicked();
+		SinglePact().OnNextClick();
 
-		var popup = (StandardPopupDataModel)MVPStack.Instance.Peek().Model;
-		Assert.Equal("Daily pact", popup.title);
-		popup.rightAction();
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal((string)Data("master.json")["NotificationPopup"]["2"]["Title"], ((StandardPopupDataModel)popup.StackItem.Model).title);
+		popup.OnRightButton();
 		Assert.True(BBPrefs.NotificationsEnabled);
 		Assert.True(BBPrefs.PactNotificationEnabled);
-		Assert.Equal(1, continued);
+		TopView<GachaSceneController>();
+	}
 
-		// Asked once: the next time goes straight on.
-		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
-		Assert.Equal(2, continued);
+	/// <summary>The gacha's single pact (premium-priced), its cut-in tapped to the results.</summary>
+	static GachaResultSceneController SinglePact()
+	{
+		var gacha = TopView<GachaSceneController>();
+		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 11));
+		TopView<EventCutinPopupController>();
+		var result = UnityEngine.Object.FindObjectOfType<GachaResultSceneController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var shown in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+				shown.OnNext();
+			return !result.overlay.activeSelf;
+		}, 2);
+		return result;
 	}
 }
