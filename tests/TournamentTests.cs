@@ -147,7 +147,8 @@ public class ChatTests : GameServerTest
 	}
 
 	/// <summary>
-	/// The header is up (the player has no guild yet) while the player makes a guild.
+	/// The player makes a guild through the guild screens and goes back home, whose chat header
+	/// follows the guild's channels.
 	/// </summary>
 	Guild LogInWithAGuild(out ChatHeader header)
 	{
@@ -155,16 +156,12 @@ public class ChatTests : GameServerTest
 		// would outlive its manager; it is cleared as PubnubManager.OnDestroy does.
 		typeof(PubnubManager).GetField("pubnub", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LogInToHome();
-		List<Guild> recommended = null;
-		new GuildHomeModel().Recommend(r => recommended = r);
-		Engine.Run(2000, () => recommended != null, 2);
-		// The home scene's chat header.
+		GuildHomeTests.CreateGuild("Chatters");
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<ChatHeader>() != null, 2);
 		header = UnityEngine.Object.FindObjectOfType<ChatHeader>();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Chatters " + Guid.NewGuid().ToString("N"), "", 1, false, g => created = g, null);
-		Engine.Run(2000, () => created != null, 2);
 		Engine.Run(5);
-		return created;
+		return SuperNovaModelManager.Instance.Get<Guild>();
 	}
 
 	/// <summary>Another member's client sends a line to the channel.</summary>
