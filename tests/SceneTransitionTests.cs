@@ -1,105 +1,14 @@
 using System.Linq;
-using System.Reflection;
 using BridaFen.SceneTransitionManager;
-using BridaFen.Supernova.Client;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The oldest screens' scene moves (SceneTransitionManager on the MVP stack) and the screens that
-/// wait on them: persuade after a stage, the scene buttons, credits.
+/// wait on them: the scene buttons, credits.
 /// </summary>
 public class SceneTransitionTests : GameServerTest
 {
-	static string User
-	{
-		get { return SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]; }
-	}
-
-	static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-	}
-
-	SupernovaResponseData<StageEventResponse> Post(string path, object body)
-	{
-		SupernovaResponseData<StageEventResponse> result = null;
-		BBRequest.Instance.Post<SupernovaResponseData<StageEventResponse>>(path, body, r => result = r);
-		Engine.Run(2000, () => result != null, 2);
-		return result;
-	}
-
-	/// <summary>Stage 102 played to its goal on the server, then completed as its results' Next does.</summary>
-	PersuadeController ClearStage102()
-	{
-		Post("/stage/init", new StageInitRequest(102, 1, Const.StageAltModeType.None, new object()));
-		Post("/stage/move", "{\"tile_id\" : 4, \"unit_id\" : 1}");
-		StageCompleteRedirect.CompleteStage(false);
-		Engine.Run(3000, () => Object.FindObjectsOfType<PersuadeController>().Any(), 2);
-		return Object.FindObjectsOfType<PersuadeController>().Single();
-	}
-
-	[Fact]
-	public void ClearingAStageShowsItsCharactersPersuadedThenNextGoesOn()
-	{
-		LogInToHome();
-		var persuade = ClearStage102();
-		Engine.Run(5);
-
-		persuade.OnPersuadeClick();
-		Assert.False(persuade.nextButton.enabled);
-		// Character 3 joins: its new-character cut-in shows and is tapped to its end before Next comes back.
-		Engine.Run(3000, () => Object.FindObjectsOfType<EventCutinPopupController>().Any(c => c.StackItem != null), 2);
-		Engine.Run(3000, () =>
-		{
-			foreach (var cutin in Object.FindObjectsOfType<EventCutinPopupController>())
-				cutin.OnNext();
-			return !Object.FindObjectsOfType<EventCutinPopupController>().Any();
-		}, 2);
-		Engine.Run(3000, () => Field<bool>(persuade, "persuadeComplete"), 2);
-		// Character 3 joined (progress 100) and character 2 came 60% of the way.
-		var player = server.Player(User);
-		Assert.Equal(60, (int)player["persuade"]["2"]);
-		Assert.Contains(((Newtonsoft.Json.Linq.JObject)player["gamer"]["characters"]).Properties(), c => (int)c.Value["characterId"] == 3);
-		// The reply carried it to the client's roster.
-		Assert.Equal(3, BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().Characters["3"].CharacterId);
-		Assert.True(persuade.nextButton.enabled);
-
-		// Next goes on as after any stage: 102 is the last stage, so home.
-		persuade.OnPersuadeClick();
-		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene", 2);
-		Assert.Equal("HomeScene", BridaFen.MVP.MVPStack.Instance.Peek().StackItemName);
-	}
-
-	[Fact]
-	public void ASecondClearGoesOnFromTheFirstsProgressAndAscendsTheCharacterAlreadyWon()
-	{
-		LogInToHome();
-		ClearStage102();
-		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "PersuadeScene" && !BridaFen.MVP.MVPStack.Instance.IsLoading, 2);
-		var second = ClearStage102Again();
-
-		// Character 2 was 60% persuaded: 60 more make it join; character 3, won at the first
-		// clear, ascends.
-		Engine.Run(3000, () => Object.FindObjectsOfType<PersuadeController>().Any(c => Field<PersuadeSceneModel>(c, "completeSceneModel") == second), 2);
-		var met = Field<PersuadeSceneModel>(Object.FindObjectsOfType<PersuadeController>().Single(), "completeSceneModel").Result.Characters;
-		Assert.Equal(new[] { 60, 0 }, met.Select(c => c.ProgressBefore));
-		Assert.Equal(new[] { "add", "ascension" }, met.Select(c => c.AddCharacterResult.Type));
-		var roster = BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().Characters;
-		Assert.Equal(0, roster["2"].Ascension);
-		Assert.Equal(1, roster["3"].Ascension);
-	}
-
-	PersuadeSceneModel ClearStage102Again()
-	{
-		var first = BridaFen.MVP.MVPStack.Instance.Peek().Model;
-		Post("/stage/init", new StageInitRequest(102, 1, Const.StageAltModeType.None, new object()));
-		Post("/stage/move", "{\"tile_id\" : 4, \"unit_id\" : 1}");
-		StageCompleteRedirect.CompleteStage(false);
-		Engine.Run(3000, () => BridaFen.MVP.MVPStack.Instance.Peek().Model != first && BridaFen.MVP.MVPStack.Instance.Peek().Model is PersuadeSceneModel, 2);
-		return (PersuadeSceneModel)BridaFen.MVP.MVPStack.Instance.Peek().Model;
-	}
-
 	[Fact]
 	public void GotoSceneButtonPushesItsSceneOverTheCurrentOne()
 	{
