@@ -152,7 +152,7 @@ public class GachaTests : GameServerTest
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		var gacha = OpenGacha();
 		gacha.OnItemSelected(Offer(gacha, 12));
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
+		TopView<EventCutinPopupController>();
 
 		// Two draws of commanders 1 and 2 (MaxAsc 0): a second of the same one is dismissed for its DismissGold.
 		var characters = (JObject)PlayerGamer()["characters"];
