@@ -51,34 +51,72 @@ public class TournamentTests : GameServerTest
 	[Fact]
 	public void RegisteringThroughTheTournamentScreenShowsTheRegisteredPanelWhoseMatchReadyOpensTheTournamentMatch()
 	{
-		LogInToHome();
-		var evt = SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent();
-		SceneRouter.ToEventProgressScene(evt, "Pvp");
-		var screen = TopView<TournamentEventSceneController>();
-		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
-		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
 		try
 		{
-			// A player past the PvP tutorial: the intro's button, the first zone's toggle, then the register button.
-			Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
-			screen.ShowZoneSelector();
-			UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().First().OnZoneSelected();
-			((TournamentZoneSelectionController)panel("_zoneController")).OnZoneConfirmed();
-			Engine.Run(2000, () => panel("_registeredInfoController").gameObject.activeSelf, 2);
-			Assert.True(panel("_registeredInfoController").gameObject.activeSelf);
+			var registered = (TournamentRegisteredController)RegisterThroughTheTournamentScreen()("_registeredInfoController");
+			Assert.True(registered.gameObject.activeSelf);
 			Assert.Equal("z-bronze", (string)server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["tournamentEntries"]["t-spring"]["zoneId"]);
 
-			((TournamentRegisteredController)panel("_registeredInfoController")).OnMatchReadyClicked();
-			var model = (PvpMatchSceneModel)TopView<PvpMatchSceneController>().StackItem.Model;
-			Assert.True(model.IsTournament);
-			Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], model.TournamentParams.OpponentName);
+			registered.OnMatchReadyClicked();
+			AssertTheTournamentMatchIsOpen();
 		}
 		finally
 		{
-			// The manager keeps the fetched match and bracket for the process, which outlives this test's world.
-			typeof(TournamentManager).GetProperty("SnovaNextMatch").SetValue(null, null);
-			typeof(TournamentManager).GetProperty("SnovaLastBracket").SetValue(null, null);
+			ForgetTheMatch();
 		}
+	}
+
+	[Fact]
+	public void TheNextMatchsNotificationShownAtHomeOpensTheTournamentMatchWhenTapped()
+	{
+		try
+		{
+			RegisterThroughTheTournamentScreen();
+			// Home's notification bar fetches the registered player's next match, live from its start.
+			SceneRouter.ReturnToHomeScene();
+			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<NotificationView>() != null && UnityEngine.Object.FindObjectOfType<NotificationView>().IsShowing, 2);
+			var bar = UnityEngine.Object.FindObjectOfType<NotificationView>();
+			Engine.Run(200, () => !bar.IsAnimating, 2);
+			bar.OnNotificationClick();
+			AssertTheTournamentMatchIsOpen();
+		}
+		finally
+		{
+			ForgetTheMatch();
+		}
+	}
+
+	/// <summary>
+	/// As a player past the PvP tutorial: the tournament screen's intro button, the first zone's
+	/// toggle, then the register button; gives the screen's panels by name.
+	/// </summary>
+	Func<string, MonoBehaviour> RegisterThroughTheTournamentScreen()
+	{
+		LogInToHome();
+		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
+		var screen = TopView<TournamentEventSceneController>();
+		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
+		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
+		screen.ShowZoneSelector();
+		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().First().OnZoneSelected();
+		((TournamentZoneSelectionController)panel("_zoneController")).OnZoneConfirmed();
+		Engine.Run(2000, () => panel("_registeredInfoController").gameObject.activeSelf, 2);
+		return panel;
+	}
+
+	void AssertTheTournamentMatchIsOpen()
+	{
+		var model = (PvpMatchSceneModel)TopView<PvpMatchSceneController>().StackItem.Model;
+		Assert.True(model.IsTournament);
+		Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], model.TournamentParams.OpponentName);
+	}
+
+	/// <summary>The manager keeps the fetched match and bracket for the process, which outlives the test's world.</summary>
+	static void ForgetTheMatch()
+	{
+		typeof(TournamentManager).GetProperty("SnovaNextMatch").SetValue(null, null);
+		typeof(TournamentManager).GetProperty("SnovaLastBracket").SetValue(null, null);
 	}
 
 	[Fact]

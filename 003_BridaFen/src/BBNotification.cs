@@ -21,6 +21,7 @@ public class BBNotification : Singleton<BBNotification>
 		// The factory must be initialised before its scheduler is handed to the view.
 		BBNotificationFactory.Init();
 		notificationHeader.SetScheduler(BBNotificationFactory.NotificationScheduler);
+		BBNotificationFactory.FetchTournamentNotification();
 	}
 
 	protected override void OnDestroy()
