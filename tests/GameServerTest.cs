@@ -30,6 +30,7 @@ public abstract class GameServerTest : IDisposable
 		SuperNovaModelManager.SetModelHandler(new BB2SupernovaModelHandler());
 		SupernovaRequest.MasterDataVersion = null;
 		LoginSceneController.IsLoggedIn = false;
+		RegionListSceneController.ChapterCutinToPlay = 0;
 		// Answers to earlier tests' requests (the boot test's login has no server) wait in the
 		// main-thread queue: they are run against the old world before this test's start.
 		Singleton<WorkQueue>.CreateInstance();

@@ -39,6 +39,18 @@ public class RegionListSceneController : SceneController<RegionListSceneModel>
         }
     }
 
+    public override void OnInitialized()
+    {
+        base.OnInitialized();
+        ThriftMasterData.Region region;
+        if (ChapterCutinToPlay > 0 && SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Region.TryGetValue(ChapterCutinToPlay, out region))
+        {
+            StartCoroutine(EventCutinManager.ShowChapterCutin(BBLocalization.Get("ui_new_chapter", "New Chapter"), region.RegionName, 0,
+                string.Format(AssetPath.regionListPath, region.Id, "cell_current")));
+        }
+        ChapterCutinToPlay = 0;
+    }
+
     public void OnRegionClicked(int regionId)
     {
         SceneRouter.ToStageListScene(regionId);

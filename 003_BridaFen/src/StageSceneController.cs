@@ -432,6 +432,10 @@ public class StageSceneController : SceneController<StageSceneModel>
 
     public void OnStageCleared( StageEvent.StageResult stageResult )
     {
+        if( stageResult.RegionFirstClear ) {
+            // The first clear of a region queues the next region's chapter cut-in for the region list.
+            RegionListSceneController.ChapterCutinToPlay = stageResult.RegionId + 1;
+        }
         ThriftMasterData.StageAltMode stageAltMode = null;
         var stageResultsModel = new StageResultsModel( stageResult, Const.DefeatType.None );
         // Results are skipped if the model says so, or if an alt mode disables xp battle rewards.

@@ -6,6 +6,7 @@
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
+// A stage with a master StageMapRaidBossInfo row finds its raid boss on the first move (RaidBossRoutes.Found).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -22,7 +23,7 @@ namespace GameServer
 
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
-			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16, CutinEvent = 17;
+			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16, CutinEvent = 17, RaidBossFound = 23;
 
 		/// <summary>The stars of a clear (out of the five of a stage without star requirements).</summary>
 		const int ClearStars = 3;
@@ -219,13 +220,35 @@ namespace GameServer
 			}
 			stage["turn"] = (int)stage["turn"] + 2;
 			stage["skillPt"] = Math.Min(100, (int)stage["skillPt"] + 20);
+			var found = FindRaidBoss(user, stage);
+			var first = found == null ? new[] { moved } : new[] { moved, found };
 			if (((int)stage["turn"] + 1) / 2 >= (int)stage["turnLimit"])
 			{
 				// Out of turns: the continue is offered; declining it is a retreat.
 				stage["st"] = "lost";
-				return Events(stage, moved, Event(OverLimitTurn, null), Event(StageContinue, null));
+				return Events(stage, first.Concat(new[] { Event(OverLimitTurn, null), Event(StageContinue, null) }).ToArray());
 			}
-			return Events(stage, moved, Event(StartEnemyTurn, null), Event(StartPlayerTurn, null));
+			return Events(stage, first.Concat(new[] { Event(StartEnemyTurn, null), Event(StartPlayerTurn, null) }).ToArray());
+		}
+
+		/// <summary>
+		/// The raid boss on the stage's map (the master StageMapRaidBossInfo row's distribution, its
+		/// first RaidBossEncounterRules row), found on the stage's first move that neither fights
+		/// nor clears: it joins the player's raid bosses, and the event carries it.
+		/// </summary>
+		JObject FindRaidBoss(string user, JObject stage)
+		{
+			var master = server.Data("master.json");
+			var info = master["StageMapRaidBossInfo"]?[(string)stage["stageId"]];
+			var rule = info == null || stage["raidBossId"] != null ? null
+				: (master["RaidBossEncounterRules"] as JArray)?.FirstOrDefault(r => (int)r["DistributionId"] == (int)info["DistributionId"]);
+			if (rule == null)
+			{
+				return null;
+			}
+			var boss = RaidBossRoutes.Found(server, user, (int)rule["RaidBossId"]);
+			stage["raidBossId"] = boss["id"];
+			return Event(RaidBossFound, boss);
 		}
 
 		/// <summary>

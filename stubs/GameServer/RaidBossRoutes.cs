@@ -1,7 +1,7 @@
 // Stand-in for the game server's raid boss endpoints (/raidboss/list, claim, remove, share,
 // startBattle, battleCmd, battleForfeit; /purchase/rbBattleEnergy). The player's raid bosses and
 // the live raid event come from data/raidboss.json (the bosses are found at the first call, when
-// those without a time are made); the
+// those without a time are made), and a boss found on a stage's map (CampaignRoutes) joins them; the
 // fight uses the player's deck of data/battle.json against the boss, on the turn rule of
 // BattleRoutes. A boss with no HP left can be claimed once; its finisher is the one who took its
 // last HP. A fight ends when the boss falls (defeated_by_us), when its escape turns run out
@@ -66,6 +66,21 @@ namespace GameServer
 				player["raidBosses"] = bosses;
 			}
 			return (JObject)player["raidBosses"];
+		}
+
+		/// <summary>A raid boss of the master RaidBoss row found by the player, its scout: at its full HP, among the player's bosses.</summary>
+		public static JObject Found(LocalGameServer s, string user, int raidBossId)
+		{
+			var bosses = Bosses(s, user);
+			int n = bosses.Count + 1;
+			while (bosses["rb" + n] != null)
+				n++;
+			var boss = new JObject {
+				["id"] = "rb" + n, ["defId"] = raidBossId, ["hp"] = s.Data("master.json")["RaidBoss"][raidBossId.ToString()]["Hp"],
+				["createdAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["scoutId"] = s.Player(user)["gamer"]["id"],
+				["finisherId"] = 0, ["mvpId"] = 0, ["juniorMvpId"] = 0, ["attackers"] = new JObject() };
+			bosses[(string)boss["id"]] = boss;
+			return boss;
 		}
 
 		static JObject Boss(LocalGameServer s, string user, string id)
