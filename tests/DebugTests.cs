@@ -43,7 +43,7 @@ public class DebugTests : GameServerTest
 
 		var player = server.Player(ServerUser());
 		Assert.True((bool)player["gamer"]["tutorialComplete"]);
-		Assert.Equal(102, (int)player["gamer"]["highestStage"]);
+		Assert.Equal(103, (int)player["gamer"]["highestStage"]);
 		Assert.Equal(1, (int)player["gamerProgress"]["stages"]["102"]["status"]);
 		Assert.Equal(1, (int)player["gamerProgress"]["regions"]["1"]["status"]);
 		// The restart destroys the singletons; the new splash builds them anew and logs in again.
@@ -70,11 +70,11 @@ public class DebugTests : GameServerTest
 		Assert.True(KGFConsole.ExecuteCommand("gs1"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(KGFConsole.ExecuteCommand("ct"));
-		Engine.Run(2000, () => (int)server.Player(ServerUser())["gamer"]["highestStage"] == 102, 2);
+		Engine.Run(2000, () => (int)server.Player(ServerUser())["gamer"]["highestStage"] == 103, 2);
 
 		var player = server.Player(ServerUser());
 		Assert.True((bool)player["gamer"]["tutorialComplete"]);
-		Assert.Equal(102, (int)player["gamer"]["highestStage"]);
+		Assert.Equal(103, (int)player["gamer"]["highestStage"]);
 	}
 
 	[Fact]
