@@ -21,6 +21,9 @@ public abstract class RosterTest : GameServerTest
 	{
 		LogInToHome();
 		state = (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+		// The test's commanders and squads in place of the new player's.
+		state.Remove("characters");
+		state.Remove("decks");
 		state.Merge(JObject.Parse(gamerJson));
 		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 	}

@@ -59,12 +59,13 @@ public class GachaTests : GameServerTest
 		BuyPremium(60);
 		var gacha = OpenGacha();
 		gacha.OnItemSelected(Offer(gacha, 11));
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 3, 2);
 
 		// The 50-sigil pact leaves 10 of the 60 on the server's one ledger.
 		Assert.Equal(10, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
 		var pool = Data("gacha.json")["pools"]["11"].Select(p => (int)p["productId"]).ToList();
-		Assert.Contains(Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Characters.Values).CharacterId, pool);
+		// The one commander beside the new player's squad of three.
+		Assert.Contains(int.Parse(Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.Except(new[] { "4", "5", "6" }))), pool);
 	}
 
 	[Fact]
@@ -152,13 +153,13 @@ public class GachaTests : GameServerTest
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		var gacha = OpenGacha();
 		gacha.OnItemSelected(Offer(gacha, 12));
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 0, 2);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 3, 2);
 
-		// Two draws of commanders 1 and 2 (MaxAsc 0): a second of the same one is dismissed for its DismissGold.
+		// Two draws of commanders 1 and 2 (MaxAsc 0) beside the squad's three: a second of the same one is dismissed for its DismissGold.
 		var characters = (JObject)PlayerGamer()["characters"];
 		Assert.All(characters.Properties(), p => Assert.Equal(p.Name, (string)p.Value["characterId"]));
 		Assert.Equal(characters.Properties().Select(p => p.Name).OrderBy(k => k), SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.OrderBy(k => k));
-		Assert.Equal(gold + (2 - characters.Count) * 50, (long)PlayerGamer()["gold"]);
+		Assert.Equal(gold + (5 - characters.Count) * 50, (long)PlayerGamer()["gold"]);
 	}
 
 	[Fact]
@@ -174,7 +175,7 @@ public class GachaTests : GameServerTest
 
 		Assert.IsType<CurrencyPopupModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
 		Assert.Equal(roster, SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count);
-		Assert.Null(PlayerGamer()["characters"]);
+		Assert.Equal(roster, ((JObject)PlayerGamer()["characters"]).Count);
 	}
 
 	[Fact]
@@ -188,7 +189,7 @@ public class GachaTests : GameServerTest
 
 		var popup = Assert.IsType<ItemPopupModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
 		Assert.Equal(5, popup.item.Id);
-		Assert.Null(PlayerGamer()["characters"]);
+		Assert.Equal(3, ((JObject)PlayerGamer()["characters"]).Count);
 
 		// The popup names the ticket; closing it goes back to the gacha.
 		var view = TopView<ItemPopupController>();
@@ -202,29 +203,25 @@ public class GachaTests : GameServerTest
 	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstStageIsCleared()
 	{
 		LogInToHome();
-		Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		foreach (int id in new[] { 1, 2, 3 })
-		{
-			gamer.Characters[(10 + id).ToString()] = new Gamer.Character { CharacterId = id, LevelMax = 1 };
-		}
-		gamer.Decks = new GamerDeck(new Dictionary<string, Deck> { { "0", new Deck { CharacterIds = new[] { 11, 12, 13 } } } });
+		// The new player's squad plays the first stage to its goal, which finishes the first tutorial step.
+		var scene = CampaignServerTests.OpenStage();
+		CampaignServerTests.Tap(scene, 2);
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
+		TopView<StageResultsPopupController>().OnNextClicked();
+		TopView<StageResultsSceneController>().OnNextButton();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "StageListScene", 2);
 
-		// A redirect to the scene by name, as banners and notifications send it.
-		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
+		// A redirect button to the scene by name, as banners and notifications send it.
+		var button = new GameObject("redirect").AddComponent<RedirectTo>();
+		button.redirectParams = new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene");
+		button.OnClick();
 		var lottery = TopView<TutorialGachaSceneController>();
 		var offer = Assert.Single(((TutorialGachaSceneModel)lottery.StackItem.Model).Gacha.GachaOffers);
-		Assert.Equal(new[] { 1, 2 }, offer.PreviewProducts.Select(p => p.ProductId));
+		Assert.Equal(new[] { 5, 6 }, offer.PreviewProducts.Select(p => p.ProductId));
 
-		lottery.OnSpinGacha();
-		Engine.Run(50, null, 2);
-		Assert.Equal("TutorialGachaScene", Engine.LoadedScenes.Last());
-
-		// The first stage cleared finishes the first tutorial step, as the server's reply says.
-		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/init", new StageInitRequest(101, 1, Const.StageAltModeType.None, new object()), null);
-		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<StageEventResponse>>("/stage/move", "{\"tile_id\" : 3, \"unit_id\" : 1}", null);
-		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<CompleteResponse>>("/stage/complete", null, null);
-		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders.
+		// Offset 1 and 2 spins of master data's keys: the squad's second and third commanders, the ones shown.
 		// The new commanders' cut-in comes first: a tap shows the next, and the last one ends it.
+		lottery.OnSpinGacha();
 		TopView<EventCutinPopupController>();
 		Engine.Run(2000, () =>
 		{
@@ -233,12 +230,11 @@ public class GachaTests : GameServerTest
 			return Object.FindObjectsOfType<EventCutinPopupController>().Length == 0;
 		}, 2);
 		var results = TopView<TutorialGachaResultsSceneController>();
-		Assert.Equal(new[] { 2, 3 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
+		Assert.Equal(new[] { 5, 6 }, ((TutorialGachaResultsModel)results.StackItem.Model).CharacterIds);
 
-		// Next leads on to the stage map in place of the results.
+		// Next leads on to the stage map in place of the results: with no stage in play, the stage screen's own stage 1.
 		results.OnNextClick();
-		Engine.Run(2000, () => Engine.LoadedScenes.Last() == "StageScene" && !BridaFen.MVP.MVPStack.Instance.IsLoading, 2);
-		Assert.Equal("StageScene", Engine.LoadedScenes.Last());
+		Assert.True(CampaignServerTests.StageReady().field.IsTouchable);
 	}
 	[Fact]
 	public void GachaLayoutGivesPactsTheOffersOfTheirDisplayOrderAndBonusIconsThePrimaryOffersExtras()
@@ -295,10 +291,12 @@ public class GachaTests : GameServerTest
 	{
 		LogInToHome();
 		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
+		// The first squad emptied on both sides, while the presets need three commanders.
+		PlayerGamer()["decks"]["0"]["chars"] = new JArray(0, 0, 0, 0, 0);
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(PlayerGamer().ToString()));
 		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
 		var lottery = TopView<TutorialGachaSceneController>();
 
-		// The logged-in gamer has no squad, and the presets need three commanders.
 		lottery.OnSpinGacha();
 		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal("ERROR", ((StandardPopupDataModel)error.StackItem.Model).title);

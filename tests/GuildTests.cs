@@ -240,7 +240,7 @@ public class GuildTests : GameServerTest
 
 		var model = (VisitSceneModel)stack.Peek().Model;
 		Assert.Equal("Scout", model.Profile.Nickname);
-		Assert.Empty(model.MainDecks);
+		Assert.Equal(new[] { 4, 5, 6 }, System.Linq.Enumerable.Select(model.MainCharacterStats, c => c.Id));
 	}
 
 	[Fact]

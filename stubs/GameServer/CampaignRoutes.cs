@@ -6,6 +6,8 @@
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
+// Stage 1 (region 0 of world 0, in no list) is the one the stage screen opens when no stage is in play
+// and its model names none (StageSceneModel.DefaultModel), as after the tutorial gacha's results.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;

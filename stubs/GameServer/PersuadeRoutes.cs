@@ -23,8 +23,12 @@ namespace GameServer
 				return result;
 			}
 			var player = s.Player(user);
-			var progress = player["persuade"] as JObject ?? new JObject();
-			player["persuade"] = progress;
+			// A token set in place of itself would be set as a copy, so only a new one is set.
+			var progress = player["persuade"] as JObject;
+			if (progress == null)
+			{
+				player["persuade"] = progress = new JObject();
+			}
 			foreach (JToken character in met)
 			{
 				string id = (string)character["characterId"];
@@ -40,8 +44,11 @@ namespace GameServer
 				{
 					// The roster is keyed by character id: one met again, already owned, ascends instead.
 					var gamer = (JObject)player["gamer"];
-					var characters = gamer["characters"] as JObject ?? new JObject();
-					gamer["characters"] = characters;
+					var characters = gamer["characters"] as JObject;
+					if (characters == null)
+					{
+						gamer["characters"] = characters = new JObject();
+					}
 					var owned = characters[id] as JObject;
 					if (owned != null)
 					{
