@@ -24,7 +24,7 @@ public class UgsTests : RosterTest
 	[Fact]
 	public void RedirectedTierListSearchesTheTappedTierForTheGuildStageWhoseFightIsWonByTaps()
 	{
-		// The login's gamer owns no commanders: commander 1 leads the first squad.
+		// The test's own roster: commander 1 leads the first squad.
 		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } }, decks: { '0': { chars: [1, 0, 0, 0, 0] } } }");
 		var stack = Singleton<MVPStack>.Instance;
 
