@@ -23,7 +23,7 @@ namespace GameServer
 				return result;
 			}
 			var player = s.Player(user);
-			// A token set in place of itself would be set as a copy, so only a new one is set.
+			// A token set on its parent again would be a copy: only a new one is set.
 			var progress = player["persuade"] as JObject;
 			if (progress == null)
 			{
