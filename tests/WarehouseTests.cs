@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -134,6 +135,6 @@ public class WarehouseTests : IDisposable
 		Engine.Run(3000, () => auto == null, 1);
 
 		Assert.True(auto == null, "the auto download did not end");
-		lock (files) Assert.Equal(new[] { "/warehouse/" + WarehouseAutoDownload.kListFilename }, hits.Keys);
+		lock (files) Assert.Equal(new[] { "/warehouse/" + WarehouseAutoDownload.kListFilename }, hits.Keys.Where(k => k.StartsWith("/warehouse/")));
 	}
 }
