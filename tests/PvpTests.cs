@@ -175,6 +175,26 @@ public class PvpTests : GameServerTest
 		Assert.Equal(BBLocalization.Get("ui_pvp_victory"), Field<UnityEngine.UI.Text>(null, "title")().text);
 	}
 
+	[Fact]
+	public void TheFirstLeagueMatchsResultsAskAboutFullMoraleWhoseYesTurnsTheMoraleReminderOnAndGoesOn()
+	{
+		LogInToHome();
+		SyncPvpStatus();
+		FightFromTheLeagueList();
+		PlayToTheResults();
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
+
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal((string)Data("master.json")["NotificationPopup"]["4"]["Title"], ((StandardPopupDataModel)popup.StackItem.Model).title);
+		popup.OnRightButton();
+		Assert.True(BBPrefs.NotificationsEnabled);
+		Assert.True(BBPrefs.MoraleNotificationEnabled);
+		// Before the PvP step is done, the results finish it and lead home.
+		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene, 2);
+		Assert.True(TutorialController.Instance.IsPvpStepsComplete);
+	}
+
 	void PlayToTheResults()
 	{
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
@@ -207,6 +227,8 @@ public class PvpTests : GameServerTest
 		PlayToTheResults();
 		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
 		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
+		// The morale question comes first.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
 		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene, 2);
 
 		var again = tournament();
