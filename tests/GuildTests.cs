@@ -140,7 +140,10 @@ public class GuildTests : GameServerTest
 	GuildBankSceneController OpenBank(Guild guild)
 	{
 		Singleton<BridaFen.MVP.MVPStack>.Instance.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildBankScene, new GuildBankModel(guild)));
-		return TopView<GuildBankSceneController>();
+		var bank = TopView<GuildBankSceneController>();
+		// The stock is listed before a tab is tapped, as the player sees it.
+		Engine.Run(2000, () => ((GuildBankModel)bank.StackItem.Model).ItemList.Count > 0, 2);
+		return bank;
 	}
 
 	/// <summary>The cell of the item on the tab tapped, then the buy or donate button and OK on its confirmation.</summary>
