@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using BridaFen.Common;
@@ -10,47 +10,15 @@ using Xunit;
 public class GuildTests : GameServerTest
 {
 	[Fact]
-	public void CreatedGuildIsTheGamersInTheStoreAndFoundOnTheServer()
+	public void JoiningAFullGuildFromTheListShowsTheGuildFullMessage()
 	{
 		LogInToHome();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Night \"Owls\"", "We hunt", 3, true, g => created = g, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => created != null, 2);
+		// guild.json's Full House holds the most members a guild may.
+		GuildHomeTests.JoinFromTheList("Full House");
 
-		Assert.Equal("Night \"Owls\"", created.DisplayName);
-		Assert.True(created.Locked);
-		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
-		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
-		Assert.Equal(Const.GuildRank.Owner, gamerGuild.GuildRank);
-		Assert.Equal(created.Id, SuperNovaModelManager.Instance.Get<Guild>().Id);
-
-		List<Guild> found = null;
-		new GuildHomeModel().Search("owls", r => found = r);
-		Engine.Run(2000, () => found != null, 2);
-		Assert.Equal(created.Id, Assert.Single(found).Id);
-	}
-
-	[Fact]
-	public void JoiningAFullGuildFailsWithTheGuildFullMessage()
-	{
-		LogInToHome();
-		// Other players make a guild and fill it.
-		long id = (long)AsPlayer("owner", "/guild/create", "{\"name\":\"Packed\",\"description\":\"\",\"iconId\":1,\"locked\":false}")["result"]["guild"]["id"];
-		int max = (int)Data("guild.json")["maxMembers"];
-		for (int i = 1; i < max; i++)
-		{
-			Assert.True((bool)AsPlayer("member" + i, "/guild/join", "{\"id\":\"" + id + "\"}")["success"]);
-		}
-		BBLocalization.Set("error_guild_full", "This guild is full.");
-
-		int error = 0;
-		var model = new GuildHomeModel();
-		model.Join(id, () => throw new Exception("joined"), (code, reason) => error = code);
-		Engine.Run(2000, () => error != 0, 2);
-
-		Assert.Equal((int)ApplicationError.ERROR_GUILD_FULL, error);
-		Assert.Equal("This guild is full.", Guild.ErrorCodeToString(error));
-		Assert.Null(model.GamerGuild);
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(BBLocalization.Get("error_guild_full"), ((StandardPopupDataModel)error.StackItem.Model).message);
+		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
 	}
 
 	[Fact]
@@ -68,152 +36,119 @@ public class GuildTests : GameServerTest
 	public void CreatingThroughTheEditSceneMakesTheGamersGuildAndGoesToItsHome()
 	{
 		LogInToHome();
-		// As GuildHomeSceneController.HandleCreate opens the edit scene, with the master data's icons.
-		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
-		var icons = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GuildIcon;
-		stack.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildCreationEditScene) { Model = new GuildEditModel(true, icons, null) });
-		var controller = TopView<GuildEditSceneController>();
-		foreach (var field in controller.GetComponentsInChildren<UnityEngine.UI.InputField>())
-		{
-			field.text = field.gameObject.name == "_name" ? "  Lanterns " : "Night watch";
-		}
-		controller.Create();
-		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.GuildHomeScene && !stack.IsLoading, 2);
+		GuildHomeTests.CreateGuild("  Night \"Owls\" ");
 
 		var gamerGuild = SuperNovaModelManager.Instance.Get<GamerGuild>();
 		Assert.Equal(Const.GamerGuildState.HasGuild, gamerGuild.State);
+		Assert.Equal(Const.GuildRank.Owner, gamerGuild.GuildRank);
 		var guild = SuperNovaModelManager.Instance.Get<Guild>();
-		Assert.Equal("Lanterns", guild.DisplayName);
+		Assert.Equal("Night \"Owls\"", guild.DisplayName);
 		// The first of the master data's icons is the one picked at first.
 		Assert.Equal((int)Data("master.json")["GuildIcon"][0]["Id"], guild.Icon);
 		Assert.False(guild.Locked);
+		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
+		Assert.Equal(BridaFen.MVP.SceneName.GuildHomeScene, stack.CurrentScene);
 		Assert.Equal(1, stack.Depth);
-	}
-
-	[Fact]
-	public void BuyingFromTheBankTakesGoldAndUsesUpThePurchaseLimit()
-	{
-		MakeGuild();
-		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-
-		// The body GuildBankModel.BuySelected sends for two of item 1.
-		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"2\"}]}");
-
-		Assert.True(reply.Success);
-		Assert.Equal(gold - 2 * 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
-		Assert.Equal(5 - 2, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
 	}
 
 	[Fact]
 	public void TheGuildBankScreenBuysTheTappedStockForGold()
 	{
-		Guild guild = MakeGuild();
+		MakeGuild();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-		TapAndConfirm(OpenBank(guild), 1);
+		var bank = OpenBank();
+		TapAndConfirm(bank, 1);
 		// The reply patches the store on the request's thread: the frames run until the gold is in too.
 		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50, 2);
 
 		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
-		Assert.Equal(1, SuperNovaModelManager.Instance.Get<GamerGuild>().BankStats.PurchaseCount);
+		Assert.Equal(int.Parse(ThriftMasterData.KeyValue.GetValue("guild_bank_buy_limit")) - 1, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
+		// The bank lists its stock again, one fewer.
+		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
+		int left = (int)Data("guild.json")["bank"][0]["quantity"] - 1;
+		Engine.Run(2000, () => stock.Exists(item => item.ProductId == 1 && item.QuantityAvailable == left), 2);
+		Assert.Contains(stock, item => item.ProductId == 1 && item.QuantityAvailable == left);
 	}
 
 	[Fact]
-	public void TheGuildBankScreenDonatesTheGamersAmberToTheStock()
+	public void AnItemBoughtFromTheBankAndDonatedGoesBackIntoItsStock()
 	{
-		Guild guild = MakeGuild();
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["items"] = Newtonsoft.Json.Linq.JObject.Parse("{ '5': { itemId: 5, quantity: 1 } }");
-		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = 1 };
-		var bank = OpenBank(guild);
+		MakeGuild();
+		var bank = OpenBank();
+		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
+		// The guild's one item 5 (guild.json's stock).
+		TapAndConfirm(bank, 5);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1, 2);
 		bank.DonateTabClick();
 		TapAndConfirm(bank, 5);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0, 2);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0 && !stock.Exists(item => item.ProductId == 5), 2);
 
-		// Item 5 is traded (master GuildBankTrade): it joins the guild's stock.
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
-		var stock = Request<BridaFen.Supernova.Client.SupernovaResponseData<GuildBankListResponse>>("/guildbank/list?guildId=" + guild.Id).Result.Products;
-		Assert.Contains(stock, item => item.ProductId == 5 && item.Quantity == 1);
+		// Item 5 is traded (master GuildBankTrade): it is in the guild's stock again, listed on the buy tab.
+		bank.BuyTabClick();
+		Engine.Run(2000, () => stock.Exists(item => item.ProductId == 5), 2);
+		Assert.Equal(1, stock.Find(item => item.ProductId == 5).QuantityAvailable);
 	}
 
-	/// <summary>The bank as GuildHomeSceneController.HandleGuildBank opens it, on its buy tab.</summary>
-	GuildBankSceneController OpenBank(Guild guild)
+	/// <summary>The bank as the guild home's bank button opens it, on its buy tab.</summary>
+	static GuildBankSceneController OpenBank()
 	{
-		Singleton<BridaFen.MVP.MVPStack>.Instance.Push(new BridaFen.MVP.Scene(BridaFen.MVP.SceneName.GuildBankScene, new GuildBankModel(guild)));
+		UnityEngine.Object.FindObjectOfType<GuildHomeController>().BankClick();
 		var bank = TopView<GuildBankSceneController>();
 		// The stock is listed before a tab is tapped, as the player sees it.
 		Engine.Run(2000, () => ((GuildBankModel)bank.StackItem.Model).ItemList.Count > 0, 2);
 		return bank;
 	}
 
-	/// <summary>The cell of the item on the tab tapped, then the buy or donate button and OK on its confirmation.</summary>
-	static void TapAndConfirm(GuildBankSceneController bank, int itemId)
+	/// <summary>The listed cell of the item on the bank's tab, once it is there.</summary>
+	static GuildBankItemCell Cell(GuildBankSceneController bank, int itemId)
 	{
 		System.Func<GuildBankItemCell> cell = () => System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<GuildBankItemCell>(), c => c.Item?.ProductId == itemId && c.State == ((GuildBankModel)bank.StackItem.Model).State);
 		Engine.Run(5000, () => cell() != null, 2);
-		cell().GetComponent<SelectItem>().IsSelected = true;
+		return cell();
+	}
+
+	/// <summary>The cell of the item on the tab tapped, then the buy or donate button and OK on its confirmation.</summary>
+	static void TapAndConfirm(GuildBankSceneController bank, int itemId)
+	{
+		Cell(bank, itemId).GetComponent<SelectItem>().IsSelected = true;
 		bank.BuyDonateClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 	}
 
 	[Fact]
-	public void BuyingPastThePurchaseLimitFailsWithTheBuyLimitCode()
-	{
-		MakeGuild();
-		var reply = Post("/guildbank/buy", "{\"products\": [{\"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"6\"}]}");
-
-		Assert.False(reply.Success);
-		Assert.Equal(GuildBankModel.ErrorCode.GuildBankBuyLimit, reply.ErrorCode);
-	}
-
-	[Fact]
-	public void DonatingAnItemTheGamerDoesNotHoldFails()
-	{
-		MakeGuild();
-		var reply = Post("/guildbank/donate", "{\"products\": [{\"productUuid\":\"0\", \"productType\":\"0\", \"productId\":\"1\", \"quantity\":\"1\"}]}");
-
-		Assert.False(reply.Success);
-		Assert.Equal(GuildBankModel.ErrorCode.InvalidResourceIds, reply.ErrorCode);
-	}
-
-	[Fact]
-	public void TheOwnerKicksAMemberOutOfTheGuild()
+	public void TheOwnerPromotesAndThenKicksAMemberFromTheirVisit()
 	{
 		var guild = MakeGuild();
-		// Every player of the stand-in starts as data/login.json's gamer: the member gets an id of its own.
-		server.Player("member1")["gamer"]["id"] = 2002;
-		var joined = AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
-		long memberId = (long)joined["result"]["guildData"]["gamerGuild"]["id"];
+		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		var visit = VisitMember(Const.GuildRank.Member);
+		Assert.Equal((long)server.Player("member1")["gamer"]["id"], ((VisitSceneModel)visit.StackItem.Model).Profile.Id);
 
-		// As VisitSceneController.Kick asks for the visited member.
-		bool kicked = false;
-		int error = 0;
-		new VisitSceneModel(null).Kick(memberId, () => kicked = true, code => error = code);
-		Engine.Run(2000, () => kicked || error != 0, 2);
-		Assert.Equal(0, error);
+		// The rank dropdown offers the ranks the owner may give (master GuildPrivilege).
+		visit.GetComponentsInChildren<DropDownCell>(true).First(c => c.Content == "Leader").OnClick();
+		Engine.Run(2000, () => (int)server.Player("member1")["gamerGuild"]["guildRank"] == (int)Const.GuildRank.Leader, 2);
+		Assert.Equal((int)Const.GuildRank.Leader, (int)server.Player("member1")["gamerGuild"]["guildRank"]);
 
-		Assert.True(kicked);
-		// The member is in no guild any more: leaving fails.
-		Assert.Equal((int)ApplicationError.ERROR_GAMER_NOT_IN_GUILD, (int)AsPlayer("member1", "/guild/leave", "{}")["errorCode"]);
+		visit.Kick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		var kick = GuildHomeTests.Child(visit, "_guildKickButton");
+		Engine.Run(2000, () => !kick.activeSelf, 2);
+		Assert.False(kick.activeSelf);
+		Assert.Equal((int)Const.GamerGuildState.NoGuild, (int)server.Player("member1")["gamerGuild"]["state"]);
 	}
 
 	[Fact]
-	public void AMemberCannotRaiseTheRankOfTheOwner()
+	public void AMemberVisitingTheOwnerMayNeitherChangeTheirRankNorKickThem()
 	{
 		LogInToHome();
-		server.Player("owner")["gamer"]["id"] = 2001;
-		var created = AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
-		long guildId = (long)created["result"]["guild"]["id"];
-		long ownerId = (long)created["result"]["guildData"]["gamerGuild"]["id"];
-		bool joined = false;
-		new GuildHomeModel().Join(guildId, () => joined = true, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => joined, 2);
+		// Another player's open guild.
+		AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
+		GuildHomeTests.JoinFromTheList("Ranks");
 
-		int error = 0;
-		new VisitSceneModel(null).ChangeRank(ownerId, (int)Const.GuildRank.Leader, rank => throw new Exception("changed"), code => error = code);
-		Engine.Run(2000, () => error != 0, 2);
-
-		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+		var visit = VisitMember(Const.GuildRank.Owner);
+		Assert.False(GuildHomeTests.Child(visit, "_guildDropdown").activeSelf);
+		Assert.False(GuildHomeTests.Child(visit, "_guildKickButton").activeSelf);
 	}
 
 	[Fact]
@@ -229,70 +164,64 @@ public class GuildTests : GameServerTest
 	}
 
 	[Fact]
-	public void VisitingAGuildMemberOpensTheVisitSceneWithTheirProfile()
+	public void AcceptingAJoinRequestOnTheGuildHomeMakesTheRequesterAMember()
 	{
-		var guild = MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		server.Player("member1")["gamer"]["nickname"] = "Scout";
-		AsPlayer("member1", "/guild/join", "{\"id\":\"" + guild.Id + "\"}");
+		var home = RequestsOfALockedGuild();
+		Cell<GuildRequestCell>().Accept();
+		Engine.Run(2000, () => GuildHomeTests.Label(home, "_memberCount") == "2/50", 2);
 
-		// As PvpResultsPopupController opens a visit, with the deck type to show.
-		SceneRouter.ToVisitScene(2002, null, false, Const.DeckType.Normal);
-		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
-		Engine.Run(2000, () => stack.CurrentScene == BridaFen.MVP.SceneName.VisitScene, 2);
-
-		var model = (VisitSceneModel)stack.Peek().Model;
-		Assert.Equal("Scout", model.Profile.Nickname);
-		Assert.Empty(model.MainDecks);
+		Assert.Equal("2/50", GuildHomeTests.Label(home, "_memberCount"));
+		Assert.Equal((int)Const.GamerGuildState.HasGuild, (int)server.Player("member1")["gamerGuild"]["state"]);
 	}
 
 	[Fact]
-	public void AcceptingAJoinRequestMakesTheRequesterAMember()
+	public void ARequestTakenBackMeanwhileFailsAndTheHomeReloadsWithoutIt()
 	{
-		var guild = MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		AsPlayer("member1", "/guild/request", "{\"id\":\"" + guild.Id + "\"}");
+		var home = RequestsOfALockedGuild();
+		// The requester joins another guild before the request is accepted.
+		AsPlayer("member1", "/guild/join", "{\"id\":\"1\"}");
+		Cell<GuildRequestCell>().Accept();
 
-		// As the guild home's request list accepts a request.
-		long accepted = 0;
-		new GuildHomeModel().Process(2002, true, (id, accept) => accepted = id, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => accepted != 0, 2);
-
-		Assert.Equal(2002, accepted);
-		// The requester is in the guild now: leaving succeeds.
-		Assert.True((bool)AsPlayer("member1", "/guild/leave", "{}")["success"]);
+		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(BBLocalization.Get("error_guild_action_not_allowed"), ((StandardPopupDataModel)error.StackItem.Model).message);
+		error.OnRightButton();
+		Engine.Run(2000, () => GuildHomeTests.Label(home, "_requestCount") == "0", 2);
+		Assert.Equal("0", GuildHomeTests.Label(home, "_requestCount"));
 	}
 
-	[Fact]
-	public void ProcessingAGamerWhoNeverAskedFails()
+	/// <summary>The player's locked guild with member1's request, on the guild home's request tab.</summary>
+	GuildHomeController RequestsOfALockedGuild()
 	{
-		MakeGuild();
-		server.Player("member1")["gamer"]["id"] = 2002;
-		// member1 is known to the server (a guild request of theirs, which fails: they are in none).
-		AsPlayer("member1", "/guild/leave", "{}");
-
-		int error = 0;
-		new GuildHomeModel().Process(2002, true, (id, accept) => throw new Exception("processed"), (code, reason) => error = code);
-		Engine.Run(2000, () => error != 0, 2);
-
-		Assert.Equal((int)ApplicationError.ERROR_ILLEGAL_GUILD_OPERATION, error);
+		LogInToHome();
+		GuildHomeTests.CreateGuild("Gatekeepers", true);
+		AsPlayer("member1", "/guild/request", "{\"id\":\"" + SuperNovaModelManager.Instance.Get<Guild>().Id + "\"}");
+		var home = GuildHomeTests.OpenGuildHome(() => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
+			&& GuildHomeTests.Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_requestCount") == "1");
+		home.RequestClick();
+		return home;
 	}
 
-	BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> Post(string path, string body)
+	/// <summary>The guild home's info tab, the row of the member of the rank tapped: their visit.</summary>
+	static VisitSceneController VisitMember(Const.GuildRank rank)
 	{
-		BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse> reply = null;
-		Singleton<BBRequest>.Instance.Post<BridaFen.Supernova.Client.SupernovaResponseData<GuildResponse>>(path, body, r => reply = r);
-		Engine.Run(2000, () => reply != null, 2);
-		return reply;
+		GuildHomeTests.OpenGuildHome().InfoClick();
+		Cell<GuildMemberCell>(c => GuildHomeTests.Label(c, "_rank") == rank.ToString()).Click();
+		return TopView<VisitSceneController>();
+	}
+
+	/// <summary>The first shown cell of the kind (that matches), once there is one.</summary>
+	static T Cell<T>(Func<T, bool> match = null) where T : Component
+	{
+		Func<T> cell = () => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => match == null || match(c));
+		Engine.Run(2000, () => cell() != null, 2);
+		return cell();
 	}
 
 	Guild MakeGuild()
 	{
 		LogInToHome();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Bankers", "", 1, false, g => created = g, (code, reason) => throw new Exception(reason));
-		Engine.Run(2000, () => created != null, 2);
-		return created;
+		GuildHomeTests.CreateGuild("Bankers");
+		return SuperNovaModelManager.Instance.Get<Guild>();
 	}
 
 	/// <summary>A request as another player of the same server (their own SDK token).</summary>
