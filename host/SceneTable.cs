@@ -149,6 +149,12 @@ public static class SceneTable
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
+		// The convert scene's material slots, as many as a craft takes (master data min_craftable_gear,
+		// 5 by default); a slot has no button of its own (its draggable takes the taps), as its empty
+		// slots (no equipment to ask IsClickable) show.
+		Serialized<EquipmentConvertSceneController>(convert => Set(convert, "_materialSlots", Slots<EquipmentConvertMaterialSlot>(convert, "material", 5)));
+		Placeholders.Empty.Clear();
+		Placeholders.Empty[typeof(EquipmentConvertMaterialSlot)] = new[] { "button" };
 		Serialized<EquipmentRosterSceneController>(roster => roster.tabController = Part<EquipmentRosterTabController>(roster, "tabController"));
 		// The stage map's parts, each with the fog-of-war revealer of its shape.
 		Serialized<StageField>(field =>
@@ -241,6 +247,14 @@ public static class SceneTable
 	static void AddPrefabs()
 	{
 		Placeholders.Prefabs.Clear();
+		Placeholders.Assets.Clear();
+		// The equipment backgrounds' library (EquipmentBgManager): a blank background for each rarity, 1 to 5 stars.
+		Placeholders.Assets["Common/GearsBG"] = asset =>
+		{
+			var library = (EquipmentBgScriptableObject)asset;
+			library.keys = Enumerable.Range(1, 5).ToList();
+			library.values = library.keys.Select(rarity => Prefab("gear_bg" + rarity)).ToList();
+		};
 		Loaded("cutin/AbsolveCutin", typeof(AbsolveCutinHandler));
 		Loaded("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
 		Loaded("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));

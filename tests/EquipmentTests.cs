@@ -139,12 +139,11 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5100, (int)state["gold"]);
 	}
 	/// <summary>
-	/// Five pieces of the master id (uuids 10 to 14) put in the convert slots, as
-	/// SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take the
-	/// dropped pieces (the scene's list can't be built here: the rarity backgrounds' art library is
-	/// blank in the stand-in), then converted.
+	/// Five pieces of the master id (uuids 10 to 14) dragged from the convert screen's list onto its
+	/// material slots, the screen opened by the equipment roster's craft button (on the soul tab for
+	/// souls), then converted and the result taken with OK; the screen's list cells are returned.
 	/// </summary>
-	EquipmentStats ConvertFive(Const.ProductType type, int id, out EquipmentConvertSceneModel model)
+	EquipmentConvertSelectionSlot[] ConvertFive(Const.ProductType type, int id)
 	{
 		LogInWith(Armory);
 		string map = type == Const.ProductType.Soul ? "souls" : "gear";
@@ -153,35 +152,51 @@ public class EquipmentTests : RosterTest
 			state[map][uuid.ToString()] = JObject.Parse("{ id: " + id + ", equippedBy: 0, uuid: " + uuid + " }");
 		}
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		model = new EquipmentConvertSceneModel(type);
-		for (int i = 0; i < 5; i++)
+		SceneRouter.ToEquipmentRosterScene();
+		var roster = TopView<EquipmentRosterSceneController>();
+		if (type == Const.ProductType.Soul)
 		{
-			string uuid = (10 + i).ToString();
-			model.SetMaterialAtIndex(i, type == Const.ProductType.Soul ? (EquipmentStats)new SoulStats(Gamer.Souls[uuid]) : new GearStats(Gamer.Gear[uuid]));
+			roster.tabController.OnSoulab();
 		}
-		Assert.Equal(2, model.GetPredictedResultRarity());
-		EquipmentStats crafted = null;
-		model.Convert(result => crafted = result);
-		Engine.Run(2000, () => crafted != null, 2);
-		return crafted;
+		roster.OnCraftClick();
+		var convert = TopView<EquipmentConvertSceneController>();
+		Engine.Run(2, null, 0);
+		var slots = Object.FindObjectsOfType<EquipmentConvertMaterialSlot>();
+		var cells = Object.FindObjectsOfType<EquipmentConvertSelectionSlot>().Where(c => c.EquipmentStats.UUID >= 10).ToArray();
+		Assert.Equal(5, cells.Length);
+		for (int i = 0; i < cells.Length; i++)
+		{
+			// Dragged and dropped as the event system sends it: down and begin on the cell, drop on the slot, end.
+			var drag = cells[i].GetComponentInChildren<EquipmentDraggable>();
+			var pointer = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1, pointerDrag = drag.gameObject };
+			drag.OnPointerDown(pointer);
+			drag.OnBeginDrag(pointer);
+			slots[i].GetComponentInChildren<EquipmentDroppable>().OnDrop(pointer);
+			drag.OnEndDrag(pointer);
+		}
+		convert.OnConvertClick();
+		var ok = Object.FindObjectsOfType<BBButton>(true).Single(b => b.name == "_okButton");
+		Engine.Run(3000, () => ok.gameObject.activeSelf, 2);
+		convert.OnOkClick();
+		Engine.Run(2, null, 0);
+		return Object.FindObjectsOfType<EquipmentConvertSelectionSlot>();
 	}
 
 	[Fact]
 	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
 	{
-		EquipmentConvertSceneModel model;
-		var crafted = ConvertFive(Const.ProductType.Gear, 1, out model);
-		Assert.Equal("Blade", crafted.Name);
+		var cells = ConvertFive(Const.ProductType.Gear, 1);
 		Assert.Equal(4500, Gamer.Gold);
-		Assert.Equal(0, model.GetMaterialCount());
+		Assert.Equal(4500, (int)state["gold"]);
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
+		// The list offers what is left to convert: the Blade made is above the convertible rarity.
+		Assert.Equal(2, cells.Single().EquipmentStats.UUID);
 	}
 
 	[Fact]
 	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
 	{
-		EquipmentConvertSceneModel model;
-		Assert.Equal("Bright Soul", ConvertFive(Const.ProductType.Soul, 7, out model).Name);
+		ConvertFive(Const.ProductType.Soul, 7);
 		Assert.Equal(4600, Gamer.Gold);
 		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
 	}

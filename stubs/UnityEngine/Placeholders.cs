@@ -25,11 +25,22 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 
 		/// <summary>
+		/// Path → what an asset that is no prefab (a ScriptableObject library) holds; the host fills it.
+		/// </summary>
+		public static readonly Dictionary<string, Action<Object>> Assets = new Dictionary<string, Action<Object>>();
+
+		/// <summary>
 		/// Component type → what a scene or prefab file sets on it beyond blank references: the
 		/// values and array lengths that its code indexes. Runs before the blank references are
 		/// filled, so what it sets stays; the host's scene table fills it.
 		/// </summary>
 		public static readonly Dictionary<Type, Action<Component>> Serialized = new Dictionary<Type, Action<Component>>();
+
+		/// <summary>
+		/// Component type → its serialized references that its scene or prefab leaves empty, which
+		/// stay null; the host fills it.
+		/// </summary>
+		public static readonly Dictionary<Type, string[]> Empty = new Dictionary<Type, string[]>();
 
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
@@ -60,6 +71,13 @@ namespace UnityEngine
 			}
 			var obj = (Object)Activator.CreateInstance(type, true);
 			obj.name = path;
+			Action<Object> fields;
+			if (path != null && Assets.TryGetValue(path, out fields))
+			{
+				fields(obj);
+			}
+			// As Unity does once it has read an asset's fields in.
+			(obj as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			return obj;
 		}
 
@@ -125,7 +143,8 @@ namespace UnityEngine
 						}
 						continue;
 					}
-					if (current != null)
+					string[] empty;
+					if (current != null || (target == owner && Empty.TryGetValue(owner.GetType(), out empty) && empty.Contains(f.Name)))
 					{
 						continue;
 					}
