@@ -71,6 +71,17 @@ namespace UnityEngine
 			}
 			var obj = (Object)Activator.CreateInstance(type, true);
 			obj.name = path;
+			// Unity reads a serialized array or list in as empty, never null.
+			for (var t = type; t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (var f in t.GetFields(Fields).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(obj) == null))
+				{
+					if (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+					{
+						f.SetValue(obj, Make(f.FieldType, f.Name, null));
+					}
+				}
+			}
 			Action<Object> fields;
 			if (path != null && Assets.TryGetValue(path, out fields))
 			{
