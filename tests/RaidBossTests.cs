@@ -124,6 +124,8 @@ public class RaidBossTests : GameServerTest
 		Assert.Equal(500, boss.hpMax);
 
 		BattleTests.WaitForInput();
+		// The commanders' buff icons have their library, loaded from the CDN as BuffIconProxy asks.
+		Assert.Contains(Object.FindObjectsOfType<SpriteLibrary>(), library => library.name.StartsWith("bufficonlibrary_ab"));
 		BattleTests.TapCommandersUntilTheEnd(raid);
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
 
