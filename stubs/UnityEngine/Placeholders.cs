@@ -25,16 +25,12 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 
 		/// <summary>
-		/// Path → what an asset that is no prefab (a ScriptableObject library) holds; the host fills it.
-		/// </summary>
-		public static readonly Dictionary<string, Action<Object>> Assets = new Dictionary<string, Action<Object>>();
-
-		/// <summary>
 		/// Component type → what a scene or prefab file sets on it beyond blank references: the
 		/// values and array lengths that its code indexes. Runs before the blank references are
-		/// filled, so what it sets stays; the host's scene table fills it.
+		/// filled, so what it sets stays; the host's scene table fills it. An asset type loaded by
+		/// path (a ScriptableObject) → what its asset file holds.
 		/// </summary>
-		public static readonly Dictionary<Type, Action<Component>> Serialized = new Dictionary<Type, Action<Component>>();
+		public static readonly Dictionary<Type, Action<Object>> Serialized = new Dictionary<Type, Action<Object>>();
 
 		/// <summary>
 		/// Component type → its serialized references that its scene or prefab leaves empty, which
@@ -71,24 +67,13 @@ namespace UnityEngine
 			}
 			var obj = (Object)Activator.CreateInstance(type, true);
 			obj.name = path;
-			// Unity reads a serialized array or list in as empty, never null.
-			for (var t = type; t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			Action<Object> values;
+			if (Serialized.TryGetValue(type, out values))
 			{
-				foreach (var f in t.GetFields(Fields).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(obj) == null))
-				{
-					if (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-					{
-						f.SetValue(obj, Make(f.FieldType, f.Name, null));
-					}
-				}
+				// Its file's values, then the callback Unity makes once an asset is read.
+				values(obj);
+				(obj as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			}
-			Action<Object> fields;
-			if (path != null && Assets.TryGetValue(path, out fields))
-			{
-				fields(obj);
-			}
-			// As Unity does once it has read an asset's fields in.
-			(obj as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			return obj;
 		}
 
@@ -111,7 +96,7 @@ namespace UnityEngine
 				}
 				foreach (var kind in kinds)
 				{
-					Action<Component> values;
+					Action<Object> values;
 					if (Serialized.TryGetValue(kind, out values))
 					{
 						values(c);
