@@ -74,22 +74,6 @@ public class AssetsTests : GameServerTest
 		Assert.Equal(last, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
 	}
 
-	/// <summary>A bundle folder as the CDN lays it out (index, platform manifest), without bundle files.</summary>
-	static string BundleFolder(string assetPath, string bundle)
-	{
-		string dir = Path.Combine(Application.DataRoot, "cdn");
-		Directory.CreateDirectory(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles));
-		var entries = new AssetEntryRepository();
-		entries.Add(new AssetEntry(assetPath, bundle, bundle, typeof(GameObject).FullName));
-		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.IndexFileName), GameServer.AssetsRoutes.Gzip(entries.Serialize));
-		File.WriteAllBytes(Path.Combine(dir, AssetBundleLoadConfiguration.PlatformFolderForAssetBundles, AssetBundleLoadConfiguration.ManifestFileName), GameServer.AssetsRoutes.Gzip(w =>
-		{
-			w.Write(1);
-			new AssetBundleManifestEntry(bundle, 4, 0xCAFE).Serialize(w);
-		}));
-		return dir;
-	}
-
 	static Exception Initialize(string url)
 	{
 		Exception error = null;
@@ -109,14 +93,12 @@ public class AssetsTests : GameServerTest
 	}
 
 	[Fact]
-	public void ABundleTheCdnLacksReportsItsDownloadErrorToTheScreen()
+	public void ABundleThatCannotBeDownloadedAfterLoginReportsItsErrorToTheScreen()
 	{
-		Program.Start("EmptyTestScene");
-		SuperNovaModelManager.Instance.Set(new ThriftMasterData.MasterData());
-		string path = "Assets/AssetBundles/RaidBoss/Cutin/RaidBossEliteStatBonusCutin_ab.prefab";
-		Assert.Null(Initialize(new Uri(BundleFolder(path, "raidboss_cutin")).AbsoluteUri));
-
-		Assert.StartsWith("Unable to download raidboss_cutin", Load(path));
+		LogInToHome();
+		// The CDN goes away after the login: the gacha list cell's bundle, not loaded yet, cannot come.
+		server.Dispose();
+		Assert.StartsWith("Unable to download gacha_list_1", Load("Assets/AssetBundles/Gacha/List/1/listCell_ab.prefab"));
 	}
 
 	[Fact]
