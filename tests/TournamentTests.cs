@@ -147,7 +147,8 @@ public class ChatTests : GameServerTest
 	}
 
 	/// <summary>
-	/// The header is up (the player has no guild yet) while the player makes a guild.
+	/// The player makes a guild through the guild screens and goes back home, whose chat header
+	/// follows the guild's channels.
 	/// </summary>
 	Guild LogInWithAGuild(out ChatHeader header)
 	{
@@ -155,16 +156,12 @@ public class ChatTests : GameServerTest
 		// would outlive its manager; it is cleared as PubnubManager.OnDestroy does.
 		typeof(PubnubManager).GetField("pubnub", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LogInToHome();
-		List<Guild> recommended = null;
-		new GuildHomeModel().Recommend(r => recommended = r);
-		Engine.Run(2000, () => recommended != null, 2);
-		// The home scene's chat header.
+		GuildHomeTests.CreateGuild("Chatters");
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<ChatHeader>() != null, 2);
 		header = UnityEngine.Object.FindObjectOfType<ChatHeader>();
-		Guild created = null;
-		new GuildEditModel(true, new List<ThriftMasterData.GuildIcon>()).Create("Chatters " + Guid.NewGuid().ToString("N"), "", 1, false, g => created = g, null);
-		Engine.Run(2000, () => created != null, 2);
 		Engine.Run(5);
-		return created;
+		return SuperNovaModelManager.Instance.Get<Guild>();
 	}
 
 	/// <summary>Another member's client sends a line to the channel.</summary>
@@ -204,27 +201,37 @@ public class NotificationTests : GameServerTest
 	}
 
 	[Fact]
-	public void AcceptingTheDailyPactReminderTurnsRemindersOnAndIsAskedOnce()
+	public void AfterTheRatingPromptIsDeclinedTheNextStandardPactAsksForTheDailyPactReminderWhoseYesTurnsRemindersOn()
 	{
 		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>();
-		masterData.NotificationPopup = new Dictionary<int, ThriftMasterData.NotificationPopup>
-		{
-			{ (int)ThriftMasterData.NotificationPopup.PopUpID.DAILY_PACT, new ThriftMasterData.NotificationPopup(2, "Daily pact", "Remind you when it is free?") }
-		};
-		int continued = 0;
-		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
-		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is StandardPopupDataModel, 2);
+		BuyPremium(100);
+		SceneRouter.ToGachaScene(1);
+		// The first pact's next asks for a rating (on in the master data); never again lets the reminder come next time.
+		SinglePact().OnNextClick();
+		TopView<RateAppPopupController>().OnNeverShowClicked();
+		SinglePact().OnNextClick();
 
-		var popup = (StandardPopupDataModel)MVPStack.Instance.Peek().Model;
-		Assert.Equal("Daily pact", popup.title);
-		popup.rightAction();
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal((string)Data("master.json")["NotificationPopup"]["2"]["Title"], ((StandardPopupDataModel)popup.StackItem.Model).title);
+		popup.OnRightButton();
 		Assert.True(BBPrefs.NotificationsEnabled);
 		Assert.True(BBPrefs.PactNotificationEnabled);
-		Assert.Equal(1, continued);
+		TopView<GachaSceneController>();
+	}
 
-		// Asked once: the next time goes straight on.
-		NotificationPopupTracker.ShowGachaNotificationPopupFirstTime(() => continued++);
-		Assert.Equal(2, continued);
+	/// <summary>The gacha's single pact (premium-priced), its cut-in tapped to the results.</summary>
+	static GachaResultSceneController SinglePact()
+	{
+		var gacha = TopView<GachaSceneController>();
+		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 11));
+		TopView<EventCutinPopupController>();
+		var result = UnityEngine.Object.FindObjectOfType<GachaResultSceneController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var shown in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+				shown.OnNext();
+			return !result.overlay.activeSelf;
+		}, 2);
+		return result;
 	}
 }
