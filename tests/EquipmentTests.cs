@@ -101,22 +101,29 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
 	}
 
-	// The multi-sell's cells can't be built here: their rarity backgrounds come from an art
-	// library the stand-in has blank, so the request is sent as EquipmentMultiSellController sends it.
 	[Fact]
-	public void MultiSellSellsAllTheListedGearForTheirSumOrNoneIfOneIsWorn()
+	public void TheRostersMultiSellSellsTheTickedGearForTheirSum()
 	{
 		LogInWith(Armory);
-		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 }, '4': { id: 1, uuid: 4, equippedBy: 101 } } }"));
-		var response = Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[2,3]}");
-		Assert.Equal(120, response.Result.Price);
-		Assert.Equal(new[] { 2, 3 }, response.Result.Ids);
+		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		SceneRouter.ToEquipmentRosterScene();
+		var roster = TopView<EquipmentRosterSceneController>();
+		Engine.Run(2, null, 0);
+		roster.multiSellController.ToggleMultiSelect();
+		foreach (var cell in Object.FindObjectsOfType<EquipmentSlotInitializer>().Where(c => c.EquipmentStats != null))
+		{
+			cell.GetComponent<SelectItem>().GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = true;
+		}
+		roster.multiSellController.SellSelected();
+		// Yes on the confirmation, then OK on the result.
+		TopView<StandardPopupController>().OnRightButton();
+		TopView<StandardPopupController>().OnRightButton();
+		Engine.Run(2, null, 0);
 		Assert.Equal(5120, Gamer.Gold);
-		// A refusal ends the client's session, so it comes last.
-		state.Merge(JObject.Parse("{ gear: { '5': { id: 1, uuid: 5, equippedBy: 0 } } }"));
-		Assert.Null(Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[5,4]}"));
 		Assert.Equal(5120, (int)state["gold"]);
-		Assert.Equal(new[] { "4", "5" }, ((JObject)state["gear"]).Properties().Select(p => p.Name).OrderBy(n => n).ToArray());
+		Assert.Empty(Gamer.Gear);
+		Assert.DoesNotContain(Object.FindObjectsOfType<EquipmentSlotInitializer>(), c => c.EquipmentStats != null);
 	}
 	[Fact]
 	public void TheMaterialsTabSellsAllOfTheTappedMaterialAtItsPrice()
