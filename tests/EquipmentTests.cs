@@ -223,7 +223,8 @@ public class EquipmentTests : RosterTest
 			+ "gear: { '2': { id: 1, uuid: 2, equippedBy: 101 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
 		squads.OnUnequipAllCommanders();
 		TopView<AutoUnequipPopUpController>().OnGearSelect();
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+		// Until the reply's patch is whole: the gear and the commander's slots.
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0, 2);
 
 		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
