@@ -149,6 +149,12 @@ public static class SceneTable
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
+		// The convert scene's material slots, as many as a craft takes (master data min_craftable_gear,
+		// 5 by default); a slot has no button of its own (its draggable takes the taps), as its empty
+		// slots (no equipment to ask IsClickable) show.
+		Serialized<EquipmentConvertSceneController>(convert => Set(convert, "_materialSlots", Slots<EquipmentConvertMaterialSlot>(convert, "material", 5)));
+		Placeholders.Empty.Clear();
+		Placeholders.Empty[typeof(EquipmentConvertMaterialSlot)] = new[] { "button" };
 		Serialized<EquipmentRosterSceneController>(roster => roster.tabController = Part<EquipmentRosterTabController>(roster, "tabController"));
 		// The stage map's parts, each with the fog-of-war revealer of its shape.
 		Serialized<StageField>(field =>

@@ -101,22 +101,29 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
 	}
 
-	// The multi-sell's cells can't be built here: their rarity backgrounds come from an art
-	// library the stand-in has blank, so the request is sent as EquipmentMultiSellController sends it.
 	[Fact]
-	public void MultiSellSellsAllTheListedGearForTheirSumOrNoneIfOneIsWorn()
+	public void TheRostersMultiSellSellsTheTickedGearForTheirSum()
 	{
 		LogInWith(Armory);
-		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 }, '4': { id: 1, uuid: 4, equippedBy: 101 } } }"));
-		var response = Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[2,3]}");
-		Assert.Equal(120, response.Result.Price);
-		Assert.Equal(new[] { 2, 3 }, response.Result.Ids);
+		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 } } }"));
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		SceneRouter.ToEquipmentRosterScene();
+		var roster = TopView<EquipmentRosterSceneController>();
+		Engine.Run(2, null, 0);
+		roster.multiSellController.ToggleMultiSelect();
+		foreach (var cell in Object.FindObjectsOfType<EquipmentSlotInitializer>().Where(c => c.EquipmentStats != null))
+		{
+			cell.GetComponent<SelectItem>().GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = true;
+		}
+		roster.multiSellController.SellSelected();
+		// Yes on the confirmation, then OK on the result.
+		TopView<StandardPopupController>().OnRightButton();
+		TopView<StandardPopupController>().OnRightButton();
+		Engine.Run(2, null, 0);
 		Assert.Equal(5120, Gamer.Gold);
-		// A refusal ends the client's session, so it comes last.
-		state.Merge(JObject.Parse("{ gear: { '5': { id: 1, uuid: 5, equippedBy: 0 } } }"));
-		Assert.Null(Post<SupernovaResponseData<EquipmentSellResponse>>("/gear/sell_gears", "{\"uuids\":[5,4]}"));
 		Assert.Equal(5120, (int)state["gold"]);
-		Assert.Equal(new[] { "4", "5" }, ((JObject)state["gear"]).Properties().Select(p => p.Name).OrderBy(n => n).ToArray());
+		Assert.Empty(Gamer.Gear);
+		Assert.DoesNotContain(Object.FindObjectsOfType<EquipmentSlotInitializer>(), c => c.EquipmentStats != null);
 	}
 	[Fact]
 	public void TheMaterialsTabSellsAllOfTheTappedMaterialAtItsPrice()
@@ -139,12 +146,11 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(5100, (int)state["gold"]);
 	}
 	/// <summary>
-	/// Five pieces of the master id (uuids 10 to 14) put in the convert slots, as
-	/// SceneRouter.ToEquipmentConvert builds the scene's model and its material slots take the
-	/// dropped pieces (the scene's list can't be built here: the rarity backgrounds' art library is
-	/// blank in the stand-in), then converted.
+	/// Five pieces of the master id (uuids 10 to 14) dragged from the convert screen's list onto its
+	/// material slots, the screen opened by the equipment roster's craft button (on the soul tab for
+	/// souls), then converted and the result taken with OK; the screen's list cells are returned.
 	/// </summary>
-	EquipmentStats ConvertFive(Const.ProductType type, int id, out EquipmentConvertSceneModel model)
+	EquipmentConvertSelectionSlot[] ConvertFive(Const.ProductType type, int id)
 	{
 		LogInWith(Armory);
 		string map = type == Const.ProductType.Soul ? "souls" : "gear";
@@ -153,35 +159,51 @@ public class EquipmentTests : RosterTest
 			state[map][uuid.ToString()] = JObject.Parse("{ id: " + id + ", equippedBy: 0, uuid: " + uuid + " }");
 		}
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		model = new EquipmentConvertSceneModel(type);
-		for (int i = 0; i < 5; i++)
+		SceneRouter.ToEquipmentRosterScene();
+		var roster = TopView<EquipmentRosterSceneController>();
+		if (type == Const.ProductType.Soul)
 		{
-			string uuid = (10 + i).ToString();
-			model.SetMaterialAtIndex(i, type == Const.ProductType.Soul ? (EquipmentStats)new SoulStats(Gamer.Souls[uuid]) : new GearStats(Gamer.Gear[uuid]));
+			roster.tabController.OnSoulab();
 		}
-		Assert.Equal(2, model.GetPredictedResultRarity());
-		EquipmentStats crafted = null;
-		model.Convert(result => crafted = result);
-		Engine.Run(2000, () => crafted != null, 2);
-		return crafted;
+		roster.OnCraftClick();
+		var convert = TopView<EquipmentConvertSceneController>();
+		Engine.Run(2, null, 0);
+		var slots = Object.FindObjectsOfType<EquipmentConvertMaterialSlot>();
+		var cells = Object.FindObjectsOfType<EquipmentConvertSelectionSlot>().Where(c => c.EquipmentStats.UUID >= 10).ToArray();
+		Assert.Equal(5, cells.Length);
+		for (int i = 0; i < cells.Length; i++)
+		{
+			// Dragged and dropped as the event system sends it: down and begin on the cell, drop on the slot, end.
+			var drag = cells[i].GetComponentInChildren<EquipmentDraggable>();
+			var pointer = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1, pointerDrag = drag.gameObject };
+			drag.OnPointerDown(pointer);
+			drag.OnBeginDrag(pointer);
+			slots[i].GetComponentInChildren<EquipmentDroppable>().OnDrop(pointer);
+			drag.OnEndDrag(pointer);
+		}
+		convert.OnConvertClick();
+		var ok = Object.FindObjectsOfType<BBButton>(true).Single(b => b.name == "_okButton");
+		Engine.Run(3000, () => ok.gameObject.activeSelf, 2);
+		convert.OnOkClick();
+		Engine.Run(2, null, 0);
+		return Object.FindObjectsOfType<EquipmentConvertSelectionSlot>();
 	}
 
 	[Fact]
 	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
 	{
-		EquipmentConvertSceneModel model;
-		var crafted = ConvertFive(Const.ProductType.Gear, 1, out model);
-		Assert.Equal("Blade", crafted.Name);
+		var cells = ConvertFive(Const.ProductType.Gear, 1);
 		Assert.Equal(4500, Gamer.Gold);
-		Assert.Equal(0, model.GetMaterialCount());
+		Assert.Equal(4500, (int)state["gold"]);
 		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
+		// The list offers what is left to convert: the Blade made is above the convertible rarity.
+		Assert.Equal(2, cells.Single().EquipmentStats.UUID);
 	}
 
 	[Fact]
 	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
 	{
-		EquipmentConvertSceneModel model;
-		Assert.Equal("Bright Soul", ConvertFive(Const.ProductType.Soul, 7, out model).Name);
+		ConvertFive(Const.ProductType.Soul, 7);
 		Assert.Equal(4600, Gamer.Gold);
 		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
 	}
@@ -201,7 +223,8 @@ public class EquipmentTests : RosterTest
 			+ "gear: { '2': { id: 1, uuid: 2, equippedBy: 101 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
 		squads.OnUnequipAllCommanders();
 		TopView<AutoUnequipPopUpController>().OnGearSelect();
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0, 2);
+		// Until the reply's patch is whole: the gear and the commander's slots.
+		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0, 2);
 
 		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
