@@ -7,6 +7,8 @@
 // gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
 // A stage with a master StageMapRaidBossInfo row finds its raid boss on the first move (RaidBossRoutes.Found).
+// Stage 1 (region 0 of world 0, in no list) is the one the stage screen opens when no stage is in play
+// and its model names none (StageSceneModel.DefaultModel), as after the tutorial gacha's results.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
