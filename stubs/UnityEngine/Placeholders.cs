@@ -32,6 +32,12 @@ namespace UnityEngine
 		/// </summary>
 		public static readonly Dictionary<Type, Action<Object>> Serialized = new Dictionary<Type, Action<Object>>();
 
+		/// <summary>
+		/// Component type → its serialized references that its scene or prefab leaves empty, which
+		/// stay null; the host fills it.
+		/// </summary>
+		public static readonly Dictionary<Type, string[]> Empty = new Dictionary<Type, string[]>();
+
 		/// <summary>A blank asset of the given type, for Resources.Load and the like.</summary>
 		public static Object Asset(string path, Type type)
 		{
@@ -133,7 +139,8 @@ namespace UnityEngine
 						}
 						continue;
 					}
-					if (current != null)
+					string[] empty;
+					if (current != null || (target == owner && Empty.TryGetValue(owner.GetType(), out empty) && empty.Contains(f.Name)))
 					{
 						continue;
 					}
