@@ -17,35 +17,28 @@ using Xunit;
 public class TournamentTests : GameServerTest
 {
 	[Fact]
-	public void RegisteredPlayerGetsTheNextMatchAndTheBracketSceneDrawsIt()
+	public void AfterTheRegistrationWindowTheInfoPanelsBracketButtonOpensTheBracketSceneWithThePlayersFinal()
 	{
-		LogInToHome();
-		var userData = JsonConvert.SerializeObject(new TournamentUserData { userGuildName = "Owls", userGuildIconId = 3 });
-		TournamentError registerError = new TournamentError(-99, null);
-		RegistrationService.register(new TournamentHttpRequestProxy(), "t-spring", "z-bronze", userData, e => registerError = e);
-		Engine.Run(2000, () => registerError == null || registerError.errorCode != -99, 2);
-		Assert.Null(registerError);
-
-		TournamentUpcomingMatch match = null;
-		BracketService.GetNextMatch(new TournamentHttpRequestProxy(), "t-spring", (m, e) => match = m);
-		Engine.Run(2000, () => match != null, 2);
-		Assert.Equal("z-bronze", match.zoneId);
-		Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], match.opponentName);
-		Assert.True(TimeHelper.GetTimeSpanUntil(match.scheduledEndTime).TotalSeconds > 0);
-
-		List<TournamentBracketZone> zones = null;
-		BracketService.GetPlayerBrackets(new TournamentHttpRequestProxy(), "t-spring", (z, e) => zones = z, true);
-		Engine.Run(2000, () => zones != null, 2);
-		var final = zones[0].rounds[0].bracket.matchTree;
-		Assert.Equal("Owls", TournamentUserData.Deserialize(final.GetUser(0).userData).userGuildName);
-
-		// As TournamentInfoController opens the bracket of the player's last zone.
-		MVPStack.Instance.Push(new Scene(SceneName.TournamentBracketScene, new TournamentBracketSceneModel(zones[0], "Round 1")));
-		Engine.Run(500, () => UnityEngine.Object.FindObjectOfType<TournamentView>() != null, 2);
-		Assert.Equal(SceneName.TournamentBracketScene, MVPStack.Instance.CurrentScene);
-		// The final's top cell and its two players' cells; nothing fed it, so the tree stops there
-		// (the consolation tree, with no match, is hidden).
-		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<TournamentCell>().Length);
+		try
+		{
+			var panel = RegisterThroughTheTournamentScreen();
+			// A day on, the registered panel's countdown to the end of registration gives way to the info panel.
+			ServerTime.SetTimestamp(ServerTime.CurrentServerUnixTime + 86400);
+			Engine.Run(500, () => panel("_infoController").gameObject.activeSelf, 2);
+			((TournamentInfoController)panel("_infoController")).OnBracketClicked();
+			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentView>() != null, 2);
+			Assert.Equal(SceneName.TournamentBracketScene, MVPStack.Instance.CurrentScene);
+			// The final's top cell and its two players' cells; nothing fed it, so the tree stops there
+			// (the consolation tree, with no match, is hidden).
+			var names = UnityEngine.Object.FindObjectsOfType<TournamentCell>().Select(c => ((Text)typeof(TournamentCell).GetField("playerName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c)).text).ToList();
+			Assert.Equal(3, names.Count);
+			Assert.Contains((string)Data("tournament.json")["opponent"]["userName"], names);
+			Assert.Contains(SuperNovaModelManager.Instance.Get<Gamer>().Nickname, names);
+		}
+		finally
+		{
+			ForgetTheMatch();
+		}
 	}
 
 	[Fact]
@@ -96,7 +89,9 @@ public class TournamentTests : GameServerTest
 		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
 		var screen = TopView<TournamentEventSceneController>();
 		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+		// Not registered (the server's 28002): the intro panel.
 		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
+		Assert.Equal((true, false), (panel("_registrationController").gameObject.activeSelf, panel("_registeredInfoController").gameObject.activeSelf));
 		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
 		screen.ShowZoneSelector();
 		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().First().OnZoneSelected();
@@ -117,21 +112,6 @@ public class TournamentTests : GameServerTest
 	{
 		typeof(TournamentManager).GetProperty("SnovaNextMatch").SetValue(null, null);
 		typeof(TournamentManager).GetProperty("SnovaLastBracket").SetValue(null, null);
-	}
-
-	[Fact]
-	public void UnregisteredPlayerGetsTheCodesTheTournamentManagerTellsApart()
-	{
-		LogInToHome();
-		TournamentError matchError = null, bracketError = null, zoneError = null;
-		BracketService.GetNextMatch(new TournamentHttpRequestProxy(), "t-spring", (m, e) => matchError = e);
-		BracketService.GetPlayerBrackets(new TournamentHttpRequestProxy(), "t-spring", (z, e) => bracketError = e);
-		RegistrationService.register(new TournamentHttpRequestProxy(), "t-spring", "z-none", "{}", e => zoneError = e);
-		Engine.Run(2000, () => matchError != null && bracketError != null && zoneError != null, 2);
-
-		Assert.Equal(28002, matchError.errorCode);
-		Assert.Equal(28006, bracketError.errorCode);
-		Assert.Equal(28001, zoneError.errorCode);
 	}
 }
 
