@@ -85,6 +85,7 @@ public class TournamentTests : GameServerTest
 	/// </summary>
 	Func<string, MonoBehaviour> RegisterThroughTheTournamentScreen()
 	{
+		ForgetTheMatch();
 		LogInToHome();
 		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
 		var screen = TopView<TournamentEventSceneController>();
