@@ -199,17 +199,22 @@ public class GachaTests : GameServerTest
 		Assert.IsType<GachaSceneModel>(BridaFen.MVP.MVPStack.Instance.Peek().Model);
 	}
 
-	[Fact]
-	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstStageIsCleared()
+	/// <summary>The new player's squad plays the first stage to its goal, which finishes the first tutorial step.</summary>
+	static void ClearTheFirstStage()
 	{
-		LogInToHome();
-		// The new player's squad plays the first stage to its goal, which finishes the first tutorial step.
 		var scene = CampaignServerTests.OpenStage();
 		CampaignServerTests.Tap(scene, 2);
 		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
 		TopView<StageResultsPopupController>().OnNextClicked();
 		TopView<StageResultsSceneController>().OnNextButton();
 		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "StageListScene", 2);
+	}
+
+	[Fact]
+	public void TutorialGachaRevealsTheSquadsPresetCommandersOnceTheFirstStageIsCleared()
+	{
+		LogInToHome();
+		ClearTheFirstStage();
 
 		// A redirect button to the scene by name, as banners and notifications send it.
 		var button = new GameObject("redirect").AddComponent<RedirectTo>();
@@ -290,10 +295,9 @@ public class GachaTests : GameServerTest
 	public void TutorialGachaWithASquadTooSmallForItsPresetsReportsAnOutOfDateAccountAndCanBeSpunAgain()
 	{
 		LogInToHome();
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.First);
-		// The first squad emptied on both sides, while the presets need three commanders.
-		PlayerGamer()["decks"]["0"]["chars"] = new JArray(0, 0, 0, 0, 0);
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(PlayerGamer().ToString()));
+		ClearTheFirstStage();
+		// The squads emptied, while the presets need three commanders.
+		EmptyTheSquads();
 		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "TutorialGachaScene"));
 		var lottery = TopView<TutorialGachaSceneController>();
 

@@ -83,6 +83,20 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player empties the squads on the squad screen (its unequip button, commanders) and goes
+	/// back home with the header's button, which saves them.
+	/// </summary>
+	protected static void EmptyTheSquads()
+	{
+		SceneRouter.ToCommanderScene();
+		var squads = TopView<SquadSceneController>();
+		squads.OnUnequipAllCommanders();
+		TopView<AutoUnequipPopUpController>().OnCommanderSelect();
+		squads.toHomeBackButton.OnClick();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+	}
+
+	/// <summary>
 	/// The view of the scene or popup on top of the stack, once it is there and loaded; with
 	/// includeInactive, a hidden one too (the store's placeholder timers hang on the popup itself,
 	/// and the popup hides the timer's parent).
