@@ -54,7 +54,6 @@ public class CommanderTests : RosterTest
 {
 	// Commander 101 (rarity 1, max ascension 1, evolves into 102) at level 1 of 5.
 	const string Roster = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }";
-	const string AtMax = "{ characters: { '101': { xp: 1000 } } }";
 
 	static RosterCommanderInitializer Cell(int characterId)
 	{
@@ -81,12 +80,6 @@ public class CommanderTests : RosterTest
 		return (CommanderDetailModel)details.StackItem.Model;
 	}
 
-	/// <summary>The server's state after the test changed it, as the client would have it.</summary>
-	void Resync()
-	{
-		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-	}
-
 	[Fact]
 	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
 	{
@@ -106,9 +99,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void EvolvingOnTheDetailsScreenPutsTheEvolutionInTheCommandersPlace()
 	{
-		LogInWith(Roster);
-		state.Merge(JObject.Parse(AtMax));
-		Resync();
+		LogInWith("{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 1000, ascension: 1, levelMax: 5 } } }");
 		var details = OpenDetailsFromRoster(101);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
@@ -181,9 +172,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void MultiDismissOnTheRosterSellsThePickedCommandersForTheirSum()
 	{
-		LogInWith(Two);
-		state["maxCharacters"] = 3;
-		Resync();
+		LogInWith(Two.Replace("maxCharacters: 2", "maxCharacters: 3"));
 		var multiSell = OpenRosterFromSquads();
 		multiSell.ToggleMultiSelect();
 		Cell(101).GetComponent<SelectItem>().IsSelected = true;
@@ -199,9 +188,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void ACommanderInASquadCannotBePickedForTheMultiDismiss()
 	{
-		LogInWith(Two);
-		state.Merge(JObject.Parse("{ maxCharacters: 3, pvpDecks: { '0': { chars: [102, 0, 0] } } }"));
-		Resync();
+		LogInWith(Two.Replace("maxCharacters: 2", "maxCharacters: 3, pvpDecks: { '0': { chars: [102, 0, 0] } }"));
 		OpenRosterFromSquads().ToggleMultiSelect();
 		Assert.True(Cell(101).GetComponent<SelectItem>().Interactable);
 		Assert.False(Cell(102).GetComponent<SelectItem>().Interactable);
