@@ -94,12 +94,7 @@ public class GuildHomeTests : GameServerTest
 	{
 		LogInToHome();
 		CompleteTutorial();
-		// A guild stage squad of the minimum size, in the store and on the server.
-		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"] = Newtonsoft.Json.Linq.JObject.Parse("{ '101': { characterId: 101, levelMax: 5 } }");
-		gamer.Characters["101"] = new Gamer.Character { CharacterId = 101, LevelMax = 5 };
-		gamer.UgsDecks = new GamerUgsDeck(new System.Collections.Generic.Dictionary<string, UgsDeck> { { "0", new UgsDeck { CharacterIds = new[] { 101, 0, 0, 0, 0 } } } });
-		long gold = gamer.Gold;
+		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		OpenGuildVisit().OnAttackButton();
 		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is UgsStageDetailModel, 2);
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The UGS tier list: the master data's tiers, each locked while the player's UGS power is below its start.</summary>
-public class UgsTests : RosterTest
+public class UgsTests : GameServerTest
 {
 	[Fact]
 	public void TierListLocksTheTiersAboveThePlayersUgsPower()
@@ -24,8 +24,7 @@ public class UgsTests : RosterTest
 	[Fact]
 	public void RedirectedTierListSearchesTheTappedTierForTheGuildStageWhoseFightIsWonByTaps()
 	{
-		// The test's own roster: commander 1 leads the first squad.
-		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } }, decks: { '0': { chars: [1, 0, 0, 0, 0] } } }");
+		LogInToHome();
 		var stack = Singleton<MVPStack>.Instance;
 
 		// As a banner or tip redirects to the scene by name, with no model.
@@ -51,7 +50,8 @@ public class UgsTests : RosterTest
 		var pve = (PvESceneModel)((BattleSceneModel)TopView<BattleSceneController>().StackItem.Model).battleModel;
 		Engine.Run(3000, () => pve.BattleInitialized(), 2);
 		BattleTests.WaitForInput();
-		Assert.Equal(1, pve.GetBattleCharacters(Const.Team.Player).Single().characterId);
+		Assert.Equal(new[] { 4, 5, 6 }, pve.GetBattleCharacters(Const.Team.Player).Select(c => c.characterId));
+		Assert.Equal(new[] { 2, 3 }, pve.GetBattleCharacters(Const.Team.Enemy).Select(c => c.characterId));
 		BattleTests.TapCommandersUntilTheEnd(pve);
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
 	}

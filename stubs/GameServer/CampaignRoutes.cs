@@ -112,11 +112,14 @@ namespace GameServer
 				["visitedTiles"] = new JArray(data["startTileId"]),
 				["contextBattle"] = new JObject { ["tileId"] = 0 },
 			};
-			// The master data's enemy spawns of the stage stand on their tiles.
+			// The master data's enemy spawns of the stage stand on their tiles; a guild stage's are the
+			// squad of the searched opponent the client names.
+			var searched = (string)player["ugsSearch"]?["opponentId"] == (string)body.SelectToken("options.altModeOpponentId") ? player["ugsSearch"] : null;
 			foreach (var spawn in ((JObject)server.Data("master.json")["EnemySpawn"]).Properties().Select(p => p.Value).Where(x => (string)x["StageId"] == stageId))
 			{
 				int id = ((JObject)stage["units"]).Count + 1;
-				stage["units"][id.ToString()] = Unit(id, 2, (int)spawn["TileId"], (long)spawn["Id"], (int)spawn["EnId1"], (int?)spawn["EnId2"] ?? 0, (int?)spawn["EnId3"] ?? 0);
+				stage["units"][id.ToString()] = Unit(id, 2, (int)spawn["TileId"], (long)spawn["Id"], searched?["decks"].SelectTokens("$..characterId").Select(c => (int)c).ToArray()
+					?? new[] { (int)spawn["EnId1"], (int?)spawn["EnId2"] ?? 0, (int?)spawn["EnId3"] ?? 0 });
 			}
 			player["gamerCurrentStage"] = stage;
 			// The stage's story dialog plays before the first turn, where the master data's Cutin table has its lines.
@@ -272,6 +275,7 @@ namespace GameServer
 			}
 			var result = (JObject)opponent.DeepClone();
 			result["ugsDeckTier"] = int.Parse(tier);
+			server.Player(user)["ugsSearch"] = result;
 			return Reply(result);
 		}
 

@@ -206,6 +206,7 @@ namespace GameServer
 				["decks"] = new JObject { ["1"] = new JObject { ["characters"] = squad } },
 				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["gold"] = gamer["gold"] }) },
 			};
+			server.Player(user)["ugsSearch"] = result;
 			return LocalGameServer.Result(result);
 		}
 
