@@ -95,7 +95,10 @@ public class GuildTests : GameServerTest
 	static GuildBankSceneController OpenBank()
 	{
 		UnityEngine.Object.FindObjectOfType<GuildHomeController>().BankClick();
-		return TopView<GuildBankSceneController>();
+		var bank = TopView<GuildBankSceneController>();
+		// The stock is listed before a tab is tapped, as the player sees it.
+		Engine.Run(2000, () => ((GuildBankModel)bank.StackItem.Model).ItemList.Count > 0, 2);
+		return bank;
 	}
 
 	/// <summary>The listed cell of the item on the bank's tab, once it is there.</summary>
