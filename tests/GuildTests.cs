@@ -79,7 +79,7 @@ public class GuildTests : GameServerTest
 		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
 		// The guild's one item 5 (guild.json's stock).
 		TapAndConfirm(bank, 5);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1, 2);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1 && !stock.Exists(item => item.ProductId == 5), 2);
 		bank.DonateTabClick();
 		TapAndConfirm(bank, 5);
 		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0 && !stock.Exists(item => item.ProductId == 5), 2);
