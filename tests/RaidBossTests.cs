@@ -124,6 +124,8 @@ public class RaidBossTests : GameServerTest
 		Assert.Equal(500, boss.hpMax);
 
 		BattleTests.WaitForInput();
+		// The boss's art came from the CDN: its controller reference has taken the skin changes.
+		Assert.Contains(Object.FindObjectsOfType<RaidBossBattleUnit>(), unit => unit.rbCharController?.onSkinChangeCb.Target is RaidBossCharacterControllerReference);
 		// The commanders' buff icons have their library, loaded from the CDN as BuffIconProxy asks.
 		Assert.Contains(Object.FindObjectsOfType<SpriteLibrary>(), library => library.name.StartsWith("bufficonlibrary_ab"));
 		BattleTests.TapCommandersUntilTheEnd(raid);
