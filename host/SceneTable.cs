@@ -78,7 +78,7 @@ public static class SceneTable
 		Add("RaidBossListScene", typeof(RaidBossRefreshController), typeof(RaidBossListSceneController));
 		Add("RaidBossPreBattleScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossPreBattleSceneController));
 		Add("RaidBossResultScene", typeof(RaidBossRefreshController), typeof(RaidBossStatsController), typeof(RaidBossResultSceneController));
-		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController));
+		Add("RaidBossRewardsPopupScene", typeof(RaidBossRewardsPopupController), typeof(RaidBossRewardsAnimationController));
 		Add("RateAppPopupScene", typeof(RateAppPopupController));
 		Add("RegionListScene", typeof(RegionListSceneController));
 		Add("ResearchScene", typeof(ResearchSceneController));

@@ -134,6 +134,10 @@ public class RaidBossTests : GameServerTest
 		// The result screen of a defeated boss claims it at once and shows the rewards.
 		RunUntilLoaded("RaidBossRewardsPopupScene");
 		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
+		// Its chest, once tapped, opens on the rewards of the roles the player earned (scout, finisher, attacker, mvp).
+		var chest = Object.FindObjectOfType<RaidBossRewardsAnimationController>();
+		Engine.Run(200, () => { chest.OnChestClick(); return Field<UITableView>(chest, "tableView").DataSource != null; }, 2);
+		Assert.Equal(7, Field<UITableView>(chest, "tableView").DataSource.NumberOfCells);
 		Refresh();
 		Assert.Equal(new[] { "rb1", "rb3" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.ToArray());
 	}
