@@ -80,16 +80,22 @@ public class CommanderTests : RosterTest
 		return (CommanderDetailModel)details.StackItem.Model;
 	}
 
+	/// <summary>A short press of the details screen's train button.</summary>
+	static void TrainOnce(CommanderDetailSceneController details)
+	{
+		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
+		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
+		train.OnPointerDown(null);
+		train.OnPointerUp(null);
+	}
+
 	[Fact]
 	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
 	{
 		LogInWith(Roster);
 		var details = OpenDetailsFromRoster(101);
 		Assert.Equal(5, DetailModel(details).CurrentCharacterMaxTrainableLevel);
-		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
-		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
-		train.OnPointerDown(null);
-		train.OnPointerUp(null);
+		TrainOnce(details);
 		Engine.Run(2000, () => Gamer.Characters["101"].GetStats().Level == 2, 2);
 		Assert.Equal(2, Gamer.Characters["101"].GetStats().Level);
 		Assert.Equal(4800, Gamer.Gold);
@@ -329,8 +335,10 @@ public class CommanderTests : RosterTest
 	public void TrainingBeyondTheGoldIsRefused()
 	{
 		LogInWith(Roster);
+		// Gold spent since the client's last sync: the details screen still reads 5000.
 		state["gold"] = 100;
-		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/train", "{\"char_id\":101,\"level_count\":1}"));
+		TrainOnce(OpenDetailsFromRoster(101));
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal(0, (int)state["characters"]["101"]["xp"]);
 		Assert.Equal(100, (int)state["gold"]);
 	}
