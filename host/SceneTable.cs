@@ -141,6 +141,10 @@ public static class SceneTable
 		});
 		// The raid boss's unit shows the boss through its raid boss proxy.
 		Serialized<RaidBossBattleUnit>(unit => unit.fullCharacter = Part<RaidBossCharacterProxy>(unit, "fullCharacter"));
+		// So does the raid result screen's boss loader.
+		Serialized<RaidBossLoader>(loader => Set(loader, "characterProxy", Part<RaidBossCharacterProxy>(loader, "characterProxy")));
+		// The rarity colours asset (an empty list: names keep the default colour).
+		Serialized<RarityColorConfig>(config => Set(config, "configsList", new RarityColorConfig.Item[0]));
 		// The stage result popup's five stars (the most a stage has).
 		Serialized<StageResultsPopupController>(popup => Set(popup, "stars", Enumerable.Range(1, 5).Select(i => Placeholders.Child("star" + i, popup)).ToArray()));
 		// The squad scene's three squads of five commander slots.

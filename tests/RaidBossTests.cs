@@ -134,6 +134,8 @@ public class RaidBossTests : GameServerTest
 		// The result screen of a defeated boss claims it at once and shows the rewards.
 		RunUntilLoaded("RaidBossRewardsPopupScene");
 		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
+		// The result screen shows the boss with the hp it has left.
+		Assert.Equal(0f, Field<RaidBossCharacterProxy>(Object.FindObjectOfType<RaidBossLoader>(), "characterProxy").GetCurrentRaidBossHpPercent());
 		// Its chest, once tapped, opens on the rewards of the roles the player earned (scout, finisher, attacker, mvp).
 		var chest = Object.FindObjectOfType<RaidBossRewardsAnimationController>();
 		Engine.Run(200, () => { chest.OnChestClick(); return Field<UITableView>(chest, "tableView").DataSource != null; }, 2);
