@@ -364,8 +364,14 @@ public class CommanderTests : RosterTest
 	public void DismissingACommanderInASquadIsRefused()
 	{
 		LogInWith(Roster);
+		// Put in the arena squad since the client's last sync: the details screen offers the dismiss.
 		state.Merge(JObject.Parse("{ pvpDecks: { '0': { chars: [101] } } }"));
-		Assert.Null(Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[101]}"));
+		var details = OpenDetailsFromRoster(101);
+		details.OnDismissClick();
+		var confirm = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		confirm.OnRightButton();
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() is Popup popup && popup != confirm.StackItem, 2);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.NotNull(state["characters"]["101"]);
 		Assert.Equal(5000, (int)state["gold"]);
 	}
