@@ -124,6 +124,7 @@ public static class SceneTable
 	static void AddValues()
 	{
 		Placeholders.Serialized.Clear();
+		Placeholders.Empty.Clear();
 		Serialized<BattleSceneController>(battle =>
 		{
 			battle.playerUnits = Slots<BattleUnit>(battle, "player_unit", 3);
@@ -157,7 +158,6 @@ public static class SceneTable
 		// 5 by default); a slot has no button of its own (its draggable takes the taps), as its empty
 		// slots (no equipment to ask IsClickable) show.
 		Serialized<EquipmentConvertSceneController>(convert => Set(convert, "_materialSlots", Slots<EquipmentConvertMaterialSlot>(convert, "material", 5)));
-		Placeholders.Empty.Clear();
 		Placeholders.Empty[typeof(EquipmentConvertMaterialSlot)] = new[] { "button" };
 		Serialized<EquipmentRosterSceneController>(roster => roster.tabController = Part<EquipmentRosterTabController>(roster, "tabController"));
 		// The stage map's parts, each with the fog-of-war revealer of its shape.
