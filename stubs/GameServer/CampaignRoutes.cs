@@ -207,6 +207,8 @@ namespace GameServer
 				if (firstClear && ((JObject)master["Stage"]).PropertyValues().Where(x => (int)x["RegionId"] == (int)result["regionId"]).Max(x => (int)x["Id"]) == (int)stage["stageId"])
 				{
 					result["regionFirstClear"] = true;
+					// The cleared region meets the unlock of the regions after it (GamerProgress.CalculateRegionStatus).
+					progress["regions"][(string)result["regionId"]] = new JObject { ["regionId"] = result["regionId"], ["status"] = 1 };
 					var rewards = (JArray)server.Data("campaign.json")["regionRewards"][(string)result["regionId"]];
 					// The premium currency (product type 4) is the one kind of reward there.
 					var player = server.Player(user);
@@ -214,7 +216,7 @@ namespace GameServer
 					events.Add(Event(RewardDialog, new JObject { ["rewards"] = rewards }));
 				}
 				var reply = Events(stage, events.Cast<JObject>().ToArray());
-				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
+				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["regions"] = progress["regions"].DeepClone(), ["stages"] = progress["stages"].DeepClone() });
 				if ((int?)data["tutorialStep"] > ((int?)gamer["tutorialStep"] ?? 0))
 				{
 					// Clearing the stage finishes the tutorial steps up to the one campaign.json names.
