@@ -6,6 +6,8 @@
 // is kept in the player's state ("gamerCurrentStage", in the client's GamerCurrentStage shape, with "st" for the server's own step), energy in
 // gamer.energy and the premium currency on the server's one ledger (LocalGameServer.ChargePremium).
 // A stage with a "tutorialStep" finishes the tutorial's steps up to it when cleared (gamer.tutorialStep).
+// The first clear of a region's last stage records the region as cleared, and the regions it unlocks as open, in
+// gamerProgress.regions, with the region's campaign.json regionRewards row if it has one.
 // A stage with a master StageMapRaidBossInfo row finds its raid boss on the first move (RaidBossRoutes.Found).
 // Stage 1 (region 0 of world 0, in no list) is the one the stage screen opens when no stage is in play
 // and its model names none (StageSceneModel.DefaultModel), as after the tutorial gacha's results.
@@ -207,14 +209,25 @@ namespace GameServer
 				if (firstClear && ((JObject)master["Stage"]).PropertyValues().Where(x => (int)x["RegionId"] == (int)result["regionId"]).Max(x => (int)x["Id"]) == (int)stage["stageId"])
 				{
 					result["regionFirstClear"] = true;
-					var rewards = (JArray)server.Data("campaign.json")["regionRewards"][(string)result["regionId"]];
-					// The premium currency (product type 4) is the one kind of reward there.
-					var player = server.Player(user);
-					player["asc"] = ((int?)player["asc"] ?? 0) + rewards.Where(r => (int)r["payload"]["productType"] == 4).Sum(r => (int)r["quantity"]);
-					events.Add(Event(RewardDialog, new JObject { ["rewards"] = rewards }));
+					// The region counts as cleared and the regions it unlocks as open in the player's progress (GamerProgress.regions).
+					var regions = (JObject)(progress["regions"] ?? (progress["regions"] = new JObject()));
+					regions[(string)result["regionId"]] = new JObject { ["regionId"] = result["regionId"], ["status"] = 1 };
+					foreach (var next in ((JObject)master["Region"]).PropertyValues().Where(r => r["UnlockedBy"].Any(u => (int)u == (int)result["regionId"]) && regions[(string)r["Id"]] == null))
+					{
+						regions[(string)next["Id"]] = new JObject { ["regionId"] = next["Id"], ["status"] = -1 };
+					}
+					// A region without a reward row clears with no rewards.
+					var rewards = (JArray)server.Data("campaign.json")["regionRewards"]?[(string)result["regionId"]];
+					if (rewards != null)
+					{
+						// The premium currency (product type 4) is the one kind of reward there.
+						var player = server.Player(user);
+						player["asc"] = ((int?)player["asc"] ?? 0) + rewards.Where(r => (int)r["payload"]["productType"] == 4).Sum(r => (int)r["quantity"]);
+						events.Add(Event(RewardDialog, new JObject { ["rewards"] = rewards }));
+					}
 				}
 				var reply = Events(stage, events.Cast<JObject>().ToArray());
-				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone() });
+				reply["result"]["updated"]["GamerProgress"] = new JArray(new JObject { ["_id"] = progress["_id"], ["stages"] = progress["stages"].DeepClone(), ["regions"] = progress["regions"]?.DeepClone() ?? new JObject() });
 				if ((int?)data["tutorialStep"] > ((int?)gamer["tutorialStep"] ?? 0))
 				{
 					// Clearing the stage finishes the tutorial steps up to the one campaign.json names.
