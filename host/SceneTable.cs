@@ -11,6 +11,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Engine.SceneObjects.Clear();
 		AddPrefabs();
 		AddValues();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
@@ -52,9 +53,17 @@ public static class SceneTable
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
-		// The home scene's header (gold, energy, the gold and more buttons), its more menu, chat
-		// header, daily achievement timer and the in-game notifications.
-		Add("HomeScene", typeof(MainHeaderController), typeof(MoreMenuController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		// The home scene's header (gold, energy, the gold and more buttons), chat header, daily
+		// achievement timer and the in-game notifications; on objects of their own, the more menu on
+		// its own button, the campaign button (no region: the region list) and the raid list button
+		// with the boss list's refresher.
+		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		Engine.SceneObjects["HomeScene"] = new[]
+		{
+			new[] { typeof(UIButton), typeof(MoreMenuController) },
+			new[] { typeof(GotoStageListSceneButtonController) },
+			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
+		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
@@ -190,6 +199,8 @@ public static class SceneTable
 			library.keys = Enumerable.Range(1, 6).ToList();
 			library.values = library.keys.Select(rarity => (GameObject)Placeholders.Asset("rarity_bg" + rarity, typeof(GameObject))).ToList();
 		});
+		// The more button's click rolls the menu out or in.
+		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>
 		{
 			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Raid bosses against the server stand-in's /raidboss/* routes: the list as the raid button
+/// Raid bosses against the server stand-in's /raidboss/* routes: the list as the home's raid button
 /// (RaidBossUIListController) opens it, claims from the list and the fight that ends on the
 /// result screen.
 /// </summary>
@@ -24,7 +24,7 @@ public class RaidBossTests : GameServerTest
 	{
 		LogInToHome();
 		Refresh();
-		new GameObject("raid_button").AddComponent<RaidBossUIListController>().OnClick();
+		Object.FindObjectOfType<RaidBossUIListController>().OnClick();
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossListSceneController>() != null, 2);
 		Engine.Run(5);
 		return Object.FindObjectOfType<RaidBossListSceneController>();

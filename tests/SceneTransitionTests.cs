@@ -34,7 +34,14 @@ public class SceneTransitionTests : GameServerTest
 		{
 			TutorialController.Instance.CompleteStep(step);
 		}
-		new GameObject("more_menu").AddComponent<MoreMenuController>().OnCreditClick();
+		// The more button rolls the menu out from above (one widget height) to its place.
+		var more = Object.FindObjectOfType<MoreMenuController>();
+		Engine.Run(2);
+		Assert.Equal(100f, more.rollout.transform.localPosition.y);
+		more.SendMessage("OnClick");
+		Engine.Run(30, () => more.rollout.transform.localPosition.y == 0f);
+		Assert.Equal(0f, more.rollout.transform.localPosition.y);
+		more.OnCreditClick();
 		Engine.Run(3000, () => Object.FindObjectsOfType<CreditsSceneController>().Any(), 2);
 		var credits = Object.FindObjectsOfType<CreditsSceneController>().Single();
 		Assert.Equal(1, BridaFen.MVP.MVPStack.Instance.Depth);

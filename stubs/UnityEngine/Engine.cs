@@ -16,6 +16,9 @@ namespace UnityEngine
 		/// <summary>Scene name → the controller components that stand for the scene's content.</summary>
 		public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>();
 
+		/// <summary>Scene name → the scene's objects under its root, each with its components (a button and what it calls).</summary>
+		public static readonly Dictionary<string, Type[][]> SceneObjects = new Dictionary<string, Type[][]>();
+
 		/// <summary>Seconds of game time per frame.</summary>
 		public static float FrameTime = 1f / 30f;
 
@@ -561,8 +564,23 @@ namespace UnityEngine
 			{
 				root.AddComponent(type);
 			}
-			root.isAsset = false;
-			foreach (var c in root.components.Skip(1).ToArray())
+			var held = new List<GameObject> { root };
+			Type[][] parts;
+			foreach (var part in SceneObjects.TryGetValue(name, out parts) ? parts : new Type[0][])
+			{
+				var go = new GameObject(part[part.Length - 1].Name);
+				go.transform.SetParent(root.transform, false);
+				foreach (var type in part)
+				{
+					go.AddComponent(type);
+				}
+				held.Add(go);
+			}
+			foreach (var go in held)
+			{
+				go.isAsset = false;
+			}
+			foreach (var c in held.SelectMany(go => go.components.Skip(1)).ToArray())
 			{
 				ComponentAdded(c);
 			}
