@@ -129,6 +129,9 @@ public static class SceneTable
 		{
 			battle.playerUnits = Slots<BattleUnit>(battle, "player_unit", 3);
 			battle.opponentUnits = Slots<BattleUnit>(battle, "opponent_unit", 3);
+			// The player's commander cards take taps; the opponent's (a blank prefab) do not.
+			battle.playerSelectorPrefab = Prefab("player_selector", typeof(BattleCommanderSelector));
+			Set(battle.playerSelectorPrefab.GetComponent<BattleCommanderSelector>(), "touchEnabled", true);
 		});
 		// The battle's animation controller has the same unit slots; it finds each turn's actor there.
 		Serialized<BattleAnimationController>(animation =>
@@ -151,6 +154,9 @@ public static class SceneTable
 		// The squad scene's three squads of five commander slots.
 		Serialized<SquadController>(squads => Set(squads, "squads", Slots<SquadInitializer>(squads, "squad", 3)));
 		Serialized<SquadInitializer>(squad => squad.commanderInitializers = Slots<SquadCommanderInitializer>(squad, "slot", 5));
+		// The commander details' equipment slots (the shipped commanders have 2; a slot past a
+		// commander's count is hidden).
+		Serialized<CommanderEquipmentController>(equipment => Set(equipment, "equipments", Slots<EquipmentSlot>(equipment, "equipment", 4)));
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
@@ -202,6 +208,7 @@ public static class SceneTable
 			settings.StrengthenNotificationItem = Switch(settings, "StrengthenNotificationItem", SettingItem.Type.StrengthenNotification);
 			settings.PactNotificationItem = Switch(settings, "PactNotificationItem", SettingItem.Type.PactNotifications);
 		});
+		Serialized<GooglePlaySettingsSceneController>(settings => settings.SocialLoginItem = Switch(settings, "SocialLoginItem", SettingItem.Type.Social));
 	}
 
 	static void Serialized<T>(Action<T> values) where T : UnityEngine.Object
@@ -220,7 +227,7 @@ public static class SceneTable
 		return Enumerable.Range(1, count).Select(i => Part<T>(owner, name + i)).ToArray();
 	}
 
-	static SettingItem Switch(SettingsSceneController settings, string name, SettingItem.Type type)
+	static SettingItem Switch(Component settings, string name, SettingItem.Type type)
 	{
 		var item = Part<SettingItem>(settings, name);
 		item.type = type;

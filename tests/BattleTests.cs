@@ -23,10 +23,8 @@ public class BattleTests : GameServerTest
 	/// <summary>Every commander of the player tapped once.</summary>
 	internal static void TapCommanders()
 	{
-		var touch = typeof(BattleCommanderSelector).GetField("touchEnabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		foreach (var selector in Object.FindObjectsOfType<BattleCommanderSelector>().Where(x => x.name.StartsWith("player_character")))
 		{
-			touch.SetValue(selector, true);
 			var tap = new UnityEngine.EventSystems.PointerEventData(null);
 			selector.OnPointerDown(tap);
 			selector.OnPointerUp(tap);

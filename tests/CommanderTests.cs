@@ -68,7 +68,7 @@ public class CommanderTests : RosterTest
 	}
 
 	/// <summary>The roster as SceneRouter opens it, then the commander's cell tapped.</summary>
-	static CommanderDetailSceneController OpenDetailsFromRoster(int characterId)
+	internal static CommanderDetailSceneController OpenDetailsFromRoster(int characterId)
 	{
 		SceneRouter.ToRosterSelectionScene();
 		TopView<RosterSelectionSceneController>();

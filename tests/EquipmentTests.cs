@@ -84,14 +84,14 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(1, Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is SoulStats).EquipmentStats.UUID);
 	}
 	[Fact]
-	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
+	public void AnEmptySlotOfTheDetailsScreenEquipsTheGearTappedAfterTheComparison()
 	{
 		LogInWith(Armory);
 		var stack = Singleton<MVPStack>.Instance;
+		var details = CommanderTests.OpenDetailsFromRoster(101);
 		int depth = stack.Depth;
-		// As CommanderDetailSceneController opens an empty slot 0.
-		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), 0, Const.EquipmentViewProductType.Gear, false);
-		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		// The details screen's empty slot 0 opens the gear to choose from.
+		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
 		TopView<EquipmentSelectionSceneController>();
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		TopView<EquipmentPoupController>().OnRightButton();

@@ -245,8 +245,6 @@ public class SettingsTests : GameServerTest
 		Engine.Run(200, () => Object.FindObjectOfType<GooglePlaySettingsSceneController>() != null, 2);
 		Engine.Run(5, null, 2);
 		var settings = Object.FindObjectOfType<GooglePlaySettingsSceneController>();
-		// The switch's kind, as the scene sets it.
-		settings.SocialLoginItem.type = SettingItem.Type.Social;
 		int toggles = 0;
 		settings.SocialLoginItem.Toggled += () => toggles++;
 
