@@ -241,7 +241,7 @@ public class EquipmentTests : RosterTest
 		}
 		squads.AutoSetDeck();
 		TopView<AutoSelectPopupController>().OnGearSelect();
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Count(e => e.UUID > 0) == 2, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Values.Count(e => e.UUID > 0) == 2), 2);
 
 		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
 		Assert.Equal(2, Gamer.Characters["101"].Equipments.Count);

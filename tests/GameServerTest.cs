@@ -97,6 +97,16 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// until, asked only once no request is in flight: SupernovaRequest applies a reply's patch to
+	/// the model store on the network thread, and BBRequest clears its flag in the reply's
+	/// main-thread callback, after the patch. A predicate that reads the model store waits so.
+	/// </summary>
+	protected static Func<bool> Settled(Func<bool> until)
+	{
+		return () => !Singleton<BBRequest>.Instance.IsRequesting() && until();
+	}
+
+	/// <summary>
 	/// The view of the scene or popup on top of the stack, once it is there and loaded; with
 	/// includeInactive, a hidden one too (the store's placeholder timers hang on the popup itself,
 	/// and the popup hides the timer's parent).
