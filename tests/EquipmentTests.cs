@@ -84,14 +84,14 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(1, Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is SoulStats).EquipmentStats.UUID);
 	}
 	[Fact]
-	public void TappingGearOnTheCommandersSlotScreenEquipsItAfterTheComparison()
+	public void AnEmptySlotOfTheDetailsScreenEquipsTheGearTappedAfterTheComparison()
 	{
 		LogInWith(Armory);
 		var stack = Singleton<MVPStack>.Instance;
+		var details = CommanderTests.OpenDetailsFromRoster(101);
 		int depth = stack.Depth;
-		// As CommanderDetailSceneController opens an empty slot 0.
-		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), 0, Const.EquipmentViewProductType.Gear, false);
-		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
+		// The details screen's empty slot 0 opens the gear to choose from.
+		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
 		TopView<EquipmentSelectionSceneController>();
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		TopView<EquipmentPoupController>().OnRightButton();
@@ -241,7 +241,7 @@ public class EquipmentTests : RosterTest
 		}
 		squads.AutoSetDeck();
 		TopView<AutoSelectPopupController>().OnGearSelect();
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Count(e => e.UUID > 0) == 2, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Values.Count(e => e.UUID > 0) == 2), 2);
 
 		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
 		Assert.Equal(2, Gamer.Characters["101"].Equipments.Count);
