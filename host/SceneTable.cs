@@ -280,6 +280,7 @@ public static class SceneTable
 		Loaded("cutin/BattleResultCutin", typeof(BattleResultCutinHandler));
 		Loaded("cutin/BattleSkillCutin", typeof(BattleSkillCutinHandler));
 		Loaded("cutin/BossBattleCutin", typeof(BossBattleCutinHandler));
+		Loaded("cutin/ChapterCutin", typeof(ChapterCutinHandler));
 		Loaded("cutin/EvolveCutin", typeof(EvolveCutinHandler));
 		Loaded("cutin/GachaCutin", typeof(GetCharacterCutinHandler));
 		Loaded("cutin/MasteryCompleteCutin", typeof(ResearchCompleteCutinHandler));
