@@ -27,11 +27,11 @@ public class AchievementTests : GameServerTest
 		// The Claim All button's handler: only tier 1 (1 win) is reached; tier 2 needs 10.
 		controller.OnClaimAll();
 		// The reply patches the store on the request's thread, so the frames run until the patch is whole.
-		Engine.Run(2000, () =>
+		Engine.Run(2000, Settled(() =>
 		{
 			var now = SuperNovaModelManager.Instance.Get<Gamer>();
 			return now.ClaimedAchievements.Length > 0 && now.Items.ContainsKey("1") && now.Items["1"].Quantity > 0;
-		}, 2);
+		}), 2);
 
 		Assert.Equal(new[] { 1 }, SuperNovaModelManager.Instance.Get<Gamer>().ClaimedAchievements);
 		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);

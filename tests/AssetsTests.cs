@@ -157,7 +157,7 @@ public class AssetsTests : GameServerTest
 		Assert.False(done);
 
 		popup.Close();
-		Engine.Run(2000, () => done && SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8), 2);
+		Engine.Run(2000, Settled(() => done && SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8)), 2);
 
 		Assert.Equal(1, Engine.LoadedScenes.Count(s => s == "AnnouncementPopupScene"));
 		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8));

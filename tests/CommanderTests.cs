@@ -96,7 +96,7 @@ public class CommanderTests : RosterTest
 		var details = OpenDetailsFromRoster(101);
 		Assert.Equal(5, DetailModel(details).CurrentCharacterMaxTrainableLevel);
 		TrainOnce(details);
-		Engine.Run(2000, () => Gamer.Characters["101"].GetStats().Level == 2, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].GetStats().Level == 2), 2);
 		Assert.Equal(2, Gamer.Characters["101"].GetStats().Level);
 		Assert.Equal(4800, Gamer.Gold);
 		Assert.Equal(4800, (int)state["gold"]);
@@ -109,7 +109,7 @@ public class CommanderTests : RosterTest
 		var details = OpenDetailsFromRoster(101);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(3000, () => DetailModel(details).CurrentCharacter.Id == 102, 2);
+		Engine.Run(3000, Settled(() => DetailModel(details).CurrentCharacter.Id == 102), 2);
 		Assert.Equal(102, DetailModel(details).CurrentCharacter.Id);
 		Assert.False(Gamer.Characters.ContainsKey("101"));
 		Assert.Equal(102, Gamer.Characters["102"].CharacterId);
@@ -125,7 +125,7 @@ public class CommanderTests : RosterTest
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		// The reply patches the store on the request's thread: the frames run until the soul is whole.
-		Engine.Run(3000, () => Gamer.Characters["102"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 8), 2);
+		Engine.Run(3000, Settled(() => Gamer.Characters["102"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 8)), 2);
 		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
 		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 8 && soul.EquippedBy == 0);
 		Assert.True((bool)state["characters"]["102"]["absolved"]);
@@ -138,7 +138,7 @@ public class CommanderTests : RosterTest
 		var details = OpenDetailsFromRoster(101);
 		details.OnDismissClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101"), 2);
+		Engine.Run(2000, Settled(() => !Gamer.Characters.ContainsKey("101")), 2);
 		// The result popup's Ok leaves the details of the commander that is gone.
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		TopView<RosterSelectionSceneController>();
@@ -185,7 +185,7 @@ public class CommanderTests : RosterTest
 		Cell(102).GetComponent<SelectItem>().IsSelected = true;
 		multiSell.SellSelected();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => Gamer.Characters.Count == 0, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters.Count == 0), 2);
 		Assert.Equal(5400, Gamer.Gold);
 		Assert.Equal(5400, (int)state["gold"]);
 		Assert.Empty((JObject)state["characters"]);
@@ -216,14 +216,14 @@ public class CommanderTests : RosterTest
 		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
 		details.OnStoreClicked();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => !Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) != null, 2);
+		Engine.Run(2000, Settled(() => !Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) != null), 2);
 		Assert.Equal(4000, Gamer.Gold);
 		Assert.NotNull(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
 		Assert.Equal(4000, (int)state["gold"]);
 
 		details.OnRetreieveClicked();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) == null, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) == null), 2);
 		Assert.Equal(1, Gamer.Characters["101"].Ascension);
 		Assert.Null(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
 		Assert.NotNull(state["characters"]["101"]);
@@ -307,7 +307,7 @@ public class CommanderTests : RosterTest
 		popup.OnStatSelect((int)Const.Stats.Attack);
 		popup.OnOk();
 		// The reply patches the store on the request's thread: the frames run until both slots are whole.
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true), 2);
 
 		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
 		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
@@ -316,7 +316,7 @@ public class CommanderTests : RosterTest
 		// The details screen's commander wears them: unequip-all takes them off.
 		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
 		details.equipmentController.OnUnequipAll();
-		Engine.Run(2000, () => Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments.Count == 0), 2);
 		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 	}
 

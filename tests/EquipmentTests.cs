@@ -69,7 +69,7 @@ public class EquipmentTests : RosterTest
 		// Equip (right) or sell (left): sell, then yes on the confirmation.
 		TopView<EquipmentPoupController>().OnLeftButton();
 		TopView<StandardPopupController>().OnRightButton();
-		Engine.Run(2000, () => !Gamer.Gear.ContainsKey("2"), 2);
+		Engine.Run(2000, Settled(() => !Gamer.Gear.ContainsKey("2")), 2);
 		Assert.Equal(5060, Gamer.Gold);
 		Assert.Equal(5060, (int)state["gold"]);
 	}
@@ -140,7 +140,7 @@ public class EquipmentTests : RosterTest
 		var popup = TopView<SellMaterialPopupController>();
 		popup.OnSelectAll();
 		popup.OnSellButton();
-		Engine.Run(2000, () => Gamer.ItemBalance(301) == 0, 2);
+		Engine.Run(2000, Settled(() => Gamer.ItemBalance(301) == 0), 2);
 		Assert.Equal(0, Gamer.ItemBalance(301));
 		Assert.Equal(5100, Gamer.Gold);
 		Assert.Equal(5100, (int)state["gold"]);
@@ -224,7 +224,7 @@ public class EquipmentTests : RosterTest
 		squads.OnUnequipAllCommanders();
 		TopView<AutoUnequipPopUpController>().OnGearSelect();
 		// Until the reply's patch is whole: the gear and the commander's slots.
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Engine.Run(2000, Settled(() => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
 
 		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
@@ -275,7 +275,7 @@ public class EquipmentTests : RosterTest
 		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.
 		TopView<EquipmentPoupController>().OnRightButton();
-		Engine.Run(2000, () => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0, 2);
+		Engine.Run(2000, Settled(() => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
 		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
 		Assert.Equal(5000, Gamer.Gold);

@@ -59,7 +59,7 @@ public class GachaTests : GameServerTest
 		BuyPremium(60);
 		var gacha = OpenGacha();
 		gacha.OnItemSelected(Offer(gacha, 11));
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 3, 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count > 3), 2);
 
 		// The 50-sigil pact leaves 10 of the 60 on the server's one ledger.
 		Assert.Equal(10, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);

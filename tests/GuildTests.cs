@@ -59,7 +59,7 @@ public class GuildTests : GameServerTest
 		var bank = OpenBank();
 		TapAndConfirm(bank, 1);
 		// The reply patches the store on the request's thread: the frames run until the gold is in too.
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50, 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50), 2);
 
 		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
@@ -79,10 +79,10 @@ public class GuildTests : GameServerTest
 		var stock = ((GuildBankModel)bank.StackItem.Model).ItemList;
 		// The guild's one item 5 (guild.json's stock).
 		TapAndConfirm(bank, 5);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1 && !stock.Exists(item => item.ProductId == 5), 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 1 && !stock.Exists(item => item.ProductId == 5)), 2);
 		bank.DonateTabClick();
 		TapAndConfirm(bank, 5);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0 && !stock.Exists(item => item.ProductId == 5), 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5) == 0 && !stock.Exists(item => item.ProductId == 5)), 2);
 
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
 		// Item 5 is traded (master GuildBankTrade): it is in the guild's stock again, listed on the buy tab.

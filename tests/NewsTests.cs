@@ -28,7 +28,7 @@ public class NewsTests : GameServerTest
 		var news = TopView<NewsSceneController>();
 		Engine.Run(500, () => news.GetComponentsInChildren<Transform>(true).Any(t => t.name == "news_ab(Clone)"), 2);
 		Assert.Contains(news.GetComponentsInChildren<Transform>(true), t => t.name == "news_ab(Clone)");
-		Engine.Run(500, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8), 2);
+		Engine.Run(500, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8)), 2);
 		Assert.Contains(8, server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0])["gamer"]["readNews"].Select(t => (int)t));
 
 		stack.Pop();
@@ -38,7 +38,7 @@ public class NewsTests : GameServerTest
 
 		// The scene news opens as its own bundle scene.
 		cells[0].GetComponentInChildren<BBButton>(true).onClick.Invoke();
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7), 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7)), 2);
 		Assert.Equal("news_7", Engine.LoadedScenes.Last());
 		Assert.NotNull(Object.FindObjectOfType<NewsAssetBundleSceneController>());
 		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));

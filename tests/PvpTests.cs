@@ -355,7 +355,7 @@ public class PvpTests : GameServerTest
 		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal(string.Format(BBLocalization.Get("popup_content_energy_refill"), 5), ((StandardPopupDataModel)popup.StackItem.Model).message);
 		popup.OnRightButton();
-		UnityEngine.Engine.Run(2000, () => Gamer.BattleEnergy > 0, 2);
+		UnityEngine.Engine.Run(2000, Settled(() => Gamer.BattleEnergy > 0), 2);
 
 		Assert.Equal((SceneName.PvpMatchScene, 10, 2), (MVPStack.Instance.CurrentScene, Gamer.BattleEnergy, (int)server.Player(User)["asc"]));
 		fight.OnClick();

@@ -77,7 +77,7 @@ public class RaidBossTests : GameServerTest
 	{
 		var list = OpenList();
 		list.OnRemoveAllClick();
-		Engine.Run(2000, () => !SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.ContainsKey("rb3"), 2);
+		Engine.Run(2000, Settled(() => !SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.ContainsKey("rb3")), 2);
 
 		Assert.Equal(new[] { "rb1", "rb2" }, SuperNovaModelManager.Instance.Get<RaidBossSync>().RaidBossList.Keys.OrderBy(k => k).ToArray());
 		Assert.DoesNotContain("RaidBossRewardsPopupScene", Engine.LoadedScenes);

@@ -27,7 +27,7 @@ public class SquadSceneTests : RosterTest
 		var controller = OpenSquadScene();
 		// Before the auto-select tutorial step the squads are filled at once and saved.
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1)), 2);
 		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
 		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
 		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
@@ -39,7 +39,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		// As the squad scene's favorites button opens the presets: slot 0 saves the squads.
 		var sceneModel = new SquadSceneModel { squadModel = SquadModel.FromGamer };
 		var presets = new SquadPresetsSceneModel(sceneModel);
@@ -64,7 +64,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		controller.OnFavoritesClick();
 		TopView<SquadPresetsSceneController>();
 		// The table's first row (the prefab it instantiates from has no row set up).
@@ -91,7 +91,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		// The scene's two squads of five slots, as its prefab holds them.
 		var squads = new SquadInitializer[2];
 		for (int i = 0; i < squads.Length; i++)
@@ -186,7 +186,7 @@ public class ResearchTests : RosterTest
 		TopView<RosterSelectionSceneController>();
 		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 1).SelectCharacter();
 		TopView<ResearchAssignPopupController>().OnAssignClick();
-		Engine.Run(2000, () => ThriftMasterData.Research.GetAssignedCommander(1) == 1, 2);
+		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 1), 2);
 		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
 	}
 

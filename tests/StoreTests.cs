@@ -112,12 +112,12 @@ public class StoreTests : GameServerTest, IDisposable
 		BuyPremium(2 * cost);
 		ASCBalance.SyncBalance(false);
 		var roster = ExpandRoster();
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots == cap + slots && !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots == cap + slots), 2);
 		Assert.Equal(cap + slots, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
 
 		// The roster's own expansion part took the reply, so the next request goes out too.
 		Expand(roster);
-		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots == cap + 2 * slots, 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots == cap + 2 * slots), 2);
 		Assert.Equal(cap + 2 * slots, SuperNovaModelManager.Instance.Get<Gamer>().MaxCharsWithExtraSlots);
 	}
 
