@@ -128,9 +128,9 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void TheMaterialsTabSellsAllOfTheTappedMaterialAtItsPrice()
 	{
-		LogInWith(Armory);
-		state.Merge(JObject.Parse("{ items: { '301': { itemId: 301, quantity: 4 } } }"));
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		// The new player's four iron from the inbox.
+		LogInToHome();
+		ClaimGift(7);
 		// As SceneRouter.ToEquipmentRosterScene, on the materials tab (the stand-in's drop-downs
 		// are built once: their cells under a closed list get no placeholders on a rebuild).
 		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.EquipmentRosterScene,
@@ -143,22 +143,19 @@ public class EquipmentTests : RosterTest
 		Engine.Run(2000, () => Gamer.ItemBalance(301) == 0, 2);
 		Assert.Equal(0, Gamer.ItemBalance(301));
 		Assert.Equal(5100, Gamer.Gold);
-		Assert.Equal(5100, (int)state["gold"]);
+		Assert.Equal(5100, (int)Player["gold"]);
 	}
-	/// <summary>
-	/// Five pieces of the master id (uuids 10 to 14) dragged from the convert screen's list onto its
-	/// material slots, the screen opened by the equipment roster's craft button (on the soul tab for
-	/// souls), then converted and the result taken with OK; the screen's list cells are returned.
-	/// </summary>
-	EquipmentConvertSelectionSlot[] ConvertFive(Const.ProductType type, int id)
+	/// <summary>The player's state on the server.</summary>
+	JObject Player
 	{
-		LogInWith(Armory);
-		string map = type == Const.ProductType.Soul ? "souls" : "gear";
-		for (int uuid = 10; uuid < 15; uuid++)
-		{
-			state[map][uuid.ToString()] = JObject.Parse("{ id: " + id + ", equippedBy: 0, uuid: " + uuid + " }");
-		}
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		get { return (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]; }
+	}
+
+	/// <summary>
+	/// The convert screen as the equipment roster's craft button opens it (on the soul tab for souls).
+	/// </summary>
+	static EquipmentConvertSceneController OpenConvert(Const.ProductType type)
+	{
 		SceneRouter.ToEquipmentRosterScene();
 		var roster = TopView<EquipmentRosterSceneController>();
 		if (type == Const.ProductType.Soul)
@@ -168,8 +165,17 @@ public class EquipmentTests : RosterTest
 		roster.OnCraftClick();
 		var convert = TopView<EquipmentConvertSceneController>();
 		Engine.Run(2, null, 0);
+		return convert;
+	}
+
+	/// <summary>
+	/// Five of the screen's list cells from the given uuid on dragged onto its material slots, then
+	/// convert tapped.
+	/// </summary>
+	static void ConvertFive(EquipmentConvertSceneController convert, int fromUuid)
+	{
 		var slots = Object.FindObjectsOfType<EquipmentConvertMaterialSlot>();
-		var cells = Object.FindObjectsOfType<EquipmentConvertSelectionSlot>().Where(c => c.EquipmentStats.UUID >= 10).ToArray();
+		var cells = Object.FindObjectsOfType<EquipmentConvertSelectionSlot>().Where(c => c.EquipmentStats.UUID >= fromUuid).OrderBy(c => c.EquipmentStats.UUID).Take(5).ToArray();
 		Assert.Equal(5, cells.Length);
 		for (int i = 0; i < cells.Length; i++)
 		{
@@ -182,6 +188,11 @@ public class EquipmentTests : RosterTest
 			drag.OnEndDrag(pointer);
 		}
 		convert.OnConvertClick();
+	}
+
+	/// <summary>The converted piece shown, taken with OK; the screen's list cells are returned.</summary>
+	static EquipmentConvertSelectionSlot[] TakeTheResult(EquipmentConvertSceneController convert)
+	{
 		var ok = Object.FindObjectsOfType<BBButton>(true).Single(b => b.name == "_okButton");
 		Engine.Run(3000, () => ok.gameObject.activeSelf, 2);
 		convert.OnOkClick();
@@ -190,20 +201,40 @@ public class EquipmentTests : RosterTest
 	}
 
 	[Fact]
-	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCost()
+	public void ConvertingFiveGearOfARarityGivesOneOfTheNextForTheCraftingCostUntilTheGoldRunsShort()
 	{
-		var cells = ConvertFive(Const.ProductType.Gear, 1);
-		Assert.Equal(4500, Gamer.Gold);
-		Assert.Equal(4500, (int)state["gold"]);
-		Assert.Equal(new[] { 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
+		// The new player's ten swords (uuids 1 to 10) from the inbox.
+		LogInToHome();
+		ClaimGift(6);
+		var convert = OpenConvert(Const.ProductType.Gear);
+		ConvertFive(convert, 1);
+		var cells = TakeTheResult(convert);
+		Assert.Equal(2000, Gamer.Gold);
+		Assert.Equal(2000, (int)Player["gold"]);
+		Assert.Equal(new[] { 1, 1, 1, 1, 1, 2 }, Gamer.Gear.Values.Select(g => g.Id).OrderBy(id => id).ToArray());
 		// The list offers what is left to convert: the Blade made is above the convertible rarity.
-		Assert.Equal(2, cells.Single().EquipmentStats.UUID);
+		Assert.Equal(new[] { 6, 7, 8, 9, 10 }, cells.Select(c => c.EquipmentStats.UUID).OrderBy(uuid => uuid).ToArray());
+
+		// 2000 gold is short of the next convert's 3000: the gold shop opens and nothing is converted.
+		ConvertFive(convert, 6);
+		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is CurrencyPopupModel, 2);
+		Assert.IsType<CurrencyPopupModel>(MVPStack.Instance.Peek().Model);
+		Assert.Equal(6, Gamer.Gear.Count);
+		Assert.Equal(2000, (int)Player["gold"]);
 	}
 
 	[Fact]
 	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
 	{
-		ConvertFive(Const.ProductType.Soul, 7);
+		LogInWith(Armory);
+		for (int uuid = 10; uuid < 15; uuid++)
+		{
+			state["souls"][uuid.ToString()] = JObject.Parse("{ id: 7, equippedBy: 0, uuid: " + uuid + " }");
+		}
+		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		var convert = OpenConvert(Const.ProductType.Soul);
+		ConvertFive(convert, 10);
+		TakeTheResult(convert);
 		Assert.Equal(4600, Gamer.Gold);
 		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
 	}

@@ -97,6 +97,21 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player claims one gift of the shipped inbox (data/gifts.json) with its cell's claim button
+	/// on the gift screen, as SceneRouter.ToGift opens it.
+	/// </summary>
+	protected static void ClaimGift(int giftId)
+	{
+		SceneRouter.ToGift();
+		TopView<GiftSceneController>();
+		System.Func<GiftCell> cell = () => UnityEngine.Object.FindObjectsOfType<GiftCell>().SingleOrDefault(c => c.Gift.giftId == giftId);
+		Engine.Run(500, () => cell() != null, 2);
+		cell().OnClaimClick();
+		Engine.Run(2000, () => cell() == null && !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		Assert.Null(cell());
+	}
+
+	/// <summary>
 	/// The view of the scene or popup on top of the stack, once it is there and loaded; with
 	/// includeInactive, a hidden one too (the store's placeholder timers hang on the popup itself,
 	/// and the popup hides the timer's parent).

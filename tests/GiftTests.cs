@@ -20,7 +20,7 @@ public class GiftTests : GameServerTest
 	[Fact]
 	public void TheInboxShowsEachGiftAndItsClaimsGiveThemToTheGamer()
 	{
-		var cells = OpenGiftInbox(5);
+		var cells = OpenGiftInbox(10);
 		Assert.Equal(new[] { "Potion x3", "Potion x2" }, cells.Take(2).Select(c => Field<Text>(c, "titleLabel").text));
 		// The soul (rarity 1) and the blade (rarity 2) show their rarity's background.
 		Assert.Contains(cells[3].GetComponentsInChildren<Transform>(true), t => t.name == "rarity_bg1(Clone)");
@@ -32,7 +32,7 @@ public class GiftTests : GameServerTest
 
 		// The soul cell's claim button claims it alone.
 		cells[3].OnClaimClick();
-		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 4, 2);
+		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 9, 2);
 		Assert.Equal(7, Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Souls.Values).Id);
 		Assert.DoesNotContain(Object.FindObjectsOfType<GiftCell>(), c => c.Gift.productType == Const.ProductType.Soul);
 
@@ -43,13 +43,15 @@ public class GiftTests : GameServerTest
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
 		Assert.Equal(5, gamer.Items["1"].Quantity);
 		Assert.Equal(101, gamer.Characters["101"].CharacterId);
-		Assert.Equal(2, Assert.Single(gamer.Gear.Values).Id);
+		// The blade and the armory's ten swords; the iron and the three permanence items.
+		Assert.Equal(new[] { 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, gamer.Gear.Values.Select(g => g.Id).OrderByDescending(id => id).ToArray());
+		Assert.Equal((4, 1, 1, 1), (gamer.ItemBalance(301), gamer.ItemBalance(9), gamer.ItemBalance(10), gamer.ItemBalance(11)));
 	}
 
 	[Fact]
 	public void AGiftThatDoesNotFitTheRosterStaysInTheInbox()
 	{
-		OpenGiftInbox(5);
+		OpenGiftInbox(10);
 		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["maxCharacters"] = 0;
 		Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
 		Engine.Run(2000, () => Object.FindObjectsOfType<GiftCell>().Length == 1, 2);
