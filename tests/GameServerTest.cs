@@ -107,8 +107,18 @@ public abstract class GameServerTest : IDisposable
 		System.Func<GiftCell> cell = () => UnityEngine.Object.FindObjectsOfType<GiftCell>().SingleOrDefault(c => c.Gift.giftId == giftId);
 		Engine.Run(500, () => cell() != null, 2);
 		cell().OnClaimClick();
-		Engine.Run(2000, () => cell() == null && !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		Engine.Run(2000, Settled(() => cell() == null), 2);
 		Assert.Null(cell());
+	}
+
+	/// <summary>
+	/// until, asked only once no request is in flight: SupernovaRequest applies a reply's patch to
+	/// the model store on the network thread, and BBRequest clears its flag in the reply's
+	/// main-thread callback, after the patch. A predicate that reads the model store waits so.
+	/// </summary>
+	protected static Func<bool> Settled(Func<bool> until)
+	{
+		return () => !Singleton<BBRequest>.Instance.IsRequesting() && until();
 	}
 
 	/// <summary>
