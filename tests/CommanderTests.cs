@@ -353,6 +353,21 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
+	public void AbsolvingACommanderWithoutASoulIsRefusedAndLeavesItUnabsolved()
+	{
+		// The new player's commander 4 is at its maximum (level 1 of 1) and has no EvolveSoulId in the master data.
+		LogInToHome();
+		var details = OpenDetailsFromRoster(4);
+		details.evolveController.OnAbsolveEvolveClick();
+		var confirm = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		confirm.OnRightButton();
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() is Popup popup && popup != confirm.StackItem, 2);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Null(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"]["4"]["absolved"]);
+		Assert.False(Gamer.Characters["4"].Absolved);
+	}
+
+	[Fact]
 	public void EvolvingBelowTheMaximumIsRefused()
 	{
 		LogInWith(Roster);

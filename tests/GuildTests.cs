@@ -142,11 +142,11 @@ public class GuildTests : GameServerTest
 	public void AMemberVisitingTheOwnerMayNeitherChangeTheirRankNorKickThem()
 	{
 		LogInToHome();
-		// Another player's open guild.
-		AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
-		GuildHomeTests.JoinFromTheList("Ranks");
+		// The shipped open guild, whose owner 9001 has not played on this server.
+		GuildHomeTests.JoinFromTheList("Iron Wolves");
 
 		var visit = VisitMember(Const.GuildRank.Owner);
+		Assert.Equal(9001, ((VisitSceneModel)visit.StackItem.Model).Profile.Id);
 		Assert.False(GuildHomeTests.Child(visit, "_guildDropdown").activeSelf);
 		Assert.False(GuildHomeTests.Child(visit, "_guildKickButton").activeSelf);
 	}

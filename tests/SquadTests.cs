@@ -190,6 +190,46 @@ public class ResearchTests : RosterTest
 		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
 	}
 
+	/// <summary>The research tree as the research menu's tree button opens it.</summary>
+	static ResearchTreeSceneController OpenTree()
+	{
+		SceneRouter.ToResearch();
+		TopView<ResearchSceneController>().buttonContainer.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
+		return TopView<ResearchTreeSceneController>();
+	}
+
+	static TreeCell Cell(int researchId)
+	{
+		return UnityEngine.Object.FindObjectsOfType<TreeCell>().Single(c => c.Research.Id == researchId);
+	}
+
+	[Fact]
+	public void AResearchWhoseTimeHasPassedIsCompleteAtTheNextLoginAndItsCommanderFree()
+	{
+		LogInToHome();
+		// A player past the tutorial (the debug console's ct, which logs in again), for whom research is open.
+		Assert.True(KGFConsole.ExecuteCommand("ct"));
+		Engine.Run(3000, () => Engine.LoadedScenes.Count(n => n == "HomeScene") == 2, 2);
+		OpenTree();
+		// Research 1 (2 hours), tapped twice, gets the new player's commander 4 from the roster.
+		Cell(1).OnClick();
+		Cell(1).OnClick();
+		TopView<RosterSelectionSceneController>();
+		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 4).SelectCharacter();
+		TopView<ResearchAssignPopupController>().OnAssignClick();
+		TopView<ResearchTreeSceneController>();
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
+
+		// Two hours on, the next login finds it complete: the tree shows it so, research 2 after it open, commander 4 free.
+		server.MoveClock(System.TimeSpan.FromHours(2));
+		LogInToHome();
+		OpenTree();
+		Assert.True(Cell(1).Completed);
+		Assert.True(Cell(2).IsUnlocked);
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(1));
+		Assert.Equal(new[] { 1 }, Gamer.Research.CompleteItems);
+	}
+
 	[Fact]
 	public void ALockedResearchIsRefused()
 	{

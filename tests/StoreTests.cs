@@ -26,21 +26,63 @@ public class StoreTests : GameServerTest, IDisposable
 	{
 		LogInToHome();
 		int gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
-		BankTestHook.Bundles.Add(new VCBundle("bundle.starter", 500, "Starter bundle", "4.99"));
-
-		// As MainHeader.OnCurrencyClick opens it, then its bundle tab.
-		CurrencyPopupManager.Show();
-		var store = TopView<CurrencyPopupController>(true);
-		store.OnBundleClick();
-		Engine.Run(200, () => UnityEngine.Object.FindObjectOfType<BundleShopCell>() != null, 2);
-		UnityEngine.Object.FindObjectOfType<BundleShopCell>().OnInfoClick();
-		TopView<BundleDetailPopupController>(true).OnPurchaseClick();
-		Engine.Run(200, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		BuyTheStarterBundle();
 
 		Assert.IsType<CurrencyPopupModel>(Singleton<MVPStack>.Instance.Peek().Model);
 		Assert.Null(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
+		Assert.Null(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["shopItemPurchases"]);
 		Assert.Equal(0, SuperNovaModelManager.Instance.Get<ASCBalance>()?.Balance ?? 0);
 		Assert.Equal(gold, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
+	}
+
+	/// <summary>The store as MainHeader.OnCurrencyClick opens it, on its bundle tab.</summary>
+	static CurrencyPopupController OpenBundles()
+	{
+		CurrencyPopupManager.Show();
+		var store = TopView<CurrencyPopupController>(true);
+		store.OnBundleClick();
+		Engine.Run(200, () => UnityEngine.Object.FindObjectOfType<BundleShopCell>() != null || GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf, 2);
+		return store;
+	}
+
+	/// <summary>The starter bundle's cell on the store's bundle tab, its details, and their purchase button.</summary>
+	static void BuyTheStarterBundle()
+	{
+		OpenBundles();
+		UnityEngine.Object.FindObjectOfType<BundleShopCell>().OnInfoClick();
+		TopView<BundleDetailPopupController>(true).OnPurchaseClick();
+		Engine.Run(200, () => Singleton<MVPStack>.Instance.Peek().Model is CurrencyPopupModel && !Singleton<MVPStack>.Instance.IsLoading, 2);
+	}
+
+	[Fact]
+	public void TheStoreListsTheProductsTheMasterDataSells()
+	{
+		LogInToHome();
+		var store = OpenBundles();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
+		store.OnSigilClick();
+		var sigils = ((CurrencyPopupModel)store.StackItem.Model).SigilItems;
+		Assert.Equal(new[] { ("sigils.small", "0.99") }, sigils.Select(b => (b.sku, b.displayPrice)));
+	}
+
+	[Fact]
+	public void TheStarterBundleBoughtOnceGivesItsContentsAndIsNotSoldAgain()
+	{
+		LogInToHome();
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
+		// The test's own store answer pays.
+		BankTestHook.PurchaseAnswer = bundle => null;
+		BuyTheStarterBundle();
+		var player = server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString());
+		Assert.Equal(500, (int)player["asc"]);
+		Assert.Equal(1, (int)player["gamer"]["shopItemPurchases"]["500"]);
+
+		// At the next login the contents (master Reward rows under shop item 500) are the gamer's and the bundle is sold out.
+		LogInToHome();
+		Assert.Equal(potions + 10, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1));
+		var store = OpenBundles();
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
+		Assert.True(GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf);
 	}
 
 	[Fact]

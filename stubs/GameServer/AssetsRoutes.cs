@@ -4,9 +4,10 @@
 // written from it by the game's own ABLib classes, gzipped, and a bundle file is a placeholder
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
 // /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
-// last claimed before today (UTC): the day goes up by one and the campaign's reward of that day
+// last claimed before today (UTC, on the server's clock): the day goes up by one and the campaign's reward of that day
 // (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift; past
-// the calendar's last day nothing more is claimed.
+// the calendar's last day nothing more is claimed. The refresh also completes the research whose time
+// has passed (SquadRoutes.CompleteResearch).
 using System;
 using System.IO;
 using System.Linq;
@@ -29,7 +30,7 @@ namespace GameServer
 				var gamer = (JObject)player["gamer"];
 				var bonuses = (JObject)(gamer["dailyBonuses"] ?? (gamer["dailyBonuses"] = new JObject()));
 				var master = s.Data("master.json");
-				long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+				long today = s.Now.ToUnixTimeSeconds() / 86400;
 				var results = new JArray();
 				var gifts = new JArray();
 				var changed = new JObject { ["id"] = gamer["id"] };
@@ -57,6 +58,7 @@ namespace GameServer
 					}
 				}
 				changed["dailyBonuses"] = bonuses.DeepClone();
+				SquadRoutes.CompleteResearch(s, gamer, changed);
 				return LocalGameServer.Result(new JObject
 				{
 					["gamerSync"] = player["gamerSync"],

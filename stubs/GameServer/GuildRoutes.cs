@@ -126,14 +126,17 @@ namespace GameServer
 			});
 			s.Route("GET /gamer/profile", (user, request, body) =>
 			{
-				// A gamer seen by this server (the user, or a guild member who made a request).
+				// A gamer seen by this server (the user, or a guild member who made a request), or a member
+				// of a guild of the data, who has their member name and no squads.
 				GamerGuild(user);
 				string other;
-				if (!users.TryGetValue(long.Parse(request.QueryString["gamerId"] ?? "0"), out other))
+				long id = long.Parse(request.QueryString["gamerId"] ?? "0");
+				JToken gamer = users.TryGetValue(id, out other) ? server.Player(other)["gamer"]
+					: Guilds().Any(g => g["members"].Any(m => (long)m == id)) ? new JObject { ["id"] = id, ["nickname"] = MemberOf(id)["name"] } : null;
+				if (gamer == null)
 				{
 					return Fail(0, "no such gamer");
 				}
-				var gamer = server.Player(other)["gamer"];
 				var options = JObject.Parse(Uri.UnescapeDataString(request.QueryString["options"] ?? "{}"));
 				var profile = new JObject { ["id"] = gamer["id"], ["nickname"] = gamer["nickname"] };
 				// The asked-for decks, each the list of its commanders (null for an empty position).

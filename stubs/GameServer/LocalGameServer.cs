@@ -116,6 +116,20 @@ namespace GameServer
 			player["asc"] = balance - price;
 		}
 
+		/// <summary>The server's clock: the machine's, moved on by what a test adds (MoveClock); replies carry it as their timestamp.</summary>
+		public DateTimeOffset Now
+		{
+			get { return DateTimeOffset.UtcNow + clockMoved; }
+		}
+
+		TimeSpan clockMoved;
+
+		/// <summary>Moves the server's clock on, as time passing between two sessions does.</summary>
+		public void MoveClock(TimeSpan by)
+		{
+			clockMoved += by;
+		}
+
 		/// <summary>The master data version clients must send; another one is answered 409.</summary>
 		public int MasterDataVersion { get; set; }
 
@@ -329,7 +343,7 @@ namespace GameServer
 			return new JObject { ["result"] = result };
 		}
 
-		static void Reply(HttpListenerContext context, int status, JObject body)
+		void Reply(HttpListenerContext context, int status, JObject body)
 		{
 			if (status == 200)
 			{
@@ -338,7 +352,7 @@ namespace GameServer
 				{
 					body["success"] = body["errorCode"] == null;
 				}
-				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				body["timestamp"] = Now.ToUnixTimeSeconds();
 			}
 			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
 			context.Response.StatusCode = status;

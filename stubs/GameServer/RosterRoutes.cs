@@ -47,8 +47,13 @@ namespace GameServer
 				{
 					throw new ServerError(400, 3003, "already absolved");
 				}
+				// A commander without a soul in the master data can't be absolved; nothing is changed.
+				int soulId = (int?)rule["EvolveSoulId"] ?? 0;
+				if (soulId == 0)
+				{
+					throw new ServerError(400, 3004, "this commander has no soul to absolve into");
+				}
 				character["absolved"] = true;
-				int soulId = (int)rule["EvolveSoulId"];
 				JObject soul = AddEquipment(gamer, "souls", soulId);
 				JObject reply = Updated(gamer, new JObject
 				{

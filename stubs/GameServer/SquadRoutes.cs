@@ -2,7 +2,8 @@
 // kept in the player's state by slot id, and the squads of one mode (/gamer/setDecks, as
 // SquadModel.SaveDecks sends them) kept as the player's deck maps ({"0": {"chars": [...]}}), and
 // research (/research/assign, /research/remove): a commander works on an unlocked research of the
-// master data (data/master.json "Research") until its Duration (hours) has passed. Items
+// master data (data/master.json "Research") until its Duration (hours) has passed on the server's clock;
+// the next read of the gamer (the login's /gamer/refresh) then finds it complete (CompleteResearch). Items
 // (data/squad.json): /item/useSPItem spends one boost item of the running strategy-point event
 // (the client names none) and counts it in the gamer's event; /item/usePermanenceItem spends one
 // permanence item on a commander of the event, whose event state (HP, cooldown) starts afresh.
@@ -91,7 +92,7 @@ namespace GameServer
 				{
 					["id"] = researchId,
 					["assignedCharacter"] = characterId,
-					["completeTime"] = System.DateTime.UtcNow.AddHours((double)research["Duration"]),
+					["completeTime"] = s.Now.UtcDateTime.AddHours((double)research["Duration"]),
 					["savedProgression"] = 0,
 				};
 				changed[researchId.ToString()] = items[researchId.ToString()].DeepClone();
@@ -168,6 +169,31 @@ namespace GameServer
 		static JObject Child(JObject parent, string name)
 		{
 			return (JObject)(parent[name] ?? (parent[name] = new JObject()));
+		}
+
+		/// <summary>
+		/// Moves each research whose complete time has passed into the gamer's complete ones, which frees
+		/// its commander; the change goes into changed (the Gamer patch of the reply).
+		/// </summary>
+		internal static void CompleteResearch(LocalGameServer s, JObject gamer, JObject changed)
+		{
+			var state = Research(gamer);
+			var done = ((JObject)state["progressingItems"]).Properties().Where(p => (int)p.Value["assignedCharacter"] != 0 && (System.DateTime)p.Value["completeTime"] <= s.Now.UtcDateTime).ToList();
+			if (done.Count == 0)
+			{
+				return;
+			}
+			var removed = new JObject();
+			foreach (var item in done)
+			{
+				item.Remove();
+				removed[item.Name] = null;
+				if (!state["completeItems"].Any(id => (string)id == item.Name))
+				{
+					((JArray)state["completeItems"]).Add(int.Parse(item.Name));
+				}
+			}
+			changed["research"] = new JObject { ["completeItems"] = state["completeItems"].DeepClone(), ["progressingItems"] = removed };
 		}
 
 		static JObject Research(JObject gamer)

@@ -1,9 +1,9 @@
 // Stand-in for the SELLEVAN SDK's billing (SELLEVAN.Bank, SELLEVAN.Bank.Datastore): the virtual-currency
 // bundles on sale (VCBundle), the player's wallet (Wallet) and the bundle catalogue (BankDatastore).
 // The wallet is the game server's premium-currency ledger, read through the SDK web channel
-// (/bank/wallet). There is no store on this machine, so it answers unpaid: the catalogue is empty and a
-// purchase ends as cancelled. Only a test's own BankTestHook answer pays, crediting the ledger
-// (/bank/credit).
+// (/bank/wallet). The catalogue is the products the server sells (/bank/bundles: the master data's shop
+// item SKUs at their store prices). There is no store on this machine, so it answers unpaid: a purchase
+// ends as cancelled. Only a test's own BankTestHook answer pays, crediting the ledger (/bank/credit).
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -45,7 +45,7 @@ namespace SELLEVAN.Bank
 				}
 				return;
 			}
-			SDKWebUtil.ExecuteNow("POST", "/bank/credit", new Dictionary<string, object> { { "amount", value } }, new Wallet.Reply(onDone));
+			SDKWebUtil.ExecuteNow("POST", "/bank/credit", new Dictionary<string, object> { { "amount", value }, { "sku", sku } }, new Wallet.Reply(onDone));
 		}
 	}
 
@@ -94,21 +94,16 @@ namespace SELLEVAN.Bank
 	}
 
 	/// <summary>
-	/// For tests only: what the billing stand-in answers. By default nothing is on sale and a purchase
-	/// is cancelled.
+	/// For tests only: what the billing stand-in answers. By default a purchase is cancelled.
 	/// </summary>
 	public static class BankTestHook
 	{
-		/// <summary>Bundles the catalogue lists.</summary>
-		public static readonly List<VCBundle> Bundles = new List<VCBundle>();
-
 		/// <summary>Answer to a purchase: null error means paid. Null hook means the default (cancelled).</summary>
 		public static Func<VCBundle, SELLEVANError> PurchaseAnswer;
 
 		/// <summary>Back to unpaid.</summary>
 		public static void Reset()
 		{
-			Bundles.Clear();
 			PurchaseAnswer = null;
 		}
 	}
@@ -119,12 +114,41 @@ namespace SELLEVAN.Bank.Datastore
 	/// <summary>The store's catalogue of bundles.</summary>
 	public static class BankDatastore
 	{
-		/// <summary>Fetches the bundles on sale; onDone gets the list (a copy), or an error.</summary>
+		/// <summary>Fetches the bundles on sale from the server; onDone gets the list, or an error.</summary>
 		public static void GetBundles(Action<List<VCBundle>, SELLEVANError> onDone)
 		{
-			if (onDone != null)
+			SDKWebUtil.ExecuteNow("GET", "/bank/bundles", null, new Reply(onDone));
+		}
+
+		/// <summary>A catalogue reply of the SDK web channel ({"bundles": [...]}) handed on as bundles.</summary>
+		class Reply : SELLEVAN.Internal.Web.SDKWebCallbackHandler
+		{
+			readonly Action<List<VCBundle>, SELLEVANError> onDone;
+
+			internal Reply(Action<List<VCBundle>, SELLEVANError> onDone)
 			{
-				onDone(new List<VCBundle>(BankTestHook.Bundles), null);
+				this.onDone = onDone;
+			}
+
+			public void onSuccess(string message)
+			{
+				var bundles = new List<VCBundle>();
+				foreach (var b in Newtonsoft.Json.Linq.JObject.Parse(message)["bundles"])
+				{
+					bundles.Add(new VCBundle((string)b["sku"], (int)b["value"], (string)b["detail"], (string)b["displayPrice"]));
+				}
+				if (onDone != null)
+				{
+					onDone(bundles, null);
+				}
+			}
+
+			public void onFailure(string message)
+			{
+				if (onDone != null)
+				{
+					onDone(null, new SELLEVANError(SELLEVANError.ErrorType.NETWORK, 0, message));
+				}
 			}
 		}
 	}
