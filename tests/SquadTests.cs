@@ -27,7 +27,7 @@ public class SquadSceneTests : RosterTest
 		var controller = OpenSquadScene();
 		// Before the auto-select tutorial step the squads are filled at once and saved.
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1)), 2);
 		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
 		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
 		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
@@ -39,7 +39,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		// As the squad scene's favorites button opens the presets: slot 0 saves the squads.
 		var sceneModel = new SquadSceneModel { squadModel = SquadModel.FromGamer };
 		var presets = new SquadPresetsSceneModel(sceneModel);
@@ -64,7 +64,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		controller.OnFavoritesClick();
 		TopView<SquadPresetsSceneController>();
 		// The table's first row (the prefab it instantiates from has no row set up).
@@ -91,7 +91,7 @@ public class SquadSceneTests : RosterTest
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
 		controller.AutoSetDeck();
-		Engine.Run(2000, () => Gamer.Decks.IsCharacterInDeck(1), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		// The scene's two squads of five slots, as its prefab holds them.
 		var squads = new SquadInitializer[2];
 		for (int i = 0; i < squads.Length; i++)
@@ -186,8 +186,48 @@ public class ResearchTests : RosterTest
 		TopView<RosterSelectionSceneController>();
 		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 1).SelectCharacter();
 		TopView<ResearchAssignPopupController>().OnAssignClick();
-		Engine.Run(2000, () => ThriftMasterData.Research.GetAssignedCommander(1) == 1, 2);
+		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 1), 2);
 		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+	}
+
+	/// <summary>The research tree as the research menu's tree button opens it.</summary>
+	static ResearchTreeSceneController OpenTree()
+	{
+		SceneRouter.ToResearch();
+		TopView<ResearchSceneController>().buttonContainer.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
+		return TopView<ResearchTreeSceneController>();
+	}
+
+	static TreeCell Cell(int researchId)
+	{
+		return UnityEngine.Object.FindObjectsOfType<TreeCell>().Single(c => c.Research.Id == researchId);
+	}
+
+	[Fact]
+	public void AResearchWhoseTimeHasPassedIsCompleteAtTheNextLoginAndItsCommanderFree()
+	{
+		LogInToHome();
+		// A player past the tutorial (the debug console's ct, which logs in again), for whom research is open.
+		Assert.True(KGFConsole.ExecuteCommand("ct"));
+		Engine.Run(3000, () => Engine.LoadedScenes.Count(n => n == "HomeScene") == 2, 2);
+		OpenTree();
+		// Research 1 (2 hours), tapped twice, gets the new player's commander 4 from the roster.
+		Cell(1).OnClick();
+		Cell(1).OnClick();
+		TopView<RosterSelectionSceneController>();
+		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 4).SelectCharacter();
+		TopView<ResearchAssignPopupController>().OnAssignClick();
+		TopView<ResearchTreeSceneController>();
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
+
+		// Two hours on, the next login finds it complete: the tree shows it so, research 2 after it open, commander 4 free.
+		server.MoveClock(System.TimeSpan.FromHours(2));
+		LogInToHome();
+		OpenTree();
+		Assert.True(Cell(1).Completed);
+		Assert.True(Cell(2).IsUnlocked);
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(1));
+		Assert.Equal(new[] { 1 }, Gamer.Research.CompleteItems);
 	}
 
 	[Fact]
