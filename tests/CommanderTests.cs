@@ -353,18 +353,23 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
-	public void AbsolvingACommanderWithoutASoulIsRefusedAndLeavesItUnabsolved()
+	public void TheNewPlayersCommanderTrainedToItsCapIsAbsolvedForItsSoul()
 	{
-		// The new player's commander 4 is at its maximum (level 1 of 1) and has no EvolveSoulId in the master data.
+		// The new player's commander 4 (MaxAsc 0) trained on the details screen to its level cap 5, then absolved for its EvolveSoulId 7.
 		LogInToHome();
 		var details = OpenDetailsFromRoster(4);
+		// The train button held: it counts up the four levels to the cap, sent at its release.
+		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
+		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
+		train.OnPointerDown(null);
+		Engine.Run(2000, () => (int)CampaignTests.Get(details.levelupController, "levelUpCount") == 4, 2);
+		train.OnPointerUp(null);
+		Engine.Run(2000, Settled(() => DetailModel(details).CurrentCharacter.Level == 5), 2);
 		details.evolveController.OnAbsolveEvolveClick();
-		var confirm = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		confirm.OnRightButton();
-		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() is Popup popup && popup != confirm.StackItem, 2);
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		Assert.Null(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"]["4"]["absolved"]);
-		Assert.False(Gamer.Characters["4"].Absolved);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(3000, Settled(() => Gamer.Characters["4"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 7)), 2);
+		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
+		Assert.Equal(3000, Gamer.Gold);
 	}
 
 	[Fact]

@@ -28,12 +28,6 @@ public class GachaTests : GameServerTest
 		return spin;
 	}
 
-	/// <summary>Pact tickets (item 5) in the server's and the client's gamer alike.</summary>
-	void GiveTickets(int quantity)
-	{
-		PlayerGamer()["items"] = new JObject { ["5"] = new JObject { ["itemId"] = 5, ["quantity"] = quantity } };
-		SuperNovaModelManager.Instance.Get<Gamer>().Items["5"] = new Gamer.Item { ItemId = 5, Quantity = quantity };
-	}
 
 	/// <summary>Gacha 1 opened as SceneRouter.ToGachaScene routes it (its list kept under it).</summary>
 	static GachaSceneController OpenGacha()
@@ -109,7 +103,8 @@ public class GachaTests : GameServerTest
 	public void GachaRouteOpensTheListAndTheGachaWhoseTicketPactSpinsIntoTheResultsScene()
 	{
 		LogInToHome();
-		GiveTickets(1);
+		// The inbox's pact ticket.
+		ClaimTheGifts();
 		SpinThroughTheScreens();
 	}
 
@@ -118,7 +113,7 @@ public class GachaTests : GameServerTest
 		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
 		var gacha = OpenGacha();
 		// The list is kept under the gacha as history (shown on back), the gacha is on top.
-		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(3).ToArray());
+		Assert.Equal("GachaScene", Engine.LoadedScenes.Last());
 		Assert.Equal(2, stack.Depth);
 
 		gacha.OnItemSelected(Offer(gacha, 12));
@@ -149,17 +144,32 @@ public class GachaTests : GameServerTest
 	public void TicketPactKeysItsCommandersAsTheRosterDoesAndPaysADuplicatesDismissGold()
 	{
 		LogInToHome();
-		GiveTickets(1);
+		// The inbox's lancer (101) and pact ticket.
+		ClaimTheGifts();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		var gacha = OpenGacha();
 		gacha.OnItemSelected(Offer(gacha, 12));
 		TopView<EventCutinPopupController>();
 
-		// Two draws of commanders 1 and 2 (MaxAsc 0) beside the squad's three: a second of the same one is dismissed for its DismissGold.
+		// Two draws of the lancer (MaxAsc 1) the inbox gave: the first ascends it, the second, past its MaxAsc, is dismissed for its DismissGold.
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().Characters["101"].Ascension == 1), 2);
 		var characters = (JObject)PlayerGamer()["characters"];
 		Assert.All(characters.Properties(), p => Assert.Equal(p.Name, (string)p.Value["characterId"]));
 		Assert.Equal(characters.Properties().Select(p => p.Name).OrderBy(k => k), SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.OrderBy(k => k));
-		Assert.Equal(gold + (5 - characters.Count) * 50, (long)PlayerGamer()["gold"]);
+		Assert.Equal(1, (int)characters["101"]["ascension"]);
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Characters["101"].Ascension);
+		Assert.Equal(gold + 100, (long)PlayerGamer()["gold"]);
+	}
+
+	[Fact]
+	public void TheCommandersInGachaButtonListsTheGachasCommandersWithItsFeaturedOne()
+	{
+		LogInToHome();
+		OpenGacha().OnShowCharactersInGacha();
+		var collection = (GachaListCollectionModel)TopView<CollectionSceneController>().StackItem.Model;
+		Assert.Equal(new[] { 1, 2, 101 }, new[] { 1, 2, 4, 101, 102 }.Where(id => collection.GetCollectionState(id) == Const.CharacterCollectionState.Collected));
+		Assert.True(collection.IsFeatured(101));
+		Assert.False(collection.IsFeatured(1));
 	}
 
 	[Fact]

@@ -112,6 +112,21 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player claims the gift inbox's gifts (SceneRouter.ToGift, Claim All): commander 101, a
+	/// soul, gear, items and a pact ticket; then goes back home.
+	/// </summary>
+	protected static void ClaimTheGifts()
+	{
+		SceneRouter.ToGift();
+		TopView<GiftSceneController>();
+		Engine.Run(500, () => UnityEngine.Object.FindObjectsOfType<GiftCell>().Length > 0, 2);
+		UnityEngine.Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
+		Engine.Run(2000, Settled(() => UnityEngine.Object.FindObjectsOfType<GiftCell>().Length == 0), 2);
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+	}
+
+	/// <summary>
 	/// until, asked only once no request is in flight: SupernovaRequest applies a reply's patch to
 	/// the model store on the network thread, and BBRequest clears its flag in the reply's
 	/// main-thread callback, after the patch. A predicate that reads the model store waits so.

@@ -10,7 +10,6 @@ public class GiftTests : GameServerTest
 	/// <summary>The gift inbox as SceneRouter.ToGift opens it, once its cells are listed.</summary>
 	GiftCell[] OpenGiftInbox(int cells)
 	{
-		LogInToHome();
 		SceneRouter.ToGift();
 		TopView<GiftSceneController>();
 		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == cells, 2);
@@ -20,7 +19,8 @@ public class GiftTests : GameServerTest
 	[Fact]
 	public void TheInboxShowsEachGiftAndItsClaimsGiveThemToTheGamer()
 	{
-		var cells = OpenGiftInbox(10);
+		LogInToHome();
+		var cells = OpenGiftInbox(11);
 		Assert.Equal(new[] { "Potion x3", "Potion x2" }, cells.Take(2).Select(c => Field<Text>(c, "titleLabel").text));
 		// The soul (rarity 1) and the blade (rarity 2) show their rarity's background.
 		Assert.Contains(cells[3].GetComponentsInChildren<Transform>(true), t => t.name == "rarity_bg1(Clone)");
@@ -32,7 +32,7 @@ public class GiftTests : GameServerTest
 
 		// The soul cell's claim button claims it alone.
 		cells[3].OnClaimClick();
-		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 9, 2);
+		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 10, 2);
 		Assert.Equal(7, Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Souls.Values).Id);
 		Assert.DoesNotContain(Object.FindObjectsOfType<GiftCell>(), c => c.Gift.productType == Const.ProductType.Soul);
 
@@ -46,13 +46,33 @@ public class GiftTests : GameServerTest
 		// The blade and the armory's ten swords; the iron and the three permanence items.
 		Assert.Equal(new[] { 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, gamer.Gear.Values.Select(g => g.Id).OrderByDescending(id => id).ToArray());
 		Assert.Equal((4, 1, 1, 1), (gamer.ItemBalance(301), gamer.ItemBalance(9), gamer.ItemBalance(10), gamer.ItemBalance(11)));
+		Assert.Equal(1, gamer.ItemBalance(5));
 	}
 
 	[Fact]
 	public void AGiftThatDoesNotFitTheRosterStaysInTheInbox()
 	{
-		OpenGiftInbox(10);
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["maxCharacters"] = 0;
+		LogInToHome();
+		// The roster's five slots filled by play: the squad's three, commander 3 persuaded in
+		// region 1, and the new commander of a premium pact paid by the region's reward.
+		CampaignServerTests.ClearRegion1();
+		SceneRouter.ToGachaScene(1);
+		var gacha = TopView<GachaSceneController>();
+		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 11));
+		Engine.Run(3000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().Characters.Count == 5), 2);
+		// The draw's cut-in ends at a tap; Next leaves the results (the rating prompt asked later).
+		TopView<EventCutinPopupController>();
+		var result = Object.FindObjectOfType<GachaResultSceneController>();
+		Engine.Run(2000, () =>
+		{
+			foreach (var shown in Object.FindObjectsOfType<EventCutinPopupController>())
+				shown.OnNext();
+			return !result.overlay.activeSelf;
+		}, 2);
+		result.OnNextClick();
+		TopView<RateAppPopupController>().OnAskLaterClicked();
+		TopView<GachaSceneController>();
+		OpenGiftInbox(11);
 		Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
 		Engine.Run(2000, () => Object.FindObjectsOfType<GiftCell>().Length == 1, 2);
 
