@@ -157,6 +157,8 @@ public static class SceneTable
 		// The commander details' equipment slots (the shipped commanders have 2; a slot past a
 		// commander's count is hidden).
 		Serialized<CommanderEquipmentController>(equipment => Set(equipment, "equipments", Slots<EquipmentSlot>(equipment, "equipment", 4)));
+		// The story dialog's choice buttons, one a choice text of a cut-in (ChoiceText1 to 3).
+		Serialized<DialogCutinPopupSceneController>(dialog => Set(dialog, "choiceButtons", Slots<DialogCutinChoiceButton>(dialog, "choice", 3)));
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));

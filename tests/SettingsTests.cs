@@ -137,10 +137,7 @@ public class SettingsTests : GameServerTest
 		var model = ShowDialog(10, queue, null);
 		Assert.Equal("Well met, Commander", model.CurrentCutinDialog);
 
-		// DialogCutinPopupSceneController.MakeChoice
-		bool answered = false;
-		model.MakeDialogChoice(1, () => answered = true);
-		Engine.Run(2000, () => answered, 2);
+		CampaignServerTests.TapChoice(Object.FindObjectOfType<DialogCutinPopupSceneController>(), 1);
 
 		Assert.Equal(new[] { 1, 5 }, model.Cutins.Select(c => c.Id).ToArray());
 		Assert.Equal(5, model.CurrentCutin.Id);
