@@ -117,6 +117,24 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
+	public void ThePvpMenuShowsTheLiveEventsCellsAndTheLeaguesWhoseTapOpensTheLeagueList()
+	{
+		LogInToHome();
+		// As the home's PvP button opens the menu: its cells come from the CDN.
+		MVPStack.Instance.Push(new Scene(SceneName.PvpMenuScene));
+		TopView<PvpMenuSceneController>();
+		Func<PvpMenuCell, EventStatus.Event> evt = c => (EventStatus.Event)typeof(PvpMenuCell).GetField("evt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<PvpMenuCell>().Length == 3, 2);
+		var cells = UnityEngine.Object.FindObjectsOfType<PvpMenuCell>();
+		// The login's live PvP events (guild war, spring cup), then the league.
+		Assert.Equal(new int?[] { null, 60, 61 }, cells.Select(c => evt(c)?.Id).OrderBy(id => id).ToArray());
+
+		cells.Single(c => evt(c) == null).OnCellClick();
+		UnityEngine.Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.PvpListScene && !MVPStack.Instance.IsLoading, 2);
+		Assert.Equal(SceneName.PvpListScene, MVPStack.Instance.CurrentScene);
+	}
+
+	[Fact]
 	public void ALeagueChosenFromTheListMatchesOverTheBusOnTheMatchingScreenAndGoesToTheBattle()
 	{
 		LogInToHome();

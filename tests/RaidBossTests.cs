@@ -23,6 +23,8 @@ public class RaidBossTests : GameServerTest
 	RaidBossListSceneController OpenList()
 	{
 		LogInToHome();
+		// The login's event status carries the live raid event, which the home's raid button needs.
+		Assert.Equal(50, EventStatus.GetCurrentRaidEvent().Id);
 		Refresh();
 		Object.FindObjectOfType<RaidBossUIListController>().OnClick();
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossListSceneController>() != null, 2);
@@ -200,15 +202,10 @@ public class RaidBossTests : GameServerTest
 		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
 	}
 
-	/// <summary>The pre-battle screen of a boss, as the list's attack button opens it; each of the player's raid squads has a leader.</summary>
+	/// <summary>The pre-battle screen of a boss, as the list's attack button opens it; the new player's three raid squads each have a leader.</summary>
 	RaidBossPreBattleSceneController OpenPreBattle(string bossId)
 	{
 		var list = OpenList();
-		// The player owns commanders 1 to 3 and leads a raid squad with each, as the squad screen saves them.
-		var state = (JObject)server.Player(User)["gamer"];
-		state.Merge(JObject.Parse("{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 }, '3': { characterId: 3, levelMax: 1 } }, "
-			+ "raidDecks: { '0': { chars: [1] }, '1': { chars: [2] }, '2': { chars: [3] } } }"));
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
 		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
@@ -221,6 +218,7 @@ public class RaidBossTests : GameServerTest
 	{
 		var preBattle = OpenPreBattle("rb2");
 		Assert.Equal(SceneName.RaidBossPreBattleScene, MVPStack.Instance.CurrentScene);
+		Assert.True(Field<bool>(preBattle, "isDeckReady"));
 		preBattle.OnFight2();
 		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.BattleScene, 2);
 

@@ -56,6 +56,23 @@ public class SceneTransitionTests : GameServerTest
 	}
 
 	[Fact]
+	public void FacebookFromTheMoreMenuTriesTheAppLinkThenOpensThePageWhenNoAppTookIt()
+	{
+		LogInToHome();
+		var more = Object.FindObjectOfType<MoreMenuController>();
+		more.SendMessage("OnClick");
+		// The menu's Facebook button, an NGUI button calling the menu as its prefab wires it.
+		var facebook = new GameObject("facebook_button").AddComponent<UIButton>();
+		facebook.onClick.Add(new EventDelegate(more.OnFacebookClick));
+		facebook.SendMessage("OnClick");
+		// The app link first; no app left the game within a second, so the page after it.
+		var keys = Data("master.json")["KeyValue"];
+		System.Func<string, string> value = key => (string)keys.Single(k => (string)k["Key"] == key)["Value"];
+		Engine.Run(200, () => Application.OpenedUrls.Count == 2);
+		Assert.Equal(new[] { value("facebook_app_link"), value("facebook_url") }, Application.OpenedUrls);
+	}
+
+	[Fact]
 	public void EventsButtonWithoutALiveEventReplacesTheSceneWithThePlainRegionList()
 	{
 		LogInToHome();

@@ -256,19 +256,21 @@ public class SettingsTests : GameServerTest
 	}
 
 	[Fact]
-	public void TipsButtonOpensItsGuidancePagesAndHidesWithoutThem()
+	public void TheRostersTipsButtonOpensItsGuidancePagesAndHidesForAKeyWithoutThem()
 	{
 		LogInToHome();
-		var tips = new GameObject("TipsButton").AddComponent<TipsButton>();
+		SceneRouter.ToRosterSelectionScene();
+		var tips = TopView<RosterSelectionSceneController>().tipsButton;
 
-		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[\"pvp_rules\", \"pvp_rewards\"]");
+		// The roster's key, commander_roster_help, lists its guide pages in the master data.
 		Assert.True(tips.gameObject.activeSelf);
 		tips.OnClick();
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		var model = (GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model;
-		Assert.Equal(new[] { "pvp_rules", "pvp_rewards" }, model.TemplateIds);
+		Assert.Equal(new[] { "guide_roster" }, model.TemplateIds);
 
-		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[]");
+		// The equipment-assign roster's key has no row: the button hides.
+		tips.SetInfoSource("equipment_commander_help");
 		Assert.False(tips.gameObject.activeSelf);
 	}
 }

@@ -9,6 +9,7 @@ using BridaFen.TournamentModule.Model;
 using BridaFen.TournamentModule.UI;
 using BridaFen.TournamentModule;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PubNubMessaging.Core;
 using TournamentWrapper;
 using UnityEngine.UI;
@@ -79,11 +80,43 @@ public class TournamentTests : GameServerTest
 		}
 	}
 
+	[Fact]
+	public void TheGoldZonesPremiumFeeOpensTheStoreWhenShortAndIsChargedOnRegistering()
+	{
+		try
+		{
+			var panel = ChooseAZone("Gold");
+			var zones = (TournamentZoneSelectionController)panel("_zoneController");
+			// No premium currency for the fee of 50: the store opens instead, and nothing is registered.
+			zones.OnZoneConfirmed();
+			var store = TopView<CurrencyPopupController>(true);
+			Assert.Null(Player["tournamentEntries"]?["t-spring"]);
+			store.Close();
+
+			BuyPremium(50);
+			ASCBalance.SyncBalance(false);
+			Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>().Balance == 50, 2);
+			zones.OnZoneConfirmed();
+			Engine.Run(2000, () => panel("_registeredInfoController").gameObject.activeSelf, 2);
+			Assert.Equal("z-gold", (string)Player["tournamentEntries"]["t-spring"]["zoneId"]);
+			Assert.Equal(0, (int)Player["asc"]);
+		}
+		finally
+		{
+			ForgetTheMatch();
+		}
+	}
+
+	JObject Player
+	{
+		get { return server.Player(SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0]); }
+	}
+
 	/// <summary>
-	/// As a player past the PvP tutorial: the tournament screen's intro button, the first zone's
-	/// toggle, then the register button; gives the screen's panels by name.
+	/// As a player past the PvP tutorial: the tournament screen's intro button, then the named zone's
+	/// toggle; gives the screen's panels by name.
 	/// </summary>
-	Func<string, MonoBehaviour> RegisterThroughTheTournamentScreen()
+	Func<string, MonoBehaviour> ChooseAZone(string zone)
 	{
 		ForgetTheMatch();
 		LogInToHome();
@@ -95,7 +128,15 @@ public class TournamentTests : GameServerTest
 		Assert.Equal((true, false), (panel("_registrationController").gameObject.activeSelf, panel("_registeredInfoController").gameObject.activeSelf));
 		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
 		screen.ShowZoneSelector();
-		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().First().OnZoneSelected();
+		var nameField = typeof(TournamentZoneListItem).GetField("_name", BindingFlags.NonPublic | BindingFlags.Instance);
+		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().Single(z => ((Text)nameField.GetValue(z)).text == zone).OnZoneSelected();
+		return panel;
+	}
+
+	/// <summary>The free Bronze zone chosen, then the register button.</summary>
+	Func<string, MonoBehaviour> RegisterThroughTheTournamentScreen()
+	{
+		var panel = ChooseAZone("Bronze");
 		((TournamentZoneSelectionController)panel("_zoneController")).OnZoneConfirmed();
 		Engine.Run(2000, () => panel("_registeredInfoController").gameObject.activeSelf, 2);
 		return panel;

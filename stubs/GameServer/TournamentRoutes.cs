@@ -6,7 +6,8 @@ using Newtonsoft.Json.Linq;
 namespace GameServer
 {
 	/// <summary>
-	/// Tournaments (data/tournament.json): the tournament and its zones, registering in a zone,
+	/// Tournaments (data/tournament.json): the tournament and its zones, registering in a zone (its
+	/// premium-currency fee charged),
 	/// the registered player's next match (against the data's opponent) and their bracket; and
 	/// the game's own sign-up for a tournament event. Registration lives in the player's state.
 	/// </summary>
@@ -42,6 +43,11 @@ namespace GameServer
 				if (entries[tournamentId] != null)
 				{
 					return Fail(AlreadyRegistered, "already registered");
+				}
+				var zone = tournament["zones"].First(z => (string)z["id"] == zoneId);
+				if ((string)zone["registrationFeeItemType"] == "ASC")
+				{
+					s.ChargePremium(user, (int)zone["registrationFee"]);
 				}
 				entries[tournamentId] = new JObject { ["zoneId"] = zoneId, ["userData"] = body, ["registeredAt"] = DateTime.UtcNow };
 				return LocalGameServer.Result(new JObject());
