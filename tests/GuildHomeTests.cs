@@ -181,18 +181,18 @@ public class GuildHomeTests : GameServerTest
 
 	/// <summary>
 	/// The guild list as the home menu opens it, the guild's name searched, its cell tapped and
-	/// Join on its details: the guild home opens, or the error popup.
+	/// Join on its details: the guild home opens, or the error popup. The list shown, if one is.
 	/// </summary>
-	internal static void JoinFromTheList(string name)
+	internal static void JoinFromTheList(string name, GuildSelectionController shown = null)
 	{
-		var list = OpenGuildList();
+		var list = shown ?? OpenGuildList();
 		Child(list, "_search").GetComponent<Text>().text = name;
 		list.Search();
 		Func<GuildCell> cell = () => UnityEngine.Object.FindObjectsOfType<GuildCell>().FirstOrDefault(c => Label(c, "_name") == name);
 		Engine.Run(2000, () => cell() != null, 2);
 		cell().Click();
 		Func<GuildDetailsController> details = UnityEngine.Object.FindObjectOfType<GuildDetailsController>;
-		Engine.Run(2000, () => details() != null && Label(details(), "_memberCount") != string.Empty, 2);
+		Engine.Run(2000, () => details() != null && Label(details(), "_name") == name, 2);
 		details().Join();
 		Func<GuildHomeController> home = UnityEngine.Object.FindObjectOfType<GuildHomeController>;
 		Engine.Run(2000, () => (home() != null && Label(home(), "_memberCount") != string.Empty) || MVPStack.Instance.Peek().IsModal, 2);

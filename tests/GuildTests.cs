@@ -19,6 +19,15 @@ public class GuildTests : GameServerTest
 		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal(BBLocalization.Get("error_guild_full"), ((StandardPopupDataModel)error.StackItem.Model).message);
 		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+
+		// OK reloads the guild's details; once they are in, the header's back button opens the guild
+		// list again, where another guild is searched and joined.
+		error.OnRightButton();
+		Engine.Run(2000, () => !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		UnityEngine.Object.FindObjectOfType<BackButton>().OnClick();
+		GuildHomeTests.JoinFromTheList("Iron Wolves", UnityEngine.Object.FindObjectOfType<GuildSelectionController>());
+		Assert.Equal(Const.GamerGuildState.HasGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId);
 	}
 
 	[Fact]
