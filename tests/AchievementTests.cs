@@ -56,3 +56,31 @@ public class AchievementTests : GameServerTest
 		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"));
 	}
 }
+
+public class DailyAchievementTimerTests : GameServerTest
+{
+	[Fact]
+	public void TheHomesDailyTimerCountsTheNewPlayersDayAndFollowsTheGamersChanges()
+	{
+		LogInToHome();
+		var timer = Object.FindObjectOfType<DailyAchievementTimer>().GetComponent<UnityEngine.UI.Text>();
+		string expired = BBLocalization.Get("ui_daily_achievement_expired");
+		Engine.Run(10, null, 2);
+		Assert.Matches(@"^(1d 00:00:00|23:59:\d\d)$", timer.text);
+
+		// A day on, the countdown runs out; with the clock back, the timer stays out until the gamer changes.
+		int now = BridaFen.Supernova.Client.ServerTime.CurrentServerUnixTime;
+		BridaFen.Supernova.Client.ServerTime.SetTimestamp(now + 86400);
+		Engine.Run(2000, () => timer.text == expired, 2);
+		Assert.Equal(expired, timer.text);
+		BridaFen.Supernova.Client.ServerTime.SetTimestamp(now);
+		Engine.Run(10, null, 2);
+		Assert.Equal(expired, timer.text);
+		BuyPremium(ThriftMasterData.Purchase.GetGoldPurchases()[0].AscCost);
+		ASCBalance.SyncBalance(false);
+		Engine.Run(2000, () => SuperNovaModelManager.Instance.Get<ASCBalance>()?.Balance > 0, 2);
+		new GoldShopPopupModel().MakePurchase(ThriftMasterData.Purchase.GetGoldPurchases()[0].Id, () => { });
+		Engine.Run(2000, () => timer.text != expired, 2);
+		Assert.Matches(@"^(1d 00:00:00|23:59:\d\d)$", timer.text);
+	}
+}

@@ -21,7 +21,7 @@ public class DailyAchievementTimer : MonoBehaviour {
         _timer.OnTimeExpired += HandleTimerExpired;
         UpdateTimer(SuperNovaModelManager.Instance.Get<Gamer>());
 
-        (SuperNovaModelManager.Instance as BB2SupernovaModelHandler).OnChange<Gamer>(0f, UpdateTimer);
+        StartCoroutine((SuperNovaModelManager.Instance as BB2SupernovaModelHandler).OnChange<Gamer>(0f, UpdateTimer));
     }
 
     /// <summary>

@@ -85,6 +85,8 @@ namespace GameServer
 				{
 					state = (JObject)Data("login.json");
 					state["gamer"]["id"] = (long)state["gamer"]["id"] + players.Count;
+					// A new player's first day of daily achievements starts now.
+					state["gamer"]["dailyAchievementStartAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					players[user] = state;
 				}
 				return state;
