@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using BridaFen.MVP;
+using BridaFen.UIStack;
+using Scene = BridaFen.UIStack.Scene;
 
 namespace BridaFen.SceneTransitionManager
 {
@@ -20,11 +22,12 @@ namespace BridaFen.SceneTransitionManager
 		}
 
 		/// <summary>
-		/// An oldest popup's model goes the oldest screens' way, to the SceneRegistry scene it names.
+		/// An oldest popup's model is shown as its PopupController closes it: on the view stack, in
+		/// the popup scene of the same name, loaded over the current screen.
 		/// </summary>
 		public static void Show(PopupController.Model model)
 		{
-			SceneTransitionManager.PushScene(model.scene, model);
+			Singleton<UIViewStack>.Instance.Push(new UIPopupSceneController(model, (Scene)System.Enum.Parse(typeof(Scene), model.scene.ToString())));
 		}
 
 		/// <summary>

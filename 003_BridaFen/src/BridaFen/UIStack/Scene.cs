@@ -63,6 +63,7 @@ namespace BridaFen.UIStack
 		SacrificeSoulPopupScene,
 		StageDetailsPopupScene,
 		AchievementListScene,
-		StageResultPopupScene
+		StageResultPopupScene,
+		ChapterClearPopupScene
 	}
 }

@@ -33,8 +33,28 @@ namespace BridaFen.UIStack {
 		public override System.Collections.IEnumerator OnPush() {
 			// The additive load keeps the current scene underneath, and the popup scene's objects
 			// join it.
-			yield return Application.LoadLevelAdditiveAsync(scene.ToString());
-			
+			// The receiver takes its model as soon as the level is loaded, before its Start.
+			ModelReceiver[] before = Object.FindObjectsOfType(typeof(ModelReceiver)) as ModelReceiver[];
+			AsyncOperation load = Application.LoadLevelAdditiveAsync(scene.ToString());
+			load.completed += op => {
+				foreach (ModelReceiver r in Object.FindObjectsOfType(typeof(ModelReceiver)) as ModelReceiver[]) {
+					bool isNew = IsNew(r, before);
+					// The first receiver that accepts the model becomes this popup's receiver, and the
+					// loop stops there.
+					if (r.CanCreateReceiver(Model) && isNew) {
+						// The flag brackets Load so that a concurrent OnPop cannot unload the receiver
+						// midway.
+						isPushing = true;
+						receiver = r;
+						receiver.Controller = this;
+						receiver.Load(Model);
+						isPushing = false;
+						break;
+					}
+				}
+			};
+			yield return load;
+
 			// ポップアップの時背面のScreenをdisableにする
 			if (IsModal) {
 				foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject))) {
@@ -46,22 +66,6 @@ namespace BridaFen.UIStack {
 				}
 			}
 						
-			foreach (ModelReceiver r in Object.FindObjectsOfType(typeof(ModelReceiver)) as ModelReceiver[]) {
-				bool isNew = IsNew(r, Object.FindObjectsOfType(typeof(ModelReceiver)) as ModelReceiver[]);
-				// The first receiver that accepts the model becomes this popup's receiver, and the
-				// loop stops there.
-				if (r.CanCreateReceiver(Model) && isNew) {
-					// The flag brackets Load so that a concurrent OnPop cannot unload the receiver
-					// midway.
-					isPushing = true;
-					receiver = r;
-					receiver.Controller = this;
-					receiver.Load(Model);
-					isPushing = false;
-					break;
-				}
-			}
-
 			Trace.TraceInformation(receiver == null ? "Receiver was null!" : "Receiver :" + receiver.name);
 		}
 		

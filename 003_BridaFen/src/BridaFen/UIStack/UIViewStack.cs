@@ -98,13 +98,12 @@ namespace BridaFen.UIStack
             }
 
             if (!isTransitioning) {
-                // The new top comes from viewStack.Peek with no count check, so popping the last
-                // entry while not transitioning depends on how UIStack.Peek handles an empty
-                // stack.
+                // The new top comes from viewStack.Peek, null once the last entry is popped (a
+                // popup over a screen of the MVP stack): nothing is left to notify.
                 UIViewController top = viewStack.Peek();
                 // Only notifies when the top actually changed; a popped controller below the top
                 // leaves oldTop in place.
-                if (top != oldTop) {
+                if (top != oldTop && top != null) {
                     transitions.Enqueue(top.OnParentPopped(item.IsModal));
                 }
 
