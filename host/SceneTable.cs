@@ -11,6 +11,7 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.Scenes.Clear();
+		Engine.SceneObjects.Clear();
 		AddPrefabs();
 		AddValues();
 		Add("AchievementListScene", typeof(AchievementListSceneController));
@@ -52,9 +53,17 @@ public static class SceneTable
 		Add("GuildBankScene", typeof(GuildBankSceneController));
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
-		// The home scene's header (gold, energy, the gold and more buttons), its more menu, chat
-		// header, daily achievement timer and the in-game notifications.
-		Add("HomeScene", typeof(MainHeaderController), typeof(MoreMenuController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		// The home scene's header (gold, energy, the gold and more buttons), chat header, daily
+		// achievement timer and the in-game notifications; on objects of their own, the more menu on
+		// its own button, the campaign button (no region: the region list) and the raid list button
+		// with the boss list's refresher.
+		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		Engine.SceneObjects["HomeScene"] = new[]
+		{
+			new[] { typeof(UIButton), typeof(MoreMenuController) },
+			new[] { typeof(GotoStageListSceneButtonController) },
+			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
+		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
 		Add("LoginBonusPopupScene", typeof(LoginBonusPopupSceneController));
@@ -129,6 +138,9 @@ public static class SceneTable
 		{
 			battle.playerUnits = Slots<BattleUnit>(battle, "player_unit", 3);
 			battle.opponentUnits = Slots<BattleUnit>(battle, "opponent_unit", 3);
+			// The player's commander cards take taps; the opponent's (a blank prefab) do not.
+			battle.playerSelectorPrefab = Prefab("player_selector", typeof(BattleCommanderSelector));
+			Set(battle.playerSelectorPrefab.GetComponent<BattleCommanderSelector>(), "touchEnabled", true);
 		});
 		// The battle's animation controller has the same unit slots; it finds each turn's actor there.
 		Serialized<BattleAnimationController>(animation =>
@@ -151,6 +163,9 @@ public static class SceneTable
 		// The squad scene's three squads of five commander slots.
 		Serialized<SquadController>(squads => Set(squads, "squads", Slots<SquadInitializer>(squads, "squad", 3)));
 		Serialized<SquadInitializer>(squad => squad.commanderInitializers = Slots<SquadCommanderInitializer>(squad, "slot", 5));
+		// The commander details' equipment slots (the shipped commanders have 2; a slot past a
+		// commander's count is hidden).
+		Serialized<CommanderEquipmentController>(equipment => Set(equipment, "equipments", Slots<EquipmentSlot>(equipment, "equipment", 4)));
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
@@ -190,6 +205,8 @@ public static class SceneTable
 			library.keys = Enumerable.Range(1, 6).ToList();
 			library.values = library.keys.Select(rarity => (GameObject)Placeholders.Asset("rarity_bg" + rarity, typeof(GameObject))).ToList();
 		});
+		// The more button's click rolls the menu out or in.
+		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>
 		{
 			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);
@@ -202,6 +219,7 @@ public static class SceneTable
 			settings.StrengthenNotificationItem = Switch(settings, "StrengthenNotificationItem", SettingItem.Type.StrengthenNotification);
 			settings.PactNotificationItem = Switch(settings, "PactNotificationItem", SettingItem.Type.PactNotifications);
 		});
+		Serialized<GooglePlaySettingsSceneController>(settings => settings.SocialLoginItem = Switch(settings, "SocialLoginItem", SettingItem.Type.Social));
 	}
 
 	static void Serialized<T>(Action<T> values) where T : UnityEngine.Object
@@ -220,7 +238,7 @@ public static class SceneTable
 		return Enumerable.Range(1, count).Select(i => Part<T>(owner, name + i)).ToArray();
 	}
 
-	static SettingItem Switch(SettingsSceneController settings, string name, SettingItem.Type type)
+	static SettingItem Switch(Component settings, string name, SettingItem.Type type)
 	{
 		var item = Part<SettingItem>(settings, name);
 		item.type = type;
