@@ -137,10 +137,7 @@ public class SettingsTests : GameServerTest
 		var model = ShowDialog(10, queue, null);
 		Assert.Equal("Well met, Commander", model.CurrentCutinDialog);
 
-		// DialogCutinPopupSceneController.MakeChoice
-		bool answered = false;
-		model.MakeDialogChoice(1, () => answered = true);
-		Engine.Run(2000, () => answered, 2);
+		CampaignServerTests.TapChoice(Object.FindObjectOfType<DialogCutinPopupSceneController>(), 1);
 
 		Assert.Equal(new[] { 1, 5 }, model.Cutins.Select(c => c.Id).ToArray());
 		Assert.Equal(5, model.CurrentCutin.Id);
@@ -256,19 +253,21 @@ public class SettingsTests : GameServerTest
 	}
 
 	[Fact]
-	public void TipsButtonOpensItsGuidancePagesAndHidesWithoutThem()
+	public void TheRostersTipsButtonOpensItsGuidancePagesAndHidesForAKeyWithoutThem()
 	{
 		LogInToHome();
-		var tips = new GameObject("TipsButton").AddComponent<TipsButton>();
+		SceneRouter.ToRosterSelectionScene();
+		var tips = TopView<RosterSelectionSceneController>().tipsButton;
 
-		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[\"pvp_rules\", \"pvp_rewards\"]");
+		// The roster's key, commander_roster_help, lists its guide pages in the master data.
 		Assert.True(tips.gameObject.activeSelf);
 		tips.OnClick();
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		var model = (GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model;
-		Assert.Equal(new[] { "pvp_rules", "pvp_rewards" }, model.TemplateIds);
+		Assert.Equal(new[] { "guide_roster" }, model.TemplateIds);
 
-		tips.SetSourceTypeAndContent(Const.InfoSourceType.GuidanceHelp, "[]");
+		// The equipment-assign roster's key has no row: the button hides.
+		tips.SetInfoSource("equipment_commander_help");
 		Assert.False(tips.gameObject.activeSelf);
 	}
 }
