@@ -138,39 +138,22 @@ public class AssetsTests : GameServerTest
 	}
 
 	[Fact]
-	public void EachLiveUnreadAnnouncementIsShownInTurnAndClosingItMarksItRead()
+	public void TheLiveAnnouncementShowsAtLoginUntilItsCloseButtonMarksItRead()
 	{
-		LogInToHome();
-		var masterData = SuperNovaModelManager.Instance.Get<MasterData>();
-		masterData.News = new Dictionary<int, News> {
-			[8] = new News { Id = 8, Announcement = true, IsLive = true, PrefabFilepath = "8" },
-			[9] = new News { Id = 9, Announcement = true, IsLive = false, PrefabFilepath = "9" },
-			[10] = new News { Id = 10, Announcement = false, IsLive = true } };
-
-		// As the login step runs it after the login bonuses.
-		var container = Singleton<AssetBundleContainer>.Instance;
-		bool done = false;
-		container.StartCoroutine(Then(AnnouncementChecker.ShowAnnouncements(container), () => done = true));
+		// The first login: the shipped live announcement (news 9) over home; the live news 7 and 8 are no announcements.
+		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
+		Program.Start("SplashScene");
 		var popup = TopView<AnnouncementPopupController>();
-		Assert.Equal(8, ((AnnouncementPopupModel)popup.StackItem.Model).Announcement.Id);
+		Assert.Equal(9, ((AnnouncementPopupModel)popup.StackItem.Model).Announcement.Id);
+		popup.OnCloseClicked();
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		Engine.Run(2000, Settled(() => gamer.IsNewsRead(9)), 2);
+		Assert.Equal(new[] { 9 }, gamer.ReadNews);
+		Assert.Equal(9, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["readNews"].Single());
+
+		// Read, it shows no more at the next login.
+		LogInToHome();
 		Engine.Run(20, null, 2);
-		Assert.False(done);
-
-		popup.Close();
-		Engine.Run(2000, Settled(() => done && SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8)), 2);
-
-		Assert.Equal(1, Engine.LoadedScenes.Count(s => s == "AnnouncementPopupScene"));
-		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(8));
-		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(9));
-		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(10));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator run, System.Action after)
-	{
-		while (run.MoveNext())
-		{
-			yield return run.Current;
-		}
-		after();
+		Assert.DoesNotContain("AnnouncementPopupScene", Engine.LoadedScenes);
 	}
 }

@@ -117,8 +117,9 @@ public class GachaTests : GameServerTest
 	{
 		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
 		var gacha = OpenGacha();
-		// The list is kept under the gacha as history (shown on back), the gacha is on top.
-		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(3).ToArray());
+		// The list is kept under the gacha as history (shown on back), the gacha is on top (after the
+		// login's scenes and its announcement).
+		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(4).ToArray());
 		Assert.Equal(2, stack.Depth);
 
 		gacha.OnItemSelected(Offer(gacha, 12));

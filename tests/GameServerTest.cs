@@ -79,7 +79,14 @@ public abstract class GameServerTest : IDisposable
 		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.Take(3).ToArray());
+		// The shipped announcement shows over home until the player has read it: its close button.
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		if (Data("master.json")["News"].Values().Any(n => (bool?)n["Announcement"] == true && !gamer.IsNewsRead((int)n["Id"])))
+		{
+			TopView<AnnouncementPopupController>().OnCloseClicked();
+			Engine.Run(2000, Settled(() => Singleton<MVPStack>.Instance.CurrentScene == SceneName.HomeScene && Singleton<MVPStack>.Instance.Depth == 1 && !Singleton<MVPStack>.Instance.IsLoading), 2);
+		}
 	}
 
 	/// <summary>

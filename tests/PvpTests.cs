@@ -142,7 +142,7 @@ public class PvpTests : GameServerTest
 		int energy = Gamer.BattleEnergy;
 		FightFromTheLeagueList();
 
-		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(4).Take(3).ToArray());
 		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
 		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
 		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
