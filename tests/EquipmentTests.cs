@@ -61,22 +61,26 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void TheEquipmentRosterSellsTheTappedGear()
 	{
-		LogInWith(Armory);
+		// The new player's blade (uuid 1) from the inbox.
+		LogInToHome();
+		ClaimGift(5);
 		SceneRouter.ToEquipmentRosterScene();
 		TopView<EquipmentRosterSceneController>();
-		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2);
+		var cell = Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 1);
 		cell.OnButtonClick();
 		// Equip (right) or sell (left): sell, then yes on the confirmation.
 		TopView<EquipmentPoupController>().OnLeftButton();
 		TopView<StandardPopupController>().OnRightButton();
-		Engine.Run(2000, Settled(() => !Gamer.Gear.ContainsKey("2")), 2);
-		Assert.Equal(5060, Gamer.Gold);
-		Assert.Equal(5060, (int)state["gold"]);
+		Engine.Run(2000, Settled(() => !Gamer.Gear.ContainsKey("1")), 2);
+		Assert.Equal(5150, Gamer.Gold);
+		Assert.Equal(5150, (int)Player["gold"]);
 	}
 	[Fact]
 	public void TheEquipmentRostersSoulTabListsTheSouls()
 	{
-		LogInWith(Armory);
+		// The new player's soul (uuid 1) from the inbox.
+		LogInToHome();
+		ClaimGift(4);
 		SceneRouter.ToEquipmentRosterScene();
 		var roster = TopView<EquipmentRosterSceneController>();
 		roster.tabController.OnSoulab();
@@ -104,9 +108,9 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void TheRostersMultiSellSellsTheTickedGearForTheirSum()
 	{
-		LogInWith(Armory);
-		state.Merge(JObject.Parse("{ gear: { '3': { id: 1, uuid: 3, equippedBy: 0 } } }"));
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		// The new player's ten swords from the inbox.
+		LogInToHome();
+		ClaimGift(6);
 		SceneRouter.ToEquipmentRosterScene();
 		var roster = TopView<EquipmentRosterSceneController>();
 		Engine.Run(2, null, 0);
@@ -120,8 +124,8 @@ public class EquipmentTests : RosterTest
 		TopView<StandardPopupController>().OnRightButton();
 		TopView<StandardPopupController>().OnRightButton();
 		Engine.Run(2, null, 0);
-		Assert.Equal(5120, Gamer.Gold);
-		Assert.Equal(5120, (int)state["gold"]);
+		Assert.Equal(5600, Gamer.Gold);
+		Assert.Equal(5600, (int)Player["gold"]);
 		Assert.Empty(Gamer.Gear);
 		Assert.DoesNotContain(Object.FindObjectsOfType<EquipmentSlotInitializer>(), c => c.EquipmentStats != null);
 	}

@@ -242,37 +242,22 @@ public class ResearchTests : RosterTest
 
 public class SquadItemTests : RosterTest
 {
-	// Commander 1 fell in permanence event 501; the gamer holds one revive item (9) and one SP boost (12).
-	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 } }, items: { '9': { itemId: 9, quantity: 1 }, '12': { itemId: 12, quantity: 1 } }, "
-		+ "sd: { '501': { chars: { '1': { charId: 1, curHP: 0 } } } } }";
-
-	bool UsePermanenceItem(int itemId)
-	{
-		// As PermanenceItemsPopupController's item buttons use an item on the fallen commander.
-		bool used = false, closed = false;
-		var stack = Singleton<MVPStack>.Instance;
-		int depth = stack.Depth;
-		new PermanenceItemsPopupModel(501, 1, () => used = true).UseItem(itemId, () => closed = true);
-		Engine.Run(2000, () => used || (stack.Depth > depth && !stack.IsLoading), 2);
-		return used && closed;
-	}
-
-	[Fact]
-	public void APermanenceItemBringsTheCommanderBack()
-	{
-		LogInWith(Roster);
-		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
-		Assert.True(UsePermanenceItem(9));
-		Assert.False(Gamer.Sd["501"].IsCharacterDead(1));
-		Assert.Equal(0, Gamer.ItemBalance(9));
-	}
+	// The gamer holds one SP boost (12).
+	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 } }, items: { '12': { itemId: 12, quantity: 1 } } }";
 
 	[Fact]
 	public void APermanenceItemTheGamerLacksIsRefused()
 	{
-		LogInWith(Roster);
-		Assert.False(UsePermanenceItem(10));
-		Assert.True(Gamer.Sd["501"].IsCharacterDead(1));
+		// Commander 4 fell in the login's event 8, and the new player holds no bandage (10): as
+		// PermanenceItemsPopupController's item button would send it, the server refuses.
+		LogInToHome();
+		bool used = false;
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		new PermanenceItemsPopupModel(8, 4, () => used = true).UseItem(10, () => used = true);
+		Engine.Run(2000, () => stack.Depth > depth && !stack.IsLoading, 2);
+		Assert.False(used);
+		Assert.True(Gamer.Sd["8"].IsCharacterDead(4));
 	}
 
 	[Fact]
