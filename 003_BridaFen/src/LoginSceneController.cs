@@ -103,6 +103,11 @@ public class LoginSceneController : MonoBehaviour
 		{
 			yield return null;
 		}
+		// The older bundle library (EZBundles, the bundle containers' loader) reads its manifest of
+		// the master data's version from the same root.
+		var ezBundles = BridaFen.EZBundles.EZBundleManager.Instance;
+		ezBundles.Initialize(assetUrl, new JsonFxSerializer(), new BridaFen.EZBundles.MRUCacheCountExpiration<UnityEngine.Object>(100), new BridaFen.EZBundles.MRUCacheCountExpiration<AssetBundle>(30));
+		yield return ezBundles.StartCoroutine(ezBundles.UpdateVersion(SupernovaRequest.MasterDataVersion ?? 0));
 
 		IsLoggedIn = true;
 		if (OnLogin != null)

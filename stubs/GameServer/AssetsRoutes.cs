@@ -3,6 +3,8 @@
 // their dependencies) and the assets each holds; /ab/index.bin and /ab/Android/manifest.bin are
 // written from it by the game's own ABLib classes, gzipped, and a bundle file is a placeholder
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
+// The older bundle library (EZBundles) reads /ab/{version}/Android/manifest.json, a JSON manifest of
+// the same bundles and assets, and the same bundles as /ab/{version}/Android/{bundle}.bytes.
 // /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
 // last claimed before today (UTC, on the server's clock): the day goes up by one and the campaign's reward of that day
 // (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift; past
@@ -80,6 +82,11 @@ namespace GameServer
 				return Gzip(entries.Serialize);
 			}
 			string platform = AssetBundleLoadConfiguration.PlatformFolderForAssetBundles + "/";
+			int slash = path.IndexOf('/');
+			if (slash > 0 && int.TryParse(path.Substring(0, slash), out int version) && path.Substring(slash + 1).StartsWith(platform))
+			{
+				return EZBundleFile(assets, version, path.Substring(slash + 1 + platform.Length));
+			}
 			if (!path.StartsWith(platform))
 			{
 				return null;
@@ -101,6 +108,34 @@ namespace GameServer
 				});
 			}
 			return bundles[name] != null ? Encoding.UTF8.GetBytes(name) : null;
+		}
+
+		/// <summary>
+		/// The older bundle library's (EZBundles) files of a version: its JSON manifest of the same
+		/// bundles and assets (ids in file order, an asset loaded by its file name), and the same
+		/// placeholder bundle bytes, named .bytes.
+		/// </summary>
+		static byte[] EZBundleFile(JToken assets, int version, string name)
+		{
+			var bundles = ((JObject)assets["bundles"]).Properties().Select(p => p.Name).ToList();
+			if (name == "manifest.json")
+			{
+				return Encoding.UTF8.GetBytes(new JObject
+				{
+					["Version"] = version,
+					["Bundles"] = new JArray(bundles.Select((b, i) => new JObject { ["Id"] = i + 1, ["Name"] = b, ["Checksum"] = Crc(Encoding.UTF8.GetBytes(b)), ["Size"] = Encoding.UTF8.GetByteCount(b) })),
+					["Assets"] = new JArray(assets["assets"].Select((a, i) => new JObject { ["Id"] = i + 1, ["Name"] = Path.GetFileNameWithoutExtension((string)a["path"]), ["Path"] = a["path"], ["BundleId"] = bundles.IndexOf((string)a["bundle"]) + 1 })),
+				}.ToString());
+			}
+			string bundle = name.EndsWith(".bytes") ? name.Substring(0, name.Length - ".bytes".Length) : null;
+			return bundle != null && bundles.Contains(bundle) ? Encoding.UTF8.GetBytes(bundle) : null;
+		}
+
+		static uint Crc(byte[] bytes)
+		{
+			var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
+			crc.Update(bytes);
+			return (uint)crc.Value;
 		}
 
 		/// <summary>What write writes, gzipped, as the asset index and manifest files are.</summary>

@@ -86,7 +86,7 @@ namespace GameServer
 					state = (JObject)Data("login.json");
 					state["gamer"]["id"] = (long)state["gamer"]["id"] + players.Count;
 					// A new player's first day of daily achievements starts now.
-					state["gamer"]["dailyAchievementStartAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					state["gamer"]["dailyAchievementStartAt"] = Now.ToUnixTimeSeconds();
 					players[user] = state;
 				}
 				return state;
