@@ -29,6 +29,8 @@ public class ManagerTests
 	public void TutorialIsCompleteOnlyWhenEveryStepIsAndResetForgetsThem()
 	{
 		Program.Start("EmptyTestScene");
+		// A fresh store: an earlier test's gamer, with its tutorial progress, is not this device's.
+		BridaFen.Common.SuperNovaModelManager.SetModelHandler(new BridaFen.Common.BB2SupernovaModelHandler());
 		var tutorial = Singleton<TutorialController>.Instance;
 		tutorial.Reset();
 		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
