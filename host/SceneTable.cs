@@ -55,13 +55,14 @@ public static class SceneTable
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		// The home scene's header (gold, energy, the gold and more buttons), chat header, daily
 		// achievement timer and the in-game notifications; on objects of their own, the more menu on
-		// its own button, the campaign button (no region: the region list) and the raid list button
-		// with the boss list's refresher.
+		// its own button, the campaign button (no region: the region list), the events button (the
+		// event region list) and the raid list button with the boss list's refresher.
 		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
 		Engine.SceneObjects["HomeScene"] = new[]
 		{
 			new[] { typeof(UIButton), typeof(MoreMenuController) },
 			new[] { typeof(GotoStageListSceneButtonController) },
+			new[] { typeof(GotoRegionListSceneButtonController) },
 			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
 		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
@@ -205,6 +206,8 @@ public static class SceneTable
 			library.keys = Enumerable.Range(1, 6).ToList();
 			library.values = library.keys.Select(rarity => (GameObject)Placeholders.Asset("rarity_bg" + rarity, typeof(GameObject))).ToList();
 		});
+		// The home's events button asks for the event region list.
+		Serialized<GotoRegionListSceneButtonController>(button => Set(button, "_isGotoEvents", true));
 		// The more button's click rolls the menu out or in.
 		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>

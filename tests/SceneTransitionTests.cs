@@ -81,9 +81,7 @@ public class SceneTransitionTests : GameServerTest
 		{
 			evt.IsActive = false;
 		}
-		var button = new GameObject("events_button").AddComponent<GotoRegionListSceneButtonController>();
-		CampaignTests.Set(button, "_isGotoEvents", true);
-		button.SendMessage("OnClick");
+		Object.FindObjectOfType<GotoRegionListSceneButtonController>().SendMessage("OnClick");
 
 		Engine.Run(3000, () => Object.FindObjectsOfType<RegionListSceneController>().Any(v => v.StackItem != null), 2);
 		// An MVP view in a scene the older manager opened gets its default model; home was replaced.
