@@ -90,23 +90,11 @@ public class SquadSceneTests : RosterTest
 	{
 		LogInWith(Roster);
 		var controller = OpenSquadScene();
+		// The scene's squads of five slots, as its prefab holds them, show the filled squads.
+		var squads = controller.squadController.GetComponentsInChildren<SquadInitializer>(true);
 		controller.AutoSetDeck();
-		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
-		// The scene's two squads of five slots, as its prefab holds them.
-		var squads = new SquadInitializer[2];
-		for (int i = 0; i < squads.Length; i++)
-		{
-			squads[i] = new GameObject("Squad" + i).AddComponent<SquadInitializer>();
-			squads[i].commanderInitializers = new SquadCommanderInitializer[5];
-			for (int j = 0; j < 5; j++)
-			{
-				squads[i].commanderInitializers[j] = new GameObject("Slot" + j).AddComponent<SquadCommanderInitializer>();
-				squads[i].commanderInitializers[j].statsReference = null;
-			}
-		}
-		typeof(SquadController).GetField("squads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller.squadController, squads);
-		var model = SquadModel.FromGamer;
-		controller.squadController.Init(model);
+		Engine.Run(2000, Settled(() => squads[0].commanderInitializers[0].CharacterStats != null), 2);
+		var model = ((SquadSceneModel)Singleton<MVPStack>.Instance.Peek().Model).squadModel;
 		var from = squads[0].commanderInitializers[0];
 		var to = squads[1].commanderInitializers[1];
 		int moved = from.CharacterStats.Id;
