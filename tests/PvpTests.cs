@@ -154,9 +154,9 @@ public class PvpTests : GameServerTest
 		Assert.NotNull(PubnubManager.Instance);
 		SceneRouter.ToPvp(null);
 		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
-		// The league cell's tap, as the list hands OnItemSelected to its cells.
+		// The second league's cell, tapped.
 		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
-		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
+		list.layout.transform.GetChild(1).GetComponent<PvpListCell>().OnItemClick();
 		return (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
 	}
 

@@ -209,8 +209,8 @@ public class RaidBossTests : GameServerTest
 		state.Merge(JObject.Parse("{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 }, '3': { characterId: 3, levelMax: 1 } }, "
 			+ "raidDecks: { '0': { chars: [1] }, '1': { chars: [2] }, '2': { chars: [3] } } }"));
 		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
-		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
+		// The boss's cell's attack button.
+		Object.FindObjectsOfType<RaidBossListItem>().Single(cell => Field<RaidBossInstance>(cell, "rbInstance")?.Id == bossId).OnAttack();
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
 		Engine.Run(5);
 		return Object.FindObjectOfType<RaidBossPreBattleSceneController>();
