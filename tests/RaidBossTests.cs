@@ -234,10 +234,17 @@ public class RaidBossTests : GameServerTest
 	[Fact]
 	public void WithoutEnergyTheFightOffersTheRefillWhichPaysPremiumCurrencyAndLeavesTheChoiceToThePlayer()
 	{
-		var preBattle = OpenPreBattle("rb2");
-		server.Player(User)["gamer"]["raidBossEnergy"] = 0;
+		// The third fight spends all the energy; the battle, forfeited, ends on the result screen, whose fight goes back to the pre-battle.
+		OpenPreBattle("rb2").OnFight3();
+		Engine.Run(3000, () => Object.FindObjectOfType<BattleSceneController>() != null, 2);
+		BattleTests.WaitForInput();
+		Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
+		RunUntilLoaded("RaidBossResultScene");
+		Object.FindObjectOfType<RaidBossResultSceneController>().OnFight();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.RaidBossPreBattleScene && Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
+		var preBattle = Object.FindObjectOfType<RaidBossPreBattleSceneController>();
+		Assert.Equal(0, Gamer.RaidBossEnergy);
 		BuyPremium(12);
-		Gamer.RaidBossEnergy = 0;
 		preBattle.OnFight1();
 		var stack = MVPStack.Instance;
 		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
@@ -259,7 +266,8 @@ public class RaidBossTests : GameServerTest
 	public void ABossThatEscapedWhileThePreBattleWasOpenIsRefusedWithoutEnergyAndItsPopupGoesBackToTheList()
 	{
 		var preBattle = OpenPreBattle("rb2");
-		server.Player(User)["raidBosses"]["rb2"]["createdAt"] = 0;
+		// The boss's time limit (master TimeLimitInMin, an hour) passes.
+		server.PassTime(System.TimeSpan.FromHours(1));
 		preBattle.OnFight1();
 		var stack = MVPStack.Instance;
 		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>

@@ -148,6 +148,20 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The server's clock (Unix seconds): the machine's, plus the time let pass; replies carry it, so the client's ServerTime follows.</summary>
+		public long Now
+		{
+			get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + System.Threading.Interlocked.Read(ref passed); }
+		}
+
+		long passed;
+
+		/// <summary>Lets the given time pass on the server's clock, as a test waits it out.</summary>
+		public void PassTime(TimeSpan time)
+		{
+			System.Threading.Interlocked.Add(ref passed, (long)time.TotalSeconds);
+		}
+
 		/// <summary>Master data of the data file as the client downloads it.</summary>
 		public byte[] MasterDataBytes()
 		{
@@ -329,7 +343,7 @@ namespace GameServer
 			return new JObject { ["result"] = result };
 		}
 
-		static void Reply(HttpListenerContext context, int status, JObject body)
+		void Reply(HttpListenerContext context, int status, JObject body)
 		{
 			if (status == 200)
 			{
@@ -338,7 +352,7 @@ namespace GameServer
 				{
 					body["success"] = body["errorCode"] == null;
 				}
-				body["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				body["timestamp"] = Now;
 			}
 			var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
 			context.Response.StatusCode = status;

@@ -62,7 +62,7 @@ namespace GameServer
 			{
 				var bosses = (JObject)s.Data("raidboss.json")["raidBossList"];
 				foreach (var boss in bosses.PropertyValues().Where(b => b["createdAt"] == null))
-					boss["createdAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					boss["createdAt"] = s.Now;
 				player["raidBosses"] = bosses;
 			}
 			return (JObject)player["raidBosses"];
@@ -77,7 +77,7 @@ namespace GameServer
 				n++;
 			var boss = new JObject {
 				["id"] = "rb" + n, ["defId"] = raidBossId, ["hp"] = s.Data("master.json")["RaidBoss"][raidBossId.ToString()]["Hp"],
-				["createdAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["scoutId"] = s.Player(user)["gamer"]["id"],
+				["createdAt"] = s.Now, ["scoutId"] = s.Player(user)["gamer"]["id"],
 				["finisherId"] = 0, ["mvpId"] = 0, ["juniorMvpId"] = 0, ["attackers"] = new JObject() };
 			bosses[(string)boss["id"]] = boss;
 			return boss;
@@ -176,7 +176,7 @@ namespace GameServer
 			var master = s.Data("master.json")["RaidBoss"][(string)boss["defId"]];
 			if ((int)boss["hp"] <= 0)
 				return LocalGameServer.Result(new JObject { ["endReason"] = "defeated_by_other_player", ["raidBossInstance"] = boss.DeepClone() });
-			if ((long)boss["createdAt"] + (int)master["TimeLimitInMin"] * 60 <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+			if ((long)boss["createdAt"] + (int)master["TimeLimitInMin"] * 60 <= s.Now)
 				return LocalGameServer.Result(new JObject { ["endReason"] = "expired", ["raidBossInstance"] = boss.DeepClone() });
 			var gamer = (JObject)player["gamer"];
 			int cost = Math.Max(1, (int?)body["battleEnergy"] ?? 1);
@@ -220,7 +220,7 @@ namespace GameServer
 			var attackers = (JObject)boss["attackers"];
 			var attacker = attackers[me] ?? (attackers[me] = new JObject { ["_id"] = gamer["id"], ["nickname"] = gamer["nickname"], ["damage"] = 0, ["timesAttacked"] = 0 });
 			attacker["damage"] = (int)attacker["damage"] + from - hp;
-			attacker["updatedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			attacker["updatedAt"] = s.Now;
 			boss["hp"] = hp;
 
 			var escape = (int)s.Data("master.json")["RaidBoss"][(string)boss["defId"]]["EscapeBattleTurns"];
