@@ -19,6 +19,15 @@ public class GuildTests : GameServerTest
 		var error = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal(BBLocalization.Get("error_guild_full"), ((StandardPopupDataModel)error.StackItem.Model).message);
 		Assert.Equal(Const.GamerGuildState.NoGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+
+		// OK reloads the guild's details; once they are in, the header's back button opens the guild
+		// list again, where another guild is searched and joined.
+		error.OnRightButton();
+		Engine.Run(2000, () => !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		UnityEngine.Object.FindObjectOfType<BackButton>().OnClick();
+		GuildHomeTests.JoinFromTheList("Iron Wolves", UnityEngine.Object.FindObjectOfType<GuildSelectionController>());
+		Assert.Equal(Const.GamerGuildState.HasGuild, SuperNovaModelManager.Instance.Get<GamerGuild>().State);
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<GamerGuild>().GuildId);
 	}
 
 	[Fact]
@@ -142,11 +151,11 @@ public class GuildTests : GameServerTest
 	public void AMemberVisitingTheOwnerMayNeitherChangeTheirRankNorKickThem()
 	{
 		LogInToHome();
-		// Another player's open guild.
-		AsPlayer("owner", "/guild/create", "{\"name\":\"Ranks\",\"description\":\"\",\"iconId\":1,\"locked\":false}");
-		GuildHomeTests.JoinFromTheList("Ranks");
+		// The shipped open guild, whose owner 9001 has not played on this server.
+		GuildHomeTests.JoinFromTheList("Iron Wolves");
 
 		var visit = VisitMember(Const.GuildRank.Owner);
+		Assert.Equal(9001, ((VisitSceneModel)visit.StackItem.Model).Profile.Id);
 		Assert.False(GuildHomeTests.Child(visit, "_guildDropdown").activeSelf);
 		Assert.False(GuildHomeTests.Child(visit, "_guildKickButton").activeSelf);
 	}
