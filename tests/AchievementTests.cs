@@ -20,6 +20,7 @@ public class AchievementTests : GameServerTest
 	{
 		LogInToHome();
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		int potions = gamer.ItemBalance(1);
 		Assert.Equal(3, gamer.AchievementStats["wins"]);
 
 		var controller = OpenAchievementList();
@@ -30,11 +31,11 @@ public class AchievementTests : GameServerTest
 		Engine.Run(2000, Settled(() =>
 		{
 			var now = SuperNovaModelManager.Instance.Get<Gamer>();
-			return now.ClaimedAchievements.Length > 0 && now.Items.ContainsKey("1") && now.Items["1"].Quantity > 0;
+			return now.ClaimedAchievements.Length > 0 && now.ItemBalance(1) > potions;
 		}), 2);
 
 		Assert.Equal(new[] { 1 }, SuperNovaModelManager.Instance.Get<Gamer>().ClaimedAchievements);
-		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		Assert.Equal(potions + 3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 		Assert.Equal(new[] { 1 }, server.Player(user)["gamer"]["claimedAchievements"].Select(t => (int)t).ToArray());
 	}
@@ -46,6 +47,7 @@ public class AchievementTests : GameServerTest
 		// Claimed on another device: the server has it, this client's store not yet.
 		string user = SELLEVAN.LCDSDK.GetAccessToken().Substring("lcd-local.".Length).Split('.')[0];
 		server.Player(user)["gamer"]["claimedAchievements"] = new Newtonsoft.Json.Linq.JArray(1);
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		var controller = OpenAchievementList();
 
 		controller.OnClaimAll();
@@ -53,6 +55,6 @@ public class AchievementTests : GameServerTest
 
 		Assert.Equal(SceneName.AchievementListScene, MVPStack.Instance.CurrentScene);
 		Assert.Null(Object.FindObjectOfType<BridaFen.SceneTransitionManager.StandardPopupController>());
-		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().Items.ContainsKey("1"));
+		Assert.Equal(potions, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1));
 	}
 }

@@ -35,23 +35,33 @@ public class AssetsTests : GameServerTest
 		Assert.Equal("cell_ab(Clone)", cell.name);
 	}
 
-	[Fact]
-	public void TheNextDaysLoginShowsTheLoginBonusPopupOnceWithTheDaysReward()
+	/// <summary>The start up to the login bonus popup that the login brings.</summary>
+	LoginBonusPopupModel LoginBonus()
 	{
-		LogInToHome();
-		long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
-		PlayerGamer()["dailyBonuses"] = new JObject { ["1"] = new JObject { ["campaignId"] = 1, ["day"] = 1, ["claimedDay"] = today - 1 } };
-
+		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
 		Program.Start("SplashScene");
 		var popup = TopView<LoginBonusPopupSceneController>();
+		Engine.Run(2000, () => !Singleton<BBRequest>.Instance.IsRequesting(), 2);
+		return (LoginBonusPopupModel)popup.StackItem.Model;
+	}
 
-		var model = (LoginBonusPopupModel)popup.StackItem.Model;
+	[Fact]
+	public void TheFirstLoginOfEachDayShowsTheLoginBonusPopupWithTheDaysReward()
+	{
+		// The new player's first login enrolls them in the master data's campaign 1: day 1, 3 potions.
+		var model = LoginBonus();
 		Assert.Equal("Daily Login", model.CampaignTitle);
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
-		Assert.Equal(2, (int)PlayerGamer()["dailyBonuses"]["1"]["day"]);
-		// Day 2's reward (3 potions) is the gamer's, on the server and in the client's store.
+		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
 		Assert.Equal(3, (int)PlayerGamer()["items"]["1"]["quantity"]);
 		Assert.Equal(3, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+
+		// The next day's login claims day 2 (3 potions more), on the server and in the client's store.
+		server.MoveClock(TimeSpan.FromDays(1));
+		LoginBonus();
+		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().DailyBonuses["1"].Day);
+		Assert.Equal(2, (int)PlayerGamer()["dailyBonuses"]["1"]["day"]);
+		Assert.Equal(6, (int)PlayerGamer()["items"]["1"]["quantity"]);
+		Assert.Equal(6, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 
 		// A second login the same day claims nothing: home without the popup.
 		LogInToHome();
@@ -62,12 +72,13 @@ public class AssetsTests : GameServerTest
 	[Fact]
 	public void ALoginPastTheCalendarsLastDayClaimsNothingAndGoesHome()
 	{
-		LogInToHome();
-		long today = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+		// A login on each day of the calendar (its last day is 5), then one more the day after.
 		int last = Data("master.json")["DailyBonusReward"].Where(r => (int)r["CampaignId"] == 1).Max(r => (int)r["Day"]);
-		PlayerGamer()["dailyBonuses"] = new JObject { ["1"] = new JObject { ["campaignId"] = 1, ["day"] = last, ["claimedDay"] = today - 1 } };
-
-		LogInToHome();
+		for (int day = 0; day <= last; day++)
+		{
+			LogInToHome();
+			server.MoveClock(TimeSpan.FromDays(1));
+		}
 		Engine.Run(20, null, 2);
 
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoginBonusPopupSceneController>());

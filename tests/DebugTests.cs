@@ -49,7 +49,7 @@ public class DebugTests : GameServerTest
 		// The restart destroys the singletons; the new splash builds them anew and logs in again.
 		Engine.Run(3000, () => Engine.LoadedScenes.Count(s => s == "HomeScene") == 2, 2);
 		Assert.True(LoginSceneController.IsLoggedIn);
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene", "LoginBonusPopupScene", "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
 		// The login carried the finished tutorial: its gates are open, research among them; its
 		// menu's tree button opens the tree.
 		Assert.True(TutorialController.IsTutorialComplete);

@@ -118,7 +118,7 @@ public class GachaTests : GameServerTest
 		var stack = Singleton<BridaFen.MVP.MVPStack>.Instance;
 		var gacha = OpenGacha();
 		// The list is kept under the gacha as history (shown on back), the gacha is on top.
-		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.Skip(3).ToArray());
+		Assert.Equal(new[] { "GachaScene" }, Engine.LoadedScenes.SkipWhile(s => s != "LoginBonusPopupScene").Skip(1).ToArray());
 		Assert.Equal(2, stack.Depth);
 
 		gacha.OnItemSelected(Offer(gacha, 12));

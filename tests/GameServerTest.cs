@@ -77,9 +77,25 @@ public abstract class GameServerTest : IDisposable
 	protected void LogInToHome()
 	{
 		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
+		int claimed = LoginBonusDaysClaimed();
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.Take(3).ToArray());
+		if (LoginBonusDaysClaimed() > claimed)
+		{
+			// The first login of a day claimed the day's login bonus: its popup is closed with Next.
+			TopView<LoginBonusPopupSceneController>().OnNextClicked();
+			var stack = Singleton<MVPStack>.Instance;
+			Engine.Run(2000, () => stack.CurrentScene == SceneName.HomeScene && stack.Depth == 1 && !stack.IsLoading, 2);
+			// The login's next step, its announcements, runs in the frames after.
+			Engine.Run(5, null, 2);
+		}
+	}
+
+	/// <summary>The login bonus days the server's players have claimed so far.</summary>
+	int LoginBonusDaysClaimed()
+	{
+		return server.Players().Sum(p => p["gamer"]["dailyBonuses"]?.Values().Sum(b => (int)b["day"]) ?? 0);
 	}
 
 	/// <summary>

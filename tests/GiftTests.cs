@@ -21,6 +21,7 @@ public class GiftTests : GameServerTest
 	public void TheInboxShowsEachGiftAndItsClaimsGiveThemToTheGamer()
 	{
 		var cells = OpenGiftInbox(5);
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		Assert.Equal(new[] { "Potion x3", "Potion x2" }, cells.Take(2).Select(c => Field<Text>(c, "titleLabel").text));
 		// The soul (rarity 1) and the blade (rarity 2) show their rarity's background.
 		Assert.Contains(cells[3].GetComponentsInChildren<Transform>(true), t => t.name == "rarity_bg1(Clone)");
@@ -41,7 +42,7 @@ public class GiftTests : GameServerTest
 		Engine.Run(2000, () => Object.FindObjectsOfType<GiftCell>().Length == 0, 2);
 		Assert.Empty(Object.FindObjectsOfType<GiftCell>());
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		Assert.Equal(5, gamer.Items["1"].Quantity);
+		Assert.Equal(potions + 5, gamer.Items["1"].Quantity);
 		Assert.Equal(101, gamer.Characters["101"].CharacterId);
 		Assert.Equal(2, Assert.Single(gamer.Gear.Values).Id);
 	}
@@ -65,14 +66,13 @@ public class GiftTests : GameServerTest
 
 	/// <summary>
 	/// The day's login bonus as the start shows it: the gamer claimed day 1 of the shipped campaign 1
-	/// (days 1, 2 and 5; 2 and 5 featured) yesterday, so this login claims day 2.
+	/// (days 1, 2 and 5; 2 and 5 featured) at their first login yesterday, so this login claims day 2.
 	/// </summary>
 	[Fact]
 	public void TheLoginBonusPopupFromTheStartShowsTheCalendarAndClosesAtNext()
 	{
 		LogInToHome();
-		long today = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["dailyBonuses"] = Newtonsoft.Json.Linq.JObject.Parse("{ '1': { campaignId: 1, day: 1, claimedDay: " + (today - 1) + " } }");
+		server.MoveClock(System.TimeSpan.FromDays(1));
 		Program.Start("SplashScene");
 		var popup = TopView<LoginBonusPopupSceneController>();
 

@@ -56,12 +56,13 @@ public class GuildTests : GameServerTest
 	{
 		MakeGuild();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		var bank = OpenBank();
 		TapAndConfirm(bank, 1);
 		// The reply patches the store on the request's thread: the frames run until the gold is in too.
-		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50), 2);
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1) == potions + 1 && SuperNovaModelManager.Instance.Get<Gamer>().Gold == gold - 50), 2);
 
-		Assert.Equal(1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
+		Assert.Equal(potions + 1, SuperNovaModelManager.Instance.Get<Gamer>().Items["1"].Quantity);
 		Assert.Equal(gold - 50, SuperNovaModelManager.Instance.Get<Gamer>().Gold);
 		Assert.Equal(int.Parse(ThriftMasterData.KeyValue.GetValue("guild_bank_buy_limit")) - 1, SuperNovaModelManager.Instance.Get<GamerGuild>().PurchaseLimit);
 		// The bank lists its stock again, one fewer.

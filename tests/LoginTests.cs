@@ -39,6 +39,9 @@ public class LoginTests : GameServerTest
 	{
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("DownloadScene"), 2);
+		// The first login's login bonus opens over it; Next closes it.
+		TopView<LoginBonusPopupSceneController>().OnNextClicked();
+		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Depth == 1 && !Singleton<MVPStack>.Instance.IsLoading, 2);
 
 		Assert.Equal(SceneName.DownloadScene, Singleton<MVPStack>.Instance.CurrentScene);
 		var model = (DownloadSceneModel)Singleton<MVPStack>.Instance.Peek().Model;
@@ -55,7 +58,7 @@ public class LoginTests : GameServerTest
 		controller.OnStartClick();
 		Engine.Run(200, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
 
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "DownloadScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "DownloadScene", "LoginBonusPopupScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
 		Assert.Equal(SceneName.HomeScene, Singleton<MVPStack>.Instance.CurrentScene);
 		Assert.Equal(1, Singleton<MVPStack>.Instance.Depth);
 	}

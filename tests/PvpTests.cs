@@ -124,7 +124,7 @@ public class PvpTests : GameServerTest
 		int energy = Gamer.BattleEnergy;
 		FightFromTheLeagueList();
 
-		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(3).Take(3).ToArray());
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.SkipWhile(s => s != "LoginBonusPopupScene").Skip(1).Take(3).ToArray());
 		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
 		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
 		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));

@@ -55,6 +55,7 @@ public class RaidBossTests : GameServerTest
 	public void ClaimAllTakesTheDefeatedBossesRewardsAndTheServerDropsIt()
 	{
 		var list = OpenList();
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		list.OnRewardAllClick();
 		Engine.Run(2000, () => Engine.LoadedScenes.Contains("RaidBossRewardsPopupScene"), 2);
 
@@ -64,7 +65,7 @@ public class RaidBossTests : GameServerTest
 		// rb1's scout, finisher, attacker and mvp: the finisher's 3 potions, the mvp's recruit and
 		// the roles' event points (100 x (0.2 + 1 + 0.3 + 0.5)).
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		Assert.Equal(3, gamer.Items["1"].Quantity);
+		Assert.Equal(potions + 3, gamer.Items["1"].Quantity);
 		Assert.Equal(1, gamer.Characters["1"].CharacterId);
 		Assert.Equal(200, gamer.GetGamerEvent(50).Score);
 		// The server keeps the bosses not taken.

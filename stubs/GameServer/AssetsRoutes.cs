@@ -3,8 +3,9 @@
 // their dependencies) and the assets each holds; /ab/index.bin and /ab/Android/manifest.bin are
 // written from it by the game's own ABLib classes, gzipped, and a bundle file is a placeholder
 // (its name's bytes, with the manifest's CRC of them): the engine stand-in gives blank assets.
-// /gamer/refresh claims the login bonus of each campaign in the player's dailyBonuses that was
-// last claimed before today (UTC, on the server's clock): the day goes up by one and the campaign's reward of that day
+// /gamer/refresh enrolls the player in each campaign of the master data's DailyBonusCampaign they are
+// not in yet (at day 0), then claims the login bonus of each campaign in the player's dailyBonuses
+// that was last claimed before today (UTC, on the server's clock): the day goes up by one and the campaign's reward of that day
 // (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift; past
 // the calendar's last day nothing more is claimed. The refresh also completes the research whose time
 // has passed (SquadRoutes.CompleteResearch).
@@ -31,6 +32,13 @@ namespace GameServer
 				var bonuses = (JObject)(gamer["dailyBonuses"] ?? (gamer["dailyBonuses"] = new JObject()));
 				var master = s.Data("master.json");
 				long today = s.Now.ToUnixTimeSeconds() / 86400;
+				foreach (var campaign in master["DailyBonusCampaign"] ?? new JArray())
+				{
+					if (bonuses[(string)campaign["CampaignId"]] == null)
+					{
+						bonuses[(string)campaign["CampaignId"]] = new JObject { ["campaignId"] = campaign["CampaignId"], ["day"] = 0 };
+					}
+				}
 				var results = new JArray();
 				var gifts = new JArray();
 				var changed = new JObject { ["id"] = gamer["id"] };
