@@ -113,6 +113,21 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player claims one gift of the shipped inbox (data/gifts.json) with its cell's claim button
+	/// on the gift screen, as SceneRouter.ToGift opens it.
+	/// </summary>
+	protected static void ClaimGift(int giftId)
+	{
+		SceneRouter.ToGift();
+		TopView<GiftSceneController>();
+		System.Func<GiftCell> cell = () => UnityEngine.Object.FindObjectsOfType<GiftCell>().SingleOrDefault(c => c.Gift.giftId == giftId);
+		Engine.Run(500, () => cell() != null, 2);
+		cell().OnClaimClick();
+		Engine.Run(2000, Settled(() => cell() == null), 2);
+		Assert.Null(cell());
+	}
+
+	/// <summary>
 	/// until, asked only once no request is in flight: SupernovaRequest applies a reply's patch to
 	/// the model store on the network thread, and BBRequest clears its flag in the reply's
 	/// main-thread callback, after the patch. A predicate that reads the model store waits so.
