@@ -81,14 +81,22 @@ public abstract class GameServerTest : IDisposable
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.Take(3).ToArray());
-		if (LoginBonusDaysClaimed() > claimed)
+		bool bonus = LoginBonusDaysClaimed() > claimed;
+		if (bonus)
 		{
 			// The first login of a day claimed the day's login bonus: its popup is closed with Next.
 			TopView<LoginBonusPopupSceneController>().OnNextClicked();
-			var stack = Singleton<MVPStack>.Instance;
-			Engine.Run(2000, () => stack.CurrentScene == SceneName.HomeScene && stack.Depth == 1 && !stack.IsLoading, 2);
-			// The login's next step, its announcements, runs in the frames after.
-			Engine.Run(5, null, 2);
+		}
+		// The shipped announcement shows over home until the player has read it: its close button.
+		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
+		bool announcement = Data("master.json")["News"].Values().Any(n => (bool?)n["Announcement"] == true && !gamer.IsNewsRead((int)n["Id"]));
+		if (announcement)
+		{
+			TopView<AnnouncementPopupController>().OnCloseClicked();
+		}
+		if (bonus || announcement)
+		{
+			Engine.Run(2000, Settled(() => Singleton<MVPStack>.Instance.CurrentScene == SceneName.HomeScene && Singleton<MVPStack>.Instance.Depth == 1 && !Singleton<MVPStack>.Instance.IsLoading), 2);
 		}
 	}
 
