@@ -77,16 +77,33 @@ public abstract class GameServerTest : IDisposable
 	protected void LogInToHome()
 	{
 		BBPrefs.SaveBatchDownloadVersion((int)Data("master.json")["InitDownload"][0]["Version"]);
+		int claimed = LoginBonusDaysClaimed();
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
 		Assert.Equal(new[] { "SplashScene", "LoginScene", "HomeScene" }, Engine.LoadedScenes.Take(3).ToArray());
+		bool bonus = LoginBonusDaysClaimed() > claimed;
+		if (bonus)
+		{
+			// The first login of a day claimed the day's login bonus: its popup is closed with Next.
+			TopView<LoginBonusPopupSceneController>().OnNextClicked();
+		}
 		// The shipped announcement shows over home until the player has read it: its close button.
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		if (Data("master.json")["News"].Values().Any(n => (bool?)n["Announcement"] == true && !gamer.IsNewsRead((int)n["Id"])))
+		bool announcement = Data("master.json")["News"].Values().Any(n => (bool?)n["Announcement"] == true && !gamer.IsNewsRead((int)n["Id"]));
+		if (announcement)
 		{
 			TopView<AnnouncementPopupController>().OnCloseClicked();
+		}
+		if (bonus || announcement)
+		{
 			Engine.Run(2000, Settled(() => Singleton<MVPStack>.Instance.CurrentScene == SceneName.HomeScene && Singleton<MVPStack>.Instance.Depth == 1 && !Singleton<MVPStack>.Instance.IsLoading), 2);
 		}
+	}
+
+	/// <summary>The login bonus days the server's players have claimed so far.</summary>
+	int LoginBonusDaysClaimed()
+	{
+		return server.Players().Sum(p => p["gamer"]["dailyBonuses"]?.Values().Sum(b => (int)b["day"]) ?? 0);
 	}
 
 	/// <summary>

@@ -39,7 +39,8 @@ public class LoginTests : GameServerTest
 	{
 		Program.Start("SplashScene");
 		Engine.Run(3000, () => Engine.LoadedScenes.Contains("DownloadScene"), 2);
-		// The live announcement shows over it; the player closes it.
+		// The first login's login bonus, then the live announcement, show over it; the player closes them.
+		TopView<LoginBonusPopupSceneController>().OnNextClicked();
 		TopView<AnnouncementPopupController>().OnCloseClicked();
 		Engine.Run(200, () => Singleton<MVPStack>.Instance.Depth == 1 && !Singleton<MVPStack>.Instance.IsLoading, 2);
 
@@ -58,7 +59,7 @@ public class LoginTests : GameServerTest
 		controller.OnStartClick();
 		Engine.Run(200, () => Engine.LoadedScenes.Contains("HomeScene"), 2);
 
-		Assert.Equal(new[] { "SplashScene", "LoginScene", "DownloadScene", "AnnouncementPopupScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
+		Assert.Equal(new[] { "SplashScene", "LoginScene", "DownloadScene", "LoginBonusPopupScene", "AnnouncementPopupScene", "HomeScene" }, Engine.LoadedScenes.ToArray());
 		Assert.Equal(SceneName.HomeScene, Singleton<MVPStack>.Instance.CurrentScene);
 		Assert.Equal(1, Singleton<MVPStack>.Instance.Depth);
 	}

@@ -142,7 +142,7 @@ public class PvpTests : GameServerTest
 		int energy = Gamer.BattleEnergy;
 		FightFromTheLeagueList();
 
-		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(4).Take(3).ToArray());
+		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(5).Take(3).ToArray());
 		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
 		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
 		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
@@ -172,9 +172,9 @@ public class PvpTests : GameServerTest
 		Assert.NotNull(PubnubManager.Instance);
 		SceneRouter.ToPvp(null);
 		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
-		// The league cell's tap, as the list hands OnItemSelected to its cells.
+		// The second league's cell, tapped.
 		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
-		typeof(PvpListSceneController).GetMethod("OnItemSelected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { 2 });
+		list.layout.transform.GetChild(1).GetComponent<PvpListCell>().OnItemClick();
 		return (PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>());
 	}
 

@@ -57,6 +57,7 @@ public class RaidBossTests : GameServerTest
 	public void ClaimAllTakesTheDefeatedBossesRewardsAndTheServerDropsIt()
 	{
 		var list = OpenList();
+		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		list.OnRewardAllClick();
 		Engine.Run(2000, () => Engine.LoadedScenes.Contains("RaidBossRewardsPopupScene"), 2);
 
@@ -66,7 +67,7 @@ public class RaidBossTests : GameServerTest
 		// rb1's scout, finisher, attacker and mvp: the finisher's 3 potions, the mvp's recruit and
 		// the roles' event points (100 x (0.2 + 1 + 0.3 + 0.5)).
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-		Assert.Equal(3, gamer.Items["1"].Quantity);
+		Assert.Equal(potions + 3, gamer.Items["1"].Quantity);
 		Assert.Equal(1, gamer.Characters["1"].CharacterId);
 		Assert.Equal(200, gamer.GetGamerEvent(50).Score);
 		// The server keeps the bosses not taken.
@@ -205,9 +206,9 @@ public class RaidBossTests : GameServerTest
 	/// <summary>The pre-battle screen of a boss, as the list's attack button opens it; the new player's three raid squads each have a leader.</summary>
 	RaidBossPreBattleSceneController OpenPreBattle(string bossId)
 	{
-		var list = OpenList();
-		var boss = Field<System.Collections.Generic.List<RaidBossInstance>>(list, "raidBossList").Single(r => r.Id == bossId);
-		typeof(RaidBossListSceneController).GetMethod("OnAttack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { boss });
+		OpenList();
+		// The boss's cell's attack button.
+		Object.FindObjectsOfType<RaidBossListItem>().Single(cell => Field<RaidBossInstance>(cell, "rbInstance")?.Id == bossId).OnAttack();
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
 		Engine.Run(5);
 		return Object.FindObjectOfType<RaidBossPreBattleSceneController>();
@@ -232,10 +233,17 @@ public class RaidBossTests : GameServerTest
 	[Fact]
 	public void WithoutEnergyTheFightOffersTheRefillWhichPaysPremiumCurrencyAndLeavesTheChoiceToThePlayer()
 	{
-		var preBattle = OpenPreBattle("rb2");
-		server.Player(User)["gamer"]["raidBossEnergy"] = 0;
+		// The third fight spends all the energy; the battle, forfeited, ends on the result screen, whose fight goes back to the pre-battle.
+		OpenPreBattle("rb2").OnFight3();
+		Engine.Run(3000, () => Object.FindObjectOfType<BattleSceneController>() != null, 2);
+		BattleTests.WaitForInput();
+		Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
+		RunUntilLoaded("RaidBossResultScene");
+		Object.FindObjectOfType<RaidBossResultSceneController>().OnFight();
+		Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.RaidBossPreBattleScene && Object.FindObjectOfType<RaidBossPreBattleSceneController>() != null, 2);
+		var preBattle = Object.FindObjectOfType<RaidBossPreBattleSceneController>();
+		Assert.Equal(0, Gamer.RaidBossEnergy);
 		BuyPremium(12);
-		Gamer.RaidBossEnergy = 0;
 		preBattle.OnFight1();
 		var stack = MVPStack.Instance;
 		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
@@ -257,7 +265,8 @@ public class RaidBossTests : GameServerTest
 	public void ABossThatEscapedWhileThePreBattleWasOpenIsRefusedWithoutEnergyAndItsPopupGoesBackToTheList()
 	{
 		var preBattle = OpenPreBattle("rb2");
-		server.Player(User)["raidBosses"]["rb2"]["createdAt"] = 0;
+		// The boss's time limit (master TimeLimitInMin, an hour) passes.
+		server.MoveClock(System.TimeSpan.FromHours(1));
 		preBattle.OnFight1();
 		var stack = MVPStack.Instance;
 		System.Func<BridaFen.SceneTransitionManager.StandardPopupController> popup = () =>
