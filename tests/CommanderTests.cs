@@ -28,6 +28,17 @@ public abstract class RosterTest : GameServerTest
 		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 	}
 
+	/// <summary>
+	/// The new player logs in and claims the inbox's gifts: commander 101 (level 1 of 5) joins the
+	/// squad's three; state is the player's on the server.
+	/// </summary>
+	protected void LogInAndClaimTheGifts()
+	{
+		LogInToHome();
+		state = (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+		ClaimTheGifts();
+	}
+
 	protected static Gamer Gamer
 	{
 		get { return SuperNovaModelManager.Instance.Get<Gamer>(); }
@@ -92,7 +103,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
 	{
-		LogInWith(Roster);
+		LogInAndClaimTheGifts();
 		var details = OpenDetailsFromRoster(101);
 		Assert.Equal(5, DetailModel(details).CurrentCharacterMaxTrainableLevel);
 		TrainOnce(details);
@@ -134,7 +145,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void DismissingOnTheDetailsScreenPaysTheCommandersGoldAndGoesBackToTheRoster()
 	{
-		LogInWith("{ gold: 5000, maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }");
+		LogInAndClaimTheGifts();
 		var details = OpenDetailsFromRoster(101);
 		details.OnDismissClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
@@ -150,16 +161,17 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void ACommanderInASquadIsNotDismissedFromTheDetailsScreen()
 	{
-		LogInWith("{ maxCharacters: 5, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, pvpDecks: { '0': { chars: [101, 0, 0] } } }");
-		var details = OpenDetailsFromRoster(101);
+		// The new player's commander 4 leads the first squad.
+		LogInToHome();
+		var details = OpenDetailsFromRoster(4);
 		var stack = Singleton<MVPStack>.Instance;
 		int depth = stack.Depth;
 		details.OnDismissClick();
 		// Only an Ok, saying why.
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		Engine.Run(500, () => stack.Depth == depth && !stack.IsLoading, 2);
-		Assert.True(Gamer.Characters.ContainsKey("101"));
-		Assert.NotNull(state["characters"]["101"]);
+		Assert.True(Gamer.Characters.ContainsKey("4"));
+		Assert.NotNull(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"]["4"]);
 	}
 
 	const string Two = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '102': { characterId: 102, xp: 0, ascension: 0, levelMax: 5 } } }";
@@ -194,10 +206,11 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void ACommanderInASquadCannotBePickedForTheMultiDismiss()
 	{
-		LogInWith(Two.Replace("maxCharacters: 2", "maxCharacters: 3, pvpDecks: { '0': { chars: [102, 0, 0] } }"));
+		// The inbox's commander 101 is free; the new player's 4 leads the first squad.
+		LogInAndClaimTheGifts();
 		OpenRosterFromSquads().ToggleMultiSelect();
 		Assert.True(Cell(101).GetComponent<SelectItem>().Interactable);
-		Assert.False(Cell(102).GetComponent<SelectItem>().Interactable);
+		Assert.False(Cell(4).GetComponent<SelectItem>().Interactable);
 	}
 
 	/// <summary>The collection as the roster's collection button opens it, then the commander's cell tapped.</summary>
@@ -232,7 +245,8 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void StoringIsRefusedWhileTheRosterHasFreeSlots()
 	{
-		LogInWith(Roster);
+		// Four commanders in the five slots.
+		LogInAndClaimTheGifts();
 		var stack = Singleton<MVPStack>.Instance;
 		var details = OpenDetailsFromCollection(101);
 		int depth = stack.Depth;
@@ -325,7 +339,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void TrainingPastTheMaxLevelIsRefused()
 	{
-		LogInWith(Roster);
+		LogInAndClaimTheGifts();
 		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/train", "{\"char_id\":101,\"level_count\":5}"));
 		Assert.Equal(0, (int)state["characters"]["101"]["xp"]);
 		Assert.Equal(0, Gamer.Characters["101"].Xp);
@@ -375,7 +389,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void EvolvingBelowTheMaximumIsRefused()
 	{
-		LogInWith(Roster);
+		LogInAndClaimTheGifts();
 		Assert.Null(Post<SupernovaResponseData<EvolveResponse>>("/character/evolve", "{\"char_id\":101}"));
 		Assert.NotNull(state["characters"]["101"]);
 	}
