@@ -109,9 +109,7 @@ namespace GameServer
 					foreach (var bundle in bundles.Properties())
 					{
 						byte[] bytes = Encoding.UTF8.GetBytes(bundle.Name);
-						var crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
-						crc.Update(bytes);
-						new AssetBundleManifestEntry(bundle.Name, (uint)bytes.Length, (uint)crc.Value, bundle.Value.Select(d => (string)d)).Serialize(w);
+						new AssetBundleManifestEntry(bundle.Name, (uint)bytes.Length, Crc(bytes), bundle.Value.Select(d => (string)d)).Serialize(w);
 					}
 				});
 			}
