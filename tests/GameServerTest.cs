@@ -121,6 +121,19 @@ public abstract class GameServerTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player plays through the tutorial: the clears of stages 101 to 103 finish its steps up to
+	/// Research (campaign.json's tutorialStep), a league match played to its results the PvP step; then home.
+	/// </summary>
+	protected static void PlayThroughTheTutorial()
+	{
+		CampaignServerTests.ClearStage103();
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		PvpTests.PlayTheTutorialMatch();
+		Assert.True(TutorialController.IsTutorialComplete);
+	}
+
+	/// <summary>
 	/// The player claims one gift of the shipped inbox (data/gifts.json) with its cell's claim button
 	/// on the gift screen, as SceneRouter.ToGift opens it.
 	/// </summary>

@@ -11,10 +11,7 @@ public class NewsTests : GameServerTest
 	public void NewsListOpensItsItemsAndMarksThemRead()
 	{
 		LogInToHome();
-		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
-		{
-			Singleton<TutorialController>.Instance.CompleteStep(step);
-		}
+		PlayThroughTheTutorial();
 		var stack = Singleton<MVPStack>.Instance;
 
 		SceneRouter.ToNews();

@@ -152,7 +152,7 @@ public class PvpTests : GameServerTest
 	}
 
 	/// <summary>The league list's second league tapped (or the given match screen), the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
-	void FightFromTheLeagueList(PvpFightButton fight = null)
+	static void FightFromTheLeagueList(PvpFightButton fight = null)
 	{
 		// The match screen's fight opens the matching screen for the battle's energy.
 		(fight ?? MatchScreenFromTheLeagueList()).OnClick();
@@ -166,7 +166,7 @@ public class PvpTests : GameServerTest
 	}
 
 	/// <summary>The league list's second league tapped, to the match screen; its fight button.</summary>
-	PvpFightButton MatchScreenFromTheLeagueList()
+	static PvpFightButton MatchScreenFromTheLeagueList()
 	{
 		// The static client of an earlier test's world outlives Program.Start (see Match).
 		Assert.NotNull(PubnubManager.Instance);
@@ -213,16 +213,33 @@ public class PvpTests : GameServerTest
 		Assert.True(TutorialController.Instance.IsPvpStepsComplete);
 	}
 
-	void PlayToTheResults()
+	/// <summary>
+	/// The match's commanders tapped each frame until the server's last turn ends it with the results.
+	/// No BattleTests.WaitForInput: the PvP battle's canvas group is still not interactable when that wait runs out.
+	/// </summary>
+	static void PlayToTheResults()
 	{
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
-		BattleTests.WaitForInput();
 		// Each turn the commanders are tapped; the server's last turn ends the match with its result.
 		UnityEngine.Engine.Run(4000, () =>
 		{
 			BattleTests.TapCommanders();
 			return Field<UnityEngine.GameObject>(null, "nextButton")() != null;
 		}, 2);
+	}
+
+	/// <summary>
+	/// The player's first league match, from the league list (or the given match screen), played to its
+	/// results; their Next (the morale question declined) finishes the PvP tutorial step and leads home.
+	/// </summary>
+	internal static void PlayTheTutorialMatch(PvpFightButton fight = null)
+	{
+		FightFromTheLeagueList(fight);
+		PlayToTheResults();
+		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
+		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
+		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
 	}
 
 	[Fact]
@@ -241,13 +258,7 @@ public class PvpTests : GameServerTest
 		// Before the PvP step the tournament's intro offers the tutorial match; yes opens its match screen.
 		tournament().ShowZoneSelector();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		FightFromTheLeagueList((PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>()));
-		PlayToTheResults();
-		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
-		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
-		// The morale question comes first.
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
-		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene, 2);
+		PlayTheTutorialMatch((PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>()));
 
 		var again = tournament();
 		again.ShowZoneSelector();
