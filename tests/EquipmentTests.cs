@@ -9,54 +9,90 @@ using Xunit;
 
 public class EquipmentTests : RosterTest
 {
-	// Commander 101 with an empty slot 0; soul 7 (uuid 1) and gear 1 (uuid 2) unequipped.
-	const string Armory = "{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
-		+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }";
+	/// <summary>
+	/// The gear of the uuid put on commander 101 from its details screen: the roster's cell, the
+	/// empty slot 0, the gear's cell tapped, then equip after the comparison. After
+	/// LogInAndClaimTheGifts, 101 has two empty slots and the player souls 7 (uuids 1 to 5), the
+	/// Blade (gear 2, uuid 6) and ten swords (gear 1, uuids 7 to 16), all unworn.
+	/// </summary>
+	static void EquipFromTheDetails(int uuid)
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		var details = CommanderTests.OpenDetailsFromRoster(101);
+		int depth = stack.Depth;
+		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == uuid).OnButtonClick();
+		TopView<EquipmentPoupController>().OnRightButton();
+		Engine.Run(2000, Settled(() => stack.Depth == depth && !stack.IsLoading), 2);
+	}
+
+	/// <summary>
+	/// The soul slot of a stat (its field name, as "wisdomSlot") of the details screen on top tapped,
+	/// the soul of the uuid picked from the souls it opens, and the sacrifice confirmed.
+	/// </summary>
+	static void SacrificeFromTheDetails(string slot, int uuid)
+	{
+		var stack = Singleton<MVPStack>.Instance;
+		int depth = stack.Depth;
+		TopView<CommanderDetailSceneController>().sacrificeComponent.GetComponentsInChildren<SacrificeSoulSlot>(true).Single(s => s.name == slot).OnClick();
+		TopView<EquipmentSelectionSceneController>();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == uuid).OnButtonClick();
+		TopView<SacrificeSoulPopupController>().OnRightButton();
+		// Back on the details, the sacrifice's cut-in ends as its handler ends it (its prefab is blank).
+		TopView<EventCutinPopupController>().Close();
+		Engine.Run(2000, Settled(() => stack.Depth == depth && !stack.IsLoading), 2);
+	}
 
 	[Fact]
 	public void EquippingASoulPutsItInTheCommandersSlot()
 	{
-		LogInWith(Armory);
+		LogInAndClaimTheGifts();
 		// As EquipmentManager's equip: char_id, uuid, type (Const.ProductType: 2 = soul, 3 = gear), slot.
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":1, \"type\":2, \"slot\":0}"));
 		Assert.Equal(101, Gamer.Souls["1"].EquippedBy);
 		Assert.Equal(1, Gamer.Characters["101"].Equipments["0"].UUID);
 
 		// Gear in the same slot takes the soul off.
-		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":2, \"type\":3, \"slot\":0}"));
+		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/equip", "{\"char_id\":101, \"uuid\":6, \"type\":3, \"slot\":0}"));
 		Assert.Equal(0, Gamer.Souls["1"].EquippedBy);
-		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
+		Assert.Equal(101, Gamer.Gear["6"].EquippedBy);
 		// The commander's stats (as the details screen holds them) see the gear worn.
 		Assert.True(Gamer.Characters["101"].GetStats().HasGearEquipped);
 
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/equipment/unequipAll", "{\"char_id\":101}"));
-		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
+		Assert.Equal(0, Gamer.Gear["6"].EquippedBy);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
 	}
 
 	[Fact]
 	public void SellingPaysTheSellValueButNotForWornEquipment()
 	{
-		LogInWith(Armory);
+		LogInAndClaimTheGifts();
 		// As EquipmentManager's sell: soul_uuid or gear_uuid.
 		Assert.NotNull(Post<SupernovaResponseData<SyncResponse>>("/soul/sell", "{\"soul_uuid\":1}"));
 		Assert.Equal(5040, Gamer.Gold);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
-		state["gear"]["2"]["equippedBy"] = 101;
-		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/gear/sell", "{\"gear_uuid\":2}"));
-		Assert.True(Gamer.Gear.ContainsKey("2"));
+		EquipFromTheDetails(6);
+		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/gear/sell", "{\"gear_uuid\":6}"));
+		Assert.True(Gamer.Gear.ContainsKey("6"));
 		Assert.Equal(5040, (int)state["gold"]);
 	}
 
 	[Fact]
 	public void SacrificingTheFourthSoulAwakensTheCommander()
 	{
-		LogInWith(Armory);
-		state["characters"]["101"]["statsUnlockSouls"] = JObject.Parse("{ Hp: 7, Attack: 7, Defense: 7 }");
-		var response = Post<SupernovaResponseData<SacrificeSoulResponse>>("/soul/sacrifice", "{\"stat\":\"Wisdom\", \"char_id\":101, \"soul_uuid\":1}");
+		LogInAndClaimTheGifts();
+		// Three of the gifted souls sacrificed from the details screen's Hp, Attack and Defense slots.
+		CommanderTests.OpenDetailsFromRoster(101);
+		SacrificeFromTheDetails("hpSlot", 1);
+		SacrificeFromTheDetails("attackSlot", 2);
+		SacrificeFromTheDetails("defenseSlot", 3);
+		Assert.False(Gamer.Characters["101"].Awakened);
+		var response = Post<SupernovaResponseData<SacrificeSoulResponse>>("/soul/sacrifice", "{\"stat\":\"Wisdom\", \"char_id\":101, \"soul_uuid\":4}");
 		Assert.True(response.Result.NewlyAwakened);
 		Assert.True(Gamer.Characters["101"].Awakened);
-		Assert.False(Gamer.Souls.ContainsKey("1"));
+		Assert.False(Gamer.Souls.ContainsKey("4"));
 	}
 	[Fact]
 	public void TheEquipmentRosterSellsTheTappedGear()
@@ -78,31 +114,24 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void TheEquipmentRostersSoulTabListsTheSouls()
 	{
-		// The new player's soul (uuid 1) from the inbox.
+		// The new player's five souls (uuids 1 to 5) from the inbox.
 		LogInToHome();
 		ClaimGift(4);
 		SceneRouter.ToEquipmentRosterScene();
 		var roster = TopView<EquipmentRosterSceneController>();
 		roster.tabController.OnSoulab();
 		Engine.Run(2000, () => Object.FindObjectsOfType<EquipmentSlotInitializer>().Any(c => c.EquipmentStats is SoulStats), 2);
-		Assert.Equal(1, Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats is SoulStats).EquipmentStats.UUID);
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Object.FindObjectsOfType<EquipmentSlotInitializer>().Where(c => c.EquipmentStats is SoulStats).Select(c => c.EquipmentStats.UUID).OrderBy(uuid => uuid));
 	}
 	[Fact]
 	public void AnEmptySlotOfTheDetailsScreenEquipsTheGearTappedAfterTheComparison()
 	{
-		LogInWith(Armory);
-		var stack = Singleton<MVPStack>.Instance;
-		var details = CommanderTests.OpenDetailsFromRoster(101);
-		int depth = stack.Depth;
-		// The details screen's empty slot 0 opens the gear to choose from.
-		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
-		TopView<EquipmentSelectionSceneController>();
-		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
-		TopView<EquipmentPoupController>().OnRightButton();
-		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
-		Assert.Equal(101, Gamer.Gear["2"].EquippedBy);
-		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
-		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
+		LogInAndClaimTheGifts();
+		// The details screen's empty slot 0 opens the gear to choose from: the Blade.
+		EquipFromTheDetails(6);
+		Assert.Equal(101, Gamer.Gear["6"].EquippedBy);
+		Assert.Equal(6, Gamer.Characters["101"].Equipments["0"].UUID);
+		Assert.Equal(101, (int)state["gear"]["6"]["equippedBy"]);
 	}
 
 	[Fact]
@@ -230,71 +259,85 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void ConvertingFiveSoulsOfARarityGivesOneOfTheNextForTheSoulCraftingCost()
 	{
-		LogInWith(Armory);
-		for (int uuid = 10; uuid < 15; uuid++)
-		{
-			state["souls"][uuid.ToString()] = JObject.Parse("{ id: 7, equippedBy: 0, uuid: " + uuid + " }");
-		}
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		// The new player's five souls (uuids 1 to 5) from the inbox.
+		LogInToHome();
+		ClaimGift(4);
 		var convert = OpenConvert(Const.ProductType.Soul);
-		ConvertFive(convert, 10);
+		ConvertFive(convert, 1);
 		TakeTheResult(convert);
 		Assert.Equal(4600, Gamer.Gold);
-		Assert.Equal(new[] { 7, 8 }, Gamer.Souls.Values.Select(soul => soul.Id).OrderBy(id => id).ToArray());
+		Assert.Equal(4600, (int)Player["gold"]);
+		Assert.Equal(8, Assert.Single(Gamer.Souls.Values).Id);
 	}
 
-	/// <summary>The squads screen as the commander route opens it, 101 in the first squad.</summary>
-	SquadSceneController OpenSquads(string gamerJson)
+	/// <summary>
+	/// The tutorial's AutoSelect step finished by play: region 1 cleared, then stage 103 (its story
+	/// dialog answered, the map's raid boss ignored) to the goal; then home.
+	/// </summary>
+	static void ClearStage103()
 	{
-		LogInWith(gamerJson);
-		SceneRouter.ToCommanderScene();
-		return TopView<SquadSceneController>();
+		CampaignServerTests.ClearRegion1();
+		CampaignServerTests.OpenStageDetails(103, 2).OnStartStageClick();
+		CampaignServerTests.TapChoice(TopView<DialogCutinPopupSceneController>(), 2);
+		var scene = CampaignServerTests.StageReady();
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 2).OnTouch();
+		TopView<RaidBossFoundPopupController>().OnIgnoreClick();
+		Engine.Run(3000, () => scene.field.IsTouchable && scene.turnLabelController.GetComponent<UnityEngine.UI.Text>().text == "02", 2);
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
+		TopView<StageResultsPopupController>().OnNextClicked();
+		// Region 2's clear shows its rewards over the results: closed, then the results' Next ends the stage.
+		Engine.Run(3000, () => Object.FindObjectsOfType<ChapterClearPopupController>().Any(), 2);
+		Object.FindObjectsOfType<ChapterClearPopupController>().Single().Close();
+		Engine.Run(3000, () => Object.FindObjectsOfType<StageResultsSceneController>().Any(), 2);
+		Object.FindObjectsOfType<StageResultsSceneController>().Single().OnNextButton();
+		Engine.Run(3000, Settled(() => !Gamer.IsInStage && !Singleton<MVPStack>.Instance.IsLoading), 2);
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
 	}
 
 	[Fact]
 	public void TheSquadsUnequipButtonTakesOffEveryCommandersGear()
 	{
-		var squads = OpenSquads("{ gold: 5000, characters: { '101': { characterId: 101, levelMax: 5, equipments: { '0': { type: 2, uuid: 2 } } } }, "
-			+ "gear: { '2': { id: 1, uuid: 2, equippedBy: 101 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
+		LogInAndClaimTheGifts();
+		EquipFromTheDetails(6);
+		SceneRouter.ToCommanderScene();
+		var squads = TopView<SquadSceneController>();
 		squads.OnUnequipAllCommanders();
 		TopView<AutoUnequipPopUpController>().OnGearSelect();
 		// Until the reply's patch is whole: the gear and the commander's slots.
-		Engine.Run(2000, Settled(() => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
+		Engine.Run(2000, Settled(() => Gamer.Gear["6"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
 
-		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
+		Assert.Equal(0, (int)state["gear"]["6"]["equippedBy"]);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
 	}
 
 	[Fact]
 	public void TheSquadsAutoButtonEquipsTheSquadsCommandersWithTheBestPieces()
 	{
-		var squads = OpenSquads("{ gold: 5000, characters: { '101': { characterId: 101, levelMax: 5 } }, "
-			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } }, decks: { '0': { chars: [101, 0, 0, 0, 0] } } }");
-		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
-		{
-			Singleton<TutorialController>.Instance.CompleteStep(step);
-		}
+		LogInAndClaimTheGifts();
+		ClearStage103();
+		SceneRouter.ToCommanderScene();
+		var squads = TopView<SquadSceneController>();
+		// With the AutoSelect step done the auto button asks: commanders first (101 joins the squad), then gear.
+		squads.AutoSetDeck();
+		TopView<AutoSelectPopupController>().OnCommanderSelect();
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(101)), 2);
 		squads.AutoSetDeck();
 		TopView<AutoSelectPopupController>().OnGearSelect();
 		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Values.Count(e => e.UUID > 0) == 2), 2);
 
-		Assert.Equal(101, (int)state["gear"]["2"]["equippedBy"]);
+		// 101's two slots take the Blade (Attack 20) and a soul (Hp 10, before the swords' Attack 10).
+		Assert.Equal(101, (int)state["gear"]["6"]["equippedBy"]);
 		Assert.Equal(2, Gamer.Characters["101"].Equipments.Count);
 	}
 
 	[Fact]
 	public void PickingASoulForTheCommandersStatSlotSacrificesItAfterConfirming()
 	{
-		LogInWith(Armory);
-		var stack = Singleton<MVPStack>.Instance;
-		int depth = stack.Depth;
-		// As CommanderDetailSceneController opens the souls for its empty Wisdom slot.
-		var tableModel = new EquipmentTableViewModel(Gamer.Characters["101"].GetStats(), Const.Stats.Wisdom, stack.Peek(), 0);
-		stack.Push(new Scene(SceneName.EquipmentSelectionScene, tableModel));
-		TopView<EquipmentSelectionSceneController>();
-		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 1).OnButtonClick();
-		TopView<SacrificeSoulPopupController>().OnRightButton();
-		Engine.Run(2000, () => stack.Depth == depth && !stack.IsLoading, 2);
+		LogInAndClaimTheGifts();
+		// The details screen's empty Wisdom slot opens the souls.
+		CommanderTests.OpenDetailsFromRoster(101);
+		SacrificeFromTheDetails("wisdomSlot", 1);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
 		// The client names the stat as the server keys it: "wis".
 		Assert.Equal(7, (int)state["characters"]["101"]["statsUnlockSouls"]["wis"]);
@@ -302,16 +345,15 @@ public class EquipmentTests : RosterTest
 	[Fact]
 	public void TappingWornGearOnTheRosterOffersToTakeItOff()
 	{
-		LogInWith(Armory);
-		state.Merge(JObject.Parse("{ gear: { '2': { equippedBy: 101 } }, characters: { '101': { equipments: { '0': { type: 3, uuid: 2 } } } } }"));
-		SuperNovaModelManager.Instance.Set(Newtonsoft.Json.JsonConvert.DeserializeObject<Gamer>(state.ToString()));
+		LogInAndClaimTheGifts();
+		EquipFromTheDetails(6);
 		SceneRouter.ToEquipmentRosterScene();
 		TopView<EquipmentRosterSceneController>();
-		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 2).OnButtonClick();
+		Object.FindObjectsOfType<EquipmentSlotInitializer>().Single(c => c.EquipmentStats != null && c.EquipmentStats.UUID == 6).OnButtonClick();
 		// Worn gear offers only "unequip", not equip or sell.
 		TopView<EquipmentPoupController>().OnRightButton();
-		Engine.Run(2000, Settled(() => Gamer.Gear["2"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
-		Assert.Equal(0, Gamer.Gear["2"].EquippedBy);
+		Engine.Run(2000, Settled(() => Gamer.Gear["6"].EquippedBy == 0 && Gamer.Characters["101"].Equipments.Count == 0), 2);
+		Assert.Equal(0, Gamer.Gear["6"].EquippedBy);
 		Assert.Empty(Gamer.Characters["101"].Equipments);
 		Assert.Equal(5000, Gamer.Gold);
 	}

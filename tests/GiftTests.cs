@@ -34,7 +34,7 @@ public class GiftTests : GameServerTest
 		// The soul cell's claim button claims it alone.
 		cells[3].OnClaimClick();
 		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 10, 2);
-		Assert.Equal(7, Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Souls.Values).Id);
+		Assert.Equal(new[] { 7, 7, 7, 7, 7 }, SuperNovaModelManager.Instance.Get<Gamer>().Souls.Values.Select(soul => soul.Id));
 		Assert.DoesNotContain(Object.FindObjectsOfType<GiftCell>(), c => c.Gift.productType == Const.ProductType.Soul);
 
 		// Claim All takes the rest.
