@@ -66,13 +66,14 @@ public class GachaTests : GameServerTest
 	public void ItemPricedSpinTakesTheItemsAndDrawsTheOffersSpinCount()
 	{
 		LogInToHome();
-		PlayerGamer()["items"] = new JObject { ["5"] = new JObject { ["itemId"] = 5, ["quantity"] = 3 } };
+		// The inbox's pact ticket: the ticket pact's price.
+		ClaimGift(11);
 
 		var spin = Spin(1, 2);
 
 		Assert.Equal(2, spin.Result.GachaResults.Length);
-		Assert.Equal(2, (int)PlayerGamer()["items"]["5"]["quantity"]);
-		Assert.Equal(2, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
+		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
 	}
 
 	[Fact]
