@@ -8,10 +8,6 @@ using Xunit;
 
 public class SquadSceneTests : RosterTest
 {
-	// Commanders 1 and 2 of the master data.
-	const string Roster = "{ gold: 5000, characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } }, "
-		+ "decks: { '0': { chars: [0, 0, 0, 0, 0] }, '1': { chars: [0, 0, 0, 0, 0] }, '2': { chars: [0, 0, 0, 0, 0] } } }";
-
 	SquadSceneController OpenSquadScene()
 	{
 		var stack = Singleton<MVPStack>.Instance;
@@ -23,23 +19,24 @@ public class SquadSceneTests : RosterTest
 	[Fact]
 	public void TheAutoButtonFillsTheSquadsAndSavesThem()
 	{
-		LogInWith(Roster);
+		// The new player's squad commanders 4-6 and the gifts' 101, the squads emptied.
+		LogInAndClaimTheGifts();
+		EmptyTheSquads();
 		var controller = OpenSquadScene();
 		// Before the auto-select tutorial step the squads are filled at once and saved.
 		controller.AutoSetDeck();
-		Engine.Run(2000, Settled(() => state["decks"] != null && Gamer.Decks.IsCharacterInDeck(1)), 2);
+		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(4)), 2);
 		var saved = state["decks"].Children<JProperty>().SelectMany(d => d.Value["chars"].Values<int>()).Where(id => id > 0);
-		Assert.Equal(new[] { 1, 2 }, saved.OrderBy(id => id));
-		Assert.True(Gamer.Decks.IsCharacterInDeck(2));
+		Assert.Equal(new[] { 4, 5, 6, 101 }, saved.OrderBy(id => id));
+		Assert.True(Gamer.Decks.IsCharacterInDeck(101));
 	}
 
 	[Fact]
 	public void AFavoriteSavedFromTheSquadSceneLoadsBack()
 	{
-		LogInWith(Roster);
-		var controller = OpenSquadScene();
-		controller.AutoSetDeck();
-		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
+		// The new player's squad holds commanders 4-6.
+		LogInToHome();
+		OpenSquadScene();
 		// As the squad scene's favorites button opens the presets: slot 0 saves the squads.
 		var sceneModel = new SquadSceneModel { squadModel = SquadModel.FromGamer };
 		var presets = new SquadPresetsSceneModel(sceneModel);
@@ -49,22 +46,21 @@ public class SquadSceneTests : RosterTest
 		done = false;
 		presets.SaveSquad(0, () => done = true);
 		Engine.Run(2000, () => done, 2);
-		Assert.Equal(1, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["presets"]["0"]["squads"][0]["commanders"][0]["commanderDmId"]);
+		Assert.Equal(4, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["presets"]["0"]["squads"][0]["commanders"][0]["commanderDmId"]);
 		// The squads are emptied, then the favorite brings them back.
 		sceneModel.squadModel.Decks.RemoveAllCharactersFromDecks();
 		string err;
 		Assert.True(presets.LoadSquad(0, out err));
-		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(1));
-		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(2));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(4));
+		Assert.True(sceneModel.squadModel.Decks.IsCharacterInDeck(5));
 	}
 
 	[Fact]
 	public void AFavoriteSavedFromTheFavoritesShowsItsSquadsInItsDetails()
 	{
-		LogInWith(Roster);
+		// The new player's squad holds commanders 4-6.
+		LogInToHome();
 		var controller = OpenSquadScene();
-		controller.AutoSetDeck();
-		Engine.Run(2000, Settled(() => Gamer.Decks.IsCharacterInDeck(1)), 2);
 		controller.OnFavoritesClick();
 		TopView<SquadPresetsSceneController>();
 		// The table's first row (the prefab it instantiates from has no row set up).
@@ -82,17 +78,17 @@ public class SquadSceneTests : RosterTest
 		var details = TopView<SquadPresetsDetailSceneController>();
 		var squads = details.GetComponentsInChildren<SquadInitializer>(true).Where(q => q.Decks != null).ToArray();
 		Assert.Equal(SquadPresetsSceneModel.Cells[0].DeckCount, squads.Length);
-		Assert.True(squads[0].Decks.IsCharacterInDeck(1));
+		Assert.True(squads[0].Decks.IsCharacterInDeck(4));
 	}
 
 	[Fact]
 	public void ACommanderDroppedOnAnotherSquadsSlotSwapsPlaces()
 	{
-		LogInWith(Roster);
+		// The new player's first squad holds commanders 4-6, the other two are empty.
+		LogInAndClaimTheGifts();
 		var controller = OpenSquadScene();
 		// The scene's squads of five slots, as its prefab holds them, show the filled squads.
 		var squads = controller.squadController.GetComponentsInChildren<SquadInitializer>(true);
-		controller.AutoSetDeck();
 		Engine.Run(2000, Settled(() => squads[0].commanderInitializers[0].CharacterStats != null), 2);
 		var model = ((SquadSceneModel)Singleton<MVPStack>.Instance.Peek().Model).squadModel;
 		var from = squads[0].commanderInitializers[0];
@@ -120,8 +116,6 @@ public class SquadSceneTests : RosterTest
 
 public class ResearchTests : RosterTest
 {
-	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 }, '2': { characterId: 2, levelMax: 1 } } }";
-
 	static CharacterStats Commander(int id)
 	{
 		return new CharacterStats(Gamer.Characters[id.ToString()]);
@@ -143,39 +137,40 @@ public class ResearchTests : RosterTest
 	[Fact]
 	public void ACommanderAssignedToAResearchWorksOnIt()
 	{
-		LogInWith(Roster);
-		Assert.True(Assign(1, 1));
-		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+		LogInToHome();
+		// The new player's commander 4.
+		Assert.True(Assign(4, 1));
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
 		var roster = new ResearchAssignTableViewModel(SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1]);
-		Assert.Equal(1, roster.AssignedCharacter.Id);
+		Assert.Equal(4, roster.AssignedCharacter.Id);
 		// Asked again for the same research there is nothing to confirm.
-		Assert.False(new ResearchAssignPopupModel(Commander(1), 1).ShowPopup);
+		Assert.False(new ResearchAssignPopupModel(Commander(4), 1).ShowPopup);
 	}
 
 	[Fact]
 	public void ACommanderMovedToAnotherResearchPausesTheFirst()
 	{
-		LogInWith(Roster);
-		Assert.True(Assign(1, 3));
-		Assert.True(Assign(1, 1));
+		LogInToHome();
+		Assert.True(Assign(4, 3));
+		Assert.True(Assign(4, 1));
 		var items = Gamer.Research.ProgressingItems;
 		Assert.Equal(0, items["3"].AssignedCharacter);
 		Assert.Equal(System.DateTime.MaxValue, items["3"].CompleteTime);
-		Assert.Equal(1, items["1"].AssignedCharacter);
+		Assert.Equal(4, items["1"].AssignedCharacter);
 	}
 
 	[Fact]
 	public void ACommanderPickedOnTheResearchRosterIsAssignedOnceConfirmed()
 	{
-		LogInWith(Roster);
-		// As ResearchTreeSceneController.OnCommanderClick opens the roster for research 1.
+		LogInToHome();
+		// The new player's commander 4, as ResearchTreeSceneController.OnCommanderClick opens the roster for research 1.
 		var research = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1];
 		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.RosterSelectionScene, null) { Model = new ResearchAssignTableViewModel(research) });
 		TopView<RosterSelectionSceneController>();
-		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 1).SelectCharacter();
+		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 4).SelectCharacter();
 		TopView<ResearchAssignPopupController>().OnAssignClick();
-		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 1), 2);
-		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 4), 2);
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
 	}
 
 	/// <summary>The research tree as the research menu's tree button opens it.</summary>
@@ -221,9 +216,9 @@ public class ResearchTests : RosterTest
 	[Fact]
 	public void ALockedResearchIsRefused()
 	{
-		LogInWith(Roster);
+		LogInToHome();
 		// Research 2 needs research 1 done first.
-		Assert.False(Assign(1, 2));
+		Assert.False(Assign(4, 2));
 		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(2));
 	}
 }
@@ -278,12 +273,13 @@ public class CommanderPopupTests : RosterTest
 	[Fact]
 	public void ACommanderTappedInASquadShowsItsPopupWhoseLeftButtonClosesIt()
 	{
-		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } }, decks: { '0': { chars: [1, 0, 0, 0, 0] }, '1': { chars: [0, 0, 0, 0, 0] }, '2': { chars: [0, 0, 0, 0, 0] } } }");
+		// The new player's squad holds commander 4.
+		LogInToHome();
 		SceneRouter.ToCommanderScene();
 		var squads = TopView<SquadSceneController>();
-		Tapped<SquadCommanderInitializer>(s => s.CharacterStats != null && s.CharacterStats.Id == 1).SelectCharacter();
+		Tapped<SquadCommanderInitializer>(s => s.CharacterStats != null && s.CharacterStats.Id == 4).SelectCharacter();
 		var popup = TopView<CommanderPopupController>();
-		Assert.Equal("Recruit", popup.title.text);
+		Assert.Equal("Captain", popup.title.text);
 		popup.OnLeftButton();
 		Assert.Same(squads, TopView<SquadSceneController>());
 	}
@@ -291,7 +287,7 @@ public class CommanderPopupTests : RosterTest
 	[Fact]
 	public void ACommanderPickedForAResearchIsAssignedFromThePopup()
 	{
-		LogInWith("{ characters: { '1': { characterId: 1, levelMax: 1 } } }");
+		LogInToHome();
 		// The research tree as the research list opens it (that list, ResearchScene, has no controller in the source).
 		var tree = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().ResearchTree[1];
 		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.ResearchTreeScene, new ResearchTreeSceneModel { Research = tree }));
@@ -301,30 +297,36 @@ public class CommanderPopupTests : RosterTest
 		cell.OnClick();
 		cell.OnClick();
 		TopView<RosterSelectionSceneController>();
-		Tapped<RosterCommanderInitializer>(c => Shows(c, 1)).SelectCharacter();
+		// The new player's commander 4.
+		Tapped<RosterCommanderInitializer>(c => Shows(c, 4)).SelectCharacter();
 		var popup = TopView<ResearchAssignPopupController>();
 		Assert.Equal("Drill", popup.title.text);
 		popup.OnAssignClick();
 		// Assigned, the popup closes and the roster goes back to the tree.
 		TopView<ResearchTreeSceneController>();
-		Assert.Equal(1, ThriftMasterData.Research.GetAssignedCommander(1));
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
 	}
 
 	[Fact]
 	public void SwapAllMovesTheEquipmentOntoTheCommanderConfirmedInThePopup()
 	{
-		LogInWith("{ characters: { '101': { characterId: 101, levelMax: 5, equipments: { '0': { type: 2, uuid: 1 } } }, '102': { characterId: 102, levelMax: 5 } }, "
-			+ "gear: { '1': { id: 1, uuid: 1, equippedBy: 101 } } }");
-		SceneRouter.ToRosterSelectionScene();
-		TopView<RosterSelectionSceneController>();
-		Tapped<RosterCommanderInitializer>(c => Shows(c, 101)).SelectCharacter();
+		// The gifts' commander 101 takes a piece of the gifts' gear in its details' empty slot 0.
+		LogInAndClaimTheGifts();
+		var details = CommanderTests.OpenDetailsFromRoster(101);
+		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
+		TopView<EquipmentSelectionSceneController>();
+		var gear = Tapped<EquipmentSlotInitializer>(c => c.EquipmentStats != null && c.EquipmentStats.UUID == Gamer.Gear.Keys.Min(int.Parse));
+		int uuid = gear.EquipmentStats.UUID;
+		gear.OnButtonClick();
+		TopView<EquipmentPoupController>().OnRightButton();
 		TopView<CommanderDetailSceneController>().equipmentController.OnSwapAll();
 		TopView<RosterSelectionSceneController>();
-		Tapped<RosterCommanderInitializer>(c => Shows(c, 102)).SelectCharacter();
+		// The new player's commander 4.
+		Tapped<RosterCommanderInitializer>(c => Shows(c, 4)).SelectCharacter();
 		TopView<CommanderPopupController>().OnRightButton();
 		// Swapped, the roster goes back to the details.
 		TopView<CommanderDetailSceneController>();
-		Assert.Equal(102, (int)state["gear"]["1"]["equippedBy"]);
-		Assert.Equal(102, Gamer.Gear["1"].EquippedBy);
+		Assert.Equal(4, (int)state["gear"][uuid.ToString()]["equippedBy"]);
+		Assert.Equal(4, Gamer.Gear[uuid.ToString()].EquippedBy);
 	}
 }
