@@ -131,10 +131,7 @@ public class DebugTests : GameServerTest
 	public void SkipTutorialIsDisabledOnThePanelOnceTheTutorialIsComplete()
 	{
 		LogInToHome();
-		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
-		{
-			Singleton<TutorialController>.Instance.CompleteStep(step);
-		}
+		PlayThroughTheTutorial();
 
 		ShakeOpenPanel();
 

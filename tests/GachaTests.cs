@@ -295,8 +295,12 @@ public class GachaTests : GameServerTest
 		var list = TopView<GachaListSceneController>();
 		Assert.Single(((GachaListModel)list.StackItem.Model).GachaResponse.GetAvailableGachas());
 
-		// Once the step is done (and the direct feature is on), the featured gacha opens over the list.
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.GachaList);
+		// The list's cells shown, the player goes home and clears region 1, whose clears do the step;
+		// then (the direct feature is on) the featured gacha opens over the list.
+		Engine.Run(2000, () => Object.FindObjectsOfType<GachaListCell>(true).Any(), 2);
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !BridaFen.MVP.MVPStack.Instance.IsLoading, 2);
+		CampaignServerTests.ClearRegion1();
 		Singleton<WorkQueue>.Instance.StartCoroutine(SceneRouter.ToFeaturedGacha());
 		var gacha = TopView<GachaSceneController>();
 		Assert.True(((GachaSceneModel)gacha.StackItem.Model).Gacha.Featured);

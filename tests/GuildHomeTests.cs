@@ -80,7 +80,7 @@ public class GuildHomeTests : GameServerTest
 	public void VisitingAnotherGuildShowsItInTheVisitPanel()
 	{
 		LogInToHome();
-		CompleteTutorial();
+		PlayThroughTheTutorial();
 		var visit = OpenGuildVisit();
 		Assert.Equal("Closed Circle", Label(visit, "_name"));
 		Assert.Equal("1/50", Label(visit, "_memberCount"));
@@ -93,7 +93,7 @@ public class GuildHomeTests : GameServerTest
 	public void AttackingAVisitedGuildSearchesOneOfItsMembersForTheGuildStage()
 	{
 		LogInToHome();
-		CompleteTutorial();
+		PlayThroughTheTutorial();
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		OpenGuildVisit().OnAttackButton();
 		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is UgsStageDetailModel, 2);
@@ -134,7 +134,7 @@ public class GuildHomeTests : GameServerTest
 	public void AZonesRewardListFeaturesACommandersPortraitOrAnItemsThumbnail()
 	{
 		LogInToHome();
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
+		PvpTests.PlayTheTutorialMatch();
 		var scene = OpenTournament();
 		scene.ShowZoneSelector();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentZoneListItem>() != null, 2);
@@ -200,7 +200,7 @@ public class GuildHomeTests : GameServerTest
 
 	static GuildSelectionController OpenGuildList()
 	{
-		CompleteTutorial();
+		PlayThroughTheTutorial();
 		SceneRouter.ToGuildHomeScene();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildSelectionController>() != null && !MVPStack.Instance.IsLoading, 2);
 		return UnityEngine.Object.FindObjectOfType<GuildSelectionController>();
@@ -226,15 +226,6 @@ public class GuildHomeTests : GameServerTest
 		edit.Create();
 		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildHomeController>() != null
 			&& Label(UnityEngine.Object.FindObjectOfType<GuildHomeController>(), "_memberCount") != string.Empty, 2);
-	}
-
-	/// <summary>A player past the tutorial: the guild feature is open.</summary>
-	static void CompleteTutorial()
-	{
-		foreach (TutorialController.Step step in Enum.GetValues(typeof(TutorialController.Step)))
-		{
-			Singleton<TutorialController>.Instance.CompleteStep(step);
-		}
 	}
 
 	/// <summary>As the home menu opens it; the guild home's panels hold their widgets three deep.</summary>

@@ -239,7 +239,7 @@ public class PvpTests : GameServerTest
 		UnityEngine.Engine.Run(3000, () => Field<UnityEngine.GameObject>(null, "nextButton")().activeSelf, 2);
 		UnityEngine.Object.FindObjectOfType<PvpResultsPopupController>().OnNext();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
-		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene && !MVPStack.Instance.IsLoading, 2);
+		UnityEngine.Engine.Run(3000, () => UnityEngine.Engine.LoadedScenes.Last() == "HomeScene" && !MVPStack.Instance.IsLoading, 2);
 	}
 
 	[Fact]

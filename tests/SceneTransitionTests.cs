@@ -30,10 +30,7 @@ public class SceneTransitionTests : GameServerTest
 	{
 		LogInToHome();
 		// A player past the tutorial (back input is ignored during it).
-		foreach (TutorialController.Step step in System.Enum.GetValues(typeof(TutorialController.Step)))
-		{
-			TutorialController.Instance.CompleteStep(step);
-		}
+		PlayThroughTheTutorial();
 		// The more button rolls the menu out from above (one widget height) to its place.
 		var more = Object.FindObjectOfType<MoreMenuController>();
 		Engine.Run(2);

@@ -120,13 +120,13 @@ public class TournamentTests : GameServerTest
 	{
 		ForgetTheMatch();
 		LogInToHome();
+		PvpTests.PlayTheTutorialMatch();
 		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
 		var screen = TopView<TournamentEventSceneController>();
 		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
 		// Not registered (the server's 28002): the intro panel.
 		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
 		Assert.Equal((true, false), (panel("_registrationController").gameObject.activeSelf, panel("_registeredInfoController").gameObject.activeSelf));
-		Singleton<TutorialController>.Instance.CompleteStep(TutorialController.Step.Pvp);
 		screen.ShowZoneSelector();
 		var nameField = typeof(TournamentZoneListItem).GetField("_name", BindingFlags.NonPublic | BindingFlags.Instance);
 		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().Single(z => ((Text)nameField.GetValue(z)).text == zone).OnZoneSelected();
