@@ -3,14 +3,26 @@ using Xunit;
 
 /// <summary>
 /// The commander stat panels of the old selection chain (StatsInitializer, as the commander popup
-/// and the level-up animation fill it) on a logged-in player's commander 101, whose levels are
-/// 0, 100, 300, 600 and 1000 XP (master.json).
+/// and the level-up animation fill it) on the gifts' commander 101, whose levels are 0, 100, 300,
+/// 600 and 1000 XP (master.json), trained on its details screen.
 /// </summary>
 public class SelectionTests : RosterTest
 {
-	StatsInitializer Panel(string gamerJson)
+	/// <summary>
+	/// The new player claims the gifts and trains commander 101 (level 1 of 5) with its details'
+	/// train button: a short press trains one level, a held one up to the cap.
+	/// </summary>
+	StatsInitializer Panel(bool held)
 	{
-		LogInWith(gamerJson);
+		LogInAndClaimTheGifts();
+		var train = CommanderTests.OpenDetailsFromRoster(101).levelupController.GetComponentInChildren<LongPressButton>();
+		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
+		train.OnPointerDown(null);
+		if (!held)
+		{
+			train.OnPointerUp(null);
+		}
+		Engine.Run(3000, Settled(() => Gamer.Characters["101"].GetStats().Level == (held ? 5 : 2)), 2);
 		var panel = new GameObject("stats").AddComponent<StatsInitializer>();
 		panel.experience = new GameObject("xp").AddComponent<UILabel>();
 		panel.level = new GameObject("level").AddComponent<UILabel>();
@@ -21,17 +33,17 @@ public class SelectionTests : RosterTest
 	[Fact]
 	public void ExperienceShowsTheProgressWithinTheCurrentLevel()
 	{
-		// 160 XP is level 2 (from 100), level 3 needs 300: 60 of 200 done.
-		var panel = Panel("{ characters: { '101': { characterId: 101, xp: 160, ascension: 1, levelMax: 5 } } }");
+		// Trained to level 2 (from 100 XP) with 100 XP, level 3 needs 300: 0 of 200 done.
+		var panel = Panel(false);
 
 		Assert.Equal("2/5", panel.level.text);
-		Assert.Equal("60/200", panel.experience.text);
+		Assert.Equal("0/200", panel.experience.text);
 	}
 
 	[Fact]
 	public void ExperienceShowsMaxAtTheLevelCap()
 	{
-		var panel = Panel("{ characters: { '101': { characterId: 101, xp: 1000, ascension: 1, levelMax: 5 } } }");
+		var panel = Panel(true);
 
 		Assert.Equal("5/5", panel.level.text);
 		Assert.Equal("MAX", panel.experience.text);
