@@ -225,9 +225,6 @@ public class ResearchTests : RosterTest
 
 public class SquadItemTests : RosterTest
 {
-	// The gamer holds one SP boost (12).
-	const string Roster = "{ characters: { '1': { characterId: 1, levelMax: 1 } }, items: { '12': { itemId: 12, quantity: 1 } } }";
-
 	[Fact]
 	public void APermanenceItemTheGamerLacksIsRefused()
 	{
@@ -246,7 +243,13 @@ public class SquadItemTests : RosterTest
 	[Fact]
 	public void AnSpBoostIsCountedInTheGamersEvent()
 	{
-		LogInWith(Roster);
+		// The store's starter bundle, paid (the test's own store answer), holds an SP boost (12): the gamer's at the next login.
+		LogInToHome();
+		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = bundle => null;
+		StoreTests.BuyTheStarterBundle();
+		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = null;
+		LogInToHome();
+		Assert.Equal(1, Gamer.ItemBalance(12));
 		// As SpSquadController.UseSpItem: no body, the server knows the running event.
 		SupernovaResponseData<SyncResponse> reply = null;
 		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/item/useSPItem", null, r => reply = r);

@@ -46,7 +46,7 @@ public class StoreTests : GameServerTest, IDisposable
 	}
 
 	/// <summary>The starter bundle's cell on the store's bundle tab, its details, and their purchase button.</summary>
-	static void BuyTheStarterBundle()
+	internal static void BuyTheStarterBundle()
 	{
 		OpenBundles();
 		UnityEngine.Object.FindObjectOfType<BundleShopCell>().OnInfoClick();
