@@ -174,7 +174,7 @@ public class ResearchTests : RosterTest
 	}
 
 	/// <summary>The research tree as the research menu's tree button opens it.</summary>
-	static ResearchTreeSceneController OpenTree()
+	internal static ResearchTreeSceneController OpenTree()
 	{
 		SceneRouter.ToResearch();
 		TopView<ResearchSceneController>().buttonContainer.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
@@ -189,10 +189,9 @@ public class ResearchTests : RosterTest
 	[Fact]
 	public void AResearchWhoseTimeHasPassedIsCompleteAtTheNextLoginAndItsCommanderFree()
 	{
+		// A player who has played through the tutorial, for whom research is open.
 		LogInToHome();
-		// A player past the tutorial (the debug console's ct, which logs in again), for whom research is open.
-		Assert.True(KGFConsole.ExecuteCommand("ct"));
-		Engine.Run(3000, () => Engine.LoadedScenes.Count(n => n == "HomeScene") == 2, 2);
+		PlayThroughTheTutorial();
 		OpenTree();
 		// Research 1 (2 hours), tapped twice, gets the new player's commander 4 from the roster.
 		Cell(1).OnClick();
@@ -290,11 +289,10 @@ public class CommanderPopupTests : RosterTest
 	[Fact]
 	public void ACommanderPickedForAResearchIsAssignedFromThePopup()
 	{
+		// A player who has played through the tutorial opens the research tree from the research menu.
 		LogInToHome();
-		// The research tree as the research list opens it (that list, ResearchScene, has no controller in the source).
-		var tree = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().ResearchTree[1];
-		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.ResearchTreeScene, new ResearchTreeSceneModel { Research = tree }));
-		TopView<ResearchTreeSceneController>();
+		PlayThroughTheTutorial();
+		ResearchTests.OpenTree();
 		// A second tap on the chosen research opens the roster to pick its commander.
 		var cell = Tapped<TreeCell>(c => c.Research.Id == 1);
 		cell.OnClick();
