@@ -28,14 +28,20 @@ public abstract class RosterTest : GameServerTest
 		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
 	}
 
+	/// <summary>The new player logs in: state is the player's on the server.</summary>
+	protected void LogInAsTheNewPlayer()
+	{
+		LogInToHome();
+		state = (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+	}
+
 	/// <summary>
 	/// The new player logs in and claims the inbox's gifts: commander 101 (level 1 of 5) joins the
 	/// squad's three; state is the player's on the server.
 	/// </summary>
 	protected void LogInAndClaimTheGifts()
 	{
-		LogInToHome();
-		state = (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+		LogInAsTheNewPlayer();
 		ClaimTheGifts();
 	}
 
@@ -100,6 +106,47 @@ public class CommanderTests : RosterTest
 		train.OnPointerUp(null);
 	}
 
+	/// <summary>The details screen's train button held: it counts up the four levels from 1 to the cap 5, sent at its release.</summary>
+	static void TrainToTheCap(CommanderDetailSceneController details)
+	{
+		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
+		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
+		train.OnPointerDown(null);
+		Engine.Run(2000, () => (int)CampaignTests.Get(details.levelupController, "levelUpCount") == 4, 2);
+		train.OnPointerUp(null);
+		Engine.Run(2000, Settled(() => DetailModel(details).CurrentCharacter.Level == 5), 2);
+	}
+
+	/// <summary>
+	/// The new player's commander 4 (MaxAsc 0, no evolution) trained to its cap on the details
+	/// screen, then absolved there for its EvolveSoulId 7.
+	/// </summary>
+	static CommanderDetailSceneController AbsolveCommander4()
+	{
+		var details = OpenDetailsFromRoster(4);
+		TrainToTheCap(details);
+		details.evolveController.OnAbsolveEvolveClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		// The reply patches the store on the request's thread: the frames run until the soul is whole.
+		Engine.Run(3000, Settled(() => Gamer.Characters["4"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 7)), 2);
+		return details;
+	}
+
+	/// <summary>
+	/// The inbox's pact ticket spent on gacha 1's ticket pact, as SceneRouter.ToGachaScene opens it:
+	/// its pool is commander 101 alone, drawn twice; then home.
+	/// </summary>
+	static void SpinTheTicketPact()
+	{
+		SceneRouter.ToGachaScene(1);
+		var gacha = TopView<GachaSceneController>();
+		gacha.OnItemSelected(((GachaSceneModel)gacha.StackItem.Model).Gacha.GachaOffers.First(o => o.Id == 12));
+		TopView<EventCutinPopupController>();
+		Engine.Run(2000, Settled(() => true), 2);
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+	}
+
 	[Fact]
 	public void TappingACommanderOnTheRosterOpensItsDetailsWhereTrainTrainsOneLevel()
 	{
@@ -116,8 +163,11 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void EvolvingOnTheDetailsScreenPutsTheEvolutionInTheCommandersPlace()
 	{
-		LogInWith("{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 1000, ascension: 1, levelMax: 5 } } }");
+		// The ticket pact's 101 ascends the inbox's 101 to its MaxAsc 1; trained to its cap, it evolves into 102.
+		LogInAndClaimTheGifts();
+		SpinTheTicketPact();
 		var details = OpenDetailsFromRoster(101);
+		TrainToTheCap(details);
 		details.evolveController.OnAbsolveEvolveClick();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		Engine.Run(3000, Settled(() => DetailModel(details).CurrentCharacter.Id == 102), 2);
@@ -130,16 +180,14 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void AbsolvingACommanderThatDoesNotEvolveOnTheDetailsScreenGrantsItsSoul()
 	{
-		// 102 evolves no further: at full ascension and max level its one button absolves.
-		LogInWith("{ maxCharacters: 5, characters: { '102': { characterId: 102, xp: 1000, ascension: 2, levelMax: 5 } } }");
-		var details = OpenDetailsFromRoster(102);
-		details.evolveController.OnAbsolveEvolveClick();
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		// The reply patches the store on the request's thread: the frames run until the soul is whole.
-		Engine.Run(3000, Settled(() => Gamer.Characters["102"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 8)), 2);
+		// 4 evolves into nothing: at full ascension and max level its one button absolves.
+		LogInAsTheNewPlayer();
+		var details = AbsolveCommander4();
 		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
-		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 8 && soul.EquippedBy == 0);
-		Assert.True((bool)state["characters"]["102"]["absolved"]);
+		Assert.Contains(Gamer.Souls.Values, soul => soul.Id == 7 && soul.EquippedBy == 0);
+		Assert.True((bool)state["characters"]["4"]["absolved"]);
+		// The training's 2000 gold.
+		Assert.Equal(3000, Gamer.Gold);
 	}
 
 	[Fact]
@@ -174,8 +222,6 @@ public class CommanderTests : RosterTest
 		Assert.NotNull(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["characters"]["4"]);
 	}
 
-	const string Two = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '102': { characterId: 102, xp: 0, ascension: 0, levelMax: 5 } } }";
-
 	/// <summary>The roster as the squad screen's roster button opens it: multi-dismiss allowed.</summary>
 	static RosterMultiSellController OpenRosterFromSquads()
 	{
@@ -190,17 +236,19 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void MultiDismissOnTheRosterSellsThePickedCommandersForTheirSum()
 	{
-		LogInWith(Two.Replace("maxCharacters: 2", "maxCharacters: 3"));
+		// The inbox's 101 (100 gold) and region 1's commander 3 (50 gold) are in no squad.
+		LogInAndClaimTheGifts();
+		CampaignServerTests.ClearRegion1();
 		var multiSell = OpenRosterFromSquads();
 		multiSell.ToggleMultiSelect();
 		Cell(101).GetComponent<SelectItem>().IsSelected = true;
-		Cell(102).GetComponent<SelectItem>().IsSelected = true;
+		Cell(3).GetComponent<SelectItem>().IsSelected = true;
 		multiSell.SellSelected();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(2000, Settled(() => Gamer.Characters.Count == 0), 2);
-		Assert.Equal(5400, Gamer.Gold);
-		Assert.Equal(5400, (int)state["gold"]);
-		Assert.Empty((JObject)state["characters"]);
+		Engine.Run(2000, Settled(() => Gamer.Characters.Count == 3), 2);
+		Assert.Equal(5150, Gamer.Gold);
+		Assert.Equal(5150, (int)state["gold"]);
+		Assert.Equal(new[] { "4", "5", "6" }, ((JObject)state["characters"]).Properties().Select(p => p.Name).OrderBy(k => k));
 	}
 
 	[Fact]
@@ -224,7 +272,9 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void AStoredCommanderLeavesTheRosterForGoldAndComesBackToIt()
 	{
-		LogInWith(Two);
+		// The inbox's 101 and region 1's commander 3 fill the new player's five slots.
+		LogInAndClaimTheGifts();
+		CampaignServerTests.ClearRegion1();
 		var details = OpenDetailsFromCollection(101);
 		Assert.IsType<StorageDetailSceneModel>(details.StackItem.Model);
 		details.OnStoreClicked();
@@ -237,7 +287,7 @@ public class CommanderTests : RosterTest
 		details.OnRetreieveClicked();
 		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		Engine.Run(2000, Settled(() => Gamer.Characters.ContainsKey("101") && SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) == null), 2);
-		Assert.Equal(1, Gamer.Characters["101"].Ascension);
+		Assert.Equal(0, Gamer.Characters["101"].Ascension);
 		Assert.Null(SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101));
 		Assert.NotNull(state["characters"]["101"]);
 	}
@@ -277,22 +327,28 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void MaxLevelBoostOnTheDetailsScreenSpendsTheChosenMaterialOnTheCommandersLevelCap()
 	{
-		LogInWith("{ gold: 5000, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 }, '1': { characterId: 1, levelMax: 1 } } }");
-		var details = OpenDetailsFromRoster(101);
+		// Region 1's commander 3, in no squad, is the material for the inbox's 101.
+		LogInAndClaimTheGifts();
+		CampaignServerTests.ClearRegion1();
+		SceneRouter.ToRosterSelectionScene();
+		// Five of five: the roster first offers its expansion, cancelled.
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnLeftButton();
+		TopView<RosterSelectionSceneController>();
+		var details = TapForDetails(101);
 		details.levelupController.OnMaxLevelBoostClick();
 		var choice = TopView<RosterSelectionSceneController>();
 		Assert.Equal(RosterTableViewModel.RosterSelectionMode.MaxLevelBoost, ((RosterTableViewModel)choice.StackItem.Model).Mode);
 		// The base is no material for itself.
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && c.GetCharacter().Id == 101);
 
-		Cell(1).SelectCharacter();
+		Cell(3).SelectCharacter();
 		var popup = TopView<MaxLevelBoostPopupController>();
 		Assert.Equal(1, ((MaxLevelBoostPopupModel)popup.StackItem.Model).NewMaxLevelBoost);
 		popup.OnRightButton();
-		// Commander 1 (rarity 1, no ascension) is spent whole for one level over 101's cap.
+		// Commander 3 (rarity 1, no ascension) is spent whole for one level over 101's cap.
 		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() == details.StackItem && !Singleton<MVPStack>.Instance.IsLoading, 2);
 		Assert.Equal(1, Gamer.Characters["101"].MaxBoostedLevel);
-		Assert.False(Gamer.Characters.ContainsKey("1"));
+		Assert.False(Gamer.Characters.ContainsKey("3"));
 		Assert.Equal(1, (int)state["characters"]["101"]["maxBoostedLevel"]);
 	}
 
@@ -312,26 +368,27 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void AutoEquipOnTheDetailsScreenFillsTheSlotsWithTheBestPiecesForThePickedStat()
 	{
-		// Soul 7 (10 HP) and gear 1 (10 attack) unworn; 101 has two empty slots.
-		LogInWith("{ characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } }, "
-			+ "souls: { '1': { id: 7, uuid: 1, equippedBy: 0 } }, gear: { '2': { id: 1, uuid: 2, equippedBy: 0 } } }");
+		// The inbox's soul 7 (10 HP), blade (gear 2, 20 attack) and ten swords (gear 1, 10 attack) unworn; its 101 has two empty slots.
+		LogInAndClaimTheGifts();
 		var details = OpenDetailsFromRoster(101);
 		details.equipmentController.OnAutoEquip();
 		var popup = TopView<AutoEquipPopupController>();
 		popup.OnStatSelect((int)Const.Stats.Attack);
 		popup.OnOk();
 		// The reply patches the store on the request's thread: the frames run until both slots are whole.
-		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Values.Select(e => e.UUID).OrderBy(u => u).SequenceEqual(new[] { 1, 2 }) == true), 2);
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Count == 2), 2);
 
-		Assert.Equal(2, Gamer.Characters["101"].Equipments["0"].UUID);
-		Assert.Equal(1, Gamer.Characters["101"].Equipments["1"].UUID);
-		Assert.Equal(101, (int)state["souls"]["1"]["equippedBy"]);
+		// The blade and a sword, the soul's HP left unworn.
+		string blade = Gamer.Characters["101"].Equipments["0"].UUID.ToString(), sword = Gamer.Characters["101"].Equipments["1"].UUID.ToString();
+		Assert.Equal((2, 101), ((int)state["gear"][blade]["id"], (int)state["gear"][blade]["equippedBy"]));
+		Assert.Equal((1, 101), ((int)state["gear"][sword]["id"], (int)state["gear"][sword]["equippedBy"]));
+		Assert.Equal(0, (int)state["souls"].Values().Single()["equippedBy"]);
 
 		// The details screen's commander wears them: unequip-all takes them off.
 		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
 		details.equipmentController.OnUnequipAll();
 		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments.Count == 0), 2);
-		Assert.Equal(0, (int)state["gear"]["2"]["equippedBy"]);
+		Assert.Equal(0, (int)state["gear"][blade]["equippedBy"]);
 	}
 
 	// A refused request ends in the force-restart popup, after which the client sends nothing
@@ -348,42 +405,22 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void TrainingBeyondTheGoldIsRefused()
 	{
-		LogInWith(Roster);
-		// Gold spent since the client's last sync: the details screen still reads 5000.
-		state["gold"] = 100;
-		TrainOnce(OpenDetailsFromRoster(101));
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		Assert.Equal(0, (int)state["characters"]["101"]["xp"]);
-		Assert.Equal(100, (int)state["gold"]);
+		// The new player's 4 and 5 trained to their cap (2000 gold each): the 1000 left don't pay 6's four levels.
+		LogInAsTheNewPlayer();
+		TrainToTheCap(OpenDetailsFromRoster(4));
+		TrainToTheCap(OpenDetailsFromRoster(5));
+		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/train", "{\"char_id\":6,\"level_count\":4}"));
+		Assert.Equal(0, (int?)state["characters"]["6"]["xp"] ?? 0);
+		Assert.Equal(1000, (int)state["gold"]);
 	}
 
 	[Fact]
 	public void AbsolvingTwiceIsRefused()
 	{
-		LogInWith(Roster);
-		state.Merge(JObject.Parse("{ characters: { '101': { xp: 1000, absolved: true } } }"));
-		Assert.Null(Post<SupernovaResponseData<AbsolveResponse>>("/character/absolve", "{\"char_id\":101}"));
-		Assert.Empty((JObject)state["souls"]);
-	}
-
-	[Fact]
-	public void TheNewPlayersCommanderTrainedToItsCapIsAbsolvedForItsSoul()
-	{
-		// The new player's commander 4 (MaxAsc 0) trained on the details screen to its level cap 5, then absolved for its EvolveSoulId 7.
-		LogInToHome();
-		var details = OpenDetailsFromRoster(4);
-		// The train button held: it counts up the four levels to the cap, sent at its release.
-		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
-		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
-		train.OnPointerDown(null);
-		Engine.Run(2000, () => (int)CampaignTests.Get(details.levelupController, "levelUpCount") == 4, 2);
-		train.OnPointerUp(null);
-		Engine.Run(2000, Settled(() => DetailModel(details).CurrentCharacter.Level == 5), 2);
-		details.evolveController.OnAbsolveEvolveClick();
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
-		Engine.Run(3000, Settled(() => Gamer.Characters["4"].Absolved && Gamer.Souls.Values.Any(soul => soul.Id == 7)), 2);
-		Assert.True(DetailModel(details).CurrentCharacter.IsAbsolved);
-		Assert.Equal(3000, Gamer.Gold);
+		LogInAsTheNewPlayer();
+		AbsolveCommander4();
+		Assert.Null(Post<SupernovaResponseData<AbsolveResponse>>("/character/absolve", "{\"char_id\":4}"));
+		Assert.Single((JObject)state["souls"]);
 	}
 
 	[Fact]
@@ -397,27 +434,25 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void DismissingACommanderInASquadIsRefused()
 	{
-		LogInWith(Roster);
-		// Put in the arena squad since the client's last sync: the details screen offers the dismiss.
-		state.Merge(JObject.Parse("{ pvpDecks: { '0': { chars: [101] } } }"));
-		var details = OpenDetailsFromRoster(101);
-		details.OnDismissClick();
-		var confirm = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		confirm.OnRightButton();
-		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() is Popup popup && popup != confirm.StackItem, 2);
-		TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
-		Assert.NotNull(state["characters"]["101"]);
+		// The new player's commander 4 leads the first squad: the dismiss the details screen sends, past its own check.
+		LogInAsTheNewPlayer();
+		Assert.Null(Post<SupernovaResponseData<DismissResponse>>("/character/dismiss", "{\"char_ids\":[4]}"));
+		Assert.NotNull(state["characters"]["4"]);
 		Assert.Equal(5000, (int)state["gold"]);
 	}
 
 	[Fact]
 	public void RetrievingIntoAFullRosterIsRefused()
 	{
-		LogInWith(Roster);
-		server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["characterStorage"]["characters"]["102"] = JObject.Parse("{ characterId: 102, xp: 0, ascension: 0, levelMax: 5 }");
-		state["maxCharacters"] = 1;
-		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/retrieveCharacter", "{\"charId\":102}"));
-		Assert.Null(state["characters"]["102"]);
+		// Five of five: the inbox's 101 stored from the collection, the ticket pact's 101 takes its slot.
+		LogInAndClaimTheGifts();
+		CampaignServerTests.ClearRegion1();
+		OpenDetailsFromCollection(101).OnStoreClicked();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, Settled(() => !Gamer.Characters.ContainsKey("101")), 2);
+		SpinTheTicketPact();
+		Assert.Null(Post<SupernovaResponseData<SyncResponse>>("/character/retrieveCharacter", "{\"charId\":101}"));
+		Assert.NotNull(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["characterStorage"]["characters"]["101"]);
 	}
 
 }
