@@ -368,7 +368,7 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void AutoEquipOnTheDetailsScreenFillsTheSlotsWithTheBestPiecesForThePickedStat()
 	{
-		// The inbox's soul 7 (10 HP), blade (gear 2, 20 attack) and ten swords (gear 1, 10 attack) unworn; its 101 has two empty slots.
+		// The inbox's souls 7 (10 HP), blade (gear 2, 20 attack) and ten swords (gear 1, 10 attack) unworn; its 101 has two empty slots.
 		LogInAndClaimTheGifts();
 		var details = OpenDetailsFromRoster(101);
 		details.equipmentController.OnAutoEquip();
@@ -378,11 +378,11 @@ public class CommanderTests : RosterTest
 		// The reply patches the store on the request's thread: the frames run until both slots are whole.
 		Engine.Run(2000, Settled(() => Gamer.Characters["101"].Equipments?.Count == 2), 2);
 
-		// The blade and a sword, the soul's HP left unworn.
+		// The blade and a sword, the souls' HP left unworn.
 		string blade = Gamer.Characters["101"].Equipments["0"].UUID.ToString(), sword = Gamer.Characters["101"].Equipments["1"].UUID.ToString();
 		Assert.Equal((2, 101), ((int)state["gear"][blade]["id"], (int)state["gear"][blade]["equippedBy"]));
 		Assert.Equal((1, 101), ((int)state["gear"][sword]["id"], (int)state["gear"][sword]["equippedBy"]));
-		Assert.Equal(0, (int)state["souls"].Values().Single()["equippedBy"]);
+		Assert.All(state["souls"].Values(), soul => Assert.Equal(0, (int)soul["equippedBy"]));
 
 		// The details screen's commander wears them: unequip-all takes them off.
 		Assert.True(DetailModel(details).CurrentCharacter.HasEquipmentEquipped);
