@@ -366,9 +366,17 @@ public class PvpTests : GameServerTest
 	{
 		LogInToHome();
 		BuyPremium(7);
-		server.Player(User)["gamer"]["battleEnergy"] = 0;
-		Gamer.BattleEnergy = 0;
 		var fight = MatchScreenFromTheLeagueList();
+		// The battle energy is spent by fights whose search is cancelled on the matching screen.
+		for (int left = Gamer.BattleEnergy; left > 0; left--)
+		{
+			fight.OnClick();
+			var matching = TopView<PvpMatchingSceneController>();
+			UnityEngine.Engine.Run(2000, Settled(() => Gamer.BattleEnergy == left - 1), 2);
+			matching.OnCancelButton();
+			UnityEngine.Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.PvpMatchScene && !MVPStack.Instance.IsLoading, 2);
+		}
+		Assert.Equal(0, (int)server.Player(User)["gamer"]["battleEnergy"]);
 		fight.OnClick();
 		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
 		Assert.Equal(string.Format(BBLocalization.Get("popup_content_energy_refill"), 5), ((StandardPopupDataModel)popup.StackItem.Model).message);
