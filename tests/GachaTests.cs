@@ -8,27 +8,6 @@ using Xunit;
 
 public class GachaTests : GameServerTest
 {
-	/// <summary>
-	/// /gacha as SceneRouter.ToGachaListScene reads it, then /gacha/spin with the parameters
-	/// GachaSceneController.GachaSpin sends for the offer's current cost.
-	/// </summary>
-	SupernovaResponseData<GachaResponse> Spin(int gachaId, int displayOrder)
-	{
-		var list = Request<SupernovaResponseData<GachaResponse>>("/gacha");
-		Gacha gacha = list.Result.GetAvailableGachas().Find(g => g.Id == gachaId);
-		Gacha.GachaOffer offer = gacha.GachaOffers.First(o => o.DisplayOrder == displayOrder);
-		Gacha.CurrencyCost cost = offer.CurrentCost;
-		var parameters = new Dictionary<string, object>
-		{
-			{ "offerId", offer.Id }, { "currencyId", cost.CurrencyId }, { "paymentType", cost.PaymentType }
-		};
-		SupernovaResponseData<GachaResponse> spin = null;
-		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<GachaResponse>>("/gacha/spin", parameters, r => spin = r, true);
-		Engine.Run(2000, () => spin != null, 2);
-		return spin;
-	}
-
-
 	/// <summary>Gacha 1 opened as SceneRouter.ToGachaScene routes it (its list kept under it).</summary>
 	static GachaSceneController OpenGacha()
 	{
@@ -60,20 +39,6 @@ public class GachaTests : GameServerTest
 		var pool = Data("gacha.json")["pools"]["11"].Select(p => (int)p["productId"]).ToList();
 		// The one commander beside the new player's squad of three.
 		Assert.Contains(int.Parse(Assert.Single(SuperNovaModelManager.Instance.Get<Gamer>().Characters.Keys.Except(new[] { "4", "5", "6" }))), pool);
-	}
-
-	[Fact]
-	public void ItemPricedSpinTakesTheItemsAndDrawsTheOffersSpinCount()
-	{
-		LogInToHome();
-		// The inbox's pact ticket: the ticket pact's price.
-		ClaimGift(11);
-
-		var spin = Spin(1, 2);
-
-		Assert.Equal(2, spin.Result.GachaResults.Length);
-		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
-		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
 	}
 
 	[Fact]
@@ -122,6 +87,7 @@ public class GachaTests : GameServerTest
 		var result = Object.FindObjectOfType<GachaResultSceneController>();
 		Assert.Equal(2, ((GachaResultModel)result.StackItem.Model).GachaResponse.GachaResults.Length);
 		Assert.Equal(0, (int)PlayerGamer()["items"]["5"]["quantity"]);
+		Assert.Equal(0, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(5));
 		Assert.True(result.overlay.activeSelf);
 
 		// A tap ends the cut-in (its handler's completion action), which lifts the overlay off the results.
