@@ -116,61 +116,12 @@ public class SquadSceneTests : RosterTest
 
 public class ResearchTests : RosterTest
 {
-	static CharacterStats Commander(int id)
-	{
-		return new CharacterStats(Gamer.Characters[id.ToString()]);
-	}
-
-	bool Assign(int characterId, int researchId)
-	{
-		// As RosterSelectionSceneController's research mode asks before assigning.
-		bool assigned = false;
-		var stack = Singleton<MVPStack>.Instance;
-		int depth = stack.Depth;
-		var popup = new ResearchAssignPopupModel(Commander(characterId), researchId, null, () => assigned = true);
-		Assert.True(popup.ShowPopup);
-		popup.OnAssignClick();
-		Engine.Run(2000, () => assigned || (stack.Depth > depth && !stack.IsLoading), 2);
-		return assigned;
-	}
-
-	[Fact]
-	public void ACommanderAssignedToAResearchWorksOnIt()
+	/// <summary>The new player plays through the tutorial, for which research opens, and opens the tree.</summary>
+	void PlayToTheTree()
 	{
 		LogInToHome();
-		// The new player's commander 4.
-		Assert.True(Assign(4, 1));
-		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
-		var roster = new ResearchAssignTableViewModel(SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1]);
-		Assert.Equal(4, roster.AssignedCharacter.Id);
-		// Asked again for the same research there is nothing to confirm.
-		Assert.False(new ResearchAssignPopupModel(Commander(4), 1).ShowPopup);
-	}
-
-	[Fact]
-	public void ACommanderMovedToAnotherResearchPausesTheFirst()
-	{
-		LogInToHome();
-		Assert.True(Assign(4, 3));
-		Assert.True(Assign(4, 1));
-		var items = Gamer.Research.ProgressingItems;
-		Assert.Equal(0, items["3"].AssignedCharacter);
-		Assert.Equal(System.DateTime.MaxValue, items["3"].CompleteTime);
-		Assert.Equal(4, items["1"].AssignedCharacter);
-	}
-
-	[Fact]
-	public void ACommanderPickedOnTheResearchRosterIsAssignedOnceConfirmed()
-	{
-		LogInToHome();
-		// The new player's commander 4, as ResearchTreeSceneController.OnCommanderClick opens the roster for research 1.
-		var research = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().Research[1];
-		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.RosterSelectionScene, null) { Model = new ResearchAssignTableViewModel(research) });
-		TopView<RosterSelectionSceneController>();
-		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 4).SelectCharacter();
-		TopView<ResearchAssignPopupController>().OnAssignClick();
-		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 4), 2);
-		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
+		PlayThroughTheTutorial();
+		OpenTree();
 	}
 
 	/// <summary>The research tree as the research menu's tree button opens it.</summary>
@@ -186,20 +137,80 @@ public class ResearchTests : RosterTest
 		return UnityEngine.Object.FindObjectsOfType<TreeCell>().Single(c => c.Research.Id == researchId);
 	}
 
+	/// <summary>The research's cell on the tree tapped until it is the chosen one tapped again, which opens its roster.</summary>
+	static RosterSelectionSceneController RosterOf(int researchId)
+	{
+		Cell(researchId).OnClick();
+		if (Singleton<MVPStack>.Instance.CurrentScene != SceneName.RosterSelectionScene)
+		{
+			Cell(researchId).OnClick();
+		}
+		return TopView<RosterSelectionSceneController>();
+	}
+
+	static void Pick(int characterId)
+	{
+		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId).SelectCharacter();
+	}
+
+	/// <summary>The commander picked on the research's roster, confirmed in the popup: the roster goes back to the tree.</summary>
+	static void Assign(int characterId, int researchId)
+	{
+		RosterOf(researchId);
+		Pick(characterId);
+		TopView<ResearchAssignPopupController>().OnAssignClick();
+		TopView<ResearchTreeSceneController>();
+		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(researchId) == characterId), 2);
+	}
+
+	[Fact]
+	public void ACommanderAssignedToAResearchWorksOnIt()
+	{
+		PlayToTheTree();
+		// The new player's commander 4.
+		Assign(4, 1);
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
+		var roster = RosterOf(1);
+		Assert.Equal(4, ((ResearchAssignTableViewModel)roster.StackItem.Model).AssignedCharacter.Id);
+		// Picked again for the same research there is nothing to confirm.
+		int depth = Singleton<MVPStack>.Instance.Depth;
+		Pick(4);
+		Engine.Run(20, null, 2);
+		Assert.Equal(depth, Singleton<MVPStack>.Instance.Depth);
+		Assert.Same(roster, TopView<RosterSelectionSceneController>());
+	}
+
+	[Fact]
+	public void ACommanderMovedToAnotherResearchPausesTheFirst()
+	{
+		PlayToTheTree();
+		Assign(4, 3);
+		Assign(4, 1);
+		var items = Gamer.Research.ProgressingItems;
+		Assert.Equal(0, items["3"].AssignedCharacter);
+		Assert.Equal(System.DateTime.MaxValue, items["3"].CompleteTime);
+		Assert.Equal(4, items["1"].AssignedCharacter);
+	}
+
+	[Fact]
+	public void ACommanderPickedOnTheResearchRosterIsAssignedOnceConfirmed()
+	{
+		PlayToTheTree();
+		// The new player's commander 4, picked on the roster that research 1's cell opens.
+		RosterOf(1);
+		Pick(4);
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(1));
+		TopView<ResearchAssignPopupController>().OnAssignClick();
+		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 4), 2);
+		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
+	}
+
 	[Fact]
 	public void AResearchWhoseTimeHasPassedIsCompleteAtTheNextLoginAndItsCommanderFree()
 	{
-		// A player who has played through the tutorial, for whom research is open.
-		LogInToHome();
-		PlayThroughTheTutorial();
-		OpenTree();
-		// Research 1 (2 hours), tapped twice, gets the new player's commander 4 from the roster.
-		Cell(1).OnClick();
-		Cell(1).OnClick();
-		TopView<RosterSelectionSceneController>();
-		UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == 4).SelectCharacter();
-		TopView<ResearchAssignPopupController>().OnAssignClick();
-		TopView<ResearchTreeSceneController>();
+		PlayToTheTree();
+		// Research 1 (2 hours) gets the new player's commander 4 from its roster.
+		Assign(4, 1);
 		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
 
 		// Two hours on, the next login finds it complete: the tree shows it so, research 2 after it open, commander 4 free.
@@ -215,9 +226,13 @@ public class ResearchTests : RosterTest
 	[Fact]
 	public void ALockedResearchIsRefused()
 	{
-		LogInToHome();
-		// Research 2 needs research 1 done first.
-		Assert.False(Assign(4, 2));
+		PlayToTheTree();
+		// Research 2 needs research 1 done first: its cell, tapped twice, opens no roster.
+		Cell(2).OnClick();
+		Cell(2).OnClick();
+		Engine.Run(20, null, 2);
+		Assert.Equal(SceneName.ResearchTreeScene, Singleton<MVPStack>.Instance.CurrentScene);
+		Assert.False(Cell(2).IsUnlocked);
 		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(2));
 	}
 }
