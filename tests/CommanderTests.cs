@@ -355,14 +355,22 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void VisitingAPlayerShowsTheCommandersOfTheirSquads()
 	{
-		LogInWith("{ characters: { '101': { characterId: 101, xp: 300, ascension: 1, levelMax: 5 } }, "
-			+ "decks: { '0': { chars: [101, 0, 0] } }, pvpDecks: { '0': { chars: [0, 101, 0] } } }");
+		// The new player's squad is 4, 5 and 6, 4 trained once; the arena squad is filled by the auto
+		// button of the squad screen that the league's match screen edits, the inbox's 101 with them.
+		LogInAndClaimTheGifts();
+		TrainOnce(OpenDetailsFromRoster(4));
+		Engine.Run(2000, Settled(() => Gamer.Characters["4"].GetStats().Level == 2), 2);
+		SceneRouter.ToPvp(null);
+		TopView<PvpListSceneController>().layout.transform.GetChild(1).GetComponent<PvpListCell>().OnItemClick();
+		TopView<PvpMatchSceneController>().OnEditClick();
+		TopView<SquadSceneController>().AutoSetDeck();
+		Engine.Run(2000, Settled(() => state["pvpDecks"]["0"]["chars"].Values<int>().Any(id => id > 0)), 2);
 		// As PvpResultsPopupController opens a visit, with the deck type to show.
 		SceneRouter.ToVisitScene((long)state["id"], null, false, Const.DeckType.Normal);
 		var model = (VisitSceneModel)TopView<VisitSceneController>().StackItem.Model;
-		Assert.Equal(new[] { 101 }, model.MainCharacterStats.Select(c => c.Id));
-		Assert.Equal(3, model.MainCharacterStats[0].Level);
-		Assert.Equal(new[] { 101 }, model.PvpCharacterStats.Select(c => c.Id));
+		Assert.Equal(new[] { 4, 5, 6 }, model.MainCharacterStats.Select(c => c.Id));
+		Assert.Equal(2, model.MainCharacterStats[0].Level);
+		Assert.Equal(new[] { 4, 5, 6, 101 }, model.PvpCharacterStats.Select(c => c.Id).OrderBy(id => id));
 	}
 
 	[Fact]
