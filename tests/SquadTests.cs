@@ -193,19 +193,6 @@ public class ResearchTests : RosterTest
 	}
 
 	[Fact]
-	public void ACommanderPickedOnTheResearchRosterIsAssignedOnceConfirmed()
-	{
-		PlayToTheTree();
-		// The new player's commander 4, picked on the roster that research 1's cell opens.
-		RosterOf(1);
-		Pick(4);
-		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(1));
-		TopView<ResearchAssignPopupController>().OnAssignClick();
-		Engine.Run(2000, Settled(() => ThriftMasterData.Research.GetAssignedCommander(1) == 4), 2);
-		Assert.Equal(4, ThriftMasterData.Research.GetAssignedCommander(1));
-	}
-
-	[Fact]
 	public void AResearchWhoseTimeHasPassedIsCompleteAtTheNextLoginAndItsCommanderFree()
 	{
 		PlayToTheTree();
@@ -317,6 +304,8 @@ public class CommanderPopupTests : RosterTest
 		Tapped<RosterCommanderInitializer>(c => Shows(c, 4)).SelectCharacter();
 		var popup = TopView<ResearchAssignPopupController>();
 		Assert.Equal("Drill", popup.title.text);
+		// Nothing is assigned until the popup confirms it.
+		Assert.Equal(0, ThriftMasterData.Research.GetAssignedCommander(1));
 		popup.OnAssignClick();
 		// Assigned, the popup closes and the roster goes back to the tree.
 		TopView<ResearchTreeSceneController>();
