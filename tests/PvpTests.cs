@@ -214,12 +214,13 @@ public class PvpTests : GameServerTest
 	}
 
 	/// <summary>
-	/// The match's commanders tapped each frame until the server's last turn ends it with the results.
-	/// No BattleTests.WaitForInput: the PvP battle's canvas group is still not interactable when that wait runs out.
+	/// Once the coin toss opens the first turn to input, the match's commanders tapped each frame until
+	/// the server's last turn ends it with the results.
 	/// </summary>
 	static void PlayToTheResults()
 	{
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
+		BattleTests.WaitForInput();
 		// Each turn the commanders are tapped; the server's last turn ends the match with its result.
 		UnityEngine.Engine.Run(4000, () =>
 		{
@@ -332,6 +333,8 @@ public class PvpTests : GameServerTest
 		FightFromTheLeagueList();
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
 		BattleTests.WaitForInput();
+		// The coin toss opens the first turn to input.
+		Assert.True(UnityEngine.Object.FindObjectOfType<BattleSceneController>().uiCanvasGroup.interactable);
 		// The forfeit button goes out after it has been held for three seconds; the server's end by forfeit is told in a popup first.
 		UnityEngine.Object.FindObjectOfType<BattleSceneController>().forfeitController.OnForfeitClicked();
 		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.Peek().Model is StandardPopupDataModel, 2);

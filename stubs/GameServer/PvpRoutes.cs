@@ -11,7 +11,8 @@
 // max(1, atk - def) to the other's; after the data's number of turns the side that dealt more wins
 // ("end-game", a tie goes to the opponent), and a game where the player only idled is abandoned
 // ("abandon-game"). /pvp/start spends the energy asked for; /pvp/ready and /pvp/emotion answer
-// only while a game is played (the opponent is no live player: the emotion is kept, not relayed).
+// only while a game is played (the opponent is no live player: the emotion is kept, not relayed);
+// the first /pvp/ready opens turn 1 with "next-round" and no command on either side (the coin toss).
 // /purchase/pvpEnergy refills the battle energy for premium currency, at the price of the master
 // Purchase row the client reads (PurchaseType.FillBattleEnergy).
 using System;
@@ -95,7 +96,16 @@ namespace GameServer
 			s.Route("POST /pvp/idle", (user, request, body) => Turn(s, user, body, null));
 			s.Route("POST /pvp/ready", (user, request, body) =>
 			{
-				PlayedGame(s, user)["ready"] = true;
+				var battle = PlayedGame(s, user);
+				if ((bool?)battle["ready"] != true)
+				{
+					// The opponent is ready at once, so the first round opens: no side's command yet (the coin toss).
+					var state = (JObject)battle["game_state"].DeepClone();
+					var player = s.Player(user);
+					state["commands"] = new JObject { [(string)player["gamer"]["id"]] = new JObject { ["inputs"] = new JArray() }, [(string)battle["opponent"]["id"]] = new JObject { ["inputs"] = new JArray() } };
+					Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", 1, player, (JObject)battle["opponent"]), ["state"] = state });
+				}
+				battle["ready"] = true;
 				return LocalGameServer.Result(new JObject());
 			});
 			s.Route("POST /pvp/emotion", (user, request, body) =>
@@ -226,6 +236,7 @@ namespace GameServer
 				[them] = opponent["deck"].DeepClone(),
 			};
 			battle["turn"] = 1;
+			battle["ready"] = false;
 			battle["acted"] = 0;
 			battle["dealt"] = 0;
 			battle["taken"] = 0;
