@@ -270,31 +270,6 @@ public class EquipmentTests : RosterTest
 		Assert.Equal(8, Assert.Single(Gamer.Souls.Values).Id);
 	}
 
-	/// <summary>
-	/// The tutorial's AutoSelect step finished by play: region 1 cleared, then stage 103 (its story
-	/// dialog answered, the map's raid boss ignored) to the goal; then home.
-	/// </summary>
-	static void ClearStage103()
-	{
-		CampaignServerTests.ClearRegion1();
-		CampaignServerTests.OpenStageDetails(103, 2).OnStartStageClick();
-		CampaignServerTests.TapChoice(TopView<DialogCutinPopupSceneController>(), 2);
-		var scene = CampaignServerTests.StageReady();
-		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 2).OnTouch();
-		TopView<RaidBossFoundPopupController>().OnIgnoreClick();
-		Engine.Run(3000, () => scene.field.IsTouchable && scene.turnLabelController.GetComponent<UnityEngine.UI.Text>().text == "02", 2);
-		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
-		TopView<StageResultsPopupController>().OnNextClicked();
-		// Region 2's clear shows its rewards over the results: closed, then the results' Next ends the stage.
-		Engine.Run(3000, () => Object.FindObjectsOfType<ChapterClearPopupController>().Any(), 2);
-		Object.FindObjectsOfType<ChapterClearPopupController>().Single().Close();
-		Engine.Run(3000, () => Object.FindObjectsOfType<StageResultsSceneController>().Any(), 2);
-		Object.FindObjectsOfType<StageResultsSceneController>().Single().OnNextButton();
-		Engine.Run(3000, Settled(() => !Gamer.IsInStage && !Singleton<MVPStack>.Instance.IsLoading), 2);
-		SceneRouter.ReturnToHomeScene();
-		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
-	}
-
 	[Fact]
 	public void TheSquadsUnequipButtonTakesOffEveryCommandersGear()
 	{
@@ -315,7 +290,8 @@ public class EquipmentTests : RosterTest
 	public void TheSquadsAutoButtonEquipsTheSquadsCommandersWithTheBestPieces()
 	{
 		LogInAndClaimTheGifts();
-		ClearStage103();
+		// The tutorial's AutoSelect step finished by play: regions 1 and 2 cleared.
+		CampaignServerTests.ClearRegion2();
 		SceneRouter.ToCommanderScene();
 		var squads = TopView<SquadSceneController>();
 		// With the AutoSelect step done the auto button asks: commanders first (101 joins the squad), then gear.

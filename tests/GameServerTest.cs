@@ -126,14 +126,7 @@ public abstract class GameServerTest : IDisposable
 	/// </summary>
 	protected static void PlayThroughTheTutorial()
 	{
-		CampaignServerTests.ClearStage103();
-		// The chapter clear popup closed, the results' Next ends the stage.
-		UnityEngine.Object.FindObjectsOfType<ChapterClearPopupController>().Single().Close();
-		Engine.Run(3000, () => !UnityEngine.Object.FindObjectsOfType<ChapterClearPopupController>().Any(), 2);
-		UnityEngine.Object.FindObjectsOfType<StageResultsSceneController>().Single().OnNextButton();
-		Engine.Run(3000, () => !SuperNovaModelManager.Instance.Get<Gamer>().IsInStage && !Singleton<MVPStack>.Instance.IsLoading, 2);
-		SceneRouter.ReturnToHomeScene();
-		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		CampaignServerTests.ClearRegion2();
 		PvpTests.PlayTheTutorialMatch();
 		Assert.True(TutorialController.IsTutorialComplete);
 	}
