@@ -107,6 +107,12 @@ public class PvpTests : GameServerTest
 		return Send(battle, "/pvp/idle", new Dictionary<string, int> { { "turn", battle.GameState.turn } });
 	}
 
+	/// <summary>Gives the match up as PvPController.OnSendForfeit does.</summary>
+	PvPSceneModel.PvPMessageType Forfeit(PvPSceneModel battle)
+	{
+		return Send(battle, "/pvp/forfeit", null);
+	}
+
 	PvPSceneModel.PvPMessageType Send(PvPSceneModel battle, string path, object args)
 	{
 		Post<JObject>(path, args);
@@ -282,8 +288,10 @@ public class PvpTests : GameServerTest
 	public void AWonMatchIntoTheNextLeagueShowsTheRankUpInTheResultsPopup()
 	{
 		LogInToHome();
-		server.Player(User)["gamer"]["pvp"]["lp"] = 190;
-		SyncPvpStatus();
+		// Two won matches bring the new player's points to the league's last step.
+		Win(Match());
+		Win(Match());
+		Assert.Equal(190, SyncPvpStatus().Lp);
 		PvPSceneModel battle = Match();
 		PvpResult result = Win(battle);
 		GamerPvp pvp = SyncPvpStatus();
@@ -328,8 +336,10 @@ public class PvpTests : GameServerTest
 	public void AForfeitFromTheBattleIsALossWhosePopupLeadsToTheResultsWithTheLowerLeagueBelowItsFirstPoint()
 	{
 		LogInToHome();
-		server.Player(User)["gamer"]["pvp"]["lp"] = 105;
-		SyncPvpStatus();
+		// Forfeited matches bring the new player's points down to the league's first point.
+		for (int lp = 150; lp > 100; lp -= 10)
+			Assert.Equal(PvPSceneModel.PvPMessageType.Forfeit, Forfeit(Match()));
+		Assert.Equal((100, 2), (SyncPvpStatus().Lp, Gamer.Pvp.CurrentLeague));
 		FightFromTheLeagueList();
 		UnityEngine.Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
 		BattleTests.WaitForInput();
@@ -353,7 +363,7 @@ public class PvpTests : GameServerTest
 		var league = Field<UnityEngine.UI.Text>(Field<PvpRankChangeAnimation>(null, "rankAnimation")(), "leagueName");
 		UnityEngine.Engine.Run(100, () => league().text == "League 1", 2);
 		Assert.Equal("League 1", league().text);
-		Assert.Equal((95, 1, 0), (Gamer.Pvp.Lp, Gamer.Pvp.CurrentLeague, Gamer.Pvp.ConsecutiveBattlesWon));
+		Assert.Equal((90, 1, 0), (Gamer.Pvp.Lp, Gamer.Pvp.CurrentLeague, Gamer.Pvp.ConsecutiveBattlesWon));
 	}
 
 	[Fact]
