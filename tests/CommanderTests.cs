@@ -3,30 +3,17 @@ using System.Linq;
 using BridaFen.Common;
 using BridaFen.MVP;
 using BridaFen.Supernova.Client;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A logged-in player whose commanders, souls and gear the test makes, on the server and in the
-/// client's model store alike; Post sends a body as the game's callers do and runs frames until
-/// the answer (or the error popup) has come.
+/// A logged-in player, state the player's on the server; Post sends a body as the game's callers
+/// do and runs frames until the answer (or the error popup) has come.
 /// </summary>
 public abstract class RosterTest : GameServerTest
 {
 	protected JObject state;
-
-	protected void LogInWith(string gamerJson)
-	{
-		LogInToHome();
-		state = (JObject)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
-		// The test's commanders and squads in place of the new player's.
-		state.Remove("characters");
-		state.Remove("decks");
-		state.Merge(JObject.Parse(gamerJson));
-		SuperNovaModelManager.Instance.Set(JsonConvert.DeserializeObject<Gamer>(state.ToString()));
-	}
 
 	/// <summary>The new player logs in: state is the player's on the server.</summary>
 	protected void LogInAsTheNewPlayer()
@@ -69,9 +56,6 @@ public abstract class RosterTest : GameServerTest
 
 public class CommanderTests : RosterTest
 {
-	// Commander 101 (rarity 1, max ascension 1, evolves into 102) at level 1 of 5.
-	const string Roster = "{ gold: 5000, maxCharacters: 2, characters: { '101': { characterId: 101, xp: 0, ascension: 1, levelMax: 5 } } }";
-
 	static RosterCommanderInitializer Cell(int characterId)
 	{
 		return UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>().Single(c => c.GetCharacter() != null && c.GetCharacter().Id == characterId);
@@ -312,16 +296,19 @@ public class CommanderTests : RosterTest
 	[Fact]
 	public void TheCollectionMarksTheCommandersEverOwned()
 	{
-		LogInWith(Roster);
-		// 102 was owned once (dismissed since).
-		state["collection"] = new JArray(102);
+		// The inbox's 101, dismissed on its details screen, was owned once; the new player's 4 is owned still.
+		LogInAndClaimTheGifts();
+		OpenDetailsFromRoster(101).OnDismissClick();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, Settled(() => !Gamer.Characters.ContainsKey("101")), 2);
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
 		SceneRouter.ToCharacterCollection();
 		TopView<CollectionSceneController>();
 		var collection = (CollectionModel)Singleton<MVPStack>.Instance.Peek().Model;
+		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(4));
 		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(101));
-		Assert.Equal((Const.CharacterCollectionState)1, collection.GetCollectionState(102));
-		Assert.True(collection.IsCurrentlyOwned(101));
-		Assert.False(collection.IsCurrentlyOwned(102));
+		Assert.True(collection.IsCurrentlyOwned(4));
+		Assert.False(collection.IsCurrentlyOwned(101));
 	}
 
 	[Fact]
@@ -345,8 +332,11 @@ public class CommanderTests : RosterTest
 		var popup = TopView<MaxLevelBoostPopupController>();
 		Assert.Equal(1, ((MaxLevelBoostPopupModel)popup.StackItem.Model).NewMaxLevelBoost);
 		popup.OnRightButton();
-		// Commander 3 (rarity 1, no ascension) is spent whole for one level over 101's cap.
+		// Back on 101's details, the boost's cutin plays over them: a tap closes it.
+		TopView<EventCutinPopupController>().OnNext();
 		Engine.Run(2000, () => Singleton<MVPStack>.Instance.Peek() == details.StackItem && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		// Commander 3 (rarity 1, no ascension) is spent whole for one level over 101's cap.
+		Assert.Same(details.StackItem, Singleton<MVPStack>.Instance.Peek());
 		Assert.Equal(1, Gamer.Characters["101"].MaxBoostedLevel);
 		Assert.False(Gamer.Characters.ContainsKey("3"));
 		Assert.Equal(1, (int)state["characters"]["101"]["maxBoostedLevel"]);

@@ -74,7 +74,7 @@ namespace GameServer
 				}
 				var characters = (JObject)gamer["characters"];
 				var changes = new JObject { [Key(character)] = null };
-				characters.Remove(Key(character));
+				Leave(gamer, character);
 				JObject evolved = characters[into.ToString()] as JObject;
 				if (evolved == null)
 				{
@@ -111,7 +111,7 @@ namespace GameServer
 				var changed = new JObject { [Key(character)] = new JObject { ["maxBoostedLevel"] = character["maxBoostedLevel"] } };
 				if (used > ascension)
 				{
-					((JObject)gamer["characters"]).Remove(Key(material));
+					Leave(gamer, material);
 					changed[Key(material)] = null;
 				}
 				else
@@ -135,7 +135,7 @@ namespace GameServer
 						throw new ServerError(400, 3005, "commander is in a squad");
 					}
 					gold += (int)Rule(rules, character)["DismissGold"];
-					((JObject)gamer["characters"]).Remove(Key(character));
+					Leave(gamer, character);
 					changes[Key(character)] = null;
 				}
 				gamer["gold"] = (long)gamer["gold"] + gold;
@@ -214,6 +214,16 @@ namespace GameServer
 				throw new ServerError(400, 3002, "commander not owned: " + characterId);
 			}
 			return character;
+		}
+
+		/// <summary>
+		/// Takes the commander off the roster for good (evolved, dismissed, spent on a boost): the
+		/// gamer's collection keeps its id, as the collection lists every commander ever owned.
+		/// </summary>
+		static void Leave(JObject gamer, JObject character)
+		{
+			((JObject)gamer["characters"]).Remove(Key(character));
+			((JArray)(gamer["collection"] ?? (gamer["collection"] = new JArray()))).Add(character["characterId"]);
 		}
 
 		internal static bool InDeck(JObject gamer, int characterId)
