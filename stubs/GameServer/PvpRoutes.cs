@@ -100,10 +100,7 @@ namespace GameServer
 				if ((bool?)battle["ready"] != true)
 				{
 					// The opponent is ready at once, so the first round opens: no side's command yet (the coin toss).
-					var state = (JObject)battle["game_state"].DeepClone();
-					var player = s.Player(user);
-					state["commands"] = new JObject { [(string)player["gamer"]["id"]] = new JObject { ["inputs"] = new JArray() }, [(string)battle["opponent"]["id"]] = new JObject { ["inputs"] = new JArray() } };
-					Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", 1, player, (JObject)battle["opponent"]), ["state"] = state });
+					NextRound(battle, s.Player(user), 1, new JArray(), new JArray(), false);
 				}
 				battle["ready"] = true;
 				return LocalGameServer.Result(new JObject());
@@ -176,15 +173,22 @@ namespace GameServer
 				return LocalGameServer.Result(new JObject());
 			}
 			battle["turn"] = turn + 1;
+			NextRound(battle, player, turn + 1, action == null ? new JArray() : new JArray(action.DeepClone()), new JArray(opponentAction),
+				action != null && (bool?)action["animationRound"] == true);
+			return LocalGameServer.Result(new JObject());
+		}
+
+		/// <summary>Opens the turn with "next-round": the game's state with both sides' commands of the closed turn.</summary>
+		static void NextRound(JObject battle, JObject player, int turn, JArray mine, JArray theirs, bool animationRound)
+		{
 			var state = (JObject)battle["game_state"].DeepClone();
 			state["commands"] = new JObject
 			{
-				[me] = new JObject { ["inputs"] = action == null ? new JArray() : new JArray(action.DeepClone()) },
-				[them] = new JObject { ["inputs"] = new JArray(opponentAction) },
+				[(string)player["gamer"]["id"]] = new JObject { ["inputs"] = mine },
+				[(string)battle["opponent"]["id"]] = new JObject { ["inputs"] = theirs },
 			};
-			state["animationRound"] = action != null && (bool?)action["animationRound"] == true;
-			Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", turn + 1, player, (JObject)battle["opponent"]), ["state"] = state });
-			return LocalGameServer.Result(new JObject());
+			state["animationRound"] = animationRound;
+			Send((string)battle["channel_id"], new JObject { ["event_name"] = "next-round", ["game"] = Game((string)battle["current_battle"], "battle", turn, player, (JObject)battle["opponent"]), ["state"] = state });
 		}
 
 		static JObject Pvp(JObject player)
