@@ -82,7 +82,7 @@ public class CommanderTests : RosterTest
 	}
 
 	/// <summary>A short press of the details screen's train button.</summary>
-	static void TrainOnce(CommanderDetailSceneController details)
+	internal static void TrainOnce(CommanderDetailSceneController details)
 	{
 		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
 		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
@@ -91,7 +91,7 @@ public class CommanderTests : RosterTest
 	}
 
 	/// <summary>The details screen's train button held: it counts up the four levels from 1 to the cap 5, sent at its release.</summary>
-	static void TrainToTheCap(CommanderDetailSceneController details)
+	internal static void TrainToTheCap(CommanderDetailSceneController details)
 	{
 		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
 		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);

@@ -15,7 +15,7 @@ public class EquipmentTests : RosterTest
 	/// LogInAndClaimTheGifts, 101 has two empty slots and the player souls 7 (uuids 1 to 5), the
 	/// Blade (gear 2, uuid 6) and ten swords (gear 1, uuids 7 to 16), all unworn.
 	/// </summary>
-	static void EquipFromTheDetails(int uuid)
+	internal static void EquipFromTheDetails(int uuid)
 	{
 		var stack = Singleton<MVPStack>.Instance;
 		var details = CommanderTests.OpenDetailsFromRoster(101);

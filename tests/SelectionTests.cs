@@ -15,12 +15,14 @@ public class SelectionTests : RosterTest
 	StatsInitializer Panel(bool held)
 	{
 		LogInAndClaimTheGifts();
-		var train = CommanderTests.OpenDetailsFromRoster(101).levelupController.GetComponentInChildren<LongPressButton>();
-		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
-		train.OnPointerDown(null);
-		if (!held)
+		var details = CommanderTests.OpenDetailsFromRoster(101);
+		if (held)
 		{
-			train.OnPointerUp(null);
+			CommanderTests.TrainToTheCap(details);
+		}
+		else
+		{
+			CommanderTests.TrainOnce(details);
 		}
 		Engine.Run(3000, Settled(() => Gamer.Characters["101"].GetStats().Level == (held ? 5 : 2)), 2);
 		var panel = new GameObject("stats").AddComponent<StatsInitializer>();

@@ -317,13 +317,8 @@ public class CommanderPopupTests : RosterTest
 	{
 		// The gifts' commander 101 takes a piece of the gifts' gear in its details' empty slot 0.
 		LogInAndClaimTheGifts();
-		var details = CommanderTests.OpenDetailsFromRoster(101);
-		details.equipmentController.GetComponentsInChildren<EquipmentSlot>(true)[0].OnClick();
-		TopView<EquipmentSelectionSceneController>();
-		var gear = Tapped<EquipmentSlotInitializer>(c => c.EquipmentStats != null && c.EquipmentStats.UUID == Gamer.Gear.Keys.Min(int.Parse));
-		int uuid = gear.EquipmentStats.UUID;
-		gear.OnButtonClick();
-		TopView<EquipmentPoupController>().OnRightButton();
+		int uuid = Gamer.Gear.Keys.Min(int.Parse);
+		EquipmentTests.EquipFromTheDetails(uuid);
 		TopView<CommanderDetailSceneController>().equipmentController.OnSwapAll();
 		TopView<RosterSelectionSceneController>();
 		// The new player's commander 4.
