@@ -54,10 +54,10 @@ public static class SceneTable
 		Add("GuildCreationEditScene", typeof(GuildEditSceneController));
 		Add("GuildHomeScene", typeof(GuildHomeSceneController));
 		// The home scene's header (gold, energy, the gold and more buttons), chat header, daily
-		// achievement timer and the in-game notifications; on objects of their own, the more menu on
-		// its own button, the campaign button (no region: the region list), the events button (the
-		// event region list) and the raid list button with the boss list's refresher.
-		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification));
+		// achievement timer, the in-game notifications and the play buttons' switch; on objects of their
+		// own, the more menu on its own button, the campaign button (no region: the region list), the
+		// events button (the event region list) and the raid list button with the boss list's refresher.
+		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification), typeof(EventEntryButtonsController));
 		Engine.SceneObjects["HomeScene"] = new[]
 		{
 			new[] { typeof(UIButton), typeof(MoreMenuController) },
@@ -210,6 +210,17 @@ public static class SceneTable
 		});
 		// The home's events button asks for the event region list.
 		Serialized<GotoRegionListSceneButtonController>(button => Set(button, "_isGotoEvents", true));
+		// The home's play buttons: the raid list button (with its refresher and a campaign button of
+		// its own) while the raid event is live, else the campaign button. The home's own controller,
+		// which is not in the source, shows them as the home is loaded.
+		Serialized<EventEntryButtonsController>(entry =>
+		{
+			Set(entry, "playButtonNoRaidContainer", entry.GetComponentInChildren<GotoStageListSceneButtonController>().gameObject);
+			var raid = entry.GetComponentInChildren<RaidBossUIListController>();
+			Part<GotoStageListSceneButtonController>(raid, "campaign");
+			Set(entry, "playButtonRaidContainer", raid.gameObject);
+			entry.UptateView(EventStatus.GetCurrentRaidEvent() != null);
+		});
 		// The more button's click rolls the menu out or in.
 		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>

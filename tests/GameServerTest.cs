@@ -31,6 +31,8 @@ public abstract class GameServerTest : IDisposable
 		SupernovaRequest.MasterDataVersion = null;
 		LoginSceneController.IsLoggedIn = false;
 		RegionListSceneController.ChapterCutinToPlay = 0;
+		// A new process: no raid boss list refresh yet (RaidBossRefreshController keeps its time in a static).
+		typeof(RaidBossRefreshController).GetField("lastRefreshTime", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 0);
 		// Answers to earlier tests' requests (the boot test's login has no server) wait in the
 		// main-thread queue: they are run against the old world before this test's start.
 		Singleton<WorkQueue>.CreateInstance();

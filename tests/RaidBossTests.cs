@@ -25,7 +25,8 @@ public class RaidBossTests : GameServerTest
 		LogInToHome();
 		// The login's event status carries the live raid event, which the home's raid button needs.
 		Assert.Equal(50, EventStatus.GetCurrentRaidEvent().Id);
-		Refresh();
+		// The home's refresher asks for the bosses found as the home is loaded.
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<RaidBossSync>() != null), 2);
 		Object.FindObjectOfType<RaidBossUIListController>().OnClick();
 		Engine.Run(2000, () => Object.FindObjectOfType<RaidBossListSceneController>() != null, 2);
 		Engine.Run(5);

@@ -1,6 +1,6 @@
 // Stand-in for the game server's raid boss endpoints (/raidboss/list, claim, remove, share,
 // startBattle, battleCmd, battleForfeit; /purchase/rbBattleEnergy). The player's raid bosses and
-// the live raid event come from data/raidboss.json (the bosses are found at the first call, when
+// the raid event's id come from data/raidboss.json (the bosses are found at the first call, when
 // those without a time are made), and a boss found on a stage's map (CampaignRoutes) joins them; the
 // fight uses the player's deck of data/battle.json against the boss, on the turn rule of
 // BattleRoutes. A boss with no HP left can be claimed once; its finisher is the one who took its
@@ -47,12 +47,12 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>The bosses found and the live raid event (the reply's sync carries the event status).</summary>
+		/// <summary>The bosses found and the player's event status, with the live raid event (the reply's sync replaces the client's).</summary>
 		static JObject List(LocalGameServer s, string user)
 		{
 			return LocalGameServer.Result(new JObject {
 				["raidBossList"] = Bosses(s, user),
-				["eventStatus"] = new JObject { ["events"] = new JArray(s.Data("raidboss.json")["event"]) } });
+				["eventStatus"] = s.Player(user)["eventStatus"].DeepClone() });
 		}
 
 		static JObject Bosses(LocalGameServer s, string user)
