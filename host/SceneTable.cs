@@ -56,7 +56,8 @@ public static class SceneTable
 		// The home scene's header (gold, energy, the gold and more buttons), chat header, daily
 		// achievement timer, the in-game notifications and the play buttons' switch; on objects of their
 		// own, the more menu on its own button, the campaign button (no region: the region list), the
-		// events button (the event region list) and the raid list button with the boss list's refresher.
+		// events button (the event region list), the raid list button with the boss list's refresher
+		// and the PvP button (the PvP menu).
 		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification), typeof(EventEntryButtonsController));
 		Engine.SceneObjects["HomeScene"] = new[]
 		{
@@ -64,6 +65,7 @@ public static class SceneTable
 			new[] { typeof(GotoStageListSceneButtonController) },
 			new[] { typeof(GotoRegionListSceneButtonController) },
 			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
+			new[] { typeof(RedirectTo) },
 		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
@@ -221,6 +223,8 @@ public static class SceneTable
 			Set(entry, "playButtonRaidContainer", raid.gameObject);
 			entry.UptateView(EventStatus.GetCurrentRaidEvent() != null);
 		});
+		// The home's PvP button opens the PvP menu by name.
+		Serialized<RedirectTo>(button => button.redirectParams = new RedirectParams(Const.RedirectType.Scene, "PvpMenuScene"));
 		// The more button's click rolls the menu out or in.
 		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>

@@ -123,32 +123,36 @@ public class PvpTests : GameServerTest
 	}
 
 	[Fact]
-	public void ThePvpMenuShowsTheLiveEventsCellsAndTheLeaguesWhoseTapOpensTheLeagueList()
+	public void ThePvpMenuFromTheHomeShowsTheLiveEventsCellsAndTheLeagues()
 	{
 		LogInToHome();
-		// As the home's PvP button opens the menu: its cells come from the CDN.
-		MVPStack.Instance.Push(new Scene(SceneName.PvpMenuScene));
-		TopView<PvpMenuSceneController>();
-		Func<PvpMenuCell, EventStatus.Event> evt = c => (EventStatus.Event)typeof(PvpMenuCell).GetField("evt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
-		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<PvpMenuCell>().Length == 3, 2);
-		var cells = UnityEngine.Object.FindObjectsOfType<PvpMenuCell>();
 		// The login's live PvP events (guild war, spring cup), then the league.
-		Assert.Equal(new int?[] { null, 60, 61 }, cells.Select(c => evt(c)?.Id).OrderBy(id => id).ToArray());
+		Assert.Equal(new int?[] { null, 60, 61 }, PvpMenuCells().Select(c => Event(c)?.Id).OrderBy(id => id).ToArray());
+	}
 
-		cells.Single(c => evt(c) == null).OnCellClick();
-		UnityEngine.Engine.Run(2000, () => MVPStack.Instance.CurrentScene == SceneName.PvpListScene && !MVPStack.Instance.IsLoading, 2);
-		Assert.Equal(SceneName.PvpListScene, MVPStack.Instance.CurrentScene);
+	/// <summary>The home's PvP button, to the PvP menu's cells (from the CDN).</summary>
+	static PvpMenuCell[] PvpMenuCells()
+	{
+		UnityEngine.Object.FindObjectOfType<RedirectTo>().OnClick();
+		TopView<PvpMenuSceneController>();
+		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectsOfType<PvpMenuCell>().Length == 3, 2);
+		return UnityEngine.Object.FindObjectsOfType<PvpMenuCell>();
+	}
+
+	static EventStatus.Event Event(PvpMenuCell cell)
+	{
+		return (EventStatus.Event)typeof(PvpMenuCell).GetField("evt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cell);
 	}
 
 	[Fact]
-	public void ALeagueChosenFromTheListMatchesOverTheBusOnTheMatchingScreenAndGoesToTheBattle()
+	public void ALeagueChosenFromTheHomesPvpMenuMatchesOverTheBusOnTheMatchingScreenAndGoesToTheBattle()
 	{
 		LogInToHome();
 		SyncPvpStatus();
 		int energy = Gamer.BattleEnergy;
 		FightFromTheLeagueList();
 
-		Assert.Equal(new[] { "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(5).Take(3).ToArray());
+		Assert.Equal(new[] { "PvpMenuScene", "PvpListScene", "PvpMatchScene", "PvpMatchingScene" }, UnityEngine.Engine.LoadedScenes.Skip(5).Take(4).ToArray());
 		Assert.Equal(SceneName.BattleScene, MVPStack.Instance.CurrentScene);
 		var battle = (PvPSceneModel)((BattleSceneModel)MVPStack.Instance.Peek().Model).battleModel;
 		Assert.Equal((9001, 2), (battle.BattleState.OpponentId, battle.BattleState.LeagueId));
@@ -157,7 +161,7 @@ public class PvpTests : GameServerTest
 		Assert.Equal(energy - 1, Gamer.BattleEnergy);
 	}
 
-	/// <summary>The league list's second league tapped (or the given match screen), the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
+	/// <summary>From the home, the league list's second league tapped (or the given match screen), the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
 	static void FightFromTheLeagueList(PvpFightButton fight = null)
 	{
 		// The match screen's fight opens the matching screen for the battle's energy.
@@ -171,12 +175,12 @@ public class PvpTests : GameServerTest
 		}, 2);
 	}
 
-	/// <summary>The league list's second league tapped, to the match screen; its fight button.</summary>
+	/// <summary>From the home, the PvP menu's league and the league list's second league tapped, to the match screen; its fight button.</summary>
 	static PvpFightButton MatchScreenFromTheLeagueList()
 	{
 		// The static client of an earlier test's world outlives Program.Start (see Match).
 		Assert.NotNull(PubnubManager.Instance);
-		SceneRouter.ToPvp(null);
+		PvpMenuCells().Single(c => Event(c) == null).OnCellClick();
 		UnityEngine.Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<PvpListSceneController>() != null, 2);
 		// The second league's cell, tapped.
 		var list = UnityEngine.Object.FindObjectOfType<PvpListSceneController>();
@@ -236,7 +240,7 @@ public class PvpTests : GameServerTest
 	}
 
 	/// <summary>
-	/// The player's first league match, from the league list (or the given match screen), played to its
+	/// The player's first league match, from the home's PvP menu and the league list (or the given match screen), played to its
 	/// results; their Next (the morale question declined) finishes the PvP tutorial step and leads home.
 	/// </summary>
 	internal static void PlayTheTutorialMatch(PvpFightButton fight = null)
