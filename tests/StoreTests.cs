@@ -77,10 +77,10 @@ public class StoreTests : GameServerTest, IDisposable
 		Assert.Equal(500, (int)player["asc"]);
 		Assert.Equal(1, (int)player["gamer"]["shopItemPurchases"]["500"]);
 
-		// At the next login the contents (master Reward rows under shop item 500) are the gamer's and the bundle is sold out.
-		LogInToHome();
+		// At once the contents (master Reward rows under shop item 500) are the gamer's and the reloaded bundle tab has it sold out.
+		var store = UnityEngine.Object.FindObjectsOfType<CurrencyPopupController>(true).Single();
+		Engine.Run(200, () => GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf, 2);
 		Assert.Equal(potions + 10, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1));
-		var store = OpenBundles();
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
 		Assert.True(GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf);
 	}

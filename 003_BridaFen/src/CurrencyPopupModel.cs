@@ -121,7 +121,8 @@ public class CurrencyPopupModel : BridaFen.MVP.PopupModel
 	}
 
 	/// <summary>
-	/// After a bank purchase: the balance and the bank's list are read again, then onDone runs.
+	/// After a bank purchase: the balance, the bank's list and the gamer (the refresh brings its
+	/// purchases and the bundle's rewards) are read again, then onDone runs.
 	/// </summary>
 	public void CompleteBankTransaction(Action onDone)
 	{
@@ -129,10 +130,13 @@ public class CurrencyPopupModel : BridaFen.MVP.PopupModel
 		{
 			Singleton<SELLEVANController>.Instance.BankCache.Refresh(error =>
 			{
-				if (onDone != null)
+				BBRequest.Instance.Get<BridaFen.Supernova.Client.SupernovaResponseData<GamerRefreshResponse>>("/gamer/refresh", response =>
 				{
-					onDone();
-				}
+					if (onDone != null)
+					{
+						onDone();
+					}
+				});
 			});
 		});
 	}

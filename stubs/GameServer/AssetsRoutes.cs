@@ -10,7 +10,7 @@
 // that was last claimed before today (UTC, on the server's clock): the day goes up by one and the campaign's reward of that day
 // (master data DailyBonusReward → Reward) is given to the gamer and comes as its claim gift; past
 // the calendar's last day nothing more is claimed. The refresh also completes the research whose time
-// has passed (SquadRoutes.CompleteResearch).
+// has passed (SquadRoutes.CompleteResearch), and brings the gamer's changes a bank credit kept (BankRoutes).
 using System;
 using System.IO;
 using System.Linq;
@@ -43,7 +43,9 @@ namespace GameServer
 				}
 				var results = new JArray();
 				var gifts = new JArray();
-				var changed = new JObject { ["id"] = gamer["id"] };
+				var changed = (JObject)player["gamerChanges"] ?? new JObject();
+				player.Remove("gamerChanges");
+				changed["id"] = gamer["id"];
 				foreach (var bonus in bonuses.Properties().Select(p => (JObject)p.Value))
 				{
 					if ((long?)bonus["claimedDay"] >= today)

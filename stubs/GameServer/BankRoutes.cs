@@ -6,7 +6,9 @@
 // master data's ShopItem SKUs at the prices data/bank.json gives them, as the app store lists them. A
 // purchase of a shop item's SKU is counted under the item (gamer.shopItemPurchases, which the client's
 // ShopBundle.PurchasesLeft reads), up to its PurchaseLimit, and gives the master Reward rows under the
-// item's id (the bundle's contents, as CurrencyPopupModel.RewardId finds them).
+// item's id (the bundle's contents, as CurrencyPopupModel.RewardId finds them). The SDK's reply is the
+// wallet alone, so the gamer's changes wait in the player's gamerChanges for the client's next
+// /gamer/refresh (CurrencyPopupModel.CompleteBankTransaction).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -43,9 +45,11 @@ namespace GameServer
 						throw new ServerError(400, 0, "purchase limit reached");
 					}
 					purchases[(string)item["Id"]] = bought + 1;
+					var changed = (JObject)(player["gamerChanges"] ?? (player["gamerChanges"] = new JObject()));
+					changed["shopItemPurchases"] = purchases.DeepClone();
 					foreach (var reward in master["Reward"].Where(r => (long)r["RewardId"] == (long)item["Id"]))
 					{
-						RosterRoutes.Grant(s, gamer, (int)reward["ProductType"], (int)reward["ProductId"], (int)reward["Quantity"], new JObject());
+						RosterRoutes.Grant(s, gamer, (int)reward["ProductType"], (int)reward["ProductId"], (int)reward["Quantity"], changed);
 					}
 				}
 				player["asc"] = ((int?)player["asc"] ?? 0) + amount;
