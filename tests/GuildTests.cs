@@ -157,6 +157,8 @@ public class GuildTests : GameServerTest
 
 		var visit = VisitMember(Const.GuildRank.Owner);
 		Assert.Equal(9001, ((VisitSceneModel)visit.StackItem.Model).Profile.Id);
+		// Both are of guild 1: the rank dropdown is given the owner's rank, its one option, so it hides.
+		Assert.Equal(new[] { "Owner" }, visit.GetComponentsInChildren<DropDownCell>(true).Select(c => c.Content));
 		Assert.False(GuildHomeTests.Child(visit, "_guildDropdown").activeSelf);
 		Assert.False(GuildHomeTests.Child(visit, "_guildKickButton").activeSelf);
 	}

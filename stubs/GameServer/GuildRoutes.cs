@@ -517,7 +517,9 @@ namespace GameServer
 			{
 				return GamerGuild(user);
 			}
-			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["state"] = HasGuild, ["guildRank"] = Owner, ["squad"] = EmptySquad() };
+			// A shipped member: their guild and rank are the data's.
+			var guild = Guilds().First(g => g["members"].Any(m => (long)m == id));
+			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["guildId"] = guild["id"], ["state"] = HasGuild, ["guildRank"] = guild["ranks"][id.ToString()], ["squad"] = EmptySquad() };
 		}
 
 		/// <summary>The five squad slots a member row shows (the stand-in keeps no decks: all empty).</summary>
@@ -531,6 +533,7 @@ namespace GameServer
 			var copy = (JObject)guild.DeepClone();
 			copy.Remove("members");
 			copy.Remove("bank");
+			copy.Remove("ranks");
 			return copy;
 		}
 
