@@ -167,8 +167,33 @@ public static class SceneTable
 		// The commander details' equipment slots (the shipped commanders have 2; a slot past a
 		// commander's count is hidden).
 		Serialized<CommanderEquipmentController>(equipment => Set(equipment, "equipments", Slots<EquipmentSlot>(equipment, "equipment", 4)));
-		// The story dialog's choice buttons, one a choice text of a cut-in (ChoiceText1 to 3).
-		Serialized<DialogCutinPopupSceneController>(dialog => Set(dialog, "choiceButtons", Slots<DialogCutinChoiceButton>(dialog, "choice", 3)));
+		// The story dialog's choice buttons, one a choice text of a cut-in (ChoiceText1 to 3), in their
+		// group, hidden until a cut-in shows its choices (ShowChoices).
+		Serialized<DialogCutinPopupSceneController>(dialog =>
+		{
+			var group = Part<Animator>(dialog, "choiceButtonsAnimator");
+			group.gameObject.SetActive(false);
+			Set(dialog, "choiceButtonsAnimator", group);
+			Set(dialog, "choiceButtons", Slots<DialogCutinChoiceButton>(group, "choice", 3));
+		});
+		// The store's sigil cell: the pack's text and its price, as ShopSigilDataSource fills them.
+		Serialized<CurrencyPopupController>(store =>
+		{
+			var cell = Prefab("sigil_cell");
+			Slots<UnityEngine.UI.Text>(cell.transform, "label", 2);
+			Set(store, "sigilCell", cell);
+		});
+		// The guidance rows' and pages' titles, and the page layout's title and body, each with its
+		// template key.
+		Serialized<GuidanceListButtonController>(button => button.title = Templated(button, "title"));
+		Serialized<GuidancePopupController>(popup =>
+		{
+			Set(popup, "title", Templated(popup, "title"));
+			var layout = Prefab("guidance_layout", typeof(BaseLayoutHandler));
+			Templated(layout.transform, "title");
+			Templated(layout.transform, "body");
+			Set(popup, "layoutPrefab", layout);
+		});
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
@@ -241,6 +266,13 @@ public static class SceneTable
 	static T[] Slots<T>(Component owner, string name, int count) where T : Component
 	{
 		return Enumerable.Range(1, count).Select(i => Part<T>(owner, name + i)).ToArray();
+	}
+
+	static TemplatedText Templated(Component owner, string key)
+	{
+		var text = Part<TemplatedText>(owner, key);
+		text.key = key;
+		return text;
 	}
 
 	static SettingItem Switch(Component settings, string name, SettingItem.Type type)

@@ -134,8 +134,14 @@ public class RaidBossTests : GameServerTest
 		BattleTests.TapCommandersUntilTheEnd(raid);
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, raid.GetBattleProgress());
 
-		// The result screen of a defeated boss claims it at once and shows the rewards.
+		// The result screen of a defeated boss claims it at once and shows the rewards; the battle's
+		// hidden commanders, destroyed with its scene, wake no more.
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback capture = (text, stack, type) => errors.Add(text);
+		Application.logMessageReceived += capture;
 		RunUntilLoaded("RaidBossRewardsPopupScene");
+		Application.logMessageReceived -= capture;
+		Assert.DoesNotContain(errors, e => e.Contains("BattleCommanderComponent.Awake"));
 		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
 		// The result screen shows the boss with the hp it has left.
 		Assert.Equal(0f, Field<RaidBossCharacterProxy>(Object.FindObjectOfType<RaidBossLoader>(), "characterProxy").GetCurrentRaidBossHpPercent());

@@ -64,16 +64,20 @@ public class SettingsTests : GameServerTest
 		SceneRouter.ToGuidance();
 		Engine.Run(200, () => Object.FindObjectsOfType<GuidanceListButtonController>().Length == 2, 2);
 		var buttons = Object.FindObjectsOfType<GuidanceListButtonController>();
-		Assert.Equal(2, buttons.Length);
+		Assert.Equal(new[] { "Battles", "Your roster" }, buttons.Select(b => b.title.GetComponent<Text>().text).OrderBy(t => t));
 
 		buttons.First(b => typeof(GuidanceListButtonController).GetField("templateNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b) is string[] t && t[0] == "guide_roster").OnButtonClick();
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		var popup = Object.FindObjectOfType<GuidancePopupController>();
 		var model = (GuidancePopupModel)popup.StackItem.Model;
 		Assert.Equal("guide_roster", model.TemplateId);
+		// The page's title and its layout's title and body, from the template's labels.
+		System.Func<string[]> texts = () => popup.GetComponentsInChildren<TemplatedText>().Select(t => t.GetComponent<Text>().text).ToArray();
+		Assert.Equal(new[] { "Your roster", "Your roster", "Train and evolve your commanders." }, texts());
 
 		popup.Close();
 		Assert.Equal("guide_battle", model.TemplateId);
+		Assert.Equal("Battles", texts()[0]);
 		popup.Close();
 		Engine.Run(100, () => Object.FindObjectOfType<GuidancePopupController>() == null, 2);
 		Assert.Equal(SceneName.GuidanceListScene, Singleton<MVPStack>.Instance.CurrentScene);

@@ -61,8 +61,11 @@ public class StoreTests : GameServerTest, IDisposable
 		var store = OpenBundles();
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
 		store.OnSigilClick();
+		Engine.Run(1);
 		var sigils = ((CurrencyPopupModel)store.StackItem.Model).SigilItems;
 		Assert.Equal(new[] { ("sigils.small", "0.99") }, sigils.Select(b => (b.sku, b.displayPrice)));
+		// Its cell shows the pack's text and price.
+		Assert.Equal(new[] { "Pouch of sigils", "0.99" }, GuildHomeTests.Child(store, "tableView").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
 	}
 
 	[Fact]

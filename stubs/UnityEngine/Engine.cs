@@ -275,7 +275,8 @@ namespace UnityEngine
 
 		internal static void ActiveChanged(GameObject go, bool active)
 		{
-			if (go.isAsset)
+			// An object being destroyed (unparented from a hidden parent) wakes no more.
+			if (go.isAsset || go.destroyed)
 			{
 				return;
 			}
