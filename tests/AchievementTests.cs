@@ -71,10 +71,13 @@ public class DailyAchievementTimerTests : GameServerTest
 		Assert.Matches(@"^(1d 00:00:00|23:59:\d\d)$", timer.text);
 
 		// A day on, the countdown runs out; with the clock back, the timer stays out until the gamer changes.
+		// The server's clock moves too, as the home's raid list refresher's replies set the client's.
 		int now = BridaFen.Supernova.Client.ServerTime.CurrentServerUnixTime;
+		server.MoveClock(System.TimeSpan.FromDays(1));
 		BridaFen.Supernova.Client.ServerTime.SetTimestamp(now + 86400);
 		Engine.Run(2000, () => timer.text == expired, 2);
 		Assert.Equal(expired, timer.text);
+		server.MoveClock(System.TimeSpan.FromDays(-1));
 		BridaFen.Supernova.Client.ServerTime.SetTimestamp(now);
 		Engine.Run(10, null, 2);
 		Assert.Equal(expired, timer.text);
