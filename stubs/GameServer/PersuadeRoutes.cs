@@ -58,7 +58,7 @@ namespace GameServer
 					{
 						characters[id] = new JObject
 						{
-							["characterId"] = character["characterId"], ["xp"] = 0, ["levelMax"] = 1, ["cooldown"] = 0,
+							["characterId"] = character["characterId"], ["xp"] = 0, ["levelMax"] = (int?)s.Data("master.json")["Character"][id]?["MinMaxLevel"] ?? 1, ["cooldown"] = 0,
 							["obtainedAt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
 						};
 					}
