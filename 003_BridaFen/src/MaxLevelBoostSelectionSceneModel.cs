@@ -4,7 +4,7 @@ using BridaFen.Supernova.Client;
 
 /// <summary>
 /// The choice of a material commander to raise BaseCharacter's level cap, opened from the detail
-/// screen whose model is DetailModel: the roster in its MaxLevelBoost mode, without the base.
+/// screen whose model is DetailModel: the roster in its MaxLevelBoost mode, without the base or an assigned commander.
 /// </summary>
 public class MaxLevelBoostSelectionSceneModel : RosterTableViewModel {
 
@@ -23,7 +23,7 @@ public class MaxLevelBoostSelectionSceneModel : RosterTableViewModel {
     }
 
     protected override bool AdditionalFilter(IGamerCharacterStats stats) {
-        return stats.Id != BaseCharacter.Id;
+        return stats.Id != BaseCharacter.Id && !stats.IsAssigned;
     }
 
     /// <summary>
