@@ -90,15 +90,15 @@ public class CommanderTests : RosterTest
 		train.OnPointerUp(null);
 	}
 
-	/// <summary>The details screen's train button held: it counts up the four levels from 1 to the cap 5, sent at its release.</summary>
-	internal static void TrainToTheCap(CommanderDetailSceneController details)
+	/// <summary>The details screen's train button held: it counts up the levels from 1 to the cap (5 unboosted), sent at its release.</summary>
+	internal static void TrainToTheCap(CommanderDetailSceneController details, int cap = 5)
 	{
 		var train = details.levelupController.GetComponentInChildren<LongPressButton>();
 		Engine.Run(100, () => Time.time > Const.ClickRestrictTime, 2);
 		train.OnPointerDown(null);
-		Engine.Run(2000, () => (int)CampaignTests.Get(details.levelupController, "levelUpCount") == 4, 2);
+		Engine.Run(2000, () => (int)CampaignTests.Get(details.levelupController, "levelUpCount") == cap - 1, 2);
 		train.OnPointerUp(null);
-		Engine.Run(2000, Settled(() => DetailModel(details).CurrentCharacter.Level == 5), 2);
+		Engine.Run(2000, Settled(() => DetailModel(details).CurrentCharacter.Level == cap), 2);
 	}
 
 	/// <summary>
@@ -325,8 +325,8 @@ public class CommanderTests : RosterTest
 		details.levelupController.OnMaxLevelBoostClick();
 		var choice = TopView<RosterSelectionSceneController>();
 		Assert.Equal(RosterTableViewModel.RosterSelectionMode.MaxLevelBoost, ((RosterTableViewModel)choice.StackItem.Model).Mode);
-		// The base is no material for itself.
-		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && c.GetCharacter().Id == 101);
+		// The base is no material for itself, nor is the squad's commander 4, which the boost refuses.
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RosterCommanderInitializer>(), c => c.GetCharacter() != null && new[] { 101, 4 }.Contains(c.GetCharacter().Id));
 
 		Cell(3).SelectCharacter();
 		var popup = TopView<MaxLevelBoostPopupController>();
@@ -340,6 +340,9 @@ public class CommanderTests : RosterTest
 		Assert.Equal(1, Gamer.Characters["101"].MaxBoostedLevel);
 		Assert.False(Gamer.Characters.ContainsKey("3"));
 		Assert.Equal(1, (int)state["characters"]["101"]["maxBoostedLevel"]);
+		// On the details shown again, the train button held reaches the boosted cap, level 6.
+		TrainToTheCap(TopView<CommanderDetailSceneController>(), 6);
+		Assert.Equal(6, Gamer.Characters["101"].GetStats().Level);
 	}
 
 	[Fact]

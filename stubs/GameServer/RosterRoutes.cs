@@ -22,7 +22,7 @@ namespace GameServer
 				JToken rules = s.Data("master.json");
 				long xp = (long?)character["xp"] ?? 0;
 				int level = LevelFromXp(rules, xp);
-				int levelMax = (int?)character["levelMax"] ?? 0;
+				int levelMax = ((int?)character["levelMax"] ?? 0) + ((int?)character["maxBoostedLevel"] ?? 0);
 				if (count < 1 || level + count > levelMax)
 				{
 					throw new ServerError(400, 3001, "level over the commander's max level");
