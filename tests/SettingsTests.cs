@@ -145,7 +145,7 @@ public class SettingsTests : GameServerTest
 
 		Assert.Equal(new[] { 1, 5 }, model.Cutins.Select(c => c.Id).ToArray());
 		Assert.Equal(5, model.CurrentCutin.Id);
-		Assert.Equal(2, queue.First.Value.Type);
+		Assert.Equal(7, queue.First.Value.Type);
 		Assert.Equal(1, (int)server.Player(ServerUser())["cutinChoices"]["1"]);
 	}
 
