@@ -42,6 +42,27 @@ public class GachaTests : GameServerTest
 	}
 
 	[Fact]
+	public void PremiumPactWithAFullRosterSendsTheDrawnCommanderToTheGiftInbox()
+	{
+		// Five of five: the inbox's 101 and region 1's 3 beside the squad; the pact's pool is 1 and 2.
+		LogInToHome();
+		ClaimTheGifts();
+		// Region 1's reward, 100 sigils, pays the 50 of the pact.
+		CampaignServerTests.ClearRegion1();
+		var gacha = OpenGacha();
+		gacha.OnItemSelected(Offer(gacha, 11));
+		TopView<EventCutinPopupController>();
+		var result = Object.FindObjectOfType<GachaResultSceneController>();
+		Engine.Run(2000, () => { foreach (var shown in Object.FindObjectsOfType<EventCutinPopupController>()) shown.OnNext(); return !result.overlay.activeSelf; }, 2);
+		// Once the cut-in ends, the results tell that the commander went to the inbox, where it waits.
+		var popup = TopView<BridaFen.SceneTransitionManager.StandardPopupController>();
+		Assert.Equal(BBLocalization.Get("gacha_too_many_commanders"), ((StandardPopupDataModel)popup.StackItem.Model).message);
+		int drawn = ((GachaResultModel)result.StackItem.Model).GachaResponse.GachaResults[0].ProductId;
+		Assert.Contains(server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gifts"], g => (int)g["type"] == 1 && (int)g["value"] == drawn);
+		Assert.Equal(50, (int)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["asc"]);
+	}
+
+	[Fact]
 	public void GlobalLimitReachedMakesTheDrawUnavailable()
 	{
 		LogInToHome();

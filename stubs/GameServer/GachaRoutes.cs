@@ -1,6 +1,6 @@
 // Stand-in for the game server's gacha endpoints: the offers on show (data/gacha.json) and a spin
 // that charges the offer's item price, or its premium price on the server's ledger, and draws its
-// spin count from the offer's pool by weight.
+// spin count from the offer's pool by weight; a commander that does not fit the roster goes to the gift inbox.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -73,8 +73,10 @@ namespace GameServer
 				});
 				if ((int)drawn["productType"] == ProductCharacter)
 				{
-					// The drawn commander, keyed and its duplicate handled as the roster does.
-					string kind = RosterRoutes.Grant(s, gamer, ProductCharacter, (int)drawn["productId"], 1, changed);
+					// The drawn commander, keyed and its duplicate handled as the roster does; one that
+					// does not fit the roster goes to the gift inbox, as the results tell.
+					string kind = RosterRoutes.Grant(s, gamer, ProductCharacter, (int)drawn["productId"], 1, changed)
+						?? SocialRoutes.ToInbox(s, user, ProductCharacter, (int)drawn["productId"]);
 					extraResults.Add(new JObject
 					{
 						["type"] = ProductCharacter,

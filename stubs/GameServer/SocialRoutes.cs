@@ -53,6 +53,19 @@ namespace GameServer
 			return (JArray)player["gifts"];
 		}
 
+		/// <summary>A product that does not fit joins the inbox as a gift; its result type is the client's GetCharacterType Inbox.</summary>
+		internal static string ToInbox(LocalGameServer s, string user, int type, int value)
+		{
+			var gifts = Gifts(s, user);
+			var player = s.Player(user);
+			int id = (int?)player["nextGiftId"] ?? s.Data("gifts.json").Max(g => (int)g["id"]) + 1;
+			player["nextGiftId"] = id + 1;
+			long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			gifts.Add(new JObject { ["id"] = id, ["type"] = type, ["value"] = value, ["quantity"] = 1, ["expireAt"] = 2000000000, ["msg"] = "No room in the roster", ["receivedAt"] = now });
+			player["gamerSync"]["giftCount"] = gifts.Count;
+			return "inbox";
+		}
+
 		/// <summary>
 		/// Claims the gifts: each is given to the gamer as its product type says (items, commanders,
 		/// souls, gear); one that does not fit the roster or inventory stays in the inbox.
