@@ -20,7 +20,7 @@ public class GiftTests : GameServerTest
 	public void TheInboxShowsEachGiftAndItsClaimsGiveThemToTheGamer()
 	{
 		LogInToHome();
-		var cells = OpenGiftInbox(11);
+		var cells = OpenGiftInbox(12);
 		int potions = SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1);
 		Assert.Equal(new[] { "Potion x3", "Potion x2" }, cells.Take(2).Select(c => Field<Text>(c, "titleLabel").text));
 		// The soul (rarity 1) and the blade (rarity 2) show their rarity's background.
@@ -33,7 +33,7 @@ public class GiftTests : GameServerTest
 
 		// The soul cell's claim button claims it alone.
 		cells[3].OnClaimClick();
-		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 10, 2);
+		Engine.Run(500, () => Object.FindObjectsOfType<GiftCell>().Length == 11, 2);
 		Assert.Equal(new[] { 7, 7, 7, 7, 7 }, SuperNovaModelManager.Instance.Get<Gamer>().Souls.Values.Select(soul => soul.Id));
 		Assert.DoesNotContain(Object.FindObjectsOfType<GiftCell>(), c => c.Gift.productType == Const.ProductType.Soul);
 
@@ -44,9 +44,9 @@ public class GiftTests : GameServerTest
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
 		Assert.Equal(potions + 5, gamer.Items["1"].Quantity);
 		Assert.Equal(101, gamer.Characters["101"].CharacterId);
-		// The blade and the armory's ten swords; the iron and the three permanence items.
+		// The blade and the armory's ten swords; the iron, the three permanence items and the SP boost.
 		Assert.Equal(new[] { 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, gamer.Gear.Values.Select(g => g.Id).OrderByDescending(id => id).ToArray());
-		Assert.Equal((4, 1, 1, 1), (gamer.ItemBalance(301), gamer.ItemBalance(9), gamer.ItemBalance(10), gamer.ItemBalance(11)));
+		Assert.Equal((4, 1, 1, 1, 1), (gamer.ItemBalance(301), gamer.ItemBalance(9), gamer.ItemBalance(10), gamer.ItemBalance(11), gamer.ItemBalance(12)));
 		Assert.Equal(1, gamer.ItemBalance(5));
 	}
 
@@ -73,7 +73,7 @@ public class GiftTests : GameServerTest
 		result.OnNextClick();
 		TopView<RateAppPopupController>().OnAskLaterClicked();
 		TopView<GachaSceneController>();
-		OpenGiftInbox(11);
+		OpenGiftInbox(12);
 		Object.FindObjectOfType<GiftSceneController>().OnClaimAll();
 		Engine.Run(2000, () => Object.FindObjectsOfType<GiftCell>().Length == 1, 2);
 

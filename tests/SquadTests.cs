@@ -244,18 +244,16 @@ public class SquadItemTests : RosterTest
 	[Fact]
 	public void AnSpBoostIsCountedInTheGamersEvent()
 	{
-		// The store's starter bundle, paid (the test's own store answer), holds an SP boost (12): the gamer's at the next login.
+		// The inbox gives the new player an SP boost (12) of the SP event (501) the login holds live.
 		LogInToHome();
-		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = bundle => null;
-		StoreTests.BuyTheStarterBundle();
-		SELLEVAN.Bank.BankTestHook.PurchaseAnswer = null;
-		LogInToHome();
+		ClaimTheGifts();
 		Assert.Equal(1, Gamer.ItemBalance(12));
-		// As SpSquadController.UseSpItem: no body, the server knows the running event.
-		SupernovaResponseData<SyncResponse> reply = null;
-		Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/item/useSPItem", null, r => reply = r);
-		Engine.Run(2000, () => reply != null && Gamer.GetGamerEvent(501) != null, 2);
-		Assert.True(reply.Success);
+		// The SP squad screen on the event; its add button, then OK on its confirmation.
+		Singleton<MVPStack>.Instance.Push(new Scene(SceneName.SpSquadScene, new SpSquadSceneModel(SquadModel.UgsSquadModel, EventStatus.Event.GetEvent(501))));
+		TopView<SpSquadSceneController>();
+		Object.FindObjectOfType<SpSquadController>().OnAddSpButton();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		Engine.Run(2000, Settled(() => Gamer.GetGamerEvent(501) != null), 2);
 		Assert.Equal(1, Gamer.GetGamerEvent(501).SpItemsUsed[0].Amount);
 		Assert.Equal(0, Gamer.ItemBalance(12));
 	}

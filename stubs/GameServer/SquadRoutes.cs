@@ -5,8 +5,9 @@
 // master data (data/master.json "Research") until its Duration (hours) has passed on the server's clock;
 // the next read of the gamer (the login's /gamer/refresh) then finds it complete (CompleteResearch). Items
 // (data/squad.json): /item/useSPItem spends one boost item of the running strategy-point event
-// (the client names none) and counts it in the gamer's event; /item/usePermanenceItem spends one
-// permanence item on a commander of the event, whose event state (HP, cooldown) starts afresh.
+// (the client names none; the login's event status carries the event) and counts it in the gamer's
+// event; /item/usePermanenceItem spends one permanence item on a commander of the event, whose event
+// state (HP, cooldown) starts afresh.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -16,6 +17,8 @@ namespace GameServer
 	{
 		public void Register(LocalGameServer s)
 		{
+			// The strategy-point event is live from the login on.
+			s.LoggingIn += (user, login) => ((JArray)login["eventStatus"]["events"]).Add(s.Data("squad.json")["spEvent"]);
 			s.Route("GET /gamer/getPresets", (user, request, body) =>
 				LocalGameServer.Result(new JObject { ["slots"] = Presets(s, user).DeepClone() }));
 			s.Route("POST /gamer/savePreset", (user, request, body) =>
@@ -114,7 +117,7 @@ namespace GameServer
 			{
 				JObject gamer = RosterRoutes.Gamer(s, user);
 				JToken evt = s.Data("squad.json")["spEvent"];
-				int itemId = (int)evt["spItemId"];
+				int itemId = (int)evt["contents"]["spItemId"];
 				JObject changes = Spend(gamer, itemId);
 				JObject events = Child(gamer, "events");
 				JObject data = Child(events, (string)evt["id"]);
