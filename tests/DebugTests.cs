@@ -59,6 +59,8 @@ public class DebugTests : GameServerTest
 		research.buttonContainer.GetComponentsInChildren<UIButton>().Single().SendMessage("OnClick");
 		var tree = TopView<ResearchTreeSceneController>();
 		Assert.Equal("Basics", ((ResearchTreeSceneModel)tree.StackItem.Model).Research.Name);
+		// The new splash built the debug panel again: a shake opens it.
+		ShakeOpenPanel();
 	}
 
 	[Fact]

@@ -43,10 +43,6 @@ public class SplashSceneController : MonoBehaviour
 		}
 
 		Singleton<SELLEVANController>.CreateInstance();
-		// The shake-opened debug panel (only where its prefab is in Resources) and the debug
-		// console's commands.
-		Singleton<DebugManager>.CreateInstance();
-		Singleton<BB2DebugCommands>.Instance.AddCommands();
 
 		// A saved value of -1 means no language was chosen and English is used; the value is
 		// written back unchanged, so -1 stays stored until a language is picked.
@@ -83,6 +79,11 @@ public class SplashSceneController : MonoBehaviour
 			//for full roudning of splash on slow environment
 			yield return 0;
 		}
+		// The shake-opened debug panel (only where its prefab is in Resources) and the debug
+		// console's commands; built here, after the hold, as the singletons below are, so that a
+		// restart's teardown of the old singletons (RestartService) does not take them.
+		Singleton<DebugManager>.CreateInstance();
+		Singleton<BB2DebugCommands>.Instance.AddCommands();
 		BBSceneTransition.Color = Color.black;
 		Singleton<BBSceneTransition>.CreateInstance();
 
