@@ -61,8 +61,11 @@ public class StoreTests : GameServerTest, IDisposable
 		var store = OpenBundles();
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
 		store.OnSigilClick();
+		Engine.Run(1);
 		var sigils = ((CurrencyPopupModel)store.StackItem.Model).SigilItems;
 		Assert.Equal(new[] { ("sigils.small", "0.99") }, sigils.Select(b => (b.sku, b.displayPrice)));
+		// Its cell shows the pack's text and price.
+		Assert.Equal(new[] { "Pouch of sigils", "0.99" }, GuildHomeTests.Child(store, "tableView").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
 	}
 
 	[Fact]
@@ -77,10 +80,10 @@ public class StoreTests : GameServerTest, IDisposable
 		Assert.Equal(500, (int)player["asc"]);
 		Assert.Equal(1, (int)player["gamer"]["shopItemPurchases"]["500"]);
 
-		// At the next login the contents (master Reward rows under shop item 500) are the gamer's and the bundle is sold out.
-		LogInToHome();
+		// At once the contents (master Reward rows under shop item 500) are the gamer's and the reloaded bundle tab has it sold out.
+		var store = UnityEngine.Object.FindObjectsOfType<CurrencyPopupController>(true).Single();
+		Engine.Run(200, () => GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf, 2);
 		Assert.Equal(potions + 10, SuperNovaModelManager.Instance.Get<Gamer>().ItemBalance(1));
-		var store = OpenBundles();
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BundleShopCell>());
 		Assert.True(GuildHomeTests.Child(store, "emptyBundleGameObject").activeSelf);
 	}
