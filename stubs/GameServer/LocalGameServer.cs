@@ -93,6 +93,17 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The user's state as the login sends it: the player's, with what the files of routes add.</summary>
+		public JObject LoginState(string user)
+		{
+			lock (sync)
+			{
+				var login = (JObject)Player(user).DeepClone();
+				LoggingIn?.Invoke(user, login);
+				return login;
+			}
+		}
+
 		/// <summary>The player states of every user so far.</summary>
 		public List<JObject> Players()
 		{
@@ -298,8 +309,7 @@ namespace GameServer
 					lock (sync)
 					{
 						knownUsers.Add(user);
-						login = (JObject)Player(user).DeepClone();
-						LoggingIn?.Invoke(user, login);
+						login = LoginState(user);
 					}
 					Reply(context, 200, login);
 					break;

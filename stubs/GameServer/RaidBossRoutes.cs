@@ -47,12 +47,12 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>The bosses found and the player's event status, with the live raid event (the reply's sync replaces the client's).</summary>
+		/// <summary>The bosses found and the event status as the login sends it, with the live raid event (the reply's sync replaces the client's).</summary>
 		static JObject List(LocalGameServer s, string user)
 		{
 			return LocalGameServer.Result(new JObject {
 				["raidBossList"] = Bosses(s, user),
-				["eventStatus"] = s.Player(user)["eventStatus"].DeepClone() });
+				["eventStatus"] = s.LoginState(user)["eventStatus"] });
 		}
 
 		static JObject Bosses(LocalGameServer s, string user)
