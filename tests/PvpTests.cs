@@ -214,9 +214,10 @@ public class PvpTests : GameServerTest
 		popup.OnRightButton();
 		Assert.True(BBPrefs.NotificationsEnabled);
 		Assert.True(BBPrefs.MoraleNotificationEnabled);
-		// Before the PvP step is done, the results finish it and lead home.
-		UnityEngine.Engine.Run(3000, () => MVPStack.Instance.CurrentScene == SceneName.HomeScene, 2);
+		// Before the PvP step is done, the results finish it and lead home, with its header, menu and raid button.
+		UnityEngine.Engine.Run(3000, () => UnityEngine.Engine.LoadedScenes.Last() == "HomeScene" && !MVPStack.Instance.IsLoading, 2);
 		Assert.True(TutorialController.Instance.IsPvpStepsComplete);
+		Assert.All(new[] { typeof(MainHeaderController), typeof(MoreMenuController), typeof(RaidBossUIListController) }, t => Assert.NotNull(UnityEngine.Object.FindObjectOfType(t)));
 	}
 
 	/// <summary>
