@@ -1,11 +1,11 @@
 // Stand-in for the game server's raid boss endpoints (/raidboss/list, claim, remove, share,
 // startBattle, battleCmd, battleForfeit; /purchase/rbBattleEnergy). The player's raid bosses and
-// the raid event's id come from data/raidboss.json (the bosses are found at the first call, when
-// those without a time are made), and a boss found on a stage's map (CampaignRoutes) joins them; the
-// fight uses the player's deck of data/battle.json against the boss, on the turn rule of
-// BattleRoutes. A boss with no HP left can be claimed once; its finisher is the one who took its
-// last HP. A fight ends when the boss falls (defeated_by_us), when its escape turns run out
-// (out_of_turns) or when the player's squad falls.
+// the raid event's id (its record is the login's event status) come from data/raidboss.json (the
+// bosses are found at the first call, when those without a time are made), and a boss found on a
+// stage's map (CampaignRoutes) joins them; the fight uses the player's deck of data/battle.json
+// against the boss, on the turn rule of BattleRoutes. A boss with no HP left can be claimed once;
+// its finisher is the one who took its last HP. A fight ends when the boss falls (defeated_by_us),
+// when its escape turns run out (out_of_turns) or when the player's squad falls.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
