@@ -343,6 +343,25 @@ public class CommanderTests : RosterTest
 		// On the details shown again, the train button held reaches the boosted cap, level 6.
 		TrainToTheCap(TopView<CommanderDetailSceneController>(), 6);
 		Assert.Equal(6, Gamer.Characters["101"].GetStats().Level);
+
+		// A second clear of stage 102 persuades commander 2, the material of a second boost: up to
+		// the cap of a rarity-1 material (5 levels, MaxLevelBoost's level 10), it gains a level again.
+		SceneRouter.ReturnToHomeScene();
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
+		CampaignServerTests.ClearStage102(false);
+		SceneRouter.ToRosterSelectionScene();
+		TopView<RosterSelectionSceneController>();
+		details = TapForDetails(101);
+		details.levelupController.OnMaxLevelBoostClick();
+		TopView<RosterSelectionSceneController>();
+		Cell(2).SelectCharacter();
+		popup = TopView<MaxLevelBoostPopupController>();
+		Assert.Equal(2, ((MaxLevelBoostPopupModel)popup.StackItem.Model).NewMaxLevelBoost);
+		popup.OnRightButton();
+		TopView<EventCutinPopupController>().OnNext();
+		Engine.Run(2000, Settled(() => Gamer.Characters["101"].MaxBoostedLevel == 2), 2);
+		Assert.Equal(2, (int)state["characters"]["101"]["maxBoostedLevel"]);
+		Assert.Equal(7, Gamer.Characters["101"].GetStats().LevelMax);
 	}
 
 	[Fact]
