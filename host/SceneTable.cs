@@ -196,6 +196,13 @@ public static class SceneTable
 			Templated(layout.transform, "body");
 			Set(popup, "layoutPrefab", layout);
 		});
+		// The collection's tips button (shown for the player collection) holds the roster's help key.
+		Serialized<CollectionSceneController>(collection =>
+		{
+			collection.tipsButton = Part<TipsButton>(collection, "tipsButton");
+			Set(collection.tipsButton, "_dataSource", TipsButton.DataSource.DataModel);
+			Set(collection.tipsButton, "_key", "commander_roster_help");
+		});
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
 		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
 		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));

@@ -273,5 +273,14 @@ public class SettingsTests : GameServerTest
 		// The equipment-assign roster's key has no row: the button hides.
 		tips.SetInfoSource("equipment_commander_help");
 		Assert.False(tips.gameObject.activeSelf);
+
+		// The roster's collection button opens the player collection, whose tips button opens the roster's help too.
+		Object.FindObjectOfType<GuidancePopupController>().Close();
+		TopView<RosterSelectionSceneController>().OnCollectionClick();
+		tips = TopView<CollectionSceneController>().tipsButton;
+		Assert.True(tips.gameObject.activeSelf);
+		tips.OnClick();
+		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
+		Assert.Equal(new[] { "guide_roster" }, ((GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model).TemplateIds);
 	}
 }
