@@ -159,6 +159,13 @@ public static class SceneTable
 		Serialized<RaidBossBattleUnit>(unit => unit.fullCharacter = Part<RaidBossCharacterProxy>(unit, "fullCharacter"));
 		// So does the raid result screen's boss loader.
 		Serialized<RaidBossLoader>(loader => Set(loader, "characterProxy", Part<RaidBossCharacterProxy>(loader, "characterProxy")));
+		// The raid result screen's lose text: its key is a string the scene file leaves unset ("") until the end reason sets it.
+		Serialized<RaidBossResultSceneController>(result =>
+		{
+			var loseText = Part<LocalizedTextController>(result, "loseText");
+			loseText.key = "";
+			Set(result, "loseText", loseText);
+		});
 		// The rarity colours asset (an empty list: names keep the default colour).
 		Serialized<RarityColorConfig>(config => Set(config, "configsList", new RarityColorConfig.Item[0]));
 		// The stage result popup's five stars (the most a stage has).

@@ -143,6 +143,8 @@ public class RaidBossTests : GameServerTest
 		RunUntilLoaded("RaidBossRewardsPopupScene");
 		Application.logMessageReceived -= capture;
 		Assert.DoesNotContain(errors, e => e.Contains("BattleCommanderComponent.Awake"));
+		// Nor does its lose text, whose scene key is "" until the end reason sets it, look up a null key.
+		Assert.DoesNotContain(errors, e => e.Contains("ArgumentNullException"));
 		Assert.Contains("RaidBossResultScene", Engine.LoadedScenes);
 		// The result screen shows the boss with the hp it has left.
 		Assert.Equal(0f, Field<RaidBossCharacterProxy>(Object.FindObjectOfType<RaidBossLoader>(), "characterProxy").GetCurrentRaidBossHpPercent());
