@@ -57,7 +57,8 @@ public static class SceneTable
 		// achievement timer, the in-game notifications and the play buttons' switch; on objects of their
 		// own, the more menu on its own button, the campaign button (no region: the region list), the
 		// events button (the event region list), the raid list button with the boss list's refresher
-		// and the PvP button (the PvP menu).
+		// and the PvP button (the PvP menu), and the debug button (the debug popup; it shows itself only
+		// in a debug build).
 		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification), typeof(EventEntryButtonsController));
 		Engine.SceneObjects["HomeScene"] = new[]
 		{
@@ -66,6 +67,7 @@ public static class SceneTable
 			new[] { typeof(GotoRegionListSceneButtonController) },
 			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
 			new[] { typeof(RedirectTo) },
+			new[] { typeof(UIButton), typeof(DebugToggler) },
 		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
 		Add("LeaderboardListScene", typeof(LeaderboardListSceneController));
@@ -252,6 +254,8 @@ public static class SceneTable
 		Serialized<RedirectTo>(button => button.redirectParams = new RedirectParams(Const.RedirectType.Scene, "PvpMenuScene"));
 		// The more button's click rolls the menu out or in.
 		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
+		// The debug button's click opens the debug popup.
+		Serialized<DebugToggler>(toggler => toggler.GetComponent<UIButton>().onClick.Add(new EventDelegate(toggler, "DebugPopup")));
 		Serialized<SettingsSceneController>(settings =>
 		{
 			settings.SEItem = Switch(settings, "SEItem", SettingItem.Type.SE);
@@ -359,6 +363,20 @@ public static class SceneTable
 			{
 				icons[i].order = i + 1;
 			}
+		};
+		// The debug panel that DebugManager builds: its buttons' prefab (a BBButton with its title's
+		// Text), the layout group and canvas group, and its canvas, hidden until a shake opens it.
+		Placeholders.Prefabs["DebugPanel"] = go =>
+		{
+			var panel = go.AddComponent<DebugPanel>();
+			var button = Prefab("debug_button", typeof(BBButton));
+			Part<UnityEngine.UI.Text>(button.transform, "title");
+			Set(panel, "debugButtonPrefab", button);
+			Set(panel, "layoutGroup", Part<UnityEngine.UI.VerticalLayoutGroup>(panel, "layoutGroup"));
+			Set(panel, "canvasGroup", Part<CanvasGroup>(panel, "canvasGroup"));
+			var canvas = Part<Canvas>(panel, "canvas");
+			canvas.enabled = false;
+			Set(panel, "canvas", canvas);
 		};
 		foreach (var stageEvent in EventCutinManager.CutinPaths.Values)
 		{

@@ -16,10 +16,10 @@ public class DebugTests : GameServerTest
 	/// <summary>The debug panel as DebugManager, created by the splash, builds it from its prefab, opened by a shake.</summary>
 	DebugPanel ShakeOpenPanel()
 	{
-		var panel = GameObject.Find("DebugPanel").GetComponent<DebugPanel>();
+		var panel = Object.FindObjectOfType<DebugPanel>();
 		Engine.Run(2, null, 2);
-		var canvas = (Canvas)typeof(DebugPanel).GetField("canvas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
-		canvas.enabled = false;
+		var canvas = panel.GetComponentInChildren<Canvas>();
+		Assert.False(canvas.enabled);
 		Input.acceleration = new Vector3(0f, 0f, 3f);
 		Engine.Run(100, () => canvas.enabled, 2);
 		Input.acceleration = Vector3.zero;
@@ -84,9 +84,11 @@ public class DebugTests : GameServerTest
 	public void DebugTogglerOpensTheDebugPopupListingTheGamerAndEnvironment()
 	{
 		LogInToHome();
-		var toggler = new GameObject("DebugButton").AddComponent<DebugToggler>();
-
-		toggler.DebugPopup();
+		// The home's debug button, tapped. It shows itself only in a debug build (AppConfig.EnableDebug
+		// is read as the type loads, while GameServer is still its Production default: hidden here).
+		var button = Object.FindObjectsOfType<DebugToggler>(true).Single();
+		Assert.Equal(AppConfig.enableDebug, button.gameObject.activeSelf);
+		button.SendMessage("OnClick");
 		Engine.Run(200, () => Object.FindObjectOfType<DebugPopupController>() != null && Engine.LoadedScenes.Last() == "DebugPopupScene", 2);
 		Engine.Run(2, null, 2);
 
@@ -116,10 +118,8 @@ public class DebugTests : GameServerTest
 	{
 		Program.Start("HomeScene");
 		Singleton<DebugManager>.CreateInstance();
-		var panel = GameObject.Find("DebugPanel").GetComponent<DebugPanel>();
+		var canvas = Object.FindObjectOfType<DebugPanel>().GetComponentInChildren<Canvas>();
 		Engine.Run(1000, () => Time.time > 1.5f, 2);
-		var canvas = (Canvas)typeof(DebugPanel).GetField("canvas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
-		canvas.enabled = false;
 
 		Input.acceleration = new Vector3(0f, 0f, 3f);
 		Engine.Run(20, null, 2);
