@@ -127,6 +127,12 @@ public static class SceneTable
 		Add("VisitScene", typeof(VisitSceneController));
 		Add("WebViewDebugScene", typeof(WebViewDebugSceneController));
 		Add("WebViewPopupScene", typeof(WebViewPopupController));
+		// The screens that the program opens at the bottom of the stack: the header's button back to
+		// the home, on its own object.
+		foreach (var scene in new[] { "CreditsScene", "GachaListScene", "GuildHomeScene", "PvpMenuScene", "RegionListScene", "SquadScene" })
+		{
+			Engine.SceneObjects[scene] = new[] { new[] { typeof(BBButton), typeof(ToHomeBackButton) } };
+		}
 	}
 
 	/// <summary>
@@ -250,6 +256,9 @@ public static class SceneTable
 		});
 		// The home's PvP button opens the PvP menu by name.
 		Serialized<RedirectTo>(button => button.redirectParams = new RedirectParams(Const.RedirectType.Scene, "PvpMenuScene"));
+		// The header's home button: its click goes home; the squad screen's is its own.
+		Serialized<ToHomeBackButton>(button => button.GetComponent<BBButton>().onClick.AddListener(button.OnClick));
+		Serialized<SquadSceneController>(squad => squad.toHomeBackButton = squad.GetComponentInChildren<ToHomeBackButton>());
 		// The more button's click rolls the menu out or in.
 		Serialized<MoreMenuController>(menu => menu.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnClick")));
 		Serialized<SettingsSceneController>(settings =>

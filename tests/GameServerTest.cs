@@ -118,7 +118,7 @@ public abstract class GameServerTest : IDisposable
 		var squads = TopView<SquadSceneController>();
 		squads.OnUnequipAllCommanders();
 		TopView<AutoUnequipPopUpController>().OnCommanderSelect();
-		squads.toHomeBackButton.OnClick();
+		squads.toHomeBackButton.GetComponent<BBButton>().OnPointerClick(null);
 		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !Singleton<MVPStack>.Instance.IsLoading, 2);
 	}
 

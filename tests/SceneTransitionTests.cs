@@ -92,6 +92,28 @@ public class SceneTransitionTests : GameServerTest
 	}
 
 	[Fact]
+	public void TheHeadersHomeButtonOnTheRegionListAndThePvpMenuGoesBackHome()
+	{
+		LogInToHome();
+		// The campaign button (no region: the region list, pushed with ReplaceAll) and the PvP button
+		// (the PvP menu, which replaces the home) each open a screen at the bottom of the stack.
+		Object.FindObjectOfType<GotoStageListSceneButtonController>().SendMessage("OnClick");
+		TapTheHomeButton(TopView<RegionListSceneController>());
+		Object.FindObjectOfType<RedirectTo>().OnClick();
+		TapTheHomeButton(TopView<PvpMenuSceneController>());
+	}
+
+	static void TapTheHomeButton(Component screen)
+	{
+		var stack = BridaFen.MVP.MVPStack.Instance;
+		Assert.Equal(1, stack.Depth);
+		screen.GetComponentInChildren<ToHomeBackButton>().GetComponent<BBButton>().OnPointerClick(null);
+		Engine.Run(3000, () => Engine.LoadedScenes.Last() == "HomeScene" && !stack.IsLoading, 2);
+		Assert.Equal(BridaFen.MVP.SceneName.HomeScene, stack.CurrentScene);
+		Assert.Equal(1, stack.Depth);
+	}
+
+	[Fact]
 	public void APreTransitionHookRunsBeforeTheNextMoveUnlessUnregistered()
 	{
 		LogInToHome();
