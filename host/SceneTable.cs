@@ -211,6 +211,8 @@ public static class SceneTable
 			Templated(layout.transform, "body");
 			Set(popup, "layoutPrefab", layout);
 		});
+		// A tips button's click opens its help.
+		Serialized<TipsButton>(tips => tips.GetComponent<BBButton>().onClick.AddListener(tips.OnClick));
 		// The collection's tips button (shown for the player collection) holds the roster's help key.
 		Serialized<CollectionSceneController>(collection =>
 		{

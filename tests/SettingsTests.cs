@@ -265,7 +265,7 @@ public class SettingsTests : GameServerTest
 
 		// The roster's key, commander_roster_help, lists its guide pages in the master data.
 		Assert.True(tips.gameObject.activeSelf);
-		tips.OnClick();
+		tips.GetComponent<BBButton>().OnPointerClick(null);
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		var model = (GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model;
 		Assert.Equal(new[] { "guide_roster" }, model.TemplateIds);
@@ -279,7 +279,7 @@ public class SettingsTests : GameServerTest
 		TopView<RosterSelectionSceneController>().OnCollectionClick();
 		tips = TopView<CollectionSceneController>().tipsButton;
 		Assert.True(tips.gameObject.activeSelf);
-		tips.OnClick();
+		tips.GetComponent<BBButton>().OnPointerClick(null);
 		Engine.Run(200, () => Object.FindObjectOfType<GuidancePopupController>()?.StackItem != null, 2);
 		Assert.Equal(new[] { "guide_roster" }, ((GuidancePopupModel)Object.FindObjectOfType<GuidancePopupController>().StackItem.Model).TemplateIds);
 	}
