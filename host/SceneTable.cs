@@ -170,13 +170,22 @@ public static class SceneTable
 		// commander's count is hidden).
 		Serialized<CommanderEquipmentController>(equipment => Set(equipment, "equipments", Slots<EquipmentSlot>(equipment, "equipment", 4)));
 		// The story dialog's choice buttons, one a choice text of a cut-in (ChoiceText1 to 3), in their
-		// group, hidden until a cut-in shows its choices (ShowChoices).
+		// group, hidden until a cut-in shows its choices (ShowChoices). The empty area's click advances
+		// a line; the skip button, in the group that skippable cut-ins show, skips to the choice or the end.
 		Serialized<DialogCutinPopupSceneController>(dialog =>
 		{
 			var group = Part<Animator>(dialog, "choiceButtonsAnimator");
 			group.gameObject.SetActive(false);
 			Set(dialog, "choiceButtonsAnimator", group);
 			Set(dialog, "choiceButtons", Slots<DialogCutinChoiceButton>(group, "choice", 3));
+			var fastForward = Part<LongPressButton>(dialog, "fastForwardButton");
+			fastForward.onClick.AddListener(dialog.OnEmptyTouch);
+			Set(dialog, "fastForwardButton", fastForward);
+			var skipGroup = Placeholders.Child("skipButtonGroup", dialog);
+			Set(dialog, "skipButtonGroup", skipGroup);
+			var skip = Part<BBButton>(skipGroup.transform, "skipButton");
+			skip.onClick.AddListener(dialog.SkipForward);
+			Set(dialog, "skipButton", skip);
 		});
 		// The store's sigil cell: the pack's text and its price, as ShopSigilDataSource fills them.
 		Serialized<CurrencyPopupController>(store =>
