@@ -398,6 +398,8 @@ public static class SceneTable
 				icons[i].order = i + 1;
 			}
 		};
+		// A commander's or raid boss's picture (its face or portrait): the RawImage that shows it, with its material.
+		Placeholders.Prefabs["face_ab"] = Placeholders.Prefabs["portrait_ab"] = picture => picture.AddComponent<UnityEngine.UI.RawImage>().material = new Material((Shader)null);
 		// The debug panel that DebugManager builds: its buttons' prefab (a BBButton with its title's
 		// Text), the layout group and canvas group, and its canvas, hidden until a shake opens it.
 		Placeholders.Prefabs["DebugPanel"] = go =>
