@@ -162,7 +162,7 @@ public class PvpTests : GameServerTest
 	}
 
 	/// <summary>From the home, the league list's second league tapped (or the given match screen), the match screen's fight, and the opponent-found cut-in tapped, to the battle.</summary>
-	static void FightFromTheLeagueList(PvpFightButton fight = null)
+	internal static void FightFromTheLeagueList(PvpFightButton fight = null)
 	{
 		// The match screen's fight opens the matching screen for the battle's energy.
 		(fight ?? MatchScreenFromTheLeagueList()).OnClick();

@@ -30,7 +30,7 @@ public class TournamentTests : GameServerTest
 			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<TournamentView>() != null, 2);
 			Assert.Equal(SceneName.TournamentBracketScene, MVPStack.Instance.CurrentScene);
 			// The final's top cell and its two players' cells; nothing fed it, so the tree stops there
-			// (the consolation tree, with no match, is hidden).
+			// (the consolation match, with nobody in it, is hidden).
 			var names = UnityEngine.Object.FindObjectsOfType<TournamentCell>().Select(c => ((Text)typeof(TournamentCell).GetField("playerName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c)).text).ToList();
 			Assert.Equal(3, names.Count);
 			Assert.Contains((string)Data("tournament.json")["opponent"]["userName"], names);
@@ -61,11 +61,12 @@ public class TournamentTests : GameServerTest
 	}
 
 	[Fact]
-	public void TheNextMatchsNotificationShownAtHomeOpensTheTournamentMatchWhenTapped()
+	public void TheNextMatchsNotificationShownAtHomeOpensTheTournamentMatchWhoseWinThePanelShowsWithoutLeaguePoints()
 	{
 		try
 		{
 			RegisterThroughTheTournamentScreen();
+			int lp = (int)Player["gamer"]["pvp"]["lp"];
 			// Home's notification bar fetches the registered player's next match, live from its start.
 			SceneRouter.ReturnToHomeScene();
 			Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<NotificationView>() != null && UnityEngine.Object.FindObjectOfType<NotificationView>().IsShowing, 2);
@@ -73,6 +74,32 @@ public class TournamentTests : GameServerTest
 			Engine.Run(200, () => !bar.IsAnimating, 2);
 			bar.OnNotificationClick();
 			AssertTheTournamentMatchIsOpen();
+
+			// The match screen's fight; the battle's commanders and cut-ins tapped to the results, whose back (the platoon panel) closes them.
+			PvpTests.FightFromTheLeagueList((PvpFightButton)typeof(PvpMatchSceneController).GetField("fightButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TopView<PvpMatchSceneController>()));
+			Engine.Run(3000, () => UnityEngine.Object.FindObjectOfType<BattleSceneController>() != null, 2);
+			BattleTests.WaitForInput();
+			Engine.Run(6000, () =>
+			{
+				BattleTests.TapCommanders();
+				foreach (var cutin in UnityEngine.Object.FindObjectsOfType<EventCutinPopupController>())
+					cutin.OnNext();
+				return MVPStack.Instance.Peek().Model is PvpResultsPopupModel;
+			}, 2);
+			TopView<PvpResultsPopupController>().OnBackButton();
+			TopView<TournamentEventSceneController>();
+			Assert.Equal(lp, (int)Player["gamer"]["pvp"]["lp"]);
+
+			// A minute on, the tournament screen fetches again; a day on, registration ends and the info panel shows the won final.
+			AMinuteOn();
+			var panel = TheTournamentScreen();
+			var info = (TournamentInfoController)panel("_infoController");
+			Engine.Run(2000, Settled(() => !info.gameObject.activeSelf && panel("_registeredInfoController").gameObject.activeSelf), 2);
+			ServerTime.SetTimestamp(ServerTime.CurrentServerUnixTime + 86400);
+			Engine.Run(500, () => info.gameObject.activeSelf, 2);
+			Func<string, object> field = name => typeof(TournamentInfoController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info);
+			Assert.Equal((true, false, false), (((GameObject)field("_youWon")).activeSelf, ((GameObject)field("_youLost")).activeSelf, ((GameObject)field("_beingDetermined")).activeSelf));
+			Assert.Equal(BBLocalization.Get("tournament_win_text", "You Won!"), ((Text)field("_winText")).text);
 		}
 		finally
 		{
@@ -121,16 +148,22 @@ public class TournamentTests : GameServerTest
 		ForgetTheMatch();
 		LogInToHome();
 		PvpTests.PlayTheTutorialMatch();
-		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
-		var screen = TopView<TournamentEventSceneController>();
-		Func<string, MonoBehaviour> panel = name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+		var panel = TheTournamentScreen();
 		// Not registered (the server's 28002): the intro panel.
 		Engine.Run(2000, () => !panel("_infoController").gameObject.activeSelf, 2);
 		Assert.Equal((true, false), (panel("_registrationController").gameObject.activeSelf, panel("_registeredInfoController").gameObject.activeSelf));
-		screen.ShowZoneSelector();
+		TopView<TournamentEventSceneController>().ShowZoneSelector();
 		var nameField = typeof(TournamentZoneListItem).GetField("_name", BindingFlags.NonPublic | BindingFlags.Instance);
 		UnityEngine.Object.FindObjectsOfType<TournamentZoneListItem>().Single(z => ((Text)nameField.GetValue(z)).text == zone).OnZoneSelected();
 		return panel;
+	}
+
+	/// <summary>The tournament's screen, opened as the tournament event's progress; gives its panels by name.</summary>
+	static Func<string, MonoBehaviour> TheTournamentScreen()
+	{
+		SceneRouter.ToEventProgressScene(SuperNovaModelManager.Instance.Get<EventStatus>().GetCurrentTournamentEvent(), "Pvp");
+		var screen = TopView<TournamentEventSceneController>();
+		return name => (MonoBehaviour)typeof(TournamentEventSceneController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
 	}
 
 	/// <summary>The free Bronze zone chosen, then the register button.</summary>
@@ -147,6 +180,19 @@ public class TournamentTests : GameServerTest
 		var model = (PvpMatchSceneModel)TopView<PvpMatchSceneController>().StackItem.Model;
 		Assert.True(model.IsTournament);
 		Assert.Equal((string)Data("tournament.json")["opponent"]["userName"], model.TournamentParams.OpponentName);
+	}
+
+	/// <summary>A minute on the device's clock, past the manager's cache of what it fetched (tournament_cache_refresh).</summary>
+	static void AMinuteOn()
+	{
+		foreach (var name in new[] { "_lastTournamentFetch", "_lastMatchFetch", "_lastBracketFetch" })
+		{
+			var cache = typeof(TournamentManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+			object held = cache.GetValue(null);
+			var time = held.GetType().GetField("_lastFetchTime", BindingFlags.NonPublic | BindingFlags.Instance);
+			time.SetValue(held, ((DateTime)time.GetValue(held)).AddSeconds(-61));
+			cache.SetValue(null, held);
+		}
 	}
 
 	/// <summary>The manager keeps the fetched match and bracket for the process, which outlives the test's world.</summary>

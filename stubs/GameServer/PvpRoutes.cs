@@ -6,6 +6,8 @@
 // /pvp/present, then "start-game" with both decks; a forfeit ends the game with "end-game", the
 // end reason "forfeit" and the result, and moves the player's league points and league (master
 // data PvpLeague ranges).
+// A game started with a tournament id (the master Tournament's) is that tournament's match: its
+// end records the winner on the player's tournament entry and moves no league points.
 // Each /pvp/act or /pvp/idle of the player closes the turn with "next-round" (both sides'
 // commands): the opponent picks its first commander every turn, and each side's pick deals
 // max(1, atk - def) to the other's; after the data's number of turns the side that dealt more wins
@@ -49,6 +51,7 @@ namespace GameServer
 				battle["channel_id"] = channel;
 				battle["state"] = Matching;
 				battle["league"] = body["leagueId"] ?? 0;
+				battle["tournament"] = body["tournamentId"] ?? 0;
 				Task.Run(() => CallWhileMatching(s, player, channel));
 				return LocalGameServer.Result(new JObject
 				{
@@ -257,13 +260,14 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>Ends the game for the reason given: the player's LP, battle counts and win streak move; the result goes out on the channel.</summary>
+		/// <summary>Ends the game for the reason given: the player's LP (not in a tournament's match, whose winner goes on the entry), battle counts and win streak move; the result goes out on the channel.</summary>
 		static void EndGame(LocalGameServer s, JObject player, JObject battle, bool win, string endReason)
 		{
 			var rules = s.Data("pvp.json");
 			var pvp = Pvp(player);
 			int before = (int)pvp["lp"];
-			int after = win ? before + (int)rules["lpWin"] : Math.Max(0, before - (int)rules["lpLoss"]);
+			int tournament = (int?)battle["tournament"] ?? 0;
+			int after = tournament > 0 ? before : win ? before + (int)rules["lpWin"] : Math.Max(0, before - (int)rules["lpLoss"]);
 			pvp["lp"] = after;
 			pvp["totalBattles"] = (int)pvp["totalBattles"] + 1;
 			pvp["totalBattlesWon"] = (int)pvp["totalBattlesWon"] + (win ? 1 : 0);
@@ -271,6 +275,10 @@ namespace GameServer
 			int fromLeague = (int)pvp["currentLeague"], toLeague = League(s, after) ?? fromLeague;
 			pvp["currentLeague"] = toLeague;
 			pvp["highestLeague"] = Math.Max((int)pvp["highestLeague"], toLeague);
+			if (tournament > 0)
+			{
+				TournamentRoutes.RecordWinner(s, player, tournament, win);
+			}
 			string me = (string)player["gamer"]["id"];
 			var opponent = (JObject)battle["opponent"];
 			var state = (JObject)(battle["game_state"] ?? new JObject()).DeepClone();

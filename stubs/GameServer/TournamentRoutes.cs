@@ -8,13 +8,14 @@ namespace GameServer
 	/// <summary>
 	/// Tournaments (data/tournament.json): the tournament and its zones, registering in a zone (its
 	/// premium-currency fee charged),
-	/// the registered player's next match (against the data's opponent) and their bracket; and
+	/// the registered player's next match (against the data's opponent) until its winner is
+	/// recorded, and their bracket (the final's winner and loser once it is); and
 	/// the game's own sign-up for a tournament event. Registration lives in the player's state.
 	/// </summary>
 	public class TournamentRoutes : IRoutes
 	{
 		// The module's error codes that the client tells apart (TournamentManager).
-		const int NotRegistered = 28002, NoBracket = 28006, NoSuchTournament = 28001, AlreadyRegistered = 28008;
+		const int NotRegistered = 28002, NoBracket = 28006, NoSuchTournament = 28001, AlreadyRegistered = 28008, NoNextMatch = 28003;
 
 		public void Register(LocalGameServer s)
 		{
@@ -59,6 +60,10 @@ namespace GameServer
 				{
 					return Fail(NotRegistered, "not registered");
 				}
+				if (entry["winnerId"] != null)
+				{
+					return Fail(NoNextMatch, "match played");
+				}
 				var data = s.Data("tournament.json");
 				var start = ((DateTime)entry["registeredAt"]).AddSeconds((int)data["matchStartsInSeconds"]);
 				return LocalGameServer.Result(new JObject
@@ -82,9 +87,13 @@ namespace GameServer
 				var end = start.AddSeconds((int)data["matchLengthSeconds"]);
 				var gamer = s.Player(user)["gamer"];
 				var me = new JObject { ["userId"] = gamer["id"], ["userName"] = gamer["nickname"], ["userData"] = entry["userData"].ToString() };
-				var final = new JObject { ["id"] = "m-1", ["scheduledStartTime"] = start, ["scheduledEndTime"] = end, ["users"] = new JArray(me, data["opponent"]) };
+				var winner = entry["winnerId"];
+				var final = new JObject { ["id"] = "m-1", ["scheduledStartTime"] = start, ["scheduledEndTime"] = end, ["users"] = new JArray(me, data["opponent"]),
+					["winnerId"] = winner, ["loserId"] = winner == null ? null : (long)winner == (long)gamer["id"] ? data["opponent"]["userId"] : gamer["id"] };
+				// Two players: the match for third place has nobody in it.
+				var consolation = new JObject { ["id"] = "m-2", ["scheduledStartTime"] = start, ["scheduledEndTime"] = end, ["users"] = new JArray() };
 				var round = new JObject { ["id"] = "r-1", ["roundIndex"] = 1, ["startTime"] = start, ["endTime"] = end, ["resultTime"] = end,
-					["bracket"] = new JObject { ["id"] = "b-1", ["matchTree"] = final } };
+					["bracket"] = new JObject { ["id"] = "b-1", ["matchTree"] = final, ["consolationMatch"] = consolation } };
 				var zone = new JObject { ["zoneId"] = entry["zoneId"], ["registeredAt"] = entry["registeredAt"], ["rounds"] = new JArray(round) };
 				return LocalGameServer.Result(new JObject { ["zones"] = new JArray(zone) });
 			});
@@ -98,6 +107,17 @@ namespace GameServer
 				}
 				return LocalGameServer.Result(new JObject());
 			});
+		}
+
+		/// <summary>The end of the player's match in the tournament (the master Tournament's id): its winner on their entry.</summary>
+		public static void RecordWinner(LocalGameServer s, JObject player, int tournamentId, bool win)
+		{
+			string id = (string)s.Data("master.json")["Tournament"][tournamentId.ToString()]?["SnovaTournamentId"];
+			var entry = player["tournamentEntries"]?[id ?? ""];
+			if (entry != null)
+			{
+				entry["winnerId"] = win ? player["gamer"]["id"] : s.Data("tournament.json")["opponent"]["userId"];
+			}
 		}
 
 		static JObject Tournament(LocalGameServer s, string id)
