@@ -57,8 +57,9 @@ public static class SceneTable
 		// achievement timer, the in-game notifications and the play buttons' switch; on objects of their
 		// own, the more menu on its own button, the campaign button (no region: the region list), the
 		// events button (the event region list), the raid list button with the boss list's refresher
-		// and the PvP button (the PvP menu), and the debug button (the debug popup; it shows itself only
-		// in a debug build).
+		// and the PvP button (the PvP menu), the gacha button (no gacha: the gacha list), the guild and
+		// event progress buttons, and the debug button (the debug popup; it shows itself only in a
+		// debug build).
 		Add("HomeScene", typeof(MainHeaderController), typeof(ChatHeader), typeof(DailyAchievementTimer), typeof(BBNotification), typeof(EventEntryButtonsController));
 		Engine.SceneObjects["HomeScene"] = new[]
 		{
@@ -67,6 +68,9 @@ public static class SceneTable
 			new[] { typeof(GotoRegionListSceneButtonController) },
 			new[] { typeof(RaidBossRefreshController), typeof(RaidBossUIListController) },
 			new[] { typeof(RedirectTo) },
+			new[] { typeof(GotoGachaSceneButtonController) },
+			new[] { typeof(BBButton), typeof(ButtonSceneRouter) },
+			new[] { typeof(BBButton), typeof(ButtonSceneRouter) },
 			new[] { typeof(UIButton), typeof(DebugToggler) },
 		};
 		Add("ItemPopUpScene", typeof(ItemPopupController));
@@ -283,6 +287,15 @@ public static class SceneTable
 		});
 		// The home's PvP button opens the PvP menu by name.
 		Serialized<RedirectTo>(button => button.redirectParams = new RedirectParams(Const.RedirectType.Scene, "PvpMenuScene"));
+		// The home's scene buttons (ButtonSceneRouter, whose click it hooks itself), in the row's order:
+		// the guild, then the running main event's progress; each named for where it goes.
+		Serialized<ButtonSceneRouter>(router =>
+		{
+			var routes = new[] { ButtonSceneRouter.NavigationType.Guild, ButtonSceneRouter.NavigationType.EventProgress };
+			var route = routes[Array.IndexOf(router.transform.parent.GetComponentsInChildren<ButtonSceneRouter>(true), router)];
+			Set(router, "navType", route);
+			router.name = route.ToString();
+		});
 		// The header's home button: its click goes home; the squad screen's is its own.
 		Serialized<ToHomeBackButton>(button => button.GetComponent<BBButton>().onClick.AddListener(button.OnClick));
 		Serialized<SquadSceneController>(squad => squad.toHomeBackButton = squad.GetComponentInChildren<ToHomeBackButton>());

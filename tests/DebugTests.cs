@@ -29,7 +29,7 @@ public class DebugTests : GameServerTest
 
 	static BBButton PanelButton(string title)
 	{
-		return Object.FindObjectsOfType<BBButton>().Single(b => b.GetComponentInChildren<Text>().text == title);
+		return Object.FindObjectOfType<DebugPanel>().GetComponentsInChildren<BBButton>().Single(b => b.GetComponentInChildren<Text>().text == title);
 	}
 
 	[Fact]

@@ -103,6 +103,33 @@ public class SceneTransitionTests : GameServerTest
 		TapTheHomeButton(TopView<PvpMenuSceneController>());
 	}
 
+	[Fact]
+	public void TheHomesGachaGuildAndEventButtonsOpenTheGachaListTheGuildAndTheMainEventsProgress()
+	{
+		LogInToHome();
+		// The guild opens past the tutorial.
+		PlayThroughTheTutorial();
+		var stack = BridaFen.MVP.MVPStack.Instance;
+		// The gacha button (no gacha) replaces the home with the gacha list.
+		Object.FindObjectOfType<GotoGachaSceneButtonController>().SendMessage("OnClick");
+		TapTheHomeButton(TopView<GachaListSceneController>());
+
+		// The guild button replaces the home with the guild home.
+		Tap("Guild");
+		TapTheHomeButton(TopView<GuildHomeSceneController>());
+
+		// The event button opens the running main event's progress (login.json's Guild War, 60) over the home.
+		Tap("EventProgress");
+		TopView<EventProgressSceneController>();
+		Assert.Equal(60, ((EventProgressModel)stack.Peek().Model).EventId);
+		Assert.Equal(2, stack.Depth);
+	}
+
+	static void Tap(string button)
+	{
+		Object.FindObjectsOfType<ButtonSceneRouter>().Single(r => r.name == button).GetComponent<BBButton>().OnPointerClick(null);
+	}
+
 	static void TapTheHomeButton(Component screen)
 	{
 		var stack = BridaFen.MVP.MVPStack.Instance;
