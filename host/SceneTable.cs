@@ -234,8 +234,19 @@ public static class SceneTable
 			Set(collection.tipsButton, "_key", "commander_roster_help");
 		});
 		Serialized<RaidBossPreBattleSceneController>(preBattle => Set(preBattle, "playerSlots", Slots<StageDetailPlayerSlot>(preBattle, "player_slot", 3)));
-		Serialized<StageDetailSceneController>(details => details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
-		Serialized<UgsStageDetailSceneController>(details => Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3)));
+		// The details screens' enemy slots, as many as their player slots.
+		Serialized<StageDetailSceneController>(details =>
+		{
+			details.playerSlots = Slots<StageDetailPlayerSlot>(details, "player_slot", 3);
+			details.enemySlots = Slots<StageDetailEnemySlot>(details, "enemy_slot", 3);
+		});
+		Serialized<UgsStageDetailSceneController>(details =>
+		{
+			Set(details, "playerSlots", Slots<StageDetailPlayerSlot>(details, "player_slot", 3));
+			Set(details, "enemySlots", Slots<UgsStageDetailEnemySlot>(details, "enemy_slot", 3));
+		});
+		// The enemy list's squad prefab: a commander slot per squad position, as a squad's.
+		Serialized<EnemySquadInitializer>(squad => squad.commanderSlots = Slots<EnemySquadCommanderSlot>(squad, "slot", 5));
 		// The convert scene's material slots, as many as a craft takes (master data min_craftable_gear,
 		// 5 by default); a slot has no button of its own (its draggable takes the taps), as its empty
 		// slots (no equipment to ask IsClickable) show.
@@ -396,6 +407,8 @@ public static class SceneTable
 		Loaded("cutin/RewardCutin", typeof(RewardCutinHandler));
 		Loaded("cutin/SacrificeCompleteCutin", typeof(SacrificeCompleteCutinHandler));
 		Loaded("cutin/SacrificeSoulCutin", typeof(SoulSacrificeCutinHandler));
+		// A soul's thumbnail: its base commander's picture with the spiral material.
+		Loaded("Common/SoulThumbnail", typeof(SoulThumbnail));
 		// Each template's gacha layout: its three pacts by display order and the primary offer's two bonus icons.
 		Placeholders.Prefabs["layout_ab"] = layout =>
 		{

@@ -313,8 +313,17 @@ public class EquipmentTests : RosterTest
 		LogInAndClaimTheGifts();
 		// The details screen's empty Wisdom slot opens the souls.
 		CommanderTests.OpenDetailsFromRoster(101);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback capture = (text, stack, type) => errors.Add(text);
+		Application.logMessageReceived += capture;
 		SacrificeFromTheDetails("wisdomSlot", 1);
 		Assert.False(Gamer.Souls.ContainsKey("1"));
+		// The sacrifice's cut-in showed the soul's thumbnail: its base commander's picture with the spiral material.
+		var soul = Object.FindObjectsOfType<SoulThumbnail>().Single();
+		Engine.Run(2000, () => soul.GetComponentsInChildren<UnityEngine.UI.RawImage>(true).Any(image => image.material?.name == "maskedSpiralMaterial"), 2);
+		Application.logMessageReceived -= capture;
+		Assert.Contains(soul.GetComponentsInChildren<UnityEngine.UI.RawImage>(true), image => image.material?.name == "maskedSpiralMaterial");
+		Assert.DoesNotContain(errors, e => e.Contains("Unable to return texture object"));
 		// The client names the stat as the server keys it: "wis".
 		Assert.Equal(7, (int)state["characters"]["101"]["statsUnlockSouls"]["wis"]);
 	}

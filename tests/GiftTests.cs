@@ -26,9 +26,9 @@ public class GiftTests : GameServerTest
 		// The soul (rarity 1) and the blade (rarity 2) show their rarity's background.
 		Assert.Contains(cells[3].GetComponentsInChildren<Transform>(true), t => t.name == "rarity_bg1(Clone)");
 		Assert.Contains(cells[4].GetComponentsInChildren<Transform>(true), t => t.name == "rarity_bg2(Clone)");
-		// Their thumbnails come from the CDN: the soul's background texture, the blade's prefab.
-		Engine.Run(100, () => cells[4].GetComponentsInChildren<Transform>(true).Any(t => t.name == "2_ab(Clone)"), 2);
-		Assert.Equal("bg_7_ab", cells[3].GetComponentInChildren<ItemThumbnail>(true).GetComponentInChildren<RawImage>(true).texture.name);
+		// Their thumbnails come from the CDN: the soul's base commander's face, the blade's prefab.
+		Engine.Run(100, () => cells[4].GetComponentsInChildren<Transform>(true).Any(t => t.name == "2_ab(Clone)") && cells[3].GetComponentsInChildren<Transform>(true).Any(t => t.name == "face_ab(Clone)"), 2);
+		Assert.Contains(cells[3].GetComponentsInChildren<Transform>(true), t => t.name == "face_ab(Clone)");
 		Assert.Contains(cells[4].GetComponentsInChildren<Transform>(true), t => t.name == "2_ab(Clone)");
 
 		// The soul cell's claim button claims it alone.

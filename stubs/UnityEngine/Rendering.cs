@@ -220,6 +220,11 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
+		/// <summary>A blank material, as a scene's or prefab's material reference is in the placeholders.</summary>
+		Material()
+		{
+		}
+
 		public Material(Shader shader)
 		{
 			this.shader = shader;
