@@ -103,6 +103,14 @@ public class GuildHomeTests : GameServerTest
 		Assert.Equal("Closed Circle", search.GuildName);
 		// The search cost of the gamer's highest league (2) in gold.
 		Assert.Equal(gold - 100, (long)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["gold"]);
+		// The member's guild stage squad (Captain, Archer, Guard), each at the enemy units' hp; the
+		// details' first enemy slot shows its leader.
+		var squad = search.Decks["1"].Characters;
+		Assert.Equal(new[] { 4, 5, 6 }, squad.Select(c => c.CharacterId));
+		Assert.All(squad, c => Assert.True(c.Hp > 0));
+		var slot = ((UgsStageDetailEnemySlot[])CampaignTests.Get(TopView<UgsStageDetailSceneController>(), "enemySlots"))[0];
+		Assert.True(slot.gameObject.activeSelf);
+		Assert.Equal(4, CampaignTests.Get(CampaignTests.Get(CampaignTests.Get(slot, "commanderFace"), "_currentThumbnailInfo"), "id"));
 	}
 
 	[Fact]

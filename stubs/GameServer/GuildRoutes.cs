@@ -172,8 +172,8 @@ namespace GameServer
 		/// <summary>
 		/// A guild stage opponent from the guild the gamer attacks: a member of it other than the
 		/// gamer and the one searched before, with their guild stage squad (the commanders of their
-		/// ugsDecks); the search costs the gold of the master data's UgsSearchCost for the gamer's
-		/// highest league.
+		/// ugsDecks, or of their guild's memberSquad for a shipped member); the search costs the gold
+		/// of the master data's UgsSearchCost for the gamer's highest league.
 		/// </summary>
 		JObject SearchGuild(string user, System.Net.HttpListenerRequest request, JObject body)
 		{
@@ -199,8 +199,13 @@ namespace GameServer
 			gamer["gold"] = (long)gamer["gold"] - gold;
 			string other;
 			var opponent = users.TryGetValue(opponentId, out other) ? (JObject)server.Player(other)["gamer"] : null;
-			var squad = new JArray((opponent?["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(id => (int)id != 0)
-				.Select(id => opponent["characters"]?[(string)id]?.DeepClone()).Where(c => c != null));
+			// A shipped member's squad is their guild's memberSquad; each commander at its xp and the hp
+			// that the guild stage's enemy units have (campaign.json's unitStats of team 2).
+			var commanders = opponent == null ? (guild["memberSquad"] ?? new JArray()).Select(id => (JToken)new JObject { ["characterId"] = id })
+				: (opponent["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(id => (int)id != 0)
+					.Select(id => opponent["characters"]?[(string)id]).Where(c => c != null);
+			var hp = server.Data("campaign.json")["unitStats"]["2"]["hp"];
+			var squad = new JArray(commanders.Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
 			var result = new JObject
 			{
 				["opponentId"] = opponentId, ["nickname"] = opponent?["nickname"] ?? (string)MemberOf(opponentId)["name"],
@@ -534,6 +539,7 @@ namespace GameServer
 			copy.Remove("members");
 			copy.Remove("bank");
 			copy.Remove("ranks");
+			copy.Remove("memberSquad");
 			return copy;
 		}
 
