@@ -238,6 +238,8 @@ public class GachaTests : GameServerTest
 		// Next leads on to the stage map in place of the results: with no stage in play, the stage screen's own stage 1.
 		results.OnNextClick();
 		Assert.True(CampaignServerTests.StageReady().field.IsTouchable);
+		// The cleared stage's enemy unit is gone: stage 1 holds the player's unit alone.
+		Assert.Equal(new[] { "1" }, SuperNovaModelManager.Instance.Get<GamerCurrentStage>().Units.Keys);
 	}
 	[Fact]
 	public void GachaLayoutGivesPactsTheOffersOfTheirDisplayOrderAndBonusIconsThePrimaryOffersExtras()

@@ -103,6 +103,8 @@ public class GuildHomeTests : GameServerTest
 		Assert.Equal("Closed Circle", search.GuildName);
 		// The search cost of the gamer's highest league (2) in gold.
 		Assert.Equal(gold - 100, (long)server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"]["gold"]);
+		// The squad's tier (1) prices the stage's start.
+		Assert.Equal(5, ((UgsStageDetailModel)MVPStack.Instance.Peek().Model).StartStageCost);
 		// The member's guild stage squad (Captain, Archer, Guard), each at the enemy units' hp; the
 		// details' first enemy slot shows its leader.
 		var squad = search.Decks["1"].Characters;

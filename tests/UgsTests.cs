@@ -52,8 +52,17 @@ public class UgsTests : GameServerTest
 		BattleTests.WaitForInput();
 		Assert.Equal(new[] { 4, 5, 6 }, pve.GetBattleCharacters(Const.Team.Player).Select(c => c.characterId));
 		Assert.Equal(new[] { 2, 3 }, pve.GetBattleCharacters(Const.Team.Enemy).Select(c => c.characterId));
+		// The search's hp is the fight's.
+		Assert.Equal(model.SearchResult.Decks["1"].Characters.Select(c => c.Hp), pve.GetBattleCharacters(Const.Team.Enemy).Select(c => c.HPCurrent));
 		BattleTests.TapCommandersUntilTheEnd(pve);
 		Assert.Equal(BattleBaseModel.BattleProgress.PlayerWin, pve.GetBattleProgress());
+
+		// Back on the map, the unit steps back and on to the goal within the stage's turns.
+		CampaignServerTests.EndCutins(() => Object.FindObjectsOfType<StageSceneController>().Any());
+		CampaignServerTests.Tap(CampaignServerTests.StageReady(), 2);
+		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
+		TopView<StageResultsPopupController>();
+		Assert.Equal((int)GamerCurrentStage.StageState.WIN, BridaFen.Common.SuperNovaModelManager.Instance.Get<GamerCurrentStage>().State);
 	}
 
 	[Fact]

@@ -25,6 +25,9 @@ namespace GameServer
 		/// <summary>The client's own code for a stage start without the energy (StageSceneController).</summary>
 		public const int NotEnoughEnergy = 1027017;
 
+		/// <summary>The client's code for a tier search that finds no one (UgsManager).</summary>
+		const int NoTierOpponent = 1027014;
+
 		// Event types of the client's StageEvent.EventType.
 		const int StageStart = 1, StageWin = 2, StageLose = 3, StartPlayerTurn = 4, StartEnemyTurn = 5, Battle = 6,
 			MovePlayer = 7, OverLimitTurn = 13, StageEffect = 18, StageContinue = 19, StarDialog = 21, RewardDialog = 16, CutinEvent = 17, RaidBossFound = 23;
@@ -126,11 +129,25 @@ namespace GameServer
 			player["gamerCurrentStage"] = stage;
 			// The stage's story dialog plays before the first turn, where the master data's Cutin table has its lines.
 			var cutinId = (int?)data["cutinId"] ?? 0;
-			if (((JObject)server.Data("master.json")["Cutin"]).PropertyValues().Any(c => (int)c["CutinId"] == cutinId))
+			var reply = ((JObject)server.Data("master.json")["Cutin"]).PropertyValues().Any(c => (int)c["CutinId"] == cutinId)
+				? Updated(user, Events(stage, Event(StageStart, null), Event(CutinEvent, new JObject { ["cutin_id"] = cutinId }), Event(StartPlayerTurn, null)))
+				: Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
+			// The client merges the stage key by key (UpdateHandler): each unit and unit character of
+			// the last stage that this one lacks is deleted with null.
+			var sent = (JObject)reply["result"]["updated"]["GamerCurrentStage"][0]["units"];
+			foreach (var unit in ((JObject)player["lastStageUnits"] ?? new JObject()).Properties())
 			{
-				return Updated(user, Events(stage, Event(StageStart, null), Event(CutinEvent, new JObject { ["cutin_id"] = cutinId }), Event(StartPlayerTurn, null)));
+				if (sent[unit.Name] == null)
+				{
+					sent[unit.Name] = null;
+					continue;
+				}
+				foreach (var charKey in ((JObject)unit.Value["chars"]).Properties().Select(c => c.Name).Where(c => sent[unit.Name]["chars"][c] == null))
+				{
+					sent[unit.Name]["chars"][charKey] = null;
+				}
 			}
-			return Updated(user, Events(stage, Event(StageStart, null), Event(StartPlayerTurn, null)));
+			return reply;
 		}
 
 		/// <summary>A unit of the team (1: the player's, 2: an enemy) of the given characters, at campaign.json's unit stats of its team.</summary>
@@ -271,7 +288,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Finds an opponent of the tier for the event's guild stage (UgsManager.SearchByTier): the
-		/// tier's opponent other than the one just fought (prevGamerId).
+		/// tier's opponent other than the one just fought (prevGamerId), each commander at the fight's hp.
 		/// </summary>
 		JObject SearchTier(string user, System.Net.HttpListenerRequest request, JObject body)
 		{
@@ -284,9 +301,14 @@ namespace GameServer
 			var opponent = opponents == null ? null : opponents.FirstOrDefault(o => (string)o["opponentId"] != (string)body["prevGamerId"]);
 			if (opponent == null)
 			{
-				throw new ServerError(404, 0, "no opponent in tier " + tier);
+				throw new ServerError(200, NoTierOpponent, "no opponent in tier " + tier);
 			}
 			var result = (JObject)opponent.DeepClone();
+			// Each commander at the hp that the guild stage's enemy units have (unitStats of team 2).
+			foreach (var commander in result.SelectTokens("decks..characters[*]"))
+			{
+				commander["hp"] = server.Data("campaign.json")["unitStats"]["2"]["hp"];
+			}
 			result["ugsDeckTier"] = int.Parse(tier);
 			server.Player(user)["ugsSearch"] = result;
 			return Reply(result);
@@ -332,6 +354,8 @@ namespace GameServer
 		JObject EndStage(string user, JObject reply)
 		{
 			var player = server.Player(user);
+			// The client keeps the stage's units until the next stage start deletes them.
+			player["lastStageUnits"] = player["gamerCurrentStage"]["units"];
 			player["gamerCurrentStage"] = new JObject { ["_id"] = player["gamer"]["id"], ["state"] = StateOpen };
 			player["gamer"]["stageId"] = 0;
 			return Updated(user, reply);

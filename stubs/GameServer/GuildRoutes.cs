@@ -16,6 +16,8 @@ namespace GameServer
 	{
 		const int InvalidName = 4001001, NotInGuild = 4001003, AlreadyExists = 4001004, DoesNotExist = 4001005,
 			Illegal = 4001006, AlreadyInGuild = 4001007, Full = 4001008;
+		// The client's UgsManager code for a guild search that finds no one.
+		const int NoGuildOpponent = 1027018;
 		const int NotTradable = 4002001, InvalidResourceIds = 4002002, BankNotEnough = 4002003, BankBuyLimit = 4002004;
 		const int HasGuild = 1, Requested = 0, NoGuild = 2, Owner = 1, Member = 4;
 
@@ -187,7 +189,7 @@ namespace GameServer
 			var opponentId = ((JArray)guild["members"]).Select(id => (long)id).FirstOrDefault(id => id != me && id != previous);
 			if (opponentId == 0)
 			{
-				return Fail(DoesNotExist, "no opponent in the guild");
+				return Fail(NoGuildOpponent, "no opponent in the guild");
 			}
 			var cost = server.Data("master.json")["UgsSearchCost"]?.Children<JProperty>().Select(p => p.Value)
 				.FirstOrDefault(c => (int)c["PvpLeagueId"] == ((int?)gamer["pvp"]?["highestLeague"] ?? 0));
@@ -206,10 +208,16 @@ namespace GameServer
 					.Select(id => opponent["characters"]?[(string)id]).Where(c => c != null);
 			var hp = server.Data("campaign.json")["unitStats"]["2"]["hp"];
 			var squad = new JArray(commanders.Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
+			// The squad's tier: the highest master UgsDeckTier that its power (its commanders' master
+			// UgsPower, as GamerUgsDeck.CalculateUgsPower sums a deck) reaches.
+			var master = server.Data("master.json");
+			int power = squad.Sum(c => (int?)master["Character"][(string)c["characterId"]]?["UgsPower"] ?? 0);
+			var tier = master["UgsDeckTier"].Children<JProperty>().Select(p => p.Value).Where(t => (int)t["StartPower"] <= power).OrderBy(t => (int)t["StartPower"]).Last();
 			var result = new JObject
 			{
 				["opponentId"] = opponentId, ["nickname"] = opponent?["nickname"] ?? (string)MemberOf(opponentId)["name"],
 				["guildName"] = Uri.UnescapeDataString((string)guild["displayName"]), ["guildIcon"] = guild["iconId"], ["guildId"] = guild["id"],
+				["ugsDeckTier"] = tier["TierId"],
 				["ugs"] = new JObject { ["ugsMessage"] = other == null ? "" : (string)server.Player(other)["gamerUgs"]?["ugsMessage"] ?? "" },
 				["decks"] = new JObject { ["1"] = new JObject { ["characters"] = squad } },
 				["updated"] = new JObject { ["Gamer"] = new JArray(new JObject { ["id"] = gamer["id"], ["gold"] = gamer["gold"] }) },
