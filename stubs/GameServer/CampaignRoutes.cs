@@ -137,14 +137,15 @@ namespace GameServer
 			var sent = (JObject)reply["result"]["updated"]["GamerCurrentStage"][0]["units"];
 			foreach (var unit in ((JObject)player["lastStageUnits"] ?? new JObject()).Properties())
 			{
-				if (sent[unit.Name] == null)
+				var chars = sent[unit.Name]?["chars"];
+				if (chars == null)
 				{
 					sent[unit.Name] = null;
 					continue;
 				}
-				foreach (var charKey in ((JObject)unit.Value["chars"]).Properties().Select(c => c.Name).Where(c => sent[unit.Name]["chars"][c] == null))
+				foreach (var charKey in ((JObject)unit.Value["chars"]).Properties().Select(c => c.Name).Where(c => chars[c] == null))
 				{
-					sent[unit.Name]["chars"][charKey] = null;
+					chars[charKey] = null;
 				}
 			}
 			return reply;
@@ -163,6 +164,12 @@ namespace GameServer
 					["atk"] = stats["atk"], ["def"] = stats["def"], ["lv"] = 1, ["maxLv"] = 10 };
 			}
 			return new JObject { ["id"] = id, ["team"] = team, ["tileId"] = tileId, ["leaderId"] = leader, ["spawnId"] = spawnId, ["chars"] = chars };
+		}
+
+		/// <summary>The hp that the guild stage's enemy units have (unitStats of team 2), which the searches give each commander.</summary>
+		public static JToken EnemyHp(LocalGameServer server)
+		{
+			return server.Data("campaign.json")["unitStats"]["2"]["hp"];
 		}
 
 		public static bool Alive(JToken unit)
@@ -304,10 +311,10 @@ namespace GameServer
 				throw new ServerError(200, NoTierOpponent, "no opponent in tier " + tier);
 			}
 			var result = (JObject)opponent.DeepClone();
-			// Each commander at the hp that the guild stage's enemy units have (unitStats of team 2).
+			var hp = EnemyHp(server);
 			foreach (var commander in result.SelectTokens("decks..characters[*]"))
 			{
-				commander["hp"] = server.Data("campaign.json")["unitStats"]["2"]["hp"];
+				commander["hp"] = hp;
 			}
 			result["ugsDeckTier"] = int.Parse(tier);
 			server.Player(user)["ugsSearch"] = result;

@@ -202,11 +202,11 @@ namespace GameServer
 			string other;
 			var opponent = users.TryGetValue(opponentId, out other) ? (JObject)server.Player(other)["gamer"] : null;
 			// A shipped member's squad is their guild's memberSquad; each commander at its xp and the hp
-			// that the guild stage's enemy units have (campaign.json's unitStats of team 2).
+			// that the guild stage's enemy units have.
 			var commanders = opponent == null ? (guild["memberSquad"] ?? new JArray()).Select(id => (JToken)new JObject { ["characterId"] = id })
 				: (opponent["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(id => (int)id != 0)
 					.Select(id => opponent["characters"]?[(string)id]).Where(c => c != null);
-			var hp = server.Data("campaign.json")["unitStats"]["2"]["hp"];
+			var hp = CampaignRoutes.EnemyHp(server);
 			var squad = new JArray(commanders.Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
 			// The squad's tier: the highest master UgsDeckTier that its power (its commanders' master
 			// UgsPower, as GamerUgsDeck.CalculateUgsPower sums a deck) reaches.
