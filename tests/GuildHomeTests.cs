@@ -84,6 +84,9 @@ public class GuildHomeTests : GameServerTest
 		var visit = OpenGuildVisit();
 		Assert.Equal("Closed Circle", Label(visit, "_name"));
 		Assert.Equal("1/50", Label(visit, "_memberCount"));
+		// The member's row shows their guild stage squad (Captain, Archer, Guard), its leader first.
+		Engine.Run(2000, () => UnityEngine.Object.FindObjectOfType<GuildMemberCell>() != null, 2);
+		Assert.Equal(4, CampaignTests.Get(CampaignTests.Get(CampaignTests.Get(UnityEngine.Object.FindObjectOfType<GuildMemberCell>(), "_commanderProxy1"), "_currentThumbnailInfo"), "id"));
 		// The home panel is off (inactive objects are not found).
 		Assert.Null(UnityEngine.Object.FindObjectOfType<GuildHomeController>());
 		Assert.Equal(2, ((GuildHomeModel)MVPStack.Instance.Peek().Model).VisitId);

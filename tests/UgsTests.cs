@@ -34,7 +34,7 @@ public class UgsTests : GameServerTest
 		TopView<UgsStageDetailSceneController>();
 
 		var model = (UgsStageDetailModel)stack.Peek().Model;
-		Assert.Equal(101, model.StageId);
+		Assert.Equal(301, model.StageId);
 		Assert.Equal(2001, model.OpponentId);
 		Assert.Equal(Const.UgsSearchType.TierSearch, model.SearchType);
 
@@ -61,8 +61,18 @@ public class UgsTests : GameServerTest
 		CampaignServerTests.EndCutins(() => Object.FindObjectsOfType<StageSceneController>().Any());
 		CampaignServerTests.Tap(CampaignServerTests.StageReady(), 2);
 		Object.FindObjectsOfType<StageTile>().Single(t => t.TileId == 3).OnTouch();
-		TopView<StageResultsPopupController>();
+		var won = TopView<StageResultsPopupController>();
 		Assert.Equal((int)GamerCurrentStage.StageState.WIN, BridaFen.Common.SuperNovaModelManager.Instance.Get<GamerCurrentStage>().State);
+		// The guild stage's mode shows the results, and their next ends the stage on the event's stage list.
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback capture = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += capture;
+		won.OnNextClicked();
+		TopView<StageResultsSceneController>().OnNextButton();
+		Engine.Run(3000, () => !BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().IsInStage && Object.FindObjectsOfType<StageListSceneController>().Any() && !stack.IsLoading, 2);
+		Application.logMessageReceived -= capture;
+		Assert.Empty(errors);
+		Assert.False(BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().IsInStage);
 	}
 
 	[Fact]

@@ -201,13 +201,9 @@ namespace GameServer
 			gamer["gold"] = (long)gamer["gold"] - gold;
 			string other;
 			var opponent = users.TryGetValue(opponentId, out other) ? (JObject)server.Player(other)["gamer"] : null;
-			// A shipped member's squad is their guild's memberSquad; each commander at its xp and the hp
-			// that the guild stage's enemy units have.
-			var commanders = opponent == null ? (guild["memberSquad"] ?? new JArray()).Select(id => (JToken)new JObject { ["characterId"] = id })
-				: (opponent["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(id => (int)id != 0)
-					.Select(id => opponent["characters"]?[(string)id]).Where(c => c != null);
+			// Each commander of the member's squad at its xp and the hp that the guild stage's enemy units have.
 			var hp = CampaignRoutes.EnemyHp(server);
-			var squad = new JArray(commanders.Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
+			var squad = new JArray(UgsSquad(opponentId, guild).Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
 			// The squad's tier: the highest master UgsDeckTier that its power (its commanders' master
 			// UgsPower, as GamerUgsDeck.CalculateUgsPower sums a deck) reaches.
 			var master = server.Data("master.json");
@@ -523,19 +519,32 @@ namespace GameServer
 			return (JObject)player["gamerGuild"];
 		}
 
+		/// <summary>A member's row: the squad is the master character ids of their guild stage squad, filled with 0 to five slots.</summary>
 		JObject MemberOf(long id)
 		{
 			string user;
-			if (users.TryGetValue(id, out user))
-			{
-				return GamerGuild(user);
-			}
+			var guild = Guilds().FirstOrDefault(g => g["members"].Any(m => (long)m == id));
 			// A shipped member: their guild and rank are the data's.
-			var guild = Guilds().First(g => g["members"].Any(m => (long)m == id));
-			return new JObject { ["id"] = id, ["name"] = "Member " + id, ["guildId"] = guild["id"], ["state"] = HasGuild, ["guildRank"] = guild["ranks"][id.ToString()], ["squad"] = EmptySquad() };
+			var member = users.TryGetValue(id, out user) ? (JObject)GamerGuild(user).DeepClone()
+				: new JObject { ["id"] = id, ["name"] = "Member " + id, ["guildId"] = guild["id"], ["state"] = HasGuild, ["guildRank"] = guild["ranks"][id.ToString()] };
+			member["squad"] = new JArray(UgsSquad(id, guild).Select(c => c["characterId"]).Concat(EmptySquad()).Take(5));
+			return member;
 		}
 
-		/// <summary>The five squad slots a member row shows (the stand-in keeps no decks: all empty).</summary>
+		/// <summary>
+		/// A member's guild stage squad: the characters of a known player's ugsDecks, or of their
+		/// guild's memberSquad for a shipped member.
+		/// </summary>
+		IEnumerable<JToken> UgsSquad(long id, JObject guild)
+		{
+			string user;
+			var gamer = users.TryGetValue(id, out user) ? (JObject)server.Player(user)["gamer"] : null;
+			return gamer == null ? (guild["memberSquad"] ?? new JArray()).Select(c => (JToken)new JObject { ["characterId"] = c })
+				: (gamer["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(c => (int)c != 0)
+					.Select(c => gamer["characters"]?[(string)c]).Where(c => c != null);
+		}
+
+		/// <summary>The five squad slots of a member row, all empty.</summary>
 		static JArray EmptySquad()
 		{
 			return new JArray(0, 0, 0, 0, 0);
