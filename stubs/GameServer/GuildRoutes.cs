@@ -203,7 +203,7 @@ namespace GameServer
 			var opponent = users.TryGetValue(opponentId, out other) ? (JObject)server.Player(other)["gamer"] : null;
 			// Each commander of the member's squad at its xp and the hp that the guild stage's enemy units have.
 			var hp = CampaignRoutes.EnemyHp(server);
-			var squad = new JArray(UgsSquad(opponentId, guild).Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
+			var squad = new JArray(UgsSquad(other, guild).Select(c => new JObject { ["characterId"] = c["characterId"], ["xp"] = c["xp"] ?? 0, ["hp"] = hp }));
 			// The squad's tier: the highest master UgsDeckTier that its power (its commanders' master
 			// UgsPower, as GamerUgsDeck.CalculateUgsPower sums a deck) reaches.
 			var master = server.Data("master.json");
@@ -523,22 +523,22 @@ namespace GameServer
 		JObject MemberOf(long id)
 		{
 			string user;
-			var guild = Guilds().FirstOrDefault(g => g["members"].Any(m => (long)m == id));
+			users.TryGetValue(id, out user);
 			// A shipped member: their guild and rank are the data's.
-			var member = users.TryGetValue(id, out user) ? (JObject)GamerGuild(user).DeepClone()
+			var guild = user == null ? Guilds().First(g => g["members"].Any(m => (long)m == id)) : null;
+			var member = user != null ? (JObject)GamerGuild(user).DeepClone()
 				: new JObject { ["id"] = id, ["name"] = "Member " + id, ["guildId"] = guild["id"], ["state"] = HasGuild, ["guildRank"] = guild["ranks"][id.ToString()] };
-			member["squad"] = new JArray(UgsSquad(id, guild).Select(c => c["characterId"]).Concat(EmptySquad()).Take(5));
+			member["squad"] = new JArray(UgsSquad(user, guild).Select(c => c["characterId"]).Concat(EmptySquad()).Take(5));
 			return member;
 		}
 
 		/// <summary>
 		/// A member's guild stage squad: the characters of a known player's ugsDecks, or of their
-		/// guild's memberSquad for a shipped member.
+		/// guild's memberSquad for a shipped member (no user).
 		/// </summary>
-		IEnumerable<JToken> UgsSquad(long id, JObject guild)
+		IEnumerable<JToken> UgsSquad(string user, JObject guild)
 		{
-			string user;
-			var gamer = users.TryGetValue(id, out user) ? (JObject)server.Player(user)["gamer"] : null;
+			var gamer = user == null ? null : (JObject)server.Player(user)["gamer"];
 			return gamer == null ? (guild["memberSquad"] ?? new JArray()).Select(c => (JToken)new JObject { ["characterId"] = c })
 				: (gamer["ugsDecks"]?.SelectTokens("$..chars[*]") ?? Enumerable.Empty<JToken>()).Where(c => (int)c != 0)
 					.Select(c => gamer["characters"]?[(string)c]).Where(c => c != null);
