@@ -97,6 +97,11 @@ public class GuildHomeTests : GameServerTest
 	{
 		LogInToHome();
 		PlayThroughTheTutorial();
+		// The attack needs each of the four guild stage squads led: their screen's auto deck fills them.
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "SpSquadScene"));
+		TopView<SpSquadSceneController>().AutoSetDeck();
+		TopView<AutoSelectPopupController>().OnCommanderSelect();
+		Engine.Run(2000, Settled(() => !SuperNovaModelManager.Instance.Get<Gamer>().UgsDecks.HasEmptyDeck), 2);
 		long gold = SuperNovaModelManager.Instance.Get<Gamer>().Gold;
 		OpenGuildVisit().OnAttackButton();
 		Engine.Run(2000, () => MVPStack.Instance.Peek().Model is UgsStageDetailModel, 2);

@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using System.Linq;
 using BridaFen.MVP;
 using UnityEngine;
@@ -73,6 +74,36 @@ public class UgsTests : GameServerTest
 		Application.logMessageReceived -= capture;
 		Assert.Empty(errors);
 		Assert.False(BridaFen.Common.SuperNovaModelManager.Instance.Get<Gamer>().IsInStage);
+	}
+
+	[Fact]
+	public void RedirectedGuildStageSquadsAreEmptiedAndAutoFilledWithoutAnException()
+	{
+		LogInToHome();
+		var stack = Singleton<MVPStack>.Instance;
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback capture = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+		Application.logMessageReceived += capture;
+		// As a banner redirects to the scene by name: the guild stage squads, the login's 4, 5, 6 in the first.
+		SceneRouter.RedirectToScene(new RedirectParams(Const.RedirectType.Scene, "SpSquadScene"));
+		var squads = TopView<SpSquadSceneController>();
+		squads.OnUnequipAllCommanders();
+		TopView<AutoUnequipPopUpController>().OnCommanderSelect();
+		Engine.Run(500, () => Object.FindObjectOfType<AutoUnequipPopUpController>() == null && !stack.IsLoading, 2);
+		Assert.Null(Object.FindObjectOfType<AutoUnequipPopUpController>());
+		Assert.True(((SpSquadSceneModel)stack.Peek().Model).squadModel.Decks.IsEmpty);
+		squads.AutoSetDeck();
+		TopView<AutoSelectPopupController>().OnCommanderSelect();
+		// The server comes to hold the squads as picked: 4, 5 and 6 among the four.
+		var picked = ((SpSquadSceneModel)stack.Peek().Model).squadModel.Decks;
+		var gamer = server.Player(SELLEVAN.LCDSDK.CurrentUser.userId.ToString())["gamer"];
+		System.Func<bool> savedAsPicked = () => Enumerable.Range(0, 4).All(i => gamer["ugsDecks"][i.ToString()]["chars"].Values<int>().SequenceEqual(picked.GetDeck(i).CharacterIds));
+		Engine.Run(2000, Settled(() => Object.FindObjectOfType<AutoSelectPopupController>() == null && savedAsPicked()), 2);
+		Application.logMessageReceived -= capture;
+		Assert.Empty(errors);
+		Assert.Null(Object.FindObjectOfType<AutoSelectPopupController>());
+		Assert.True(savedAsPicked());
+		Assert.Equal(new[] { 4, 5, 6 }, picked.GetAllCharactersInDecks().OrderBy(c => c));
 	}
 
 	[Fact]

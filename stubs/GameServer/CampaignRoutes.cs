@@ -212,11 +212,12 @@ namespace GameServer
 				stage["st"] = "result";
 				stage["state"] = StateWin;
 				var gamer = (JObject)server.Player(user)["gamer"];
-				bool firstClear = (int)gamer["highestStage"] < (int)stage["stageId"];
 				gamer["highestStage"] = Math.Max((int)gamer["highestStage"], (int)stage["stageId"]);
 				// The stage counts as cleared in the player's progress (GamerProgress.StatusType.Cleared),
 				// with the stars of the clear at its difficulty; stars beyond the best so far are shown.
+				// A first clear is one of a stage the progress holds no clear of, whatever other worlds hold.
 				var progress = (JObject)server.Player(user)["gamerProgress"];
+				bool firstClear = (int?)progress["stages"][(string)stage["stageId"]]?["status"] != 1;
 				var stars = (JObject)progress["stages"][(string)stage["stageId"]]?["earnedStars"] ?? new JObject();
 				int before = (int?)stars[(string)stage["difficulty"]] ?? 0;
 				stars[(string)stage["difficulty"]] = Math.Max(before, ClearStars);
