@@ -217,8 +217,9 @@ namespace GameServer
 				// with the stars of the clear at its difficulty; stars beyond the best so far are shown.
 				// A first clear is one of a stage the progress holds no clear of, whatever other worlds hold.
 				var progress = (JObject)server.Player(user)["gamerProgress"];
-				bool firstClear = (int?)progress["stages"][(string)stage["stageId"]]?["status"] != 1;
-				var stars = (JObject)progress["stages"][(string)stage["stageId"]]?["earnedStars"] ?? new JObject();
+				var record = progress["stages"][(string)stage["stageId"]];
+				bool firstClear = (int?)record?["status"] != 1;
+				var stars = (JObject)record?["earnedStars"] ?? new JObject();
 				int before = (int?)stars[(string)stage["difficulty"]] ?? 0;
 				stars[(string)stage["difficulty"]] = Math.Max(before, ClearStars);
 				progress["stages"][(string)stage["stageId"]] = new JObject { ["stageId"] = stage["stageId"], ["status"] = 1, ["earnedStars"] = stars };
