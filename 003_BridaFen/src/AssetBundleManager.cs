@@ -59,16 +59,16 @@ public partial class AssetBundleManager : Singleton<AssetBundleManager>
         {
             AssetBundleServiceFactory.Create(this, downloadService, baseUrl, (Checksum)indexCRC, (Checksum)manifestCRC, cache, 10, (e, s) =>
             {
-                // With an error and no callback, execution falls through and still stores the
-                // service and marks the manager initialized.
+                // With an error, the callback (if any) is told and the manager stays
+                // uninitialized.
                 if (e != null)
                 {
                     _initializing = false;
                     if (callback != null)
                     {
                         callback(e);
-                        return;
                     }
+                    return;
                 }
 
                 _assetBundleService = s;
@@ -84,6 +84,7 @@ public partial class AssetBundleManager : Singleton<AssetBundleManager>
         }
         catch (Exception e)
         {
+            _initializing = false;
             if (e != null)
             {
                 Log.Error("An error occurred while initializing asset bundle manager: {0}", e);
