@@ -15,7 +15,9 @@ public class AutoScrollView : MonoBehaviour
     void Start ()
     {
         // Reuses an existing SpringPanel or adds one.
-        _springPanel = _scrollView.GetComponent <SpringPanel> () ?? _scrollView.gameObject.AddComponent <SpringPanel> ();
+        _springPanel = _scrollView.GetComponent <SpringPanel> ();
+        if (_springPanel == null)
+            _springPanel = _scrollView.gameObject.AddComponent <SpringPanel> ();
     }
 
     void Update ()
