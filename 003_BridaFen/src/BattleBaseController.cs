@@ -396,15 +396,18 @@ public abstract class BattleBaseController
     {
         HashSet<string> soldierABPaths = new HashSet<string>();
 
-        BattleCharacter[] allCharacters = this.model.GetAllBattleCharacters();
+        Const.Team[] teams = { Const.Team.Player, Const.Team.Enemy };
 
         string soldierPath;
-        foreach (var character in allCharacters)
+        foreach (var team in teams)
         {
-            soldierPath = GetSoldierAssetPath(character, Const.Team.Player);
-            if (!string.IsNullOrEmpty(soldierPath))
+            foreach (var character in this.model.GetBattleCharacters(team))
             {
-                soldierABPaths.Add(soldierPath);
+                soldierPath = GetSoldierAssetPath(character, team);
+                if (!string.IsNullOrEmpty(soldierPath))
+                {
+                    soldierABPaths.Add(soldierPath);
+                }
             }
         }
 
