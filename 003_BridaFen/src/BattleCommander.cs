@@ -184,8 +184,11 @@ public class BattleCommander : MonoBehaviour {
 
 		GameObject skillReadyPrefab = Resources.Load("Battle/Energy/skill_ready") as GameObject;
 		if (skillReadyPrefab != null) {
-			// Each call creates a new instance and drops the reference to any earlier one, and
-			// HideSkillReady destroys only the latest.
+			// Each call replaces any earlier instance with a new one, and
+			// HideSkillReady destroys the current one.
+			if (skillReadyAnimation != null) {
+				Destroy(skillReadyAnimation);
+			}
 			skillReadyAnimation = Instantiate(skillReadyPrefab) as GameObject;
 			skillReadyAnimation.transform.parent = skillCounter.transform;
 			skillReadyAnimation.transform.localScale = Vector3.one;
