@@ -648,6 +648,8 @@ public class BattleCommanderComponent : MonoBehaviour
             skillCounter.enabled = show;
             if (skillCounterImage != null)
                 skillCounterImage.enabled = show;
+            if (skillCounterReadyImage != null)
+                skillCounterReadyImage.gameObject.SetActive(show && current == 0);
         }
     }
 }
