@@ -54,6 +54,7 @@ public class BattleManager {
 
     public void InitNormalBattle(BattleInitResponse response)
     {
+        battleMode = BattleMode.Normal;
         battleInitResponse = response;
         playerTeamName = battleInitResponse.GetTeamName(Const.Team.Player);
         opponentTeamName = battleInitResponse.GetTeamName(Const.Team.Enemy);
@@ -156,8 +157,7 @@ public class BattleManager {
 
 
     /// <summary>
-    /// battleMode and the team names are not cleared here, so a later InitNormalBattle keeps the
-    /// mode left by an earlier PvP battle.
+    /// battleMode and the team names are not cleared here; the next Init call sets them.
     /// </summary>
     public void Reset()
     {
