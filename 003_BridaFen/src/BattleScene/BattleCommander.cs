@@ -196,7 +196,7 @@ namespace BattleScene {
 			var timeElapsed = 0.0f;
 			while (timeElapsed < duration) {
 				timeElapsed += Time.deltaTime;
-				var fade = Mathf.Lerp(end, start, timeElapsed / duration);
+				var fade = Mathf.Lerp(start, end, timeElapsed / duration);
 				SetPortraitGrayLevel(fade);
 				yield return null;
 			}
@@ -210,6 +210,7 @@ namespace BattleScene {
 
 		public void ShowSkillReady() {
 			// Parented to the skill counter at its origin. A missing prefab shows nothing.
+			HideSkillReady();
 			var prefab = Resources.Load("Battle/Energy/skill_ready") as GameObject;
 			if (prefab != null) {
 				skillReadyAnimation = Instantiate(prefab) as GameObject;
