@@ -298,7 +298,7 @@ namespace BattleScene
             {
                 foreach (BattleUnit unit in opponentUnits)
                 {
-                    if (!unit.GetBattleCharacter().IsDead())
+                    if (unit.GetBattleCharacter() != null && !unit.GetBattleCharacter().IsDead())
                     {
                         StartCoroutine(unit.MoveIn(null));
                         StartCoroutine(unit.ShowFullCharacter());
