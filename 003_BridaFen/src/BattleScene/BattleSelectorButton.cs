@@ -328,6 +328,8 @@ namespace BattleScene
 			{
 				Debug.Log("Tutorial disabling swipe");
 				
+				isSwipe = false;
+				
 				return;
 			}
 			
