@@ -341,8 +341,8 @@ public class PvpMatchSceneController : SquadSceneController
         Action start = () => LookForMatch();
         Action abort = () => { };
 
-        // Only an edited deck is saved first. The pre-transition hook is then removed because this
-        // save has already run.
+        // Only an edited deck is saved first. The pre-transition hook is then replaced with a fresh
+        // one so later edits are still saved on leaving.
         if (model.HasChanged)
         {
             deckSynced = false;
@@ -351,6 +351,8 @@ public class PvpMatchSceneController : SquadSceneController
 
             yield return StartCoroutine(SaveDeck(Const.DeckType.Pvp));
             SceneTransitionManager.UnregisterPreTransitionHook(hook);
+            hook = SaveDeck(Const.DeckType.Pvp);
+            SceneTransitionManager.RegisterPreTransitionHook(hook);
 
             this.model.ResyncDecks();
 
