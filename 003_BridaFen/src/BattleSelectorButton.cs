@@ -70,7 +70,7 @@ public class BattleSelectorButton : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 firstPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                haloEffect.color = haloColorOnPress;
+                if (haloEffect != null) haloEffect.color = haloColorOnPress;
             }
 
             if (Input.GetMouseButtonUp(0))
@@ -80,7 +80,7 @@ public class BattleSelectorButton : MonoBehaviour
                 // Only the vertical component matters. TriggerSwipe compares swipe.y against
                 // yThreshold.
                 Vector3 swipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
-                haloEffect.color = haloColor;
+                if (haloEffect != null) haloEffect.color = haloColor;
                 TriggerSwipe(swipe);
             }
         }
@@ -96,7 +96,7 @@ public class BattleSelectorButton : MonoBehaviour
                 if (t.phase == TouchPhase.Began)
                 {
                     firstPressPos = new Vector2(t.position.x, t.position.y);
-                    haloEffect.color = haloColorOnPress;
+                    if (haloEffect != null) haloEffect.color = haloColorOnPress;
                 }
 
                 if (t.phase == TouchPhase.Ended)
@@ -104,7 +104,7 @@ public class BattleSelectorButton : MonoBehaviour
                     secondPressPos = new Vector2(t.position.x, t.position.y);
 
                     Vector3 swipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
-                    haloEffect.color = haloColor;
+                    if (haloEffect != null) haloEffect.color = haloColor;
                     TriggerSwipe(swipe);
                 }
             }
@@ -390,6 +390,7 @@ public class BattleSelectorButton : MonoBehaviour
         {
             Trace.TraceInformation("Tutorial disabling swipe");
 
+            isSwipe = false;
             return;
         }
 
