@@ -174,6 +174,7 @@ namespace BridaFen.ABLib
 				{
 					Trace.WriteLineIf(verbose, string.Format("Resource {0} request completed with an unsupported payload!", Name), "ABLib:e");
 					Error = new Exception("Unsupported payload!");
+					IsCompleted = true;
 					Completed(Error, this);
 				}
 				else
@@ -187,6 +188,7 @@ namespace BridaFen.ABLib
 					catch (Exception ex)
 					{
 						Error = ex;
+						IsCompleted = true;
 						Completed(ex, this);
 					}
 				}
@@ -235,7 +237,7 @@ namespace BridaFen.ABLib
 		void RefreshCompleted()
 		{
 			RefreshProgress();
-			if (_pendingDependencies.Count == 0)
+			if (_pendingDependencies.Count == 0 && !IsCompleted)
 			{
 				if (Request.IsCompleted || Request.IsCancelled)
 				{
