@@ -94,6 +94,8 @@ namespace BridaFen.ABLib.Example
 							_assetBundleService = s;
 							Initialized = true;
 							_initializing = false;
+							if (callback != null)
+								callback(null);
 						}
 					});
 		}
