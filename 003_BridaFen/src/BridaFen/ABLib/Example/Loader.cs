@@ -54,12 +54,15 @@ namespace BridaFen.ABLib.Example
 			// contain "shared".
 			_bundles = AssetBundleManager.Instance.GetAllNames().Where(a => a.Contains(_assetType) && !a.Contains("shared")).ToList();
 
+			if (_index < 0)
+				_index = 0;
+
 			LoadCurrent();
 		}
 		
 		private void LoadCurrent()
 		{
-			// _index defaults to -1, so the first load throws unless it was set in the inspector.
+			// _index defaults to -1; Start moves it to the first bundle before the first load.
 			var assetBundle = _bundles[_index];
 			var asset = _assetName;
 
