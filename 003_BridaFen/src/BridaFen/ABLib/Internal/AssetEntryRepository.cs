@@ -78,9 +78,9 @@ namespace BridaFen.ABLib.Internal
                 assets[i] = AssetEntry.Deserialize(reader);
             }
 
-            // Rebuilt by assetPath. Two written entries sharing a path make ToDictionary throw.
-            var assetBundle =
-                assets.ToDictionary(e => e.assetPath, e => e);
+            // Rebuilt by assetPath. A later written entry for the same path replaces an earlier one.
+            var assetBundle = new Dictionary<string, AssetEntry>();
+            foreach (AssetEntry e in assets) assetBundle[e.assetPath] = e;
             var assetIndex =
                 assets.Select((e, i) => new { id = i, entry = e })
                 .ToDictionary(pair => pair.id, pair => pair.entry);
