@@ -103,7 +103,7 @@ namespace BridaFen.DownloadModule.WWW
             {
                 foreach (DownloadRequest request in _priorityQueue.ToArray())
                 {
-                    request.Cancel();
+                    CancelRequest(request);
                 }
             }
             _priorityQueue = null;
@@ -185,6 +185,7 @@ namespace BridaFen.DownloadModule.WWW
 
             // Matches the subscription made in StartRequest.
             downloadRequest.SalienceChanged -= _priorityQueue.UpdateSalience;
+            downloadRequest.Cancel();
         }
 
         /// <summary>
@@ -213,6 +214,10 @@ namespace BridaFen.DownloadModule.WWW
 
             // pick an appropriate lane (common or reserved)
             HashSet<DownloadRequest> lane = (_reservedLane.Count < _reservedLaneSize && _priorityQueue.Peek().Salience >= _reservedLaneThreshold) ? _reservedLane : _commonLane;
+            if (lane == _commonLane && _commonLane.Count >= _commonLaneSize)
+            {
+                return;
+            }
             // The reserved lane is chosen only while it has room and the head request's salience
             // is at least the threshold. Peek and Dequeue return the same request.
             DownloadRequest request = _priorityQueue.Dequeue();
