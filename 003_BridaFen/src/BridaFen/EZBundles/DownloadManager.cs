@@ -101,7 +101,7 @@ namespace BridaFen.EZBundles
 			{
 				// An unknown path still raises download complete, so callers waiting on that path
 				// are not left hanging.
-				OnError("Asset path " + path + " not in manifest", path);
+				HandleOnError("Asset path " + path + " not in manifest", path);
 				HandleOnDownloadComplete(path);
 			}
 			else
