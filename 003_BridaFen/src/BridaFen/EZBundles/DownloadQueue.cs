@@ -195,7 +195,8 @@ namespace BridaFen.EZBundles {
         State = DownloadState.NetworkError;
         // The paired queue is stopped as well; a call that comes back into this queue returns at
         // the state check above.
-        Other.NetworkError(download, true);
+        if (Other != null)
+          Other.NetworkError(download, true);
         OnNetworkError(download.Error, download.Url, () => {
           // The failure history is cleared so the resumed queue does not stop again at once.
           errorTracking.Clear();
