@@ -81,8 +81,8 @@ namespace BridaFen.EZBundles {
       var pending = new HashSet<string>(paths);
       var loaded = new HashSet<string>();
       Action<string> removePath = path => {
-        if (pending.Contains(path))
-          pending.Remove(path);
+        if (pending.Remove(path))
+          loaded.Add(path);
       };
       // The finally removes the handler even if the enumerator is disposed early.
       DownloadManager.Instance.OnDownloadComplete += removePath;
@@ -101,9 +101,9 @@ namespace BridaFen.EZBundles {
       // The asset cache is cleared only after the new manifest is set, so assets from the old
       // version are dropped.
       if (version != this.version) {
-        this.version = version;
         yield return StartCoroutine(DownloadManifest(version));
-        AssetCache.Clear();
+        if (version == this.version)
+          AssetCache.Clear();
       }
     }
 
@@ -147,6 +147,7 @@ namespace BridaFen.EZBundles {
       foreach (var asset in manifest.Assets)
         asset.Path = NormalizePath(asset.Path);
       DownloadManager.Instance.SetManifest(manifest, assetRoot + "/" + version + "/" + platform);
+      this.version = version;
     }
 
     void Instance_OnAssetsLoaded() {
