@@ -95,5 +95,19 @@ namespace BridaFen.KGFDebugging
 		{
 			this.Write(message, category);
 		}
+
+		public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string message)
+		{
+			if (this.Filter != null && !this.Filter.ShouldTrace(eventCache, source, eventType, id, message, null, null, null))
+			{
+				return;
+			}
+			this.Write(source + " " + eventType.ToString() + " : " + id.ToString() + " : " + message);
+		}
+
+		public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string format, params object[] args)
+		{
+			this.TraceEvent(eventCache, source, eventType, id, args == null ? format : string.Format(format, args));
+		}
 	}
 }
