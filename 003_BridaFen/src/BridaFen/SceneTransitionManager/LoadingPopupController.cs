@@ -66,7 +66,7 @@ namespace BridaFen.SceneTransitionManager
 
 		public override bool CanCreateReceiver(object model)
 		{
-			return !(model.GetType() == typeof(LoadingPopupModel));
+			return model.GetType() == typeof(LoadingPopupModel);
 		}
 
 		public override void Load(object model)
