@@ -319,8 +319,6 @@ namespace BridaFen.Supernova.Client
                         {
                             onError(new SupernovaError { Message = e.Message }, retry);
                         });
-
-                        throw;
                     }
                     finally
                     {
