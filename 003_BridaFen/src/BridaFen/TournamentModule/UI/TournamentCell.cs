@@ -43,9 +43,9 @@ namespace BridaFen.TournamentModule.UI
             float scaleY = !flipY ? 1 : -1;
 
             transform.localScale = Vector3.one;
-            // Only the image is mirrored, not the whole cell, so the text keeps reading the right
-            // way.
-            FlipComponent(image.transform, scaleX, scaleY);
+            // The whole cell is mirrored; the text is flipped back afterwards so it keeps reading
+            // the right way.
+            FlipComponent(transform, scaleX, scaleY);
             AdjustComponentsPosition(scaleX, scaleY);
 
             AttachLineConnecterAt(connecterPosition);
@@ -85,7 +85,7 @@ namespace BridaFen.TournamentModule.UI
                 SwapChildConnecterPositions();
             }
 
-            // The name and lose visual are flipped with the same factors as the image. Flipping
+            // The name and lose visual are flipped with the same factors as the cell. Flipping
             // twice restores the original scale.
             FlipComponent(playerName.transform, scaleX, scaleY);
             FlipComponent(loseVisual.transform, scaleX, scaleY);
