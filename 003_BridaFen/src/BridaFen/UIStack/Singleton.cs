@@ -47,7 +47,7 @@ namespace BridaFen.UIStack {
         {
             if (instance != null)
             {
-                Destroy(instance as GameObject);
+                Destroy(instance as Component);
                 instance = null;
             }
         }
