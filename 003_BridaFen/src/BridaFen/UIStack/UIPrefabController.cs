@@ -55,9 +55,8 @@ namespace BridaFen.UIStack {
 				return OnPush();
 			}
 			
-			// When the parent was not modal, the caller receives null rather than an empty
-			// enumerator.
-			return null;
+			// When the parent was not modal, the caller receives an empty enumerator.
+			return new object[0].GetEnumerator();
 		}
 		
 		/// <summary>
