@@ -94,8 +94,10 @@ namespace BridaFen.Vellenex.DataOutput {
 		/// This bypasses both the queue and the Enable flag, and writes on the caller's thread.
 		/// </summary>
 		public void ForceWriteData(object data) {
-			_writer.WriteLine(data);
-			_writer.Flush();
+			lock(_buffer) {
+				_writer.WriteLine(data);
+				_writer.Flush();
+			}
 		}
 
 		/// <summary>
