@@ -37,9 +37,11 @@ namespace BridaFen.Vellenex.Installer {
 				return;
 			}
 
-			// If nothing is found, the method returns without running a removal pass, so
-			// previously tracked components stay in the current set.
+			// If nothing is found, a removal pass still runs, so previously tracked
+			// components are dropped from the current set.
 			if(components.Length == 0){
+				AddToFound(components);
+				UpdateCurrentComponents();
 				return;
 			}
 
