@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -60,6 +61,15 @@ namespace BridaFen.Vellenex {
 		// }
 
 
+		private static void AppendEscaped(StringBuilder sb, string s) {
+			if (s == null) return;
+			foreach (char c in s) {
+				if (c == '"' || c == '\\') { sb.Append('\\'); sb.Append(c); }
+				else if (c < ' ') { sb.Append("\\u"); sb.Append(((int)c).ToString("x4", CultureInfo.InvariantCulture)); }
+				else sb.Append(c);
+			}
+		}
+
 		public override string ToString(){
 
 			StringBuilder data = new StringBuilder();
@@ -81,19 +91,17 @@ namespace BridaFen.Vellenex {
 					data.Append(Value.ToString().ToLower());
 					break;
 				case UnityUIEventValueType.Float:
-					// The float uses the current culture. Where that culture uses a decimal comma,
-					// 1.5 comes out as 1,5.
-					data.Append(Value);
+					// The float uses the invariant culture, so 1.5 always comes out as 1.5.
+					data.Append(((float)Value).ToString(CultureInfo.InvariantCulture));
 					break;
 				case UnityUIEventValueType.String:
-					// The string is wrapped in quotes but not escaped, so a quote inside it ends
-					// the JSON string early.
-					data.Append("\""); data.Append(Value); data.Append("\"");
+					// The string is wrapped in quotes and escaped.
+					data.Append("\""); AppendEscaped(data, Value as string); data.Append("\"");
 					break;
 				case UnityUIEventValueType.Vector2:
 					Vector2 val = (Vector2)Value;
 					// For example, (3, 4) gives { "x": 3, "y": 4}.
-					data.Append("{ \"x\": "); data.Append(val.x); data.Append(", \"y\": "); data.Append(val.y); data.Append("}");
+					data.Append("{ \"x\": "); data.Append(val.x.ToString(CultureInfo.InvariantCulture)); data.Append(", \"y\": "); data.Append(val.y.ToString(CultureInfo.InvariantCulture)); data.Append("}");
 					break;
 				}
 			}
