@@ -59,10 +59,10 @@ namespace BridaFen.Vellenex.Watcher.UUI
 			infoBuilder.Append(uibehaviour.vertical.ToString().ToLower());
 			infoBuilder.Append(", ");
 			infoBuilder.Append("\"x\": ");
-			infoBuilder.Append(vpos.x);
+			infoBuilder.Append(vpos.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			infoBuilder.Append(", ");
 			infoBuilder.Append("\"y\": ");
-			infoBuilder.Append(vpos.y);
+			infoBuilder.Append(vpos.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			infoBuilder.Append("}");
 			
 			wevent.AdditionalInformation = infoBuilder.ToString();
