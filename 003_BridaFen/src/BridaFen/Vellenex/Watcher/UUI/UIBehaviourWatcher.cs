@@ -60,13 +60,12 @@ namespace BridaFen.Vellenex.Watcher.UUI
         
 
         /// <summary>
-        /// Keeps an assigned canvas as is; otherwise records the chain from the nearest canvas up
-        /// to the root, last entry being the root.
+        /// Keeps an assigned canvas as is, else searches upward; then records the chain from that
+        /// canvas up to the root, last entry being the root.
         /// </summary>
         protected void GetCanvas()
         {
-            if (this.canvas != null) { return; }
-            this.canvas = ComponentUtility.GetComponentUp<Canvas>(this);
+            if (this.canvas == null) { this.canvas = ComponentUtility.GetComponentUp<Canvas>(this); }
 
             if (this.canvas == null) { return; }
 
