@@ -34,7 +34,7 @@ namespace BridaFen.Vellenex.Watcher.Unity
 		// MonoBehaviourWatcher Overrides
 		public override Vector2 ScreenSize {
 			get {
-				// Offset and size are projected as world coordinates, ignoring the transform;
+				// Offset and size are taken in the collider's local space and transformed to world;
 				// corners go in order bottom-left, bottom-right, top-right, top-left.
 				Vector3 pos0 = new Vector3 (
 					component.offset.x - component.size.x / 2f, 
@@ -49,10 +49,13 @@ namespace BridaFen.Vellenex.Watcher.Unity
 					component.offset.x - component.size.x / 2f, 
 					component.offset.y + component.size.y / 2f);
 
-				pos0 = myCamera.WorldToScreenPoint (pos0);
-				pos1 = myCamera.WorldToScreenPoint (pos1);
-				pos2 = myCamera.WorldToScreenPoint (pos2);
-				pos3 = myCamera.WorldToScreenPoint (pos3);
+				if (myCamera == null)
+					return Vector2.zero;
+
+				pos0 = myCamera.WorldToScreenPoint (component.transform.TransformPoint (pos0));
+				pos1 = myCamera.WorldToScreenPoint (component.transform.TransformPoint (pos1));
+				pos2 = myCamera.WorldToScreenPoint (component.transform.TransformPoint (pos2));
+				pos3 = myCamera.WorldToScreenPoint (component.transform.TransformPoint (pos3));
 
 				float width = Vector2.Distance (pos0, pos1);
 				float height = Vector2.Distance (pos1, pos2);
