@@ -50,7 +50,7 @@ public class BuffIconProxy : Singleton<BuffIconProxy>
     IEnumerator WaitAndReturn()
     {
         yield return StartCoroutine(_prefabProxy.WaitForLoad());
-        _spriteLibrary = _prefabProxy.Prefab.GetComponent<SpriteLibrary>();
+        _spriteLibrary = _prefabProxy.Prefab != null ? _prefabProxy.Prefab.GetComponent<SpriteLibrary>() : null;
 
         // If the prefab has no SpriteLibrary, the queued callbacks are dropped without being
         // called, and the next request starts a new load.
