@@ -111,10 +111,11 @@ public class CharacterShowCase : MonoBehaviour
 		}
 		if(currentCharacterIndex < showcaseList.Length)
 		{
-			StartCoroutine(MoveObjectTo(mainStatsPanel.gameObject, mainStatsPanelPos + statsPanelDistance, statsPanelMoveSpeed));
-			// Waits only for the main character; the other moves run at their own speeds and may
-			// still be moving when the swap happens.
+			Coroutine mainStatsPanelMove = StartCoroutine(MoveObjectTo(mainStatsPanel.gameObject, mainStatsPanelPos + statsPanelDistance, statsPanelMoveSpeed));
+			// Waits for the main character and its stats panel; the incoming moves run at their own
+			// speeds and may still be moving when the swap happens.
 			yield return StartCoroutine(MoveObjectTo(mainCharacterContainer, mainCharacterPos + distance, moveSpeed));
+			yield return mainStatsPanelMove;
 		}
 		
 		// swap container and proxy
