@@ -214,13 +214,16 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         private set;
     }
 
+    private Const.CommanderStatsMultiplierState statsMultiplierState;
+
     /// <summary>
     /// Inactive clears the multiplier. Other states look it up by character id and may still leave
-    /// it null when no entry exists. The State is written onto the shared master data entry, so
-    /// every stats object holding that same entry sees the change.
+    /// it null when no entry exists. The State is also written onto the shared master data entry,
+    /// which the multiplier icons read; this object's stats follow the state it was given.
     /// </summary>
     public void SetStatsMultiplier(Const.CommanderStatsMultiplierState state)
     {
+        statsMultiplierState = state;
         if (state == Const.CommanderStatsMultiplierState.Inactive)
         {
             StatsMultiplier = null;
@@ -408,7 +411,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         {
             double value;
             // The multiplier counts only in Active state. Visible leaves stats unscaled.
-            if (StatsMultiplier != null && StatsMultiplier.State == Const.CommanderStatsMultiplierState.Active)
+            if (StatsMultiplier != null && statsMultiplierState == Const.CommanderStatsMultiplierState.Active)
             {
                 value = StatsMultiplier.RealMultiplier;
             }
@@ -428,7 +431,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         get
         {
             double value;
-            if (StatsMultiplier != null && StatsMultiplier.State == Const.CommanderStatsMultiplierState.Active)
+            if (StatsMultiplier != null && statsMultiplierState == Const.CommanderStatsMultiplierState.Active)
             {
                 value = StatsMultiplier.RealMultiplier;
             }
@@ -446,7 +449,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         get
         {
             double value;
-            if (StatsMultiplier != null && StatsMultiplier.State == Const.CommanderStatsMultiplierState.Active)
+            if (StatsMultiplier != null && statsMultiplierState == Const.CommanderStatsMultiplierState.Active)
             {
                 value = StatsMultiplier.RealMultiplier;
             }
@@ -465,7 +468,7 @@ public abstract class CharacterStatsBase : IGamerCharacterStats
         get
         {
             double value;
-            if (StatsMultiplier != null && StatsMultiplier.State == Const.CommanderStatsMultiplierState.Active)
+            if (StatsMultiplier != null && statsMultiplierState == Const.CommanderStatsMultiplierState.Active)
             {
                 value = StatsMultiplier.RealMultiplier;
             }
