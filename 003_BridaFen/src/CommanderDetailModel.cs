@@ -371,11 +371,15 @@ public class CommanderDetailModel
     public bool IsGoldAvailableToStore { get { return SuperNovaModelManager.Instance.Get<Gamer>().Gold >= ThriftMasterData.KeyValue.GetIntValue("commander_storage_gold_cost", 10000); } }
 
     public virtual void StoreCurrentCharacter(Action onSuccess) {
-        Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/character/storeCharacter", "{\"charId\":" + CurrentCharacter.Id + "}", (SupernovaResponseData<SyncResponse> response) => {
-            // The list entry is swapped for the stored copy even when the call failed. If the
-            // character is not in storage, this may fail.
-            CharacterList[CurrentIndex] = new CharacterStats(BridaFen.Common.SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(CurrentCharacter.Id));
+        int characterId = CurrentCharacter.Id;
+        Singleton<BBRequest>.Instance.Post<SupernovaResponseData<SyncResponse>>("/character/storeCharacter", "{\"charId\":" + characterId + "}", (SupernovaResponseData<SyncResponse> response) => {
+            // On success, the list entry of the character that was sent is swapped for the
+            // stored copy.
             if (response != null && response.Success) {
+                int index = GetCharacterIndex(characterId);
+                if (index > -1) {
+                    CharacterList[index] = new CharacterStats(BridaFen.Common.SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(characterId));
+                }
                 onSuccess();
             }
         });
