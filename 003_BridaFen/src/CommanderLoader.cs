@@ -41,6 +41,7 @@ public class CommanderLoader : BaseCommanderLoader
 
 	private ManualCameraUpdater cameraUpdater;
 	private bool renderTextureCreated = false;
+	private RenderTexture createdTexture;
 
 	private readonly RarityColorConfig.Item defaultColorConfig = new RarityColorConfig.Item { NameTextColor = Color.white };
 	private void Awake()
@@ -58,7 +59,10 @@ public class CommanderLoader : BaseCommanderLoader
 	{
 		SetUpCommanderAndBG();
 		SetUIElements();
-		InitCharacter3DCamera();
+		if (loadCommander)
+		{
+			InitCharacter3DCamera();
+		}
 
 		// A timeout of 0 keeps the 3D view live.
 		if (timeoutToScreenShot > 0)
@@ -183,6 +187,7 @@ public class CommanderLoader : BaseCommanderLoader
 		// Depth 0 requests no depth buffer. The texture must be returned with ReleaseTemporary,
 		// which OnDestroy does.
 		camera3D.targetTexture = RenderTexture.GetTemporary(resolution.width, resolution.height, 0, format);
+		createdTexture = camera3D.targetTexture;
 		camera3D.targetTexture.wrapMode = TextureWrapMode.Clamp;
 		camera3D.targetTexture.anisoLevel = 0;
 		camera3D.targetTexture.filterMode = FilterMode.Bilinear;
@@ -255,7 +260,19 @@ public class CommanderLoader : BaseCommanderLoader
 			if (renderTextureCreated)
 			{
 				RenderTexture.ReleaseTemporary(oldRT);
+				createdTexture = null;
 			}
+		}
+
+		if (createdTexture != null)
+		{
+			if (characterRawImage != null)
+			{
+				characterRawImage.texture = null;
+			}
+
+			RenderTexture.ReleaseTemporary(createdTexture);
+			createdTexture = null;
 		}
 	}
 
