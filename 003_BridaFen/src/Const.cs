@@ -192,7 +192,7 @@ public static partial class Const
 
 	public static string FormatEp(long ep)
 	{
-		return Mathf.Clamp(ep, 0, MaxEpOnText).ToString("#,0");
+		return System.Math.Min(System.Math.Max(ep, 0L), MaxEpOnText).ToString("#,0");
 	}
 
 	public enum InfoSourceType
