@@ -121,6 +121,7 @@ public class DialogCutinPopupDataModel : PopupModel
                 (response) => {
                     // Cut-in events extend this dialog, while every other event is pushed to the
                     // front of the queue so it runs next, ahead of anything already queued.
+                    LinkedListNode<StageEvent> lastAdded = null;
                     foreach (StageEvent e in response.Result.StageEvents) {
                         if (e.Type == CutinEventType) {
                             StageEvent.CutinEvent cutinEvent = e.GetContents<StageEvent.CutinEvent>();
@@ -128,7 +129,7 @@ public class DialogCutinPopupDataModel : PopupModel
                             AddAddinitionCutins(cutinId);
                         }
                         else if (eventQueue != null) {
-                            eventQueue.AddFirst(e);
+                            lastAdded = lastAdded == null ? eventQueue.AddFirst(e) : eventQueue.AddAfter(lastAdded, e);
                         }
                     }
 
