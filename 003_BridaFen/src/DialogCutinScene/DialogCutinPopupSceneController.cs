@@ -65,6 +65,10 @@ namespace DialogCutinScene {
 		/// </summary>
 		bool choiceMade = false;
 		/// <summary>
+		/// Set once the close sequence has started, so it runs only once.
+		/// </summary>
+		bool closing = false;
+		/// <summary>
 		/// Index of the line on screen; -1 means none yet, so the first NextCutin shows index 0.
 		/// </summary>
 		int currentIndex = -1;
@@ -208,7 +212,10 @@ namespace DialogCutinScene {
 			// Running past the last line closes the popup; cutins appended by a choice extend the
 			// range first.
 			if(currentIndex >= cutins.Length) {
-				StartCoroutine(ClosePopup());
+				if(!closing) {
+					closing = true;
+					StartCoroutine(ClosePopup());
+				}
 				return;
 			}
 			var cutin = cutins[currentIndex];
@@ -467,6 +474,7 @@ namespace DialogCutinScene {
 					// Leading cutin events are appended to this dialog. Once a non-cutin event
 					// appears, all later events, cutins included, go to the front of eventQueue.
 					var first = true; // True until first non-cutin event
+					LinkedListNode<StageEvent> lastAdded = null;
 
 					Debug.LogWarning("response.Result.StageEvents: " + response.Result.StageEvents.Length);
 					foreach(var stageEvent in response.Result.StageEvents) {
@@ -478,9 +486,13 @@ namespace DialogCutinScene {
 						}
 						else {
 							first = false;
-							// AddFirst reverses their order, so the last returned event ends up
-							// first in the queue.
-							eventQueue.AddFirst(stageEvent);
+							// Inserted at the front of the queue in the order they were returned.
+							if(lastAdded == null) {
+								lastAdded = eventQueue.AddFirst(stageEvent);
+							}
+							else {
+								lastAdded = eventQueue.AddAfter(lastAdded, stageEvent);
+							}
 						}
 					}
 
