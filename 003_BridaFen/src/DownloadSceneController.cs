@@ -3,6 +3,7 @@ using BridaFen.MVP;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using ThriftMasterData;
 using UnityEngine;
 using UnityEngine.UI;
@@ -120,8 +121,10 @@ public class DownloadSceneController : BBView
         MasterData masterData = SuperNovaModelManager.Instance.Get<MasterData>();
         var paths = masterData.InitRequiredAssetsNotEmbedded;
         bool isDone = false;
-        // Errors are ignored; completion is signalled the same way on failure.
+        bool hasErrors = false;
+        // Completion is signalled the same way on failure; errors are noted for the check below.
         yield return StartCoroutine(Singleton<AssetBundleManager>.Instance.PreloadAssets(paths, updateProgress, (errors) => {
+            hasErrors = errors != null && errors.Any();
             isDone = true;
         }));
 
@@ -130,8 +133,12 @@ public class DownloadSceneController : BBView
             yield return null;
         }
 
-        // Recorded only after the preload callback has run.
-        BBPrefs.UpdateInitDownloadVersion();
+        // Recorded only after the preload callback has run without errors, so a failed download
+        // is offered again at the next launch.
+        if (!hasErrors)
+        {
+            BBPrefs.UpdateInitDownloadVersion();
+        }
         progressBar.SetValues(0, 1, 1);
         descLabel.text = BBLocalization.Get("ui_download_complete");
         button.SetActive(true);
