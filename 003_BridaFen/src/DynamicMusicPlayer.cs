@@ -197,6 +197,7 @@ public class DynamicMusicPlayer : MonoBehaviour {
 				yield return null;
 			}
 			SetCurrentClip();
+			yield return null;
 		}
 	}
 }
