@@ -292,7 +292,7 @@ public class EmbeddedAssetManager : Singleton<EmbeddedAssetManager>
     // Resources.Load takes paths without extensions, so "Characters/100073/face_ab.png" becomes
     // "Characters/100073/face_ab".
     var resourcePath = RemoveExtension(path);
-    yield return StartCoroutine(_repo.Get(resourcePath, false, asset =>
+    yield return _repo.Get(resourcePath, false, asset =>
       {
         if (asset == null)
         {
@@ -305,7 +305,7 @@ public class EmbeddedAssetManager : Singleton<EmbeddedAssetManager>
         // The callback runs inside the repository's Get, before the asset is unregistered from the
         // cache, so the instance is made while the cached original is still held.
         onSuccess(InstantiateAsset<T>(asset));
-      }));
+      });
   }
 
   T InstantiateAsset<T>(UnityEngine.Object asset) where T : UnityEngine.Object
@@ -330,7 +330,7 @@ public class EmbeddedAssetManager : Singleton<EmbeddedAssetManager>
   IEnumerator PreloadAssetCoroutine(string path, Action<Exception> callback)
   {
     var resourcePath = RemoveExtension(path);
-    yield return StartCoroutine(_repo.Get(resourcePath, true, asset =>
+    yield return _repo.Get(resourcePath, true, asset =>
       {
         if (asset == null)
         {
@@ -341,7 +341,7 @@ public class EmbeddedAssetManager : Singleton<EmbeddedAssetManager>
 
         Log.Info("[EmbeddedAssetManager] Asset successfully preloaded: {0}", path);
         callback(null);
-      }));
+      });
   }
 
   string RemoveExtension(string path)
