@@ -43,9 +43,9 @@ public class EnemyStats : CharacterStatsBase
 	{
 		get
 		{
-			// Here the -1 applies to the product, not the level. Min 100, Growth 10 and level 5
-			// give 149. Defense, wisdom and XP below follow the same form.
-			return statsCharacter.MinAttack + (statsCharacter.GrowthAttack * enemyLevel - 1);
+			// Attack grows by GrowthAttack for each level above 1. Min 100, Growth 10 and level 5
+			// give 140. Defense, wisdom and XP below follow the same form.
+			return statsCharacter.MinAttack + statsCharacter.GrowthAttack * (enemyLevel - 1);
 		}
 	}
 	
@@ -53,7 +53,7 @@ public class EnemyStats : CharacterStatsBase
 	{
 		get
 		{
-			return statsCharacter.MinDefense + (statsCharacter.GrowthDefense * enemyLevel - 1);
+			return statsCharacter.MinDefense + statsCharacter.GrowthDefense * (enemyLevel - 1);
 		}
 	}
 	
@@ -61,7 +61,7 @@ public class EnemyStats : CharacterStatsBase
 	{
 		get
 		{
-			return statsCharacter.MinWisdom + (statsCharacter.GrowthWisdom * enemyLevel - 1);
+			return statsCharacter.MinWisdom + statsCharacter.GrowthWisdom * (enemyLevel - 1);
 		}
 	}
 
@@ -69,7 +69,7 @@ public class EnemyStats : CharacterStatsBase
 	{
 		get
 		{
-			return statsCharacter.MinExp + (statsCharacter.GrowthExp * enemyLevel - 1);
+			return statsCharacter.MinExp + statsCharacter.GrowthExp * (enemyLevel - 1);
 		}
 	}
 
