@@ -56,10 +56,10 @@ public class EquipmentComparePopupController : PopupController
 		int def = origDef - (model.OldEquipment != null ? model.OldEquipment.Defense : 0);
 		int wis = origWisdom - (model.OldEquipment != null ? model.OldEquipment.Wisdom : 0);
 
-		// If the new item is already on this character, its stats are already in the current
-		// totals and are not added again. For example, Hp 500, old item 50 and new item 80 give
-		// 530.
-		bool isEquipped = model.NewEquipment.EquippedBy == model.Character.Id;
+		// If the new item is already on this character in another slot, its stats are already in
+		// the current totals and are not added again. For example, Hp 500, old item 50 and new
+		// item 80 give 530.
+		bool isEquipped = model.NewEquipment.EquippedBy == model.Character.Id && (model.OldEquipment == null || model.OldEquipment.UUID != model.NewEquipment.UUID);
 		int newHp = hp + (!isEquipped ? model.NewEquipment.Hp : 0);
 		int newAttack = attack + (!isEquipped ? model.NewEquipment.Attack : 0);
 		int newDef = def + (!isEquipped ? model.NewEquipment.Defense : 0);
