@@ -351,6 +351,12 @@ public class EquipmentConvertSceneController : EquipmentSelectionSceneController
     {
         // Pause between tries so each failure result can be seen.
         yield return new WaitForSeconds(1);
-        NextConvert();
+        if (convertTries > 0)
+        {
+            NextConvert();
+        } else
+        {
+            RefreshUIAfterConvert();
+        }
     }
 }
