@@ -51,9 +51,11 @@ public class EquipmentManager : Singleton<EquipmentManager> {
                         parms,
                         response =>
                         {
-                            // Runs whatever the response was, and unlike the other calls it does
-                            // not check next for null.
-                            next();
+                            // Runs whatever the response was.
+                            if (next != null)
+                            {
+                                next();
+                            }
                         });
             });
         }
