@@ -55,7 +55,7 @@ public abstract class EquipmentSelectionModel : SelectionModel
     {
         var cardObj = Instantiate(SceneController.equipmentPrefab) as GameObject;
         var init = cardObj.GetComponent<EquipmentSelectionInitializer>();
-        init.Initialize(equipment, OnClick, true, sortMode);
+        init.Initialize(equipment, true, sortMode, OnClick);
         return cardObj;
     }
 
