@@ -71,6 +71,8 @@ public class EventCutinPopupController : PopupController<EventCutinPopupDataMode
         {
             cutinTransaction = null;
             Reporting.ReportBreadcrumb(string.Format("EventCutinPopupController: ShowCutin called: prefab == null"));
+            Close();
+            return;
         }
         else
         {
@@ -81,7 +83,7 @@ public class EventCutinPopupController : PopupController<EventCutinPopupDataMode
             Reporting.ReportCrittercismBeginTransaction(cutinTransaction);
         }
 
-        // This runs even when prefab is null; the breadcrumbs above record that case.
+        // This runs only when prefab is not null; a null prefab closes the popup above.
         var go = InstantiateCutin(prefab, cutinParent);
 
         var cutin = go.GetComponent<CutinHandlerBase>();
