@@ -27,6 +27,9 @@ namespace EventCutinScene
 		
 		protected bool respondToTap;
 		
+		private Coroutine characterAnimation;
+		private Coroutine revealStep;
+		
 		public void SetCharacters(GetCharaParam[] getCharaParams)
 		{
 			this.getCharaParams = getCharaParams;
@@ -47,7 +50,8 @@ namespace EventCutinScene
 			
 			// Taps are ignored until the first reveal starts, so early taps skip nothing.
 			respondToTap = true;
-			yield return StartCoroutine (StartCharacterAnimation ());
+			characterAnimation = StartCoroutine (StartCharacterAnimation ());
+			yield return characterAnimation;
 		}
 		
 		protected IEnumerator StartCharacterAnimation()
@@ -65,9 +69,11 @@ namespace EventCutinScene
 			// The second argument is 0 for every reveal; only the character id comes from the
 			// parameter.
 			var charStats = new CharacterStats(info.CharId, 0);			
-			yield return StartCoroutine (characterRevealhandler.RevealCharacter (characterDelay, charStats.Id));
+			revealStep = StartCoroutine (characterRevealhandler.RevealCharacter (characterDelay, charStats.Id));
+			yield return revealStep;
 			yield return new WaitForSeconds(0.1f);
-			yield return StartCoroutine (characterRevealhandler.RevealInfo (charStats, info));
+			revealStep = StartCoroutine (characterRevealhandler.RevealInfo (charStats, info));
+			yield return revealStep;
 			
 		}
 		
@@ -96,11 +102,11 @@ namespace EventCutinScene
 			}
 			else
 			{
-				// StopCoroutine is given a new iterator instance, so the reveal that is already
-				// running is not stopped by this call.
-				StopCoroutine(StartCharacterAnimation());
+				// Stop the reveal that is already running, including its current step.
+				if (characterAnimation != null) StopCoroutine(characterAnimation);
+				if (revealStep != null) StopCoroutine(revealStep);
 				ResetCharaterAnimation();
-				StartCoroutine(StartCharacterAnimation());
+				characterAnimation = StartCoroutine(StartCharacterAnimation());
 			}
 			
 			return true;
