@@ -56,6 +56,7 @@ public class FeaturedLoginBonusController : MonoBehaviour
                 // Day numbers feed the countdown text; a reward on the current day counts as
                 // received today.
                 textController.ShowText(dailyBonusReward.Day, model.CurrentBonusDay);
+                featuredArea.SetActive(true);
 
                 return;
             }
