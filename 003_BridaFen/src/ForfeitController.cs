@@ -41,9 +41,9 @@ public class ForfeitController : MonoBehaviour
 		// cancels it.
 		while (timePassed < 3f)
 		{
-			// Dividing by timeScale keeps the wait in real time when the game is sped up or slowed
-			// down.
-			timePassed += (Time.deltaTime / Time.timeScale);
+			// Unscaled delta time keeps the wait in real time when the game is sped up, slowed
+			// down or paused.
+			timePassed += Time.unscaledDeltaTime;
 			yield return null;
 		}
 
