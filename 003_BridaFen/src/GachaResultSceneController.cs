@@ -189,7 +189,7 @@ public class GachaResultSceneController : SceneController<GachaResultModel>
 				if (commanderResults.ContainsKey (charId)) {
 					string resultString = commanderResults [charId].type;
 					if (!Const.GetCharacterTypeMethods.IsStringNewGetCharacterType (resultString)) {
-						commanderResults [charId] = new GachaCommanderResult (resultString, result.isFeatured, result.featuredText);
+						commanderResults [charId] = new GachaCommanderResult (characterResult.Type, result.isFeatured, result.featuredText);
 					}
 				} else {
 					commanderResults.Add (charId, new GachaCommanderResult (characterResult.Type, result.isFeatured, result.featuredText));
