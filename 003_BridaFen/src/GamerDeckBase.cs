@@ -545,8 +545,8 @@ public abstract class GamerDeckBase<T> : IGamerDeck where T : DeckBase
 
             var compareRes = defaultDeck.Compare(orderedDeck);
 
-            // When both candidates compare equal, the plain power-sorted list is kept.
-            if (compareRes > 0)
+            // When both candidates compare equal, the index-order candidate is kept.
+            if (compareRes >= 0)
             {
                 listOfCharacters = defaultDeck.stats;
             }
