@@ -457,8 +457,8 @@ public class GamerProgress
         }
 
         // A stored stage with no stars at this difficulty is shown as Started even if it was
-        // cleared elsewhere. Stored Stars must not be null here.
-        if (!state.Stars.ContainsKey(difficulty.ToString()) || state.Stars[difficulty.ToString()] == 0)
+        // cleared elsewhere. Stored Stars may be null here.
+        if (state.GetStars(difficulty) == 0)
         {
           state.Status = StatusType.Started;
         }
