@@ -15,19 +15,31 @@ public class GearSelectionHandler : EquipmentSelectionHandler
 	}
 	
 	/// <summary>
-	/// Unequips every piece worn by the selected commander, and each unequip pops the scene when it
-	/// completes.
+	/// Unequips every piece worn by the selected commander, and pops the scene once when all unequips
+	/// complete.
 	/// </summary>
 	public override void Remove()
 	{
 		Dictionary<string, Gamer.Equipment> gear = ModelManager.Instance.Get<Gamer>().Gear;
+		List<GearStats> toRemove = new List<GearStats>();
 		foreach (Gamer.Equipment equip in gear.Values)
 		{
 			if (equip.EquippedBy == this.model.SelectedCharacter.Id)
 			{
-				GearStats stats = new GearStats(equip);
-				EquipmentManager.Unequip(stats, () => SceneTransitionManager.PopScene());
+				toRemove.Add(new GearStats(equip));
 			}
+		}
+		int pending = toRemove.Count;
+		foreach (GearStats stats in toRemove)
+		{
+			EquipmentManager.Unequip(stats, () =>
+			{
+				pending--;
+				if (pending == 0)
+				{
+					SceneTransitionManager.PopScene();
+				}
+			});
 		}
 	}
 	
