@@ -44,6 +44,8 @@ namespace GiftScene {
                 return;
             }
 
+            RemoveAllGifts ();
+
             // Instantiate cells.
 
             for (int i = 0; i < model.Gifts.Count; i++) {
