@@ -31,14 +31,16 @@ public class GuildBankController : MonoBehaviour
 
     public void SelectCell(GuildBankItemCell cell, int quantity)
     {
-        // A quantity of zero only clears the visual selection. The item keeps its previous
-        // QuantitySelected and stays in the model's selection; DeselectCell resets both.
+        // A quantity of zero clears the visual selection and, through DeselectCell, also resets
+        // QuantitySelected and removes the item from the model's selection.
         if (quantity == 0)
         {
             if (cell.IsSelected)
             {
                 cell.IsSelected = false;
             }
+
+            DeselectCell(cell);
         }
         else
         {
