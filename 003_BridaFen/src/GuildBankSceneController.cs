@@ -47,6 +47,8 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
     private float timeElapsed;
     private bool requestedGuildRefresh;
     private bool _handlersReady;
+    private GuildBankModel _registeredModel;
+    private UnityEngine.Coroutine _gamerGoldRoutine;
 
     public void BuyTabClick()
     {
@@ -80,12 +82,21 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
     /// </summary>
     protected override void SceneController_OnModelChanged()
     {
+        if (_registeredModel != null)
+        {
+            UnRegisterHandlers(_registeredModel);
+        }
+
         RegisterHandlers(model);
+        _registeredModel = model;
         _gamerGoldText.text = SuperNovaModelManager.Instance.Get<Gamer>().Gold.ToString();
         // Reuses an existing GuildBankController on this object so repeated model changes do not
         // stack extra components.
-        _controller = gameObject.GetComponent<GuildBankController>()
-            ?? gameObject.AddComponent<GuildBankController>();
+        _controller = gameObject.GetComponent<GuildBankController>();
+        if (_controller == null)
+        {
+            _controller = gameObject.AddComponent<GuildBankController>();
+        }
         _controller.Init(model);
         startUpdate = true;
         Update();
@@ -102,7 +113,12 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
         _handlersReady = true;
 
         // Since the Gamer model will be changed by API requests, it should also be registerd
-        StartCoroutine(((BB2SupernovaModelHandler)SuperNovaModelManager.Instance).OnChange<Gamer>(0.0f, gamer =>
+        if (_gamerGoldRoutine != null)
+        {
+            StopCoroutine(_gamerGoldRoutine);
+        }
+
+        _gamerGoldRoutine = StartCoroutine(((BB2SupernovaModelHandler)SuperNovaModelManager.Instance).OnChange<Gamer>(0.0f, gamer =>
         {
             _gamerGoldText.text = gamer.Gold.ToString();
         }));
