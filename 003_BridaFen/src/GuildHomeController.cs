@@ -442,12 +442,12 @@ public class GuildHomeController : GuildBaseDetailController {
 
 		public virtual void InitializeCell(int row, int index, Transform cell) {
 			var requestCell = cell.GetComponent<GuildRequestCell>();
-			requestCell.Initialize(_requests[row], _onClick, _onProcess);
+			requestCell.Initialize(_requests[index], _onClick, _onProcess);
 		}
 
 		public virtual Transform InstantiateCell(int row, int index) {
 			var requestCell = GameObject.Instantiate<GameObject>(_requestCellPrefab).GetComponent<GuildRequestCell>();
-			requestCell.Initialize(_requests[row], _onClick, _onProcess);
+			requestCell.Initialize(_requests[index], _onClick, _onProcess);
 			return requestCell.transform;
 		}
 	}
