@@ -163,6 +163,7 @@ public class GuildHomeSceneController : SceneController<GuildHomeModel> {
 
 		switch (ui) {
 			case GuildUI.Select:
+				_backButton.alternateTarget = null;
 				_selection.Show();
 				break;
 			case GuildUI.Details:
