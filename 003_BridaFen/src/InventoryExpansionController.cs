@@ -365,9 +365,9 @@ public class InventoryExpansionController : MonoBehaviour
 
     bool IsMaxed(ExpansionType type)
     {
-        // None is never treated as maxed, which avoids comparing the -1 sentinels that both
+        // None is always treated as maxed, which avoids comparing the -1 sentinels that both
         // helpers return for it.
-        return type != ExpansionType.None && GetGamerMaxAmount(type) >= GetMaxAmount(type);
+        return type == ExpansionType.None || GetGamerMaxAmount(type) >= GetMaxAmount(type);
     }
 
     public void ShowExpandButton(bool shouldShow)
