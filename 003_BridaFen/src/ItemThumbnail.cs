@@ -20,8 +20,8 @@ public class ItemThumbnail : MonoBehaviour
     struct ThumbnailInfo
     {
         /// <summary>
-        /// Cleared and WithDefaultValue compare by state only, so two default requests for
-        /// different product types count as equal.
+        /// Cleared compares by state only; WithDefaultValue also compares product type and
+        /// asset type.
         /// </summary>
         enum ThumbnailInfoType { Cleared, Initialized, WithDefaultValue };
         ThumbnailInfoType infoType;
@@ -50,8 +50,11 @@ public class ItemThumbnail : MonoBehaviour
             switch (infoType)
             {
                 case ThumbnailInfoType.Cleared:
-                case ThumbnailInfoType.WithDefaultValue:
                     return (infoType == thumbnail.infoType);
+                case ThumbnailInfoType.WithDefaultValue:
+                    return (infoType == thumbnail.infoType
+                        && productType == thumbnail.productType
+                        && charAssetType == thumbnail.charAssetType);
                 case ThumbnailInfoType.Initialized:
                     return (infoType == thumbnail.infoType
                         && imageCategory == thumbnail.imageCategory
