@@ -59,8 +59,8 @@ namespace LoginBonusPopupScene {
             var rewardTable = masterdata.GetDailyBonusRewardTable(campaignId);
             button.enabled = true;
 
-            // Day numbers run row by row; a skipped cell still consumes its grid position but not
-            // a day number, so later rewards shift left.
+            // Day numbers run row by row, one per cell; a day with no rewards leaves its cell
+            // empty.
             int day = 1;
             for (int j = 0; j < rowCount; j++) {
                 for (int i = 0; i < colCount; i++) {
@@ -71,6 +71,7 @@ namespace LoginBonusPopupScene {
                     }
                     var rewards = masterdata.GetRewards(dailyReward.RewardId);
                     if (rewards.Count == 0) {
+                        day++;
                         continue;
                     }
                     var reward = rewards[0];
