@@ -64,10 +64,10 @@ public class MaterialStats : EquipmentStats
     {
         Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
         
-        // Expects the player to own the item; gamerItem is dereferenced without a null check.
+        // gamerItem may be null when the player does not own the item; the master row is looked up by id.
         Gamer.Item gamerItem = gamer.Items.TryGetValue(itemId.ToString());
         MasterData md = SuperNovaModelManager.Instance.Get<MasterData>();
-        this.Item = md.Item.TryGetValue(gamerItem.ItemId);
+        this.Item = md.Item.TryGetValue(itemId);
 
         Name = this.Item.Name;
         ProductType = Const.ProductType.Item;
