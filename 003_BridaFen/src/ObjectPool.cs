@@ -35,7 +35,7 @@ public class ObjectPool
 
         // On a miss the asset is loaded with one copy, and the callback receives the loaded asset
         // itself rather than a pooled copy.
-        PreloadAsset(assetPath, true, 1, callback);
+        PreloadAsset(assetPath, false, 1, callback);
     }
 
     public void ReturnPooledObject(string assetPath, GameObject obj)
@@ -113,7 +113,9 @@ public class ObjectPool
         }
         else
         {
-            poolers[path] = new ObjectPooler(asset, count, destroySourceAfterInit);
+            pooler = new ObjectPooler(asset, count, destroySourceAfterInit);
+            poolers[path] = pooler;
+            pooler.Init();
         }
     }
 
