@@ -8,8 +8,14 @@ public class PlatfromEnabler : MonoBehaviour {
 
 	void Awake () {
 		bool active = false;
-		// Only the android flag decides whether the object stays active.
+		// The editor or iOS flag decides in the editor or on iOS; otherwise the android flag decides whether the object stays active.
+#if UNITY_EDITOR
+		active = editor;
+#elif UNITY_IOS
+		active = iOS;
+#else
 		active = android;
+#endif
 
 		gameObject.SetActive(active);
 	}
