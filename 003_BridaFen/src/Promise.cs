@@ -94,7 +94,7 @@ public class Promise<T> : Future<T>
 		// false.
 		this.error = internalPromise.error;
 		if (logString != null) {
-			Log.Debug("{0} Fail({1})", logString, this.error.ToString());
+			Log.Debug("{0} Fail({1})", logString, this.error);
 		}
 		Done();
 		return this;
