@@ -97,9 +97,9 @@ namespace PubnubBB2
         {
             get
             {
-                // Throws when battleState is null, for example after an ack-presence or
+                // Returns false when battleState is null, for example after an ack-presence or
                 // cancel-match message.
-                return battleState.commands != null && battleState.commands.Count > 0;
+                return battleState != null && battleState.commands != null && battleState.commands.Count > 0;
             }
         }
 
