@@ -179,7 +179,7 @@ public class PubnubManager : Singleton<PubnubManager> {
     };
     Action<string> userCallback = (string s) => {
       ReportAction(channel, source, LogAction.SUBSCRIBE, LogTrigger.MESSAGE, s);
-      messageHandlers.Enqueue(() => {
+      lock (messageHandlers) messageHandlers.Enqueue(() => {
         // Parsing happens on the main thread when the queued action runs; a parse failure passes
         // null to the handler.
         messageHandler(channel, ParsePubnubMessage<T>(s));
@@ -190,7 +190,7 @@ public class PubnubManager : Singleton<PubnubManager> {
       if (errorHandler == null) {
         Log.Error("errorHandler ({0}) not found. channel={1} err={2}", source, err.Channel, err.ToString());
       } else {
-        errorHandlers.Enqueue(() => {
+        lock (errorHandlers) errorHandlers.Enqueue(() => {
           errorHandler(channel, err);
         });
       }
@@ -235,7 +235,7 @@ public class PubnubManager : Singleton<PubnubManager> {
     var userCallback = (Action<string>)((string s) => {
       ReportAction(channel, source, LogAction.PUBLISH, LogTrigger.MESSAGE);
       if (messageHandler != null) {
-        messageHandlers.Enqueue(() => {
+        lock (messageHandlers) messageHandlers.Enqueue(() => {
             messageHandler(channel, IsPublishSuccess(s));
         });
       }
@@ -243,7 +243,7 @@ public class PubnubManager : Singleton<PubnubManager> {
     var userErrorCallback = (Action<PubnubClientError>)((PubnubClientError err) => {
       ReportPubnubClientError(channel, source, LogAction.PUBLISH, err);
       if (errorHandler != null) {
-        errorHandlers.Enqueue(() => {
+        lock (errorHandlers) errorHandlers.Enqueue(() => {
           errorHandler(channel, err);
         });
       }
@@ -263,13 +263,13 @@ public class PubnubManager : Singleton<PubnubManager> {
   public static void History<T>(string channel, LogSource source, int count, Action<string, List<T>> messageHandler, Action<string, PubnubClientError> errorHandler = null) where T : class
   {
     Action<string> userCallback = (string s) => {
-      messageHandlers.Enqueue(() => {
+      lock (messageHandlers) messageHandlers.Enqueue(() => {
         messageHandler(channel, ParsePubnubMessageHistory<T>(s));
       });
     };
     Action<PubnubClientError> userErrorCallback = (PubnubClientError err) => {
       ReportPubnubClientError(channel, source, LogAction.HISTORY, err);
-      errorHandlers.Enqueue(() => {
+      lock (errorHandlers) errorHandlers.Enqueue(() => {
         errorHandler(channel, err);
       });
     };
@@ -284,14 +284,22 @@ public class PubnubManager : Singleton<PubnubManager> {
   // This is called from unity main thread.
   private void Update()
   {
-    // This is not thread-safe, but follows the design of the original code.
+    // Queue access is locked; handlers run outside the lock. Follows the design of the original code.
     // http://www.pubnub.com/blog/intelligent-event-behavior-in-unity-based-mobile-apps-using-publish-subscribe/
-    while (errorHandlers.Count > 0) {
-      var handler = errorHandlers.Dequeue();
+    while (true) {
+      Action handler;
+      lock (errorHandlers) {
+        if (errorHandlers.Count == 0) break;
+        handler = errorHandlers.Dequeue();
+      }
       handler();
     }
-    while (messageHandlers.Count > 0) {
-      var handler = messageHandlers.Dequeue();
+    while (true) {
+      Action handler;
+      lock (messageHandlers) {
+        if (messageHandlers.Count == 0) break;
+        handler = messageHandlers.Dequeue();
+      }
       handler();
     }
   }
