@@ -35,6 +35,8 @@ public class RaidBossBattleEndReportingInfo {
 				return "rbEscaped";
 
 			case "escaped": 
+				return "rbEscaped";
+
 			case "complete": // Battle was completed: We died; time ran out; etc.
 				return "playerDefeat";
 
