@@ -54,6 +54,10 @@ public class RaidBossPreBattleModel
 
 	private void UpdateScores()
 	{
+		if (CurrentEvent == null)
+		{
+			return;
+		}
 		var gamer = SuperNovaModelManager.Instance.Get<Gamer>();
 		GamerEvent = gamer.GetGamerEvent(CurrentEvent.Id);
 		// A gamer with no entry for this event counts as zero score.
