@@ -415,6 +415,10 @@ public class RaidBossPreBattleSceneController : SceneController<RaidBossPreBattl
 				{
 					SceneRouter.ShowRaidBossEventEndPopup();
 				}
+				else
+				{
+					StartingStage = false;
+				}
 			});
 		};
 
