@@ -86,13 +86,13 @@ public class ReusableGrid : MonoBehaviour
 
     public void Clear()
     {
+        RemoveAllItems();
+
         foreach (GameObject extra in _extraCells)
         {
             Destroy(extra);
         }
         _extraCells.Clear();
-
-        RemoveAllItems();
     }
 
     /// <summary>
@@ -139,10 +139,11 @@ public class ReusableGrid : MonoBehaviour
     /// <summary>
     /// Normalises index and clamps count in place; returns false when nothing can be shown. With
     /// looping, the index wraps into 0..ItemCount-1, for example -1 with 10 items becomes 9.
-    /// ItemCount of zero makes the modulo throw.
+    /// An ItemCount of zero returns false.
     /// </summary>
     private bool GetAvailableRange(ref int index, ref int count)
     {
+        if (Model.ItemCount <= 0) { return false; }
         if (_isLooping)
         {
             if (index >= Model.ItemCount)
@@ -288,7 +289,7 @@ public class ReusableGrid : MonoBehaviour
             return 0;
         }
 
-        return _grid.maxPerLine - Mathf.RoundToInt((_grid.maxPerLine - 1) * _grid.cellWidth / x);
+        return Mathf.RoundToInt(x / _grid.cellWidth);
     }
 
     /// <summary>
@@ -302,7 +303,7 @@ public class ReusableGrid : MonoBehaviour
             return 0;
         }
 
-        return _grid.maxPerLine - Mathf.RoundToInt((_grid.maxPerLine - 1) * _grid.cellHeight / -y);
+        return Mathf.RoundToInt(-y / _grid.cellHeight);
     }
 
     private int AddRangeToGrid(int index, int count, bool addToFront)
@@ -369,7 +370,8 @@ public class ReusableGrid : MonoBehaviour
         var ui_button = go.GetComponentInChildren<UIButton>();
         // Each cell needs a UIDragScrollView so that dragging a button still scrolls the view.
         // This throws if the cell has no UIButton.
-        var uiscroll = ui_button.gameObject.GetComponent<UIDragScrollView>() ?? ui_button.gameObject.AddComponent<UIDragScrollView>();
+        var uiscroll = ui_button.gameObject.GetComponent<UIDragScrollView>();
+        if (uiscroll == null) { uiscroll = ui_button.gameObject.AddComponent<UIDragScrollView>(); }
         uiscroll.scrollView = _scrollView;
 
         if (addToFront)
@@ -512,7 +514,8 @@ public class ReusableGrid : MonoBehaviour
 
     private bool IsCellVisibleInGrid(Transform t)
     {
-        UIPanel panel = _grid.GetComponent<UIPanel>() ?? NGUITools.FindInParents<UIPanel>(_grid.transform);
+        UIPanel panel = _grid.GetComponent<UIPanel>();
+        if (panel == null) { panel = NGUITools.FindInParents<UIPanel>(_grid.transform); }
         if (panel == null) { return false; }
 
         // A cell counts as visible when the panel reports its four corners as visible. The corners
