@@ -81,7 +81,7 @@ public class SacrificeComponent : MonoBehaviour
 	private void OnSlotClick(Const.Stats stats, Const.SacrificeSoulState state, int soulId)
 	{
 		// Clicks are dropped in read-only views such as storage or visiting.
-		if(onSlotClick != null && _model.ShowInteractiveComponents)
+		if(onSlotClick != null && _model != null && _model.ShowInteractiveComponents)
 		{
 			onSlotClick(stats, state, soulId);
 		}
