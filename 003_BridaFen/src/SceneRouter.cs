@@ -702,9 +702,8 @@ public static class SceneRouter {
 
     public static void ToCharacterCollection(StackBehaviour behavior = StackBehaviour.None) {
         BBRequest.Instance.Get<SupernovaResponseData<CharacterCollectionResponse>>("/character/collection", delegate(SupernovaResponseData<CharacterCollectionResponse> response) {
-            // Only a null response is checked. A failed response still builds the collection from
-            // its Result.
-            if (response != null) {
+            // A null or failed response pushes nothing.
+            if (response != null && response.Success) {
                 CollectionModel collectionModel = new CollectionModel(response.Result);
                 MVPStack.Instance.Push(new Scene(SceneName.CollectionScene, collectionModel), behavior);
             }
