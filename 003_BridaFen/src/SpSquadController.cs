@@ -80,7 +80,7 @@ public class SpSquadController : SquadController
             if (currentEvent != null && currentEvent.SpUsageSwitch == Const.EventSpUsage.WITH_ITEMS &&
                 defaultPoints > 0 && ItemsUsed > 0)
             {
-                var color = defaultPoints >= currentEvent.SpHardCap ? maxSpColor : increasedSpColor;
+                var color = currentEvent.SpHardCap > 0 && defaultPoints >= currentEvent.SpHardCap ? maxSpColor : increasedSpColor;
                 totalPointsText.text = string.Format("{0}/<color=#{2}>{1}</color>", _remainingPoints, 
                     defaultPoints, color.ToHexStringRGBA());
             }
@@ -147,10 +147,13 @@ public class SpSquadController : SquadController
         base.Init(model, evt, stageId);
         
         spDeck = model.Decks as GamerSpDeck;
-        var decks = spDeck.GetDecks();
-        foreach (var deck in decks)
+        if (spDeck != null)
         {
-            deck.FixCooldownModForAll();
+            var decks = spDeck.GetDecks();
+            foreach (var deck in decks)
+            {
+                deck.FixCooldownModForAll();
+            }
         }
 
         analyticItemsUsed = 0;
@@ -213,7 +216,7 @@ public class SpSquadController : SquadController
     void UpdateRemainingPoints()
     {
         // The count can go below zero if the budget drops under what has already been spent.
-        RemainingPoints = DefaultPoints - spDeck.GetSpConsumed();
+        RemainingPoints = DefaultPoints - (spDeck != null ? spDeck.GetSpConsumed() : 0);
         foreach (var squadMod in squadModControllers)
         {
             squadMod.UpdateCooldownModViews();
@@ -259,7 +262,7 @@ public class SpSquadController : SquadController
         }
         
         PopupModel popup;
-        if (DefaultPoints >= currentEvent.SpHardCap)
+        if (currentEvent.SpHardCap > 0 && DefaultPoints >= currentEvent.SpHardCap)
         {
             var title = BBLocalization.Get("maxSpCap_title", "Max SP Reached");
             var message = BBLocalization.Get("maxSpCap_message",
