@@ -125,7 +125,7 @@ public class SpSquadSceneController : SceneController<SpSquadSceneModel>
             var divider = AddPrefabToLayout(bossDividerPrefab);
             // Title goes first and the divider second, so the divider ends up between the title
             // and the first squad.
-            divider.transform.SetSiblingIndex(1);
+            divider.transform.SetSiblingIndex(0);
             var bossTitle = AddPrefabToLayout(bossTitlePrefab);
             bossTitle.transform.SetAsFirstSibling();
         }
