@@ -86,7 +86,9 @@ public class SquadCharacterInitializer : MonoBehaviour {
 					skillReadyLabel.SetActive(true);
 				}
 			}else{
+				skillCounterToggle = false;
 				skillCounter.SetActive(false);
+				raceIcon.enabled = true;
 			}
 		}
 	}
