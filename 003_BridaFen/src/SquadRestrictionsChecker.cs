@@ -100,7 +100,7 @@ public class SquadRestrictionsChecker
 	private Gamer.Character[] GetGamerCharactersFromDeck(int squadIndex)
 	{
 		var gamerDecks = tempDecks ?? SuperNovaModelManager.Instance.Get<Gamer>().Decks;
-		if(gamerDecks == null)
+		if(gamerDecks == null || gamerCharacters == null)
 			return null;
 		// A squad always has five slots. A slot whose id has no gamer character stays null, and
 		// that null later fails validation.
