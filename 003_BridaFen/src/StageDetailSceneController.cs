@@ -318,8 +318,8 @@ public class StageDetailSceneController : SceneController<StageDetailSceneModel>
                 BBLocalization.Get($"popup_content_insufficient_alt_mode_items_{mode.Id}"));
             Singleton<BridaFen.MVP.MVPStack>.Instance.Push(new BridaFen.MVP.Popup(popupData, popupData.scene));
         } else {
-            // Always starts in Purify mode, whatever the Id of the configured alt mode.
-            StartStage(Const.StageAltModeType.Purify);
+            // Starts in the mode matching the Id of the configured alt mode.
+            StartStage((Const.StageAltModeType)mode.Id);
         }
     }
 
