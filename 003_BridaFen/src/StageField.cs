@@ -325,7 +325,7 @@ public class StageField : MonoBehaviour
         var gamerCurrentStage = SuperNovaModelManager.Instance.Get<GamerCurrentStage>();
         var stageInfo = gamerCurrentStage.GetStageInfo();
         _tiledMapInstance = new TiledMapInstance();
-        _tiledMapInstance.CurrentRevealedTiles = new HashSet<int>(gamerCurrentStage.VisitedTiles);
+        _tiledMapInstance.CurrentRevealedTiles = gamerCurrentStage.VisitedTiles == null ? null : new HashSet<int>(gamerCurrentStage.VisitedTiles);
         // Visited tiles carry over only on exploration maps. Any other type starts with nothing
         // revealed.
         if (_tiledMapInstance.CurrentRevealedTiles == null ||
@@ -498,7 +498,8 @@ public class StageField : MonoBehaviour
         foreach (var unitKvp in units)
         {
             var unitData = unitKvp.Value;
-            var tileData = tiles[unitData.Data.TileId];
+            TileData tileData;
+            if (!tiles.TryGetValue(unitData.Data.TileId, out tileData)) continue;
             StageUnitIcon stageUnitIcon = unitData.GameObject.GetComponent<StageUnitIcon>();
             var statuses = new List<GamerCurrentStage.GamerStageUnit>();
             // When several units share a tile, only the last unit in that tile's list shows the
@@ -730,6 +731,7 @@ public class StageField : MonoBehaviour
         {
             UnitData unitData = unitKvp.Value;
             if (unitData.Data.IsDead) continue;
+            if (unitData.Data.TileId == 0) continue;
             TileData tileData = tiles[unitData.Data.TileId];
             if (unitData.Data.Team != (int)Const.Team.Player) continue;
 
@@ -778,7 +780,7 @@ public class StageField : MonoBehaviour
         foreach (var unitKvp in units)
         {
             var unit = unitKvp.Value;
-            if (unit.Data.Team == (int)team)
+            if (unit.Data.Team == (int)team && unit.Data.TileId != 0)
             {
                 targetUnits.Add(unit);
             }
