@@ -29,6 +29,7 @@ public class StageMoveFooter : MonoBehaviour {
         foreach (Transform child in grid.transform) {
             Destroy(child.gameObject);
         }
+        grid.transform.DetachChildren();
         int i = 1;
         foreach (var unit in units.ToList()) {
             var go = NGUITools.AddChild(grid.gameObject, unitPrefab);
