@@ -430,7 +430,11 @@ namespace StageScene
             foreach (var pair in units)
             {
                 var unitData = pair.Value;
-                var tile = tiles[unitData.Data.TileId];
+                TileData tile;
+                if (!tiles.TryGetValue(unitData.Data.TileId, out tile))
+                {
+                    continue;
+                }
                 var icon = unitData.GameObject.GetComponent<StageUnitIcon>();
                 // On a shared tile only the last unit's icon shows its team's stack; the others
                 // get an empty list. A lone unit shows itself.
@@ -524,7 +528,7 @@ namespace StageScene
             foreach (var pair in units)
             {
                 var unit = pair.Value;
-                if (unit.Data.IsDead)
+                if (unit.Data.IsDead || unit.Data.TileId == 0)
                 {
                     continue;
                 }
@@ -585,7 +589,7 @@ namespace StageScene
             foreach (var pair in units)
             {
                 var unit = pair.Value;
-                if (unit.Data.Team == (int)team)
+                if (unit.Data.Team == (int)team && unit.Data.TileId != 0)
                 {
                     list.Add(unit);
                 }
