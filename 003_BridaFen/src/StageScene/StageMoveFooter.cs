@@ -31,10 +31,11 @@ namespace StageScene {
         public void Show(GamerCurrentStage.GamerStageUnit[] units) {
             // remove current item
             foreach (Transform child in this.grid.transform) {
-                // Destroy is deferred to the end of the frame, so the old children may still count
-                // in this frame's Reposition.
+                // Destroy is deferred to the end of the frame, so the old children are detached
+                // below to keep them out of this frame's Reposition.
                 Destroy(child.gameObject);
             }
+            this.grid.transform.DetachChildren();
             // set unit icon
             var index = 1;
             foreach (var unit in units) {
