@@ -84,10 +84,11 @@ public class StageSceneModel
         }
 
         stageModel.StageId = stageId;
-        // Unlike the id, difficulty and alt mode are read without a null check, so a null
-        // GamerCurrentStage fails here.
-        stageModel.Difficulty = gamerCurrentStage.Difficulty;
-        stageModel.AltModeId = ( Const.StageAltModeType )gamerCurrentStage.AltModeId;
+        // Difficulty and alt mode keep their defaults when there is no GamerCurrentStage.
+        if( gamerCurrentStage != null ) {
+            stageModel.Difficulty = gamerCurrentStage.Difficulty;
+            stageModel.AltModeId = ( Const.StageAltModeType )gamerCurrentStage.AltModeId;
+        }
 
         stageModel.SetStageName( stageId );
 
