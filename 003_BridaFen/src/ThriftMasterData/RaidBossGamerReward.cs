@@ -23,8 +23,7 @@ namespace ThriftMasterData
         }
 
         /// <summary>
-        /// Builds an event point reward with Id -10; type and sortLevel keep their defaults, so
-        /// sortLevel is InAppCurrency, not Ep.
+        /// Builds an event point reward with Id -10; type keeps its default and sortLevel is Ep.
         /// </summary>
         public RaidBossGamerReward(int ep)
         {
@@ -35,6 +34,7 @@ namespace ThriftMasterData
                 Name = BBLocalization.Get("ui_event_points", null)
             };
             ignoreType = true;
+            sortLevel = RaidBossGamerRewardSortLevel.Ep;
         }
 
         /// <summary>
