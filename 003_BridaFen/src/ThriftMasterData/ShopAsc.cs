@@ -77,7 +77,9 @@ namespace ThriftMasterData
             string sc = si.Skus.Find(s => s == newSku);
             if(!string.IsNullOrEmpty(sc))
             {
-                return shopMasterData.ShopAsc[si.Id];
+                ShopAsc asc;
+                shopMasterData.ShopAsc.TryGetValue(si.Id, out asc);
+                return asc;
             }
         }
         return null;
