@@ -143,7 +143,7 @@ namespace ThriftMasterData
             string sc = si.Skus.Find(s => s == newSku);
             if (!string.IsNullOrEmpty(sc))
             {
-                return shopMasterData.ShopBundle[si.Id];
+                return shopMasterData.ShopBundle.TryGetValue(si.Id);
             }
         }
         return null;
