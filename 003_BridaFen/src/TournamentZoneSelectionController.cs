@@ -39,6 +39,7 @@ public class TournamentZoneSelectionController : MonoBehaviour
         BBUtils.DestroyAllChildren(_zoneParentGroup.gameObject);
         _registerButton.interactable = false;
         _currentlySelectedZone = null;
+        _expired = false;
         _onRegister = onRegister;
         StartRegistrationTicker();
         InitList();
