@@ -28,6 +28,7 @@ public class TutorialButton
             var canvasGroup = GetOrAddCanvasGroup(uGUIButton.gameObject);
             // Set after DisableAllCanvases so the button's own group wins even when its object
             // also holds a Canvas.
+            canvasGroup.ignoreParentGroups = true;
             canvasGroup.interactable = true;
             canvasGroup.blocksRaycasts = true;
         }
