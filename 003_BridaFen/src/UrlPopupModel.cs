@@ -27,6 +27,7 @@ public class UrlPopupModel : StandardPopupDataModel
         // link tag whose href is urlButton plus n.
         var unityUrlRegexPattern = @"https?:\/\/(www\.)?[-a-zA-Z0-9@:%._\+~#=]{2,256}\.[a-z]{2,6}\b([-a-zA-Z0-9@:%_\+.~#?&\/\/=]*)";
         var match = Regex.Matches(message, unityUrlRegexPattern);
+        message = message.Replace("{", "{{").Replace("}", "}}");
 
         int matchCount = match.Count;
         Urls = new string[matchCount];
