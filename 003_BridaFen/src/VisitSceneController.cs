@@ -90,6 +90,10 @@ public class VisitSceneController : SceneController<VisitSceneModel>
     {
         // The index maps into the privilege's ChangeRank list, which matches the options only when
         // that list was used to build them.
+        if (!model.VisitingGamerGuild.CanChangeRank(model.GamerGuild.GuildRank))
+        {
+            return;
+        }
         var newRank = (Const.GuildRank)model.VisitingGamerGuild.Privilege.ChangeRank[index];
         if (model.GamerGuild.GuildRank != newRank)
         {
