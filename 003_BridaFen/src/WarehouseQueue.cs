@@ -136,6 +136,10 @@ public class WarehouseQueue : AsyncQueue<WarehouseQueue, WarehouseQueue.Request,
 					request.assetURL, request.retries + 1);
 				ProcessRequest(request, response);
 			}
+			else
+			{
+				response.error = string.Format("Error downloading {0}, error: stream closed during transfer", request.assetURL);
+			}
 		}
 		catch (Exception e)
 		{
