@@ -290,4 +290,19 @@ public class AssetModuleTests
 		Assert.Equal(1, server.HitsOf("/1/Android/ui.bytes"));
 		Assert.Equal("Asset path ui/missing not in manifest", missing);
 	}
+
+	[Fact]
+	public void AnIndexWithAPathAddedTwiceReadsBackWithTheLaterEntry()
+	{
+		var entries = new AssetEntryRepository();
+		entries.Add(new AssetEntry("Assets/AssetBundles/UI/icon_ab.prefab", "ui_old", "ui_old", "UnityEngine.GameObject"));
+		entries.Add(new AssetEntry("Assets/AssetBundles/UI/icon_ab.prefab", "ui", "ui", "UnityEngine.GameObject"));
+		var stream = new MemoryStream();
+		entries.Serialize(new BinaryWriter(stream));
+		stream.Position = 0;
+
+		var read = AssetEntryRepository.Deserialize(new BinaryReader(stream));
+
+		Assert.Equal("ui", read.Get("Assets/AssetBundles/UI/icon_ab.prefab").actualBundleName);
+	}
 }
