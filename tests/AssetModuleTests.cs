@@ -305,4 +305,20 @@ public class AssetModuleTests
 
 		Assert.Equal("ui", read.Get("Assets/AssetBundles/UI/icon_ab.prefab").actualBundleName);
 	}
+
+	[Fact]
+	public void CancellingAQueuedDownloadTellsItsListeners()
+	{
+		Program.Start("EmptyTestScene");
+		var service = DownloadService.Factory.Create(new GameObject("downloads"), 2);
+		var request = service.CreateRequest("http://127.0.0.1:1/Android/chara", new Checksum());
+		bool cancelled = false;
+		request.Cancelled += () => cancelled = true;
+		service.StartRequest(request, null);
+
+		service.CancelRequest(request);
+
+		Assert.True(cancelled);
+		Assert.True(request.IsCancelled);
+	}
 }
