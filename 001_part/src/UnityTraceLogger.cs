@@ -45,4 +45,15 @@ public class UnityTraceLogger : TraceListener {
     public override void WriteLine(string message) {
         Write(message);
     }
+
+    public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string message) {
+        if (Filter != null && !Filter.ShouldTrace(eventCache, source, eventType, id, message, null, null, null)) {
+            return;
+        }
+        Write(source + " " + eventType + " : " + id + " : " + message);
+    }
+
+    public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string format, params object[] args) {
+        TraceEvent(eventCache, source, eventType, id, args == null ? format : string.Format(format, args));
+    }
 }
