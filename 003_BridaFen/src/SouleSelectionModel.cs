@@ -15,21 +15,30 @@ public class SoulSelectionHandler : EquipmentSelectionHandler {
 	}
 	
 	/// <summary>
-	/// Unequips every soul worn by the selected character; each unequip pops the scene on
-	/// completion, so more than one worn soul would pop more than once.
+	/// Unequips every soul worn by the selected character, and pops the scene once when all
+	/// unequips complete.
 	/// </summary>
 	public override void Remove(){
 		// unselect only the item that this character is wearing
 		Dictionary<string, Gamer.Equipment> souls = ModelManager.Instance.Get<Gamer>().Souls;
+		List<SoulStats> toRemove = new List<SoulStats>();
 		foreach(Gamer.Equipment soul in souls.Values)
 		{
 			if(soul.EquippedBy == model.SelectedCharacter.Id)
 			{
-				SoulStats stats = new SoulStats(soul);
-				EquipmentManager.Unequip(stats, delegate(){
-					SceneTransitionManager.PopScene();
-				});
+				toRemove.Add(new SoulStats(soul));
 			}
+		}
+		int pending = toRemove.Count;
+		foreach(SoulStats stats in toRemove)
+		{
+			EquipmentManager.Unequip(stats, delegate(){
+				pending--;
+				if(pending == 0)
+				{
+					SceneTransitionManager.PopScene();
+				}
+			});
 		}
 	}
 
