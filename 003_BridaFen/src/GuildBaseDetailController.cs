@@ -209,15 +209,13 @@ public partial class GuildBaseDetailController: MonoBehaviour
         public virtual void InitializeCell(int row, int index, Transform cell)
         {
             var memberCell = cell.GetComponent<GuildMemberCell>();
-            // Cells are indexed by row, which matches the member list only while the table uses
-            // one column per row.
-            memberCell.Initialize(_members[row], _onClick);
+            memberCell.Initialize(_members[index], _onClick);
         }
 
         public virtual Transform InstantiateCell(int row, int index)
         {
             var memberCell = Instantiate(_memberCellPrefab).GetComponent<GuildMemberCell>();
-            memberCell.Initialize(_members[row], _onClick);
+            memberCell.Initialize(_members[index], _onClick);
             return memberCell.transform;
         }
     }
