@@ -1,4 +1,5 @@
 using BridaFen.Vellenex.Watcher;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -77,21 +78,21 @@ namespace BridaFen.Vellenex {
 			// append information field { rect: x, y, width, height }
 			data.Append("\"rect\": ");
 			data.Append("{");
-				// The numbers use the current culture's format, the same as in UnityUIEvent.
-				data.Append(" \"x\": ");			data.Append(ScreenRect.x);			data.Append(", ");
-				data.Append(" \"y\": "); 			data.Append(ScreenRect.y);			data.Append(", ");
-				data.Append(" \"width\": ");		data.Append(ScreenRect.width);		data.Append(", ");
-				data.Append(" \"height\": ");		data.Append(ScreenRect.height);
+				// The numbers use the invariant culture, the same as in UnityUIEvent.
+				data.Append(" \"x\": ");			data.Append(ScreenRect.x.ToString(CultureInfo.InvariantCulture));			data.Append(", ");
+				data.Append(" \"y\": "); 			data.Append(ScreenRect.y.ToString(CultureInfo.InvariantCulture));			data.Append(", ");
+				data.Append(" \"width\": ");		data.Append(ScreenRect.width.ToString(CultureInfo.InvariantCulture));		data.Append(", ");
+				data.Append(" \"height\": ");		data.Append(ScreenRect.height.ToString(CultureInfo.InvariantCulture));
 			data.Append("}");
 			data.Append(", ");
 
 			// visible rect  { x, y, width, height }
 			data.Append("\"visible_rect\": ");
 			data.Append("{");
-				data.Append(" \"x\": ");			data.Append(VisibleScreenRect.x);		data.Append(", ");
-				data.Append(" \"y\": "); 			data.Append(VisibleScreenRect.y);		data.Append(", ");
-				data.Append(" \"width\": ");		data.Append(VisibleScreenRect.width);	data.Append(", ");
-				data.Append(" \"height\": ");		data.Append(VisibleScreenRect.height);
+				data.Append(" \"x\": ");			data.Append(VisibleScreenRect.x.ToString(CultureInfo.InvariantCulture));		data.Append(", ");
+				data.Append(" \"y\": "); 			data.Append(VisibleScreenRect.y.ToString(CultureInfo.InvariantCulture));		data.Append(", ");
+				data.Append(" \"width\": ");		data.Append(VisibleScreenRect.width.ToString(CultureInfo.InvariantCulture));	data.Append(", ");
+				data.Append(" \"height\": ");		data.Append(VisibleScreenRect.height.ToString(CultureInfo.InvariantCulture));
 			data.Append("}");
 
 			// Info and content are appended with their own ToString and no quotes, so they must
