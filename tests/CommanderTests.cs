@@ -277,6 +277,31 @@ public class CommanderTests : RosterTest
 	}
 
 	[Fact]
+	public void AStoreAnsweredAfterTheDetailsMovedOnReplacesTheStoredCommandersEntry()
+	{
+		LogInAndClaimTheGifts();
+		CampaignServerTests.ClearRegion1();
+		var details = OpenDetailsFromCollection(101);
+		var model = DetailModel(details);
+		var before = model.CharacterList.Single(c => c.Id == 101);
+		details.OnStoreClicked();
+		TopView<BridaFen.SceneTransitionManager.StandardPopupController>().OnRightButton();
+		// The player swipes on to another commander before the reply comes.
+		var other = model.CharacterList.First(c => c.Id != 101);
+		model.ChangeCurrentCharacterTo(other);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback capture = (text, stack, type) => errors.Add(text);
+		Application.logMessageReceived += capture;
+		Engine.Run(2000, Settled(() => SuperNovaModelManager.Instance.Get<GamerCharacterStorage>().GetCharacter(101) != null), 2);
+		Application.logMessageReceived -= capture;
+
+		// The stored commander's entry takes its stored copy; the one on screen stays as it was.
+		Assert.DoesNotContain(errors, e => e.Contains("NullReferenceException"));
+		Assert.NotSame(before, model.CharacterList.Single(c => c.Id == 101));
+		Assert.Same(other, model.CurrentCharacter);
+	}
+
+	[Fact]
 	public void StoringIsRefusedWhileTheRosterHasFreeSlots()
 	{
 		// Four commanders in the five slots.
