@@ -194,9 +194,9 @@ namespace UnityEngine
 		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return time; } }
+		public static float unscaledTime { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
+		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
@@ -207,6 +207,8 @@ namespace UnityEngine
 		internal static void BeginFrame(float dt)
 		{
 			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
@@ -214,8 +216,10 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			time = 0f;
+			unscaledTime = 0f;
 			frameCount = 0;
 			deltaTime = 0f;
+			unscaledDeltaTime = 0f;
 		}
 	}
 
