@@ -47,7 +47,7 @@ public class StageEvent
 		/// Holds a character's stats before or after the stage, so level-up display can compare
 		/// them.
 		/// </summary>
-		public class StageCharaResultacterStats {
+		public class StageCharacterResultStats {
 			[JsonProperty("level")]			public int										Level;
 			[JsonProperty("level_limit")]	public int										LevelLimit;
 			[JsonProperty("xp")]			public int										Xp;
@@ -59,8 +59,8 @@ public class StageEvent
 
 		public class UnitCharResult {
 			[JsonProperty("id")]			public int										Id;
-			[JsonProperty("before")]		public StageCharaResultacterStats				Before;
-			[JsonProperty("after")]			public StageCharaResultacterStats				After;
+			[JsonProperty("before")]		public StageCharacterResultStats				Before;
+			[JsonProperty("after")]			public StageCharacterResultStats				After;
 			[JsonProperty("is_levelup")]	public bool isLevelUp;
 		}
 
