@@ -37,17 +37,17 @@ public class TournamentMatchParams
 	public int OpponentGuildIconId { get; private set; }
 
 	/// <summary>
-	/// Despite the name, this is start minus now, so it is positive before the match starts.
+	/// Start minus now, so it is positive before the match starts.
 	/// </summary>
-	public TimeSpan TimeSinceStart => StartDateTime - ServerTime.CurrentServerTime.ToUniversalTime();
+	public TimeSpan TimeTillStart => StartDateTime - ServerTime.CurrentServerTime.ToUniversalTime();
 
 	/// <summary>
 	/// Now minus end: negative until EndDateTime passes.
 	/// </summary>
-	public TimeSpan TimeTillEnd => ServerTime.CurrentServerTime.ToUniversalTime() - EndDateTime;
+	public TimeSpan TimeSinceEnd => ServerTime.CurrentServerTime.ToUniversalTime() - EndDateTime;
 
 	public override string ToString()
 	{
-		return $"[TournamentMatchParams: DataModelTournamentId={DataModelTournamentId}, MatchId={MatchId}, ZoneId={ZoneId}, OpponentId={OpponentId}, StartDateTime={StartDateTime}, EndDateTime={EndDateTime}, OpponentName={OpponentName}, OpponentGuildName={OpponentGuildName}, OpponentGuildIconId={OpponentGuildIconId}, TimeSinceStart={TimeSinceStart}, TimeTillEnd={TimeTillEnd}]";
+		return $"[TournamentMatchParams: DataModelTournamentId={DataModelTournamentId}, MatchId={MatchId}, ZoneId={ZoneId}, OpponentId={OpponentId}, StartDateTime={StartDateTime}, EndDateTime={EndDateTime}, OpponentName={OpponentName}, OpponentGuildName={OpponentGuildName}, OpponentGuildIconId={OpponentGuildIconId}, TimeSinceStart={TimeTillStart}, TimeTillEnd={TimeSinceEnd}]";
 	}
 }
