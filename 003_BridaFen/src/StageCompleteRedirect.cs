@@ -21,9 +21,9 @@ public static class StageCompleteRedirect
         var charIds = new List<int>();
         GamerProgress gamerProgress = SuperNovaModelManager.Instance.Get<GamerProgress>();
         string stageToId = stageId.ToString();
-        // Despite the name, this is true when the stage was not yet marked Cleared before this
-        // completion, so it flags a first clear.
-        bool isCleared = gamerProgress.GetStageStatusType(stageToId) != GamerProgress.StatusType.Cleared;
+        // True when the stage was not yet marked Cleared before this completion, so it flags a
+        // first clear.
+        bool isFirstClear = gamerProgress.GetStageStatusType(stageToId) != GamerProgress.StatusType.Cleared;
 
         EventStatus eventStatus = SuperNovaModelManager.Instance.Get<EventStatus>();
         if (eventStatus != null && eventStatus.IsEventStage(stageId))
@@ -55,7 +55,7 @@ public static class StageCompleteRedirect
             if (evt != null)
             {
                 var deadCharIds = charIds.FindAll(c => evt.IsCharacterDead(c));
-                Reporting.ReportPermanenceStageEnd(evt.Id, stageId, deadCharIds.ToArray(), isCleared);
+                Reporting.ReportPermanenceStageEnd(evt.Id, stageId, deadCharIds.ToArray(), isFirstClear);
             }
 
             // The strengthen popup takes priority over the persuade scene; when it is requested,
