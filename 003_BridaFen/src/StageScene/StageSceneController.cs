@@ -383,7 +383,7 @@ namespace StageScene
 					StartCoroutine(RetreatStage());
 				};
 
-				Action OnConfirmContinukt = delegate() {
+				Action OnConfirmContinue = delegate() {
 					bool hasEnoughCurrency = balance.Balance >= balanceRequired;
 					StartCoroutine(ContinueStage(hasEnoughCurrency));
 				};
@@ -397,7 +397,7 @@ namespace StageScene
 					"Continue?",
 					PrefabInstantiation,
 					"No", OnCancelOrRetreat,
-					"Yes", OnConfirmContinukt);
+					"Yes", OnConfirmContinue);
 
 				PopupManager.Show(popupDM);
 			});
