@@ -18,16 +18,16 @@ public class WebViewPopupController : PopupController<WebViewPopupModel>
 		// Each margin is a fraction of the screen size read from server key-value settings. A
 		// missing or unparsable value falls back to the default, so the top margin defaults to 10%
 		// of the height.
-		float num = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_top"), out result)) ? 0.1f : result);
-		float num2 = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_bottom"), out result)) ? 0.085f : result);
-		float num3 = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_left"), out result)) ? 0.125f : result);
-		float num4 = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_right"), out result)) ? 0.125f : result);
+		float topMargin = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_top"), out result)) ? 0.1f : result);
+		float bottomMargin = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_bottom"), out result)) ? 0.085f : result);
+		float leftMargin = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_left"), out result)) ? 0.125f : result);
+		float rightMargin = ((!float.TryParse(ThriftMasterData.KeyValue.GetValue("webview_margin_right"), out result)) ? 0.125f : result);
 		// FloorToInt truncates to whole pixels. For example, a 1920 px height times 0.1 gives a
 		// top inset of 192.
-		_webView.insets.top = Mathf.FloorToInt((float)UniWebViewHelper.screenHeight * num);
-		_webView.insets.bottom = Mathf.FloorToInt((float)UniWebViewHelper.screenHeight * num2);
-		_webView.insets.left = Mathf.FloorToInt((float)UniWebViewHelper.screenWidth * num3);
-		_webView.insets.right = Mathf.FloorToInt((float)UniWebViewHelper.screenWidth * num4);
+		_webView.insets.top = Mathf.FloorToInt((float)UniWebViewHelper.screenHeight * topMargin);
+		_webView.insets.bottom = Mathf.FloorToInt((float)UniWebViewHelper.screenHeight * bottomMargin);
+		_webView.insets.left = Mathf.FloorToInt((float)UniWebViewHelper.screenWidth * leftMargin);
+		_webView.insets.right = Mathf.FloorToInt((float)UniWebViewHelper.screenWidth * rightMargin);
 		// These handlers are added every time the model changes and removed once in Close. A
 		// second model change before Close would add them twice.
 		_webView.OnReceivedMessage += OnReceivedMessage;
