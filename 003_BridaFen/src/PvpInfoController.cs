@@ -83,12 +83,12 @@ public class PvpInfoController : MonoBehaviour
 		string pointsStr = string.Empty;
 		if (rankProgressForText != null)
 		{
-			string text = model.RankingTitle;
-			string text2 = string.Empty;
+			string rankingTitle = model.RankingTitle;
+			string progressText = string.Empty;
 			// At or above the max, this shows "MAX" instead of a fraction. For example, 120 of 100
 			// shows "MAX".
-			text2 = ((rankProgressForText.Current >= rankProgressForText.Max) ? "MAX" : (rankProgressForText.Current + "/" + rankProgressForText.Max));
-			pointsStr = text + " " + text2;
+			progressText = ((rankProgressForText.Current >= rankProgressForText.Max) ? "MAX" : (rankProgressForText.Current + "/" + rankProgressForText.Max));
+			pointsStr = rankingTitle + " " + progressText;
 		}
 		epExtraInfo.gameObject.SetActive(model.ShowEp);
 		lpExtraInfo.gameObject.SetActive(!model.ShowEp && !model.IsTournament);
@@ -124,15 +124,15 @@ public class PvpInfoController : MonoBehaviour
 		{
 			// Slot order is 1-based, so order 1 shows the first reward item. Slots beyond the
 			// list, or with order 0 or less, are hidden.
-			int num = rewardSlot.order - 1;
-			if (num >= 0 && num < rewardItemList.Count)
+			int itemIndex = rewardSlot.order - 1;
+			if (itemIndex >= 0 && itemIndex < rewardItemList.Count)
 			{
-				GamerReward.RewardItem rewardItem = rewardItemList[num];
+				GamerReward.RewardItem rewardItem = rewardItemList[itemIndex];
 				rewardSlot.gameObject.SetActive(true);
 				rewardSlot.Init((Const.ProductType)rewardItem.Type, rewardItem.Id, rewardItem.Quantity);
-				bool flag = model.CurrentEvent != null && model.CurrentEvent.ShouldShowEp;
+				bool isClickable = model.CurrentEvent != null && model.CurrentEvent.ShouldShowEp;
 				// Reward slots are clickable only when the current event shows EP.
-				rewardSlot.gameObject.GetComponent<BBButton>().enabled = flag;
+				rewardSlot.gameObject.GetComponent<BBButton>().enabled = isClickable;
 			}
 			else
 			{
