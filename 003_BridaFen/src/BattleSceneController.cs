@@ -207,8 +207,8 @@ public class BattleSceneController : SceneController<BattleSceneModel>
 	/// </summary>
 	public void OnTimescaleButton()
 	{
-		bool flag = Time.timeScale == 1f;
-		if (flag)
+		bool isNormalSpeed = Time.timeScale == 1f;
+		if (isNormalSpeed)
 		{
 			Time.timeScale = ThriftMasterData.KeyValue.GetFloatValue("battle_alternative_timescale", DEFAULT_ALTERNATIVE_TIMESCALE);
 			this.SetTimeScaleIcon();
