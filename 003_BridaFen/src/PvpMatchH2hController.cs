@@ -122,10 +122,10 @@ public class PvpMatchH2hController : MonoBehaviour
 
 	private void SetFightButtonsInteractable(bool interactable)
 	{
-		bool flag = model.squadModel.CanCooldown();
+		bool canCooldown = model.squadModel.CanCooldown();
 		fightButton1.SetInteractable(interactable);
 		// The second button also needs squadModel.CanCooldown to be true, while the first one
 		// ignores it.
-		fightButton2.SetInteractable(interactable && flag);
+		fightButton2.SetInteractable(interactable && canCooldown);
 	}
 }
