@@ -33,12 +33,12 @@ public class SpineAnimationQueue : MonoBehaviour
 
 	public float GetAnimationQueueDuration()
 	{
-		float num = 0f;
+		float duration = 0f;
 		foreach (Spine.Animation animation in this.spineAnimations)
 		{
-			num += animation.Duration;
+			duration += animation.Duration;
 		}
-		return num;
+		return duration;
 	}
 
 	/// <summary>
