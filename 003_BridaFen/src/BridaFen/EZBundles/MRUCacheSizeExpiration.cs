@@ -16,14 +16,13 @@ namespace BridaFen.EZBundles {
 		public override void ExpireItems () {
 			MRUCache<T>.CacheEntry<T>[] array = this.cacheEntries.Values.ToArray ();
 			Array.Sort<MRUCache<T>.CacheEntry<T>> (array);
-			long num = 0L;
-			MRUCache<T>.CacheEntry<T>[] array2 = array;
-			for (int i = 0; i < array2.Length; i++) {
-				MRUCache<T>.CacheEntry<T> cacheEntry = array2[i];
+			long totalSize = 0L;
+			for (int i = 0; i < array.Length; i++) {
+				MRUCache<T>.CacheEntry<T> cacheEntry = array[i];
 				// Newest entries are kept while the total stays below maxSize, e.g. limit 10 and
 				// sizes 4, 4, 4 keep two and drop the third; a later smaller entry can still fit.
-				if (num + cacheEntry.Size < this.maxSize) {
-					num += cacheEntry.Size;
+				if (totalSize + cacheEntry.Size < this.maxSize) {
+					totalSize += cacheEntry.Size;
 				} else {
 					this.ExpireItem (cacheEntry.Path);
 				}
