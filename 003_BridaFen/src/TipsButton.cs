@@ -191,16 +191,16 @@ public class TipsButton : MonoBehaviour
 
 	/// <summary>
 	/// Expects a JSON array whose every element is a string. Elements that are not strings make the
-	/// cast throw, and JSON null content makes array.Length throw.
+	/// cast throw, and JSON null content makes items.Length throw.
 	/// </summary>
 	private string[] ParseStringArray(string str)
 	{
-		object[] array = JsonConvert.DeserializeObject<object[]>(str);
-		string[] array2 = new string[array.Length];
-		for (int i = 0; i < array2.Length; i++)
+		object[] items = JsonConvert.DeserializeObject<object[]>(str);
+		string[] strings = new string[items.Length];
+		for (int i = 0; i < strings.Length; i++)
 		{
-			array2[i] = (string)array[i];
+			strings[i] = (string)items[i];
 		}
-		return array2;
+		return strings;
 	}
 }
