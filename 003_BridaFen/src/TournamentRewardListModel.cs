@@ -42,8 +42,8 @@ public class TournamentRewardListModel
 		foreach (ThriftMasterData.TournamentRound round in Rounds)
 		{
 			List<ThriftMasterData.TournamentReward> rewardsForRound = ThriftMasterData.TournamentReward.GetRewardsForRound(round.Id);
-			List<TournamentRewardItem> list = new List<TournamentRewardItem>();
-			List<TournamentRewardItem> list2 = new List<TournamentRewardItem>();
+			List<TournamentRewardItem> roundRewards = new List<TournamentRewardItem>();
+			List<TournamentRewardItem> roundFeaturedRewards = new List<TournamentRewardItem>();
 			foreach (ThriftMasterData.TournamentReward item in rewardsForRound)
 			{
 				GamerReward gamerReward = new GamerReward(item.RewardId);
@@ -51,7 +51,7 @@ public class TournamentRewardListModel
 				{
 					foreach (GamerReward.RewardItem rewardItem in gamerReward.GetRewardItemList())
 					{
-						list.Add(new TournamentRewardItem
+						roundRewards.Add(new TournamentRewardItem
 						{
 							rewardItem = rewardItem,
 							tournamentReward = item
@@ -62,14 +62,14 @@ public class TournamentRewardListModel
 				List<GamerReward.RewardItem> rewardItemList = gamerReward.GetRewardItemList();
 				if (rewardItemList.Count > 0)
 				{
-					list2.Add(new TournamentRewardItem
+					roundFeaturedRewards.Add(new TournamentRewardItem
 					{
 						rewardItem = rewardItemList[0],
 						tournamentReward = item
 					});
 					for (int i = 1; i < rewardItemList.Count; i++)
 					{
-						list.Add(new TournamentRewardItem
+						roundRewards.Add(new TournamentRewardItem
 						{
 							rewardItem = rewardItemList[i],
 							tournamentReward = item
@@ -77,8 +77,8 @@ public class TournamentRewardListModel
 					}
 				}
 			}
-			Rewards[round.Id] = list;
-			FeaturedRewards[round.Id] = list2;
+			Rewards[round.Id] = roundRewards;
+			FeaturedRewards[round.Id] = roundFeaturedRewards;
 		}
 	}
 }
