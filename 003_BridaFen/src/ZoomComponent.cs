@@ -50,8 +50,8 @@ public class ZoomComponent : MonoBehaviour
 	{
 		if (!this.zoomLocked)
 		{
-			float num = delta * sensitivity;
-			float size = Mathf.Clamp(this.referenceSize + num, this.cameraMinSize, this.cameraMaxSize);
+			float sizeChange = delta * sensitivity;
+			float size = Mathf.Clamp(this.referenceSize + sizeChange, this.cameraMinSize, this.cameraMaxSize);
 			this.targetCamera.orthographicSize = size;
 		}
 	}
