@@ -748,11 +748,11 @@ public static class SceneRouter {
         // match id always maps to the same background on every client. For example, "00ff" is 255,
         // and with 10 backgrounds that picks index 5.
         string hexId = matchMd5.Substring(matchMd5.Length - 4);
-        int num = int.Parse(hexId, System.Globalization.NumberStyles.HexNumber);
+        int hashValue = int.Parse(hexId, System.Globalization.NumberStyles.HexNumber);
 
         var allBackgrounds = BBUtils.GetAllBattleBackgroundIds();
         // An empty background list would make this modulo throw a division by zero.
-        int index = num % allBackgrounds.Count;
+        int index = hashValue % allBackgrounds.Count;
 
         pvpSceneModel.backgroundId = allBackgrounds[index].ToString();
 
