@@ -17,8 +17,8 @@ namespace BridaFen.MVP
         private UIStack<StackItem> stack = new UIStack<StackItem>();
         private readonly List<Func<IEnumerator>> preTransitionHooks = new List<Func<IEnumerator>>();
         private readonly List<Func<IEnumerator>> postTransitionHooks = new List<Func<IEnumerator>>();
-        private readonly List<Func<IEnumerator>> tpreTransitionHooks = new List<Func<IEnumerator>>();
-        private readonly List<Func<IEnumerator>> tpostTransitionHooks = new List<Func<IEnumerator>>();
+        private readonly List<Func<IEnumerator>> oneShotPreTransitionHooks = new List<Func<IEnumerator>>();
+        private readonly List<Func<IEnumerator>> oneShotPostTransitionHooks = new List<Func<IEnumerator>>();
 
         /// <summary>
         /// Raised with the pushed item's name when a modal item is pushed.
@@ -190,12 +190,12 @@ namespace BridaFen.MVP
 
         public void AddPreTransitionHook(Func<IEnumerator> hook, bool permanent = false)
         {
-            (permanent ? preTransitionHooks : tpreTransitionHooks).Add(hook);
+            (permanent ? preTransitionHooks : oneShotPreTransitionHooks).Add(hook);
         }
 
         public void AddPostTransitionHook(Func<IEnumerator> hook, bool permanent = false)
         {
-            (permanent ? postTransitionHooks : tpostTransitionHooks).Add(hook);
+            (permanent ? postTransitionHooks : oneShotPostTransitionHooks).Add(hook);
         }
 
         private void EnqueueAll(IEnumerable<IEnumerator> steps)
@@ -273,12 +273,12 @@ namespace BridaFen.MVP
         /// </summary>
         private IEnumerable<IEnumerator> PreTransitionHooks
         {
-            get { return TakeHooks(preTransitionHooks, tpreTransitionHooks); }
+            get { return TakeHooks(preTransitionHooks, oneShotPreTransitionHooks); }
         }
 
         private IEnumerable<IEnumerator> PostTransitionHooks
         {
-            get { return TakeHooks(postTransitionHooks, tpostTransitionHooks); }
+            get { return TakeHooks(postTransitionHooks, oneShotPostTransitionHooks); }
         }
 
         private static List<IEnumerator> TakeHooks(List<Func<IEnumerator>> permanent, List<Func<IEnumerator>> temporary)
