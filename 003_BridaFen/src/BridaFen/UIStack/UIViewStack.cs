@@ -25,8 +25,8 @@ namespace BridaFen.UIStack
         /// </summary>
         private readonly List<Func<IEnumerator>> preTransitionHooks = new List<Func<IEnumerator>>();
         private readonly List<Func<IEnumerator>> postTransitionHooks = new List<Func<IEnumerator>>();
-        private readonly List<Func<IEnumerator>> tpreTransitionHooks = new List<Func<IEnumerator>>();
-        private readonly List<Func<IEnumerator>> tpostTransitionHooks = new List<Func<IEnumerator>>();
+        private readonly List<Func<IEnumerator>> oneShotPreTransitionHooks = new List<Func<IEnumerator>>();
+        private readonly List<Func<IEnumerator>> oneShotPostTransitionHooks = new List<Func<IEnumerator>>();
         public event Action OnPushModal;
         public event Action OnPopModal;
         public UIViewController Peek()
@@ -253,7 +253,7 @@ namespace BridaFen.UIStack
             if (permanent) {
                 preTransitionHooks.Add(hook);
             } else {
-                tpreTransitionHooks.Add(hook);
+                oneShotPreTransitionHooks.Add(hook);
             }
         }
 
@@ -262,7 +262,7 @@ namespace BridaFen.UIStack
             if (permanent) {
                 postTransitionHooks.Add(hook);
             } else {
-                tpostTransitionHooks.Add(hook);
+                oneShotPostTransitionHooks.Add(hook);
             }
         }
 
@@ -318,10 +318,10 @@ namespace BridaFen.UIStack
         {
             get
             {
-                foreach (IEnumerator hook in BuildHooks(preTransitionHooks, tpreTransitionHooks)) {
+                foreach (IEnumerator hook in BuildHooks(preTransitionHooks, oneShotPreTransitionHooks)) {
                     yield return hook;
                 }
-                tpreTransitionHooks.Clear();
+                oneShotPreTransitionHooks.Clear();
             }
         }
 
@@ -329,10 +329,10 @@ namespace BridaFen.UIStack
         {
             get
             {
-                foreach (IEnumerator hook in BuildHooks(postTransitionHooks, tpostTransitionHooks)) {
+                foreach (IEnumerator hook in BuildHooks(postTransitionHooks, oneShotPostTransitionHooks)) {
                     yield return hook;
                 }
-                tpostTransitionHooks.Clear();
+                oneShotPostTransitionHooks.Clear();
             }
         }
 
