@@ -45,7 +45,7 @@ public class RaidBossListSceneModel
                 response.Result.raidBossChestId = FindRaidBossChestId(rbInstances);
                 cb(response.Result);
             }
-            else if( response.ErrorCode == 1003005 )
+            else if( response.ErrorCode == (int)ErrorCode.RaidBossNotAvailable )
             {
                 SceneRouter.ShowRaidBossEventEndPopup();  
             }
@@ -107,7 +107,7 @@ public class RaidBossListSceneModel
                     response.Result.raidBossChestId = FindRaidBossChestId(rbInstances);
                     cb(response.Result);
                 }
-                else if( response.ErrorCode == 1003005 )
+                else if( response.ErrorCode == (int)ErrorCode.RaidBossNotAvailable )
                 {
                     SceneRouter.ShowRaidBossEventEndPopup();  
                 }

@@ -152,7 +152,7 @@ public class RaidBossPreBattleModel
 				cb(response.Result);
 			}
 			// Request failed, check for EVENT_ALREADY_ENDED error
-			else if (response.ErrorCode == 1003005)
+			else if (response.ErrorCode == (int)ErrorCode.RaidBossNotAvailable)
 			{
 				SceneRouter.ShowRaidBossEventEndPopup();
 			}

@@ -411,7 +411,7 @@ public class RaidBossPreBattleSceneController : SceneController<RaidBossPreBattl
 					start(response);
 				}
 				// Request failed, check for EVENT_ALREADY_ENDED error
-				else if (response.ErrorCode == 1003005)
+				else if (response.ErrorCode == (int)ErrorCode.RaidBossNotAvailable)
 				{
 					SceneRouter.ShowRaidBossEventEndPopup();
 				}

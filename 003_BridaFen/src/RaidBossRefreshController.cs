@@ -48,7 +48,7 @@ public class RaidBossRefreshController : MonoBehaviour
         Singleton<BBRequest>.Instance.Get<SupernovaResponseData<RaidBossListResponse>>("/raidboss/list", delegate (SupernovaResponseData<RaidBossListResponse> response) {
           // Only error 1003005 ends the loop and shows the event-end popup; other failures keep
           // polling.
-          stop = !response.Success && response.ErrorCode == 1003005;
+          stop = !response.Success && response.ErrorCode == (int)ErrorCode.RaidBossNotAvailable;
           isRefreshing = false;
         }, false);
         while(isRefreshing) {
