@@ -51,7 +51,7 @@ public class RaidBossRewardListItemController : MonoBehaviour
   void LoadThumbnail(GamerReward.RewardItem reward) {
     // Id -10 takes its thumbnail from the EP reward image category instead of the reward's own
     // product type.
-    if (reward.Id == -10) {
+    if (reward.Id == ThriftMasterData.RaidBoss.epRewardId) {
       itemThumbnail.LoadThumbnail(Const.ImageCategory.EpReward, Const.ProductType.Item, reward.Id, Const.CharacterAssetType.Face);  
     } else {
       itemThumbnail.LoadThumbnail((Const.ProductType) reward.Type, reward.Id, Const.CharacterAssetType.Face);

@@ -29,7 +29,7 @@ namespace ThriftMasterData
         {
             reward = new GamerReward.RewardItem
             {
-                Id = -10,
+                Id = RaidBoss.epRewardId,
                 Quantity = ep,
                 Name = BBLocalization.Get("ui_event_points", null)
             };
@@ -79,7 +79,7 @@ namespace ThriftMasterData
                 return RaidBossGamerRewardSortLevel.Item;
             }
 
-            if (reward.Id == -10)
+            if (reward.Id == RaidBoss.epRewardId)
             {
                 return RaidBossGamerRewardSortLevel.Ep;
             }
