@@ -32,9 +32,8 @@ public class GuildCell : MonoBehaviour {
 		_onClick = onClick;
 		_name.text = _guild.DisplayName;
 		_description.text = _guild.DisplayDescription;
-		// The capacity of 50 is written inline here and in both detail controllers, so a size
-		// change has to touch all three.
-		_memberCount.text = string.Format("{0}/{1}", _guild.MemberCount, 50);
+		// The capacity shown is Const.MaxGuildMembers, as in the guild detail screens.
+		_memberCount.text = string.Format("{0}/{1}", _guild.MemberCount, Const.MaxGuildMembers);
 		_iconProxy.ChangeAsset(AssetPath.GetGuildIconAssetPath(_guild.Icon));
 		_amberCount.text = _guild.GiftCount.ToString();
 	}

@@ -108,7 +108,7 @@ public class GuildDetailsController : GuildBaseDetailController {
 		base.Load(detail);
 		if (_detail != null && _detail.Guild != null && _detail.Members != null) {
 			// Counts only members whose state is HasGuild; pending requests are not counted.
-			_memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, 50);
+			_memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, Const.MaxGuildMembers);
 			// Open guilds show Join; locked guilds show either Request or "request sent", never
 			// both, because the two conditions differ on the guild id.
 			_joinButton.SetActive(!_detail.Guild.Locked);

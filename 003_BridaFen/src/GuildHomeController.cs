@@ -371,7 +371,7 @@ public class GuildHomeController : GuildBaseDetailController {
 		_infoTabOff.SetActive(tab != Tab.Info);
 
 		_editButton.SetActive(_model.GamerGuild.CanEdit);
-		_memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, 50);
+		_memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, Const.MaxGuildMembers);
 
 		_humhubButton.SetActive(ThriftMasterData.AvailableFeature.IsFeatureAvailable(Const.AvailableFeatures.Humhub));
 	}

@@ -52,7 +52,7 @@ public class GuildVisitController : GuildBaseDetailController {
 
         if (_detail != null && _detail.Members != null) {
             // Member count is shown against a fixed capacity of 50, as in 12/50.
-            _memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, 50);
+            _memberCount.text = string.Format("{0}/{1}", _detail.Members.Count, Const.MaxGuildMembers);
         }
 
         // The attack searches this guild with the player's UGS squad, at the search cost of the
