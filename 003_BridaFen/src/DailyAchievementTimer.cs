@@ -30,7 +30,7 @@ public class DailyAchievementTimer : MonoBehaviour {
     /// </summary>
     private void UpdateTimer(Gamer gamer) {
         if (gamer != null && !gamer.IsDailyAchievementExpired) {
-            _timer.StartTimer(gamer.DailyAchievementStartAt + 86400L);
+            _timer.StartTimer(gamer.DailyAchievementStartAt + Const.DayInSeconds);
         } else {
             HandleTimerExpired();
         }

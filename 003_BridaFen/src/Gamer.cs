@@ -390,7 +390,7 @@ public partial class Gamer
   /// <summary>True once a day has passed on the server clock since DailyAchievementStartAt.</summary>
   [JsonIgnore]
   public bool IsDailyAchievementExpired {
-    get { return BridaFen.Supernova.Client.ServerTime.CurrentServerUnixTime >= DailyAchievementStartAt + 86400L; }
+    get { return BridaFen.Supernova.Client.ServerTime.CurrentServerUnixTime >= DailyAchievementStartAt + Const.DayInSeconds; }
   }
 
   [JsonProperty("shopItemPurchases")]
