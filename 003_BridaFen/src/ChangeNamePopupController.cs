@@ -49,7 +49,7 @@ public class ChangeNamePopupController : PopupController<ChangeNamePopupModel>
     /// not rejected here.
     /// </summary>
     private bool ValidateInput(string inputString) {
-        return inputString.Length>= 4 && inputString.Length <= 9;
+        return inputString.Length>= Const.MinNickNameLength && inputString.Length <= 9;
     }
 
     /// <summary>

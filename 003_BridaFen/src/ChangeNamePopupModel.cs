@@ -36,7 +36,7 @@ public class ChangeNamePopupModel : SimpleInputPopupModel {
 	}
 
 	public override bool ValidateInput(string inputString) {
-		return inputString.Length >= 4 && inputString.Length <= CharacterLimit;
+		return inputString.Length >= Const.MinNickNameLength && inputString.Length <= CharacterLimit;
 	}
 
 	public override void SubmitInput(string input) {
