@@ -101,7 +101,7 @@ public class EquipmentConvertMaterialSlot : EquipmentSlotInitializer
     private void SetLaserBeamActive(bool active)
     {
         // Rarity 1 to 4 shows the normal beam and 5 or more the rare one; only one is ever active.
-        _laserBeam.SetActive(active && _currentRarity > 0 && _currentRarity < 5);
-        _rareLaserBeam.SetActive(active && _currentRarity >= 5);
+        _laserBeam.SetActive(active && _currentRarity > 0 && _currentRarity < Const.RareConvertRarity);
+        _rareLaserBeam.SetActive(active && _currentRarity >= Const.RareConvertRarity);
     }
 }

@@ -195,7 +195,7 @@ public class EquipmentConvertResultController : MonoBehaviour
         _cost.text = cost <= 0 ? string.Empty : cost.ToString();
         // Multi-convert runs up to 10 tries, so its shown cost is ten single costs, e.g. 300
         // becomes 3000.
-        _multiCost.text = cost <= 0 ? string.Empty : (10 * cost).ToString();
+        _multiCost.text = cost <= 0 ? string.Empty : (Const.MaxMultiConverts * cost).ToString();
         bool hasMaterial = convertModel.GetMaterialCount() > 0;
         _glow.SetActive(hasMaterial && !rareCraft);
         _rareGlow.SetActive(hasMaterial && rareCraft);

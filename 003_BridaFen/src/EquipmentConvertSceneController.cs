@@ -235,7 +235,7 @@ public class EquipmentConvertSceneController : EquipmentSelectionSceneController
 
     public void OnMultiConvertClick()
     {
-        OnConvertClick(10);
+        OnConvertClick(Const.MaxMultiConverts);
     }
 
     private void OnConvertClick(int tries)
