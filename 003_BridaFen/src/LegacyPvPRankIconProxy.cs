@@ -94,6 +94,6 @@ public class LegacyPvPRankIconProxy : InstanceProxy<GameObject>
     /// </summary>
     public static int GetStarCount(ThriftMasterData.PvpLeague league)
     {
-        return (league.Id - 1) % 5 + 1;
+        return (league.Id - 1) % ThriftMasterData.PvpLeague.LeaguesPerTier + 1;
     }
 }

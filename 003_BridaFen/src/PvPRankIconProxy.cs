@@ -100,6 +100,6 @@ public class PvPRankIconProxy : InstanceProxy<GameObject> {
     /// </summary>
     public static int GetStarCount(ThriftMasterData.PvpLeague league)
 	{
-		return ((league.Id - 1) % 5) + 1;
+		return ((league.Id - 1) % ThriftMasterData.PvpLeague.LeaguesPerTier) + 1;
 	}
 }

@@ -383,7 +383,7 @@ namespace ThriftMasterData
     /// 23 leagues also give 4.
     /// </summary>
     public int PvpTierCount {
-      get { return PvpLeague.Count / 5; }
+      get { return PvpLeague.Count / ThriftMasterData.PvpLeague.LeaguesPerTier; }
     }
 
     /// <summary>
