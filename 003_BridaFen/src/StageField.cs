@@ -293,11 +293,11 @@ public class StageField : MonoBehaviour
         // Columns 6 to 9 form a second grid, shifted half a cell right and half a cell down.
         // Example: "A6" maps back to col 0 with x = -5.5 + 1.375 = -4.125 and y = 16.65 - 0.925 =
         // 15.725, which scale to (-3.09375, 11.79375).
-        if (col >= 5)
+        if (col >= GridCountX)
         {
             addX = GridWidth / 2.0f;
             addY = GridHeight / 2.0f;
-            col -= 5;
+            col -= GridCountX;
         }
         var x = (col - 2) * GridWidth + addX;
         var y = ((GridCountY - row) * GridHeight) - addY;
