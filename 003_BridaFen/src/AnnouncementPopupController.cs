@@ -13,7 +13,7 @@ public class AnnouncementPopupController : PopupController<AnnouncementPopupMode
 
     protected override void OnModelChanged()
     {
-        this.model = sceneModel as AnnouncementPopupModel;
+        this.model = sceneModel;
 
         // The announcement's PrefabFilepath selects the folder holding news_ab.prefab.
         string bundlePath = string.Format("Assets/AssetBundles/News/UGui/{0}/news_ab.prefab", this.model.Announcement.PrefabFilepath);

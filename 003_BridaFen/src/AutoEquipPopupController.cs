@@ -11,7 +11,7 @@ public class AutoEquipPopupController : PopupController<AutoEquipPopupModel>
 
 	protected override void OnModelChanged()
 	{
-		model = sceneModel as AutoEquipPopupModel;
+		model = sceneModel;
 	}
 
 	/// <summary>A stat's button: its Const.Stats value.</summary>

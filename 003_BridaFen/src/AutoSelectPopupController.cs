@@ -8,7 +8,7 @@ public class AutoSelectPopupController : PopupController<AutoSelectPopupModel>
 	
 	protected override void OnModelChanged ()
 	{
-		model = sceneModel as AutoSelectPopupModel;
+		model = sceneModel;
 	}
 
 	/// <summary>

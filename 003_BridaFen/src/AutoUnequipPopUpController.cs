@@ -10,7 +10,7 @@ public class AutoUnequipPopUpController : PopupController<AutoSelectPopupModel>
 	
 	protected override void OnModelChanged ()
 	{
-		model = sceneModel as AutoSelectPopupModel;
+		model = sceneModel;
 	}
 	
 	/// <summary>

@@ -35,7 +35,7 @@ public class BundleDetailPopupController : PopupController<BundleDetailPopupMode
 
 	protected override void OnModelChanged()
 	{
-		model = (BundleDetailPopupModel)sceneModel;
+		model = sceneModel;
 		priceText.text = model.item.displayPrice;
 		amountText.text = string.Format("x {0}", model.item.value);
 		titleText.text = model.item.detail;

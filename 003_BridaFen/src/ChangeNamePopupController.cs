@@ -23,7 +23,7 @@ public class ChangeNamePopupController : PopupController<ChangeNamePopupModel>
     /// input is invalid and clears once it is valid.
     /// </summary>
     protected override void OnModelChanged() {
-        model = sceneModel as ChangeNamePopupModel;
+        model = sceneModel;
         submitButton.interactable = false;
         if (model != null) {
             model.SubscribeOnNameChange(OnRequestNameChange);

@@ -9,10 +9,9 @@ public class CommanderPopupController : BridaFen.MVP.PopupController<CommanderPo
 	
 	protected override void OnModelChanged()
 	{
-		var model = sceneModel as CommanderPopupModel;
+		var model = sceneModel;
 
-		// This assumes the model is a CommanderPopupModel, because the cast result is used without
-		// a null check.
+		// The model is used without a null check.
 		commanderInitializer.Initialize(model.CharacterStats, model.SquadLabelText);
 
 		title.text   = model.Title;
@@ -26,7 +25,7 @@ public class CommanderPopupController : BridaFen.MVP.PopupController<CommanderPo
 
 	public void OnRightButton()
 	{
-		var model = sceneModel as CommanderPopupModel;		
+		var model = sceneModel;		
 		// The popup is closed before the assign callback runs, so any popup the callback opens is
 		// not the one closed here.
 		Close();

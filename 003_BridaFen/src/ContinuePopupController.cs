@@ -12,7 +12,7 @@ public class ContinuePopupController : PopupController<ContinuePopupModel>
 
 	protected override void OnModelChanged()
 	{
-		model = (ContinuePopupModel)sceneModel;
+		model = sceneModel;
 		balanceText.text = model.Balance.ToString();
 		// The colon is appended only to the balance label; the cost label is shown without it.
 		balanceCurrency.text = GetCurrencyText(model.Balance) + ":";

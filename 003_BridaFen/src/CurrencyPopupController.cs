@@ -49,7 +49,7 @@ public class CurrencyPopupController : PopupController<CurrencyPopupModel>
 
 	protected override void OnModelChanged()
 	{
-		model = (CurrencyPopupModel)sceneModel;
+		model = sceneModel;
 		// Tab changes on the model call UpdateTabs, so the tab buttons only need to set model.Tab.
 		model.RegisterSubscriber(UpdateTabs);
 		onClose = model.OnPurchaseCancel;

@@ -62,7 +62,7 @@ public class DialogCutinPopupSceneController : PopupController<DialogCutinPopupD
 
     protected override void OnModelChanged()
     {
-        model = sceneModel as DialogCutinPopupDataModel;
+        model = sceneModel;
         model.RegisterOnProceedSubscriber(ProcessCutin);
 
         for (int i = 0; i < choiceButtons.Length; i++) {

@@ -8,7 +8,7 @@ public class EnemySquadListPopupController : PopupController<EnemySquadListPopup
 
     protected override void OnModelChanged()
     {
-        EnemySquadListPopupModel model = sceneModel as EnemySquadListPopupModel;
+        EnemySquadListPopupModel model = sceneModel;
         // Entries are created in the model's order, so the sort applied there sets the order shown
         // in the list.
         foreach (EnemySquad squad in model.EnemySquads) {

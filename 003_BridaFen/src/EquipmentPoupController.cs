@@ -30,7 +30,7 @@ public class EquipmentPoupController : PopupController<EquipmentPopupModel>
 
 	protected override void OnModelChanged()
 	{
-		model = sceneModel as EquipmentPopupModel;
+		model = sceneModel;
 		title.text = model.Title;
 		leftButton.gameObject.SetActive(model.LeftAction != null);
 		rightButton.gameObject.SetActive(model.RightAction != null);

@@ -33,7 +33,7 @@ public class EventCutinPopupController : PopupController<EventCutinPopupDataMode
     /// </summary>
     protected override void OnModelChanged()
     {
-        model = sceneModel as EventCutinPopupDataModel;
+        model = sceneModel;
 
         if (model == null)
         {

@@ -22,7 +22,7 @@ public class GoldShopController : PopupController<GoldShopPopupModel>
     /// </summary>
     protected override void OnModelChanged()
     {
-        this.model = sceneModel as GoldShopPopupModel;
+        this.model = sceneModel;
         this.goldLabel.text = this.model.GoldBalance.ToString();
 
         List<ThriftMasterData.Purchase> purchases = ThriftMasterData.Purchase.GetGoldPurchases();

@@ -23,7 +23,7 @@ public class GuidancePopupController : PopupController<GuidancePopupModel>
     protected override void OnModelChanged()
     {
         // Subscribing replaces any earlier onNext, so each model drives only this controller.
-        this.model = sceneModel as GuidancePopupModel;
+        this.model = sceneModel;
         this.model.SubscribeToOnNext(SetLayout);
         // The layout has to exist before SetLayout, or the first page's template is never applied.
         LoadLayout();

@@ -38,7 +38,7 @@ public class GuildBankPopupController : PopupController<GuildBankPopupModel>
 
     protected override void OnModelChanged()
     {
-        _model = this.sceneModel as GuildBankPopupModel;
+        _model = this.sceneModel;
 
         // ProductType is stored as an int and cast, so it must match the Const.ProductType values.
         var type = (Const.ProductType)_model.Item.ProductType;

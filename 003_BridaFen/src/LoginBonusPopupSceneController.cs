@@ -13,7 +13,7 @@ public class LoginBonusPopupSceneController : PopupController<LoginBonusPopupMod
 
     protected override void OnModelChanged()
     {
-        model = sceneModel as LoginBonusPopupModel;
+        model = sceneModel;
         calendar.InitWithModel(model, OnRewardClicked);
         featuredBonusController.Init(model);
     }

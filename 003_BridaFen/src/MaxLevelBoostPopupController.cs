@@ -22,7 +22,7 @@ public class MaxLevelBoostPopupController : PopupController<MaxLevelBoostPopupMo
     /// </summary>
     protected override void OnModelChanged() {
 
-        MaxLevelBoostPopupModel model = (MaxLevelBoostPopupModel)sceneModel;
+        MaxLevelBoostPopupModel model = sceneModel;
 
         _statsInitializer.Init(model.MaterialCharacter, null);
 
@@ -47,7 +47,7 @@ public class MaxLevelBoostPopupController : PopupController<MaxLevelBoostPopupMo
     /// one still on top.
     /// </summary>
     public void OnRightButton() {
-        MaxLevelBoostPopupModel model = (MaxLevelBoostPopupModel)sceneModel;
+        MaxLevelBoostPopupModel model = sceneModel;
         Close();
         if (model.onConfirm != null) {
             model.onConfirm();

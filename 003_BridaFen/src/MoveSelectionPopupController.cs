@@ -14,7 +14,7 @@ public class MoveSelectionPopupController : PopupController<MoveSelectionPopupMo
     /// had before.
     /// </summary>
     protected override void OnModelChanged() {
-        model = (MoveSelectionPopupModel)sceneModel;
+        model = sceneModel;
         moveUnitSelected = model.MoveUnitSelected;
         
         if(model.Units != null) {

@@ -30,7 +30,7 @@ public class PermanenceItemsPopupController : PopupController<PermanenceItemsPop
 
     protected override void OnModelChanged() {
         base.OnModelChanged();
-        itemModel = (PermanenceItemsPopupModel)sceneModel;
+        itemModel = sceneModel;
         // The unequip option is shown only for an owned character that has gear equipped.
         // CharacterStats is null when the character isn't owned.
         _unequipContainer.SetActive(itemModel.CharacterStats != null && itemModel.CharacterStats.HasEquipmentEquipped);

@@ -15,7 +15,7 @@ public class PlayerSquadListPopupController : PopupController<PlayerSquadListPop
     /// not removed.
     /// </summary>
     protected override void OnModelChanged() {
-        PlayerSquadListPopupModel model = (PlayerSquadListPopupModel)sceneModel;
+        PlayerSquadListPopupModel model = sceneModel;
 
         foreach (var character in model.Characters) {
             var obj = GameObject.Instantiate(cellPrefab);

@@ -29,7 +29,7 @@ public class PvpMatchingPopupController : BridaFen.MVP.PopupController<StandardP
     /// The model may be null if the scene model is of another type.
     /// </summary>
     protected override void OnModelChanged() {
-        model = sceneModel as StandardPopupDataModel;
+        model = sceneModel;
     }
 
     void Update() {

@@ -49,7 +49,7 @@ public class PvpResultsPopupController : PopupController<PvpResultsPopupModel> {
 	protected override void OnModelChanged()
 	{
 		SoundManager.Instance.PlayMusic(SoundManager.BGM.ZoneResult);
-		model = (sceneModel as PvpResultsPopupModel);
+		model = sceneModel;
 		rankAnimation.gameObject.SetActive(false);
 		statsController.gameObject.SetActive(false);
 		progressController.gameObject.SetActive(false);

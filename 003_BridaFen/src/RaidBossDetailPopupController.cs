@@ -19,7 +19,7 @@ public class RaidBossDetailPopupController : PopupController<RaidBossDetailPopup
     /// Builds the table immediately from the model, then rebuilds it on each raid sync change.
     /// </summary>
     protected override void OnModelChanged() {
-        this.model = this.sceneModel as RaidBossDetailPopupModel;
+        this.model = this.sceneModel;
 
         this.UpdateDynamicUI(this.model.RaidBossIntance);
 

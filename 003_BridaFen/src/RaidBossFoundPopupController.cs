@@ -12,7 +12,7 @@ public class RaidBossFoundPopupController : PopupController<RaidBossFoundPopupMo
 	/// </summary>
 	protected override void OnModelChanged()
 	{
-		model = sceneModel as RaidBossFoundPopupModel;
+		model = sceneModel;
 		SoundManager.Instance.StopMusic();
 	}
 

@@ -21,7 +21,7 @@ public class RaidBossRewardsPopupController : PopupController<RaidBossRewardsPop
 
   protected override void OnModelChanged()
   {
-    model = sceneModel as RaidBossRewardsPopupModel;
+    model = sceneModel;
     animationController = GetComponent<RaidBossRewardsAnimationController>();
 
     // A boss instance takes precedence; the multiple-reward layout is used only when no instance

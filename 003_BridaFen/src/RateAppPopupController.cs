@@ -41,7 +41,7 @@ public class RateAppPopupController : PopupController<RateAppPopupModel>
 	/// </summary>
 	private void OnClose()
 	{
-		RateAppPopupModel rateAppPopupModel = (RateAppPopupModel)sceneModel;
+		RateAppPopupModel rateAppPopupModel = sceneModel;
 		if (rateAppPopupModel.onClose != null)
 		{
 			rateAppPopupModel.onClose();

@@ -18,7 +18,7 @@ public class ResearchAssignPopupController : BridaFen.MVP.PopupController<Resear
 
     protected override void OnModelChanged()
     {
-        model = sceneModel as ResearchAssignPopupModel;
+        model = sceneModel;
         statsInitializer.Initialize(model.CharacterStats);
         commanderInitializer.Initialize(model.CharacterStats, true, false, false, true, false, null, null, null);
 

@@ -18,7 +18,7 @@ public class SacrificeSoulPopupController : PopupController<SacrificeSoulPopupMo
 	/// Picks one of three panels: requirements, completed, or confirmation.
 	/// </summary>
 	protected override void OnModelChanged() {
-		model = this.sceneModel as SacrificeSoulPopupModel;
+		model = this.sceneModel;
 
 		if(model.ShowRequirements) {
 			requirement.gameObject.SetActive(true);

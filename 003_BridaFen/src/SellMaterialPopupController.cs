@@ -55,7 +55,7 @@ public class SellMaterialPopupController : PopupController<SellMaterialPopupMode
 	};
 
 	protected override void OnModelChanged() {
-		this.model = this.sceneModel as SellMaterialPopupModel;
+		this.model = this.sceneModel;
 		// The buttons only report press and release; timing and repetition come from
 		// QuantityChangeCoroutine.
 		increaseButton.Init(triggerDelay: 0, updateInterval: 0.1f, onTrigger: null, onPress: OnIncreaseButtonDown, onRelease: OnIncreaseButtonUp, triggerOnce: true, skipTimeValidation: true);

@@ -19,7 +19,7 @@ public class SimpleInputPopupController : PopupController<SimpleInputPopupModel>
 	}
 
 	protected override void OnModelChanged() {
-		this.model = this.sceneModel as SimpleInputPopupModel;
+		this.model = this.sceneModel;
 		// Submit stays disabled until a value passes validation.
 		submitButton.interactable = false;
 

@@ -21,7 +21,7 @@ public class SquadRestrictionsPopupController : PopupController<SquadRestriction
 
     protected override void OnModelChanged()
     {
-        model = this.sceneModel as SquadRestrictionsPopupModel;
+        model = this.sceneModel;
 
 		// One description per deck, built once per model.
 		descriptions = new SquadRestrictionsChecker.Description[model.Restrictions.DeckSize];

@@ -21,7 +21,7 @@ public class StageAbilityPopupSceneCotroller : PopupController<StageAbilityPopup
     /// </summary>
     protected override void OnModelChanged()
     {
-        this.model = this.sceneModel as StageAbilityPopupModel;
+        this.model = this.sceneModel;
         // Shown as current/max points, for example 3/10.
         this.abilityPointLabel.text = string.Format("{0}/{1}", model.CurrentSkillPoints, model.MaxStageAbilityPoints);
  

@@ -18,7 +18,7 @@ public class StageDetailsPopupController : PopupController<StageDetailsPopupMode
     
     protected override void OnModelChanged()
     {
-        StageDetailsPopupModel model = (StageDetailsPopupModel)sceneModel;
+        StageDetailsPopupModel model = sceneModel;
 
         int maxStars = model.StageInfo.GetMaxPossibleStars();
         // One bonus row per possible star, numbered from 1.

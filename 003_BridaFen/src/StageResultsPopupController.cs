@@ -34,7 +34,7 @@ public class StageResultsPopupController : PopupController<StageResultPopupModel
     {
         // The cell list is reset on each model change before the coroutine fills it.
         _allCells = new List<GameObject>();
-        _model = sceneModel as StageResultPopupModel;
+        _model = sceneModel;
         StartCoroutine(Init());
     }
 

@@ -24,7 +24,7 @@ public class StrengthenSquadPopupController : PopupController<StrengthenSquadPop
 
     protected  override void OnModelChanged()
     {
-        this.model = this.sceneModel as StrengthenSquadPopupModel;
+        this.model = this.sceneModel;
 
         // At most three tips are shown.
         List<DefeatInfo> defeatInfos = this.model.GetDefeatInfoList(StrengthenSquadPopupController.MAX_NUMBER_OF_CELLS);

@@ -13,7 +13,7 @@ public class WebViewPopupController : PopupController<WebViewPopupModel>
 
 	protected override void OnModelChanged()
 	{
-		model = sceneModel as WebViewPopupModel;
+		model = sceneModel;
 		float result;
 		// Each margin is a fraction of the screen size read from server key-value settings. A
 		// missing or unparsable value falls back to the default, so the top margin defaults to 10%

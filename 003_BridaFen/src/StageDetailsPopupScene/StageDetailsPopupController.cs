@@ -40,8 +40,7 @@ namespace StageDetailsPopupScene
 
         protected override void OnModelChanged()
         {
-            // The base field holds the generic model, so it is cast to this popup's model type.
-            StageDetailsPopupModel sceneModel = (StageDetailsPopupModel)this.sceneModel;
+            StageDetailsPopupModel sceneModel = this.sceneModel;
             Master.MasterData masterData = ModelManager.Instance.Get<Master.MasterData>();
             // Stage info depends on the stage id and the difficulty, so the bonuses shown change
             // with difficulty.

@@ -37,7 +37,7 @@ namespace BridaFen.SceneTransitionManager {
 		/// Only a StandardPopupDataModel may be loaded here. Any other model leaves model null.
 		/// </summary>
 		protected override void OnModelChanged() {
-			model = sceneModel as StandardPopupDataModel;
+			model = sceneModel;
 
 			title.text = model.title;
 			// The popup body comes entirely from the model's closure, filled into contentContainer
