@@ -33,7 +33,7 @@ public class DropDownButton : MonoBehaviour
 			obj.transform.localScale = Vector3.one;
 			obj.SetActive(true);
 			
-			var triggerButton = obj.GetComponent<DropDownCell>() as DropDownCell;
+			var triggerButton = obj.GetComponent<DropDownCell>();
 			if (triggerButton != null)
 			{
 				triggerButton.Init(i, option, OnItemSelected);

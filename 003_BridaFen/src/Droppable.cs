@@ -146,7 +146,7 @@ public abstract class Droppable : MonoBehaviour, IDropHandler, IPointerEnterHand
 	{
 		if (dragObj != null)
 		{
-			Draggable source = dragObj.GetComponent<Draggable>() as Draggable;
+			Draggable source = dragObj.GetComponent<Draggable>();
 			return source;
 		}
 

@@ -8,6 +8,6 @@ using UnityEngine;
 public class KGFButtonBlocker : MonoBehaviour
 {
   private void Start() {
-    ((Component) this).gameObject.transform.position = ((Component) Camera.main).transform.position + ((Component) Camera.main).transform.forward;
+    gameObject.transform.position = Camera.main.transform.position + Camera.main.transform.forward;
   }
 }

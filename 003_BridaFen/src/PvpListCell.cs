@@ -62,15 +62,15 @@ public class PvpListCell : MonoBehaviour
 			imageProxy.ChangeAsset(AssetPath.GetLeagueBannerPath(tier));
 		}
 		// Every state object is optional in the prefab and is toggled only when it is assigned.
-		if ((bool)(Object)clearedObject)
+		if (clearedObject)
 		{
 			clearedObject.SetActive(cleared);
 		}
-		if ((bool)(Object)lockedObject)
+		if (lockedObject)
 		{
 			lockedObject.SetActive(!unlocked);
 		}
-		if ((bool)(Object)unlockedObject)
+		if (unlockedObject)
 		{
 			unlockedObject.SetActive(unlocked);
 		}

@@ -27,7 +27,7 @@ public class RaidBossRewardsDataSource : IUITableViewDataSource
   }
 
   public string GetReusableIdForRow (int row) {
-    return (prefab as UnityEngine.Object).name;
+    return prefab.name;
   }
 
   public void InitializeCell (int row, int index, Transform cell) {
