@@ -129,8 +129,7 @@ namespace BridaFen.Vellenex.Watcher
 		}
 
 		protected virtual WatcherEvent GetEventObject () {
-			WatcherEvent wevent = new WatcherEvent ((IWatcher)this);
-			return wevent;
+			return new WatcherEvent (this);
 		}
 		
 		/// <summary>
