@@ -53,7 +53,7 @@ public class EquipmentInfoComponent : MonoBehaviour
         }
 
         nameLabel.text = stats.Name;
-        rarityComponent.Init((int)stats.Rarity, 0);
+        rarityComponent.Init(stats.Rarity, 0);
         itemThumbnail.LoadThumbnail(stats.ProductType, stats.ID, Const.CharacterAssetType.Face);
 
         if (inUseLabel != null)

@@ -95,7 +95,7 @@ public class EquipmentManager : Singleton<EquipmentManager> {
         CheckForInCombat(stats, () =>
         {
             var parms = string.Format("{{\"char_id\":{0}}}",
-                                                            (int)stats.Id);
+                                                            stats.Id);
 
             BBRequest.Instance.Post<SupernovaResponseData<SyncResponse>>(
                     "/equipment/unequipAll",
@@ -140,8 +140,8 @@ public class EquipmentManager : Singleton<EquipmentManager> {
             CheckForInCombat(stats2, () =>
             {
                 var parms = string.Format("{{\"char_id_1\":{0}, \"char_id_2\":{1}}}",
-                                                            (int)stats1.Id,
-                                                            (int)stats2.Id);
+                                                            stats1.Id,
+                                                            stats2.Id);
 
                 BBRequest.Instance.Post<SupernovaResponseData<SyncResponse>>(
                         "/equipment/swapAll",
@@ -162,7 +162,7 @@ public class EquipmentManager : Singleton<EquipmentManager> {
         CheckForInCombat(stats, () =>
         {
             var parms = string.Format("{{\"char_id\":{0}, \"sort_attribute\":{1}}}",
-                                                            (int)stats.Id,
+                                                            stats.Id,
                                                             (int)sortByStat);
 
             BBRequest.Instance.Post<SupernovaResponseData<SyncResponse>>(
@@ -325,8 +325,8 @@ public class EquipmentManager : Singleton<EquipmentManager> {
             {
                 var parms = string.Format("{{\"stat\":\"{0}\", \"char_id\":{1}, \"soul_uuid\":{2}}}",
                                                                 stat,
-                                                                (int)characterId,
-                                                                (int)soulStats.UUID);
+                                                                characterId,
+                                                                soulStats.UUID);
 
                 BBRequest.Instance.Post<SupernovaResponseData<SacrificeSoulResponse>>(
                         "/soul/sacrifice",

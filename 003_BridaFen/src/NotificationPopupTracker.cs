@@ -137,7 +137,7 @@ public class NotificationPopupTracker
 	{
 		// A missing entry is logged and the flow continues without saving the flag, so the next
 		// call asks again.
-		var popupData = SuperNovaModelManager.Instance.Get<MasterData>().NotificationPopup.TryGetValue((int) popupId);
+		var popupData = SuperNovaModelManager.Instance.Get<MasterData>().NotificationPopup.TryGetValue(popupId);
 		
 		if(null == popupData)
 		{

@@ -430,6 +430,6 @@ public class PvEController : BattleBaseController
 	protected override int GetDownloadTimeout()
 	{
 		// This defaults to 120 when the master data has no key.
-		return (int)ThriftMasterData.KeyValue.GetIntValue("pve_download_timeout", 120);
+		return ThriftMasterData.KeyValue.GetIntValue("pve_download_timeout", 120);
 	}
 }

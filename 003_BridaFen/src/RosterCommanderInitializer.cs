@@ -216,10 +216,10 @@ public class RosterCommanderInitializer : MonoBehaviour
         // A boosted max level is shown in colour. For example, "LV 30/<colored>60</colored>"
         // instead of "LV 30/60".
         if (characterStats.BoostedMaxLevel > 0)
-            levelMaxStr = BBUtils.GetColoredText(String.Format("{0}", (int)characterStats.LevelMax),
+            levelMaxStr = BBUtils.GetColoredText(String.Format("{0}", characterStats.LevelMax),
                 Const.BoostedMaxLevelTextColor);
         else
-            levelMaxStr = String.Format("{0}", (int)characterStats.LevelMax);
+            levelMaxStr = String.Format("{0}", characterStats.LevelMax);
 
         string statStr;
         switch (sortMode)
