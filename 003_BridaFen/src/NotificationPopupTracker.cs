@@ -59,7 +59,7 @@ public class NotificationPopupTracker
 				// The flag is saved before the popup is pushed, so closing the game mid-popup
 				// still counts as asked.
 				BBPrefs.SetBoolToPlayerPrefs(GACHA_NOTIFICATION_SHOWN, true);
-				Singleton<MVPStack>.Instance.Push(new Popup((ScenePresenter) standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
+				Singleton<MVPStack>.Instance.Push(new Popup(standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
 				// Returning here means continueAction runs once, from whichever answer the player
 				// picks.
 				return;
@@ -95,7 +95,7 @@ public class NotificationPopupTracker
 				});
 
 				BBPrefs.SetBoolToPlayerPrefs(RESEARCH_NOTIFICATION_SHOWN, true);
-				Singleton<MVPStack>.Instance.Push(new Popup((ScenePresenter) standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
+				Singleton<MVPStack>.Instance.Push(new Popup(standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
 				return;
 			}
 		}
@@ -232,7 +232,7 @@ public class NotificationPopupTracker
 		}
 
 		BBPrefs.SetBoolToPlayerPrefs(boolValKey, true);
-		Singleton<MVPStack>.Instance.Push(new Popup((ScenePresenter) standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
+		Singleton<MVPStack>.Instance.Push(new Popup(standardPopupDataModel, standardPopupDataModel.scene, true), StackBehaviour.None, null);
 
 	}
 
