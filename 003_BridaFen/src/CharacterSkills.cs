@@ -85,7 +85,7 @@ public class CharacterSkills : MonoBehaviour
             }
             else
             {
-                //#BB-404 handle null skill Stats
+                //handle null skill Stats
                 BBUtils.SetImageAlpha(skillModIcon, 0f);
                 skillModIcon.sprite = null;
             }

@@ -158,7 +158,7 @@ public class CommanderLevelUpController : MonoBehaviour
 
 	void OnApplicationPause(bool pauseStatus)
 	{
-		// BBAX-2926 Force release button if popup has raised mid-train
+		// Force release button if popup has raised mid-train
 		if (pauseStatus && trainPressed)
 		{
 			trainButton.ForceButtonRelease();
@@ -204,7 +204,7 @@ public class CommanderLevelUpController : MonoBehaviour
 	private void DoQuickTrain()
 	{
 
-		// BBAX-2926 Stop developer error
+		// Stop developer error
 		if (!CharacterCanTrain)
 		{
 			trainButton.ForceButtonRelease();
@@ -369,7 +369,7 @@ public class CommanderLevelUpController : MonoBehaviour
 		// before the server callback arrives.
 		if (this == null)
 		{
-			// BBAX-9425 - HACK scene can be released before animation is started
+			// HACK scene can be released before animation is started
 			return;
 		}
 		StartCoroutine(StartLevelUpAnimationSequence());

@@ -97,7 +97,7 @@ public class SpSquadSceneController : SceneController<SpSquadSceneModel>
 
     public override void OnForceExit()
     {
-        //GACHI-1440:【リリース対応】 野良勢力選択中に、Appのキルスイッチが実行（条件満たす） ⇒ タップ不可能になる
+        //【リリース対応】 野良勢力選択中に、Appのキルスイッチが実行（条件満たす） ⇒ タップ不可能になる
         squadController.isForceExit = true;
     }
 
