@@ -1,4 +1,4 @@
-// Stand-in for the Kolmio Game Framework debug tools (KGFConsole, KGFDebugGUI, KGFDebug,
+// Stand-in for the KGF debug tools (KGFConsole, KGFDebugGUI, KGFDebug,
 // KGFGUIUtility, KGFMessageList). The KGF interfaces and enums in the game's tree (KGFIDebug,
 // KGFeDebugLevel, ...) are not repeated here. Logs go to UnityEngine.Debug; nothing is drawn.
 using System;
