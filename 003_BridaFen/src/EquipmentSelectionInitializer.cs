@@ -48,11 +48,6 @@ public class EquipmentSelectionInitializer : MonoBehaviour
 		}
 	}
 	
-	public void Initialize(EquipmentStats stats, Action<EquipmentStats> onClick, bool isEquipmentAvailable, string sortMode)
-	{
-		Initialize(stats, isEquipmentAvailable, sortMode, onClick);
-	}
-
 	/// <summary>
 	/// Modes without a matching stat show no text.
 	/// </summary>
