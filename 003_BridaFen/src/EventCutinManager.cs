@@ -141,8 +141,8 @@ public class EventCutinManager : Singleton<EventCutinManager>
     {
         GameObject prefab = null;
         var downloadComplete = false;
-        // The success callback is the only thing that sets downloadComplete. Because no failure
-        // callback is given, the wait loop below spins forever if the asset never arrives.
+        // With no failure callback given, a failed load calls the success callback with null, so
+        // the wait loop below ends whether or not the asset arrives.
         AssetBundleManager.Instance.InstantiateAsset<GameObject>("Assets/AssetBundles/RaidBoss/Cutin/RaidBossAttackedByOthersCutin_ab.prefab",
             gameObject => { prefab = gameObject;
                             downloadComplete = true; },

@@ -45,7 +45,7 @@ public partial class StageEventHandler : MonoBehaviour
 
     /// <summary>
     /// Puts the field into the state that comes before the queued events replay: added units are
-    /// created, removed units are shown again, and moved units go back to their previous tile.
+    /// created, removed units are turned off, and moved units go back to their previous tile.
     /// </summary>
     public void Prepare()
     {
