@@ -62,10 +62,7 @@ public class MaterialStats : EquipmentStats
     /// <param name="itemId">アイテムId</param>
     public MaterialStats(int itemId) : base(itemId)
     {
-        Gamer gamer = SuperNovaModelManager.Instance.Get<Gamer>();
-        
-        // gamerItem may be null when the player does not own the item; the master row is looked up by id.
-        Gamer.Item gamerItem = gamer.Items.TryGetValue(itemId.ToString());
+        // The master row is looked up by id, whether or not the player owns the item.
         MasterData md = SuperNovaModelManager.Instance.Get<MasterData>();
         this.Item = md.Item.TryGetValue(itemId);
 
