@@ -265,7 +265,7 @@ namespace StageScene
             var yOffset = 0f;
 
             // XCoordが6以上であれば君の配置がずれて見えるのでソレに対応するためにオフセットを入れる
-            if (xCoord >= 5) {
+            if (xCoord >= GridCountX) {
                 // 半グリッドずらす
                 xOffset = GridWidth / 2;
                 
@@ -273,7 +273,7 @@ namespace StageScene
                 yOffset = GridHeight / 2;
 
                 // 左に寄る
-                xCoord -= 5;
+                xCoord -= GridCountX;
             }
 
             // 2 は中央の列を原点にするため
