@@ -1,17 +1,17 @@
 #!/usr/bin/env python3
-"""Find the largest set of files under 0*/src that compile: build, drop files with errors (new files
+"""Find the largest set of files under src that compile: build, drop files with errors (new files
 first), repeat; --readd tries dropped files again in chunks. Run at the repo root. Writes OutOfBuild.props."""
 import subprocess, re, sys, os
 os.chdir(subprocess.check_output(['git','rev-parse','--show-toplevel'],text=True).strip())
-files = sorted(subprocess.check_output(['git','ls-files','0*/src/*.cs','0*/src/**/*.cs'],text=True).split())
+files = sorted(subprocess.check_output(['git','ls-files','src/*.cs','src/**/*.cs'],text=True).split())
 files = sorted(set(files))
-first = set(subprocess.check_output(['git','ls-tree','-r','--name-only','87b6c32'],text=True).split())
+first = set(re.sub(r'^0\d\d_[^/]+/src/', 'src/', f) for f in subprocess.check_output(['git','ls-tree','-r','--name-only','87b6c32'],text=True).split())
 forced = set()
 if os.path.exists(os.path.join('tools', 'forced_out.txt')):
     forced = set(l.strip() for l in open(os.path.join('tools', 'forced_out.txt')) if l.strip() and not l.startswith('#'))
 # Twins: a file in a namespaced twin folder whose class also stands in a global file of the same
 # name stays out (the global copy is the one the program's callers use).
-base = '003_BridaFen/src/'
+base = 'src/'
 twin_dirs = {'BattleScene','GachaScene','StageScene','EventCutinScene','GiftScene','LoginBonusPopupScene','DialogCutinScene','PubnubBB2','SettingsScene','StageDetailsPopupScene','StageAbilityPopupScene','ChangeNamePopupScene'}
 for f in files:
     if f.startswith(base) and f[len(base):].split('/')[0] in twin_dirs and os.path.exists(base + os.path.basename(f)):

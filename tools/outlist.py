@@ -4,10 +4,10 @@ import subprocess, re, os, collections
 os.chdir(subprocess.check_output(['git','rev-parse','--show-toplevel'],text=True).strip())
 props = open('OutOfBuild.props').read()
 out = sorted(set(re.findall(r'Remove="([^"]+)"', props)))
-base = '003_BridaFen/src/'
+base = 'src/'
 twin_dirs = {'BattleScene','GachaScene','StageScene','EventCutinScene','GiftScene','LoginBonusPopupScene','DialogCutinScene','PubnubBB2','SettingsScene','StageDetailsPopupScene','StageAbilityPopupScene','ChangeNamePopupScene'}
 need = collections.defaultdict(collections.Counter)
-rx = re.compile(r"^(?:/work/[^/]+(?:/[^/]+)?/)?(0[^()]+\.cs)\(\d+,\d+\): error (CS\d+): (.*?) \[")
+rx = re.compile(r"^(?:/work/[^/]+(?:/[^/]+)?/)?(src/[^()]+\.cs)\(\d+,\d+\): error (CS\d+): (.*?) \[")
 # The compiler reports errors inside method bodies only once the declarations compile, so the
 # build is repeated without the files that already have a reason, up to four times.
 pending = set(out)
@@ -23,7 +23,7 @@ try:
             m = rx.match(line.strip())
             if not m: continue
             f, code, msg = m.groups()
-            f = f[f.index('0'):]
+            f = f[f.index('src/'):]
             if f not in pending: continue
             found.add(f)
             names = re.findall(r"'([^']+)'", msg)
