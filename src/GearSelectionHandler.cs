@@ -21,7 +21,7 @@ public class GearSelectionHandler : EquipmentSelectionHandler
 	public override void Remove()
 	{
 		Dictionary<string, Gamer.Equipment> gear = ModelManager.Instance.Get<Gamer>().Gear;
-		List<GearStats> toRemove = new List<GearStats>();
+		List<EquipmentStats> toRemove = new List<EquipmentStats>();
 		foreach (Gamer.Equipment equip in gear.Values)
 		{
 			if (equip.EquippedBy == this.model.SelectedCharacter.Id)
@@ -29,18 +29,7 @@ public class GearSelectionHandler : EquipmentSelectionHandler
 				toRemove.Add(new GearStats(equip));
 			}
 		}
-		int pending = toRemove.Count;
-		foreach (GearStats stats in toRemove)
-		{
-			EquipmentManager.Unequip(stats, () =>
-			{
-				pending--;
-				if (pending == 0)
-				{
-					SceneTransitionManager.PopScene();
-				}
-			});
-		}
+		UnequipAndPopOnce(toRemove);
 	}
 	
 	public override void OnClick(EquipmentStats stats)

@@ -21,7 +21,7 @@ public class SoulSelectionHandler : EquipmentSelectionHandler {
 	public override void Remove(){
 		// unselect only the item that this character is wearing
 		Dictionary<string, Gamer.Equipment> souls = ModelManager.Instance.Get<Gamer>().Souls;
-		List<SoulStats> toRemove = new List<SoulStats>();
+		List<EquipmentStats> toRemove = new List<EquipmentStats>();
 		foreach(Gamer.Equipment soul in souls.Values)
 		{
 			if(soul.EquippedBy == model.SelectedCharacter.Id)
@@ -29,17 +29,7 @@ public class SoulSelectionHandler : EquipmentSelectionHandler {
 				toRemove.Add(new SoulStats(soul));
 			}
 		}
-		int pending = toRemove.Count;
-		foreach(SoulStats stats in toRemove)
-		{
-			EquipmentManager.Unequip(stats, delegate(){
-				pending--;
-				if(pending == 0)
-				{
-					SceneTransitionManager.PopScene();
-				}
-			});
-		}
+		UnequipAndPopOnce(toRemove);
 	}
 
 	public override void OnClick(EquipmentStats stats) {
