@@ -82,11 +82,7 @@ public class GuildBankSceneController : SceneController<GuildBankModel>
     /// </summary>
     protected override void SceneController_OnModelChanged()
     {
-        if (_registeredModel != null)
-        {
-            UnRegisterHandlers(_registeredModel);
-        }
-
+        UnRegisterHandlers(_registeredModel);
         RegisterHandlers(model);
         _registeredModel = model;
         _gamerGoldText.text = SuperNovaModelManager.Instance.Get<Gamer>().Gold.ToString();
