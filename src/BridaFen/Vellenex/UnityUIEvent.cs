@@ -61,15 +61,6 @@ namespace BridaFen.Vellenex {
 		// }
 
 
-		private static void AppendEscaped(StringBuilder sb, string s) {
-			if (s == null) return;
-			foreach (char c in s) {
-				if (c == '"' || c == '\\') { sb.Append('\\'); sb.Append(c); }
-				else if (c < ' ') { sb.Append("\\u"); sb.Append(((int)c).ToString("x4", CultureInfo.InvariantCulture)); }
-				else sb.Append(c);
-			}
-		}
-
 		public override string ToString(){
 
 			StringBuilder data = new StringBuilder();
@@ -96,7 +87,7 @@ namespace BridaFen.Vellenex {
 					break;
 				case UnityUIEventValueType.String:
 					// The string is wrapped in quotes and escaped.
-					data.Append("\""); AppendEscaped(data, Value as string); data.Append("\"");
+					data.Append(Newtonsoft.Json.JsonConvert.ToString(Value as string));
 					break;
 				case UnityUIEventValueType.Vector2:
 					Vector2 val = (Vector2)Value;
