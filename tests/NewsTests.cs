@@ -40,4 +40,27 @@ public class NewsTests : GameServerTest
 		Assert.NotNull(Object.FindObjectOfType<NewsAssetBundleSceneController>());
 		Assert.True(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));
 	}
+
+	[Fact]
+	public void ASceneNewsWhoseBundleFailsToLoadEndsItsLoadingUnread()
+	{
+		LogInToHome();
+		PlayThroughTheTutorial();
+		var stack = Singleton<MVPStack>.Instance;
+		SceneRouter.ToNews();
+		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		var cell = Object.FindObjectsOfType<NewsListCell>().Single(c => c.News.Id == 7);
+
+		// The server goes away before the scene news' bundle downloads.
+		server.Dispose();
+		cell.GetComponentInChildren<BBButton>(true).onClick.Invoke();
+		Engine.Run(5000, () => !stack.IsLoading, 2);
+		Assert.False(stack.IsLoading);
+		Assert.False(SuperNovaModelManager.Instance.Get<Gamer>().IsNewsRead(7));
+
+		// Back from it, the list shows again.
+		stack.Pop();
+		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		Assert.Equal(2, Object.FindObjectsOfType<NewsListCell>().Length);
+	}
 }

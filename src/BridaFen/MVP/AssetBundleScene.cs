@@ -35,9 +35,15 @@ namespace BridaFen.MVP
         protected override UnityEngine.YieldInstruction GotoScene(string sceneName)
         {
             var progressHandler = new DownloadProgressHandler();
-            // Errors passed to null are dropped, so a failed load leaves the progress handler
-            // below 1 and WaitForSceneLoad never finishes.
-            Singleton<AssetBundleManager>.Instance.LoadScene(_scenePath, false, true, progressHandler.UpdatePercentaje, null);
+            // A failed load ends the wait too, without the load-complete callback.
+            Singleton<AssetBundleManager>.Instance.LoadScene(_scenePath, false, true, progressHandler.UpdatePercentaje, error =>
+            {
+                if (error != null)
+                {
+                    onLoadCompleteCb = null;
+                    progressHandler.UpdatePercentaje(1f);
+                }
+            });
 
             return Singleton<MVPStack>.Instance.StartCoroutine(WaitForSceneLoad(progressHandler));
         }
