@@ -1,5 +1,7 @@
 using System;
 using BridaFen.Common;
+using BridaFen.Supernova.Client;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class ModelStoreTests
@@ -16,5 +18,14 @@ public class ModelStoreTests
 		Assert.Equal("http://b/", store.Get("Uri", out type).ToString());
 		Assert.Equal(typeof(Uri), type);
 		Assert.Throws<ArgumentNullException>(() => store.Set<Uri>(null));
+	}
+
+	[Fact]
+	public void AJsonNullInAModelUpdateClearsItsPropertyAndTheRestStillApplies()
+	{
+		var equipment = new Gamer.Equipment { Id = 3, EquippedBy = 12 };
+		UpdateHandler.UpdateModel(equipment, JObject.Parse("{\"equippedBy\":null,\"obtainedAt\":5}"));
+		Assert.Equal(0, equipment.EquippedBy);
+		Assert.Equal(5, equipment.ObtainedAt);
 	}
 }

@@ -182,7 +182,11 @@ namespace BridaFen.Supernova.Client
                 // Json.NET reads JSON integers as Int64 and decimals as Double, so the branches
                 // below convert these to the property's type.
                 JValue updateValue = propertyValue as JValue;
-                if (updateValue != null && pi.PropertyType == updateValue.Value.GetType ()) {
+                if (updateValue != null && updateValue.Value == null) {
+                    // A JSON null clears the property; a value type gets its default.
+                    Trace.TraceInformation ("[JSON PATCH] Setting " + pi.PropertyType + " to null");
+                    pi.SetValue (model, null, null);
+                } else if (updateValue != null && pi.PropertyType == updateValue.Value.GetType ()) {
                     Trace.TraceInformation("[JSON PATCH] Setting " + pi.PropertyType + " to " + updateValue.Value.GetType ());
                     pi.SetValue (model, updateValue.Value, null);
                 } else if (updateValue != null && updateValue.Value.GetType () == typeof (Double)) {
