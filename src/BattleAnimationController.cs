@@ -632,11 +632,11 @@ public class BattleAnimationController : MonoBehaviour
 
                         // Not to wait, we want to see the damage particle too
                         StartCoroutine(this.PlaySkillParticle(unit, unit, 0 /* no group */, effectAnimationId, Const.Affinity.None /* none */, this.GetSkillEffectPrefab));
-
-                        // The unit is both attacker and defender, and success is forced true so
-                        // the damage is always shown.
-                        yield return StartCoroutine(unit.TakeDamage(unit, effect.hpChange, effect.damage, true, null, effect));
                     }
+
+                    // The unit is both attacker and defender, and success is forced true so
+                    // the damage is always shown, once for the effect whatever its buffs.
+                    yield return StartCoroutine(unit.TakeDamage(unit, effect.hpChange, effect.damage, true, null, effect));
                 }
                 else
                 {
