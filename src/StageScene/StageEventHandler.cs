@@ -68,11 +68,11 @@ namespace StageScene
         {
             while (eventQueue.Count > 0)
             {
-                // Each event is dequeued before its coroutine starts, so events queued during
-                // playback run after it, in order.
+                // Each event is dequeued only once its coroutine ends, so IsExecuting holds while
+                // it plays; events queued during playback run after it, in order.
                 var stageEvent = eventQueue.First.Value;
-                eventQueue.RemoveFirst();
                 yield return StartCoroutine(ExecuteEvent(stageEvent));
+                eventQueue.RemoveFirst();
             }
             
         }
