@@ -106,8 +106,8 @@ public class StageListCell : MonoBehaviour
     private void SetCapturable(ThriftMasterData.Stage stage)
     {
         List<ThriftMasterData.MasterData.CapturableEnemy> enemies = SuperNovaModelManager.Instance.Get<ThriftMasterData.MasterData>().GetCapturableEnemies(stage.Id, includeRandomSpawns: false);
-        // A capturable enemy that the gamer does not own yet is shown with its real face and
-        // rarity.
+        // A capturable enemy that always spawns is shown with its real face and rarity; one that
+        // only spawns at random gets the default face.
         if (enemies.Count > 0)
         {
             commander.SetActive(true);
