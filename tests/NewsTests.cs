@@ -10,12 +10,7 @@ public class NewsTests : GameServerTest
 	[Fact]
 	public void NewsListOpensItsItemsAndMarksThemRead()
 	{
-		LogInToHome();
-		PlayThroughTheTutorial();
-		var stack = Singleton<MVPStack>.Instance;
-
-		SceneRouter.ToNews();
-		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		var stack = OpenTheNewsList();
 		var cells = Object.FindObjectsOfType<NewsListCell>().OrderBy(c => c.News.Id).ToArray();
 		Assert.Equal(new[] { 7, 8 }, cells.Select(c => c.News.Id));
 		Assert.All(cells, c => Assert.False(c.IsRead));
@@ -44,11 +39,7 @@ public class NewsTests : GameServerTest
 	[Fact]
 	public void ASceneNewsWhoseBundleFailsToLoadEndsItsLoadingUnread()
 	{
-		LogInToHome();
-		PlayThroughTheTutorial();
-		var stack = Singleton<MVPStack>.Instance;
-		SceneRouter.ToNews();
-		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		var stack = OpenTheNewsList();
 		var cell = Object.FindObjectsOfType<NewsListCell>().Single(c => c.News.Id == 7);
 
 		// The server goes away before the scene news' bundle downloads.
@@ -62,5 +53,16 @@ public class NewsTests : GameServerTest
 		stack.Pop();
 		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
 		Assert.Equal(2, Object.FindObjectsOfType<NewsListCell>().Length);
+	}
+
+	/// <summary>Logs in past the tutorial and opens the news list from its route, its two live items shown.</summary>
+	MVPStack OpenTheNewsList()
+	{
+		LogInToHome();
+		PlayThroughTheTutorial();
+		var stack = Singleton<MVPStack>.Instance;
+		SceneRouter.ToNews();
+		Engine.Run(500, () => Object.FindObjectsOfType<NewsListCell>().Length == 2 && !stack.IsLoading, 2);
+		return stack;
 	}
 }
